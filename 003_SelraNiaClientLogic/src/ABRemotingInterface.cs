@@ -1,0 +1,7 @@
+namespace SelraNia.Client.Logic
+{
+    public class ABRemotingInterface
+    {
+
+    }
+}

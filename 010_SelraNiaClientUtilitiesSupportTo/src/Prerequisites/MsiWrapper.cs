@@ -1,0 +1,38 @@
+using System;
+using System.ComponentModel;
+using System.Runtime.InteropServices;
+
+namespace SelraNia.Client.Utilities.SupportTool.Prerequisites
+{
+	// MSI category/component codes taken from http://msdn.microsoft.com/en-us/library/Aa368591
+
+	internal class MsiWrapper
+	{
+		private const string msiLibrary = "msi.dll";
+		[DllImport(msiLibrary, CharSet = CharSet.Auto, SetLastError = true)]
+		private static extern MsiInstallState MsiLocateComponent(string component, string path, ref uint pathSize);
+
+		public static bool LocateComponent(string component, MsiInstallState state)
+		{
+			try
+			{
+				// The path is not requested, so the buffer size is set to the largest value and no
+				// path is written.
+				UInt32 pathSize = UInt32.MaxValue;
+				MsiInstallState actualState = MsiLocateComponent(component, null, ref pathSize);
+
+				// Any error recorded by the call counts as not found, and exceptions are
+				// swallowed, so every failure gives false.
+				int error = Marshal.GetLastWin32Error();
+				if (error != 0) throw new Win32Exception(error);
+
+				return actualState == state;
+			}
+			catch (Exception)
+			{
+			}
+
+			return false;
+		}
+	}
+}

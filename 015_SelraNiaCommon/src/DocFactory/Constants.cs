@@ -1,0 +1,7 @@
+namespace SelraNia.Common.DocFactory
+{
+    public class Constants
+    {
+        public const string SelraNiaDefaultFolder = "ActionBox";
+    }
+}

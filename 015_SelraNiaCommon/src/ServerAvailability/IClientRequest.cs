@@ -1,0 +1,17 @@
+namespace SelraNia.Common.ServerAvailability
+{
+	/// <summary>
+	/// Interface for checking the version between server and client.
+	/// </summary>
+	public interface IClientRequest
+	{
+		/// <summary>
+		/// True indicates a standalone client.
+		/// </summary>
+		bool IsLocalApp
+		{
+			get;
+			set;
+		}
+	}
+}

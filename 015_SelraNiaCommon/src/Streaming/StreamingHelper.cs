@@ -1,0 +1,101 @@
+using System;
+using System.IO;
+
+namespace SelraNia.Common.Streaming
+{
+	public static class StreamingHelper
+	{
+		/// <summary>
+		/// Receives the total expected length and the bytes copied so far.
+		/// </summary>
+		public delegate void StreamProgressDelegate(long totalBytes, long bytesRead);
+
+		public static void ReadStream(Stream st, int bufferSize, StreamReadingHandler readingHandler)
+		{
+			if(st == null)
+				throw new ArgumentNullException("st");
+
+			ReadStream(st, st.Length, bufferSize, readingHandler);
+		}
+
+		/// <summary>
+		/// Reads exactly streamLength bytes in chunks of at most bufferSize, unless the handler
+		/// sets its stop flag.
+		/// </summary>
+		public static void ReadStream(Stream st, long streamLength, int bufferSize, StreamReadingHandler readingHandler)
+		{
+			if(st == null)
+				throw new ArgumentNullException("st");
+			if(bufferSize < 1)
+				throw new ArgumentOutOfRangeException("bufferSize" ,"Buffer size must be 1 or greater.");
+			if(readingHandler == null)
+				throw new ArgumentNullException("readingHandler");
+		
+			int numberOfBytesRead = 0;
+			int numberOfBytesToRead = bufferSize;
+			byte[] buffer = new byte[bufferSize];
+			bool handlerRequestsToStop = false;
+
+			while(true)
+			{
+				// The length is converted to int, so streams over Int32.MaxValue throw
+				// OverflowException.
+				int bytesLeftToRead = Convert.ToInt32(streamLength) - numberOfBytesRead;
+
+				if(bytesLeftToRead < bufferSize)
+				{
+					if(bytesLeftToRead == 0)
+						// Finished reading the stream:
+						break;
+
+					numberOfBytesToRead = bytesLeftToRead;
+				}
+
+				// Read may return fewer bytes than asked; the handler gets the real count.
+				int bytesReadCount = st.Read(buffer, 0, numberOfBytesToRead);
+				readingHandler(buffer, bytesReadCount, ref handlerRequestsToStop);
+
+				if(handlerRequestsToStop)
+					// Caller requested to stop:
+						break;
+
+				// The counter advances by the bytes requested, not by those returned.
+				numberOfBytesRead += numberOfBytesToRead;
+			}
+		}
+
+		public static void CopyStream(Stream src, Stream dst, int bufferSize)
+		{
+			if(src == null)
+				throw new ArgumentNullException("src");
+
+			CopyStream(src, src.Length, dst, bufferSize);
+		}
+
+		public static void CopyStream(Stream src, long length, Stream dst, int bufferSize)
+		{
+			CopyStream(src, length, dst, bufferSize, null);
+		}
+
+		public static void CopyStream(Stream src, long length, Stream dst, int bufferSize, StreamProgressDelegate progressDelegate)
+		{
+			if (src == null)
+				throw new ArgumentNullException("src");
+			if (dst == null)
+				throw new ArgumentNullException("dst");
+
+			int bytesRead = 0;
+			// Writes each chunk to dst and reports the running total through the optional progress
+			// delegate.
+			StreamReadingHandler readingHandler = delegate(byte[] buffer, int currentBytesRead, ref bool cancel)
+			                                      	{
+			                                      		dst.Write(buffer, 0, currentBytesRead);
+			                                      		bytesRead += currentBytesRead;
+														if(progressDelegate != null)
+															progressDelegate(length, bytesRead);
+			                                      	};
+
+			ReadStream(src, length, bufferSize, readingHandler);
+		}
+	}
+}

@@ -1,0 +1,68 @@
+using System;
+using SelraNia.Common.Entities;
+
+namespace SelraNia.Common.Types
+{
+    public static class AttachmentInfo
+    {
+        #region Public Methods
+
+        public static AttachmentImplementationEnum GetImplementation(AttachmentTypeEnum type)
+        {
+            switch (type)
+            {
+                case AttachmentTypeEnum.HIDDEN:
+                case AttachmentTypeEnum.EMBEDDED: 
+                case AttachmentTypeEnum.DOCUMENT_EMBEDDED:
+                case AttachmentTypeEnum.DOT_TEMPLATE_EMBEDDED:
+                case AttachmentTypeEnum.DOT_PREVIEW_EMBEDDED:
+                case AttachmentTypeEnum.DOT_NOTIFICATION_EMBEDDED:
+                    return AttachmentImplementationEnum.Embedded;
+                
+                case AttachmentTypeEnum.LINK: 
+                case AttachmentTypeEnum.DOCUMENT_LINK : 
+                case AttachmentTypeEnum.DOT_TEMPLATE_LINK:
+                    return AttachmentImplementationEnum.Link;
+
+                case AttachmentTypeEnum.URL: 
+                case AttachmentTypeEnum.DOT_TEMPLATE_URL: 
+                    return AttachmentImplementationEnum.Url;
+
+                default: 
+                    throw new NotImplementedException(String.Format("The implementation of type '{0}' is unknown.", type));
+            }
+        }
+
+        public static AttachmentContextEnum GetContext(AttachmentTypeEnum type)
+        {
+            switch (type)
+            {
+                case AttachmentTypeEnum.EMBEDDED:
+                case AttachmentTypeEnum.LINK: 
+                case AttachmentTypeEnum.URL: 
+                    return AttachmentContextEnum.ActionMail;
+
+                case AttachmentTypeEnum.HIDDEN: 
+                case AttachmentTypeEnum.DOCUMENT_EMBEDDED: 
+                case AttachmentTypeEnum.DOCUMENT_LINK: 
+                    return AttachmentContextEnum.ActionDoc;
+
+                case AttachmentTypeEnum.DOT_TEMPLATE_EMBEDDED: 
+                case AttachmentTypeEnum.DOT_TEMPLATE_LINK: 
+                case AttachmentTypeEnum.DOT_TEMPLATE_URL:
+                    return AttachmentContextEnum.DotTemplate;
+
+                case AttachmentTypeEnum.DOT_PREVIEW_EMBEDDED:
+                    return AttachmentContextEnum.printPreview;
+
+                case AttachmentTypeEnum.DOT_NOTIFICATION_EMBEDDED:
+                    return AttachmentContextEnum.notification;
+
+                default: 
+                    throw new NotImplementedException(String.Format("The context of type '{0}' is unknown.", type));
+            }
+        }
+
+        #endregion
+    }
+}

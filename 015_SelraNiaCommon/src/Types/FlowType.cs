@@ -1,0 +1,13 @@
+namespace SelraNia.Common.Types
+{
+    /// <remarks>do not change values here as they are stored in DB</remarks>
+    [System.Serializable]
+    public enum FlowType
+    {
+        /// <summary>
+        /// Stored in the DB; keep the values fixed.
+        /// </summary>
+        NoFlow = 0,
+        LinearProgress = 1
+    }
+}

@@ -1,0 +1,25 @@
+using SelraNia.Common.ClientDataSets;
+
+namespace SelraNia.Common.Validation
+{
+    /// <summary>
+    /// Performs a validation when an error should not prevent document from being published.
+    /// </summary>
+    internal class ActionDocPublishValidator : ActionDocValidator
+    {
+        /// <summary>
+        /// Without publish rights only that one error is reported and none of the other checks run.
+        /// </summary>
+        protected override void Validate(System.Collections.Generic.List<ValidationError> validationErrors, System.Collections.Generic.List<ValidationWarning> validationWarnings, System.Collections.Generic.Dictionary<long, string> invalidCustomFields)
+        {
+            // Check Rights
+            if (!ValidatedData.PrimaryDoc.CanPublish)
+            {
+                validationErrors.Add(ValidationError.NoPublishPrivileges);
+                return;
+            }
+
+            base.Validate(validationErrors, validationWarnings, invalidCustomFields);
+        }
+    }
+}

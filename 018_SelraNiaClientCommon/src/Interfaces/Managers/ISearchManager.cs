@@ -1,0 +1,8 @@
+namespace SelraNia.Client.Common.Interfaces.Managers
+{
+    public interface ISearchManager : IEntityManager
+    {
+        void OpenQuickSearch(long userID);
+    }
+
+}

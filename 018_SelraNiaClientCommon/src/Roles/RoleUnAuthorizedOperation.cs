@@ -1,0 +1,17 @@
+using System;
+using SelraNia.Common.Objects;
+using SelraNia.Common.Types;
+
+namespace SelraNia.Client.Common.Roles
+{
+	/// <summary>
+	/// Serializable so the value can cross serialization boundaries.
+	/// </summary>
+	[Serializable]
+	public enum RoleUnAuthorizedOperation
+	{
+		ActionDocCreation,
+		QuickDocCreation
+	}
+
+}

@@ -1,0 +1,11 @@
+using SelraNia.Client.Common.View.QADE;
+
+namespace SelraNia.Client.Common.View
+{
+    /// <summary>
+    /// Each closed GenericViewManager type has its own static view map.
+    /// </summary>
+    public class QADEViewManager : GenericViewManager<IQADEView>
+    {
+    }
+}

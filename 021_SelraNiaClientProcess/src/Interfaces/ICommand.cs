@@ -1,0 +1,7 @@
+namespace SelraNia.Client.Process.Interfaces
+{
+    public interface ICommand
+    {
+        void TryRun();
+    }
+}

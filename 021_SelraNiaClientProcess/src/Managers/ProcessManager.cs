@@ -1,0 +1,3 @@
+namespace SelraNia.Client.Process.Managers
+{
+}

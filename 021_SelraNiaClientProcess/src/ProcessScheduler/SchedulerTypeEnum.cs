@@ -1,0 +1,8 @@
+namespace SelraNia.Client.Process.ProcessScheduler
+{
+    internal enum SchedulerTypeEnum
+    {
+        None,
+        ThreadPoolTimer
+    }
+}

@@ -1,0 +1,9 @@
+namespace SelraNia.Client.Process.Services
+{
+    public enum DocStreamAction
+    {
+        Create,
+        Start,
+        Update
+    }
+}

@@ -1,0 +1,20 @@
+using SelraNia.Common.SoapExtension;
+using System;
+
+namespace SelraNia.Client.View.Forms
+{
+    /// <summary>
+    /// Reports how a background request ended and whether it was the first publish.
+    /// </summary>
+    public class AsyncRequestCompletedEventArgs : EventArgs
+    {
+        public AsyncRequestCompletionStatus Status;
+        public bool FirstPublish;
+
+        public AsyncRequestCompletedEventArgs(AsyncRequestCompletionStatus status, bool firstPublish)
+        {
+            Status = status;
+            FirstPublish = firstPublish;
+        }
+    }
+}
