@@ -3,7 +3,6 @@ using System.Windows.Forms;
 using System.IO;
 using EO.WebEngine;
 using EO.WinForm;
-using EO.WebBrowser.DOM;
 using System.Security.Principal;
 using System.Reflection;
 using EO.WebBrowser;

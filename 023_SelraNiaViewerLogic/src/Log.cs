@@ -39,10 +39,11 @@ namespace SelraNia.Viewer.Logic
                     // of this output to reach an appender.
                     Log4net = LogManager.GetLogger("ABViewer");
 
-                    var settingFile = new FileInfo(pluginPath);
+                    // An empty path (no settings file found) is not given to FileInfo, which rejects it.
+                    var settingFile = pluginPath.Length > 0 ? new FileInfo(pluginPath) : null;
                     // Without a settings file, the configuration embedded in the assembly under
                     // the resource name Resources.Log4Net is used.
-                    if (settingFile.Exists)
+                    if (settingFile != null && settingFile.Exists)
                         XmlConfigurator.Configure(settingFile);
                     else
                         XmlConfigurator.Configure(
