@@ -8,6 +8,7 @@ using SelraNia.Common.DataSets;
 using SelraNia.Common.Entities;
 using SelraNia.Common.Meeting;
 using SelraNia.Common.Types;
+using SelraNia.Common.Helpers;
 using SelraNia.Common.Logging;
 
 using SelraNia.Shared.Resources;

@@ -8,6 +8,7 @@ using System.Text;
 using System.Globalization;
 
 using SelraNia.Common.Types;
+using SelraNia.Common.Helpers;
 
 namespace SelraNia.Common
 {

@@ -596,6 +596,7 @@ namespace SelraNia.Common.ABQL
 			ABActivitiesInSelect,
 			ABManagerEmployee,
 			ABManagerEmployeeRelations,
+			ABManagerAllEmployeeRelations,
 			V_DelegateDocRights
 		}
 

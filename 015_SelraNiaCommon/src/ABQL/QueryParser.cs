@@ -10,6 +10,7 @@ using System.Globalization;
 using System.Text;
 using SelraNia.Common.Entities;
 using SelraNia.Shared.Resources;
+using Messages = SelraNia.Shared.Resources.Messages;
 
 namespace SelraNia.Common.ABQL
 {
@@ -358,8 +359,8 @@ namespace SelraNia.Common.ABQL
 						"INNER JOIN {0} {1} WITH (NOLOCK) ON {2}.{3} = {1}.{4} AND {1}.{5} IN ({6},{7},{8})\r\n",
 						DBTables.Names.ABDocRights, ManagerEmployeeRightsJoinAlias, 
 						"T0", DBTables.ABDocs.DocID, DBTables.ABDocRights.DocID,
-						DBTables.ABDocRights.AccessRight, (int)AccessRightLevelEnum.Read,
-						(int)AccessRightLevelEnum.Modify, (int)AccessRightLevelEnum.Delete);
+						DBTables.ABDocRights.AccessRight, (int)DocRightsEnum.VIEWER,
+						(int)DocRightsEnum.RECIPIENT, (int)DocRightsEnum.ADMINISTRATOR);
 
 				string mERJoin = string.Format(
 						"INNER JOIN {0} {1} WITH (NOLOCK) ON {2}.{3} = {4}.{5}\r\n",
@@ -384,8 +385,8 @@ namespace SelraNia.Common.ABQL
 				if (crossData == CrossDataSearch.CrossOrganization)
 					whereClause.AppendFormat(
 						" AND T0.DocID NOT IN (SELECT DocID FROM ABDocs WHERE FromUser <> {0} AND Status IN ({1}, {2}, {3}))",
-						userID, (int)DocStateEnum.Document, (int)DocStateEnum.Private, 
-						(int)DocStateEnum.UserDrafts );
+						userID, (int)StatusEnum.Draft, (int)StatusEnum.Saved, 
+						(int)StatusEnum.WaitingToPublish );
 				if (crossData == CrossDataSearch.MyDirectEmployees || crossData == CrossDataSearch.SpecificEmployees)
 				{
 					whereClause.AppendFormat(" AND {0}.{1} = {2}", ManagerEmployeeTableAlias,

@@ -3,7 +3,6 @@ using SelraNia.Common.Entities;
 using SelraNia.Common.DataSets;
 using SelraNia.Common.ClientDataSets;
 using SelraNia.Common.Types;
-using SelraNia.Common.Services;
 
 namespace SelraNia.Common.API
 {

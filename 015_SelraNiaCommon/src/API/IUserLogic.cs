@@ -3,7 +3,6 @@ using SelraNia.Common.Entities;
 using SelraNia.Common.DataSets;
 using SelraNia.Common.Types;
 using SelraNia.Common.Entities.Objects;
-using SelraNia.Common.Services;
 
 namespace SelraNia.Common.API
 {
@@ -22,7 +21,7 @@ namespace SelraNia.Common.API
         /// <summary>
         /// Paged by index range; totalCount reports the full size for paging.
         /// </summary>
-        UserResolver.UserInfo[] GetResolverUsers(int startIndex, int endIndex, out int totalCount);
+        Types.UserResolver.UserInfo[] GetResolverUsers(int startIndex, int endIndex, out int totalCount);
     
         /// <summary>
         /// overwrite chooses whether existing entries are replaced.

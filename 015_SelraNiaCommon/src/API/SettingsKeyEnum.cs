@@ -3,7 +3,6 @@ using System.Web.Services.Protocols;
 using SelraNia.Common.Search;
 using SelraNia.Common.ClientDataSets;
 using SelraNia.Common.BestPractice;
-using SelraNia.Common.KeywordSearch;
 using SelraNia.Common.DataSets;
 
 namespace SelraNia.Common.API

@@ -1,5 +1,4 @@
 using SelraNia.Common.Entities;
-using SelraNia.Common.Exceptions;
 
 namespace SelraNia.Common.Cache
 {

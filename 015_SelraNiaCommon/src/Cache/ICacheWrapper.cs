@@ -2,12 +2,9 @@ using System.Linq;
 using SelraNia.Common.Entities;
 using SelraNia.Common.LocalDatabase;
 using System.Data;
-using SelraNia.Common.Exceptions;
 using SelraNia.Common.Logging;
-using SelraNia.Common.Configuration;
 using SelraNia.Common.DataSets;
 using SelraNia.Common.ClientDataSets;
-using SelraNia.Common.Api;
 using SelraNia.Common.AccessControl;
 using SelraNia.Common.Utilities;
 

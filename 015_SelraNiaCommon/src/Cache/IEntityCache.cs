@@ -1,11 +1,9 @@
 using System.Collections.Generic;
 using System.Linq;
 using SelraNia.Common.Entities;
-using SelraNia.Common.Exceptions;
 using SelraNia.Common.Logging;
 using SelraNia.Common.DataSets;
 using SelraNia.Common.Helpers;
-using SelraNia.Common.Configuration;
 using SelraNia.Common.Offline;
 using System.Data;
 using SelraNia.Common.LocalDatabase;

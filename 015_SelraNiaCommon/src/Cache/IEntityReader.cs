@@ -1,7 +1,6 @@
 using System.Linq;
 using System.Data;
 using SelraNia.Common.ClientDataSets;
-using SelraNia.Common.Exceptions;
 using SelraNia.Common.Entities;
 using SelraNia.Common.Logging;
 using SelraNia.Common.DataSets;

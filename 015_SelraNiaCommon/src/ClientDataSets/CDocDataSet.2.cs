@@ -8,7 +8,6 @@ namespace SelraNia.Common.ClientDataSets {
 
     using SelraNia.Common;
     using SelraNia.Common.Types;
-    using SelraNia.Common.TypeConverters;
     using System.Data.SqlTypes;
     using SelraNia.Shared.StateMachines;
     
@@ -240,7 +239,7 @@ namespace SelraNia.Common.ClientDataSets {
         /// <param name="userID">User ID</param>
         /// <returns>Returns true, if user has the TO right</returns>
         public bool IsUserRecipient(long userID) {
-            CDocDataSet.RightsRow row = Rights.FindByPrincipalIDRight(userID, (int)DocRightsEnum.TO);
+            CDocDataSet.RightsRow row = Rights.FindByPrincipalIDRight(userID, (int)DocRightsEnum.RECIPIENT);
             bool found = row != null;
             return found;
         }
@@ -701,7 +700,7 @@ namespace SelraNia.Common.ClientDataSets {
                 // New activities are user activities that can be edited and deleted, with
                 // transaction 0.
                 ActivitiesRow activity = Activities.NewActivitiesRow();
-                activity.ActivityType = (int) Types.ActivityType.UserActivity;
+                activity.ActivityType = (int) Types.ActivityTypeEnum.User;
                 activity.CreatedBy = userID;
                 activity.TransactionID = 0;
                 activity.CreatedOn = date;
@@ -717,7 +716,7 @@ namespace SelraNia.Common.ClientDataSets {
         #endregion
 
         public bool IsQuickDoc() {
-            if (this.PrimaryDoc.DocType != (int) CDocDataSet.DocTypeEnum.QuickDoc) {
+            if (this.PrimaryDoc.DocType != (int) DocTypeEnum.Meeting) {
                 return false;
             }
 
@@ -782,9 +781,9 @@ namespace SelraNia.Common.ClientDataSets {
                 string fiter =
                     string.Format("{0} < 0 and ({0} = {1} or {1} = {2} or {1} = {3} or {1} = {4})",
                                   cdoc.Attachments.AttachIDColumn.ColumnName,
-                                  cdoc.Attachments.AttachTypeColumn.ColumnName, (int) AttachmentTypeEnum.Doc,
-                                  (int) AttachmentTypeEnum.MSProjectdoc, (int) AttachmentTypeEnum.WordDoc,
-                                  AttachmentTypeEnum.EmbeddedDoc);
+                                  cdoc.Attachments.AttachTypeColumn.ColumnName, (int) AttachmentTypeEnum.DOCUMENT_LINK,
+                                  (int) AttachmentTypeEnum.DOCUMENT_LINK, (int) AttachmentTypeEnum.DOCUMENT_LINK,
+                                  AttachmentTypeEnum.DOCUMENT_EMBEDDED);
                 AttachmentsRow[] rows = (AttachmentsRow[]) cdoc.Attachments.Select(fiter);
                 if (rows != null && rows.Length > 0) {
                     embedded = true;
@@ -933,7 +932,7 @@ namespace SelraNia.Common.ClientDataSets {
 
         public DataRow[] GetEmbeddedAttachments(bool inheritedAlso) {
             string filter = string.Format("{0}={1}", Attachments.AttachTypeColumn.ColumnName,
-                                          (int) AttachmentTypeEnum.EmbeddedDoc);
+                                          (int) AttachmentTypeEnum.DOCUMENT_EMBEDDED);
             if (!inheritedAlso) {
                 // Inherited embedded attachments carry no binary data, so they are left out unless
                 // requested.
@@ -950,7 +949,7 @@ namespace SelraNia.Common.ClientDataSets {
 
         public System.Data.DataRow[] GetDocumentLinkAttachments() {
             string filter = string.Format("{0}={1}", Attachments.AttachTypeColumn.ColumnName,
-                                          (int)AttachmentTypeEnum.Doc);
+                                          (int)AttachmentTypeEnum.DOCUMENT_LINK);
             return Attachments.Select(filter);
         }
 

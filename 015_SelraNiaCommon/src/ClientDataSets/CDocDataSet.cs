@@ -81,13 +81,13 @@ namespace SelraNia.Common.ClientDataSets
                 {
                     return false;
                 }
-                bool draftOrDeleted = (PrimaryDoc.Status == (int)DocStatusEnum.DRAFT ||
-                                        PrimaryDoc.Status == (int)DocStatusEnum.DELETED ||
-                                        PrimaryDoc.Status == (int)DocStatusEnum.SAVED);
+                bool draftOrDeleted = (PrimaryDoc.Status == (int)StatusEnum.Draft ||
+                                        PrimaryDoc.Status == (int)StatusEnum.Discarded ||
+                                        PrimaryDoc.Status == (int)StatusEnum.Saved);
                 // A deleted item that has already been saved on the server (positive DocID) counts
                 // as a draft only when it is a quick doc. This check must come before the general
                 // rule below, which would otherwise treat every deleted item as a draft.
-                if (PrimaryDoc.Status == (int)DocStatusEnum.DELETED && PrimaryDoc.DocID > 0 && !IsQuickDoc())
+                if (PrimaryDoc.Status == (int)StatusEnum.Discarded && PrimaryDoc.DocID > 0 && !IsQuickDoc())
                 {
                     return false;
                 }
@@ -105,7 +105,7 @@ namespace SelraNia.Common.ClientDataSets
             get
             {
                 bool result = false;
-                if (PrimaryDoc != null && PrimaryDoc.DocType == (int)DocTypeEnum.DOC)
+                if (PrimaryDoc != null && PrimaryDoc.DocType == (int)DocTypeEnum.Meeting)
                 {
                     result = true;
                 }
@@ -266,7 +266,7 @@ namespace SelraNia.Common.ClientDataSets
                     CommonSessionInfo session = CommonSessionInfo.GetThreadSession();
                     if (session != null)
                     {
-                        return Activities.Select(string.Format("ActivityType = {0} and CreatedBy = {1}", (int)ActivityTypeEnum.COMMENT, session.AccountID)).Length;
+                        return Activities.Select(string.Format("ActivityType = {0} and CreatedBy = {1}", (int)ActivityTypeEnum.User, session.AccountID)).Length;
                     }
 
                     return -1;

@@ -133,7 +133,7 @@ namespace SelraNia.Common.DocFactory
                 sourceDocRow = SourceDoc.CustomFields.FindByDocIDFieldIDPrincipalID(SourceDoc.PrimaryDoc.DocID, rowToAdd.FieldID, 0);
             }
             bool fieldIsPerDoc = false; // configuring the type to be added relative to the usage of the field
-            if (rowToAdd.FieldUsage == (int)FieldUsageEnum.DOCUMENT || rowToAdd.FieldUsage == (int)FieldUsageEnum.READONLYDOCUMENT)
+            if (rowToAdd.FieldUsage == (int)FieldUsageEnum.CREATOR_AND_RECIPIENTS || rowToAdd.FieldUsage == (int)FieldUsageEnum.CREATOR_ONLY)
             {
                 fieldIsPerDoc = true;
             }

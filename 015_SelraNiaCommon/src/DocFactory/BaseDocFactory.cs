@@ -39,10 +39,10 @@ namespace SelraNia.Common.DocFactory
 			switch (docType)
 			{
 				case DocTypeEnum.Task:
-					dsDoc.PrimaryDoc.Status = (int)DocTaskStatusEnum.DOC_STATUS_READ;
+					dsDoc.PrimaryDoc.Status = (int)StatusEnum.Read;
 					break;
 				case DocTypeEnum.Meeting:
-					dsDoc.PrimaryDoc.Status = (int)DocMeetingStatusEnum.DOC_STATUS_READ;
+					dsDoc.PrimaryDoc.Status = (int)StatusEnum.Read;
 					break;
 				default:
 					break;

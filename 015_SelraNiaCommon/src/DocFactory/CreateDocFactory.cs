@@ -1,6 +1,5 @@
 using System;
 using SelraNia.Common.ClientDataSets;
-using SelraNia.Common.Bll;
 using SelraNia.Common.Types;
 using SelraNia.Common.Logging;
 
@@ -41,7 +40,7 @@ namespace SelraNia.Common.DocFactory
             dr.Subject = string.Empty; ;
             dr.DescriptionText = string.Empty;
             dr.DescriptionHTML = string.Empty;
-            dr.Priority = (int)DocPriorityEnum.DOC_PRIORITY_NORMAL;
+            dr.Priority = (int)PriorityEnum.Normal;
             dr.DelegatePrivacy = 0; // for backwards compatibility
             dr.IsPrimary = true;
             dr.NotifyModified = dr.NotifyClosed = dr.NotifyClosedByRecipients = true;
@@ -52,7 +51,7 @@ namespace SelraNia.Common.DocFactory
             dr.CcCanModifyCc = true;
             dr.OwnerCanReject = DocFactoryActionsInterface.DefaultTaskOwnerCanReject(userID);
             dr.RequireResponseOnComplete = (template == null ? false : template.Template[0].RequireResponseOnComplete);
-            dr.Priority = (int)DocPriorityEnum.DOC_PRIORITY_NORMAL;
+            dr.Priority = (int)PriorityEnum.Normal;
             dr.TStamp = 0;
 
             return dr;
@@ -88,7 +87,7 @@ namespace SelraNia.Common.DocFactory
                 inheritPropertiesFromParent,
                 DateTime.Now,
                 parentDoc.Docs[0].DocType,
-                SelraNia.Common.Helpers.GuidHelper.CreateReference());
+                SelraNia.Common.GuidHelper.CreateReference());
 
             if (!inheritPropertiesFromParent) return;
 

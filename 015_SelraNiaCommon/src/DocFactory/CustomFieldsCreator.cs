@@ -111,7 +111,7 @@ namespace SelraNia.Common.DocFactory
         {
             // Document-usage fields share one row per document under principal 0, and every other
             // usage gets a row for the context user.
-            return (field.Usage == (int)FieldUsageEnum.DOCUMENT || field.Usage == (int)FieldUsageEnum.READONLYDOCUMENT) ? 0 : userID;
+            return (field.Usage == (int)FieldUsageEnum.CREATOR_AND_RECIPIENTS || field.Usage == (int)FieldUsageEnum.CREATOR_ONLY) ? 0 : userID;
         }
 
         private static bool ShouldAddField(long userID, CTemplateDataset.FieldsRow field, CDocDataSet doc)

@@ -244,7 +244,7 @@ namespace SelraNia.Common.DocFactory
                 CDocDataSet.RightsRow drRight = dsCopy.Rights[iCount];
 
                 if (drRight.RowState != System.Data.DataRowState.Deleted
-                    && drRight.Right == (int)DocRightsEnum.AUTHOR
+                    && drRight.Right == (int)DocRightsEnum.ADMINISTRATOR
                     && drRight.PrincipalID != userID)
                 {
                     if (!isSubItem || drRight.PrincipalID != dsCopy.PrimaryDoc.FromUser)
@@ -257,7 +257,7 @@ namespace SelraNia.Common.DocFactory
             DeleteRightsRows(dsCopy, rowsForDeletion);
 
             // Assert if user has Rights
-            CDocDataSet.RightsRow drUserRight = dsCopy.Rights.FindByPrincipalIDRight(userID, (int)DocRightsEnum.AUTHOR);
+            CDocDataSet.RightsRow drUserRight = dsCopy.Rights.FindByPrincipalIDRight(userID, (int)DocRightsEnum.ADMINISTRATOR);
             // If not, set user has Administrator on the CDoc
             if (drUserRight == null)
             {
@@ -353,11 +353,11 @@ namespace SelraNia.Common.DocFactory
             // row gets -1.
             switch (dsCopyDoc.PrimaryDoc.DocType)
             {
-                case (int)DocTypeEnum.TASK:
-                    userStatus = (int)UserStatusEnum.ACTIVE;
+                case (int)DocTypeEnum.Task:
+                    userStatus = (int)StatusEnum.Active;
                     break;
-                case (int)DocTypeEnum.NOTE:
-                    userStatus = (int)UserStatusEnum.READ;
+                case (int)DocTypeEnum.Decision:
+                    userStatus = (int)StatusEnum.Read;
                     break;
             }
 

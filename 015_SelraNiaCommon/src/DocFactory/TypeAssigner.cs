@@ -2,7 +2,6 @@ using System.Collections.Generic;
 
 using SelraNia.Common.API;
 using SelraNia.Common.ClientDataSets;
-using SelraNia.Common.Entities.Atalho;
 
 namespace SelraNia.Common.DocFactory
 {
@@ -74,7 +73,7 @@ namespace SelraNia.Common.DocFactory
                 // collected and deleted after the loop.
                 foreach (CDocDataSet.CustomFieldsRow fieldRow in docToAssignTypeTo.CustomFields)
                 {
-                    if ((fieldRow.FieldUsage == (int)CField.FieldUsage.READ_WRITE) || (fieldRow.FieldUsage == (int)CField.FieldUsage.READ_ONLY))
+                    if ((fieldRow.FieldUsage == (int)Types.FieldUsageEnum.CREATOR_AND_RECIPIENTS) || (fieldRow.FieldUsage == (int)Types.FieldUsageEnum.CREATOR_ONLY))
                     {
                         //change the docID to the to the main sub doc of the type that was assigned
                         if (fieldRow.DocID == originalDoc.Docs[0].DocID)

@@ -17,7 +17,6 @@ using SelraNia.Common.API;
 using SelraNia.Common.Config;
 using SelraNia.Common.Logging;
 using System.Data;
-using SelraNia.Common.QuickDocEditor;
 using SelraNia.Common.Types;
 using NEnumHelper = SelraNia.Shared.Resources.Enums;
 
@@ -372,7 +371,7 @@ namespace SelraNia.Common.DocPreview
 								copy.Activities.Columns.Add("RichPlainDescription", typeof(string));
 								foreach (var act in copy.Activities)
 								{
-										if (act.ActivityType == (short)ActivityType.Comment)
+										if (act.ActivityType == (short)ActivityTypeEnum.User)
 										{
 												if (string.IsNullOrEmpty(act.RichDescription))
 												{
@@ -756,7 +755,7 @@ namespace SelraNia.Common.DocPreview
 										{
 												if (template.Duration > 0)
 												{
-														useDateTimeIsSeleced = template.Duration == (int)ActivityPeriod.CustomDateTime;
+														useDateTimeIsSeleced = template.Duration == (int)DurationType.DateTime;
 												}
 										}
 								}
@@ -780,7 +779,7 @@ namespace SelraNia.Common.DocPreview
 
 								// Subitems are taken oldest first and capped at TopSubItems; rows
 								// of other types besides the primary are dropped.
-								CDocDataSet.DocsRow[] subDocs = (CDocDataSet.DocsRow[])doc.Docs.Select(string.Format("DocType = {0}", (int)DocumentType.SubItem), "CreatedOn ASC");
+								CDocDataSet.DocsRow[] subDocs = (CDocDataSet.DocsRow[])doc.Docs.Select(string.Format("DocType = {0}", (int)DocTypeEnum.Task), "CreatedOn ASC");
 
 								if (subDocs != null && subDocs.Length > 0)
 								{

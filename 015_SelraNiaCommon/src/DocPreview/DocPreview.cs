@@ -11,7 +11,7 @@ using System.Xml.Xsl;
 using SelraNia.Common.ClientDataSets;
 using SelraNia.Common.Helpers;
 using SelraNia.Common.Logging;
-using SelraNia.Common.Logging.Log;
+using static SelraNia.Common.Logging.Log;
 using SelraNia.Common.ReportService;
 using SelraNia.Common.Utilities;
 using SelraNia.Common.LocalDatabase;

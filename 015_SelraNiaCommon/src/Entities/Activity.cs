@@ -9,16 +9,17 @@ using System.Text;
 using System.Web;
 using SelraNia.Common.API;
 using SelraNia.Common.Config;
-using SelraNia.Common.EntityUpdate;
 using SelraNia.Common.Helpers;
 using SelraNia.Common.Types;
 using SelraNia.Common.Utilities;
-using SelraNia.Common.XML;
 using SelraNia.Shared.Resources;
 using SelraNia.Shared.Resources.Enums;
 using SelraNia.Shared.Resources.Lists;
 using ActivityTypeEnum = SelraNia.Common.Types.ActivityTypeEnum;
+using AttachmentTypeEnum = SelraNia.Common.Types.AttachmentTypeEnum;
+using FieldDataTypeEnum = SelraNia.Common.Types.FieldDataTypeEnum;
 using ActivityTypeResources = SelraNia.Shared.Resources.Enums.ActivityTypeEnum;
+using PriorityEnum = SelraNia.Shared.Resources.Enums.PriorityEnum;
 using Log=SelraNia.Common.Logging.Log;
 namespace SelraNia.Common.Entities
 {

@@ -91,7 +91,7 @@ namespace SelraNia.Common.Entities
 			{
 				// Compares the current account with the creator, so a delegate who added the
 				// attachment for someone else cannot delete it.
-				return base.Entity.AccountID == CreatedBy; 
+				return Entity.AccountID == CreatedBy; 
 			}
 		}
 
@@ -99,7 +99,7 @@ namespace SelraNia.Common.Entities
 		{
 			get
 			{
-				return v6BusinessLogicEveryoneCanEdit || base.Entity.AccountID == CreatedBy;
+				return v6BusinessLogicEveryoneCanEdit || Entity.AccountID == CreatedBy;
 			}
 		}
 

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Data;
 
 using SelraNia.Common.API;
-using SelraNia.Common.Config.GlobalSettings.Logic;
+using SelraNia.Common.Config;
 using SelraNia.Common.DataSets;
 using SelraNia.Common.Logging;
 using SelraNia.Common.StateMachines;
@@ -588,7 +588,7 @@ namespace SelraNia.Common.Entities
             [System.Diagnostics.DebuggerNonUserCode]
             get
             {
-                return DocLogic.HasImplicitRight(this.EntityID, Entity.AccountID);
+                return GlobalSettings.Logic.DocLogic.HasImplicitRight(this.EntityID, Entity.AccountID);
             }
         }
 
@@ -597,7 +597,7 @@ namespace SelraNia.Common.Entities
             [System.Diagnostics.DebuggerNonUserCode]
             get
             {
-                return SearchLogic.IsCrossDataSearchResult(Entity.AccountID, this.EntityID);
+                return GlobalSettings.Logic.SearchLogic.IsCrossDataSearchResult(Entity.AccountID, this.EntityID);
             }
         }
 
@@ -1100,7 +1100,7 @@ namespace SelraNia.Common.Entities
                         if (this.subItems == null)
                         {
                             ICollection<ItemBriefInfo> items
-                                                        = DocLogic.GetItemsBreifInfo(this.ChildDocIDs);
+                                                        = GlobalSettings.Logic.DocLogic.GetItemsBreifInfo(this.ChildDocIDs);
                              this.subItems
                                                         = OrderSubItems(this, items);
                         }
@@ -2062,7 +2062,7 @@ namespace SelraNia.Common.Entities
 
         private bool GetHasCreatorAdminRight()
         {
-            return SettingsLogic.Read(SettingsKey.HasCreatorAdminRight, false);
+            return GlobalSettings.Logic.SettingsLogic.Read(SettingsKey.HasCreatorAdminRight, false);
         }
         #endregion
 

@@ -8,9 +8,7 @@ using System.Linq;
 using System.Threading;
 using SelraNia.Common.API;
 using SelraNia.Common.DataSets;
-using SelraNia.Common.Config.GlobalSettings;
-using SelraNia.Common.Config.GlobalSettings.Data;
-using SelraNia.Common.Config.GlobalSettings.Logic;
+using SelraNia.Common.Config;
 using SelraNia.Common.Helpers;
 using SelraNia.Common.Types;
 using SelraNia.Shared.Resources;
@@ -205,7 +203,7 @@ namespace SelraNia.Common.Entities
                 {
                     return row[colPrincipalName] != DBNull.Value ? (string)row[colPrincipalName] : null;
                 }
-                return SettingsLogic.Read<string>(SettingsKey.SystemName);
+                return GlobalSettings.Logic.SettingsLogic.Read<string>(SettingsKey.SystemName);
             }
             [DebuggerNonUserCode]
             set { row[colPrincipalName] = value; }
@@ -287,7 +285,7 @@ namespace SelraNia.Common.Entities
             get
 			{
 				// Each read queries again and builds a new list; nothing is cached.
-				var data = PrincipalLogic.GetFolders(EntityID);
+				var data = GlobalSettings.Logic.PrincipalLogic.GetFolders(EntityID);
 				return FolderCache.GetFolders(data);
 			}
 		}
@@ -297,7 +295,7 @@ namespace SelraNia.Common.Entities
             [DebuggerNonUserCode]
             get
             {
-                var ds = UserLogic.GetDelegates(EntityID);
+                var ds = GlobalSettings.Logic.UserLogic.GetDelegates(EntityID);
                 return PrincipalCache.GetPrincipals(ds);
             }
         }
@@ -319,7 +317,7 @@ namespace SelraNia.Common.Entities
 							// settings and no email child rows.
 							if (EntityID == 0)
 							{
-								mailbox.Add(SettingsLogic.Read<string>(SettingsKey.SystemEmail));
+								mailbox.Add(GlobalSettings.Logic.SettingsLogic.Read<string>(SettingsKey.SystemEmail));
 							}
 							else
 							{
@@ -719,7 +717,7 @@ namespace SelraNia.Common.Entities
             get
             {
                 // CAREFUL: if doing additional logic here, then remember to change Entity.CanImpersonate()
-                return PrincipalLogic.CanImpersonate(this.entityID);
+                return GlobalSettings.Logic.PrincipalLogic.CanImpersonate(this.entityID);
             }
         }
 	    #endregion // Getter Accessors for inheritable properties
@@ -949,7 +947,7 @@ namespace SelraNia.Common.Entities
 
         public long[] GetContainingGroups(bool alsoNested, bool forceRequery)
         {
-            return PrincipalLogic.GetContainingGroups(this.EntityID, alsoNested, forceRequery);
+            return GlobalSettings.Logic.PrincipalLogic.GetContainingGroups(this.EntityID, alsoNested, forceRequery);
         }
         #endregion Containing Groups
 

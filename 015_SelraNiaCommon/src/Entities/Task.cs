@@ -4,7 +4,6 @@ using System.Diagnostics;
 
 using SelraNia.Common.Config;
 using SelraNia.Common.Logging;
-using SelraNia.Common.Parsing;
 using SelraNia.Common.StateMachines;
 using SelraNia.Common.Types;
 

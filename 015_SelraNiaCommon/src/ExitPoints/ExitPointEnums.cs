@@ -7,7 +7,8 @@ namespace SelraNia.Common.ExitPoints
     {
         Accepted = 0,
         Canceled = 1,
-        Modified = 2
+        Modified = 2,
+        Unhandled = 3
     }
 
     public enum ExitPointSource

@@ -5,7 +5,7 @@ using System.IO;
 using System.Xml;
 
 using SelraNia.Common.API;
-using SelraNia.Common.Config.GlobalSettings.Logic;
+using SelraNia.Common.Config;
 
 namespace SelraNia.Common.ExitPoints
 {
@@ -132,7 +132,7 @@ namespace SelraNia.Common.ExitPoints
 
         private string BuildConfigurationPath(string fileName)
         {
-            string baseDirectory = SettingsLogic.Read<string>(SettingsKey.BaseDirectory);
+            string baseDirectory = GlobalSettings.Logic.SettingsLogic.Read<string>(SettingsKey.BaseDirectory);
             return Path.Combine(baseDirectory, fileName);
         }
 

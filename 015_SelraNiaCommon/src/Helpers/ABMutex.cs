@@ -1,4 +1,3 @@
-using SelraNia.Common.Exceptions;
 using SelraNia.Common.Logging;
 
 namespace SelraNia.Common.Helpers

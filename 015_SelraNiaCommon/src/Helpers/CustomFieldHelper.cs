@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using SelraNia.Common.DataSets;
 using SelraNia.Common.Entities;
-using SelraNia.Common.Data;
 using SelraNia.Common.Logging;
 using SelraNia.Common.Types;
 using SelraNia.Common.Utilities;

@@ -6,10 +6,8 @@ using System.Text;
 using System.Xml;
 using System.Collections.Generic;
 using SelraNia.Common.ClientDataSets;
-using SelraNia.Common.Data;
 using SelraNia.Common.Entities;
 using SelraNia.Common.Logging;
-using SelraNia.Common.Logging.Log4Net;
 using SelraNia.Common.Types;
 using SelraNia.Common.Utilities;
 

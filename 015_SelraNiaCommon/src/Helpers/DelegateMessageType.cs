@@ -9,6 +9,8 @@ namespace SelraNia.Common.Helpers
     {
         Added,
         Removed,
-        SetShared
+        SetShared,
+        AddDelegate = Added,
+        RemoveDelegate = Removed
     }
 }

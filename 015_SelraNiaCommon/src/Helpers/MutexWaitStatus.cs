@@ -1,6 +1,5 @@
 using SelraNia.Common.Helpers;
 using SelraNia.Common.Logging;
-using SelraNia.Common.Exceptions;
 
 namespace SelraNia.Common.Helpers
 {

@@ -1,4 +1,4 @@
-using SelraNia.Common.Config.GlobalSettings.Logic;
+using SelraNia.Common.Config;
 using SelraNia.Common.Logging;
 using System;
 using System.Collections.Generic;
@@ -235,7 +235,7 @@ namespace SelraNia.Common.Helpers
       public static string GetWebAccessUrl()
       {
          // Reads the SelraNiaToday key even though the error text names 'SiteUrl'.
-         string url = SettingsLogic.Read<string>(SettingsKey.SelraNiaToday);
+         string url = GlobalSettings.Logic.SettingsLogic.Read<string>(SettingsKey.SelraNiaToday);
          if (string.IsNullOrEmpty(url))
          {
             throw new Exception("Settings key 'SiteUrl' is not configured in ABSettings table or ABSetting.xml");
@@ -259,11 +259,11 @@ namespace SelraNia.Common.Helpers
          {
             // When integration is on, the integration link is returned as stored, with no trailing
             // slash added and no check for an empty value.
-            bool ramdorIntegration = SettingsLogic.Read(SettingsKey.RamdorIntegration,
+            bool ramdorIntegration = GlobalSettings.Logic.SettingsLogic.Read(SettingsKey.RamdorIntegration,
                                                         false);
             if (ramdorIntegration)
             {
-               return SettingsLogic.Read(SettingsKey.RamdorLink, "");
+               return GlobalSettings.Logic.SettingsLogic.Read(SettingsKey.RamdorLink, "");
             }
          }
          catch (Exception ex)
@@ -273,7 +273,7 @@ namespace SelraNia.Common.Helpers
             Log.GetLog().Error("Cant read ramdor integration!!!", ex);
          }
 
-         url = SettingsLogic.Read<string>(SettingsKey.WebUrlCustom);
+         url = GlobalSettings.Logic.SettingsLogic.Read<string>(SettingsKey.WebUrlCustom);
          if (string.IsNullOrEmpty(url))
          {
             throw new Exception("Settings key 'WebUrlCustom' is not configured in ABSettings table or ABSetting.xml");
@@ -282,7 +282,7 @@ namespace SelraNia.Common.Helpers
          {
             url += "/";
          }
-         string webAccessPage = SettingsLogic.Read<string>(SettingsKey.WebAccessURL);
+         string webAccessPage = GlobalSettings.Logic.SettingsLogic.Read<string>(SettingsKey.WebAccessURL);
          // The web access page name is appended after the slash; a null or empty page name leaves
          // just the base URL with its slash.
          url += webAccessPage;

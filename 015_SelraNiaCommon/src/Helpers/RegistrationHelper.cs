@@ -4,7 +4,6 @@ using System.Reflection;
 using System.Runtime.InteropServices;
 using Microsoft.Win32;
 using SelraNia.Common.Logging;
-using SelraNia.Common.Utilities.Reflection;
 
 namespace SelraNia.Common.Helpers
 {

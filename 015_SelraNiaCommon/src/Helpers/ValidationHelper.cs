@@ -1,7 +1,7 @@
 using System;
 using SelraNia.Common.Helpers;
 using SelraNia.Common.Entities;
-using SelraNia.Common.Config.GlobalSettings.Logic;
+using SelraNia.Common.Config;
 using SelraNia.Common.API;
 
 using System.Collections.Generic;
@@ -58,7 +58,7 @@ namespace SelraNia.Common.Helpers
             bool UseDateTime = false;
             try
             {
-                UseDateTime = SettingsLogic.Read<bool>(SettingsKey.UseDateTime);
+                UseDateTime = GlobalSettings.Logic.SettingsLogic.Read<bool>(SettingsKey.UseDateTime);
             }
             catch (Exception)
             {

@@ -8,7 +8,7 @@ namespace SelraNia.Common.LocalDatabase
 {
     using SelraNia.Common.Logging;
     using SelraNia.Common.Utilities;
-    using SelraNia.Common.Config.GlobalSettings.Logic;
+    using SelraNia.Common.Config;
     using SelraNia.Common.API;
 
     /// <summary>
@@ -438,7 +438,7 @@ namespace SelraNia.Common.LocalDatabase
         {
             try
             {
-                string alternateLocation = _alternateLock == string.Empty ? SettingsLogic.Read<string>(SettingsKey.LocalDatabaseHome) : _alternateLock;
+                string alternateLocation = _alternateLock == string.Empty ? GlobalSettings.Logic.SettingsLogic.Read<string>(SettingsKey.LocalDatabaseHome) : _alternateLock;
                 if (string.IsNullOrEmpty(alternateLocation) == false)
                 {
                     alternateLocation = Environment.ExpandEnvironmentVariables(alternateLocation);

@@ -9,20 +9,8 @@ using SelraNia.Common.LocalDatabase.Adapters;
 
 namespace SelraNia.Common.LocalDatabase
 {
-    using SelraNia.Common.Config.GlobalSettings.Logic;
+    using SelraNia.Common.Config;
     using SelraNia.Common.API;
-
-    public interface IUsersStorage
-    {
-        void ClearDataWithFallback(out bool fileDeleted);
-        int DeleteAll<T>() where T : ABUserEntity;
-        void DeleteAndCreate();
-        long Count();
-
-        int Add<T>(T data) where T : ABUserEntity;
-        T Get<T>(string email) where T : ABUserEntity, new();
-        List<T> GetAll<T>() where T : ABUserEntity, new();
-    }
 
     /// <summary>
     /// A single process-wide instance that works against LocalUserDB.
@@ -73,7 +61,7 @@ namespace SelraNia.Common.LocalDatabase
         public List<T> ResolveUser<T>(string resolve, bool regularOrAll) where T : ABUserEntity
         {
             // At most this many rows are returned; zero or a negative value means no limit.
-            int maxResolve = SettingsLogic.Read<int>(SettingsKey.MaxUsersResolve, 100);
+            int maxResolve = GlobalSettings.Logic.SettingsLogic.Read<int>(SettingsKey.MaxUsersResolve, 100);
             List<T> users = new List<T>();
             string comanndText = "SELECT UserName, Email, UserID, Type, Job, Department, IsGroup" +
                 " FROM usersCache" +
@@ -119,7 +107,7 @@ namespace SelraNia.Common.LocalDatabase
 
         public List<T> ResolveUserByIDs<T>(string CommaSeperatedIDs) where T : ABUserEntity
         {
-            int maxResolve = SettingsLogic.Read<int>(SettingsKey.MaxUsersResolve, 100);
+            int maxResolve = GlobalSettings.Logic.SettingsLogic.Read<int>(SettingsKey.MaxUsersResolve, 100);
             List<T> users = new List<T>();
             string comanndText = "SELECT UserName, Email, UserID, Type, Job, Department, IsGroup" +
                 " FROM usersCache" +

@@ -1,10 +1,7 @@
 using System;
 using SelraNia.Common.DataSets;
-using SelraNia.Common.Configuration;
 using SelraNia.Common.AccessControl;
-using SelraNia.Common.Exceptions;
 using SelraNia.Common.ClientDataSets;
-using SelraNia.Common.Api;
 using SelraNia.Common.Helpers;
 
 namespace SelraNia.Common.Logging

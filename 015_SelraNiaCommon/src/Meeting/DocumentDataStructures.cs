@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Text;
 using System.Data;
-using SelraNia.Common.DataBase;
 using System.IO;
 using System.Xml;
 using System.Diagnostics;
@@ -15,11 +14,8 @@ using System.Xml.Serialization;
 using System.Xml.Schema;
 using SelraNia.Common.Utilities;
 using SelraNia.Common.Logging;
-using SelraNia.Common.CoreProxies;
 using SelraNia.Common.Helpers;
 using SelraNia.Common.Types;
-using SelraNia.Common.ClientDataSets.CDocDataSetTableAdapters;
-using SelraNia.Common.Utilities.Location;
 
 namespace SelraNia.Common.Meeting
 {

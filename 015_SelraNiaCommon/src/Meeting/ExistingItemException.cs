@@ -1,8 +1,6 @@
 using System;
 
 using SelraNia.Common.Logging;
-using SelraNia.Common.CoreProxies;
-using SelraNia.Common.DataBase;
 
 namespace SelraNia.Common.Meeting
 {

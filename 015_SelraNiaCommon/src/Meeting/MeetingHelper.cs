@@ -89,9 +89,9 @@ namespace SelraNia.Common.Meeting
             // An existing highlight or highlight link row is reused, so the document keeps at most
             // one such row written through here.
             CDocDataSet.AttachmentsRow[] attachments = (CDocDataSet.AttachmentsRow[])doc.Attachments.Select(
-                doc.Attachments.AttachTypeColumn.ColumnName + " = " + (int)CDocDataSet.AttachmentType.Highlight + 
+                doc.Attachments.AttachTypeColumn.ColumnName + " = " + (int)AttachmentTypeEnum.DOCUMENT_EMBEDDED + 
                 " OR " +
-                doc.Attachments.AttachTypeColumn.ColumnName + " = " + (int)CDocDataSet.AttachmentType.HighlightLink);
+                doc.Attachments.AttachTypeColumn.ColumnName + " = " + (int)AttachmentTypeEnum.DOCUMENT_LINK);
 
             if (attachments.Length == 0)
             {
@@ -103,7 +103,7 @@ namespace SelraNia.Common.Meeting
             }
 
             // A null attachment turns the row into a link with no binary data.
-            attachmentRow.AttachType = (attachment == null) ? (int)CDocDataSet.AttachmentType.HighlightLink : (int)CDocDataSet.AttachmentType.Highlight;
+            attachmentRow.AttachType = (attachment == null) ? (int)AttachmentTypeEnum.DOCUMENT_LINK : (int)AttachmentTypeEnum.DOCUMENT_EMBEDDED;
             attachmentRow.AttachedBy = userID;
             attachmentRow.AttachedByDelegate = delegateID;
 			attachmentRow.Notes = string.Empty;

@@ -116,7 +116,7 @@ namespace SelraNia.Common.Meeting
             {
                 // Rows of type Document are excluded from the match, so only sub-item rows count
                 // as an existing child.
-                if ( existingChild.RowState != DataRowState.Deleted && existingChild.DocType != (int)SelraNia.Common.Entities.DocType.Document && existingChild.Reference == subItem.PrimaryDoc.Reference )
+                if ( existingChild.RowState != DataRowState.Deleted && existingChild.DocType != (int)SelraNia.Common.Types.DocTypeEnum.Meeting && existingChild.Reference == subItem.PrimaryDoc.Reference )
                 {
                     isAlreadyChild = true;
                     break;
@@ -145,7 +145,7 @@ namespace SelraNia.Common.Meeting
             {
                 if ( parent.RowState == DataRowState.Deleted )
                     continue;
-                if ( parent.DocType == (int)SelraNia.Common.Entities.DocType.Document )
+                if ( parent.DocType == (int)SelraNia.Common.Types.DocTypeEnum.Meeting )
                     parents.Add( string.Format( "({0})", parent.ParentID ) ); // (PARENT)
                 else
                     parents.Add( parent.ParentID.ToString() );

@@ -54,4 +54,11 @@ namespace SelraNia.Common.MenuBuilder
             get; set;
         }
     }
+
+    /// <summary>
+    /// A leaf entry, which has no sub-entries.
+    /// </summary>
+    public interface IMenuItem : IMenuEntry
+    {
+    }
 }

@@ -1,6 +1,5 @@
 using Types = SelraNia.Common.Types;
 
-using ReportCulture = SelraNia.Shared.Resources.Messages.Reports;
 
 namespace SelraNia.Common.ReportService
 {

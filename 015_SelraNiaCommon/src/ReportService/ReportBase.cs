@@ -8,20 +8,21 @@ using System.Reflection;
 using System.Text;
 using System.Xml;
 using System.Xml.Xsl;
-using SelraNia.Common.Api;
 using SelraNia.Common.API;
 using SelraNia.Common.ClientDataSets;
-using SelraNia.Common.Config.GlobalSettings.Logic;
+using SelraNia.Common.Config;
 using SelraNia.Common.DocPreview;
 using SelraNia.Common.Entities;
 using SelraNia.Common.Logging;
-using SelraNia.Common.Transaction;
 using SelraNia.Common.Types;
 using SelraNia.Common.Utilities;
 using SelraNia.Shared.Resources;
 using Microsoft.Xml.XQuery;
 using System.Xml.XPath;
 using SelraNia.Shared.Resources.Enums;
+using ActivityTypeEnum = SelraNia.Common.Types.ActivityTypeEnum;
+using FieldDataTypeEnum = SelraNia.Common.Types.FieldDataTypeEnum;
+using StatusEnum = SelraNia.Shared.Resources.Enums.StatusEnum;
 
 namespace SelraNia.Common.ReportService
 {
@@ -106,9 +107,9 @@ namespace SelraNia.Common.ReportService
 			this.saved = false;
 			this.disposed = false;
 
-			this.logo1 = SettingsLogic.Read<string>(SettingsKey.ReportLogo1);
-			this.logo2 = SettingsLogic.Read<string>(SettingsKey.ReportLogo2);
-			this.maxDescriptionSize = SettingsLogic.Read<int>(SettingsKey.MaxDescriptionSize);
+			this.logo1 = GlobalSettings.Logic.SettingsLogic.Read<string>(SettingsKey.ReportLogo1);
+			this.logo2 = GlobalSettings.Logic.SettingsLogic.Read<string>(SettingsKey.ReportLogo2);
+			this.maxDescriptionSize = GlobalSettings.Logic.SettingsLogic.Read<int>(SettingsKey.MaxDescriptionSize);
 			// Viewless reports keep newlines in descriptions as they are; every other layout gets
 			// them replaced with "<br />" in FormatValue.
 			this.htmlLineBreak = !(this is ViewlessReport);
@@ -823,7 +824,7 @@ namespace SelraNia.Common.ReportService
 			// or if it is one of the known date elements. If it does not parse, it falls through
 			// and is formatted as a plain value.
 			if (XsltTools.DateTimeRegex.IsMatch(navigator.Value)
-				|| ((int)FieldDataType.DateTime).ToString().Equals(ReportHelper.ExtractFieldDataType(navigator))
+				|| ((int)FieldDataTypeEnum.DATE).ToString().Equals(ReportHelper.ExtractFieldDataType(navigator))
 				|| navigator.Name.Equals("DueDate")
 				|| navigator.Name.Equals("StartDate")
 				|| navigator.Name.Equals("ModifiedOn")
@@ -1016,7 +1017,7 @@ namespace SelraNia.Common.ReportService
 		/// </returns>
 		protected bool IsHtmlColumnsAutoFit()
 		{
-			return SettingsLogic.Read<bool>(SettingsKey.HtmlColumnsAutoFit);
+			return GlobalSettings.Logic.SettingsLogic.Read<bool>(SettingsKey.HtmlColumnsAutoFit);
 		}
 
 		/// <summary>

@@ -13,6 +13,7 @@ using SelraNia.Common.Utilities;
 using SelraNia.Common.Types;
 using SelraNia.Common.Helpers;
 using SelraNia.Shared.Resources;
+using Lists = SelraNia.Shared.Resources.Lists;
 
 namespace SelraNia.Common.ReportService
 {

@@ -4,6 +4,8 @@ using System.Text;
 using System.Xml;
 using System.Xml.XPath;
 using SelraNia.Shared.Resources;
+using Enums = SelraNia.Shared.Resources.Enums;
+using Lists = SelraNia.Shared.Resources.Lists;
 using SelraNia.Common.ClientDataSets;
 using SelraNia.Common.Entities;
 using SelraNia.Common.Config;
@@ -577,7 +579,7 @@ namespace SelraNia.Common.ReportService
 
             Task t = doc as Task;
             Decision d = doc as Decision;
-            Meeting m = doc as Meeting;
+            Entities.Meeting m = doc as Entities.Meeting;
             bool isMeeting = m != null;
 
             ReportFieldID fieldID = (ReportFieldID)field.FieldID;

@@ -665,7 +665,7 @@ namespace SelraNia.Common.Search
 					// This needs a loaded value row. Text that is not a number falls back to
 					// GetActiveDocs. A number outside the enum is cast through unchanged.
 					if (!int.TryParse(DeletedDocsStateValueRow.Value, out state))
-						state = (int)SearchDeletedDocsStateFieldEnum.GetActiveDocs;
+						state = (int)SearchDeletedDocsStateFieldEnum.Undeleted;
 
 					return (SearchDeletedDocsStateFieldEnum)state;
 				}
@@ -755,7 +755,7 @@ namespace SelraNia.Common.Search
 				{
 					CSearchCriteriasDataSet cri = dataSource as CSearchCriteriasDataSet;
 
-					string selects = cri.Searches.SearchTypeColumn.ColumnName + " = " + ((int)SearchTypeEnum.SimpleSearch).ToString();
+					string selects = cri.Searches.SearchTypeColumn.ColumnName + " = " + ((int)SearchType.Regular).ToString();
 					CSearchCriteriasDataSet.SearchesRow[] rows = cri.Searches.Select(selects) as CSearchCriteriasDataSet.SearchesRow[];
 					if (rows.Length != 0)
 						res = true;
@@ -806,7 +806,7 @@ namespace SelraNia.Common.Search
 
 				if (SimpleSearchExists(DataSource))
 				{
-					string selects = DataSource.Searches.SearchTypeColumn.ColumnName + " = " + ((int)SearchTypeEnum.SimpleSearch).ToString();
+					string selects = DataSource.Searches.SearchTypeColumn.ColumnName + " = " + ((int)SearchType.Regular).ToString();
 					CSearchCriteriasDataSet.SearchesRow[] srows = DataSource.Searches.Select(selects) as CSearchCriteriasDataSet.SearchesRow[];
 					// When there are several simple Searches rows, only the first one is used.
 					if (srows.Length != 0)
@@ -880,7 +880,7 @@ namespace SelraNia.Common.Search
 							// value row, the interval. Any other operator keeps the start date
 							// first and, when present, the end date second, in the order
 							// CreateDateCriteria adds them.
-							if (DateComparisonOperator == (int)SearchDateOperatorEnum.Today || DateComparisonOperator == (int)SearchDateOperatorEnum.LastWeek)
+							if (DateComparisonOperator == (int)SearchDateOperatorsEnum.Today || DateComparisonOperator == (int)SearchDateOperatorsEnum.LastWeek)
 							{
 								DateIntervalRow = scdrowsv[0];
 							}
@@ -949,7 +949,7 @@ namespace SelraNia.Common.Search
 				{
 					// A Searches row is created only on demand, so an empty search never adds a
 					// parent row until a criterion is set.
-					SearchRow = DataSource.Searches.AddSearchesRow((int)SearchTypeEnum.SimpleSearch);
+					SearchRow = DataSource.Searches.AddSearchesRow((int)SearchType.Regular);
 				}
 			}
 			#endregion
@@ -1880,7 +1880,7 @@ namespace SelraNia.Common.Search
 					CSearchCriteriasDataSet cri = dataSource as CSearchCriteriasDataSet;
 
 					// Only the first advanced Searches row is used.
-					string selects = cri.Searches.SearchTypeColumn.ColumnName + " = " + ((int)SearchTypeEnum.AdvancedSearch).ToString();
+					string selects = cri.Searches.SearchTypeColumn.ColumnName + " = " + ((int)SearchType.Advanced).ToString();
 					CSearchCriteriasDataSet.SearchesRow[] rows = cri.Searches.Select(selects, string.Empty, DataViewRowState.CurrentRows) as CSearchCriteriasDataSet.SearchesRow[];
 					if (rows.Length != 0)
 						res = true;
@@ -1902,7 +1902,7 @@ namespace SelraNia.Common.Search
 
 				if (AdvancedSearchExists(DataSource))
 				{
-					string selects = DataSource.Searches.SearchTypeColumn.ColumnName + " = " + ((int)SearchTypeEnum.AdvancedSearch).ToString();
+					string selects = DataSource.Searches.SearchTypeColumn.ColumnName + " = " + ((int)SearchType.Advanced).ToString();
 					CSearchCriteriasDataSet.SearchesRow[] srows = DataSource.Searches.Select(selects, string.Empty, DataViewRowState.CurrentRows) as CSearchCriteriasDataSet.SearchesRow[];
 					if (srows.Length != 0)
 						SearchRow = srows[0];
@@ -1918,7 +1918,7 @@ namespace SelraNia.Common.Search
 				{
 					// The parent row is created with the advanced type, which is how
 					// AdvancedSearchExists later finds it.
-					SearchRow = DataSource.Searches.AddSearchesRow((int)SearchTypeEnum.AdvancedSearch);
+					SearchRow = DataSource.Searches.AddSearchesRow((int)SearchType.Advanced);
 				}
 			}
 			#endregion
@@ -2024,7 +2024,7 @@ namespace SelraNia.Common.Search
 				// name.
 				foreach (CSearchCriteriasDataSet.CriteriasRow criteriaRow in this.m_DataSource.Criterias)
 				{
-					string fieldType = ((int)FieldDataTypeEnum.CustomField).ToString();
+					string fieldType = ((int)FieldDataTypeEnum.SEARCH).ToString();
 					if (criteriaRow.FieldType == fieldType)
 						l.Add(criteriaRow.CustomFieldID);
 				}
@@ -2420,7 +2420,7 @@ namespace SelraNia.Common.Search
 			{
 				// Adding the Searches row first lets the new SimpleSearchInformation find it in
 				// InitInformation, so SearchExists is true from the start.
-				SearchCriteriasDataSource.Searches.AddSearchesRow((int)SearchTypeEnum.SimpleSearch);
+				SearchCriteriasDataSource.Searches.AddSearchesRow((int)SearchType.Regular);
 				m_SimpleSearchInfo = new SimpleSearchInformation(SearchCriteriasDataSource);
 			}
 		}
@@ -2434,7 +2434,7 @@ namespace SelraNia.Common.Search
 			{
 				// The row is added before the new info object is built, so its InitInformation
 				// picks the row up as its SearchRow.
-				SearchCriteriasDataSource.Searches.AddSearchesRow((int)SearchTypeEnum.AdvancedSearch);
+				SearchCriteriasDataSource.Searches.AddSearchesRow((int)SearchType.Advanced);
 				m_AdvancedSearchInfo = new AdvancedSearchInformation(SearchCriteriasDataSource);
 			}
 		}

@@ -7,7 +7,7 @@ namespace SelraNia.Common.ServerAvailability
     /// <summary>
     /// Interface decalration for CosntantAvailiablity class
     /// </summary>
-    public interface IClientRequest
+    public partial interface IClientRequest
     {
         /// <summary>
         /// Sets the Client version to the HTTP Web Request.

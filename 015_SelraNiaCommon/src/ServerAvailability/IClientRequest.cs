@@ -3,7 +3,7 @@ namespace SelraNia.Common.ServerAvailability
 	/// <summary>
 	/// Interface for checking the version between server and client.
 	/// </summary>
-	public interface IClientRequest
+	public partial interface IClientRequest
 	{
 		/// <summary>
 		/// True indicates a standalone client.

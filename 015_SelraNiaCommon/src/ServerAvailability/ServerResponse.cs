@@ -1,9 +1,7 @@
 using System;
 
-using SelraNia.Common.Collections;
 using SelraNia.Common.Types;
 using SelraNia.Common.ClientDataSets;
-using SelraNia.Common.Serialization;
 
 using SelraNia.Shared.Resources.Messages;
 

@@ -3,7 +3,7 @@ namespace SelraNia.Common.StateMachines
 	using System;
 	using System.Collections.Generic;
 	using System.Data;
-	using SelraNia.Common.Config.GlobalSettings.Logic;
+	using SelraNia.Common.Config;
 	using SelraNia.Common.Entities;
 	using SelraNia.Shared.StateMachines;
 
@@ -65,7 +65,7 @@ namespace SelraNia.Common.StateMachines
 						}
 						else
 						{
-							DataTable machines = TemplateLogic.GetStateMachine(machineID);
+							DataTable machines = GlobalSettings.Logic.TemplateLogic.GetStateMachine(machineID);
 							if (machines == null || machines.Rows.Count == 0)
 							{
 								// A missing definition throws and nothing is cached, so the next

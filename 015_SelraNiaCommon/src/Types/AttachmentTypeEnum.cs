@@ -6,6 +6,7 @@ namespace SelraNia.Common.Types
     /// </summary>
     public enum AttachmentTypeEnum
     {
+        NONE = 0,
         /// <summary>
         /// -1 sits outside the 1 to 10 range of visible types, so it cannot clash with them.
         /// </summary>

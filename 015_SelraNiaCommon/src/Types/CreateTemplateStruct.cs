@@ -4,6 +4,8 @@ using SelraNia.Common.Logging;
 using SelraNia.Shared.Resources.Messages;
 
 namespace SelraNia.Common.Types {
+    using Validation = SelraNia.Common.Utilities.Validation;
+
     /// <summary>
     /// Used for [CreateTemplate]
     /// </summary>

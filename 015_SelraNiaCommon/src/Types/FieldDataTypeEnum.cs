@@ -6,6 +6,7 @@ namespace SelraNia.Common.Types
     /// </summary>
     public enum FieldDataTypeEnum
     {
+        NONE = 0,
         /// <summary>
         /// Values start at 1; 0 is not a field type.
         /// </summary>
@@ -16,6 +17,14 @@ namespace SelraNia.Common.Types
         LOOKUP = 5,
         MULTILOOKUP= 6,
         USER = 7,
-        SEARCH = 8
+        SEARCH = 8,
+        /// <summary>
+        /// Text fields shown as a link or a phone number, and whole-number fields shown as a
+        /// number or an amount.
+        /// </summary>
+        HYPERLINK = 9,
+        PHONE = 10,
+        NUMBER = 11,
+        CURRENCY = 12
     }
 }

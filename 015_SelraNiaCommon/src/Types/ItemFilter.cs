@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using SelraNia.Common.DataAccess;
 using SelraNia.Common.Utilities;
 using System.Linq.Expressions;
 

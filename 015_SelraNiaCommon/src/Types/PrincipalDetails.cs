@@ -3,8 +3,11 @@ using SelraNia.Common.Config;
 using SelraNia.Common.Logging;
 using SelraNia.Common.Utilities;
 using SelraNia.Shared.Resources;
+using Messages = SelraNia.Shared.Resources.Messages;
 
 namespace SelraNia.Common.Types {
+    using Validation = SelraNia.Common.Utilities.Validation;
+
   /// <summary>
   /// Account details for one principal. DetailsMask records which fields were assigned through Set,
   /// and Validate checks only those fields.

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.Net.Mail;
 using SelraNia.Common.Logging;
-using SelraNia.Common.Mail;
 using SelraNia.Common.Validation;
 
 namespace SelraNia.Common.Types

@@ -5,6 +5,8 @@ using SelraNia.Common.Entities;
 using SelraNia.Common.Logging;
 
 namespace SelraNia.Common.Types {
+    using Validation = SelraNia.Common.Utilities.Validation;
+
     /// <summary>
     /// This struct represents all the details on a certain task.
     /// </summary>

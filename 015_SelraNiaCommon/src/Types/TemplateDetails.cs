@@ -3,9 +3,12 @@ using System.Xml.Serialization;
 using SelraNia.Common.Utilities;
 using SelraNia.Common.Logging;
 using SelraNia.Shared.Resources;
+using Messages = SelraNia.Shared.Resources.Messages;
 
 namespace SelraNia.Common.Types
 {
+    using Validation = SelraNia.Common.Utilities.Validation;
+
     /// <summary>
     /// Holds the fields of a document template; DetailsMask records which fields were assigned
     /// through Set, so Validate checks only those.

@@ -1,11 +1,12 @@
 using System;
 using System.Xml.Serialization;
 using SelraNia.Common.Logging;
-using SelraNia.Common.Util;
 using SelraNia.Common.Utilities;
 
 namespace SelraNia.Common.Types
 {
+    using Validation = SelraNia.Common.Utilities.Validation;
+
     /// <summary>
     /// Keys are built as section, underscore, name, e.g. "AB_General_DateFormat".
     /// </summary>
@@ -52,7 +53,7 @@ namespace SelraNia.Common.Types
         public System.String Language;
         public System.String DateFormat;
 
-        public Generated.AuthenticationType Authentication;
+        public AuthenticationType Authentication;
 
         public ClientType UserClient;
 

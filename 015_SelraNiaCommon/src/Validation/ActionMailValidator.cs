@@ -19,7 +19,7 @@ namespace SelraNia.Common.Validation
             base.Validate(validationErrors, validationWarnings, invalidCustomFields);
 
             // validate "Split To" != 'recepients' when there is only 1 recepient.
-            if ((ValidatedData.PrimaryDoc.DocID < 0 || ValidatedData.PrimaryDoc.Status < (int)StatusTypes.Published)
+            if ((ValidatedData.PrimaryDoc.DocID < 0 || ValidatedData.PrimaryDoc.Status < (int)Types.StatusEnum.InProgress)
                 && ValidatedData.SplitToRecipients == Types.SplitItem.Recipients && CountRecipients() == 1)
             {
                 validationErrors.Add(ValidationError.NoSplitOneRecipient);
@@ -97,7 +97,7 @@ namespace SelraNia.Common.Validation
                 if (rightsRow.RowState != DataRowState.Deleted && rightsRow.Right == (int)CDocDataSet.TORight)
                 {
                     if (rightsRow.UsersRow != null && !(rightsRow.UsersRow.IsPrincipalTypeNull())
-                        && rightsRow.UsersRow.PrincipalType == (int)Types.PrincipalType.Group)
+                        && rightsRow.UsersRow.PrincipalType == (int)Types.PrincipalTypeEnum.GROUP)
                     {
                         counter += 2;
                     }

@@ -156,7 +156,7 @@ namespace SelraNia.Common.Validation
 
             //jump to  first tab if exists page level error in new empty doc
             if (ValidatedData.PrimaryDoc.DocID < 0 
-                || ValidatedData.PrimaryDoc.Status == (int) StatusTypes.Publishing)
+                || ValidatedData.PrimaryDoc.Status == (int) Types.StatusEnum.WaitingToPublish)
             {
                 validateAll = true;
             }
@@ -172,7 +172,7 @@ namespace SelraNia.Common.Validation
             // True if any parent is of type Document.
             foreach (CDocDataSet.DocParentsRow docParentRow in doc.DocParents)
             {
-                if (docParentRow.DocType == (int)CDocDataSet.DocType.Document)
+                if (docParentRow.DocType == (int)Types.DocTypeEnum.Meeting)
                 {
                     return true;
                 }

@@ -16,15 +16,15 @@ namespace SelraNia.Common.Validation
             bool reminderBeforeNow = false;
             base.Validate(validationErrors, validationWarnings, invalidCustomFields);
 
-            if (ValidatedData.PrimaryDoc.Status == (int)StatusTypes.Approved
-                || ValidatedData.PrimaryDoc.Status == (int)StatusTypes.Delegated
-                || ValidatedData.PrimaryDoc.Status == (int)StatusTypes.Completed
-                || ValidatedData.PrimaryDoc.Status == (int)StatusTypes.Cancelled)
+            if (ValidatedData.PrimaryDoc.Status == (int)Types.StatusEnum.Approved
+                || ValidatedData.PrimaryDoc.Status == (int)Types.StatusEnum.Forwarded
+                || ValidatedData.PrimaryDoc.Status == (int)Types.StatusEnum.Completed
+                || ValidatedData.PrimaryDoc.Status == (int)Types.StatusEnum.Canceled)
             { return; }
 
             // Check Due Date - make sure its After Today's date - show warning and continue ingore validation
             if (!ValidatedData.PrimaryDoc.IsDueDateNull() && !Entity.IsNullDate(ValidatedData.PrimaryDoc.DueDate)
-                && ValidatedData.PrimaryDoc.DueDate < DateTime.Today && ValidatedData.PrimaryDoc.Status != (int)StatusTypes.Returned)
+                && ValidatedData.PrimaryDoc.DueDate < DateTime.Today && ValidatedData.PrimaryDoc.Status != (int)Types.StatusEnum.ReturnedForEdit)
             {
                 validationWarnings.Add(ValidationWarning.DueDateBeforeToday);
             }

@@ -2,6 +2,7 @@ using SelraNia.Common.ClientDataSets;
 
 using SelraNia.Common.Types;
 using SelraNia.Shared.Resources;
+using Enums = SelraNia.Shared.Resources.Enums;
 using SelraNia.Shared.Resources.Messages;
 using System;
 using System.Collections.Generic;

@@ -983,7 +983,7 @@ namespace SelraNia.Common.ABQL.SimpleSearch
 				// Task rows are searched.
 				this.appendAccountIDClause = true;
 
-				sb.Append("Doc.Recipient.Status In(");
+				sb.Append("Doc.Recipient.UserStatus In(");
 				this.appendIntArray(sb, this.statuses);
 
 				sb.Append(")");

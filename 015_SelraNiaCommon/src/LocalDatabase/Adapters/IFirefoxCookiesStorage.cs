@@ -1,7 +1,5 @@
 using System.Data.SQLite;
 using SelraNia.Common.Logging;
-using SelraNia.Common.Configuration;
-using SelraNia.Common.Exceptions;
 
 namespace SelraNia.Common.LocalDatabase.Adapters
 {

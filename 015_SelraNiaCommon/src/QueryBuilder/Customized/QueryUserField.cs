@@ -32,7 +32,7 @@ namespace SelraNia.Common.QueryBuilder.Customized
             {
                 ID = id,
                 Label = label,
-                DataType = isMulti ? FieldDataType.MultiUser : FieldDataType.User
+                DataType = isMulti ? FieldDataType.MultiUserPicker : FieldDataType.UserPicker
             })
         {
             AddAllOperators();

@@ -1,7 +1,6 @@
 using System;
 using SelraNia.Common.Types;
 using SelraNia.Common.ClientDataSets;
-using SelraNia.Common.ClientDataSets.CSearchCriteriasDataSetTableAdapters;
 using SelraNia.Common.Search.OperatorInformation;
 
 namespace SelraNia.Common.Search.CriteriaInformation

@@ -1,7 +1,6 @@
 using System;
 using SelraNia.Common.Types;
 using SelraNia.Common.ClientDataSets;
-using SelraNia.Common.ClientDataSets.CSearchCriteriasDataSetTableAdapters;
 
 namespace SelraNia.Common.Search.CriteriaInformation
 {

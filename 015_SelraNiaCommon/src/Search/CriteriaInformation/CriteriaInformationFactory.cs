@@ -1,6 +1,5 @@
 using SelraNia.Common.Types;
 using SelraNia.Common.ClientDataSets;
-using SelraNia.Common.ClientDataSets.CSearchCriteriasDataSetTableAdapters;
 
 namespace SelraNia.Common.Search.CriteriaInformation
 {

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using SelraNia.Common.Types;
 using SelraNia.Common.ClientDataSets;
-using SelraNia.Common.ClientDataSets.CSearchCriteriasDataSetTableAdapters;
 
 namespace SelraNia.Common.Search.CriteriaInformation
 {

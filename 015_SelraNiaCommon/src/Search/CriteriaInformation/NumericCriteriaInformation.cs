@@ -48,7 +48,7 @@ namespace SelraNia.Common.Search.CriteriaInformation
         {
             // FieldType is stored as the enum's integer text, so the comparison is against that
             // string form.
-            if (criteriaRow.FieldType != ((int)FieldDataTypes.Number).ToString())
+            if (criteriaRow.FieldType != ((int)Types.FieldDataTypeEnum.FLOAT).ToString())
             {
                 // The message says "string" although this check is for Number rows.
                 throw new ArgumentException("The criteria row is not a string criteria row", "criteriaRow");

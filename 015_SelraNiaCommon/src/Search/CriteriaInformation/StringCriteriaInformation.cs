@@ -22,7 +22,7 @@ namespace SelraNia.Common.Search.CriteriaInformation
         {
             // FieldType holds the enum's integer as text, so a row of any other type is rejected
             // here.
-            if (criteriaRow.FieldType != ((int)FieldDataTypes.Text).ToString())
+            if (criteriaRow.FieldType != ((int)Types.FieldDataTypeEnum.TEXT).ToString())
             {
                 throw new ArgumentException("The criteria row is not a string criteria row", "criteriaRow");
             }

@@ -55,7 +55,7 @@ namespace SelraNia.Common.Search.CriteriaInformation
             : base(criteriaRow, valueRow)
         {
             // Row must be of the User field type, compared as the enum's integer text.
-            if (criteriaRow.FieldType != ((int)FieldDataTypes.User).ToString())
+            if (criteriaRow.FieldType != ((int)Types.FieldDataTypeEnum.USER).ToString())
             {
                 throw new ArgumentException("The criteria row is not a user criteria row", "criteriaRow");
             }

@@ -4,8 +4,8 @@ using System.Text;
 using SelraNia.Common.Types;
 using System.Resources;
 using SelraNia.Common.ClientDataSets;
-using SelraNia.Common.ClientDataSets.CSearchCriteriasDataSetTableAdapters;
 using SelraNia.Shared.Resources.Enums;
+using FieldDataTypeEnum = SelraNia.Common.Types.FieldDataTypeEnum;
 
 namespace SelraNia.Common.Search.OperatorInformation
 {

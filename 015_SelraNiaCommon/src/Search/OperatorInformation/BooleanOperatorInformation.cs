@@ -2,6 +2,7 @@ using System;
 using SelraNia.Common.Types;
 using System.Resources;
 using SelraNia.Shared.Resources.Enums;
+using FieldDataTypeEnum = SelraNia.Common.Types.FieldDataTypeEnum;
 
 namespace SelraNia.Common.Search.OperatorInformation
 {

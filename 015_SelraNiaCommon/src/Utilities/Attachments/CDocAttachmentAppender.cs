@@ -135,7 +135,7 @@ namespace SelraNia.Common.Utilities.Attachments
             
             // Implementation is never set here, so this test depends on the row's default value or
             // on what the AttachType setter does.
-            if (row.Implementation == (int)AttachmentImplementation.Embedded)
+            if (row.Implementation == (int)AttachmentImplementationEnum.Embedded)
             {
                 ExceptionHelper.ThrowIfArgumentNull(binaryData, "binaryData");
                 row.BinaryData = binaryData;
@@ -181,7 +181,7 @@ namespace SelraNia.Common.Utilities.Attachments
 
             // Binary data is copied only for unsaved embedded rows, those with a negative ID; rows
             // already stored keep their data on the server.
-            if (row.Implementation == (int)AttachmentImplementation.Embedded && row.AttachID < 0)
+            if (row.Implementation == (int)AttachmentImplementationEnum.Embedded && row.AttachID < 0)
             {
                 ExceptionHelper.ThrowIfArgumentNull(rowToInsert.BinaryData, "binaryData");
                 row.BinaryData = rowToInsert.BinaryData;

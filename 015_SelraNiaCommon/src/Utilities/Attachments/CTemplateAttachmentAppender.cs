@@ -52,7 +52,7 @@ namespace SelraNia.Common.Utilities.Attachments
             row.Name = fileName;
             row.DisplayText = displayText;
             
-            if (row.Implementation == (int)AttachmentImplementation.Embedded)
+            if (row.Implementation == (int)AttachmentImplementationEnum.Embedded)
             {
                 ExceptionHelper.ThrowIfArgumentNull(binaryData, "binaryData");
                 row.BinaryData = binaryData;

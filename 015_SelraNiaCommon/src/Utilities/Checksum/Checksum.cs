@@ -155,7 +155,7 @@ namespace SelraNia.Common.Utilities.Checksum
         {
             // Anything that is not of the DOCUMENT type counts as an ActionMail, whether or not it
             // is a quick doc.
-            if (doc.PrimaryDoc.DocType != (int)DocumentTypeEnum.DOCUMENT)
+            if (doc.PrimaryDoc.DocType != (int)DocTypeEnum.Meeting)
                 return ItemType.ActionMail;
 
             if (doc.IsQuickDoc())

@@ -4,7 +4,6 @@ using System.IO.Compression;
 using SelraNia.Common.Helpers;
 using SelraNia.Common.Logging;
 using SelraNia.Common.Streaming;
-using SelraNia.Common.Utilities.Serialization;
 
 namespace SelraNia.Common.Utilities.Compressors
 {

@@ -6,7 +6,6 @@ using System.Runtime.Serialization;
 using SelraNia.Common.Helpers;
 using SelraNia.Common.Logging;
 using SelraNia.Common.Streaming;
-using SelraNia.Common.Utilities.Serialization;
 
 namespace SelraNia.Common.Utilities.Compressors
 {

@@ -3,13 +3,9 @@ using System.Dynamic;
 using System.Xml.XPath;
 using SelraNia.Common.ClientDataSets;
 using SelraNia.Common.Entities;
-using SelraNia.Common.Gateways;
-using SelraNia.Common.Managers;
-using SelraNia.Common.Shared.ObjectFactories;
-using SelraNia.Common.Tools;
 using SelraNia.Common.Types;
-using SelraNia.Common.Types.Extensions;
 using SelraNia.Shared.Resources;
+using Messages = SelraNia.Shared.Resources.Messages;
 
 namespace SelraNia.Common.Validation.Document
 {

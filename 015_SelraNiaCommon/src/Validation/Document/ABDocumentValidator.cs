@@ -4,10 +4,9 @@ using System.Data;
 using System.Linq;
 using SelraNia.Common.ClientDataSets;
 using SelraNia.Common.Entities;
-using SelraNia.Common.Managers;
 using SelraNia.Common.Types;
-using SelraNia.Common.Types.Extensions;
 using SelraNia.Shared.Resources;
+using Messages = SelraNia.Shared.Resources.Messages;
 
 namespace SelraNia.Common.Validation.Document
 {
@@ -85,7 +84,7 @@ namespace SelraNia.Common.Validation.Document
             }
 
             CDocDataSet.RightsRow rsAdmin = doc.Rights.FindByPrincipalIDRight(userID, (int)DocRightsEnum.ADMINISTRATOR);
-            CDocDataSet.RightsRow rsCreator = doc.Rights.FindByPrincipalIDRight(userID, (int)DocRightsEnum.CREATOR);
+            CDocDataSet.RightsRow rsCreator = doc.Rights.FindByPrincipalIDRight(userID, (int)DocRightsEnum.RECIPIENT);
             // A user holding both administrator and creator rights is not treated as administrator
             // only.
             bool isAdminOnly = (rsAdmin != null) && (rsCreator == null);
@@ -94,7 +93,7 @@ namespace SelraNia.Common.Validation.Document
             // administrator only.
             if (ignoreAdministratorStrict || isAdminOnly)
             {
-                string filter = "Required = True" + " AND " + String.Format("Usage IN ({0:D},{1:D})", (int)TemplateUsageEnum.RESPONSE, (int)TemplateUsageEnum.RESTRICTED_RESPONSE);
+                string filter = "Required = True" + " AND " + String.Format("Usage IN ({0:D},{1:D})", (int)FieldUsageEnum.RECIPIENTS_PUBLIC, (int)FieldUsageEnum.RECIPIENTS_PRIVATE);
                 DataRow[] fieldRows = template.Fields.Select(filter);
                 foreach (CTemplateDataset.FieldsRow fieldRow in fieldRows)
                 {
@@ -129,7 +128,7 @@ namespace SelraNia.Common.Validation.Document
             }
 
             // Creator and restricted-creator fields that the template marks as required.
-            string filter = "Required = True" + " AND " + String.Format("Usage IN ({0:D},{1:D})", (int)TemplateUsageEnum.CREATOR, (int)TemplateUsageEnum.RESTRICTED_CREATOR);
+            string filter = "Required = True" + " AND " + String.Format("Usage IN ({0:D},{1:D})", (int)FieldUsageEnum.CREATOR_ONLY, (int)FieldUsageEnum.CREATOR_AND_RECIPIENTS);
             DataRow[] fieldRows = template.Fields.Select(filter);
             foreach (CTemplateDataset.FieldsRow fieldRow in fieldRows)
             {
@@ -152,7 +151,7 @@ namespace SelraNia.Common.Validation.Document
             // document is already recycled.
             if (doc.Docs[0].CanDelete ||
                 doc.Docs[0].CanMoveToRecycle ||
-                doc.Docs[0].Status == (long)DocStatusEnum.Recycled)
+                doc.Docs[0].Status == (long)StatusEnum.Discarded)
                 return Validator.IsValidForRegularOperations(doc);
             else
                 return new List<string> { Messages.Validations.ErrorInsufficientPrivileges };
@@ -212,7 +211,7 @@ namespace SelraNia.Common.Validation.Document
                 return errMsg;
             }
 
-            string filter = "Required = True" + " AND " + String.Format("Usage IN ({0:D},{1:D})", (int)TemplateUsageEnum.CREATOR, (int)TemplateUsageEnum.RESTRICTED_CREATOR);
+            string filter = "Required = True" + " AND " + String.Format("Usage IN ({0:D},{1:D})", (int)FieldUsageEnum.CREATOR_ONLY, (int)FieldUsageEnum.CREATOR_AND_RECIPIENTS);
             DataRow[] fieldRows = template.Fields.Select(filter);
             foreach (CTemplateDataset.FieldsRow fieldRow in fieldRows)
             {
@@ -227,12 +226,12 @@ namespace SelraNia.Common.Validation.Document
             }
 
             CDocDataSet.RightsRow rsAdmin = doc.Rights.FindByPrincipalIDRight(userID, (int)DocRightsEnum.ADMINISTRATOR);
-            CDocDataSet.RightsRow rsCreator = doc.Rights.FindByPrincipalIDRight(userID, (int)DocRightsEnum.CREATOR);
+            CDocDataSet.RightsRow rsCreator = doc.Rights.FindByPrincipalIDRight(userID, (int)DocRightsEnum.RECIPIENT);
             bool isAdminOnly = (rsAdmin != null) && (rsCreator == null);
 
             if (isAdminOnly)
             {
-                string filter2 = "Required = True" + " AND " + String.Format("Usage IN ({0:D},{1:D})", (int)TemplateUsageEnum.RESPONSE, (int)TemplateUsageEnum.RESTRICTED_RESPONSE);
+                string filter2 = "Required = True" + " AND " + String.Format("Usage IN ({0:D},{1:D})", (int)FieldUsageEnum.RECIPIENTS_PUBLIC, (int)FieldUsageEnum.RECIPIENTS_PRIVATE);
                 DataRow[] fieldRows2 = template.Fields.Select(filter2);
                 foreach (CTemplateDataset.FieldsRow fieldRow in fieldRows2)
                 {

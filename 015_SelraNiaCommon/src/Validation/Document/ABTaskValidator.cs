@@ -4,14 +4,10 @@ using System.Data;
 using System.Dynamic;
 using System.Xml.XPath;
 using SelraNia.Common.ClientDataSets;
-using SelraNia.Common.Managers;
-using SelraNia.Common.Shared.ObjectFactories;
-using SelraNia.Common.Tools;
 using SelraNia.Common.Types;
-using SelraNia.Common.Types.Extensions;
 using SelraNia.Shared.Resources;
+using Messages = SelraNia.Shared.Resources.Messages;
 using SelraNia.Common.Entities;
-using SelraNia.Common.Gateways;
 
 namespace SelraNia.Common.Validation.Document
 {
@@ -138,23 +134,23 @@ namespace SelraNia.Common.Validation.Document
                 CcRecipients = Validator.getPrivilegedUsers(doc, DocRightsEnum.VIEWER),
                 DatePlannedComplete = row.IsDueDateNull() ? Entity.NULL_DATE : row.DueDate,
                 DateStart = row.IsStartDateNull() ? Entity.NULL_DATE : row.StartDate,
-                DelegatePrivacy = (DelegatePrivacyFlags)(row.IsDelegatePrivacyNull() ? (int)DelegatePrivacyFlags.PrivacyDefault : row.DelegatePrivacy),
+                DelegatePrivacy = (DelegatePrivacyFlags)(row.IsDelegatePrivacyNull() ? (int)DelegatePrivacyFlags.NONE : row.DelegatePrivacy),
                 DescriptionHtml = row.IsDescriptionHTMLNull() ? null : row.DescriptionHTML,
                 DescriptionText = row.IsDescriptionTextNull() ? null : row.DescriptionText,
                 DocParentIDs = getDocParentIDs(doc),
                 Flags = Validator.GetDocFlags(row),
-                FolderID = row.IsFolderIDNull() ? (long)FolderEnum.INBOX : row.FolderID,
+                FolderID = row.IsFolderIDNull() ? FolderConstants.ROOT_FOLDER : row.FolderID,
                 From = row.IsFromUserNull() || row.FromUser == (CommonSessionInfo.GetThreadSession().AccountID) ? 0 : row.FromUser,
                 HideFromAncestors = row.IsHideFromAncestorsNull() ? false : (bool)(row.HideFromAncestors),
                 HideFromParentRecipient = row.IsHideFromParentRecipientsNull() ? false : (bool)(row.HideFromParentRecipients),
-                MailOptionsKeys = (SendMailEnum)(row.IsSendMailOptionsNull() ? (int)SendMailEnum.INOUT : row.SendMailOptions),
+                MailOptionsKeys = (SendMailEnum)(row.IsSendMailOptionsNull() ? (int)SendMailEnum.EVERYONE : row.SendMailOptions),
                 NotifyClosed = row.IsNotifyClosedNull() ? true : row.NotifyClosed,
                 NotifyClosedByOtherRecipient = row.IsNotifyClosedByRecipientsNull() ? true : row.NotifyClosedByRecipients,
                 NotifyModified = row.IsNotifyModifiedNull() ? true : row.NotifyModified,
                 NotifyTypes = row.IsNotifyTypesNull() ? null : row.NotifyTypes,
-                Priority = (PriorityEnum)(row.IsPriorityNull() ? (int)PriorityEnum.DEFAULT : row.Priority),
+                Priority = (PriorityEnum)(row.IsPriorityNull() ? (int)PriorityEnum.Normal : row.Priority),
                 Reference = row.IsReferenceNull() ? null : row.Reference,
-                SaveAsDraft = row.IsStatusNull() ? true : (row.Status == (long)DocStatusEnum.New),
+                SaveAsDraft = row.IsStatusNull() ? true : (row.Status == (long)StatusEnum.New),
                 Subject = row.IsSubjectNull() ? null : row.Subject,
                 TemplateID = row.IsCustomTemplateIDNull() ? 0 : row.CustomTemplateID,
                 ToRecipients = Validator.getPrivilegedUsers(doc, DocRightsEnum.RECIPIENT),

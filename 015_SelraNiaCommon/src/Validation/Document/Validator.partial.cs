@@ -128,7 +128,7 @@ namespace SelraNia.Common.Validation.Document
 
             // Exactly one of the two parent-recipient flags is always set; a null value counts as
             // public.
-            optionsFlags |= row.IsHideFromParentRecipientsNull() || !row.HideFromParentRecipients ? OptionsFlags.TASK_PARENT_RECIPIENT_PUBLIC : OptionsFlags.TASK_PARENT_RECIPIENT_PRIVATE;
+            optionsFlags |= row.IsHideFromParentRecipientsNull() || !row.HideFromParentRecipients ? OptionsFlags.TASK_PARENT_MEMBER_ALL : OptionsFlags.TASK_PARENT_MEMBER_NONE;
 
             // Older dataset schemas may lack this column, and reading it there would throw.
             if (row.Table.Columns.Contains("RequireResponseOnComplete"))
@@ -226,7 +226,7 @@ namespace SelraNia.Common.Validation.Document
                 // sits next to its twin and one pass finds it. For example, IDs 3, 7, 7 are
                 // flagged at the second 7.
                 DataView dataView = new DataView(doc.Rights, string.Format("{0} in ({1}, {2})",
-                    doc.Rights.RightColumn.ColumnName, (int)Types.DocRightsEnum.Optional, (int)Types.DocRightsEnum.Required), doc.Rights.PrincipalIDColumn.ColumnName, DataViewRowState.CurrentRows);
+                    doc.Rights.RightColumn.ColumnName, (int)Types.DocRightsEnum.MEETING_ABSENT, (int)Types.DocRightsEnum.MEETING_PARTICIPANT), doc.Rights.PrincipalIDColumn.ColumnName, DataViewRowState.CurrentRows);
 
                 bool multiplePrincipalsDuplication = false;
                 // -1 is assumed never to be a real principal ID, so the first row cannot match it.
@@ -253,7 +253,7 @@ namespace SelraNia.Common.Validation.Document
             {
                 // Meetings use participant rights instead of recipients, so only other document
                 // types need at least one recipient.
-                DataView dv = new DataView(doc.Rights, "Right = " + (int)Types.DocRightsEnum.Recipient, "", DataViewRowState.CurrentRows);
+                DataView dv = new DataView(doc.Rights, "Right = " + (int)Types.DocRightsEnum.RECIPIENT, "", DataViewRowState.CurrentRows);
 
                 if (dv.Count == 0)
                 {
@@ -284,9 +284,9 @@ namespace SelraNia.Common.Validation.Document
             bool draftIndicator = false;
             CDocDataSet.DocsRow docRow = (CDocDataSet.DocsRow)docDataSet.Docs.Rows[0];
             // Updated counts as a draft state here alongside New and NewDraft.
-            if (docRow.Status == (int)Types.DocStatus.New
-                || docRow.Status == (int)Types.DocStatus.Updated
-                || docRow.Status == (int)Types.DocStatus.NewDraft)
+            if (docRow.Status == (int)Types.StatusEnum.New
+                || docRow.Status == (int)Types.StatusEnum.Modified
+                || docRow.Status == (int)Types.StatusEnum.Draft)
             {
                 draftIndicator = true;
             }

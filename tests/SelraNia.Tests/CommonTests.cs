@@ -1,0 +1,232 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using SelraNia.Common.ABQL;
+using SelraNia.Common.ABQL.SimpleSearch;
+using SelraNia.Common.API;
+using SelraNia.Common.ClientDataSets;
+using SelraNia.Common.Config;
+using SelraNia.Common.LocalDatabase;
+using SelraNia.Common.Logging;
+using SelraNia.Common.ReportService;
+using SelraNia.Common.Search;
+using SelraNia.Common.Types;
+using SelraNia.Common.Validation;
+using Xunit;
+
+namespace SelraNia.Tests
+{
+    /// <summary>
+    /// Settings as the client logic would answer them; GlobalSettings reaches it through
+    /// APIManager.AssemblyName/FullTypeName, as a host configures it.
+    /// </summary>
+    public class TestApiManager : IAPIManager, ISettingsLogic
+    {
+        public static readonly Dictionary<SettingsKey, object> Values = new Dictionary<SettingsKey, object>();
+
+        public ISettingsLogic SettingsLogic { get { return this; } }
+
+        public T Read<T>(SettingsKey key) { return Read(key, default(T)); }
+
+        public T Read<T>(SettingsKey key, T @default) { return Values.ContainsKey(key) ? (T)Values[key] : @default; }
+    }
+
+    /// <summary>
+    /// SelraNia.Common: search queries, report HTML, the local store, validation, settings and log.
+    /// Files are kept under a temp folder (application data, CommonProgramFiles, ProgramFiles).
+    /// </summary>
+    public class CommonTests
+    {
+        private static readonly string Root = Path.Combine(Path.GetTempPath(), "selrania-common-tests");
+        private static readonly string LogFile = Path.Combine(Root, "client.log");
+
+        static CommonTests()
+        {
+            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Path.Combine(Root, "appdata"));
+            Environment.SetEnvironmentVariable("CommonProgramFiles", Path.Combine(Root, "common"));
+            Environment.SetEnvironmentVariable("ProgramFiles", Path.Combine(Root, "programs"));
+            APIManager.AssemblyName = typeof(TestApiManager).Assembly.FullName;
+            APIManager.FullTypeName = typeof(TestApiManager).FullName;
+            TestApiManager.Values[SettingsKey.ReportLogo1] = "";
+            TestApiManager.Values[SettingsKey.ReportLogo2] = "";
+            TestApiManager.Values[SettingsKey.MaxDescriptionSize] = 1000;
+
+            // The client log is set up once, from the log4net section of ABSettings.XML.
+            string dir = Path.Combine(Root, "programs", "SelraNia");
+            Directory.CreateDirectory(dir);
+            File.Delete(LogFile);
+            File.WriteAllText(Path.Combine(dir, "ABSettings.XML"),
+                "<ABSettings><log4net><appender name='file' type='log4net.Appender.FileAppender'><file value='" + LogFile + "'/>" +
+                "<layout type='log4net.Layout.PatternLayout'><conversionPattern value='%level %message%newline'/></layout></appender>" +
+                "<root><level value='INFO'/><appender-ref ref='file'/></root></log4net></ABSettings>");
+            Log.ClientLog.Debug("tests started");
+        }
+
+        private static CDocDataSet Task(string subject, string recipient)
+        {
+            CDocDataSet doc = new CDocDataSet();
+            CDocDataSet.UsersRow owner = doc.Users.AddUsersRow(7, 0, "Dana", 1, null, null, "dana@example.com");
+            CDocDataSet.DocsRow row = doc.Docs.NewDocsRow();
+            row.DocID = -1;
+            row.DocType = (int)DocTypeEnum.Task;
+            row.Subject = subject;
+            row.Reference = "T-1";
+            row.DescriptionHTML = "<p>Plan</p>";
+            row.CreatedBy = 7;
+            row.FromUser = 7;
+            row.Status = (int)StatusEnum.Draft;
+            row.StartDate = DateTime.Today;
+            row.DueDate = DateTime.Today.AddDays(7);
+            row.CanPublish = true;
+            doc.Docs.AddDocsRow(row);
+            doc.Rights.AddRightsRow(owner, (int)DocRightsEnum.ADMINISTRATOR, 0, 0, DateTime.Now, DateTime.Now);
+            if (recipient != null)
+            {
+                doc.Rights.AddRightsRow(doc.Users.AddUsersRow(8, 0, recipient, 1, null, null, "omer@example.com"),
+                    (int)DocRightsEnum.RECIPIENT, 1, 0, DateTime.Now, DateTime.Now);
+            }
+            return doc;
+        }
+
+        [Fact]
+        public void SimpleSearchParsesToSql()
+        {
+            SimpleABQLSearch search = new SimpleABQLSearch(7);
+            search.SearchText = true;
+            search.Text = "budget";
+            search.TextSystemFields = new[] { SystemTextFields.Subject };
+            search.SearchStatus = true;
+            search.Statuses = new[] { StatusEnum.InProgress };
+
+            string sql = new QueryParser(search.ABQL, CrossDataSearch.None, new QueryParserOptions()).Parse();
+
+            Assert.Contains("WHERE (T0.Subject Like '%budget%') And (T2.UserStatus In(2) Or T0.Status In(2)) And T1.PrincipalID = 7", sql);
+        }
+
+        [Fact]
+        public void UnbalancedQueryReportsWhereItFailed()
+        {
+            ABQLException error = Assert.Throws<ABQLException>(() =>
+                new QueryParser("Doc.Subject = 'a')", CrossDataSearch.None, new QueryParserOptions()).Parse());
+
+            Assert.Equal(ABQLErrors.AbqlExtraBracket, error.Error);
+            Assert.Equal(18, error.Character);
+        }
+
+        [Fact]
+        public void DocumentReportBuildsHtmlFromXPathAndXQueryFields()
+        {
+            // The installed report definitions and stylesheets the report reads (preview ones too,
+            // which turn each item into XML).
+            string common = Path.Combine(Root, "common", "SelraNia");
+            Directory.CreateDirectory(Path.Combine(common, "Report"));
+            Directory.CreateDirectory(Path.Combine(common, "Preview"));
+            foreach (string name in new[] { "Email", "EditableEmail", "QADE" })
+            {
+                File.WriteAllText(Path.Combine(common, "Preview", name + ".xslt"),
+                    "<xsl:stylesheet version='1.0' xmlns:xsl='http://www.w3.org/1999/XSL/Transform'><xsl:template match='/'/></xsl:stylesheet>");
+            }
+            File.WriteAllText(Path.Combine(common, "Report", "Fields.xml"),
+                "<Fields>" +
+                Field(1, "ReportSubject", "/CDocDataSet/Docs/Subject", "") +
+                Field(2, "ReportRecipients", "", "for $u in document(\"{0}\")//Users where $u/PrincipalID != 7 order by $u/PrincipalName return <Name>{{$u/PrincipalName/text()}}</Name>") +
+                "</Fields>");
+            File.WriteAllText(Path.Combine(common, "Report", "Document.xslt"),
+                "<xsl:stylesheet version='1.0' xmlns:xsl='http://www.w3.org/1999/XSL/Transform'>" +
+                "<xsl:param name='name'/><xsl:output method='html'/>" +
+                "<xsl:template match='/'><html><h1><xsl:value-of select='$name'/></h1>" +
+                "<xsl:for-each select='//Row'><p><xsl:value-of select='Head'/>: <xsl:value-of select='Cell'/></p></xsl:for-each></html></xsl:template>" +
+                "</xsl:stylesheet>");
+            ReportDataSet report = new ReportDataSet();
+            report.ABReports.AddABReportsRow(1, null, null, DateTime.Now, null, "Open tasks", null, 0, "", (int)LayoutType.Document, true, true, true, false, false);
+            report.ReportFields.AddReportFieldsRow(1, "ReportSubject", false, false, false, 0, 0);
+            report.ReportFields.AddReportFieldsRow(2, "ReportRecipients", false, false, false, 0, 1);
+
+            ReportDocument document = new ReportDocument(7, "Dana");
+            Assert.True(document.Generate(report, new[] { Task("Budget", "Omer") }));
+
+            Assert.Contains("<h1>Open tasks</h1>", document.Html);
+            Assert.Contains(": Budget</p>", document.Html);
+            Assert.Contains(": Omer</p>", document.Html);
+        }
+
+        private static string Field(int id, string name, string xpath, string xquery)
+        {
+            return string.Format("<Field ID='{0}'><DocTypes>Task</DocTypes><Name>{1}</Name><XPath>{2}</XPath><SortBy></SortBy>" +
+                "<DataType>Text</DataType><XQuery>{3}</XQuery><IsLink>false</IsLink><Width>100</Width></Field>",
+                id, name, xpath, System.Security.SecurityElement.Escape(xquery));
+        }
+
+        [Fact]
+        public void LocalStoreKeepsUsersAndSettings()
+        {
+            UsersDataBase.UsersCache.DeleteAndCreate();
+            ABUserEntity user = new ABUserEntity(5, "Anna Maria Lopez", "anna@example.com");
+            user.FillNames();
+            UsersDataBase.UsersCache.Add(user);
+
+            Assert.Equal(1L, UsersDataBase.UsersCache.Count());
+            Assert.Equal("Anna Maria Lopez", UsersDataBase.UsersCache.Get<ABUserEntity>("anna@example.com").UserName);
+            Assert.Null(UsersDataBase.UsersCache.Get<ABUserEntity>("nobody@example.com"));
+
+            ClientDatabase.Config.Write("PreviewZoom", 125);
+            ClientDatabase.Config.Write("PreviewZoom", 150);
+            Assert.Equal(150, ClientDatabase.Config.Read("PreviewZoom", 100));
+            Assert.Equal(LayoutType.Table, ClientDatabase.Config.Read("MissingKey", LayoutType.Table));
+        }
+
+        [Fact]
+        public void OutboxHandsEntriesBackInOrderOnce()
+        {
+            IQueueStorage outbox = ClientDatabase.OutboxQueue;
+            outbox.EraseAll();
+            outbox.Enqueue(new List<SelraNia.Common.Offline.QueueEntry>
+            {
+                new SelraNia.Common.Offline.QueueEntry { UserID = 5, EntityID = 11, Array = new byte[] { 1 } },
+                new SelraNia.Common.Offline.QueueEntry { UserID = 6, EntityID = 12 },
+                new SelraNia.Common.Offline.QueueEntry { UserID = 5, EntityID = 13 }
+            });
+
+            List<SelraNia.Common.Offline.QueueEntry> first = outbox.Dequeue(5, 10);
+
+            Assert.Equal(new long[] { 11, 13 }, first.ConvertAll(e => e.EntityID).ToArray());
+            Assert.Equal(new byte[] { 1 }, first[0].Array);
+            Assert.Empty(outbox.Dequeue(5, 10));
+            Assert.Equal(12, outbox.Dequeue(10)[0].EntityID);
+        }
+
+        [Fact]
+        public void NewTaskWithoutSubjectFailsValidation()
+        {
+            CTemplateDataset template = new CTemplateDataset();
+            CTemplateDataset.TemplateRow templateRow = template.Template.NewTemplateRow();
+            templateRow.TemplateID = 5;
+            templateRow.Name = "Task";
+            template.Template.AddTemplateRow(templateRow);
+
+            IValidator validator = ValidatorFactory.GetValidator(7, Task("  ", "Omer"), template, false);
+            ValidationException error = Assert.Throws<ValidationException>(() => validator.Validate());
+
+            Assert.Equal(new[] { ValidationError.SubjectEmpty }, error.ValidationErrors.ToArray());
+        }
+
+        [Fact]
+        public void SettingsComeFromTheLogicAndTheLogFromTheSettingsFile()
+        {
+            TestApiManager.Values[SettingsKey.MaxUsersResolve] = 3;
+            Assert.Equal(3, GlobalSettings.Logic.SettingsLogic.Read(SettingsKey.MaxUsersResolve, 100));
+
+            SettingsCollection settings = new SettingsCollection(
+                "<xd:Settings xmlns:xd='http://settings.example/Settings.xsd'><Section Name='UI'><Setting Name='Zoom'> 150 </Setting></Section></xd:Settings>");
+            Assert.Equal("150", settings["UI"]["Zoom"]);
+
+            Log.ClientLog.Info("report sent & stored");
+            Log.ClientLog.Debug("not written");
+            log4net.LogManager.Shutdown();
+
+            string text = File.ReadAllText(LogFile);
+            Assert.Contains("INFO report sent & stored", text);
+            Assert.DoesNotContain("not written", text);
+        }
+    }
+}
