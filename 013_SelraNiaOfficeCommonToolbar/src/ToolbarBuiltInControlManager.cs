@@ -32,6 +32,14 @@ namespace SelraNia.Office.Common.Toolbar
         {
             Init(applicationCommandBars);
         }
+        /// <summary>
+        /// Finds the built-in controls the add-in listens to and handles their clicks.
+        /// </summary>
+        private void Init(Microsoft.Office.Core.CommandBars applicationCommandBars)
+        {
+            _sendAsAttachmentButton = new ToolbarBuiltInControl(CTL_SEND_AS_ATTACHMENT, MsoControlType.msoControlButton, applicationCommandBars);
+            _sendAsAttachmentButton.Click += SendAsAttachmentButton_Click;
+        }
         private void OnBuiltInControlClick(BuiltInControlClickEventArgs args)
         {
             if (BuiltInControlClick != null)
@@ -44,7 +52,7 @@ namespace SelraNia.Office.Common.Toolbar
         /// </summary>
         private void SendAsAttachmentButton_Click(CommandBarButton Ctrl, ref bool CancelDefault)
         {
-            BuiltInControlClickEventArgs eventArgs = new BuiltInControlClickEventArgs(BuiltInControls.SendAsAttachmentButton);
+            BuiltInControlClickEventArgs eventArgs = new BuiltInControlClickEventArgs(BuiltInControls.SendAsAttachment);
             OnBuiltInControlClick(eventArgs);
             // CancelDefault is passed by ref, so setting it here stops Word's built-in action when
             // a handler asked for that.

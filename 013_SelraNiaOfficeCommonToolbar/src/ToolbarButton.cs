@@ -341,6 +341,16 @@ namespace SelraNia.Office.Common.Toolbar
             _isSubItem = true;
             InitButton();
         }
+
+        /// <summary>
+        /// Tags the core button with a unique id, so RereferenceComponent can find it again, and
+        /// handles its clicks.
+        /// </summary>
+        private void InitButton()
+        {
+            _coreButton.Tag = UniqueControlTag = Toolbar.GetUniqueId().ToString();
+            _coreButton.Click += new _CommandBarButtonEvents_ClickEventHandler(Button_Click);
+        }
         #endregion
 
         #region Event handlers

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using SelraNia.Client.Common.Utils;
-using SelraNia.Client.Resources.Graphics.ImagesByContext;
+using static SelraNia.Client.Resources.Graphics.ImagesByContext;
 using SelraNia.Office.Common.Backstage;
 using SelraNia.Office.Common.CommandBar;
 using SelraNia.Office.Common.RibbonCore;

@@ -341,8 +341,8 @@ namespace SelraNia.Office.Common.RibbonCore
         internal override void WriteXmlChildElements(XmlWriter writer)
         {
             // Main button
-            string buttonTypeString = (_buttonType == RibbonButtonType.DefaultButton) ? "button" : "toggleButton";
-            // Any value other than DefaultButton writes a toggleButton.
+            string buttonTypeString = (_buttonType == RibbonButtonType.Button) ? "button" : "toggleButton";
+            // Any value other than Button writes a toggleButton.
             writer.WriteStartElement(buttonTypeString);
 
             if (_buttonType == RibbonButtonType.ToggleButton)

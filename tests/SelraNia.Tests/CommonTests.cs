@@ -54,6 +54,7 @@ namespace SelraNia.Tests
             // The client log is set up once, from the log4net section of ABSettings.XML.
             string dir = Path.Combine(Root, "programs", "SelraNia");
             Directory.CreateDirectory(dir);
+            Microsoft.Win32.Registry.LocalMachine.CreateSubKey(@"Software\SelraNia\SelraNia").SetValue("InstallDir", dir);
             File.Delete(LogFile);
             File.WriteAllText(Path.Combine(dir, "ABSettings.XML"),
                 "<ABSettings><log4net><appender name='file' type='log4net.Appender.FileAppender'><file value='" + LogFile + "'/>" +

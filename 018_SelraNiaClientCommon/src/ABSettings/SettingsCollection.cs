@@ -8,7 +8,6 @@ using System.Xml.Serialization;
 using SelraNia.Common;
 using SelraNia.Common.Logging;
 using SelraNia.Common.Utilities;
-using Resources = SelraNia.Shared.Resources.Resources;
 
 namespace SelraNia.Client.Common.ABSettings
 {

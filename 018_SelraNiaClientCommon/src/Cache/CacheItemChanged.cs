@@ -295,8 +295,8 @@ namespace SelraNia.Client.Common.Cache
             // Read but not used afterwards.
             System.Globalization.CultureInfo culture = userCulture;
 
-            // Shared across the loop and passed by ref. Once set true, each later dataset logs a
-            // warning too, unless EnsurePreview clears the flag.
+            // Set by each EnsurePreview call, so the warning names only datasets whose preview was
+            // missing.
             bool previewGenerated = false;
             foreach (T dataset in datasets)
             {
@@ -306,7 +306,7 @@ namespace SelraNia.Client.Common.Cache
                     break;
                 }
 
-                pds.EnsurePreview(userId, ref previewGenerated);
+                pds.EnsurePreview(userId, out previewGenerated);
 
                 if (warnIfMissing && previewGenerated)
                 {

@@ -30,6 +30,8 @@ namespace SelraNia.Client.Common.Commands
         Item_AddActionDoc,
         Item_OpenOptionsDialog,
         Item_CheckSpelling,
-        Item_ViewResponses
+        Item_ViewResponses,
+        File_Export,
+        File_Import
     }
 }

@@ -6,7 +6,6 @@ using SelraNia.Client.Common.ABSettings.ABSections;
 using SelraNia.Common;
 using SelraNia.Common.ClientDataSets;
 using SelraNia.Common.Logging;
-using SelraNia.Common.Services.Wcf.WCFCallWrapper;
 using SelraNia.Common.Types;
 using SelraNia.Shared.Resources.Messages;
 

@@ -1,6 +1,5 @@
 using SelraNia.Common;
 using SelraNia.Common.ClientDataSets;
-using SelraNia.Common.ExchangeServices.Arguments;
 using SelraNia.Common.Logging;
 using SelraNia.Common.Meeting;
 using SelraNia.Client.Common.Interfaces.ClientProxy;
@@ -25,8 +24,7 @@ namespace SelraNia.Client.Common.Document
 		/// <exception cref="ArgumentNullException">Throws an <see cref="ArgumentNullException"/> if the specified <see cref="allDocs"/> documents collection is null or empty or if <see cref="updatedDocs"/> documents collection is null</exception>
 		public static void RecoverBrokenRelationshipsInCache(long userId, CDocDataSet[] allDocs, CDocDataSet[] updatedDocs, ICache cacheApi)
 		{
-			// These counters are passed by ref and shared across every call in the loop, so each
-			// document carries on from where the last one stopped.
+			// Counts of the links each call recovered; every call sets them anew.
 			var allDocsIndex = 0;
 			var updatedDocsIndex = 0;
 
@@ -42,10 +40,10 @@ namespace SelraNia.Client.Common.Document
 			// see if we have broken relationships to deal with
 			//
 			foreach (var ds in updatedDocs)
-			   if (ds.PrimaryDoc.DocType != DocTypes.LOG)
+			   if (ds.PrimaryDoc.DocType != (int)SelraNia.Common.Types.DocTypeEnum.None)
 			   {
-			       // LOG documents are skipped and are not written to the cache.
-			       RelationHelper.RecoverBrokenRelationships(ds, allDocs, ref allDocsIndex, ref updatedDocsIndex);
+			       // Documents without a type are skipped and are not written to the cache.
+			       RelationHelper.RecoverBrokenRelationships(ds, allDocs, out allDocsIndex, out updatedDocsIndex);
 
 			       // Changes are accepted before caching, so the cached copy carries no pending
 			       // row states.

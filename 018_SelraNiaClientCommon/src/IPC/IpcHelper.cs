@@ -17,7 +17,7 @@ namespace SelraNia.Client.Common.IPC {
             Log.ClientLog.Debug("Waiting for IPC process startup using system mutex...");
             // Blocks the calling thread for up to the timeout until the IPC process signals the
             // mutex.
-            MutexWaitResult result = SynchronizationHelper.WaitOnABMutex(ABMutex.IpcInvokerMutex, INVOKER_LOAD_WAIT_TIMEOUT);
+            MutexWaitResult result = SynchronizationHelper.WaitOnABMutex(ABMutex.IPC_InvokerLoad, INVOKER_LOAD_WAIT_TIMEOUT);
             Log.ClientLog.Debug(string.Format("Finished waiting for IPC startup ({0:0.000} seconds)", result.WaitTime.TotalSeconds));
             if(result.TimedOut) {
                 // Startup that does not finish within the timeout is reported to callers as an

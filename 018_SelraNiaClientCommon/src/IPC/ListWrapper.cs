@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Diagnostics;
-using SelraNia.Client.Common.Controls;
 using SelraNia.Common.Logging;
 using SelraNia.Common.Types;
 

@@ -1,7 +1,6 @@
 using SelraNia.Common;
 using SelraNia.Common.ClientDataSets;
 using SelraNia.Common.DataSets;
-using SelraNia.Client.Common.Log;
 
 namespace SelraNia.Client.Common.Interfaces
 {

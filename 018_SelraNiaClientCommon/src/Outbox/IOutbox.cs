@@ -2,7 +2,6 @@ using System;
 using System.Diagnostics;
 using System.Globalization;
 using SelraNia.Common.Types;
-using SelraNia.Client.Common.Globalization;
 using SelraNia.Client.Common.Utils.Attachments;
 
 namespace SelraNia.Client.Common.Outbox {

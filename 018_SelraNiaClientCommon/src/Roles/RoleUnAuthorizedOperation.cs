@@ -1,5 +1,4 @@
 using System;
-using SelraNia.Common.Objects;
 using SelraNia.Common.Types;
 
 namespace SelraNia.Client.Common.Roles

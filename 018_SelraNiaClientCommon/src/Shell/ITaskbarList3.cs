@@ -133,4 +133,14 @@ namespace SelraNia.Client.Common.Shell
         public string szTip;
         public ThumbButtonFlags dwFlags;
     }
+
+    /// <summary>
+    /// The shell's taskbar list object (CLSID_TaskbarList); creating it gives the ITaskbarList.
+    /// </summary>
+    [ComImport]
+    [Guid("56FDF344-FD6D-11d0-958A-006097C9A090")]
+    [ClassInterface(ClassInterfaceType.None)]
+    internal class TaskbarList
+    {
+    }
 }

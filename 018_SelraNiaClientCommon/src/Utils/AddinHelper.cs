@@ -108,7 +108,7 @@ namespace SelraNia.Client.Common.Utils
         /// </summary>
         /// <seealso cref="GetFileVersionFromFile"/>
         /// <param name="p">The process from which to retrieve the file version</param>
-        public static void WriteIPCFileVersionToAppDataFolder(Process p)
+        public static void WriteIPCFileVersionToAppDataFolder(System.Diagnostics.Process p)
         {
             string appDataDestinationPath = System.IO.Path.Combine(GetSelraNiaAppDataFolder(), AddinHelper.IPC_FILE_VERSION_FILE);
 
@@ -122,7 +122,7 @@ namespace SelraNia.Client.Common.Utils
         /// </summary>
         /// <param name="p">The <c>Process</c> from which the file version will be retrieved</param>
         /// <param name="destination">The location to which the file version will be written. Must not be null or empty.</param>
-        public static void WriteFileVersionToFile(Process p, String destination)
+        public static void WriteFileVersionToFile(System.Diagnostics.Process p, String destination)
         {
             // p and destination are checked up front. A whitespace-only destination gets past
             // these checks and fails in the write, where it is wrapped.

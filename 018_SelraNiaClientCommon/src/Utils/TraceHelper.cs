@@ -4,9 +4,6 @@ using SelraNia.Common.Logging;
 using System.Data;
 using System.Data.Common;
 using System.Xml.Serialization;
-using SelraNia.Common.BravavelProject.Collections;
-using Ab5ClientMessages;
-using SelraNia.Common.Contracts;
 using SelraNia.Common.ClientDataSets;
 using SelraNia.Client.Common.Utils;
 

@@ -1,10 +1,8 @@
 using System;
 using System.Collections.Generic;
-using SelraNia.SharedResources;
 using SelraNia.Common.ClientDataSets;
 using SelraNia.Common.SoapExtension;
 using SelraNia.Client.Common.Enums;
-using SelraNia.Client.Common.Presenters;
 using System.Windows.Forms;
 
 namespace SelraNia.Client.Common.View

@@ -18,7 +18,9 @@ namespace SelraNia.Client.Common.View
     /// Represents the information passed to presenter when SaveAndClose endes.
     /// </summary>
     public class CDocSaveAndCloseEventArgs : EventArgs<RecurrentTaskResult>
-    {}
+    {
+        public CDocSaveAndCloseEventArgs(RecurrentTaskResult result) : base(result) { }
+    }
 
     /// <summary>
     /// Defines the method that will be called on SaveAndClose end.

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Windows.Forms;
-using SelraNia.Common.Collection;
 using SelraNia.Common.SoapExtension;
 using SelraNia.Common.ClientDataSets;
 using SelraNia.Common.Validation;
@@ -145,13 +144,6 @@ namespace SelraNia.Client.Common.View
     /// <summary>
     /// Represents the information passed to presenter when complete is issued in the view.
     /// </summary>
-    public class CompleteEventArgs : EventArgs
-    {
-    }
-
-    /// <summary>
-    /// Represents the information passed to presenter when complete is issued in the view.
-    /// </summary>
     public class CompleteAndArchiveEventArgs : EventArgs
     {
     }
@@ -161,37 +153,6 @@ namespace SelraNia.Client.Common.View
     /// </summary>
     public class FreezeEventArgs : EventArgs
     {
-    }
-    /// <summary>
-    /// Represents the information passed to presenter when re-open is issued in the view.
-    /// </summary>
-    public class ReopenEventArgs : EventArgs
-    {
-        /// <summary>
-        /// Gets or sets a value indicating whether the re-opened item should be scheduled again.
-        /// </summary>
-        public bool Schedule { get; set; }
-
-        /// <summary>
-        /// Gets or sets a value indicating whether the reopen is a document subitem
-        /// </summary>
-        public bool IsOpenedAsDocumentSubItem { get; set; }
-
-    }
-    /// <summary>
-    /// Represents the information passed to presenter when forward is issued in the view.
-    /// </summary>
-    public class ForwardEventArgs : EventArgs
-    {
-        /// <summary>
-        /// Gets or sets a the information about forward participant.
-        /// </summary>
-        public CResolver.ResolvableValue NewParticipant 
-        {
-            // Holds the resolved participant the item is forwarded to.
-            get;
-            set;
-        }
     }
 
     /// <summary>
@@ -203,7 +164,9 @@ namespace SelraNia.Client.Common.View
     /// Represents the information passed to presenter when publish is complete in the view.
     /// </summary>
     public class CDocCompleteEventArgs : EventArgs<ProgressNotifierDetails>
-    { }
+    {
+        public CDocCompleteEventArgs(ProgressNotifierDetails details) : base(details) { }
+    }
     
     /// <summary>
     /// Represents the method that will be called on publish.
@@ -224,7 +187,9 @@ namespace SelraNia.Client.Common.View
     /// Represents the information passed to presenter when duplicate is issued in the view.
     /// </summary>
     public class DuplicateEventArgs : EventArgs<DuplicateResult>
-    { }
+    {
+        public DuplicateEventArgs(DuplicateResult result) : base(result) { }
+    }
 
     /// <summary>
     /// Represents the method that will be called on comlete publish.

@@ -3,21 +3,6 @@ using SelraNia.Common.ClientDataSets;
 
 namespace SelraNia.Client.Common.View
 {
-    /// <summary>
-    /// Carries the reminder row that the event applies to.
-    /// </summary>
-    public class ReminderEventArgs:EventArgs
-    {
-        /// <summary>
-        /// The reminder row is fixed at construction because the setter is private.
-        /// </summary>
-        public ReminderEventArgs(CDocDataSet.ItemRemindersRow reminder)
-        {
-            Reminder = reminder;
-        }
-        public CDocDataSet.ItemRemindersRow Reminder { get; private set; }
-    }
-
     public interface IRemindersView:ICDocBindable
     {
         /// <summary>

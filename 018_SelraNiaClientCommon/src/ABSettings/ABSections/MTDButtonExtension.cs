@@ -6,7 +6,6 @@ using System.Globalization;
 using System.Threading;
 using System.Xml.Serialization;
 using Microsoft.Win32;
-using Resources = SelraNia.Shared.Resources.Resources;
 
 namespace SelraNia.Client.Common.ABSettings.ABSections
 {

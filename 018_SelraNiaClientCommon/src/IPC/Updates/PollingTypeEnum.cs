@@ -3,13 +3,8 @@ using SelraNia.Common.ClientDataSets;
 using SelraNia.Common.DataSets;
 using params_Client_IPC = SelraNia.Client.Common.IPC;
 using params_Client_Common_Interfaces_IpcProcess_Polling = SelraNia.Client.Common.Interfaces.IpcProcess.Polling;
-using SelraNia.Client.Common.ABCache;
-using SelraNia.Client.Common.ServiceProxies;
-using SelraNia.Client.Common.Log;
-using SelraNia.Client.Common.DalcCommon;
 using SelraNia.Common.Entities;
 using SelraNia.Common.Types;
-using SelraNia.Client.Common.Helpers;
 
 namespace SelraNia.Client.Common.IPC.Updates
 {

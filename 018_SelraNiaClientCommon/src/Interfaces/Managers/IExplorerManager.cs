@@ -1,7 +1,6 @@
 using SelraNia.Common.ClientDataSets;
 using SelraNia.Common;
 using SelraNia.Client.Common.View;
-using SelraNia.Client.Common.View.Explorer;
 
 namespace SelraNia.Client.Common.Interfaces.Managers
 {

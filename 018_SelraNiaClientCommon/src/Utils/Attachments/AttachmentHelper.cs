@@ -9,7 +9,7 @@ using SelraNia.Common.Helpers;
 using SelraNia.Common.Logging;
 using SelraNia.Common.Types;
 using SelraNia.Common.Utilities.Attachments;
-using SelraNia.Shared.Resources.Messages;
+using Messages = SelraNia.Shared.Resources.Messages;
 
 namespace SelraNia.Client.Common.Utils.Attachments {
     /// <summary>
@@ -35,7 +35,7 @@ namespace SelraNia.Client.Common.Utils.Attachments {
             if(fileNames.Length == 0) {
                 throw new ArgumentException("File name array must not be empty.", "fileNames");
             }
-            if(attachmentType == AttachmentTypeEnum.Hidden) {
+            if(attachmentType == AttachmentTypeEnum.HIDDEN) {
                 throw new ArgumentException("Attachment type must not be 'Hidden'.", "attachmentType");
             }
             ExceptionHelper.ThrowIfArgumentNull(appender, "appender");
@@ -60,7 +60,7 @@ namespace SelraNia.Client.Common.Utils.Attachments {
             // Iterate over attachments.
             foreach(string file in fileNames) {
                 // Messages show only the file name. The full path is still used to open the file
-                // and to add FileName and Merge rows.
+                // and to add link and URL rows.
                 string filename = Path.GetFileName(file);
                 try {
                     // If the max size limit as already been exceeded once, there's no point in reading the file at all.
@@ -75,13 +75,13 @@ namespace SelraNia.Client.Common.Utils.Attachments {
                     // the path is passed on.
                     var implementation = AttachmentInfo.GetImplementation(attachmentType);
                     switch(implementation) {
-                        case AttachmentImplementationEnum.Bytes:
+                        case AttachmentImplementationEnum.Embedded:
                             {
                                 // FileShare.ReadWrite lets a file open here even if another
                                 // process has it open for writing. A process holding an exclusive
                                 // lock still raises an IOException, which is caught below.
                                 using(var fs = new FileStream(file, FileMode.Open, FileAccess.Read, FileShare.ReadWrite)) {
-                                    bytes = fs.QuickStreamToBytes();
+                                    bytes = BytesHelper.QuickStreamToBytes(fs);
                                     fs.Close();
                                 }
 
@@ -101,16 +101,16 @@ namespace SelraNia.Client.Common.Utils.Attachments {
                                 if (warningMsg != null && !warningMessages.Contains(warningMsg)) warningMessages.Add(warningMsg); 
 
                                 
-                                // display text is send for voice attachments (sounds)
-                                if (attachmentType == AttachmentTypeEnum.File || attachmentType == AttachmentTypeEnum.VoiceNote) { 
+                                // display text is sent for embedded files when the caller gives one
+                                if (attachmentType == AttachmentTypeEnum.EMBEDDED && displayTexts != null) { 
                                     appender.AddAttachmentRow(filename, attachmentType, bytes, displayTexts[0]);
                                 } else {
                                     appender.AddAttachmentRow(filename, attachmentType, bytes, null);
                                 }
                                 break;
                             }
-                        case AttachmentImplementationEnum.FileName:
-                        case AttachmentImplementationEnum.Merge:
+                        case AttachmentImplementationEnum.Link:
+                        case AttachmentImplementationEnum.Url:
                             {
                                 // bytes is still null here. The row gets the full path, not the
                                 // bare file name.
@@ -199,9 +199,9 @@ namespace SelraNia.Client.Common.Utils.Attachments {
             // 12 MB give 2 MB over the limit.
             var erroMessage = string.Format(Messages.Validations.AttachmentSizeLimitExceeded,
                 filename,
-                ex.CurrentFileBytes.FormatBytes(),
-                ex.BytesAllowed.FormatBytes(),
-                ex.BytesOverLimit.FormatBytes());
+                BytesHelper.FormatBytes(ex.CurrentFileBytes),
+                BytesHelper.FormatBytes(ex.BytesAllowed),
+                BytesHelper.FormatBytes(ex.BytesOverLimit));
             // The custom message, if any, goes on its own line above the standard text.
             if (! string.IsNullOrEmpty(ex.CustomMessage)) { // insert a custom message as well
                 erroMessage = ex.CustomMessage + Environment.NewLine +  erroMessage;
@@ -316,16 +316,16 @@ namespace SelraNia.Client.Common.Utils.Attachments {
                             filesRemoved += seperator + filename;
                             seperator = ", ";
                             fileNamesList.RemoveAt(index);
-                            // Display texts are trimmed only for Merge, keeping them aligned with
+                            // Display texts are trimmed only for URL, keeping them aligned with
                             // the file names. For other types displayTexts is returned unchanged.
-                            if (attachmentType == AttachmentTypeEnum.Merge && displayTextList != null) {
+                            if (attachmentType == AttachmentTypeEnum.URL && displayTextList != null) {
                                 displayTextList.RemoveAt(index);
                             }
                         }
                     }
                 }
                 fileNames = fileNamesList.ToArray();
-                if (attachmentType == AttachmentTypeEnum.Merge && displayTextList != null) {
+                if (attachmentType == AttachmentTypeEnum.URL && displayTextList != null) {
                     displayTexts = displayTextList.ToArray();
                 }
             }

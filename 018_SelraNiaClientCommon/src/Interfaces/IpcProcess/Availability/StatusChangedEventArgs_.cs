@@ -1,5 +1,4 @@
 using System;
-using SelraNia.Client.Common.Connection;
 using SelraNia.Common.Logging;
 
 namespace SelraNia.Client.Common.Interfaces.IpcProcess.Availability
