@@ -8,6 +8,8 @@ namespace SelraNia.Common.JobScheduler
     /// (both unset).
     /// </summary>
     [Serializable]
+    [System.Xml.Serialization.XmlInclude(typeof(Recurrences.CWeeklyRecurrence))]
+    [System.Xml.Serialization.XmlInclude(typeof(Recurrences.CMonthlyRecurrence))]
     public abstract class CRecurrence : IRecurrence
     {
         protected CRecurrence()
