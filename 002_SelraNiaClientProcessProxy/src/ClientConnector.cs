@@ -54,7 +54,7 @@ namespace SelraNia.Client.Process.Proxy
 
         private void Init()
         {
-            m_connStatusAndError = new ConnectionStatusAndError(ConnectionStatus.None, ClientConnectionMode.None, string.Empty);
+            m_connStatusAndError = new ConnectionStatusAndError(ConnectionStatus.Disconnected, ClientConnectionMode.Offline, string.Empty);
             // The first check runs after 15 seconds, then every second.
             m_processConnectivityTimer = new System.Threading.Timer(new TimerCallback(processConnectivityTimer_Tick), null, m_connectivityTimerStartTick, m_connectivityTimerTickInterval);
             Microsoft.Win32.SystemEvents.SessionEnding += new SessionEndingEventHandler(SystemEvents_SessionEnding);
@@ -291,7 +291,7 @@ namespace SelraNia.Client.Process.Proxy
                 }
                 // Only the stored value is reset; no status event is raised here, so the next good
                 // check sees a changed status and reports it.
-                m_connStatusAndError = new ConnectionStatusAndError(ConnectionStatus.None, ClientConnectionMode.None, "Ipc process unavailable");
+                m_connStatusAndError = new ConnectionStatusAndError(ConnectionStatus.Disconnected, ClientConnectionMode.Offline, "Ipc process unavailable");
                 return HandleConnectivityError();
             }
             finally

@@ -244,10 +244,10 @@ namespace SelraNia.Client.Process.Proxy
 				bool updatesEnabled;
 				switch (clientConnectionType)
 				{
-					case IpcClientCommunicationTypeEnum.Indirect:
+					case IpcClientCommunicationTypeEnum.OneWayCommunication:
 						updatesEnabled = false;
 						break;
-					case IpcClientCommunicationTypeEnum.Direct:
+					case IpcClientCommunicationTypeEnum.TwoWayCommunication:
 						updatesEnabled = true;
 						break;
 					default:
@@ -468,7 +468,7 @@ namespace SelraNia.Client.Process.Proxy
 		}
 
 		public static bool RemotingConnected;
-		public static bool Connect(int IPCRestartCount)
+		public static bool Connect(int IPCRestartCount = 1)
 		{
 			for (int i = 1; i <= IPCRestartCount;i++ )
 			{

@@ -1,5 +1,4 @@
 using System;
-using SelraNia.Common.Configuration;
 using SelraNia.Common.Logging;
 using SelraNia.Common.Types;
 using SelraNia.Document.Common.Enums;

@@ -11,7 +11,7 @@ using Microsoft.Office.Core;
 
 namespace Microsoft.Office.Interop.Word
 {
-    public class _Application
+    public partial class _Application
     {
         internal static string Clipboard;
 
@@ -57,7 +57,7 @@ namespace Microsoft.Office.Interop.Word
                 return this._active;
             }
 
-            internal set { this._active = value; }
+            internal set { this.ChangeActive(value); }
         }
 
         public Window ActiveWindow { get { return this.ActiveDocument.ActiveWindow; } }
@@ -105,7 +105,7 @@ namespace Microsoft.Office.Interop.Word
         {
             Document document = new Document((Application)this);
             this._documents.Add(document);
-            this._active = document;
+            this.ChangeActive(document);
             return document;
         }
 
@@ -115,12 +115,12 @@ namespace Microsoft.Office.Interop.Word
             this._selections.Remove(document);
             if (this._active == document)
             {
-                this._active = this._documents.LastOrDefault();
+                this.ChangeActive(this._documents.LastOrDefault());
             }
         }
     }
 
-    public class Application : _Application
+    public class Application : _Application, ApplicationEvents4_Event
     {
     }
 

@@ -120,6 +120,11 @@ namespace Microsoft.Office.Interop.Word
 
         public void Close(ref object SaveChanges, ref object OriginalFormat, ref object RouteDocument)
         {
+            if (this.Application.BeforeClose((Document)this))
+            {
+                return;
+            }
+
             if (SaveChanges != null && SaveChanges != Type.Missing && Convert.ToInt32(SaveChanges) == (int)WdSaveOptions.wdSaveChanges && this.FullName != null)
             {
                 this.Save();
@@ -139,6 +144,11 @@ namespace Microsoft.Office.Interop.Word
             if (this.FullName == null)
             {
                 throw new COMException("The document has never been saved; use SaveAs.");
+            }
+
+            if (this.Application.BeforeSave((Document)this))
+            {
+                return;
             }
 
             File.WriteAllText(this.FullName, Fragment.Write(this, 0, this.Story.Length, true), Encoding.UTF8);

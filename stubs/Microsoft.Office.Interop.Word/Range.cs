@@ -296,6 +296,7 @@ namespace Microsoft.Office.Interop.Word
         {
             this.Span.Start = Math.Max(0, Math.Min(Start, this.Doc.Story.Length));
             this.Span.End = Math.Max(this.Span.Start, Math.Min(End, this.Doc.Story.Length));
+            this.Doc.Application.SelectionChanged(this);
         }
 
         public void TypeText(string Text)

@@ -1,6 +1,5 @@
 using System;
 using SelraNia.Common.ClientDataSets;
-using SelraNia.Common.Exceptions;
 using SelraNia.Common.Logging;
 using SelraNia.Client.Process.Proxy.Helpers;
 using System.Data;

@@ -130,7 +130,7 @@ namespace SelraNia.Client.Process.Proxy.API
 
         public CSettingsDataSet.FavoriteTemplatesDataTable GetFavoriteTemplatesTableFromSettings(long userID)
         {
-            return GetFavoriteTemplatesTableFromSettings(userID, DocTypeEnum.NotSet);
+            return GetFavoriteTemplatesTableFromSettings(userID, DocTypeEnum.Multi);
         }
 
         public CSettingsDataSet.FavoriteTemplatesDataTable GetFavoriteTemplatesTableFromSettings(long userID, DocTypeEnum docType)

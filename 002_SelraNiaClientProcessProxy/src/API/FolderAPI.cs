@@ -64,9 +64,9 @@ namespace SelraNia.Client.Process.Proxy.API
             try
             {
                 bRetVal = GetRemoteObject<IFoldersHandler>().MoveToFolder(userID, docIDs, folderID, oldFolderID);
-                // Runs folder polling after a move so other views pick up the change; if it
+                // Runs polling after a move so other views pick up the change; if it
                 // throws, the result of a move that succeeded is still discarded.
-                ClientProxy.Instance.PollingAPI.ExecutePolling(ClientProxy.Instance.DelegateAgentAPI.UserAccountId, PollingTypeEnum.Folder);
+                ClientProxy.Instance.PollingAPI.ExecutePolling(ClientProxy.Instance.DelegateAgentAPI.UserAccountId, PollingTypeEnum.Polling);
             }
             catch (Exception ex)
             {

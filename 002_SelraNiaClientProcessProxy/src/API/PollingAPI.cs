@@ -31,7 +31,7 @@ namespace SelraNia.Client.Process.Proxy.API
         /// </summary>
         public void ExecutePolling(long principalID, PollingTypeEnum pType)
         {
-            // FolderAPI.MoveToFolder calls this with PollingTypeEnum.Folder after a move.
+            // FolderAPI.MoveToFolder calls this with PollingTypeEnum.Polling after a move.
             GetRemoteObject<IUpdateNotifier>().DoPolling(principalID, pType);   
         }
 

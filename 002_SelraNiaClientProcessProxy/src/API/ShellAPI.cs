@@ -1,10 +1,8 @@
 using SelraNia.Common.ClientDataSets;
 using SelraNia.Common.Logging;
 using SelraNia.Client.Process.Proxy.API;
-using SelraNia.Common.Exceptions;
 using SelraNia.Client.Common.Interfaces.IpcProcess.Shell;
 using SelraNia.Client.Common.Interfaces.ClientProxy;
-using SelraNia.Client.Common.HelperClasses;
 namespace SelraNia.Client.Process.Proxy.API
 {
     /// <summary>

@@ -44,9 +44,9 @@ namespace SelraNia.Client.Process.Proxy.API
 
 		public CEntityList GetAllAvailableTemplates(long accountID, TemplateAccessRightsEnum[] accessRights, TemplateState templateState)
 		{
-      // Without a document kind, the call defaults to DocTypeEnum.meta, so templates of other
-      // kinds are never returned by this overload.
-      return this.GetAllAvailableTemplates(accountID, accessRights, templateState, DocTypeEnum.meta);
+      // Without a document kind, the call asks for DocTypeEnum.Multi (any kind), so templates of
+      // every kind are returned by this overload.
+      return this.GetAllAvailableTemplates(accountID, accessRights, templateState, DocTypeEnum.Multi);
 		}
 
     public CEntityList GetAllAvailableTemplates(long accountID, TemplateAccessRightsEnum[] accessRights, TemplateState templateState, DocTypeEnum docType)

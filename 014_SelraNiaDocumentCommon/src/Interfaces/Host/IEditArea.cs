@@ -1,7 +1,6 @@
 using System;
 using SelraNia.Common.Meeting;
 using SelraNia.Document.Common.Interfaces.Host;
-using SelraNia.Client.Common.Interfaces.Host;
 
 namespace SelraNia.Document.Common.Interfaces.Host
 {

@@ -5,8 +5,6 @@ using System.Reflection;
 using Microsoft.Office.Core;
 using SelraNia.Document.Common.Enums;
 using SelraNia.Document.Common.EventArgs;
-using SelraNia.Client.Common.Interfaces.Host;
-using SelraNia.Client.Common.Interfaces.Logics;
 using SelraNia.Office.Common.CommandBar;
 
 namespace SelraNia.Document.Common.Interfaces.Host
