@@ -1,6 +1,4 @@
 using System;
-using SelraNia.Common.DirectoryServices;
-using SelraNia.Client.UI.Tasks;
 
 namespace SelraNia.Client.UI
 {

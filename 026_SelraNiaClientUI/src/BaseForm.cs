@@ -7,7 +7,6 @@ using System.Collections.Generic;
 using SelraNia.Client.UI.CommonControls;
 using System.Drawing.Drawing2D;
 using SelraNia.Client.UI.Help;
-using SelraNia.Common.Utils;
 using SelraNia.Client.Process.Proxy;
 using System.Drawing;
 namespace SelraNia.Client.UI

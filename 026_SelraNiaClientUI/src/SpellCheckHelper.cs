@@ -14,7 +14,7 @@ namespace SelraNia.Client.UI
         /// </summary>
         public static void DisplaySpellCheckComplete()
         {
-            LocalizedMessageBox.Show(Shared.Captions.SpellCheckComplete, string.Empty, MessageBoxExButtons.OK, System.Windows.Forms.MessageBoxIcon.Information);
+            LocalizedMessageBox.Show(Shared.Resources.Captions.SpellCheckComplete, string.Empty, MessageBoxExButtons.OK, System.Windows.Forms.MessageBoxIcon.Information);
         }
 
 

@@ -120,6 +120,12 @@ namespace SelraNia.Tests
                     .Listen(url.Split('/')[2], objectUri);
 
                 RemotingHelper.AddObject(type, Activator.GetObject(type, url), url);
+                // Mono's IPC server channel starts listening on a thread of its own: wait for it.
+                for (int attempt = 0; ; attempt++)
+                {
+                    try { RemotingHelper.GetObject<IClientSettingsHandler>().ClientSettings.ToString(); break; }
+                    catch (RemotingException) when (attempt < 20) { System.Threading.Thread.Sleep(100); }
+                }
                 Assert.Equal("de-DE", RemotingHelper.GetObject<IClientSettingsHandler>().ClientSettings.UI.Language);
 
                 RemotingHelper.ReleaseAllObjects();

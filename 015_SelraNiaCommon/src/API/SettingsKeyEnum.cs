@@ -58,7 +58,8 @@ namespace SelraNia.Common.API
         /// <summary>
         /// Keep new keys after this one so existing numeric values stay stable.
         /// </summary>
-        MaxUsersResolve
+        MaxUsersResolve,
+        DescriptionFieldId = 1
     }
 
     /// <summary>

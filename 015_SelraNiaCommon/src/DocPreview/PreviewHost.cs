@@ -7,6 +7,7 @@ namespace SelraNia.Common.DocPreview
     {
         Unknown,
         Browser,
-        Outlook
+        Outlook,
+        Print
     }
 }

@@ -7,7 +7,7 @@ namespace SelraNia.Common.Helpers
     /// <summary>
     /// Lookups over the items of a document.
     /// </summary>
-    public static class CDocHelper
+    public static partial class CDocHelper
     {
         /// <summary>
         /// Returns the data of the item whose primary doc has the given ID, or null when no item

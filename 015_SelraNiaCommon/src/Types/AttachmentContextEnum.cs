@@ -21,6 +21,12 @@ namespace SelraNia.Common.Types
         /// Lowercase names, unlike the members above; the stored values are 3 and 4.
         /// </summary>
         printPreview = 3,
-        notification = 4
+        notification = 4,
+        ActionTypeDotTemplate = 5,
+        FileTemplate = 6,
+        Hidden = 7,
+        Recipient = 8,
+        UnifiedFile = 9,
+        UnifiedFileHidden = 10
     }
 }

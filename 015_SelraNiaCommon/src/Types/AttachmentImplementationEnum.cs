@@ -16,6 +16,12 @@ namespace SelraNia.Common.Types
         /// <summary>
         /// The attachment is a Url
         /// </summary>
-        Url = 2
+        Url = 2,
+        Binary = 3,
+        File = 4,
+        FileLink = 5,
+        InternetLink = 6,
+        LinkCopyContent = 7,
+        LinkDownload = 8
     }
 }

@@ -61,7 +61,25 @@ namespace SelraNia.Common.Types
         /// <summary>
         /// [Value:10] notification HTML pages
         /// </summary>
-        DOT_NOTIFICATION_EMBEDDED = 10
-
+        DOT_NOTIFICATION_EMBEDDED = 10,
+        File = 11,
+        FileLink = 12,
+        URLLink = 13,
+        Url = 14,
+        Link = 15,
+        Embedded = 16,
+        ExtendedLink = 17,
+        Document = 18,
+        FileTemplate = 19,
+        UrlTemplate = 20,
+        Notification = 21,
+        DocBodyHtmlUtf8 = 22,
+        DocBodyHtmlUtf8Link = 23,
+        UnifiedFile = 24,
+        UnifiedFileLink = 25,
+        UnifiedHiddenFile = 26,
+        UnifiedHiddenFileLink = 27,
+        InternetLink = 28,
+        NoLongerUsed1 = 29
     }
 }

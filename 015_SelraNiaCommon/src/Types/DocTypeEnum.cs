@@ -11,6 +11,17 @@ namespace SelraNia.Common.Types
         Task = 1,
         Meeting  = 2,
         Decision = 3,
-        Multi = 4
+        Multi = 4,
+        Action = 5,
+        ActionMail = 6,
+        Any = 7,
+        Correspondence = 8,
+        Document = 9,
+        Email = 10,
+        Keyword = 11,
+        MeetingHistory = 12,
+        MeetingScheduleMaster = 13,
+        Nomenclature = 14,
+        OfficeDoc = 15
     }
 }

@@ -143,6 +143,17 @@ namespace SelraNia.Common.Types
         Cancelled = 134,
         Cancelled2 = 135,
         New2 = 136,
-        Started2 = 137
+        Started2 = 137,
+        UserCancelled = 138,
+        UserDraft = 139,
+        UserFrozen = 140,
+        InternalDraft = 141,
+        InternalPublished = 142,
+        ExternalInProgress = 143,
+        ExternalCancelled = 144,
+        ExternalCompleted = 145,
+        ExternalFrozen = 146,
+        ExternalRejected = 147,
+        Started = 148
     }
 }

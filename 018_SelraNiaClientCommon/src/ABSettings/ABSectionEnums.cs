@@ -60,7 +60,8 @@ namespace SelraNia.Client.Common.ABSettings
         /// </summary>
         None,
         Send,
-        Post
+        Post,
+        SystemStatusFont
     }
 
     /// <summary>

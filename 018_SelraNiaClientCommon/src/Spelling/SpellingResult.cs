@@ -7,7 +7,13 @@ namespace SelraNia.Client.Common.Spelling
     {
         NoErrors,
         Corrected,
-        Ignored
+        Ignored,
+        CheckNotPerformed,
+        CheckPerformed_Changed,
+        CheckPerformed_NoErrors,
+        ErrorInitializingSpelling,
+        NoErrorsFound,
+        cancelChecking
     }
 
     public enum TextFormat

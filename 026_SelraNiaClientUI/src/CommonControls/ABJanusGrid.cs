@@ -7,6 +7,7 @@ using Janus.Windows.GridEX;
 using SelraNia.Common;
 using SelraNia.Common.ClientDataSets;
 using SelraNia.Common.Entities;
+using SelraNia.Common.Types;
 using SelraNia.Client.Resources.Graphics;
 using System.ComponentModel;
 using System.Diagnostics;
@@ -154,7 +155,7 @@ namespace SelraNia.Client.UI.CommonControls
                             FolderID = UnfiledFolderId;
                         // Past due only applies to New or InProgress documents whose due date is
                         // strictly before today, so a task due today is not red.
-                        isPastDue = (docRow.Status == (int)EnumConstants.DocStatus.InProgress || docRow.Status == (int)EnumConstants.DocStatus.New) &&
+                        isPastDue = (docRow.Status == (int)StatusEnum.InProgress || docRow.Status == (int)StatusEnum.New) &&
                                     (!Entity.IsNullDate(docRow.DueDate) && docRow.DueDate.CompareTo(DateTime.Today) < 0);
                     }
                     catch { }
@@ -180,12 +181,12 @@ namespace SelraNia.Client.UI.CommonControls
                             GridEXFormatStyle gxfsDocStatus = new GridEXFormatStyle();
                             switch (docRow.Status)
                             {
-                                case (int)EnumConstants.DocStatus.Completed:
+                                case (int)StatusEnum.Completed:
                                     gxfsDocStatus.ForeColor = Color.DarkGreen;
                                     e.Row.RowStyle = gxfsDocStatus;
                                     break;
-                                case (int)EnumConstants.DocStatus.Cancelled:
-                                case (int)EnumConstants.DocStatus.UserCancelled:
+                                case (int)StatusEnum.Cancelled:
+                                case (int)StatusEnum.UserCancelled:
                                     gxfsDocStatus.Font = new Font(e.Row.GridEX.Font, FontStyle.Strikeout);
                                     e.Row.RowStyle = gxfsDocStatus;
                                     break;
@@ -310,33 +311,33 @@ namespace SelraNia.Client.UI.CommonControls
                 // UserDraft, InternalDraft and Draft all show the draft image.
                 GridEXValueListItemCollection VLICStatus = setImageColumnPrefs(RootTable.Columns["Status"], GridIcons16x16.Headers.DocumentStatus);
                 //Insert UserStatus
-                addValuesToColumnItemList(VLICStatus, (int)EnumConstants.DocStatus.UserCancelled, GridIcons16x16.DocumentStatus.Cancelled);
-                addValuesToColumnItemList(VLICStatus, (int)EnumConstants.DocStatus.UserDraft, GridIcons16x16.DocumentStatus.Draft);
-                addValuesToColumnItemList(VLICStatus, (int)EnumConstants.DocStatus.Published, GridIcons16x16.DocumentStatus.Published);
-                addValuesToColumnItemList(VLICStatus, (int)EnumConstants.DocStatus.UserFrozen, GridIcons16x16.DocumentStatus.Frozen);
+                addValuesToColumnItemList(VLICStatus, (int)StatusEnum.UserCancelled, GridIcons16x16.DocumentStatus.Cancelled);
+                addValuesToColumnItemList(VLICStatus, (int)StatusEnum.UserDraft, GridIcons16x16.DocumentStatus.Draft);
+                addValuesToColumnItemList(VLICStatus, (int)StatusEnum.Published, GridIcons16x16.DocumentStatus.Published);
+                addValuesToColumnItemList(VLICStatus, (int)StatusEnum.UserFrozen, GridIcons16x16.DocumentStatus.Frozen);
 
                 //Insert Status 
-                addValuesToColumnItemList(VLICStatus, (int)EnumConstants.DocStatus.InternalDraft, GridIcons16x16.DocumentStatus.Draft);
-                addValuesToColumnItemList(VLICStatus, (int)EnumConstants.DocStatus.InternalPublished, GridIcons16x16.DocumentStatus.Published);
-                addValuesToColumnItemList(VLICStatus, (int)EnumConstants.DocStatus.ExternalInProgress, GridIcons16x16.DocumentStatus.InProgress);
-                addValuesToColumnItemList(VLICStatus, (int)EnumConstants.DocStatus.ExternalCancelled, GridIcons16x16.DocumentStatus.Cancelled);
-                addValuesToColumnItemList(VLICStatus, (int)EnumConstants.DocStatus.ExternalCompleted, GridIcons16x16.DocumentStatus.Completed);
-                addValuesToColumnItemList(VLICStatus, (int)EnumConstants.DocStatus.ExternalFrozen, GridIcons16x16.DocumentStatus.Frozen);
-                addValuesToColumnItemList(VLICStatus, (int)EnumConstants.DocStatus.ExternalRejected, GridIcons16x16.DocumentStatus.Rejected);
+                addValuesToColumnItemList(VLICStatus, (int)StatusEnum.InternalDraft, GridIcons16x16.DocumentStatus.Draft);
+                addValuesToColumnItemList(VLICStatus, (int)StatusEnum.InternalPublished, GridIcons16x16.DocumentStatus.Published);
+                addValuesToColumnItemList(VLICStatus, (int)StatusEnum.ExternalInProgress, GridIcons16x16.DocumentStatus.InProgress);
+                addValuesToColumnItemList(VLICStatus, (int)StatusEnum.ExternalCancelled, GridIcons16x16.DocumentStatus.Cancelled);
+                addValuesToColumnItemList(VLICStatus, (int)StatusEnum.ExternalCompleted, GridIcons16x16.DocumentStatus.Completed);
+                addValuesToColumnItemList(VLICStatus, (int)StatusEnum.ExternalFrozen, GridIcons16x16.DocumentStatus.Frozen);
+                addValuesToColumnItemList(VLICStatus, (int)StatusEnum.ExternalRejected, GridIcons16x16.DocumentStatus.Rejected);
 
 
-                addValuesToColumnItemList(VLICStatus, (int)EnumConstants.DocStatus.NoStatus, GridIcons16x16.DocumentStatus.NoStatus);//No status
-                addValuesToColumnItemList(VLICStatus, (int)EnumConstants.DocStatus.Cancelled, GridIcons16x16.DocumentStatus.Cancelled);//Cancelled
-                addValuesToColumnItemList(VLICStatus, (int)EnumConstants.DocStatus.Completed, GridIcons16x16.DocumentStatus.Completed);//Completed
-                addValuesToColumnItemList(VLICStatus, (int)EnumConstants.DocStatus.Draft, GridIcons16x16.DocumentStatus.Draft);//Draft
-                addValuesToColumnItemList(VLICStatus, (int)EnumConstants.DocStatus.InProgress, GridIcons16x16.DocumentStatus.InProgress);//In Progress
-                addValuesToColumnItemList(VLICStatus, (int)EnumConstants.DocStatus.Frozen, GridIcons16x16.DocumentStatus.Frozen);//Frozen
-                addValuesToColumnItemList(VLICStatus, (int)EnumConstants.DocStatus.New, GridIcons16x16.DocumentStatus.New);//New
-                addValuesToColumnItemList(VLICStatus, (int)EnumConstants.DocStatus.NotReceived, GridIcons16x16.DocumentStatus.NotReceived);//Not Received
-                addValuesToColumnItemList(VLICStatus, (int)EnumConstants.DocStatus.PendingApproval, GridIcons16x16.DocumentStatus.PendingApproval);//Pending Approval
-                addValuesToColumnItemList(VLICStatus, (int)EnumConstants.DocStatus.Rejected, GridIcons16x16.DocumentStatus.Rejected);//Rejected
-                addValuesToColumnItemList(VLICStatus, (int)EnumConstants.DocStatus.Started, GridIcons16x16.DocumentStatus.Started);//Started
-                addValuesToColumnItemList(VLICStatus, (int)EnumConstants.DocStatus.Sent, GridIcons16x16.DocumentStatus.Sent);//Sent
+                addValuesToColumnItemList(VLICStatus, (int)StatusEnum.NoStatus, GridIcons16x16.DocumentStatus.NoStatus);//No status
+                addValuesToColumnItemList(VLICStatus, (int)StatusEnum.Cancelled, GridIcons16x16.DocumentStatus.Cancelled);//Cancelled
+                addValuesToColumnItemList(VLICStatus, (int)StatusEnum.Completed, GridIcons16x16.DocumentStatus.Completed);//Completed
+                addValuesToColumnItemList(VLICStatus, (int)StatusEnum.Draft, GridIcons16x16.DocumentStatus.Draft);//Draft
+                addValuesToColumnItemList(VLICStatus, (int)StatusEnum.InProgress, GridIcons16x16.DocumentStatus.InProgress);//In Progress
+                addValuesToColumnItemList(VLICStatus, (int)StatusEnum.Frozen, GridIcons16x16.DocumentStatus.Frozen);//Frozen
+                addValuesToColumnItemList(VLICStatus, (int)StatusEnum.New, GridIcons16x16.DocumentStatus.New);//New
+                addValuesToColumnItemList(VLICStatus, (int)StatusEnum.NotReceived, GridIcons16x16.DocumentStatus.NotReceived);//Not Received
+                addValuesToColumnItemList(VLICStatus, (int)StatusEnum.PendingApproval, GridIcons16x16.DocumentStatus.PendingApproval);//Pending Approval
+                addValuesToColumnItemList(VLICStatus, (int)StatusEnum.Rejected, GridIcons16x16.DocumentStatus.Rejected);//Rejected
+                addValuesToColumnItemList(VLICStatus, (int)StatusEnum.Started, GridIcons16x16.DocumentStatus.Started);//Started
+                addValuesToColumnItemList(VLICStatus, (int)StatusEnum.Sent, GridIcons16x16.DocumentStatus.Sent);//Sent
 
             }
 
@@ -347,33 +348,33 @@ namespace SelraNia.Client.UI.CommonControls
                 RootTable.Columns["UserStatus"].AllowSize = false;
                 GridEXValueListItemCollection VLICUserStatus = setImageColumnPrefs(RootTable.Columns["UserStatus"], GridIcons16x16.Headers.DocumentStatus);
                 //Insert UserStatus
-                addValuesToColumnItemList(VLICUserStatus, (int)EnumConstants.DocStatus.UserCancelled, GridIcons16x16.DocumentStatus.Cancelled);
-                addValuesToColumnItemList(VLICUserStatus, (int)EnumConstants.DocStatus.UserDraft, GridIcons16x16.DocumentStatus.Draft);
-                addValuesToColumnItemList(VLICUserStatus, (int)EnumConstants.DocStatus.Published, GridIcons16x16.DocumentStatus.Published);
-                addValuesToColumnItemList(VLICUserStatus, (int)EnumConstants.DocStatus.UserFrozen, GridIcons16x16.DocumentStatus.Frozen);
+                addValuesToColumnItemList(VLICUserStatus, (int)StatusEnum.UserCancelled, GridIcons16x16.DocumentStatus.Cancelled);
+                addValuesToColumnItemList(VLICUserStatus, (int)StatusEnum.UserDraft, GridIcons16x16.DocumentStatus.Draft);
+                addValuesToColumnItemList(VLICUserStatus, (int)StatusEnum.Published, GridIcons16x16.DocumentStatus.Published);
+                addValuesToColumnItemList(VLICUserStatus, (int)StatusEnum.UserFrozen, GridIcons16x16.DocumentStatus.Frozen);
 
                 //Insert Status 
-                addValuesToColumnItemList(VLICUserStatus, (int)EnumConstants.DocStatus.InternalDraft, GridIcons16x16.DocumentStatus.Draft);
-                addValuesToColumnItemList(VLICUserStatus, (int)EnumConstants.DocStatus.InternalPublished, GridIcons16x16.DocumentStatus.Published);
-                addValuesToColumnItemList(VLICUserStatus, (int)EnumConstants.DocStatus.ExternalInProgress, GridIcons16x16.DocumentStatus.InProgress);
-                addValuesToColumnItemList(VLICUserStatus, (int)EnumConstants.DocStatus.ExternalCancelled, GridIcons16x16.DocumentStatus.Cancelled);
-                addValuesToColumnItemList(VLICUserStatus, (int)EnumConstants.DocStatus.ExternalCompleted, GridIcons16x16.DocumentStatus.Completed);
-                addValuesToColumnItemList(VLICUserStatus, (int)EnumConstants.DocStatus.ExternalFrozen, GridIcons16x16.DocumentStatus.Frozen);
-                addValuesToColumnItemList(VLICUserStatus, (int)EnumConstants.DocStatus.ExternalRejected, GridIcons16x16.DocumentStatus.Rejected);
+                addValuesToColumnItemList(VLICUserStatus, (int)StatusEnum.InternalDraft, GridIcons16x16.DocumentStatus.Draft);
+                addValuesToColumnItemList(VLICUserStatus, (int)StatusEnum.InternalPublished, GridIcons16x16.DocumentStatus.Published);
+                addValuesToColumnItemList(VLICUserStatus, (int)StatusEnum.ExternalInProgress, GridIcons16x16.DocumentStatus.InProgress);
+                addValuesToColumnItemList(VLICUserStatus, (int)StatusEnum.ExternalCancelled, GridIcons16x16.DocumentStatus.Cancelled);
+                addValuesToColumnItemList(VLICUserStatus, (int)StatusEnum.ExternalCompleted, GridIcons16x16.DocumentStatus.Completed);
+                addValuesToColumnItemList(VLICUserStatus, (int)StatusEnum.ExternalFrozen, GridIcons16x16.DocumentStatus.Frozen);
+                addValuesToColumnItemList(VLICUserStatus, (int)StatusEnum.ExternalRejected, GridIcons16x16.DocumentStatus.Rejected);
 
 
-                addValuesToColumnItemList(VLICUserStatus, (int)EnumConstants.DocStatus.NoStatus, GridIcons16x16.DocumentStatus.NoStatus);//No status
-                addValuesToColumnItemList(VLICUserStatus, (int)EnumConstants.DocStatus.Cancelled, GridIcons16x16.DocumentStatus.Cancelled);//Cancelled
-                addValuesToColumnItemList(VLICUserStatus, (int)EnumConstants.DocStatus.Completed, GridIcons16x16.DocumentStatus.Completed);//Completed
-                addValuesToColumnItemList(VLICUserStatus, (int)EnumConstants.DocStatus.Draft, GridIcons16x16.DocumentStatus.Draft);//Draft
-                addValuesToColumnItemList(VLICUserStatus, (int)EnumConstants.DocStatus.InProgress, GridIcons16x16.DocumentStatus.InProgress);//In Progress
-                addValuesToColumnItemList(VLICUserStatus, (int)EnumConstants.DocStatus.Frozen, GridIcons16x16.DocumentStatus.Frozen);//Frozen
-                addValuesToColumnItemList(VLICUserStatus, (int)EnumConstants.DocStatus.New, GridIcons16x16.DocumentStatus.New);//New
-                addValuesToColumnItemList(VLICUserStatus, (int)EnumConstants.DocStatus.NotReceived, GridIcons16x16.DocumentStatus.NotReceived);//Not Received
-                addValuesToColumnItemList(VLICUserStatus, (int)EnumConstants.DocStatus.PendingApproval, GridIcons16x16.DocumentStatus.PendingApproval);//Pending Approval
-                addValuesToColumnItemList(VLICUserStatus, (int)EnumConstants.DocStatus.Rejected, GridIcons16x16.DocumentStatus.Rejected);//Rejected
-                addValuesToColumnItemList(VLICUserStatus, (int)EnumConstants.DocStatus.Started, GridIcons16x16.DocumentStatus.Started);//Started
-                addValuesToColumnItemList(VLICUserStatus, (int)EnumConstants.DocStatus.Sent, GridIcons16x16.DocumentStatus.Sent);//Sent
+                addValuesToColumnItemList(VLICUserStatus, (int)StatusEnum.NoStatus, GridIcons16x16.DocumentStatus.NoStatus);//No status
+                addValuesToColumnItemList(VLICUserStatus, (int)StatusEnum.Cancelled, GridIcons16x16.DocumentStatus.Cancelled);//Cancelled
+                addValuesToColumnItemList(VLICUserStatus, (int)StatusEnum.Completed, GridIcons16x16.DocumentStatus.Completed);//Completed
+                addValuesToColumnItemList(VLICUserStatus, (int)StatusEnum.Draft, GridIcons16x16.DocumentStatus.Draft);//Draft
+                addValuesToColumnItemList(VLICUserStatus, (int)StatusEnum.InProgress, GridIcons16x16.DocumentStatus.InProgress);//In Progress
+                addValuesToColumnItemList(VLICUserStatus, (int)StatusEnum.Frozen, GridIcons16x16.DocumentStatus.Frozen);//Frozen
+                addValuesToColumnItemList(VLICUserStatus, (int)StatusEnum.New, GridIcons16x16.DocumentStatus.New);//New
+                addValuesToColumnItemList(VLICUserStatus, (int)StatusEnum.NotReceived, GridIcons16x16.DocumentStatus.NotReceived);//Not Received
+                addValuesToColumnItemList(VLICUserStatus, (int)StatusEnum.PendingApproval, GridIcons16x16.DocumentStatus.PendingApproval);//Pending Approval
+                addValuesToColumnItemList(VLICUserStatus, (int)StatusEnum.Rejected, GridIcons16x16.DocumentStatus.Rejected);//Rejected
+                addValuesToColumnItemList(VLICUserStatus, (int)StatusEnum.Started, GridIcons16x16.DocumentStatus.Started);//Started
+                addValuesToColumnItemList(VLICUserStatus, (int)StatusEnum.Sent, GridIcons16x16.DocumentStatus.Sent);//Sent
             }
 
             if (RootTable.Columns.Contains("DocType"))
@@ -381,11 +382,11 @@ namespace SelraNia.Client.UI.CommonControls
                 RootTable.Columns["DocType"].AllowSize = false;
                 RootTable.Columns["DocType"].CellToolTip = CellToolTip.NoTooltip;
                 GridEXValueListItemCollection VLICDocType = setImageColumnPrefs(RootTable.Columns["DocType"], GridIcons16x16.Headers.DocumentType);
-                addValuesToColumnItemList(VLICDocType, (int)EnumConstants.DocumentType.None, GridIcons16x16.DocumentType.None);
-                addValuesToColumnItemList(VLICDocType, (int)EnumConstants.DocumentType.Decision, GridIcons16x16.DocumentType.Decision);
-                addValuesToColumnItemList(VLICDocType, (int)EnumConstants.DocumentType.Meeting, GridIcons16x16.DocumentType.Meeting);
-                addValuesToColumnItemList(VLICDocType, (int)EnumConstants.DocumentType.Task, GridIcons16x16.DocumentType.Task);
-                addValuesToColumnItemList(VLICDocType, (int)EnumConstants.DocumentType.Multi, GridIcons16x16.DocumentType.Multi);
+                addValuesToColumnItemList(VLICDocType, (int)DocTypeEnum.None, GridIcons16x16.DocumentType.None);
+                addValuesToColumnItemList(VLICDocType, (int)DocTypeEnum.Decision, GridIcons16x16.DocumentType.Decision);
+                addValuesToColumnItemList(VLICDocType, (int)DocTypeEnum.Meeting, GridIcons16x16.DocumentType.Meeting);
+                addValuesToColumnItemList(VLICDocType, (int)DocTypeEnum.Task, GridIcons16x16.DocumentType.Task);
+                addValuesToColumnItemList(VLICDocType, (int)DocTypeEnum.Multi, GridIcons16x16.DocumentType.Multi);
             }
             if (RootTable.Columns.Contains("AttachmentCount"))
             {

@@ -82,7 +82,7 @@ namespace SelraNia.Client.UI.CommonControls
             {
                 UICommand command = new UICommand {
                     Key = "DEF",
-                    Text = Resources.RoleBoxNoneItem,
+                    Text = Properties.Resources.RoleBoxNoneItem,
                     DefaultItem = Janus.Windows.UI.InheritableBoolean.True
                 };
                 this.cmRolesDropDownMenu.Commands.Add(command);

@@ -7,7 +7,7 @@ using SelraNia.Client.Common.Resolve;
 
 namespace SelraNia.Client.UI.CommonControls
 {
-    internal class RecipientsTextBox : BorderColoredRichTextBox
+    public class RecipientsTextBox : BorderColoredRichTextBox
     {
         private readonly string rtfEndParagraph = @"\par";
         private readonly string rtfHebrewEnabler = @"\fcharset177";

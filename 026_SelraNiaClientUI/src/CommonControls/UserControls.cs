@@ -47,7 +47,7 @@ namespace SelraNia.Client.UI.CommonControls
 
             // The inner box draws no border of its own, so the only visible frame is the one
             // OnPaint draws.
-            richTextBox1.BorderStyle = BorderStyle.None;
+            richTextBox1.BorderStyle = System.Windows.Forms.BorderStyle.None;
             // Selection changes are routed to the virtual OnSelectionChanged hook so subclasses
             // can react without subscribing to the inner box.
             richTextBox1.SelectionChanged += new EventHandler(richTextBox1_SelectionChanged);
@@ -437,11 +437,32 @@ namespace SelraNia.Client.UI.CommonControls
             get { return richTextBox1.SelectionProtected; }
             set { richTextBox1.SelectionProtected = value; }
         }
+        private static bool RtfHasNoText(string rtf)
+        {
+            if (string.IsNullOrEmpty(rtf))
+                return true;
+            using (RichTextBox probe = new RichTextBox())
+            {
+                probe.Rtf = rtf;
+                return probe.TextLength == 0;
+            }
+        }
         [Browsable(false)]
         public string SelectedRtf
         {
             get { return richTextBox1.SelectedRtf; }
-            set { richTextBox1.SelectedRtf = value; }
+            set
+            {
+                // RTF that holds no text only removes the selection. Mono's RichTextBox
+                // throws when asked to insert such RTF, so do the removal directly.
+                if (RtfHasNoText(value))
+                {
+                    if (richTextBox1.SelectionLength > 0)
+                        richTextBox1.SelectedText = string.Empty;
+                }
+                else
+                    richTextBox1.SelectedRtf = value;
+            }
         }
         [Browsable(false)]
         public int SelectionLength
@@ -568,7 +589,7 @@ namespace SelraNia.Client.UI.CommonControls
             this.SuspendLayout();
 
             // The inner box draws no border, so only the frame painted here shows.
-            textBox1.BorderStyle = BorderStyle.None;
+            textBox1.BorderStyle = System.Windows.Forms.BorderStyle.None;
 
             this.AutoScaleMode = AutoScaleMode.None;
             this.AutoSize = false;
@@ -766,7 +787,7 @@ namespace SelraNia.Client.UI.CommonControls
         /// Specifies which scroll bars will be displayed within the TextBox object.
         /// </summary>
         [Category("Appearance")]
-        [DefaultValue(ScrollBars.None)]
+        [DefaultValue(System.Windows.Forms.ScrollBars.None)]
         public new System.Windows.Forms.ScrollBars ScrollBars
         {
             get { return textBox1.ScrollBars; }

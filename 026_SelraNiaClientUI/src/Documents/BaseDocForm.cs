@@ -8,16 +8,13 @@ using System.Windows.Forms;
 
 using SelraNia.Common;
 using SelraNia.Common.ClientDataSets;
-using SelraNia.Common.ClientDataSets.DataLand;
+using SelraNia.Common.Types;
 using SelraNia.Common.Logging;
 using SelraNia.Common.Utilities;
-using SelraNia.Client.Resources.Graphics.ImagesByContext;
+using static SelraNia.Client.Resources.Graphics.ImagesByContext;
 using SelraNia.Client.Common;
 using SelraNia.Client.UI.CommonControls;
-using SelraNia.Client.UI.CommonControls.GridEX;
 using SelraNia.Client.UI.Documents.UserControls;
-using SelraNia.Client.UI.Forms.WizardForms;
-using SelraNia.Client.UI.Utilities;
 using SelraNia.Client.Common.ABSettings.ABSections;
 using SelraNia.Client.Common.Spelling;
 using Janus.Windows.UI.Tab;
@@ -826,8 +823,8 @@ namespace SelraNia.Client.UI.Documents
             {
                 // evaluate if the custom field tab should exist
                 string filterExpression = string.Format("DocID = {0} AND PrincipalID <> 0", docDataSet.Docs[0].DocID);
-                initTabs(docDataSet.Docs[0].DocType != (int)DocType.MeetingHistory &&
-                         docDataSet.Docs[0].DocType != (int)DocType.MeetingScheduleMaster &&
+                initTabs(docDataSet.Docs[0].DocType != (int)DocTypeEnum.MeetingHistory &&
+                         docDataSet.Docs[0].DocType != (int)DocTypeEnum.MeetingScheduleMaster &&
                         docDataSet.CustomFields.Select(filterExpression).Length > 0);
             }
 
@@ -852,7 +849,7 @@ namespace SelraNia.Client.UI.Documents
             tabPageSubDocs.Text = this.initialSubDocsTabCaption;
 
             //update attachment count
-            docDataSet.Attachments.DefaultView.RowFilter = "NOT AttachType = " + ((int)AttachmentType.Link).ToString();
+            docDataSet.Attachments.DefaultView.RowFilter = "NOT AttachType = " + ((int)AttachmentTypeEnum.Link).ToString();
 
             if (docDataSet.Attachments.DefaultView.Count > 0)
             {

@@ -109,7 +109,7 @@ namespace SelraNia.Client.UI.Help
                 try
                 {
                     // Process.Start with a URL opens it with the shell's registered handler.
-                    Process.Start(url);
+                    System.Diagnostics.Process.Start(url);
                 }
                 catch (Exception exception)
                 {

@@ -6,7 +6,6 @@ using System.Collections.Generic;
 using Microsoft.Win32;
 using System.Windows.Forms;
 
-using MSHTML;
 using SelraNia.Client.Common.Spelling;
 using SelraNia.Client.UI;
 using SelraNia.Client.UI.Spelling;

@@ -8,6 +8,7 @@ using System.Text.RegularExpressions;
 using System.Windows.Forms;
 using SelraNia.Common;
 using SelraNia.Common.ClientDataSets;
+using SelraNia.Common.Types;
 using SelraNia.Common.DocPreview;
 using SelraNia.Common.Logging;
 using SelraNia.Common.ReportService;
@@ -61,7 +62,7 @@ namespace SelraNia.Client.UI.Print
                 {
                     suggestedFileContents = CDocPreview.QuickDocPrintPreview(cDocDS);
                 }
-                else if (cDocDS.Docs[0].DocType == (int)DocumentType.OfficeDoc &&
+                else if (cDocDS.Docs[0].DocType == (int)DocTypeEnum.OfficeDoc &&
                     !cDocDS.Docs[0].IsDescriptionHTMLNull() && !string.IsNullOrEmpty(cDocDS.Docs[0].DescriptionHTML))
                 {
                     // Only the first charset declaration is replaced (count 1).
@@ -91,7 +92,7 @@ namespace SelraNia.Client.UI.Print
                 {
                     suggestedFileContents = CDocPreview.QuickDocPrintPreview(cDocDS);
                 }
-                else if (cDocDS.Docs[0].DocType == (int)DocumentType.OfficeDoc &&
+                else if (cDocDS.Docs[0].DocType == (int)DocTypeEnum.OfficeDoc &&
                          !cDocDS.Docs[0].IsDescriptionHTMLNull() && !string.IsNullOrEmpty(cDocDS.Docs[0].DescriptionHTML))
                 {
                     suggestedFileContents = regex.Replace(cDocDS.Docs[0].DescriptionHTML, WORD_CHARSET, 1);

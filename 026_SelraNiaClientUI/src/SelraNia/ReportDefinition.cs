@@ -194,7 +194,7 @@ namespace SelraNia
 
                 public bool PromptDiscardingChanges()
                 {
-                    DialogResultEx result = LocalizedMessageBox.Show(Resources.DiscardingChanges, Text, MessageBoxExButtons.YesNo, MessageBoxIcon.Asterisk);
+                    DialogResultEx result = LocalizedMessageBox.Show(Properties.Resources.DiscardingChanges, Text, MessageBoxExButtons.YesNo, MessageBoxIcon.Asterisk);
                     // On No the combo goes back to the previous document type. The guard in
                     // cmbDocType_SelectedIndexChanged sees the old index again and returns, so
                     // DocumentTypeChanged is not raised a second time for the rollback.

@@ -221,7 +221,7 @@ namespace SelraNia.Client.UI.Spelling
 
 				Win32Api.GetWindowThreadProcessId(hWnd, out procId);
 
-				string procName = Process.GetProcessById(procId).ProcessName;
+				string procName = System.Diagnostics.Process.GetProcessById(procId).ProcessName;
 
 				// Process name is compared case-insensitively; returning false stops the
 				// enumeration at the first match.

@@ -55,7 +55,7 @@ namespace SelraNia.Client.UI.Spelling
 			// A null owner throws before anything else. Every call from here goes through the
 			// single-retry path.
 			if (owner == null)
-                throw new ArgumentException(SpellingErrors.ErrorArgumentNullOrEmpty, ExceptionHelper.GetArgumentName(() => owner));
+                throw new ArgumentException(SpellingErrors.ErrorArgumentNullOrEmpty, ExceptionHelper.GetArgumentName(1));
 			return CheckSpellingWithRetry(owner.Handle, ref text, format);
 		}
 
@@ -67,7 +67,7 @@ namespace SelraNia.Client.UI.Spelling
 		public SpellingResult CheckSpelling(IntPtr owner, ref string text, TextFormat format)
 		{
 			if (owner == IntPtr.Zero)
-                throw new ArgumentException(SpellingErrors.ErrorArgumentZero, ExceptionHelper.GetArgumentName(() => owner));
+                throw new ArgumentException(SpellingErrors.ErrorArgumentZero, ExceptionHelper.GetArgumentName(1));
 
 			// Empty or null text returns without starting Word, and the ref text is left
 			// untouched.
@@ -448,10 +448,10 @@ namespace SelraNia.Client.UI.Spelling
 		{
 			switch (format)
 			{
-				case TextFormat.Text:
+				case TextFormat.Plain:
 					range.InsertAfter(text);
 					break;
-				case TextFormat.HtmlFormat:
+				case TextFormat.Html:
 					// HTML is written to a UTF-8 temp file and inserted with InsertFile, so Word
 					// parses the markup instead of inserting it as literal text.
 					string inputTempPath = GetTempFilePath();
@@ -526,9 +526,9 @@ namespace SelraNia.Client.UI.Spelling
 			object saveFormat = null;
 			switch (format)
 			{
-				case TextFormat.Text:
+				case TextFormat.Plain:
 					return document.Content.Text;
-				case TextFormat.HtmlFormat:
+				case TextFormat.Html:
 					saveFormat = Word.WdSaveFormat.wdFormatFilteredHTML;
 					break;
 				case TextFormat.Rtf:

@@ -9,7 +9,6 @@ using SelraNia.Common.Logging;
 using SelraNia.Common.LocalDatabase;
 using SelraNia.Client.Common.Resolve;
 using SelraNia.Client.UI.CommonControls;
-using SelraNia.Client.Resources.Utilities;
 
 namespace SelraNia.Client.UI.UserResolver
 {

@@ -34,7 +34,7 @@ namespace SelraNia.Client.UI.Utils
 
             if (string.IsNullOrEmpty(message))
             {
-                message = Shared.Messages.Errors.ErrorOccured;
+                message = Shared.Resources.Messages.Errors.ErrorOccured;
             }
 
             // CommandUnavailableException is not logged, but it still reaches the message box
@@ -55,7 +55,7 @@ namespace SelraNia.Client.UI.Utils
 
             LocalizedMessageBox.Show(
                 message,
-                Shared.Captions.Error,
+                Shared.Resources.Captions.Error,
                 MessageBoxExButtons.OK,
                 MessageBoxIcon.Error);
         }

@@ -14,6 +14,7 @@ using System.Drawing;
 using System.Threading;
 using System.ComponentModel;
 using SelraNia.Common;
+using SelraNia.Client.UI.HtmlEditor;
 
 namespace SelraNia.Client.UI.CommonControls.TinyMCEEditor
 {
@@ -374,7 +375,7 @@ namespace SelraNia.Client.UI.CommonControls.TinyMCEEditor
                 if (string.IsNullOrEmpty(selection)) return false;
                 // The selection is converted to trimmed text, so a selection holding only markup
                 // or whitespace counts as no selection.
-                selection = HtmlTool.ConvertToText(selection, HtmlTool.Method.RemoveHead).Trim();
+                selection = HtmlTool.ConvertToText(selection, HtmlTool.Method.Regex).Trim();
                 return (!string.IsNullOrEmpty(selection));
             }
         }

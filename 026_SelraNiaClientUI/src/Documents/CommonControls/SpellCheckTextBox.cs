@@ -46,7 +46,7 @@ namespace SelraNia.Client.UI.Documents.CommonControls
 		{
 			// Checks this control's contents as plain text, so the check is not limited to a
 			// selection.
-			return SpellingChecker.CheckSpelling(this, TextFormat.Text, silent);
+			return SpellingChecker.CheckSpelling(this, TextFormat.Plain, silent);
 		}
 		/// <summary>
 		/// Perform spelling check with UI

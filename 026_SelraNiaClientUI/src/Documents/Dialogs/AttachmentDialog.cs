@@ -3,19 +3,10 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 using SelraNia.Client.UI.Documents.CommonControls;
-using SelraNia.Client.UI.Controller;
-using SelraNia.Client.Process.Proxy.Vanilla.CActionAction;
-using SelraNia.Client.Common.Actions;
 using SelraNia.Client.UI.Properties;
-using SelraNia.Client.Common.Attachments;
-using SelraNia.Client.UI.Forms;
-using SelraNia.Client.UI.Common;
 using SelraNia.Client.Common;
 using SelraNia.Common.Types;
 using SelraNia.Common;
-using SelraNia.Client.Common.Documents;
-using SelraNia.Client.Resources.CommonResources;
-using SelraNia.Client.UI.Documents.CommonMode;
 
 namespace SelraNia.Client.UI.Documents.Dialogs
 {

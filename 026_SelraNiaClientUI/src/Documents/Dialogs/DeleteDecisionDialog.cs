@@ -2,16 +2,10 @@ using System;
 using System.Windows.Forms;
 using SelraNia.Client.Common;
 using SelraNia.Client.Common.Resolve;
-using SelraNia.Client.UI.Controller;
-using SelraNia.Client.UI.Forms;
 using SelraNia.Client.UI.CommonControls;
-using SelraNia.Client.Common.Actions;
-using SelraNia.Client.Common.Attachments;
 using SelraNia.Client.Common.Enums;
 using SelraNia.Client.UI.Documents.CommonControls;
 using SelraNia.Client.UI.Properties;
-using SelraNia.Client.Process.Proxy.Vanilla.CActionAction;
-using SelraNia.Client.UI.Common;
 
 
 namespace SelraNia.Client.UI.Documents.Dialogs

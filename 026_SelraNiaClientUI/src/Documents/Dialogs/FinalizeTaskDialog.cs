@@ -6,7 +6,6 @@ using SelraNia.Client.Common;
 using SelraNia.Client.Resources;
 using SelraNia.Client.UI.CommonControls;
 using SelraNia.Client.UI.Documents.CommonControls;
-using SelraNia.Common.Data;
 using SelraNia.Common.Types;
 using Janus.Windows.UI;
 
@@ -48,7 +47,7 @@ namespace SelraNia.Client.UI.Documents.Dialogs
 		/// <summary>
 		/// Without an argument the dialog opens as a completion, with both radio buttons locked.
 		/// </summary>
-		public FinalizeTaskDialog() : this(FinalizationType.FinalizedAsCompleted)
+		public FinalizeTaskDialog() : this(FinalizationType.Completion)
 		{
 			
 		}
@@ -329,7 +328,7 @@ namespace SelraNia.Client.UI.Documents.Dialogs
 			// between completed and cancelled.
 			switch (finalizationType)
 			{
-				case FinalizationType.FinalizedAsCompleted: 
+				case FinalizationType.Completion: 
 					radioCompleted.Checked			= true;
 					radioCompleted.Enabled			= false;
 					radioCancelled.Enabled			= false;
@@ -337,7 +336,7 @@ namespace SelraNia.Client.UI.Documents.Dialogs
                     chkRemoveFromParents.Visible    = false;
                     chkSendToRecyclingBin.Checked   = true;
 					break;
-				case FinalizationType.FinalizedAsCancelled:
+				case FinalizationType.CreatorDeletion:
 					radioCancelled.Checked			= true;
 					radioCompleted.Enabled			= true;
 					radioCancelled.Enabled			= true;
@@ -346,7 +345,7 @@ namespace SelraNia.Client.UI.Documents.Dialogs
 					break;
                 // A responsible opening the action cannot change the outcome or apply it to
                 // sub-tasks, and remove-from-parents is forced off but stays visible.
-                case FinalizationType.ResponsibleOpenningAction:
+                case FinalizationType.RecipientDeletion:
 					radioCompleted.Checked			= true;
 					radioCompleted.Enabled			= false;
 					radioCancelled.Enabled			= false;
@@ -419,8 +418,8 @@ namespace SelraNia.Client.UI.Documents.Dialogs
             get
             {
                 return radioCancelled.Checked ?
-                    CompleteActionEnum.Cancel :
-                    CompleteActionEnum.Complete;
+                    CompleteActionEnum.CANCEL :
+                    CompleteActionEnum.COMPLETE;
             }
         }
 
@@ -432,11 +431,11 @@ namespace SelraNia.Client.UI.Documents.Dialogs
         {
             get
             {
-                CompleteActionParamEnum p = CompleteActionParamEnum.None;
+                CompleteActionParamEnum p = CompleteActionParamEnum.NONE;
                 if (chkApplyToSubTasks.Checked)
-                    p |= CompleteActionParamEnum.ToSubTasks;
+                    p |= CompleteActionParamEnum.APPLY_TO_SUB_DOC_CREATED_BY_ME;
                 if (chkRemoveFromParents.Checked)
-                    p |= CompleteActionParamEnum.RemoveFromParents;
+                    p |= CompleteActionParamEnum.REMOVE_PARENT_RELATIONS;
                 return p;
             }
         }

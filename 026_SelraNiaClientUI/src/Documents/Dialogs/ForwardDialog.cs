@@ -22,7 +22,7 @@ namespace SelraNia.Client.UI.Documents.Dialogs
             this.grbxRecipient = new System.Windows.Forms.GroupBox();
             this.linkCheckSpelling = new System.Windows.Forms.LinkLabel();
             this.btnTo = new SelraNia.Client.UI.CommonControls.ABGalButton();
-            this.recipientsBox1 = new SelraNia.Client.UI.CommonControls.RecipientsBox();
+            this.recipientsBox1 = new SelraNia.Client.UI.CommonControls.RecipientsBoxV2();
             this.txtComments = new SelraNia.Client.UI.Documents.CommonControls.SpellCheckTextBox();
             this.lblComment = new System.Windows.Forms.Label();
             this.grbxNotifications = new System.Windows.Forms.GroupBox();
@@ -141,7 +141,7 @@ namespace SelraNia.Client.UI.Documents.Dialogs
         }
 
         private System.Windows.Forms.GroupBox grbxRecipient;
-        private RecipientsBox recipientsBox1;
+        private RecipientsBoxV2 recipientsBox1;
         private SpellCheckTextBox txtComments;
         private System.Windows.Forms.Label lblComment;
         private System.Windows.Forms.GroupBox grbxNotifications;
@@ -193,7 +193,7 @@ namespace SelraNia.Client.UI.Documents.Dialogs
         {
             // Opens the address book and labels the pick with the To caption. Chosen users go into
             // the multi-user recipients box.
-            recipientsBox1.OpenGAL(Resources.GALButtonText_To);
+            recipientsBox1.OpenGAL(Properties.Resources.GALButtonText_To);
         }
 
 

@@ -102,8 +102,8 @@ namespace SelraNia.Client.UI.Documents.Dialogs
             set { this.txtComments.Text = value; }
         }
         /// <summary>
-        /// Maps the check box onto CompleteActionParamEnum. Checked gives ApplyToChildren, and
-        /// otherwise the result is DoNotApplyToChildren, never another member.
+        /// Maps the check box onto CompleteActionParamEnum. Checked gives
+        /// APPLY_TO_SUB_DOC_CREATED_BY_ME, and otherwise the result is NONE, never another member.
         /// </summary>
         [Browsable(false)]
         public CompleteActionParamEnum ApplyToChildren
@@ -111,9 +111,9 @@ namespace SelraNia.Client.UI.Documents.Dialogs
             get
             {
                 if (this.chkApplyToSubDocs.Checked)
-                    return CompleteActionParamEnum.ApplyToChildren;
+                    return CompleteActionParamEnum.APPLY_TO_SUB_DOC_CREATED_BY_ME;
                 else
-                    return CompleteActionParamEnum.DoNotApplyToChildren;
+                    return CompleteActionParamEnum.NONE;
             }
         }
         #endregion

@@ -1,15 +1,10 @@
 using System;
 using System.Windows.Forms;
 using SelraNia.Client.Common.Spelling;
-using SelraNia.Client.Proxy.Documents;
-using SelraNia.Client.ChangeLog;
-using SelraNia.Client.UI.Documents.ApplicationComponent;
 using SelraNia.Shared.Resources;
 using SelraNia.Common;
 using SelraNia.Common.ClientDataSets;
-using SelraNia.Common.Customization;
 using SR = SelraNia.Shared.Resources;
-using SD_US_OP = SelraNia.Shared.Resources.Strings.DocumentDialogs.SubDocsPermissionSetting;
 
 namespace SelraNia.Client.UI.Documents.Dialogs
 {

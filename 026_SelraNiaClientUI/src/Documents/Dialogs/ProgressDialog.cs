@@ -1,4 +1,3 @@
-using SelraNia.Client.UI.Documents.Actions;
 using SelraNia.Client.UI.Documents.CommonControls;
 using SelraNia.Common.Types;
 using System;

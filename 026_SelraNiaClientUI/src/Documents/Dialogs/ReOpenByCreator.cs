@@ -2,10 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
 using SelraNia.Client.Common.Spelling;
-using SelraNia.Client.Proxy.Documents;
 using SelraNia.Common.ClientDataSets;
 using SelraNia.Common.Types;
-using SelraNia.UI.Controls;
 using SRE = SelraNia.Shared.Resources.Enums;
 using SR = SelraNia.Shared.Resources;
 using System.Data;
@@ -76,7 +74,7 @@ namespace SelraNia.Client.UI.Documents.Dialogs
             {
                 // RowState is tested first because reading fields of a deleted row throws, and &&
                 // stops before Right is read.
-                if ((row.RowState != System.Data.DataRowState.Deleted) && (row.Right == SelraNia.Common.Right.ApplyRight))
+                if ((row.RowState != System.Data.DataRowState.Deleted) && (row.Right == (int)DocRightsEnum.RECIPIENT))
                 {
                     // Only recipients who have already acted are listed; pending ones are never
                     // offered for reopening.

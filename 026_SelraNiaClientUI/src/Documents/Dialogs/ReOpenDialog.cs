@@ -1,6 +1,5 @@
 using System.Windows.Forms;
 using SelraNia.Client.Common.Spelling;
-using SelraNia.Client.Proxy.Documents;
 using SelraNia.Client.UI.Properties;
 
 
@@ -23,8 +22,8 @@ namespace SelraNia.Client.UI.Documents.Dialogs
         /// </summary>
         public void ChangeToComplete()
         {
-            this.Icon=Resources.CompleteIcon;
-            this.Text=Resources.Complete;
+            this.Icon=Properties.Resources.CompleteIcon;
+            this.Text=Properties.Resources.Complete;
             this.OKButtonEnabled = false;   //Default is to be inabled unless the user inserted a comment
             this.KeyUp += new KeyEventHandler(ReOpenDialog_KeyUp);
         }

@@ -1,6 +1,5 @@
 using System.Windows.Forms;
 using SelraNia.Client.Common.Spelling;
-using SelraNia.Client.Proxy.Documents;
 
 namespace SelraNia.Client.UI.Documents.Dialogs
 {

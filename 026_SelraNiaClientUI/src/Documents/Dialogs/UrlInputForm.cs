@@ -1,7 +1,6 @@
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
-using SelraNia.Client.UI.Documents.Common.Classes;
 using SelraNia.Client.UI.Documents.CommonControls;
 using SelraNia.Client.UI.Documents.Dialogs;
 

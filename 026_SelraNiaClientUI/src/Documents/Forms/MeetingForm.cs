@@ -6,7 +6,6 @@ using System.Windows.Forms;
 using System.Text.RegularExpressions;
 using System.Web;
 
-using SelraNia.Client.Resources.Strings;
 using SelraNia.Client.UI.CommonControls;
 using SelraNia.Common;
 using SelraNia.Common.ClientDataSets;

@@ -3,7 +3,6 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 
-using SelraNia.Client.Resources.Strings;
 using SelraNia.Client.UI.CommonControls;
 using SelraNia.Client.UI.Documents.UserControls;
 using SelraNia.Common;

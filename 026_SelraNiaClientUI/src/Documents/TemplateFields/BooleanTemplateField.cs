@@ -15,7 +15,7 @@ namespace SelraNia.Client.UI.Documents.TemplateFields
         /// </summary>
         private System.ComponentModel.IContainer components;
 
-        private CommonControls.ABCheckBox ckFieldValue;
+        private UI.CommonControls.ABCheckBox ckFieldValue;
 
         #endregion
 
@@ -63,7 +63,7 @@ namespace SelraNia.Client.UI.Documents.TemplateFields
         /// </summary>
         private void InitializeComponent()
         {
-            this.ckFieldValue = new CommonControls.ABCheckBox();
+            this.ckFieldValue = new UI.CommonControls.ABCheckBox();
             this.SuspendLayout();
             // 
             // ckFieldValue

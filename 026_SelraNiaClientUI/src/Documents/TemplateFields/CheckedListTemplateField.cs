@@ -44,7 +44,7 @@ namespace SelraNia.Client.UI.Documents.TemplateFields
         // The lookup values shown by this field, cached when the list is populated.
         private DataTable m_tblListValues;
 
-        protected CommonControls.MultiListDisplay multiList;
+        protected UI.CommonControls.MultiListDisplay multiList;
 
         #endregion
 
@@ -153,7 +153,7 @@ namespace SelraNia.Client.UI.Documents.TemplateFields
         private void InitializeComponent()
         {
             System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(CheckedListTemplateField));
-            this.multiList = new CommonControls.MultiListDisplay();
+            this.multiList = new UI.CommonControls.MultiListDisplay();
             this.SuspendLayout();
             // 
             // multiList

@@ -6,7 +6,6 @@ using SelraNia.Common.ClientDataSets;
 using Janus.Windows.GridEX;
 using SelraNia.Client.Common.Resolve;
 using System.Windows.Forms;
-using SelraNia.Client.Common.Hooking;
 
 namespace SelraNia.Client.UI.Documents.TemplateFields
 {

@@ -11,7 +11,6 @@ using SelraNia.Common.Types;
 using SelraNia.Client.UI.CommonControls;
 using SelraNia.Client.Resources.Binaries.Resx;
 using SelraNia.Common.ClientDataSets;
-using SelraNia.Client.UI.Common;
 namespace SelraNia.Client.UI.Documents.UserControls
 {
     /// <summary>

@@ -12,7 +12,6 @@ using SelraNia.Common.Types;
 using SelraNia.Client.UI.Properties;
 using SelraNia.Shared.Resources;
 using EnumsResourceNames = SelraNia.Shared.Resources.Enums;
-using Image = Janus.Windows.GridEX.Image;
 
 namespace SelraNia.Client.UI.Documents.UserControls
 {

@@ -13,6 +13,7 @@ using SelraNia.Common.ClientDataSets;
 using SelraNia.Common.Entities;
 using SelraNia.Common.Types;
 using SelraNia.Shared.Resources;
+using Enums = SelraNia.Shared.Resources.Enums;
 
 
 namespace SelraNia.Client.UI.Documents.UserControls

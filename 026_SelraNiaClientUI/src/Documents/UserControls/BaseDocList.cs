@@ -9,7 +9,7 @@ using Janus.Windows.GridEX;
 using SelraNia.Client.UI.CommonControls;
 using SelraNia.Common.ClientDataSets;
 using SelraNia.Common.Entities;
-using SelraNia.Client.Resources.Graphics.ImagesByContext;
+using static SelraNia.Client.Resources.Graphics.ImagesByContext;
 
 
 namespace SelraNia.Client.UI.Documents.UserControls

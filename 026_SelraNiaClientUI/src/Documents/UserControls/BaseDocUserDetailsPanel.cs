@@ -28,8 +28,8 @@ namespace SelraNia.Client.UI.Documents.UserControls
         {
             System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(BaseDocUserDetailsPanel));
             this.txtSubject = new SelraNia.Client.UI.CommonControls.BorderColoredTextBox();
-            this.rcpCC = new SelraNia.Client.UI.CommonControls.RecipientsBox();
-            this.rcpTO = new SelraNia.Client.UI.CommonControls.RecipientsBox();
+            this.rcpCC = new SelraNia.Client.UI.CommonControls.RecipientsBoxV2();
+            this.rcpTO = new SelraNia.Client.UI.CommonControls.RecipientsBoxV2();
             this.btnCC = new SelraNia.Client.UI.CommonControls.ABGalButton();
             this.lblSubject = new System.Windows.Forms.Label();
             this.btnTO = new SelraNia.Client.UI.CommonControls.ABGalButton();
@@ -162,8 +162,8 @@ namespace SelraNia.Client.UI.Documents.UserControls
         {
             // The TO and CC boxes bind to the same data set and are told apart only by the rights
             // value.
-            rcpTO.Bind(dataSource, DocRightsEnum.TO);
-            rcpCC.Bind(dataSource, DocRightsEnum.CC);
+            rcpTO.Bind(dataSource, DocRightsEnum.RECIPIENT);
+            rcpCC.Bind(dataSource, DocRightsEnum.VIEWER);
 
             // FindForm is null until the panel sits on a form, so binding earlier leaves the
             // subject out of the form's spell check.
@@ -275,9 +275,9 @@ namespace SelraNia.Client.UI.Documents.UserControls
 
         private Label lblSubject;
 
-        private RecipientsBox rcpCC;
+        private RecipientsBoxV2 rcpCC;
 
-        private RecipientsBox rcpTO;
+        private RecipientsBoxV2 rcpTO;
 
         private BorderColoredTextBox txtSubject;
     }

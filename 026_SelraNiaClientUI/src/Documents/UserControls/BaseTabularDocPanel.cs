@@ -1,7 +1,7 @@
 using System.ComponentModel;
 using System.Windows.Forms;
 using SelraNia.Client.Resources.Binaries.Resx;
-using SelraNia.Client.Resources.Graphics.ImagesByContext;
+using static SelraNia.Client.Resources.Graphics.ImagesByContext;
 using Janus.Windows.GridEX;
 
 namespace SelraNia.Client.UI.Documents.UserControls

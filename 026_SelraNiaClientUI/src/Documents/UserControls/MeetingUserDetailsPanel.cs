@@ -2,7 +2,6 @@ using System;
 using System.Windows.Forms;
 using SelraNia.Client.Common.Resolve;
 using SelraNia.Common.ClientDataSets;
-using SelraNia.Common.Configuration.Types;
 using SelraNia.Common.Types;
 
 namespace SelraNia.Client.UI.Documents.UserControls
@@ -19,9 +18,9 @@ namespace SelraNia.Client.UI.Documents.UserControls
         private SelraNia.Client.UI.CommonControls.GradientPanel gradientPanel1;
         private System.Windows.Forms.Label lblSubject;
         private System.Windows.Forms.Panel panel1;
-        private SelraNia.Client.UI.CommonControls.RecipientsBox rcpAbsentees;
-        private SelraNia.Client.UI.CommonControls.RecipientsBox rcpDistribution;
-        private SelraNia.Client.UI.CommonControls.RecipientsBox rcpParticipants;
+        private SelraNia.Client.UI.CommonControls.RecipientsBoxV2 rcpAbsentees;
+        private SelraNia.Client.UI.CommonControls.RecipientsBoxV2 rcpDistribution;
+        private SelraNia.Client.UI.CommonControls.RecipientsBoxV2 rcpParticipants;
         private SelraNia.Client.UI.CommonControls.BorderColoredTextBox txtSubject;
         private EventHandler m_openGAL;
 
@@ -47,10 +46,10 @@ namespace SelraNia.Client.UI.Documents.UserControls
             this.btnCC = new SelraNia.Client.UI.CommonControls.ABGalButton();
             this.lblSubject = new System.Windows.Forms.Label();
             this.gradientPanel1 = new SelraNia.Client.UI.CommonControls.GradientPanel();
-            this.rcpAbsentees = new SelraNia.Client.UI.CommonControls.RecipientsBox();
+            this.rcpAbsentees = new SelraNia.Client.UI.CommonControls.RecipientsBoxV2();
             this.txtSubject = new SelraNia.Client.UI.CommonControls.BorderColoredTextBox();
-            this.rcpDistribution = new SelraNia.Client.UI.CommonControls.RecipientsBox();
-            this.rcpParticipants = new SelraNia.Client.UI.CommonControls.RecipientsBox();
+            this.rcpDistribution = new SelraNia.Client.UI.CommonControls.RecipientsBoxV2();
+            this.rcpParticipants = new SelraNia.Client.UI.CommonControls.RecipientsBoxV2();
             this.panel1.SuspendLayout();
             this.gradientPanel1.SuspendLayout();
             this.SuspendLayout();
@@ -230,9 +229,9 @@ namespace SelraNia.Client.UI.Documents.UserControls
         {
             if (dataSource != null)
             {
-                this.rcpDistribution.Bind(dataSource, DocRightsEnum.Distribution);
-                this.rcpParticipants.Bind(dataSource, DocRightsEnum.Participants);
-                this.rcpAbsentees.Bind(dataSource, DocRightsEnum.Absentees);
+                this.rcpDistribution.Bind(dataSource, DocRightsEnum.VIEWER);
+                this.rcpParticipants.Bind(dataSource, DocRightsEnum.MEETING_PARTICIPANT);
+                this.rcpAbsentees.Bind(dataSource, DocRightsEnum.MEETING_ABSENT);
                 
                 // Call Bind only once per instance. A second binding to the same Text property
                 // throws.

@@ -6,21 +6,15 @@ using Janus.Windows.GridEX;
 
 using SelraNia.Client.UI;
 using SelraNia.Client.Common;
-using SelraNia.Common.Configuration.Types;
-using SelraNia.Client.Process.Proxy.Support;
 using SelraNia.Client.UI.Properties;
 using SelraNia.Client.UI.CommonControls;
 using SelraNia.Common;
 
 using Strings = SelraNia.Shared.Resources.Strings;
 using SelraNia.Common.Types;
-using SelraNia.Client.Documents.Activities;
 using SelraNia.Client.Common.Resolve;
 using SelraNia.Common.ClientDataSets;
-using SelraNia.Common.Data;
 using System.Drawing;
-using SelraNia.Common.Configuration.ClientSettings;
-using SelraNia.Common.Configuration;
 
 namespace SelraNia.Client.UI.Documents.UserControls
 {

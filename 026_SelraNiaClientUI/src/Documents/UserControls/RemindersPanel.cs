@@ -1,18 +1,10 @@
 using System;
 using System.Windows.Forms;
-using SelraNia.Client.UI.Forms;
 using Janus.Windows.GridEX;
-using SelraNia.Client.Resources.Resx.Forms.Documents.UserControls;
-using SelraNia.Client.BusinessProcess;
-using SelraNia.Client.BusinessObjects;
 using SelraNia.Common;
 using SelraNia.Client.UI.CommonControls;
-using SelraNia.Common.Exceptions;
 using SelraNia.Common.Logging;
 using SelraNia.Client.UI.Documents.CommonControls;
-using SelraNia.Common.BusinessObjects;
-using SelraNia.Client.Resources.Messages;
-using SelraNia.Client.BusinessObjects.Object_Oriented_Extensions;
 
 
 namespace SelraNia.Client.UI.Documents.UserControls

@@ -2,7 +2,6 @@ using SelraNia.Client.Common;
 using SelraNia.Client.Process.Proxy;
 using SelraNia.Client.Resources.Binaries.Resx;
 using SelraNia.Client.Resources.Graphics;
-using SelraNia.Client.UI.Controls.Documents.DirectoryGrids;
 using SelraNia.Client.UI.CommonControls;
 using SelraNia.Client.UI.MessageBoxExLib;
 using SelraNia.Client.UI.Properties;

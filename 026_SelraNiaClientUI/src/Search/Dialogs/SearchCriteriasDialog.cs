@@ -9,7 +9,6 @@ using System.Windows.Forms;
 using Janus.Windows.CalendarCombo;
 using Janus.Windows.UI.CommandBars;
 using SelraNia.Client.Common.Resolve;
-using SelraNia.Client.Process.Core;
 using SelraNia.Client.Process.Proxy;
 using SelraNia.Client.UI.MessageBoxExLib;
 using SelraNia.Client.UI.Properties;
@@ -17,7 +16,6 @@ using SelraNia.Common;
 using SelraNia.Common.ClientDataSets;
 using SelraNia.Common.DataSets;
 using SelraNia.Common.DataSets.ClientBindingDataSets;
-using SelraNia.Common.Relations;
 using SelraNia.Common.Search;
 using SelraNia.Common.Search.CriteriaInformation;
 using SelraNia.Common.Types;
@@ -1165,20 +1163,20 @@ namespace SelraNia.Client.UI.Search.Dialogs
             // type. A mismatch throws InvalidCastException on the cast.
             switch (fieldInformation.FieldDataType)
             {
-                case FieldDataTypeEnum.BooleanValue:
+                case FieldDataTypeEnum.BOOL:
                     {
                         criteriaControl =
                             new BoolCriteriaControl((BooleanCriteriaInformation)criteriaRow, fieldInformation);
                     }
                     break;
-                case FieldDataTypeEnum.DateTime:
+                case FieldDataTypeEnum.DATE:
                     {
                         criteriaControl =
                             new DateCriteriaControl((DateCriteriaInformation)criteriaRow, fieldInformation);
                         (criteriaControl as DateCriteriaControl).DateFormat = dateFormat;
                     }
                     break;
-                case FieldDataTypeEnum.Number:
+                case FieldDataTypeEnum.FLOAT:
                     {
                         criteriaControl =
                             new NumericCriteriaControl((NumericCriteriaInformation)criteriaRow, fieldInformation);
@@ -1192,26 +1190,26 @@ namespace SelraNia.Client.UI.Search.Dialogs
                         }
                     }
                     break;
-                case FieldDataTypeEnum.SingleList:
-                case FieldDataTypeEnum.MultiSelect:
+                case FieldDataTypeEnum.LOOKUP:
+                case FieldDataTypeEnum.MULTILOOKUP:
                     {
                         criteriaControl =
                             new MultiListCriteriaControl((ListCriteriaInformation)criteriaRow, fieldInformation, lookupValues);
                     }
                     break;
-                case FieldDataTypeEnum.Text:
+                case FieldDataTypeEnum.TEXT:
                     {
                         criteriaControl =
                             new StringCriteriaControl((StringCriteriaInformation)criteriaRow, fieldInformation);
                     }
                     break;
-                case FieldDataTypeEnum.Person:
+                case FieldDataTypeEnum.USER:
                     {
                         criteriaControl =
                             new UserCriteriaControl((UserCriteriaInformation)criteriaRow, fieldInformation, resolver);
                     }
                     break;
-                case FieldDataTypeEnum.SearchCriteria:
+                case FieldDataTypeEnum.SEARCH:
                     {
                         // Only the text before the first '.' is kept, which drops any field part
                         // that follows the template preface.
@@ -1273,7 +1271,7 @@ namespace SelraNia.Client.UI.Search.Dialogs
             string fieldLabel = LocalizeFieldLabel(fieldInformation, true);
             // SearchCriteria labels are cut to the text before the first '.', the same as the edit
             // panel label.
-            if (fieldInformation.FieldDataType == FieldDataTypeEnum.SearchCriteria)
+            if (fieldInformation.FieldDataType == FieldDataTypeEnum.SEARCH)
             {
                 fieldLabel = fieldLabel.Split('.')[0];
             }

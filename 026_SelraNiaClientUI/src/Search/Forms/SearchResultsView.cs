@@ -1,15 +1,11 @@
 using System.Windows.Forms;
 
-using SelraNia.Client.ReportLoader;
 using SelraNia.Client.Resources;
 using SelraNia.Common;
 using SelraNia.Common.Entities;
 using SelraNia.Common.DataSets;
 using SelraNia.Common.ClientDataSets;
-using SelraNia.Common.Resources;
-using SelraNia.Client.Extensions;
 using SelraNia.Client.UI.Search.UserControls;
-using SelraNia.Client.UI.Controls;
 
 using SelraNia.Common.Logging;
 

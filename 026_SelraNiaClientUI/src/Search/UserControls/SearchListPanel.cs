@@ -2,11 +2,10 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Windows.Forms;
-using SelraNia.Client.Resources.Graphics.ImagesByContext;
+using static SelraNia.Client.Resources.Graphics.ImagesByContext;
 using SelraNia.Client.UI.CommonControls;
 using SelraNia.Client.UI.Utils;
 using SelraNia.Common.ClientDataSets;
-using SelraNia.Common.DataModels.SearchCriteria;
 using Janus.Windows.GridEX;
 
 namespace SelraNia.Client.UI.Search.UserControls

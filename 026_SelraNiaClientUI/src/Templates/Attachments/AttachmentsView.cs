@@ -10,14 +10,11 @@ using System.IO;
 using SelraNia.Client.Resources;
 using SelraNia.Client.UI.Templates.Attachments.Helpers;
 using Janus.Windows.GridEX;
-using SelraNia.Common.Exceptions;
 using SelraNia.Common.Types;
-using SelraNia.Common.ClientDataSets.CTemplateDataset;
+using static SelraNia.Common.ClientDataSets.CTemplateDataset;
 using Janus.Windows.Ribbon;
-using SelraNia.Client.Common.Message;
 using SelraNia.Common;
 using SelraNia.Common.ClientDataSets;
-using SelraNia.Shared.Types;
 
 namespace SelraNia.Client.UI.Templates.Attachments
 {

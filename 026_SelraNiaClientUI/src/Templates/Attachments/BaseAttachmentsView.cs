@@ -197,7 +197,6 @@ namespace SelraNia.Client.UI.Templates.Attachments
 			string generalErrors = "";
 			string fileErrors = "";
 			string removedAttachments = "";
-			bool validationPassed = false;
 			bool addedFiles = false;
 			bool allNotAllowed = false;
 			
@@ -246,7 +245,7 @@ namespace SelraNia.Client.UI.Templates.Attachments
 
 				if (!allNotAllowed) {
 					IAttachmentAppender attachmentAppender = new CTemplateAttachmentAppender(this.dataset);
-					addedFiles = AttachmentHelper.Attach(fileNames, displayTexts, attachmentType, attachmentAppender, -1, ref generalErrors, ref fileErrors, ref validationPassed);
+					addedFiles = AttachmentHelper.Attach(fileNames, displayTexts, attachmentType, attachmentAppender, -1, out generalErrors, out fileErrors, out bool overDocSoftLimit);
 				}
 					
 			} finally {

@@ -12,7 +12,7 @@ using SelraNia.Common.DataSets;
 using SelraNia.Common.Logging;
 using SharedResources = SelraNia.Shared.Resources;
 using SelraNia.Client.UI.Properties;
-using SelraNia.Common.Config.GlobalSettings.Logic;
+using SelraNia.Common.Config;
 using Janus.Windows.GridEX;
 
 namespace SelraNia.Client.UI.Templates.Dialogs
@@ -357,9 +357,9 @@ namespace SelraNia.Client.UI.Templates.Dialogs
             // gives 42.
             long fieldID = long.Parse(dv.RowFilter.Substring("FieldID = ".Length).Trim());
 
-            if (!AllowEdit && fieldID==SettingsLogic.Read<long>(SettingsKey.CreatorGroupID))
+            if (!AllowEdit && fieldID==GlobalSettings.Logic.SettingsLogic.Read<long>(SettingsKey.GroupFieldID))
             {
-                LocalizedMessageBox.Show(Resources.EditGroup, SharedResources.Captions.SelraNia,
+                LocalizedMessageBox.Show(Properties.Resources.EditGroup, SharedResources.Captions.SelraNia,
                     MessageBoxExButtons.OK, MessageBoxIcon.Asterisk);
             }
 
@@ -847,7 +847,7 @@ namespace SelraNia.Client.UI.Templates.Dialogs
                 var influencingFieldsDefaults = m_field.Template.FieldsDefaults.Where(f => f.CustomFieldID == m_field.FieldID && f.FieldID != -1).ToList();
                 if(influencingFieldsDefaults != null && influencingFieldsDefaults.Count>0)
                 {
-                    LocalizedMessageBox.Show(Resources.InfluencingFieldExists, SharedResources.Captions.SelraNia);
+                    LocalizedMessageBox.Show(Properties.Resources.InfluencingFieldExists, SharedResources.Captions.SelraNia);
                     chkInfluencing.Checked = false;
                     return;
                 }

@@ -6,11 +6,9 @@ using System.Linq;
 using System.Windows.Forms;
 using SelraNia.Common;
 using SelraNia.Common.ClientDataSets;
-using SelraNia.Common.Config.GlobalSettings.Logic;
 using SelraNia.Common.Entities;
 using SelraNia.Common.Logging;
 using SelraNia.Client.UI.Templates.UserControls;
-using SelraNia.Client.UI.Utility;
 using SelraNia.Common.API;
 using SelraNia.Common.Types;
 
@@ -224,8 +222,7 @@ namespace SelraNia.Client.UI.Templates.Dialogs
             {
                 if (sourceField != null && sourceField.Enabled)
                 {
-                    if(sourceField.FieldDataType == FieldDataTypeEnum.SingleLine ||
-                        sourceField.FieldDataType == FieldDataTypeEnum.MultiLine)
+                    if(sourceField.FieldDataType == FieldDataTypeEnum.TEXT)
                         this.cmbLookup.Items.Add(new IDValue(sourceField.FieldID, sourceField.Name));
                 }
             }

@@ -5,7 +5,7 @@ using System.Windows.Forms;
 using SelraNia.Common;
 using SelraNia.Common.API;
 using SelraNia.Common.ClientDataSets;
-using SelraNia.Common.Config.GlobalSettings.Logic;
+using SelraNia.Common.Config;
 using SelraNia.Common.Logging;
 using SelraNia.Common.Types;
 using SelraNia.Shared.Resources.Messages;
@@ -113,14 +113,14 @@ namespace SelraNia.Client.UI.Templates.Dialogs
                 this.FieldOwner = field.OwnerID;
                 // The field whose ID matches the DescriptionFieldId setting is never editable,
                 // whatever CanEdit says.
-                this.AllowEdit = !(field.CanEdit == false || field.FieldID == SettingsLogic.Read<long>(SettingsKey.DescriptionFieldId));
+                this.AllowEdit = !(field.CanEdit == false || field.FieldID == GlobalSettings.Logic.SettingsLogic.Read<long>(SettingsKey.DescriptionFieldId));
                 // IsGlobal reads m_field.FieldID, so m_field must be assigned first, as above.
                 this.IsGlobal = !field.IsPrivate;
                 // Usage is mapped to a creator or recipient choice. Both Creator and
                 // CreatorAllowRecipientEdit count as creator-filled.
-                this.IsCreatorField = (field.Usage == (int)SelraNia.Common.Types.FieldUsageEnum.Creator || field.Usage == (int)SelraNia.Common.Types.FieldUsageEnum.CreatorAllowRecipientEdit);
-                this.CanRecipientToEdit = (field.Usage == (int)SelraNia.Common.Types.FieldUsageEnum.CreatorAllowRecipientEdit);
-                this.IsKeyField = !field.IsIsKeyNull() && field.IsKey != 0L;
+                this.IsCreatorField = (field.Usage == (int)SelraNia.Common.Types.FieldUsageEnum.CREATOR_ONLY || field.Usage == (int)SelraNia.Common.Types.FieldUsageEnum.CREATOR_AND_RECIPIENTS);
+                this.CanRecipientToEdit = (field.Usage == (int)SelraNia.Common.Types.FieldUsageEnum.CREATOR_AND_RECIPIENTS);
+                this.IsKeyField = !field.IsIsKeyNull() && field.IsKey;
                 // Only unsaved rows (FieldID below zero) may switch between creator and recipient.
                 this.AllowCreatorRecipientSwitch = field.FieldID < 0L;
                 // These run after AllowEdit, so for creator fields they override the Enabled state
@@ -128,7 +128,7 @@ namespace SelraNia.Client.UI.Templates.Dialogs
                 this.AllowRecipientToEdit = this.IsCreatorField && field.CanEdit;
                 this.IsKeyFieldEnabled = this.IsCreatorField && field.CanEdit;
                 // The key-field option is hidden for date fields.
-                this.IsKeyFieldVisible = !(field.DataType == (int)SelraNia.Common.Types.FieldDataTypeEnum.Date);
+                this.IsKeyFieldVisible = !(field.DataType == (int)SelraNia.Common.Types.FieldDataTypeEnum.DATE);
 
                 if (!field.IsLookupParentIDNull())
                 {
@@ -140,7 +140,7 @@ namespace SelraNia.Client.UI.Templates.Dialogs
                 }
                 // A read-only row turns editing off last, overriding every Enabled state set
                 // above.
-                if (field.IsIsReadonlyNull() == false && field.IsReadOnly == true)
+                if (field.IsIsReadOnlyNull() == false && field.IsReadOnly == true)
                     this.AllowEdit = false;
 
             }
@@ -220,9 +220,9 @@ namespace SelraNia.Client.UI.Templates.Dialogs
                 // Only Creator or Recipient is returned here. The CreatorAllowRecipientEdit choice
                 // is read separately through CanRecipientToEdit.
                 if (radioCreator.Checked)
-                    return FieldUsageEnum.Creator;
+                    return FieldUsageEnum.CREATOR_ONLY;
                 else
-                    return FieldUsageEnum.Recipient;
+                    return FieldUsageEnum.RECIPIENTS_PUBLIC;
             }
         }
 

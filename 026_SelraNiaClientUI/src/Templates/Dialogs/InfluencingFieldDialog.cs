@@ -15,6 +15,7 @@ using SelraNia.Client.Common.Resolve;
 using SelraNia.Client.UI.Properties;
 using SelraNia.Client.Common;
 using SelraNia.Shared.Resources;
+using Messages = SelraNia.Shared.Resources.Messages;
 using SelraNia.Client.UI.CommonControls;
 using SelraNia.Client.UI.Documents.CommonControls;
 using SelraNia.Client.Process.Proxy;
@@ -38,9 +39,9 @@ namespace SelraNia.Client.UI.Templates.Dialogs
 		private Janus.Windows.GridEX.EditControls.IntegerUpDown intDuration;
 		private System.Windows.Forms.Button btnTaskCC;
 		private System.Windows.Forms.Button btnTaskTo;
-		private CommonControls.RecipientsBox rcpCC;
-		private CommonControls.RecipientsBox rcpTo;
-		private CommonControls.RecipientsBox rcpCustom;
+		private CommonControls.RecipientsBoxV2 rcpCC;
+		private CommonControls.RecipientsBoxV2 rcpTo;
+		private CommonControls.RecipientsBoxV2 rcpCustom;
 		private Janus.Windows.GridEX.EditControls.CheckedComboBox checkedComboBox;
 		private ABJanusNumericEditBox numericEditBox;
 		private Janus.Windows.GridEX.GridEXLayout checkedComboBox_DesignTimeLayout;
@@ -94,14 +95,14 @@ namespace SelraNia.Client.UI.Templates.Dialogs
 			this.intDuration = new Janus.Windows.GridEX.EditControls.IntegerUpDown();
 			this.btnTaskCC = new System.Windows.Forms.Button();
 			this.btnTaskTo = new System.Windows.Forms.Button();
-			this.rcpCC = new SelraNia.Client.UI.CommonControls.RecipientsBox();
-			this.rcpTo = new SelraNia.Client.UI.CommonControls.RecipientsBox();
+			this.rcpCC = new SelraNia.Client.UI.CommonControls.RecipientsBoxV2();
+			this.rcpTo = new SelraNia.Client.UI.CommonControls.RecipientsBoxV2();
 			this.txtSubject = new SelraNia.Client.UI.Documents.CommonControls.SpellCheckTextBox();
 			this.cbLookupValue = new System.Windows.Forms.ComboBox();
 			this.label1 = new System.Windows.Forms.Label();
 			this.groupBox1 = new System.Windows.Forms.GroupBox();
 			this.gridCustomFields = new SelraNia.Client.UI.CommonControls.ABJanusGrid();
-			this.rcpCustom = new SelraNia.Client.UI.CommonControls.RecipientsBox();
+			this.rcpCustom = new SelraNia.Client.UI.CommonControls.RecipientsBoxV2();
 			this.mainPanel.SuspendLayout();
 			this.panel1.SuspendLayout();
 			this.grpSystemFields.SuspendLayout();
@@ -585,7 +586,7 @@ namespace SelraNia.Client.UI.Templates.Dialogs
                     // influencing field, read-only fields and other influencing fields. It also
                     // skips DateTime fields that carry a positive Extra field ID.
                     if (customFieldID == this._fieldID || parentFieldID == this._fieldID || (bool)dr["IsReadOnly"] || (bool)dr["IsInfluencing"]
-                        || ((int)dr["DataType"] == (int)SelraNia.Common.Types.FieldDataTypeEnum.DateTime && extraFieldID > 0))
+                        || ((int)dr["DataType"] == (int)SelraNia.Common.Types.FieldDataTypeEnum.DATE && extraFieldID > 0))
                     {
                         SelraNia.Common.Logging.Log.ClientLog.Debug("Influencing dialog's custom fields skipped field " + customFieldID);
                         continue;
@@ -721,7 +722,7 @@ namespace SelraNia.Client.UI.Templates.Dialogs
                 case ("TO"):
                 case ("CC"):
                     this.chkRecipients.Checked = true;
-                    RecipientsBox rb = fieldsDefaultsRow.Name == "TO" ? this.rcpTo : this.rcpCC;
+                    RecipientsBoxV2 rb = fieldsDefaultsRow.Name == "TO" ? this.rcpTo : this.rcpCC;
                     List<IResolvable> resolvedNames = new List<IResolvable>();
                     // TO and CC are stored as comma-separated user account IDs. Each ID is turned
                     // into a name through usersMapper and then resolved. IDs with no known name,
@@ -778,13 +779,12 @@ namespace SelraNia.Client.UI.Templates.Dialogs
 
             switch ((SelraNia.Common.Types.FieldDataTypeEnum)gridRows[0]["DataType"])
             {
-                case SelraNia.Common.Types.FieldDataTypeEnum.Memo:
-                case SelraNia.Common.Types.FieldDataTypeEnum.Char:
-                case SelraNia.Common.Types.FieldDataTypeEnum.Integer:
+                case SelraNia.Common.Types.FieldDataTypeEnum.TEXT:
+                case SelraNia.Common.Types.FieldDataTypeEnum.FLOAT:
                     gridRows[0]["Value"] = fieldsDefaultsRow.Value;
                     this.customFieldValues[fieldsDefaultsRow.CustomFieldID] = fieldsDefaultsRow.Value;
                     break;
-                case (SelraNia.Common.Types.FieldDataTypeEnum.Boolean):
+                case (SelraNia.Common.Types.FieldDataTypeEnum.BOOL):
                     // Booleans are stored as "1"/"0" or "true"/"false", but the grid shows the
                     // localized True and False texts. Anything else shows as False.
                     string valueInText = fieldsDefaultsRow.Value.Trim() == "1" || fieldsDefaultsRow.Value.Trim().ToLower() == "true" ?
@@ -793,7 +793,7 @@ namespace SelraNia.Client.UI.Templates.Dialogs
                     this.customFieldValues[fieldsDefaultsRow.CustomFieldID] = valueInText;
 
                     break;
-                case SelraNia.Common.Types.FieldDataTypeEnum.DateTime:
+                case SelraNia.Common.Types.FieldDataTypeEnum.DATE:
                     DateTime dateVal;
                     DateTime.TryParse(fieldsDefaultsRow.Value, out dateVal);
                     // The grid shows the date in the current culture's short pattern, while
@@ -802,7 +802,7 @@ namespace SelraNia.Client.UI.Templates.Dialogs
                     gridRows[0]["Value"] = string.Format(dataFormat, dateVal);
                     this.customFieldValues[fieldsDefaultsRow.CustomFieldID] = dateVal;
                     break;
-                case SelraNia.Common.Types.FieldDataTypeEnum.Lookup:
+                case SelraNia.Common.Types.FieldDataTypeEnum.LOOKUP:
                     // Only enabled lookup values of this field are candidates. The stored value is
                     // the lookup ID.
                     string installQ = this._dataSource.LookupValues.FieldIDColumn.ColumnName + " = " + fieldsDefaultsRow.CustomFieldID.ToString()
@@ -827,7 +827,7 @@ namespace SelraNia.Client.UI.Templates.Dialogs
                         gridRows[0]["Enabled"] = false;
                     }
                     break;
-                case SelraNia.Common.Types.FieldDataTypeEnum.Lookup2:
+                case SelraNia.Common.Types.FieldDataTypeEnum.MULTILOOKUP:
                     string installQQ = this._dataSource.LookupValues.FieldIDColumn.ColumnName + " = " + fieldsDefaultsRow.CustomFieldID.ToString()
                         + " AND " + this._dataSource.LookupValues.EnabledColumn.ColumnName + " = true";
                     string sortQQ = this._dataSource.LookupValues.SortOrderColumn.ColumnName;
@@ -861,7 +861,7 @@ namespace SelraNia.Client.UI.Templates.Dialogs
                     break;
                 // rcpCustom is shared by all user fields. Its resolved list is stored per field so
                 // that each field keeps its own users.
-                case (SelraNia.Common.Types.FieldDataTypeEnum.AB_Users):
+                case (SelraNia.Common.Types.FieldDataTypeEnum.USER):
                     List<IResolvable> resolvedUsers = new List<IResolvable>();
                     string[] userIDs = fieldsDefaultsRow.Value.Split(',');
                     foreach (string userData in userIDs)
@@ -972,16 +972,16 @@ namespace SelraNia.Client.UI.Templates.Dialogs
                             SelraNia.Common.Logging.Log.ClientLog.Debug("Saving influencing field values for field " + fieldID);
                             switch ((SelraNia.Common.Types.FieldDataTypeEnum)dr["DataType"])
                             {
-                                case (SelraNia.Common.Types.FieldDataTypeEnum.Lookup):
+                                case (SelraNia.Common.Types.FieldDataTypeEnum.LOOKUP):
                                     // Takes the ID after ", " in "text, id". For "Red, 17", start
                                     // is 5 and the result is "17".
                                     int start = this.customFieldValues[fieldID].ToString().IndexOf(",") + 2;
                                     retVal = this.customFieldValues[fieldID].ToString().Substring(start, this.customFieldValues[fieldID].ToString().Length - start).Trim();
                                     break;
-                                case (SelraNia.Common.Types.FieldDataTypeEnum.Lookup2):
+                                case (SelraNia.Common.Types.FieldDataTypeEnum.MULTILOOKUP):
                                     retVal = this.customFieldValues[fieldID].ToString().TrimStart('[').TrimEnd(']').Trim();
                                     break;
-                                case (SelraNia.Common.Types.FieldDataTypeEnum.AB_Users):
+                                case (SelraNia.Common.Types.FieldDataTypeEnum.USER):
                                     usersIDs.Clear();
                                     // This cast relies on EditingCell or initCustomFields having
                                     // stored a List<IResolvable> for this field.
@@ -993,12 +993,12 @@ namespace SelraNia.Client.UI.Templates.Dialogs
                                     }
                                     retVal = string.Join(",", usersIDs.ToArray());
                                     break;
-                                case (SelraNia.Common.Types.FieldDataTypeEnum.DateTime):
+                                case (SelraNia.Common.Types.FieldDataTypeEnum.DATE):
                                     DateTime dateDefault;
                                     DateTime.TryParse(this.customFieldValues[(long)dr["FieldID"]].ToString(), out dateDefault);
                                     retVal = dateDefault.ToString("yyyy-MM-dd hh:mm:ss");
                                     break;
-                                case (SelraNia.Common.Types.FieldDataTypeEnum.Boolean):
+                                case (SelraNia.Common.Types.FieldDataTypeEnum.BOOL):
                                     string val = this.customFieldValues[(long)dr["FieldID"]].ToString();
                                     // After a load the value holds the localized True or False
                                     // text, and after an edit it holds "1" or "0". Both are stored
@@ -1142,14 +1142,13 @@ namespace SelraNia.Client.UI.Templates.Dialogs
 
 			switch (dataType)
 			{
-                case SelraNia.Common.Types.FieldDataTypeEnum.Memo:
-                case SelraNia.Common.Types.FieldDataTypeEnum.Char:
+                case SelraNia.Common.Types.FieldDataTypeEnum.TEXT:
 					gridCustomFields.RootTable.Columns["Value"].EditType = EditType.TextBox;
 					break;
-                case SelraNia.Common.Types.FieldDataTypeEnum.Integer:
+                case SelraNia.Common.Types.FieldDataTypeEnum.FLOAT:
 					gridCustomFields.RootTable.Columns["Value"].EditType = EditType.Custom;
 					break;
-                case SelraNia.Common.Types.FieldDataTypeEnum.Boolean:
+                case SelraNia.Common.Types.FieldDataTypeEnum.BOOL:
 					gridCustomFields.RootTable.Columns["Value"].EditType = EditType.DropDownList;
 
 					gridCustomFields.RootTable.Columns["Value"].CheckBoxFalseValue = SelraNia.Client.UI.Properties.Resources.False;
@@ -1164,10 +1163,10 @@ namespace SelraNia.Client.UI.Templates.Dialogs
 
 
 					break;
-                case (SelraNia.Common.Types.FieldDataTypeEnum.DateTime):
+                case (SelraNia.Common.Types.FieldDataTypeEnum.DATE):
 					gridCustomFields.RootTable.Columns["Value"].EditType = EditType.CalendarCombo;
 					break;
-                case (SelraNia.Common.Types.FieldDataTypeEnum.Lookup):
+                case (SelraNia.Common.Types.FieldDataTypeEnum.LOOKUP):
 					gridCustomFields.RootTable.Columns["Value"].EditType = EditType.DropDownList;
 					e.Column.EditValueList = new GridEXValueListItemCollection();
 
@@ -1184,10 +1183,10 @@ namespace SelraNia.Client.UI.Templates.Dialogs
 						e.Column.EditValueList.Add(dr, (string)dr["Value"]);
 					}
 					break;
-                case (SelraNia.Common.Types.FieldDataTypeEnum.Lookup2):
+                case (SelraNia.Common.Types.FieldDataTypeEnum.MULTILOOKUP):
 					gridCustomFields.RootTable.Columns["Value"].EditType = EditType.Custom;
 					break;
-                case (SelraNia.Common.Types.FieldDataTypeEnum.AB_Users):
+                case (SelraNia.Common.Types.FieldDataTypeEnum.USER):
 					gridCustomFields.RootTable.Columns["Value"].EditType = EditType.Custom;
 
 					if (!customFieldValues.ContainsKey(fieldID))
@@ -1233,15 +1232,14 @@ namespace SelraNia.Client.UI.Templates.Dialogs
 
 			switch (dataType)
 			{
-                case SelraNia.Common.Types.FieldDataTypeEnum.Memo:
-                case SelraNia.Common.Types.FieldDataTypeEnum.Char:
+                case SelraNia.Common.Types.FieldDataTypeEnum.TEXT:
 					if (!customFieldValues.ContainsKey(fieldID))
 					{
 						customFieldValues[fieldID] = null;
 					}
 					customFieldValues[fieldID] = grid.GetValue(e.Column);
 					break;
-                case (SelraNia.Common.Types.FieldDataTypeEnum.DateTime):
+                case (SelraNia.Common.Types.FieldDataTypeEnum.DATE):
 					if (!customFieldValues.ContainsKey(fieldID))
 					{
 						customFieldValues[fieldID] = null;
@@ -1255,7 +1253,7 @@ namespace SelraNia.Client.UI.Templates.Dialogs
 					// short date.
 					customFieldValues[fieldID] = dateDefault;
 					break;
-                case (SelraNia.Common.Types.FieldDataTypeEnum.Boolean):
+                case (SelraNia.Common.Types.FieldDataTypeEnum.BOOL):
 					if (!customFieldValues.ContainsKey(fieldID))
 					{
 						customFieldValues[fieldID] = null;
@@ -1263,7 +1261,7 @@ namespace SelraNia.Client.UI.Templates.Dialogs
 					// Booleans edited here are stored as "1" or "0".
 					customFieldValues[fieldID] = object.Equals(grid.GetValue(e.Column), SelraNia.Client.UI.Properties.Resources.True) ? "1" : "0";
 					break;
-                case (SelraNia.Common.Types.FieldDataTypeEnum.Lookup):
+                case (SelraNia.Common.Types.FieldDataTypeEnum.LOOKUP):
 					if (customFieldValues.ContainsKey(fieldID))
 					{
 						// Puts back the text part of "text, id", because the grid cell may hold
@@ -1271,17 +1269,17 @@ namespace SelraNia.Client.UI.Templates.Dialogs
 						grid.SetValue("Value", customFieldValues[fieldID].ToString().Substring(0, customFieldValues[fieldID].ToString().IndexOf(",")));
 					}
 					break;
-                case (SelraNia.Common.Types.FieldDataTypeEnum.AB_Users):
+                case (SelraNia.Common.Types.FieldDataTypeEnum.USER):
 					grid.SetValue("Value", rcpCustom.Text);
 					break;
 
-				case (SelraNia.Common.Types.FieldDataTypeEnum.Lookup2):
+				case (SelraNia.Common.Types.FieldDataTypeEnum.MULTILOOKUP):
 					if (checkedComboBox != null && checkedComboBox.Text != null)
 					{
 						grid.SetValue("Value", checkedComboBox.Text);
 					}
 					break;
-                case (SelraNia.Common.Types.FieldDataTypeEnum.Integer):
+                case (SelraNia.Common.Types.FieldDataTypeEnum.FLOAT):
 					if (numericEditBox != null && numericEditBox.Text != null)
 					{
 						// The trimmed text of the numeric editor is stored as the Integer value.
@@ -1312,14 +1310,14 @@ namespace SelraNia.Client.UI.Templates.Dialogs
 			{
 				switch (dataType)
 				{
-                    case (SelraNia.Common.Types.FieldDataTypeEnum.DateTime):
+                    case (SelraNia.Common.Types.FieldDataTypeEnum.DATE):
 						DateTime dateDefault;
 						DateTime.TryParse(grid.GetValue(e.Column).ToString(), out dateDefault);
 						customFieldValues[fieldID] = dateDefault;
 						string dataFormat = "{0:" + ClientProxy.Instance.DelegateAgentAPI.GetCurrentCulture.DateTimeFormat.ShortDatePattern + "}";
 						grid.SetValue("Value", string.Format(dataFormat, dateDefault));
 						break;
-                    case (SelraNia.Common.Types.FieldDataTypeEnum.Lookup):
+                    case (SelraNia.Common.Types.FieldDataTypeEnum.LOOKUP):
 						// Positions 0 and 4 follow the column order of the LookupValues table and
 						// must change with it.
 						long id = (long)((DataRow)grid.GetValue(e.Column)).ItemArray[0];
@@ -1343,7 +1341,7 @@ namespace SelraNia.Client.UI.Templates.Dialogs
             SelraNia.Common.Types.FieldDataTypeEnum dataType = (SelraNia.Common.Types.FieldDataTypeEnum)grid.SelectedDataSourceRow["DataType"];
             long fieldID = (long)grid.SelectedDataSourceRow["FieldID"];
 
-            if (dataType == (SelraNia.Common.Types.FieldDataTypeEnum.Lookup2))
+            if (dataType == (SelraNia.Common.Types.FieldDataTypeEnum.MULTILOOKUP))
 			{
 				System.ComponentModel.ComponentResourceManager resources =
 					new System.ComponentModel.ComponentResourceManager(typeof(InfluencingFieldDialog));
@@ -1390,7 +1388,7 @@ namespace SelraNia.Client.UI.Templates.Dialogs
 					checkedComboBox.Text = text.TrimEnd(',');
 				}
 			}
-			else if (dataType == (SelraNia.Common.Types.FieldDataTypeEnum.Integer))
+			else if (dataType == (SelraNia.Common.Types.FieldDataTypeEnum.FLOAT))
 			{
 				this.numericEditBox = new SelraNia.Client.UI.CommonControls.ABJanusNumericEditBox();
 				this.numericEditBox.AccessibleDescription = null;
@@ -1425,7 +1423,7 @@ namespace SelraNia.Client.UI.Templates.Dialogs
             long fieldID = (long)grid.SelectedDataSourceRow["FieldID"];
 			this._isDirty = true;
 
-			if (dataType == (SelraNia.Common.Types.FieldDataTypeEnum.Lookup2))
+			if (dataType == (SelraNia.Common.Types.FieldDataTypeEnum.MULTILOOKUP))
 			{
 				string retVal = string.Empty;
 				bool isFirst = true;

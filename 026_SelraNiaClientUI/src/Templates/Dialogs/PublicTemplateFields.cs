@@ -50,20 +50,20 @@ namespace SelraNia.Client.UI.Templates.Dialogs {
             GridEXValueListItemCollection itemCollection = col.ValueList;
             col.EditType = EditType.NoEdit;
             
-            addValuesToColumnItemList(itemCollection, FieldDataTypeEnum.BooleanField, ImagesByContext.TemplateIcons16x16.FieldBoolean);
-            addValuesToColumnItemList(itemCollection, FieldDataTypeEnum.DateTimeField, ImagesByContext.TemplateIcons16x16.FieldDate);
-            addValuesToColumnItemList(itemCollection, FieldDataTypeEnum.NumericField, ImagesByContext.TemplateIcons16x16.FieldNumeric);
-            addValuesToColumnItemList(itemCollection, FieldDataTypeEnum.LookupField, ImagesByContext.TemplateIcons16x16.FieldLookup);
-            addValuesToColumnItemList(itemCollection, FieldDataTypeEnum.MultiLookupField, ImagesByContext.TemplateIcons16x16.FieldMulti);
-            addValuesToColumnItemList(itemCollection, FieldDataTypeEnum.TextField, ImagesByContext.TemplateIcons16x16.FieldText);
-            addValuesToColumnItemList(itemCollection, FieldDataTypeEnum.UserField, ImagesByContext.TemplateIcons16x16.FieldUser);
+            addValuesToColumnItemList(itemCollection, FieldDataTypeEnum.BOOL, ImagesByContext.TemplateIcons16x16.FieldBoolean);
+            addValuesToColumnItemList(itemCollection, FieldDataTypeEnum.DATE, ImagesByContext.TemplateIcons16x16.FieldDate);
+            addValuesToColumnItemList(itemCollection, FieldDataTypeEnum.FLOAT, ImagesByContext.TemplateIcons16x16.FieldNumeric);
+            addValuesToColumnItemList(itemCollection, FieldDataTypeEnum.LOOKUP, ImagesByContext.TemplateIcons16x16.FieldLookup);
+            addValuesToColumnItemList(itemCollection, FieldDataTypeEnum.MULTILOOKUP, ImagesByContext.TemplateIcons16x16.FieldMulti);
+            addValuesToColumnItemList(itemCollection, FieldDataTypeEnum.TEXT, ImagesByContext.TemplateIcons16x16.FieldText);
+            addValuesToColumnItemList(itemCollection, FieldDataTypeEnum.USER, ImagesByContext.TemplateIcons16x16.FieldUser);
         }
 
         private void addValuesToColumnItemList(GridEXValueListItemCollection VLIC, FieldDataTypeEnum enumValue, System.Drawing.Image image) {
             // The shared counter is incremented before use, so every image added here gets a new
             // key in ilGridImages.
-            Forms.BaseForm.nonRepeatingRandomNumber++;
-            string key = Forms.BaseForm.nonRepeatingRandomNumber.ToString();
+            BaseForm.nonRepeatingRandomNumber++;
+            string key = BaseForm.nonRepeatingRandomNumber.ToString();
             this.ilGridImages.Images.Add(key, image);
             // The display text is looked up by the enum member name. The image index is found by
             // the key just added.

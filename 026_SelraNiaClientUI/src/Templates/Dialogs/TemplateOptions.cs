@@ -23,8 +23,8 @@ namespace SelraNia.Client.UI.Templates.Dialogs
         private Label label1;
         private Button btnTaskCC;
         private Button btnTaskTo;
-        private RecipientsBox rcpCC;
-        private RecipientsBox rcpTo;
+        private RecipientsBoxV2 rcpCC;
+        private RecipientsBoxV2 rcpTo;
         private SpellCheckTextBox spellCheckTextBox1;
         private ABCheckBox abCheckBox1;
         private GroupBox groupBox1;
@@ -403,8 +403,8 @@ namespace SelraNia.Client.UI.Templates.Dialogs
             this.label6 = new System.Windows.Forms.Label();
             this.btnTaskTo = new System.Windows.Forms.Button();
             this.label5 = new System.Windows.Forms.Label();
-            this.rcpCC = new SelraNia.Client.UI.CommonControls.RecipientsBox();
-            this.rcpTo = new SelraNia.Client.UI.CommonControls.RecipientsBox();
+            this.rcpCC = new SelraNia.Client.UI.CommonControls.RecipientsBoxV2();
+            this.rcpTo = new SelraNia.Client.UI.CommonControls.RecipientsBoxV2();
             this.groupBox1 = new System.Windows.Forms.GroupBox();
             this.button1 = new System.Windows.Forms.Button();
             this.abCheckBox8 = new SelraNia.Client.UI.CommonControls.ABCheckBox();
@@ -779,9 +779,9 @@ namespace SelraNia.Client.UI.Templates.Dialogs
             cBAttachmentsWord.Items.Clear();
             // For correspondence, the Word template entry comes first and becomes the default
             // selection. Otherwise the Hebrew notification is the default.
-            if (flag || docType == (int)TaskType.Correspondence)
+            if (flag || docType == (int)DocTypeEnum.Correspondence)
             {
-                cBAttachmentsWord.Items.Add(new Item(Resources.WordTemplate, AttachmentTypeEnum.Document, 'n'));
+                cBAttachmentsWord.Items.Add(new Item(Properties.Resources.WordTemplate, AttachmentTypeEnum.Document, 'n'));
                 dotAttach.ContextFilter = new[] { AttachmentContextEnum.FileTemplate };
             }
             else
@@ -790,8 +790,8 @@ namespace SelraNia.Client.UI.Templates.Dialogs
                 dotAttach.Lang = "he-IL";
                 dotAttach.AllowLinks = false;
             }
-            cBAttachmentsWord.Items.Add(new Item(Resources.NotificationH, AttachmentTypeEnum.Notification, 'H'));
-            cBAttachmentsWord.Items.Add(new Item(Resources.NotificationE, AttachmentTypeEnum.Notification, 'E'));
+            cBAttachmentsWord.Items.Add(new Item(Properties.Resources.NotificationH, AttachmentTypeEnum.Notification, 'H'));
+            cBAttachmentsWord.Items.Add(new Item(Properties.Resources.NotificationE, AttachmentTypeEnum.Notification, 'E'));
             // Selecting index 0 fires SelectedIndexChanged. That handler overrides the
             // ContextFilter, Lang and link settings made above. Items always holds at least the
             // two notification entries, so index 0 exists.

@@ -5,15 +5,14 @@ using System.Drawing;
 using System.Windows.Forms;
 using SelraNia.Client.Resources.Graphics;
 using SelraNia.Client.UI.CommonControls;
-using SelraNia.Client.UI.DocView;
 using SelraNia.Client.UI.MessageBoxExLib;
 using SelraNia.Client.UI.Utils;
 using SelraNia.Common;
 using SelraNia.Common.ClientDataSets;
-using SelraNia.Common.Configuration;
 using SelraNia.Common.Logging;
 using SelraNia.Common.Types;
 using SelraNia.Shared.Resources;
+using Messages = SelraNia.Shared.Resources.Messages;
 using Janus.Windows.GridEX;
 using Graphics = SelraNia.Client.Resources.Graphics;
 
@@ -146,19 +145,19 @@ namespace SelraNia.Client.UI.Templates.Forms
             // grid.
             gridEXColumn.EditType = Janus.Windows.GridEX.EditType.NoEdit;
 
-            addValuesToColumnItemList(VLIC, FieldDataTypeEnum.Bool, Graphics.ImagesByContext.GridIcons16x16.FieldType.FieldBoolean);
+            addValuesToColumnItemList(VLIC, FieldDataTypeEnum.BOOL, Graphics.ImagesByContext.GridIcons16x16.FieldType.FieldBoolean);
 
-            addValuesToColumnItemList(VLIC, FieldDataTypeEnum.Date, Graphics.ImagesByContext.GridIcons16x16.FieldType.FieldDate);
+            addValuesToColumnItemList(VLIC, FieldDataTypeEnum.DATE, Graphics.ImagesByContext.GridIcons16x16.FieldType.FieldDate);
 
-            addValuesToColumnItemList(VLIC, FieldDataTypeEnum.Integer, Graphics.ImagesByContext.GridIcons16x16.FieldType.FieldNumeric);
+            addValuesToColumnItemList(VLIC, FieldDataTypeEnum.FLOAT, Graphics.ImagesByContext.GridIcons16x16.FieldType.FieldNumeric);
 
-            addValuesToColumnItemList(VLIC, FieldDataTypeEnum.Lookup, Graphics.ImagesByContext.GridIcons16x16.FieldType.FieldLookup);
+            addValuesToColumnItemList(VLIC, FieldDataTypeEnum.LOOKUP, Graphics.ImagesByContext.GridIcons16x16.FieldType.FieldLookup);
 
-            addValuesToColumnItemList(VLIC, FieldDataTypeEnum.Multi, Graphics.ImagesByContext.GridIcons16x16.FieldType.FieldMulti);
+            addValuesToColumnItemList(VLIC, FieldDataTypeEnum.MULTILOOKUP, Graphics.ImagesByContext.GridIcons16x16.FieldType.FieldMulti);
 
-            addValuesToColumnItemList(VLIC, FieldDataTypeEnum.String, Graphics.ImagesByContext.GridIcons16x16.FieldType.FieldText);
+            addValuesToColumnItemList(VLIC, FieldDataTypeEnum.TEXT, Graphics.ImagesByContext.GridIcons16x16.FieldType.FieldText);
 
-            addValuesToColumnItemList(VLIC, FieldDataTypeEnum.User, Graphics.ImagesByContext.GridIcons16x16.FieldType.FieldUser);
+            addValuesToColumnItemList(VLIC, FieldDataTypeEnum.USER, Graphics.ImagesByContext.GridIcons16x16.FieldType.FieldUser);
         }
 
         private void addValuesToColumnItemList(GridEXValueListItemCollection VLIC, FieldDataTypeEnum enumValue, Image image)
@@ -996,7 +995,7 @@ namespace SelraNia.Client.UI.Templates.Forms
         {
             try
             {
-                RaiseNewFieldEvent(FieldDataTypeEnum.String);
+                RaiseNewFieldEvent(FieldDataTypeEnum.TEXT);
             }
             catch (Exception ex)
             {
@@ -1008,7 +1007,7 @@ namespace SelraNia.Client.UI.Templates.Forms
         {
             try
             {
-                RaiseNewFieldEvent(FieldDataTypeEnum.Integer);
+                RaiseNewFieldEvent(FieldDataTypeEnum.FLOAT);
             }
             catch (Exception ex)
             {
@@ -1020,7 +1019,7 @@ namespace SelraNia.Client.UI.Templates.Forms
         {
             try
             {
-                RaiseNewFieldEvent(FieldDataTypeEnum.Date);
+                RaiseNewFieldEvent(FieldDataTypeEnum.DATE);
             }
             catch (Exception ex)
             {
@@ -1032,7 +1031,7 @@ namespace SelraNia.Client.UI.Templates.Forms
         {
             try
             {
-                RaiseNewFieldEvent(FieldDataTypeEnum.Bool);
+                RaiseNewFieldEvent(FieldDataTypeEnum.BOOL);
             }
             catch (Exception ex)
             {
@@ -1044,7 +1043,7 @@ namespace SelraNia.Client.UI.Templates.Forms
         {
             try
             {
-                RaiseNewFieldEvent(FieldDataTypeEnum.Lookup);
+                RaiseNewFieldEvent(FieldDataTypeEnum.LOOKUP);
             }
             catch (Exception ex)
             {
@@ -1056,7 +1055,7 @@ namespace SelraNia.Client.UI.Templates.Forms
         {
             try
             {
-                RaiseNewFieldEvent(FieldDataTypeEnum.Multi);
+                RaiseNewFieldEvent(FieldDataTypeEnum.MULTILOOKUP);
             }
             catch (Exception ex)
             {
@@ -1068,7 +1067,7 @@ namespace SelraNia.Client.UI.Templates.Forms
         {
             try
             {
-                RaiseNewFieldEvent(FieldDataTypeEnum.User);
+                RaiseNewFieldEvent(FieldDataTypeEnum.USER);
             }
             catch (Exception ex)
             {
@@ -1083,7 +1082,7 @@ namespace SelraNia.Client.UI.Templates.Forms
             // New fields go to the response list only while the response grid has focus. In every
             // other case, including when neither grid is focused, they are created as creator
             // fields.
-            args.FieldUsage = gridResponseFields.Focused ? FieldUsageEnum.Response : FieldUsageEnum.Creator;
+            args.FieldUsage = gridResponseFields.Focused ? FieldUsageEnum.RECIPIENTS_PUBLIC : FieldUsageEnum.CREATOR_ONLY;
 
             OnAddNewField(args);
         }

@@ -43,8 +43,8 @@ namespace SelraNia.Client.UI.Search.UserControls.CriteriaControls
             // Items are added only once, so a repeated SetValue does not duplicate them.
             if (cbFieldValue.Items.Count == 0)
             {
-                this.cbFieldValue.Items.Add(Resources.True, true);
-                this.cbFieldValue.Items.Add(Resources.False, false);
+                this.cbFieldValue.Items.Add(Properties.Resources.True, true);
+                this.cbFieldValue.Items.Add(Properties.Resources.False, false);
             }
 
             // A null description selects the first item (True) without touching BooleanValue. An

@@ -3,7 +3,6 @@ using System.ComponentModel;
 
 using Janus.Windows.GridEX;
 using Janus.Windows.GridEX.EditControls;
-using SelraNia.Client.Extensions;
 using SelraNia.Client.Resources;
 using SelraNia.Common.Entities;
 using SelraNia.Common.Helpers;

@@ -1,7 +1,6 @@
 using System;
 using System.ComponentModel;
 
-using SelraNia.Client.Extensions;
 using SelraNia.Client.Resources;
 using SelraNia.Common.Entities;
 using SelraNia.Common.Helpers;
@@ -19,7 +18,7 @@ namespace SelraNia.Client.UI.Search.UserControls.CriteriaControls
     public class UserCriteriaControl : BaseCriteriaControl
     {
         private System.ComponentModel.IContainer components;
-        private SelraNia.Client.UI.CommonControls.RecipientsBox rbFieldValue;
+        private SelraNia.Client.UI.CommonControls.RecipientsBoxV2 rbFieldValue;
         private SelraNia.Client.UI.CommonControls.ABGalButton btnGal;
 
         public UserCriteriaControl(UserCriteriaInformation criteriaInformation, FieldInformation fieldInformation, object resolver)
@@ -105,7 +104,7 @@ namespace SelraNia.Client.UI.Search.UserControls.CriteriaControls
         private void InitializeComponent()
         {
             System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(SelraNia.Client.UI.Search.UserControls.CriteriaControls.UserCriteriaControl));
-            this.rbFieldValue = new SelraNia.Client.UI.CommonControls.RecipientsBox();
+            this.rbFieldValue = new SelraNia.Client.UI.CommonControls.RecipientsBoxV2();
             this.btnGal = new SelraNia.Client.UI.CommonControls.ABGalButton();
             this.SuspendLayout();
             // 

@@ -157,7 +157,7 @@ namespace SelraNia.Client.UI.Templates.Attachments.Helpers
 			using (Graphics g = Graphics.FromImage(bmp))
 			{
 				// The shortcut overlay is drawn at the top-left over the base icon.
-				g.DrawIcon(Resx.Images.shortcut, 0, 0);
+				g.DrawIcon(Resources.Binaries.Resx.Images.shortcut, 0, 0);
 			}
 
 			// GetHicon creates a new unmanaged handle that Icon.FromHandle does not take ownership

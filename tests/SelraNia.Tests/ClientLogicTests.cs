@@ -1,0 +1,407 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Data;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Runtime.Remoting;
+using System.Runtime.Remoting.Channels;
+using System.Runtime.Remoting.Channels.Ipc;
+using System.Runtime.Remoting.Messaging;
+using System.Runtime.Remoting.Proxies;
+using System.Runtime.Serialization.Formatters;
+using System.Threading;
+using SelraNia.Client.Common;
+using SelraNia.Client.Common.Interfaces;
+using SelraNia.Client.Common.Interfaces.ClientProxy;
+using SelraNia.Client.Common.Interfaces.Managers;
+using SelraNia.Client.Common.IPC;
+using SelraNia.Client.Common.IPC.Attributes;
+using SelraNia.Client.Common.View;
+using SelraNia.Client.Logic;
+using SelraNia.Client.Logic.Controllers.Report;
+using SelraNia.Client.Logic.Document;
+using SelraNia.Client.Logic.Factories;
+using SelraNia.Client.Logic.Logic;
+using SelraNia.Client.Process.Proxy;
+using SelraNia.Common.API;
+using SelraNia.Common.ClientDataSets;
+using SelraNia.Common.DataSets;
+using SelraNia.Common.Search;
+using SelraNia.Common.Types;
+using Xunit;
+
+namespace SelraNia.Tests
+{
+    /// <summary>
+    /// 003's logic as an add-in runs it: DocFactory, SearchFactory/SearchLogic, ReportExporter and
+    /// PublishStatusChecker in an add-in AppDomain whose ClientProxy (002) calls the client process
+    /// over IPC, stood for by one proxy in another AppDomain on this class's own port; the rules and
+    /// the API manager need no process.
+    /// </summary>
+    public class ClientLogicTests
+    {
+        private const string PortName = "SelraNiaClientLogicTests";
+        private static readonly ProcessHost Process = InDomain<ProcessHost>("SelraNia.Client.Process, ClientLogicTests");
+        private static readonly AddIn Client = Start();
+
+        private static AddIn Start()
+        {
+            if (Environment.GetEnvironmentVariable("ProgramFiles") == null)
+            {
+                string root = Path.Combine(Path.GetTempPath(), "selrania-clientlogic-tests");
+                Directory.CreateDirectory(Path.Combine(root, "SelraNia"));
+                File.WriteAllText(Path.Combine(root, "SelraNia", "ABSettings.XML"), "<ABSettings/>");
+                Environment.SetEnvironmentVariable("ProgramFiles", root);
+            }
+            Process.Serve();
+            AddIn addIn = InDomain<AddIn>("SelraNia add-in, ClientLogicTests");
+            addIn.Attach(Process);
+            return addIn;
+        }
+
+        private static T InDomain<T>(string name) where T : MarshalByRefObject
+        {
+            AppDomain domain = AppDomain.CreateDomain(name, null, AppDomain.CurrentDomain.SetupInformation);
+            return (T)domain.CreateInstanceAndUnwrap(typeof(T).Assembly.FullName, typeof(T).FullName);
+        }
+
+        private static void UseOwnPort()
+        {
+            typeof(IpcConstantsManager).GetField("processPortName", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, PortName);
+            typeof(IpcConstantsManager).GetField("processURL", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, "ipc://" + PortName + "/");
+        }
+
+        [Fact]
+        public void TaskDraftFromATemplateTakesItsDefaults()
+        {
+            Assert.Equal(new[] { "Task", "Draft", "Purchase order", "Purchase request", "Omer", "Cost center 7", "Dana" }, Client.DraftTask(null));
+        }
+
+        [Fact]
+        public void AUsersRememberedValueBeatsTheTemplateDefault()
+        {
+            Assert.Equal("Cost center 9", Client.DraftTask("Cost center 9")[5]);
+        }
+
+        [Fact]
+        public void SearchCriteriaReachTheServerAsTheSearchQuery()
+        {
+            Assert.Equal("PerformSearch by 7 (Dana, dana@example.com) in folder 100: 'budget' in 18,15", Client.Search("budget", "18,15"));
+        }
+
+        [Fact]
+        public void ReportExportAsksForTheRowsNewestFirstAndSendsTheEarlierFileBack()
+        {
+            string[] calls = Client.ExportReport();
+            Assert.Equal("GetExcelReport 42 [31,30,12] with ''", calls[0]);
+            Assert.Equal("GetExcelReport 42 [31,30,12] with 'UEsDBA=='", calls[1]);
+            Assert.EndsWith(Path.Combine("SelraNia", "Reports", "ExcelReport_42_2.xlsx"), calls[2]);
+        }
+
+        [Fact]
+        public void AReportWithNoItemsIsReportedAsNoRecords()
+        {
+            Assert.Equal("NoRecordsFoundException", Client.ExportEmptyReport());
+        }
+
+        [Fact]
+        public void PublishStatusIsReportedOnceTheOperationHasFinished()
+        {
+            Assert.Equal("op-1: finished after 3 polls, errors True", Client.WatchPublish("op-1"));
+        }
+
+        [Fact]
+        public void RulesRefuseAttachmentsOnATaskWithNoRecipientAndAcceptACompleteOne()
+        {
+            CTemplateDataset template = new CTemplateDataset();
+            CTemplateDataset.TemplateRow type = template.Template.NewTemplateRow();
+            type.TemplateID = 5;
+            type.RulesJSON = "[{\"$type\":\"Rule\",\"Field\":\"TO\",\"Operator\":\"IsEmpty\",\"TemplateID\":null,\"Type\":null,\"Values\":[]," +
+                "\"ParentItem\":false,\"RuleID\":5,\"AffectedField\":null,\"AffectedUsers\":[\"From\"],\"When\":[\"Publish\"],\"Not\":\"1\"}]";
+            template.Template.AddTemplateRow(type);
+
+            CDocDataSet task = Task(null);
+            Assert.False(DocumentRuleHelper.Instance.GetIsAllowAttachments(7, "Publish", task, template));
+            Assert.True(DocumentRuleHelper.Instance.GetIsAllowAttachments(7, "Publish", Task("Omer"), template));
+            Assert.True(DocumentRuleHelper.Instance.GetIsAllowAttachments(7, "Save", task, template));
+        }
+
+        /// <summary>A task Dana (7) sent, to the given recipient if any.</summary>
+        private static CDocDataSet Task(string recipient)
+        {
+            CDocDataSet doc = new CDocDataSet();
+            CDocDataSet.UsersRow dana = doc.Users.AddUsersRow(7, 0, "Dana", 1, null, null, "dana@example.com");
+            CDocDataSet.DocsRow row = doc.Docs.NewDocsRow();
+            row.DocID = 40;
+            row.DocType = (int)DocTypeEnum.Task;
+            row.Subject = "Order chairs";
+            row.CreatedBy = 7;
+            row.FromUser = 7;
+            doc.Docs.AddDocsRow(row);
+            doc.Rights.AddRightsRow(dana, (int)DocRightsEnum.ADMINISTRATOR, 0, 0, DateTime.Now, DateTime.Now);
+            if (recipient != null)
+                doc.Rights.AddRightsRow(doc.Users.AddUsersRow(12, 0, recipient, 1, null, null, null), (int)DocRightsEnum.RECIPIENT, 1, 0, DateTime.Now, DateTime.Now);
+            return doc;
+        }
+
+        [Fact]
+        public void APIManagerFindsTheClientLogicsSettingsByAssemblyName()
+        {
+            SelraNia.Common.Config.APIManager.AssemblyName = "SelraNia.Client.Logic";
+            try
+            {
+                ISettingsLogic settings = new SelraNia.Common.Config.APIManager().SettingsLogic;
+                Assert.IsType<SettingsLogic>(settings);
+                Assert.Throws<NotImplementedException>(() => settings.Read<string>(SettingsKey.SystemName));
+            }
+            finally
+            {
+                SelraNia.Common.Config.APIManager.AssemblyName = null;
+            }
+        }
+
+        public class AddIn : MarshalByRefObject
+        {
+            private ProcessHost process;
+
+            public AddIn()
+            {
+                UseOwnPort();
+                ABClient.InitAPI(new Host());
+            }
+
+            public void Attach(ProcessHost host) { process = host; }
+
+            public string[] DraftTask(string remembered)
+            {
+                process.Remember(remembered);
+                CTemplateDataset template = new CTemplateDataset();
+                CTemplateDataset.TemplateRow type = template.Template.NewTemplateRow();
+                type.TemplateID = 5;
+                type.Name = "Purchase order";
+                type.DocType = (int)DocTypeEnum.Task;
+                type.Disabled = false;
+                type.DefaultSubject = "Purchase request";
+                type.DefaultDescription = string.Empty;
+                type.HasDueDate = true;
+                type.DefaultDuration = 48;
+                type.Duration = (int)DurationType.HoursDuration;
+                type.TaskTo = "12";
+                template.Template.AddTemplateRow(type);
+                template.Principals.AddPrincipalsRow(12, 0, "Omer", (int)PrincipalTypeEnum.USER, null, null, "omer@example.com");
+                CTemplateDataset.FieldsRow field = template.Fields.NewFieldsRow();
+                field.FieldID = 101;
+                field.Name = "Cost center";
+                field.DataType = (int)FieldDataTypeEnum.TEXT;
+                field.Usage = (int)FieldUsageEnum.CREATOR_ONLY;
+                field.Enabled = true;
+                template.Fields.AddFieldsRow(field);
+                CTemplateDataset.FieldsDefaultsRow value = template.FieldsDefaults.NewFieldsDefaultsRow();
+                value.TemplateID = 5;
+                value.FieldID = -1;
+                value.CustomFieldID = 101;
+                value.Value = "Cost center 7";
+                template.FieldsDefaults.AddFieldsDefaultsRow(value);
+
+                CDocDataSet draft = DocFactory.Instance.CreateDraft(7, DocTypeEnum.Task, template);
+                return new[]
+                {
+                    ((DocTypeEnum)draft.PrimaryDoc.DocType).ToString(), ((StatusEnum)draft.PrimaryDoc.Status).ToString(),
+                    draft.PrimaryDoc.CustomTemplateName, draft.PrimaryDoc.Subject,
+                    string.Join("; ", draft.GetTOUsersRows().Select(u => u.PrincipalName)),
+                    draft.CustomFields.FindByDocIDFieldIDPrincipalID(draft.PrimaryDoc.DocID, 101, 0).StringValue,
+                    draft.Users.FindByPrincipalID(7).PrincipalName
+                };
+            }
+
+            public string Search(string text, string fields)
+            {
+                CSearchCriteriasDataSet criteria = new CSearchCriteriasDataSet();
+                new SearchInformation.SimpleSearchInformation(criteria).SetSearchInCriteria(text, fields, false, false, false);
+                new SearchLogic().PerformSearch(7, SearchFactory.CreateSearch(7, criteria));
+                return process.Snapshot().Last(c => c.StartsWith("PerformSearch"));
+            }
+
+            public string[] ExportReport()
+            {
+                string[] calls = new string[3];
+                ReportDataSet report = Report(42);
+                using (ReportExporter exporter = new ReportExporter(7, report))
+                {
+                    File.Delete(Path.Combine(ExcelFormatter.GetReportFolder(), "ExcelReport_42_2.xlsx"));
+                    long[] ids = exporter.GetEntityIDs();
+                    string path;
+                    string workbook = exporter.GetReportString(ids, out path);
+                    calls[0] = process.Snapshot().Last();
+                    File.WriteAllBytes(path, Convert.FromBase64String(workbook));
+                    exporter.GetReportString(ids, out path);
+                    calls[1] = process.Snapshot().Last();
+                    calls[2] = path;
+                }
+                return calls;
+            }
+
+            public string ExportEmptyReport()
+            {
+                using (ReportExporter exporter = new ReportExporter(7, Report(43)))
+                {
+                    try
+                    {
+                        exporter.GetEntityIDs();
+                        return "IDs";
+                    }
+                    catch (Exception e)
+                    {
+                        return e.GetType().Name;
+                    }
+                }
+            }
+
+            private static ReportDataSet Report(long id)
+            {
+                ReportDataSet report = new ReportDataSet();
+                ReportDataSet.ABReportsRow row = report.ABReports.NewABReportsRow();
+                row.ReportID = id;
+                row.Name = "Open orders";
+                report.ABReports.AddABReportsRow(row);
+                report.ReportFields.AddReportFieldsRow(1, "Subject", false, false, false, 0, 0);
+                report.ReportFields.AddReportFieldsRow(2, "Due date", false, false, false, 0, 1);
+                return report;
+            }
+
+            public string WatchPublish(string operation)
+            {
+                using (var done = new ManualResetEvent(false))
+                {
+                    string result = "not finished";
+                    PublishStatusChecker checker = new PublishStatusChecker(operation);
+                    checker.PublishComplete += (s, e) =>
+                    {
+                        result = e.OperationInfo.OperationGuid + ": finished after " + process.Snapshot().Count(c => c == "GetDocumentPublishOperationInfo " + operation) +
+                            " polls, errors " + e.OperationInfo.HasErrors();
+                        done.Set();
+                    };
+                    checker.StartCheckingStatus();
+                    done.WaitOne(10000);
+                    return result;
+                }
+            }
+
+            public override object InitializeLifetimeService() { return null; }
+        }
+
+        /// <summary>The hosting add-in's API as 006 gives it: the add-in's ClientProxy, no Outlook folders.</summary>
+        public class Host : IABClientAPI
+        {
+            public void SendMail(CDocDataSet data, string toList) { throw new NotSupportedException(); }
+            public IStorageManager HostStorage { get { return null; } }
+            public IFolderManager HostFolders { get { return null; } }
+            public IOutboxHandler CreateOutboxHandler(System.Globalization.CultureInfo currentCulture, System.Globalization.CultureInfo currentUICulture) { throw new NotSupportedException(); }
+            public IProxy Proxy { get { return ClientProxy.Instance; } }
+        }
+
+        public class ProcessHost : MarshalByRefObject
+        {
+            /// <summary>The calls the process got, as text; read by the add-in side through Calls.</summary>
+            internal static readonly List<string> calls = new List<string>();
+            internal static string remembered;
+
+            public List<string> Snapshot() { lock (calls) return calls.ToList(); }
+            public void Remember(string value) { remembered = value; }
+
+            public void Serve()
+            {
+                UseOwnPort();
+                var serverProvider = new BinaryServerFormatterSinkProvider { TypeFilterLevel = TypeFilterLevel.Full };
+                var properties = new Hashtable { { "portName", PortName }, { "exclusiveAddressUse", false } };
+                ChannelServices.RegisterChannel(new IpcChannel(properties, new BinaryClientFormatterSinkProvider(), serverProvider), false);
+                foreach (Type type in typeof(WellKnownClientTypeAttribute).Assembly.GetTypes())
+                {
+                    var uri = (WellKnownClientTypeAttribute)Attribute.GetCustomAttribute(type, typeof(WellKnownClientTypeAttribute));
+                    if (uri != null)
+                        RemotingServices.Marshal((MarshalByRefObject)new Handlers().GetTransparentProxy(), uri.ObjectUri, type);
+                }
+            }
+
+            public override object InitializeLifetimeService() { return null; }
+        }
+
+        /// <summary>
+        /// Every handler of the client process, answering by member name and noting the calls the tests look at;
+        /// any other call gets its type's default.
+        /// </summary>
+        public class Handlers : RealProxy, IRemotingTypeInfo
+        {
+            private static int polls;
+
+            public Handlers() : base(typeof(MarshalByRefObject)) { }
+
+            public string TypeName { get; set; }
+
+            public bool CanCastTo(Type fromType, object o) { return true; }
+
+            public override IMessage Invoke(IMessage msg)
+            {
+                var call = (IMethodCallMessage)msg;
+                Type returns = ((MethodInfo)call.MethodBase).ReturnType;
+                object answer = returns.IsValueType && returns != typeof(void) && !returns.IsGenericParameter ? Activator.CreateInstance(returns) : null;
+                object[] args = call.Args;
+                switch (call.MethodName)
+                {
+                    case "get_ConnectionStatusAndError":
+                        answer = new ConnectionStatusAndError(ConnectionStatus.Connected, ClientConnectionMode.Online, string.Empty);
+                        break;
+                    case "get_UserAccountId":
+                        answer = 7L;
+                        break;
+                    case "get_UserName":
+                    case "GetUserName":
+                        answer = "Dana";
+                        break;
+                    case "GetUserEmail":
+                        answer = "dana@example.com";
+                        break;
+                    case "Read":
+                        answer = ProcessHost.remembered ?? args[1];
+                        break;
+                    case "PerformSearch":
+                        CSearchDataSet search = (CSearchDataSet)args[1];
+                        CSearchCriteriasDataSet criteria = new CSearchCriteriasDataSet();
+                        criteria.ReadXml(new StringReader(search.Search[0].Criterias));
+                        var simple = new SearchInformation.SimpleSearchInformation(criteria);
+                        CSearchDataSet.PrincipalsRow by = search.Principals[0];
+                        Note("PerformSearch by " + by.PrincipalID + " (" + by.PrincipalName + ", " + by.Email + ") in folder " + search.FolderFilter[0].FolderID +
+                            ": '" + simple.SearchString + "' in " + simple.SearchInFields);
+                        answer = new EntityIDDataSet();
+                        break;
+                    case "GetEntityIDs":
+                        EntityIDDataSet ids = new EntityIDDataSet();
+                        if ((long)args[1] == 42)
+                            foreach (long id in new long[] { 12, 31, 30 })
+                                ids.IDS.AddIDSRow(id, 0);
+                        answer = ids;
+                        break;
+                    case "GetExcelReport":
+                        Note("GetExcelReport " + args[1] + " [" + string.Join(",", (long[])args[2]) + "] with '" + args[3] + "'");
+                        answer = "UEsDBA==";
+                        break;
+                    case "GetDocumentPublishOperationInfo":
+                        Note("GetDocumentPublishOperationInfo " + args[0]);
+                        var info = new DocumentPublishOperationInfo((string)args[0], null);
+                        info.IsRunning = Interlocked.Increment(ref polls) % 3 != 0;
+                        info.Items.Add(new List<ItemDataForPublish> { new ItemDataForPublish("Order chairs", PublishedItemStatus.Error, "No recipient", 40, 0, "T-2") });
+                        answer = info;
+                        break;
+                }
+                return new ReturnMessage(answer, null, 0, call.LogicalCallContext, call);
+            }
+
+            private static void Note(string text)
+            {
+                lock (ProcessHost.calls) ProcessHost.calls.Add(text);
+            }
+        }
+    }
+}

@@ -1,0 +1,142 @@
+using System;
+using System.Linq;
+using System.Windows.Forms;
+using SelraNia.Client.UI.Documents.Dialogs;
+using SelraNia.Client.UI.Documents.TemplateFields;
+using SelraNia.Client.UI.MessageBoxExLib;
+using SelraNia.Common.ClientDataSets;
+using Xunit;
+
+namespace SelraNia.Tests
+{
+    /// <summary>
+    /// 026 Client.UI: dialogs built on BaseOkCancelDialog, MessageBoxEx and the template field
+    /// controls, shown for real (under Xvfb) and driven through their own buttons.
+    /// </summary>
+    public class ClientUITests
+    {
+        public ClientUITests()
+        {
+            // The client log is configured once per process, from CommonTests' settings.
+            System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(CommonTests).TypeHandle);
+        }
+
+        /// <summary>
+        /// Clicks the button of the first open form of type T whose text is buttonText, once that
+        /// form is shown; the modal call under test then returns.
+        /// </summary>
+        private static void ClickWhenShown<T>(string buttonText) where T : Form
+        {
+            Timer timer = new Timer { Interval = 50 };
+            timer.Tick += (s, e) =>
+            {
+                Form form = Application.OpenForms.OfType<T>().FirstOrDefault(f => f.Visible);
+                Button button = form == null ? null : FindButton(form, buttonText);
+                if (button == null)
+                    return;
+                timer.Dispose();
+                button.PerformClick();
+            };
+            timer.Start();
+        }
+
+        private static Button FindButton(Control parent, string text)
+        {
+            foreach (Control c in parent.Controls)
+            {
+                Button found = c as Button != null && c.Text == text ? (Button)c : FindButton(c, text);
+                if (found != null)
+                    return found;
+            }
+            return null;
+        }
+
+        [Theory]
+        [InlineData("OK", DialogResult.OK)]
+        [InlineData("Cancel", DialogResult.Cancel)]
+        public void OkCancelDialogReturnsTheResultOfTheButtonClicked(string button, DialogResult expected)
+        {
+            using (UrlInputForm dialog = new UrlInputForm())
+            {
+                dialog.Url = "http://server/doc";
+                ClickWhenShown<UrlInputForm>(button);
+                Assert.Equal(expected, dialog.ShowDialog());
+                Assert.Equal("http://server/doc", dialog.Url);
+            }
+        }
+
+        [Fact]
+        public void MessageBoxShowsAndReturnsTheButtonChosen()
+        {
+            ClickWhenShown<Form>("No");
+            DialogResultEx result = LocalizedMessageBox.Show("Delete the entries?", "SelraNia",
+                MessageBoxExButtons.YesNoCancel, MessageBoxIcon.Question, true, "ClientUITests." + Guid.NewGuid());
+            Assert.Equal(DialogResultEx.No, result);
+        }
+
+        [Fact]
+        public void CheckedListFieldShowsTheStoredKeysByNameAndGivesThemBack()
+        {
+            CTemplateDataset template = ColourTemplate();
+            using (CheckedListTemplateField control = new CheckedListTemplateField(template, 5))
+            {
+                Bind(control, "3,7");
+                Assert.Equal("3,7", control.ValueAsString);
+                Assert.Equal("Red, Blue", control.ValueDisplayString);
+            }
+        }
+
+        [Fact]
+        public void CheckedListFieldStillShowsASavedChoiceWhoseValueWasDisabled()
+        {
+            CTemplateDataset template = ColourTemplate();
+            AddLookup(template, 9, "Green", 3, false);
+            using (CheckedListTemplateField control = new CheckedListTemplateField(template, 5))
+            {
+                control.RePopulateList(template, 5, "9");
+                Bind(control, "9");
+                Assert.Equal("Green", control.ValueDisplayString);
+            }
+        }
+
+        private static CTemplateDataset ColourTemplate()
+        {
+            CTemplateDataset template = new CTemplateDataset();
+            CTemplateDataset.TemplateRow templateRow = template.Template.NewTemplateRow();
+            templateRow.TemplateID = 1;
+            template.Template.AddTemplateRow(templateRow);
+            CTemplateDataset.FieldsRow field = template.Fields.NewFieldsRow();
+            field.FieldID = 5;
+            field.Name = "Colour";
+            field.Required = false;
+            template.Fields.AddFieldsRow(field);
+            AddLookup(template, 3, "Red", 2, true);
+            AddLookup(template, 7, "Blue", 1, true);
+            return template;
+        }
+
+        /// <summary>As the field factory does: bound first, then placed on a shown form.</summary>
+        private static void Bind(CheckedListTemplateField control, string storedValue)
+        {
+            CDocDataSet doc = new CDocDataSet();
+            CDocDataSet.CustomFieldsRow value = doc.CustomFields.NewCustomFieldsRow();
+            value.StringValue = storedValue;
+            control.DataSource = value;
+            Form host = new Form();
+            host.Controls.Add(control);
+            host.Show();
+            control.Disposed += (s, e) => host.Dispose();
+        }
+
+        private static void AddLookup(CTemplateDataset template, long id, string text, int sortOrder, bool enabled)
+        {
+            CTemplateDataset.LookupValuesRow row = template.LookupValues.NewLookupValuesRow();
+            row.LookupID = id;
+            row.FieldID = 5;
+            row.Value = text;
+            row.SortOrder = sortOrder;
+            row.Enabled = enabled;
+            template.LookupValues.AddLookupValuesRow(row);
+        }
+    }
+}
