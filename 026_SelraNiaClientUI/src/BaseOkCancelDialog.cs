@@ -52,11 +52,13 @@ namespace SelraNia.Client.UI
         }
 
         /// <summary>
-        /// Called by the OK and Cancel buttons after DialogResult was set; closes the dialog.
+        /// Called by the OK and Cancel buttons after DialogResult was set; closes the dialog. A modal
+        /// dialog is already closed by its DialogResult.
         /// </summary>
         protected virtual void CloseDialog(object sender, EventArgs e)
         {
-            this.Close();
+            if (!this.Modal)
+                this.Close();
         }
 
         private void btnOK_Click(object sender, EventArgs e)

@@ -105,6 +105,31 @@ namespace SelraNia.Tests
             }
         }
 
+        /// <summary>
+        /// The add-in side, in an AppDomain of its own so that no ClientProxy of another test has
+        /// registered the client process's URLs there.
+        /// </summary>
+        public class SettingsHandlerClient : MarshalByRefObject
+        {
+            public string Resolve(string url)
+            {
+                Type type = typeof(IClientSettingsHandler);
+                RemotingHelper.AddObject(type, Activator.GetObject(type, url), url);
+                string language = RemotingHelper.GetObject<IClientSettingsHandler>().ClientSettings.UI.Language;
+
+                RemotingHelper.ReleaseAllObjects();
+                try
+                {
+                    RemotingHelper.GetObject<IClientSettingsHandler>();
+                    return language;
+                }
+                catch (RemotingException)
+                {
+                    return language + ", released";
+                }
+            }
+        }
+
         [Fact]
         public void RemoteObjectIsResolvedOverAnIpcChannel()
         {
@@ -112,28 +137,20 @@ namespace SelraNia.Tests
             string objectUri = ((WellKnownClientTypeAttribute)Attribute.GetCustomAttribute(type, typeof(WellKnownClientTypeAttribute))).ObjectUri;
             string url = "ipc://SelraNiaTests" + Guid.NewGuid().ToString("N") + "/" + objectUri;
 
-            AppDomain server = AppDomain.CreateDomain("ClientProcess", null,
-                new AppDomainSetup { ApplicationBase = Path.GetDirectoryName(typeof(ClientCommonTests).Assembly.Location) });
+            AppDomainSetup setup = new AppDomainSetup { ApplicationBase = Path.GetDirectoryName(typeof(ClientCommonTests).Assembly.Location) };
+            AppDomain server = AppDomain.CreateDomain("ClientProcess", null, setup);
+            AppDomain client = AppDomain.CreateDomain("AddIn", null, setup);
             try
             {
                 ((SettingsHandlerServer)server.CreateInstanceAndUnwrap(typeof(SettingsHandlerServer).Assembly.FullName, typeof(SettingsHandlerServer).FullName))
                     .Listen(url.Split('/')[2], objectUri);
 
-                RemotingHelper.AddObject(type, Activator.GetObject(type, url), url);
-                // Mono's IPC server channel starts listening on a thread of its own: wait for it.
-                for (int attempt = 0; ; attempt++)
-                {
-                    try { RemotingHelper.GetObject<IClientSettingsHandler>().ClientSettings.ToString(); break; }
-                    catch (RemotingException) when (attempt < 20) { System.Threading.Thread.Sleep(100); }
-                }
-                Assert.Equal("de-DE", RemotingHelper.GetObject<IClientSettingsHandler>().ClientSettings.UI.Language);
-
-                RemotingHelper.ReleaseAllObjects();
-                Assert.Throws<RemotingException>(() => RemotingHelper.GetObject<IClientSettingsHandler>());
+                Assert.Equal("de-DE, released",
+                    ((SettingsHandlerClient)client.CreateInstanceAndUnwrap(typeof(SettingsHandlerClient).Assembly.FullName, typeof(SettingsHandlerClient).FullName)).Resolve(url));
             }
             finally
             {
-                RemotingHelper.ReleaseAllObjects();
+                AppDomain.Unload(client);
                 AppDomain.Unload(server);
             }
         }

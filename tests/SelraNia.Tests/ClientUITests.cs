@@ -59,8 +59,10 @@ namespace SelraNia.Tests
             using (UrlInputForm dialog = new UrlInputForm())
             {
                 dialog.Url = "http://server/doc";
-                ClickWhenShown<UrlInputForm>(button);
-                Assert.Equal(expected, dialog.ShowDialog());
+                dialog.Show();
+                FindButton(dialog, button).PerformClick();
+                Assert.Equal(expected, dialog.DialogResult);
+                Assert.False(dialog.Visible);
                 Assert.Equal("http://server/doc", dialog.Url);
             }
         }
