@@ -4,7 +4,6 @@ using SelraNia.Common;
 using SelraNia.Common.ClientDataSets;
 using SelraNia.Common.Types;
 using System.Windows.Forms;
-using SelraNia.Common.SignExceptions;
 using System.Xml.Serialization;
 
 namespace SelraNia.Client.Web

@@ -69,6 +69,7 @@ namespace SelraNia.Client.Web {
     {
         
         [System.ServiceModel.OperationContractAttribute(Action="http://selrania.com/services/IMeetingService/Publish", ReplyAction="http://selrania.com/services/IMeetingService/PublishResponse")]
+        [System.ServiceModel.XmlSerializerFormatAttribute()]
         DocResult Publish(MeetingPublishStream request);
     }
     

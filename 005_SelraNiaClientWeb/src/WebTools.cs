@@ -12,8 +12,6 @@ using SelraNia.Common.Helpers;
 using SelraNia.Common.LocalDatabase;
 using SelraNia.Common.Logging;
 using SelraNia.Shared.Resources;
-using CredentialProviderFactory =SelraNia.Client.Process.Services.CredentialProviderFactory;
-using ICredentialProvider =SelraNia.Client.Process.Services.ICredentialProvider;
 using MessageBox=System.Windows.Forms.MessageBox;
 using System.Diagnostics;
 using ProcessHelper = SelraNia.Common.Helpers.ProcessHelper;

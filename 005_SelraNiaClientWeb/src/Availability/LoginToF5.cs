@@ -208,7 +208,7 @@ namespace SelraNia.Client.Web.Availability
 
       iCard.StartCardEvents("Alcor Micro USB Smart Card Reader");
       //// remember whether the card is currently in the reader
-      cardStatusInLastEvent = iCard.IsCardIn("Alcor Micro USB Smart Card Reader") ? CardStatus.CardIn : CardStatus.CardOut;
+      cardStatusInLastEvent = iCard.IsCardIn("Alcor Micro USB Smart Card Reader") ? CardStatus.InReader : CardStatus.OutOfReader;
     }
 
     /// <summary>

@@ -5,7 +5,6 @@ namespace SelraNia.Client.Web.Availability
 
   using SelraNia.Common.Logging;
   using SelraNia.Client.Web;
-  using SelraNia.Client.Web.WSUserAPI;
   using SelraNia.Client.Common.Utils;
 
   using Microsoft.VisualBasic.Devices;
@@ -50,7 +49,7 @@ namespace SelraNia.Client.Web.Availability
         {
           lock (this)
           {
-            UserAPI api = UserAPI.Instance;
+            WSUserAPI.UserAPI api = UserAPI.Instance;
             if (!CredentialProviderFactory.IsWindowsXPOrAbove)
             {
               UserAPI.Instance.PreAuthenticate = true;

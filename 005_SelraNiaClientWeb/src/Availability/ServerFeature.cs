@@ -7,7 +7,6 @@ namespace SelraNia.Client.Web.Availability
   using SelraNia.Client.Common;
   using SelraNia.Client.Common.Utils;
   using System.Windows.Forms;
-  using SelraNia.Shared.Resources.Resources;
 
   /// <summary>
   /// The server abstarct features for connection or credentials

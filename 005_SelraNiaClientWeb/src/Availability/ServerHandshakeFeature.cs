@@ -27,7 +27,7 @@ namespace SelraNia.Client.Web.Availability
       errorMessage = result.Message;
       switch (result.Status)
       {
-        case ResponseStatus.HandshakeOK:
+        case ResponseStatus.Connected:
           Status = ConnectionStatus.Connected;
           break;
         case ResponseStatus.FallbackToAppServer:

@@ -2,7 +2,6 @@ namespace SelraNia.Client.Web.Availability
 {
   using System;
 
-  using SelraNia.Client.Web.WSUserAPI;
   using SelraNia.Common.Logging;
 
   /// <summary>
@@ -40,7 +39,7 @@ namespace SelraNia.Client.Web.Availability
           this.Status = SelraNia.Client.Common.ConnectionStatus.Disconnected;
           switch (le.ErrorCode)
           {
-            case ServerErrorCodes.SAIncompatibleVersion:
+            case ServerErrorCodes.CLIENT_INCOMPATIBLE:
               break;
             default:
               throw le;

@@ -4,7 +4,6 @@ namespace SelraNia.Client.Web.Availability
   using System.Web.Services.Protocols;
 
   using SelraNia.Common.Logging;
-  using SelraNia.Client.Web.WSUserAPI;
 
   /// <summary>
   /// Check for  a valid session
@@ -41,7 +40,7 @@ namespace SelraNia.Client.Web.Availability
           this.Status = SelraNia.Client.Common.ConnectionStatus.Disconnected;
           switch (le.ErrorCode)
           {
-            case ServerErrorCodes.InvalidSession:
+            case ServerErrorCodes.INVALID_SESSION:
               break;
             default:
               throw le;

@@ -8,28 +8,6 @@ namespace SelraNia.Client.Web.WSDecisionAPI {
     using SelraNia.Common.ClientDataSets;
     public partial class DecisionAPI : ABSoapHttpClientProtocol {
         /// <summary>
-        /// Each completion delegate is created on first use by the matching ...Async method and
-        /// then reused, so repeated calls share one delegate instead of allocating a new one per
-        /// call.
-        /// </summary>
-        private System.Threading.SendOrPostCallback AddCCRecipientsOperationCompleted;
-        private System.Threading.SendOrPostCallback RemoveCCRecipientsOperationCompleted;
-        private System.Threading.SendOrPostCallback DeleteDecisionOperationCompleted;
-        private System.Threading.SendOrPostCallback FreezeDecisionsOperationCompleted;
-        private System.Threading.SendOrPostCallback UnfreezeDecisionsOperationCompleted;
-        private System.Threading.SendOrPostCallback DeleteDecisionsOperationCompleted;
-        /// <summary>
-        /// This field and the one below serve the CDocDataSet-array overloads, which the protocol
-        /// knows by the message names FreezeDecisions1 and UnfreezeDecisions1. They must stay
-        /// separate from the DocDataSet-based fields above.
-        /// </summary>
-        private System.Threading.SendOrPostCallback FreezeDecisions1OperationCompleted;
-        private System.Threading.SendOrPostCallback UnfreezeDecisions1OperationCompleted;
-        private System.Threading.SendOrPostCallback ReopenDecisionsOperationCompleted;
-        private System.Threading.SendOrPostCallback GetDocsOperationCompleted;
-        private System.Threading.SendOrPostCallback GetDocOperationCompleted;
-        
-        /// <summary>
         /// The SOAP action and namespaces must match the service contract exactly. The wrapped,
         /// literal style puts the three arguments inside one AddCCRecipients element, in the order
         /// given here.

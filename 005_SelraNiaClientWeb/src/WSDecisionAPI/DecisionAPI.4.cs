@@ -24,7 +24,7 @@ namespace SelraNia.Client.Web.WSDecisionAPI {
         }
         
         /// <remarks/>
-        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://selrania.example/webservices/GetUserProperty", RequestNamespace="http://selrania.example/webservices/", ResponseNamespace="http://selrania.example/webservices/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
+        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://selrania.com/webservices/GetUserProperty", RequestNamespace="http://selrania.com/webservices/", ResponseNamespace="http://selrania.com/webservices/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
         public string GetUserProperty(long accountID, long docID, string propertiesSection, string propertiesKey, string defaultValue) {
             // The five arguments go out in declaration order. The server's reply is a one-element
             // array whose first slot holds the property value.
@@ -98,7 +98,7 @@ namespace SelraNia.Client.Web.WSDecisionAPI {
         }
         
         /// <remarks/>
-        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://selrania.example/webservices/GetUserProperties", RequestNamespace="http://selrania.example/webservices/", ResponseNamespace="http://selrania.example/webservices/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
+        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://selrania.com/webservices/GetUserProperties", RequestNamespace="http://selrania.com/webservices/", ResponseNamespace="http://selrania.com/webservices/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
         public string GetUserProperties(long accountID, long docID) {
             // Only the account and document IDs are sent. The whole property set comes back as a
             // single string.
@@ -146,7 +146,7 @@ namespace SelraNia.Client.Web.WSDecisionAPI {
         }
         
         /// <remarks/>
-        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://selrania.example/webservices/SetUserProperties", RequestNamespace="http://selrania.example/webservices/", ResponseNamespace="http://selrania.example/webservices/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
+        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://selrania.com/webservices/SetUserProperties", RequestNamespace="http://selrania.com/webservices/", ResponseNamespace="http://selrania.com/webservices/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
         public SelraNia.Common.DataSets.DocDataSet SetUserProperties(long accountID, long docID, string properties) {
             // The properties string is sent as one value. The updated DocDataSet comes back from
             // the first result slot.
@@ -196,7 +196,7 @@ namespace SelraNia.Client.Web.WSDecisionAPI {
         }
         
         /// <remarks/>
-        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://selrania.example/webservices/SetUserProperty", RequestNamespace="http://selrania.example/webservices/", ResponseNamespace="http://selrania.example/webservices/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
+        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://selrania.com/webservices/SetUserProperty", RequestNamespace="http://selrania.com/webservices/", ResponseNamespace="http://selrania.com/webservices/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
         public SelraNia.Common.DataSets.DocDataSet SetUserProperty(long accountID, long docID, string propertiesSection, string propertiesKey, string propertiesValue) {
             // Sends one section, key and value in that order. Reordering the three strings would
             // change which field the server receives, with no compile-time warning.
@@ -251,7 +251,7 @@ namespace SelraNia.Client.Web.WSDecisionAPI {
         }
         
         /// <remarks/>
-        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://selrania.example/webservices/PublishDoc", RequestNamespace="http://selrania.example/webservices/", ResponseNamespace="http://selrania.example/webservices/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
+        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://selrania.com/webservices/PublishDoc", RequestNamespace="http://selrania.com/webservices/", ResponseNamespace="http://selrania.com/webservices/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
         public SelraNia.Common.DataSets.DocDataSet PublishDoc(long accountID, long docID) {
             // Returns the DocDataSet the server sends back after publishing. The cast gives null
             // if the result element is absent.
@@ -299,7 +299,7 @@ namespace SelraNia.Client.Web.WSDecisionAPI {
         }
         
         /// <remarks/>
-        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://selrania.example/webservices/GetAttachmentData", RequestNamespace="http://selrania.example/webservices/", ResponseNamespace="http://selrania.example/webservices/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
+        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://selrania.com/webservices/GetAttachmentData", RequestNamespace="http://selrania.com/webservices/", ResponseNamespace="http://selrania.com/webservices/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
         [return: System.Xml.Serialization.XmlElementAttribute(DataType="base64Binary")]
         public byte[] GetAttachmentData(long accountID, long attachID) {
             // The byte array is carried as base64Binary, as the return attribute declares. The
@@ -350,7 +350,7 @@ namespace SelraNia.Client.Web.WSDecisionAPI {
         }
         
         /// <remarks/>
-        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://selrania.example/webservices/GetIsUserAdmin", RequestNamespace="http://selrania.example/webservices/", ResponseNamespace="http://selrania.example/webservices/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
+        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://selrania.com/webservices/GetIsUserAdmin", RequestNamespace="http://selrania.com/webservices/", ResponseNamespace="http://selrania.com/webservices/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
         public bool GetIsUserAdmin(long accountID, long docID) {
             object[] results = this.Invoke("GetIsUserAdmin", new object[] {
                         accountID,
@@ -398,7 +398,7 @@ namespace SelraNia.Client.Web.WSDecisionAPI {
         }
         
         /// <remarks/>
-        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://selrania.example/webservices/SetAccountDirtyState", RequestNamespace="http://selrania.example/webservices/", ResponseNamespace="http://selrania.example/webservices/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
+        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://selrania.com/webservices/SetAccountDirtyState", RequestNamespace="http://selrania.com/webservices/", ResponseNamespace="http://selrania.com/webservices/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
         [return: System.Xml.Serialization.XmlArrayItemAttribute("CDocDataSet")]
         public SelraNia.Common.ClientDataSets.CDocDataSet[] SetAccountDirtyState(long accountID, long[] docIDs, bool dirty) {
             // The docIDs array is sent as is. An empty array sends no items, and a null one sends
@@ -453,7 +453,7 @@ namespace SelraNia.Client.Web.WSDecisionAPI {
         }
         
         /// <remarks/>
-        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://selrania.example/webservices/GetUpdatedDocs", RequestNamespace="http://selrania.example/webservices/", ResponseNamespace="http://selrania.example/webservices/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
+        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://selrania.com/webservices/GetUpdatedDocs", RequestNamespace="http://selrania.com/webservices/", ResponseNamespace="http://selrania.com/webservices/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
         [return: System.Xml.Serialization.XmlArrayItemAttribute("CDocDataSet")]
         public SelraNia.Common.ClientDataSets.CDocDataSet[] GetUpdatedDocs(long accountID, SelraNia.Common.DataSets.EntityIDDataSet entities) {
             // The entities data set is serialized whole as the second argument. The call returns
@@ -502,7 +502,7 @@ namespace SelraNia.Client.Web.WSDecisionAPI {
         }
         
         /// <remarks/>
-        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://selrania.example/webservices/UpdateTimestamps", RequestNamespace="http://selrania.example/webservices/", ResponseNamespace="http://selrania.example/webservices/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
+        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://selrania.com/webservices/UpdateTimestamps", RequestNamespace="http://selrania.com/webservices/", ResponseNamespace="http://selrania.com/webservices/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
         public SelraNia.Common.DataSets.EntityIDDataSet UpdateTimestamps(long accountID, SelraNia.Common.DataSets.EntityIDDataSet entities) {
             // This overload sends and returns an EntityIDDataSet, and it keeps the plain method
             // name "UpdateTimestamps". Do not confuse it with the three-argument overload that
@@ -550,7 +550,7 @@ namespace SelraNia.Client.Web.WSDecisionAPI {
         
         /// <remarks/>
         [System.Web.Services.WebMethodAttribute(MessageName="UpdateTimestamps1")]
-        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://selrania.example/webservices/UpdateTimestampsDetails", RequestElementName="UpdateTimestampsDetails", RequestNamespace="http://selrania.example/webservices/", ResponseElementName="UpdateTimestampsDetailsResponse", ResponseNamespace="http://selrania.example/webservices/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
+        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://selrania.com/webservices/UpdateTimestampsDetails", RequestElementName="UpdateTimestampsDetails", RequestNamespace="http://selrania.com/webservices/", ResponseElementName="UpdateTimestampsDetailsResponse", ResponseNamespace="http://selrania.com/webservices/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
         [return: System.Xml.Serialization.XmlElementAttribute("UpdateTimestampsDetailsResult")]
         public SelraNia.Common.DataSets.EntityNameDataSet UpdateTimestamps(long accountID, SelraNia.Common.DataSets.EntityNameDataSet entities, bool details) {
             // The string must stay "UpdateTimestamps1" and not "UpdateTimestamps". The proxy finds
@@ -613,7 +613,7 @@ namespace SelraNia.Client.Web.WSDecisionAPI {
         }
         
         /// <remarks/>
-        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://selrania.example/webservices/DocIDsByReferences", RequestNamespace="http://selrania.example/webservices/", ResponseNamespace="http://selrania.example/webservices/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
+        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://selrania.com/webservices/DocIDsByReferences", RequestNamespace="http://selrania.com/webservices/", ResponseNamespace="http://selrania.com/webservices/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
         public long[] DocIDsByReferences(string[] references) {
             // The references array is the only argument. The server replies with a long array,
             // read from the first result slot.
@@ -660,7 +660,7 @@ namespace SelraNia.Client.Web.WSDecisionAPI {
         }
         
         /// <remarks/>
-        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://selrania.example/webservices/GetProcessItems", RequestNamespace="http://selrania.example/webservices/", ResponseNamespace="http://selrania.example/webservices/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
+        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://selrania.com/webservices/GetProcessItems", RequestNamespace="http://selrania.com/webservices/", ResponseNamespace="http://selrania.com/webservices/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
         public SelraNia.Common.Types.ProcessItem[] GetProcessItems(long accountID, long itemID, string source) {
             // Arguments are sent in the order accountID, itemID, source. The reply is an array of
             // ProcessItem read from the first result slot.
@@ -711,7 +711,7 @@ namespace SelraNia.Client.Web.WSDecisionAPI {
         }
         
         /// <remarks/>
-        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://selrania.example/webservices/SetDocDeletedState", RequestNamespace="http://selrania.example/webservices/", ResponseNamespace="http://selrania.example/webservices/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
+        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://selrania.com/webservices/SetDocDeletedState", RequestNamespace="http://selrania.com/webservices/", ResponseNamespace="http://selrania.com/webservices/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
         public void SetDocDeletedState(long accountID, long[] docIDs, bool delete) {
             // The return value of Invoke is dropped because the operation is void. A SOAP fault
             // still surfaces as an exception from Invoke, so a failed delete or undelete is not

@@ -766,5 +766,133 @@ namespace SelraNia.Client.Web.WSDocAPI {
             // A missing array in the response gives null rather than an empty array.
             return ((SelraNia.Common.Entities.Objects.Appointment.CalendarReferenceItem[])(results[0]));
         }
+        
+        /// <remarks/>
+        public System.IAsyncResult BeginGetDocsByCalendarReference(long accountID, string calendarReference, System.AsyncCallback callback, object asyncState) {
+            return this.BeginInvoke("GetDocsByCalendarReference", new object[] {
+                        accountID,
+                        calendarReference}, callback, asyncState);
+        }
+        
+        /// <remarks/>
+        public SelraNia.Common.Entities.Objects.Appointment.CalendarReferenceItem[] EndGetDocsByCalendarReference(System.IAsyncResult asyncResult) {
+            object[] results = this.EndInvoke(asyncResult);
+            return ((SelraNia.Common.Entities.Objects.Appointment.CalendarReferenceItem[])(results[0]));
+        }
+        
+        /// <remarks/>
+        public void GetDocsByCalendarReferenceAsync(long accountID, string calendarReference) {
+            this.GetDocsByCalendarReferenceAsync(accountID, calendarReference, null);
+        }
+        
+        /// <remarks/>
+        public void GetDocsByCalendarReferenceAsync(long accountID, string calendarReference, object userState) {
+            if ((this.GetDocsByCalendarReferenceOperationCompleted == null)) {
+                this.GetDocsByCalendarReferenceOperationCompleted = new System.Threading.SendOrPostCallback(this.OnGetDocsByCalendarReferenceOperationCompleted);
+            }
+            this.InvokeAsync("GetDocsByCalendarReference", new object[] {
+                        accountID,
+                        calendarReference}, this.GetDocsByCalendarReferenceOperationCompleted, userState);
+        }
+        
+        private void OnGetDocsByCalendarReferenceOperationCompleted(object arg) {
+            if ((this.GetDocsByCalendarReferenceCompleted != null)) {
+                System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
+                this.GetDocsByCalendarReferenceCompleted(this, new GetDocsByCalendarReferenceCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+            }
+        }
+        
+        /// <remarks/>
+        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://selrania.com/webservices/GetDocsCalendarReferenceByUserID", RequestNamespace="http://selrania.com/webservices/", ResponseNamespace="http://selrania.com/webservices/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
+        public SelraNia.Common.Entities.Objects.Appointment.CalendarReferenceItem[] GetDocsCalendarReferenceByUserID(long accountID) {
+            object[] results = this.Invoke("GetDocsCalendarReferenceByUserID", new object[] {
+                        accountID});
+            return ((SelraNia.Common.Entities.Objects.Appointment.CalendarReferenceItem[])(results[0]));
+        }
+        
+        /// <remarks/>
+        public System.IAsyncResult BeginGetDocsCalendarReferenceByUserID(long accountID, System.AsyncCallback callback, object asyncState) {
+            return this.BeginInvoke("GetDocsCalendarReferenceByUserID", new object[] {
+                        accountID}, callback, asyncState);
+        }
+        
+        /// <remarks/>
+        public SelraNia.Common.Entities.Objects.Appointment.CalendarReferenceItem[] EndGetDocsCalendarReferenceByUserID(System.IAsyncResult asyncResult) {
+            object[] results = this.EndInvoke(asyncResult);
+            return ((SelraNia.Common.Entities.Objects.Appointment.CalendarReferenceItem[])(results[0]));
+        }
+        
+        /// <remarks/>
+        public void GetDocsCalendarReferenceByUserIDAsync(long accountID) {
+            this.GetDocsCalendarReferenceByUserIDAsync(accountID, null);
+        }
+        
+        /// <remarks/>
+        public void GetDocsCalendarReferenceByUserIDAsync(long accountID, object userState) {
+            if ((this.GetDocsCalendarReferenceByUserIDOperationCompleted == null)) {
+                this.GetDocsCalendarReferenceByUserIDOperationCompleted = new System.Threading.SendOrPostCallback(this.OnGetDocsCalendarReferenceByUserIDOperationCompleted);
+            }
+            this.InvokeAsync("GetDocsCalendarReferenceByUserID", new object[] {
+                        accountID}, this.GetDocsCalendarReferenceByUserIDOperationCompleted, userState);
+        }
+        
+        private void OnGetDocsCalendarReferenceByUserIDOperationCompleted(object arg) {
+            if ((this.GetDocsCalendarReferenceByUserIDCompleted != null)) {
+                System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
+                this.GetDocsCalendarReferenceByUserIDCompleted(this, new GetDocsCalendarReferenceByUserIDCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+            }
+        }
+        
+        /// <remarks/>
+        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://selrania.com/webservices/AddDocActivity", RequestNamespace="http://selrania.com/webservices/", ResponseNamespace="http://selrania.com/webservices/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
+        public SelraNia.Common.DataSets.ActivityDataSet AddDocActivity(long accountID, long entityID, SelraNia.Common.Types.ActivityTypeEnum activityType, string description, string richDescription, object[] parameters) {
+            object[] results = this.Invoke("AddDocActivity", new object[] {
+                        accountID,
+                        entityID,
+                        activityType,
+                        description,
+                        richDescription,
+                        parameters});
+            return ((SelraNia.Common.DataSets.ActivityDataSet)(results[0]));
+        }
+        
+        public System.IAsyncResult BeginAddDocActivity(long accountID, long entityID, SelraNia.Common.Types.ActivityTypeEnum activityType, string description, string richDescription, object[] parameters, System.AsyncCallback callback, object asyncState) {
+            return this.BeginInvoke("AddDocActivity", new object[] {
+                        accountID,
+                        entityID,
+                        activityType,
+                        description,
+                        richDescription,
+                        parameters}, callback, asyncState);
+        }
+        
+        public SelraNia.Common.DataSets.ActivityDataSet EndAddDocActivity(System.IAsyncResult asyncResult) {
+            object[] results = this.EndInvoke(asyncResult);
+            return ((SelraNia.Common.DataSets.ActivityDataSet)(results[0]));
+        }
+        
+        public void AddDocActivityAsync(long accountID, long entityID, SelraNia.Common.Types.ActivityTypeEnum activityType, string description, string richDescription, object[] parameters) {
+            this.AddDocActivityAsync(accountID, entityID, activityType, description, richDescription, parameters, null);
+        }
+        
+        public void AddDocActivityAsync(long accountID, long entityID, SelraNia.Common.Types.ActivityTypeEnum activityType, string description, string richDescription, object[] parameters, object userState) {
+            if ((this.AddDocActivityOperationCompleted == null)) {
+                this.AddDocActivityOperationCompleted = new System.Threading.SendOrPostCallback(this.OnAddDocActivityOperationCompleted);
+            }
+            this.InvokeAsync("AddDocActivity", new object[] {
+                        accountID,
+                        entityID,
+                        activityType,
+                        description,
+                        richDescription,
+                        parameters}, this.AddDocActivityOperationCompleted, userState);
+        }
+        
+        private void OnAddDocActivityOperationCompleted(object arg) {
+            if ((this.AddDocActivityCompleted != null)) {
+                System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
+                this.AddDocActivityCompleted(this, new AddDocActivityCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+            }
+        }
     }
 }

@@ -7,39 +7,7 @@ namespace SelraNia.Client.Web.WSMeetingAPI {
     using System.ComponentModel;
     
     
-    [System.CodeDom.Compiler.GeneratedCodeAttribute("wsdl", "2.0.50727.42")]
-    [System.Diagnostics.DebuggerStepThroughAttribute()]
-    [System.ComponentModel.DesignerCategoryAttribute("code")]
-    [System.Web.Services.WebServiceBindingAttribute(Name="MeetingAPISoap", Namespace="http://selrania.com/webservices/")]
     public partial class MeetingAPI : ABSoapHttpClientProtocol {
-        
-        private System.Threading.SendOrPostCallback GetDocPreviewOperationCompleted;
-        
-        private System.Threading.SendOrPostCallback StartItemOperationCompleted;
-        
-        private System.Threading.SendOrPostCallback GetItemActivitiesOperationCompleted;
-        
-        private System.Threading.SendOrPostCallback GetUserActivitiesOperationCompleted;
-        
-        private System.Threading.SendOrPostCallback SendItemByEmailOperationCompleted;
-        
-        private System.Threading.SendOrPostCallback UpdateItemsFolderOperationCompleted;
-        
-        private System.Threading.SendOrPostCallback MoveFolderItemsOperationCompleted;
-        
-        private System.Threading.SendOrPostCallback AddDocActivityOperationCompleted;
-        
-        private System.Threading.SendOrPostCallback GetActivityOperationCompleted;
-        
-        private System.Threading.SendOrPostCallback GetDocActivitiesOperationCompleted;
-        
-        private System.Threading.SendOrPostCallback GetActivitiesOperationCompleted;
-        
-        private System.Threading.SendOrPostCallback ActivityBatchUpdateOperationCompleted;
-        
-        private System.Threading.SendOrPostCallback HandshakeOperationCompleted;
-
-        private System.Threading.SendOrPostCallback AuthenticateOperationCompleted;
         
         public System.IAsyncResult BeginGetDocPreview(long accountID, SelraNia.Common.ClientDataSets.CDocDataSet ds, string cultureInfo, System.AsyncCallback callback, object asyncState) {
             return this.BeginInvoke("GetDocPreview", new object[] {

@@ -8,7 +8,6 @@ using SelraNia.Common.DataSets;
 using SelraNia.Common.ClientDataSets;
 using SelraNia.Common.Types;
 using SelraNia.Common;
-using SelraNia.Common.Activity;
 using SelraNia.Common.Meeting;
 
 namespace SelraNia.Client.Web.WSMeetingAPI

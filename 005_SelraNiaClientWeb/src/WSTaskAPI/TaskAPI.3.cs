@@ -15,7 +15,7 @@ namespace SelraNia.Client.Web.WSTaskAPI {
         private void OnSetUserPropertiesOperationCompleted(object arg) {
             if ((this.SetUserPropertiesCompleted != null)) {
                 InvokeCompletedEventArgs invokeArgs = ((InvokeCompletedEventArgs)(arg));
-                this.SetUserPropertiesCompleted(this, new TaskAPI.SetUserPropertiesCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.SetUserPropertiesCompleted(this, new SetUserPropertiesCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
         
@@ -94,7 +94,7 @@ namespace SelraNia.Client.Web.WSTaskAPI {
         private void OnSetUserPropertyOperationCompleted(object arg) {
             if ((this.SetUserPropertyCompleted != null)) {
                 InvokeCompletedEventArgs invokeArgs = ((InvokeCompletedEventArgs)(arg));
-                this.SetUserPropertyCompleted(this, new TaskAPI.SetUserPropertyCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.SetUserPropertyCompleted(this, new SetUserPropertyCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
         
@@ -149,7 +149,7 @@ namespace SelraNia.Client.Web.WSTaskAPI {
         private void OnPublishDocOperationCompleted(object arg) {
             if ((this.PublishDocCompleted != null)) {
                 InvokeCompletedEventArgs invokeArgs = ((InvokeCompletedEventArgs)(arg));
-                this.PublishDocCompleted(this, new TaskAPI.PublishDocCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.PublishDocCompleted(this, new PublishDocCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
         
@@ -202,7 +202,7 @@ namespace SelraNia.Client.Web.WSTaskAPI {
         private void OnGetAttachmentDataOperationCompleted(object arg) {
             if ((this.GetAttachmentDataCompleted != null)) {
                 InvokeCompletedEventArgs invokeArgs = ((InvokeCompletedEventArgs)(arg));
-                this.GetAttachmentDataCompleted(this, new TaskAPI.GetAttachmentDataCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.GetAttachmentDataCompleted(this, new GetAttachmentDataCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
         
@@ -248,7 +248,7 @@ namespace SelraNia.Client.Web.WSTaskAPI {
         private void OnGetIsUserAdminOperationCompleted(object arg) {
             if ((this.GetIsUserAdminCompleted != null)) {
                 InvokeCompletedEventArgs invokeArgs = ((InvokeCompletedEventArgs)(arg));
-                this.GetIsUserAdminCompleted(this, new TaskAPI.GetIsUserAdminCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.GetIsUserAdminCompleted(this, new GetIsUserAdminCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
         
@@ -302,7 +302,7 @@ namespace SelraNia.Client.Web.WSTaskAPI {
         private void OnSetAccountDirtyStateOperationCompleted(object arg) {
             if ((this.SetAccountDirtyStateCompleted != null)) {
                 InvokeCompletedEventArgs invokeArgs = ((InvokeCompletedEventArgs)(arg));
-                this.SetAccountDirtyStateCompleted(this, new TaskAPI.SetAccountDirtyStateCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.SetAccountDirtyStateCompleted(this, new SetAccountDirtyStateCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
         
@@ -347,7 +347,7 @@ namespace SelraNia.Client.Web.WSTaskAPI {
         private void OnGetUpdatedDocsOperationCompleted(object arg) {
             if ((this.GetUpdatedDocsCompleted != null)) {
                 InvokeCompletedEventArgs invokeArgs = ((InvokeCompletedEventArgs)(arg));
-                this.GetUpdatedDocsCompleted(this, new TaskAPI.GetUpdatedDocsCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.GetUpdatedDocsCompleted(this, new GetUpdatedDocsCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
         
@@ -390,7 +390,7 @@ namespace SelraNia.Client.Web.WSTaskAPI {
         private void OnUpdateTimestampsOperationCompleted(object arg) {
             if ((this.UpdateTimestampsCompleted != null)) {
                 InvokeCompletedEventArgs invokeArgs = ((InvokeCompletedEventArgs)(arg));
-                this.UpdateTimestampsCompleted(this, new TaskAPI.UpdateTimestampsCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.UpdateTimestampsCompleted(this, new UpdateTimestampsCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
         
@@ -453,7 +453,7 @@ namespace SelraNia.Client.Web.WSTaskAPI {
         private void OnUpdateTimestamps1OperationCompleted(object arg) {
             if ((this.UpdateTimestamps1Completed != null)) {
                 InvokeCompletedEventArgs invokeArgs = ((InvokeCompletedEventArgs)(arg));
-                this.UpdateTimestamps1Completed(this, new TaskAPI.UpdateTimestamps1CompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.UpdateTimestamps1Completed(this, new UpdateTimestamps1CompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
         
@@ -495,7 +495,7 @@ namespace SelraNia.Client.Web.WSTaskAPI {
         private void OnDocIDsByReferencesOperationCompleted(object arg) {
             if ((this.DocIDsByReferencesCompleted != null)) {
                 InvokeCompletedEventArgs invokeArgs = ((InvokeCompletedEventArgs)(arg));
-                this.DocIDsByReferencesCompleted(this, new TaskAPI.DocIDsByReferencesCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.DocIDsByReferencesCompleted(this, new DocIDsByReferencesCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
         
@@ -541,7 +541,7 @@ namespace SelraNia.Client.Web.WSTaskAPI {
         private void OnGetProcessItemsOperationCompleted(object arg) {
             if ((this.GetProcessItemsCompleted != null)) {
                 InvokeCompletedEventArgs invokeArgs = ((InvokeCompletedEventArgs)(arg));
-                this.GetProcessItemsCompleted(this, new TaskAPI.GetProcessItemsCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.GetProcessItemsCompleted(this, new GetProcessItemsCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
         
@@ -679,7 +679,7 @@ namespace SelraNia.Client.Web.WSTaskAPI {
         private void OnGetClientDocOperationCompleted(object arg) {
             if ((this.GetClientDocCompleted != null)) {
                 InvokeCompletedEventArgs invokeArgs = ((InvokeCompletedEventArgs)(arg));
-                this.GetClientDocCompleted(this, new TaskAPI.GetClientDocCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.GetClientDocCompleted(this, new GetClientDocCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
         
@@ -726,7 +726,7 @@ namespace SelraNia.Client.Web.WSTaskAPI {
         private void OnGetClientDocsOperationCompleted(object arg) {
             if ((this.GetClientDocsCompleted != null)) {
                 InvokeCompletedEventArgs invokeArgs = ((InvokeCompletedEventArgs)(arg));
-                this.GetClientDocsCompleted(this, new TaskAPI.GetClientDocsCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.GetClientDocsCompleted(this, new GetClientDocsCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
     }

@@ -5,7 +5,6 @@ namespace SelraNia.Client.Web.WSTaskAPI {
     using System.Web.Services.Protocols;
     using System;
     using System.Xml.Serialization;
-    using SelraNia.Client.ProcessAPIWrapper;
     using System.Web;
     
     

@@ -645,6 +645,13 @@ namespace SelraNia.Client.Web.WSTaskAPI {
                         targetPath,
                         options}, this.MoveFolderItemsOperationCompleted, userState);
         }
+        
+        private void OnMoveFolderItemsOperationCompleted(object arg) {
+            if ((this.MoveFolderItemsCompleted != null)) {
+                System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
+                this.MoveFolderItemsCompleted(this, new MoveFolderItemsCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+            }
+        }
     }
 
     #pragma warning restore 1591

@@ -11,5 +11,10 @@ namespace SelraNia.Common.AutoUpdate
         public string Version { get; set; }
 
         public string CodeName { get; set; }
+
+        public static SetupInfo FromUpdateInfo(UpdateInfo info)
+        {
+            return new SetupInfo { Version = info.Version, CodeName = info.CodeName };
+        }
     }
 }

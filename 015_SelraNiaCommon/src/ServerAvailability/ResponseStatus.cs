@@ -20,5 +20,9 @@ namespace SelraNia.Common.ServerAvailability
         /// Value 128 skips 32 and 64; any new status should take a free power of two.
         /// </summary>
         UnexpectedError = 128,
+        FallbackToAppServer = 32,
+        WrongAppServer = 64,
+        UserInactive = 256,
+        NoSw2Login = 512,
     }
 }
