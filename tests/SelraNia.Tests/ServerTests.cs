@@ -4,14 +4,14 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
-using System.Runtime.Remoting;
+using System.Reflection;
 using System.Security;
 using System.Threading;
 using System.Web.Services.Protocols;
 using Kerr;
 using SelraNia.Client.Common.ABSettings;
-using SelraNia.Client.Common.Interfaces.IpcProcess.ClientSettings;
-using SelraNia.Client.Common.IPC;
+using SelraNia.Client.Common.Utils;
+using SelraNia.Client.Process.Services;
 using SelraNia.Client.Web;
 using SelraNia.Common.ClientDataSets;
 using SelraNia.Common.DataSets;
@@ -34,6 +34,7 @@ namespace SelraNia.Tests
         public const long Bob = 1002;
 
         private readonly Process m_server;
+        private readonly string m_data;
 
         public SelraNiaServerFixture()
         {
@@ -45,18 +46,27 @@ namespace SelraNia.Tests
                 probe.Start();
                 port = ((IPEndPoint)probe.LocalEndpoint).Port.ToString();
                 probe.Stop();
-                string root = AppDomain.CurrentDomain.BaseDirectory;
+                string root = AppDomain.CurrentDomain.BaseDirectory.TrimEnd(Path.DirectorySeparatorChar);
                 while (!File.Exists(Path.Combine(root, "SelraNia.sln")))
                 {
-                    root = Path.GetDirectoryName(root.TrimEnd(Path.DirectorySeparatorChar));
+                    root = Path.GetDirectoryName(root);
                 }
-                string data = Path.Combine(Path.GetTempPath(), "selrania-server-" + port + ".xml");
+                m_data = Path.Combine(Path.GetTempPath(), "selrania-server-" + port + ".xml");
                 m_server = Process.Start(new ProcessStartInfo("mono",
-                    string.Format("\"{0}\" --port {1} --data \"{2}\"", Path.Combine(root, "stubs/SelraNiaServer/bin/SelraNiaServer.exe"), port, data))
+                    string.Format("\"{0}\" --port {1} --data \"{2}\"", Path.Combine(root, "stubs/SelraNiaServer/bin/SelraNiaServer.exe"), port, m_data))
                     { UseShellExecute = false });
             }
 
-            ABSettings settings = new ABSettings();
+            // One in-process settings handler serves the client tests; ClientWebTests registers it once.
+            try
+            {
+                typeof(ClientWebTests).GetMethod("RegisterSettingsHandler", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null);
+            }
+            catch (TargetInvocationException error) when (error.InnerException is System.Runtime.Remoting.RemotingException)
+            {
+                // Another test class serves the settings already; the settings' sections are shared.
+            }
+            ABSettings settings = IpcProxyHelper.ClientSettings;
             string url = "http://127.0.0.1:" + port + "/AB/";
             settings.Urls.GeneralAPI = url + "GeneralAPI.asmx";
             settings.Urls.UserAPI = url + "UserAPI.asmx";
@@ -67,21 +77,14 @@ namespace SelraNia.Tests
             settings.Urls.ReportAPI = url + "ReportAPI.asmx";
             settings.Network.CustomAuth = true;
             settings.Network.EnableStreaming = false;
-            try
-            {
-                RemoteObjectsList.Instance.GetRemoteObject<IClientSettingsHandler>();
-            }
-            catch (RemotingException)
-            {
-                RemotingConfiguration.RegisterWellKnownServiceType(typeof(ClientWebTests.SettingsHandler), "clientsettingshandler.rem", WellKnownObjectMode.Singleton);
-                RemoteObjectsList.Instance.RegisterRemoteObject(typeof(IClientSettingsHandler), new ClientWebTests.SettingsHandler());
-            }
             SecureString password = new SecureString();
             foreach (char c in "selrania")
             {
                 password.AppendChar(c);
             }
             new Credential("SelraNiaServerCredentials", CredentialType.Generic, "alice", password, CredentialPersistence.LocalMachine, null).Save();
+            // The server connection keeps the first credentials it reads: Alice's, from the store.
+            Assert.Equal("alice", ServerAvailability2.Instance.Credentials.UserName);
 
             for (int i = 0; ; i++)
             {
@@ -99,9 +102,11 @@ namespace SelraNia.Tests
 
         public void Dispose()
         {
-            if (m_server != null && !m_server.HasExited)
+            if (m_server != null)
             {
                 m_server.Kill();
+                m_server.WaitForExit();
+                File.Delete(m_data);
             }
         }
     }

@@ -1,0 +1,15 @@
+// Stands in for the SelraNia server's DecisionAPI.asmx (SOAP namespace http://selrania.com/webservices/).
+using System.Web.Services;
+
+namespace SelraNia.Server.Services
+{
+    /// <summary>
+    /// The decision service: the shared document operations (the client calls no decision-only
+    /// operation).
+    /// </summary>
+    [WebService(Namespace = Namespace)]
+    [WebServiceBinding(Name = "DecisionAPISoap", Namespace = Namespace)]
+    public class DecisionAPI : DocServiceBase
+    {
+    }
+}
