@@ -35,9 +35,9 @@ namespace SelraNia.Client.Web
     {
 #pragma warning disable 0169, 0414
         /// <summary>
-        /// Never assigned, so CredentialProvider always returns null.
+        /// The credentials stored for the SelraNia server (Windows credential store).
         /// </summary>
-        private static readonly ICredentialProvider credProvider = null;
+        private static readonly ICredentialProvider credProvider = new SystemCredentialProvider();
 
         private static Dictionary<string, Regex> addressesRegex = new Dictionary<string, Regex>();
         private static string m_domainName;
