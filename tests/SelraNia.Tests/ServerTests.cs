@@ -83,8 +83,6 @@ namespace SelraNia.Tests
                 password.AppendChar(c);
             }
             new Credential("SelraNiaServerCredentials", CredentialType.Generic, "alice", password, CredentialPersistence.LocalMachine, null).Save();
-            // The server connection keeps the first credentials it reads: Alice's, from the store.
-            Assert.Equal("alice", ServerAvailability2.Instance.Credentials.UserName);
 
             for (int i = 0; ; i++)
             {
@@ -98,6 +96,9 @@ namespace SelraNia.Tests
                     Thread.Sleep(500);
                 }
             }
+            // Connecting reads the stored credentials again: Alice's.
+            ServerAvailability2.Instance.Connect(true);
+            Assert.Equal("alice", ServerAvailability2.Instance.Credentials.UserName);
         }
 
         public void Dispose()
