@@ -23,6 +23,7 @@ using SelraNia.Client.Common.Utils;
 
 namespace SelraNia.Client.Utilities.Launcher
 {
+    using Process = System.Diagnostics.Process;
 	public class Tests : Form
 	{
 		#region Fields (16)
@@ -340,7 +341,7 @@ namespace SelraNia.Client.Utilities.Launcher
                 PreReqsTool preReqsTool = new PreReqsTool();
                 // A failure in the Word 2003 patch is shown to the user but does not stop the
                 // remaining steps.
-                if (appEnum == ApplicationEnum.Word && preReqsTool.CheckWord2003())
+                if (appEnum == ApplicationEnum.WinWord && preReqsTool.CheckWord2003())
                 {
                     try
                     {
@@ -719,7 +720,7 @@ namespace SelraNia.Client.Utilities.Launcher
         }
 
         /// <summary>
-        /// The name is lowercased before the lookup. Names other than "outlook" or "word" throw
+        /// The name is lowercased before the lookup. Names other than "outlook" or "winword" throw
         /// KeyNotFoundException from enumList. The title is set only for Outlook or Word.
         /// </summary>
         public void SetApplicationValues(string appName)
@@ -749,8 +750,8 @@ namespace SelraNia.Client.Utilities.Launcher
         private static void InitialEnum()
         {
             enumList.Add(ApplicationEnum.Outlook.ToString().ToLower(), ApplicationEnum.Outlook);
-            enumList.Add(ApplicationEnum.Word.ToString().ToLower(), ApplicationEnum.Word);
-            unCloseApplication.Add(ApplicationEnum.Word.ToString().ToLower());
+            enumList.Add(ApplicationEnum.WinWord.ToString().ToLower(), ApplicationEnum.WinWord);
+            unCloseApplication.Add(ApplicationEnum.WinWord.ToString().ToLower());
         }
 
         private static void InitialDirectories()

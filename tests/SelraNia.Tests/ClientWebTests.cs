@@ -49,7 +49,14 @@ namespace SelraNia.Tests
                 if (!registered)
                 {
                     RemotingConfiguration.RegisterWellKnownServiceType(typeof(SettingsHandler), "clientsettingshandler.rem", WellKnownObjectMode.Singleton);
-                    RemoteObjectsList.Instance.RegisterRemoteObject(typeof(IClientSettingsHandler), new SettingsHandler());
+                    try
+                    {
+                        RemoteObjectsList.Instance.RegisterRemoteObject(typeof(IClientSettingsHandler), new SettingsHandler());
+                    }
+                    catch (RemotingException)
+                    {
+                        // Another test class serves the settings already; the settings' sections are shared.
+                    }
                     registered = true;
                 }
             }

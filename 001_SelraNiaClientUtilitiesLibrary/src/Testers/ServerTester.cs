@@ -98,7 +98,7 @@ namespace SelraNia.Client.Utilities.Library.Testers
         {
             // Succeeds only if the call returns at least one UserDetails entry; an empty array
             // throws.
-            string principalID = UserAPI.Instance.GetDefaultAccountSettings().UserDetails[0].PrincipalID;
+            long principalID = UserAPI.Instance.GetDefaultAccountSettings().UserDetails[0].PrincipalID;
         }
     }
 }

@@ -8,6 +8,7 @@ using SelraNia.Client.Utilities.SupportTool.BaseClasses;
 
 namespace SelraNia.Client.Utilities.SupportTool.Reseter
 {
+    using Process = System.Diagnostics.Process;
     public partial class ProcessKiller : Form
     {
         private List<string> m_processNames;

@@ -1,9 +1,6 @@
 using System;
 using System.Data;
 using SelraNia.Client.Common;
-using SelraNia.Client.Common.Helpers;
-using SelraNia.Client.Common.BusinessProviders;
-using SelraNia.Client.Common.Common;
 using SelraNia.Client.Utilities.SupportTool.BaseClasses;
 using Microsoft.Win32;
 using AB = SelraNia.Client.Common;

@@ -5,6 +5,7 @@ using SelraNia.Client.Utilities.Library.Testers;
 using System.IO;
 using SelraNia.Client.Utilities.Library;
 using SelraNia.Client.Utilities.SupportTool.Utils;
+using SelraNia.Client.Common.Utils;
 
 namespace SelraNia.Client.Utilities.SupportTool.Tools
 {

@@ -36,7 +36,7 @@ namespace SelraNia.Client.Utilities.SupportTool.Tools
                     // already makes the result 0.
                     if (result == 1 && AddinHelper.IsInstalledForWord())
                     {
-                        tester.AppEnum = ApplicationEnum.Word;
+                        tester.AppEnum = ApplicationEnum.WinWord;
 
                         if (tester.IsAddinSoftDisabled())
                         {
@@ -84,7 +84,7 @@ namespace SelraNia.Client.Utilities.SupportTool.Tools
                     tester.Fix();
                 }
 
-                tester.AppEnum = ApplicationEnum.Word;
+                tester.AppEnum = ApplicationEnum.WinWord;
                 if (addinAlreadyEnabled > 0)
                 {
                     tester.UnFix();

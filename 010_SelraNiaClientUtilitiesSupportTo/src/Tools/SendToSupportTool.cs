@@ -48,7 +48,7 @@ namespace SelraNia.Client.Utilities.SupportTool.Tools
             foreach (string subDir in subDirs)
             {
                 // Strips the parent path to leave only the subfolder's own name.
-                targetSubDirName = Path.Combine(targetDir, subDir.Replace(Path.GetDirectoryName(subDir) + "\\", ""));
+                targetSubDirName = Path.Combine(targetDir, subDir.Replace(Path.GetDirectoryName(subDir) + Path.DirectorySeparatorChar, ""));
                 Directory.CreateDirectory(targetSubDirName);
                 CopyDirectory(subDir, targetSubDirName, excludedDirs);
             }

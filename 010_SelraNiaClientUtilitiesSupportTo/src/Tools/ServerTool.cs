@@ -75,7 +75,7 @@ namespace SelraNia.Client.Utilities.SupportTool.Tools
 
         private long GetDefaultAccountSettings()
         {
-            UserGeneralReply reply = UserAPI.Instance.GetDefaultAccountSettings();
+            SelraNia.Common.ClientDataSets.CSettingsDataSet reply = UserAPI.Instance.GetDefaultAccountSettings();
 
             // Throws if the reply has no user details. The caller reports this as an error.
             return reply.UserDetails[0].PrincipalID;

@@ -1,7 +1,7 @@
 using System;
 using System.Text;
 using SelraNia.Client.Utilities.SupportTool.BaseClasses;
-using SelraNia.Client.DataModel;
+using SelraNia.Client.Common.Utils;
 using System.Diagnostics;
 using SelraNia.Client.Utilities.SupportTool.Utils;
 using System.Security.Permissions;

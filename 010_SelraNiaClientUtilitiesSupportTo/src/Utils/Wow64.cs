@@ -6,6 +6,7 @@ using System.Runtime.InteropServices;
 using System.Windows.Forms;
 
 namespace SelraNia.Client.Utilities.SupportTool.Utils {
+   using Process = System.Diagnostics.Process;
    public class Wow64 {
       [UnmanagedFunctionPointer(CallingConvention.StdCall)]
       public delegate bool IsWow64ProcessApi(IntPtr hProcess, out bool wow64Process);
