@@ -14,17 +14,15 @@ using SelraNia.Common;
 using SelraNia.Common.ClientDataSets;
 using SelraNia.Common.Types;
 using SelraNia.Common.Logging;
-using SelraNia.Common.Security;
-using SelraNia.Common.Utils;
 using SelraNia.Shared.Resources;
 using SelraNia.Client.UI;
-using SelraNia.Common.ClientDataSets.UI;
 using SelraNia.Client.Logic.Document;
 using SelraNia.Common.DocPreview;
 using SelraNia.Client.UI.Documents.Dialogs;
 using SelraNia.Client.UI.Print;
 using SelraNia.Client.UI.Templates;
 using SelraNia.Client.UI.MessageBoxExLib;
+using Messages = SelraNia.Shared.Resources.Messages;
 
 namespace SelraNia.Client.Logic
 {

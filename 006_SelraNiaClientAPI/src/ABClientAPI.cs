@@ -6,7 +6,6 @@ using System.Windows.Forms;
 using System.ComponentModel;
 using System.Diagnostics;
 using SelraNia.Client.Common;
-using SelraNia.Client.Common.Delegate;
 using SelraNia.Client.Common.Interfaces;
 using SelraNia.Client.Common.Interfaces.ClientProxy;
 using SelraNia.Client.Common.Interfaces.Managers;
@@ -23,7 +22,7 @@ using SelraNia.Client.UI.Dialogs;
 using SelraNia.Client.UI.Interfaces;
 using SelraNia.Client.View.Dialogs;
 using SelraNia.Client.View.Document;
-using SelraNia.Client.Common.Entities;
+using SelraNia.Common.Entities;
 using SelraNia.Client.API.Factories;
 using SelraNia.Client.Logic.Outbox;
 using SelraNia.Common.Entities.Objects.Appointment;
@@ -32,7 +31,6 @@ using SelraNia.Common.ClientDataSets;
 using System.Globalization;
 using SelraNia.Common.Meeting;
 using SelraNia.Common.Logging;
-using SelraNia.Common.Communication;
 using System.Threading;
 using System.IO;
 
@@ -677,29 +675,29 @@ namespace SelraNia.Client.API
 		}
 
         /// <summary>
-        /// Every manager event is forwarded as Create, Close or Delete; any other operation is
-        /// reported as Open, so Cancel is never raised.
+        /// Every manager event is forwarded as Created, Modified or Deleted; any other operation is
+        /// reported as Modified.
         /// </summary>
         private void Item_Change(object sender, DataSetEventArgs e)
         {
             long dsID = ABClient.GetItemID(e.Data);
             int dsTS = ABClient.GetItemTS(e.Data);
 
-            DataSetEventArgs.DataSetOperation newOp = DataSetEventArgs.DataSetOperation.Cancel;
+            DataSetEventArgs.DataSetOperation newOp = DataSetEventArgs.DataSetOperation.Modified;
 
             switch (e.Operation)
             {
-                case DataSetEventArgs.DataSetOperation.Create:
-                    newOp = (DataSetEventArgs.DataSetOperation.Create);
+                case DataSetEventArgs.DataSetOperation.Created:
+                    newOp = (DataSetEventArgs.DataSetOperation.Created);
                     break;
-                case DataSetEventArgs.DataSetOperation.Close:
-                    newOp = (DataSetEventArgs.DataSetOperation.Close);
+                case DataSetEventArgs.DataSetOperation.Modified:
+                    newOp = (DataSetEventArgs.DataSetOperation.Modified);
                     break;
-                case DataSetEventArgs.DataSetOperation.Delete:
-                    newOp = (DataSetEventArgs.DataSetOperation.Delete);
+                case DataSetEventArgs.DataSetOperation.Deleted:
+                    newOp = (DataSetEventArgs.DataSetOperation.Deleted);
                     break;
                 default:
-                    newOp = (DataSetEventArgs.DataSetOperation.Open);
+                    newOp = (DataSetEventArgs.DataSetOperation.Modified);
                     break;
             }
 
@@ -720,7 +718,7 @@ namespace SelraNia.Client.API
         /// </summary>
         private void MTD_SendMail(object sender, DataSetEventArgs e)
         {
-            DataSetEventArgs.DataSetOperation op = DataSetEventArgs.DataSetOperation.Create;
+            DataSetEventArgs.DataSetOperation op = DataSetEventArgs.DataSetOperation.Created;
 
             RaiseSendMail(new DataSetEventArgs(e.UserID
             , e.Data
@@ -1059,7 +1057,7 @@ namespace SelraNia.Client.API
 				}
 
 				// Every resolved recipient is added with edit rights.
-				DocRightsEnum right = DocRightsEnum.Edit;
+				DocRightsEnum right = DocRightsEnum.RECIPIENT;
 
 				UserResolverAgent.Instance.AddUsersToDataSource(resolvables, oCDocDataSet, right);
 			}

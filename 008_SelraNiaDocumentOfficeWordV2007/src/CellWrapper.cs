@@ -114,7 +114,7 @@ namespace SelraNia.Document.Office.Word.V2007
                 ClearTrailingWhitespace();
 
                 ABDocHelpers.DocumentOperationsHelper.FixRangeAlignment(_cell.Range, 
-                    direction == ABDoc.TableDirection.RightToLeft);
+                    direction == ABDoc.TableDirection.RTL);
             }
             finally
             {

@@ -242,7 +242,7 @@ namespace SelraNia.Document.Office.Word.V2007
                     case Wd.WdDocumentKind.wdDocumentEmail:
                         return Common.Enums.DocumentKind.Email;
                     case Wd.WdDocumentKind.wdDocumentLetter:
-                        return Common.Enums.DocumentKind.Word;
+                        return Common.Enums.DocumentKind.Letter;
                     default:
                         throw new NotSupportedException();
                 }
@@ -450,7 +450,7 @@ namespace SelraNia.Document.Office.Word.V2007
                         string guid = ((EditAreaBuilder)areaToAdd).AreaGuid;
                         if (areaToAdd.IsNoneFormat)
                         {
-                            DocumentOperationsHelper.InsertArea(this, positionToInsertTo, null, AreaType.EditAreaNoneFormatted, guid);
+                            DocumentOperationsHelper.InsertArea(this, positionToInsertTo, null, AreaType.NoneFormatItem, guid);
                         }
                         else
                         {
@@ -462,7 +462,7 @@ namespace SelraNia.Document.Office.Word.V2007
                         string guid = ((EditAreaBuilder)areaToAdd).AreaGuid;
                         if (areaToAdd.IsNoneFormat)
                         {
-                            DocumentOperationsHelper.InsertSpecialAreaToSelection(this, guid, AreaType.EditAreaNoneFormatted);
+                            DocumentOperationsHelper.InsertSpecialAreaToSelection(this, guid, AreaType.NoneFormatItem);
                         }
                         else
                         {
@@ -555,7 +555,7 @@ namespace SelraNia.Document.Office.Word.V2007
 
                             if (currResult != null)
                             {
-                                bool result = currResult.Status;
+                                bool result = currResult.Value;
                             }
                         }
                         catch (Exception ex)
@@ -591,7 +591,7 @@ namespace SelraNia.Document.Office.Word.V2007
 
                             if (currResult != null)
                             {
-                                bool result = currResult.Status;
+                                bool result = currResult.Value;
                             }
                         }
                         catch (Exception ex)
@@ -646,7 +646,7 @@ namespace SelraNia.Document.Office.Word.V2007
         /// <returns>List of EditAreas.</returns>
         public List<IEditArea> GetAllEditAreas()
         {
-            return GetAllEditAreas(BookmarkType.EditArea | BookmarkType.Special);
+            return GetAllEditAreas(BookmarkType.Item | BookmarkType.NewItemPlaceholder);
         }
 
         /// <summary>
@@ -1065,7 +1065,7 @@ namespace SelraNia.Document.Office.Word.V2007
 
             Wd.Range range = _document.Range(ref rStart, ref rEnd);
 
-            return BookmarkHelper.CreateBookmark(_document, guid, range, BookmarkType.EditArea);
+            return BookmarkHelper.CreateBookmark(_document, guid, range, BookmarkType.Item);
         }
 
         /// <summary>
@@ -1131,7 +1131,7 @@ namespace SelraNia.Document.Office.Word.V2007
                 if (node.Range.Tables.Count > 0)
                     range = node.Range.Tables[1].Range;
 
-                BookmarkHelper.CreateBookmark(WordDocument, guid, range, BookmarkType.EditArea);
+                BookmarkHelper.CreateBookmark(WordDocument, guid, range, BookmarkType.Item);
             }
 
             // All old XML tags are removed only after every bookmark has been created.
@@ -1782,7 +1782,7 @@ namespace SelraNia.Document.Office.Word.V2007
 
         public void FixRangeAlignment(IRangeWrapper range, TableDirection dir)
         {
-            DocumentOperationsHelper.FixRangeAlignment(((RangeWrapper)range).Range, dir == TableDirection.LeftToRight);
+            DocumentOperationsHelper.FixRangeAlignment(((RangeWrapper)range).Range, dir == TableDirection.LTR);
         }
 
         public ISelectionWrapper GetSelection()

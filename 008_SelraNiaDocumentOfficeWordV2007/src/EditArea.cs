@@ -5,10 +5,7 @@ using SelraNia.Document.Common;
 using SelraNia.Document.Common.Interfaces.Host;
 using SelraNia.Document.Office.Word.V2007.Helpers;
 using SelraNia.Client.Common;
-using SelraNia.Client.Common.Interfaces.ProcessProxy;
 using SelraNia.Common.Logging;
-using Logger = SelraNia.Client.Common.Logging.UILogger;
-using SelraNia.Document.Common.Logging;
 
 namespace SelraNia.Document.Office.Word.V2007
 {
@@ -124,10 +121,10 @@ namespace SelraNia.Document.Office.Word.V2007
 		/// <summary>
 		/// Remove the bookmark and its contents.
 		/// </summary>
-		/// <exception cref="System.NotSupportedException">Thrown if the type of the EditArea is not BookmarkType.AttBlock.</exception>
+		/// <exception cref="System.NotSupportedException">Thrown if the type of the EditArea is not BookmarkType.Item.</exception>
 		public void Delete()
 		{
-			if (_bookmarkType != BookmarkType.AttBlock)
+			if (_bookmarkType != BookmarkType.Item)
 			{
 				throw new NotSupportedException();
 			}
@@ -145,10 +142,10 @@ namespace SelraNia.Document.Office.Word.V2007
 		/// Removes a NIP block.
 		/// </summary>
 		/// <param name="removeScratchpadContent">if set to <c>true</c> the content of the block will be removed.</param>
-		/// <exception cref="System.NotSupportedException">Thrown if the type of the EditArea is not BookmarkType.NIPBlock.</exception>
+		/// <exception cref="System.NotSupportedException">Thrown if the type of the EditArea is not BookmarkType.NewItemPlaceholder.</exception>
 		public void DeleteNIP(bool removeScratchpadContent)
 		{
-			if (_bookmarkType != BookmarkType.NIPBlock)
+			if (_bookmarkType != BookmarkType.NewItemPlaceholder)
 			{
 				throw new NotSupportedException();
 			}

@@ -8,14 +8,11 @@ using System.IO;
 using SelraNia.Document.Common;
 using SelraNia.Document.Common.Interfaces.Host;
 using SelraNia.Document.Office.Word.V2007.Helpers;
-using SelraNia.Document.Common.BusinessObjects;
-using SelraNia.Client.ProcessProxy;
 using System.Drawing;
 using System.Text.RegularExpressions;
 using System.Globalization;
 using System.Linq;
 using SelraNia.Common.Logging;
-using SelraNia.Document.Common.Logging;
 
 namespace SelraNia.Document.Office.Word.V2007
 {
@@ -180,7 +177,7 @@ namespace SelraNia.Document.Office.Word.V2007
 
 		public void SetPlaceHolder(string customFieldName, string value)
 		{
-			ReplacePlaceHolder(TemplateFieldType.CustomText, customFieldName, value, false);
+			ReplacePlaceHolder(TemplateFieldType.CustomFields, customFieldName, value, false);
 		}
 
 		#endregion
@@ -249,7 +246,7 @@ namespace SelraNia.Document.Office.Word.V2007
 		private void RemoveCustomFieldsPlaceHolder()
 		{
 			//remove customField place holder.
-			ReplacePlaceHolder(TemplateFieldType.CustomText, null, string.Empty, false);
+			ReplacePlaceHolder(TemplateFieldType.CustomFields, null, string.Empty, false);
 		}
 
 		private void RemoveSingleCustomFieldPlaceHolders()
@@ -273,7 +270,7 @@ namespace SelraNia.Document.Office.Word.V2007
 		/// </summary>
 		private void SurroundWithBookmark()
 		{
-			string bookmarkName = BookmarkHelper.GetBookmarkNameByGuid(_guid, BookmarkType.AttBlock);
+			string bookmarkName = BookmarkHelper.GetBookmarkNameByGuid(_guid, BookmarkType.Item);
             _documentBuilder.MoveToDocumentStart();
 
             // The leading space and underscore are written before the bookmark starts, so they
@@ -650,7 +647,7 @@ namespace SelraNia.Document.Office.Word.V2007
 
 		private void CreateCustomFieldsTable()
 		{
-			ReplacePlaceHolder(TemplateFieldType.CustomText, null, null, true);
+			ReplacePlaceHolder(TemplateFieldType.CustomFields, null, null, true);
 		}
 
         private void CreateAbtCulture()

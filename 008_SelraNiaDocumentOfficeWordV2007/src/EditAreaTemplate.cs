@@ -1,7 +1,5 @@
 using SelraNia.Document.Common.Interfaces.Host;
-using SelraNia.Document.Common.Logging;
 using SelraNia.Common.Logging;
-using SelraNia.Resources.ResxFiles.Client.Common.Strings;
 
 namespace SelraNia.Document.Office.Word.V2007
 {

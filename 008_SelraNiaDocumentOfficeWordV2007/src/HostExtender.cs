@@ -11,7 +11,6 @@ using SelraNia.Common.ExitPoints;
 using SelraNia.Common.Logging;
 using SelraNia.Document.Common.Enums;
 using SelraNia.Document.Common.Interfaces.Host;
-using SelraNia.Document.Office.Common.V2007;
 using SelraNia.Office.Common;
 using SelraNia.Office.Common.Backstage;
 using SelraNia.Office.Common.CommandBar;
@@ -288,7 +287,7 @@ namespace SelraNia.Document.Office.Word.V2007
         /// <param name="templatePath">If provided then this template will be used to open the new document</param>
         public override IDocumentExtender CreateDocumentExtender(string templatePath)
         {
-            this.ApplicationControlFlags.IgnoreNewDocument = true;
+            ApplicationControlFlags.IgnoreNewDocument = true;
             // A null templatePath leaves the template as Missing, so Word uses its default
             // template.
             object template = SelraNia.Document.Office.Word.V2007.Globals.Missing;
@@ -301,7 +300,7 @@ namespace SelraNia.Document.Office.Word.V2007
                 ref SelraNia.Document.Office.Word.V2007.Globals.Missing,
                 ref SelraNia.Document.Office.Word.V2007.Globals.Missing,
                 ref SelraNia.Document.Office.Word.V2007.Globals.Missing));
-            this.ApplicationControlFlags.IgnoreNewDocument = false;
+            ApplicationControlFlags.IgnoreNewDocument = false;
             return doc;
         }
 

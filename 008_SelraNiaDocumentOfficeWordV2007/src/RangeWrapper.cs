@@ -146,6 +146,11 @@ namespace SelraNia.Document.Office.Word.V2007
 			return new CommentWrapper(this._range.Comments.Add(((RangeWrapper) target).Range, ref textNC));
 		}
 
+		public IBookmarkWrapper GetBookmark(int index)
+		{
+			return new BookmarkWrapper(this._range.Bookmarks[index + 1]);
+		}
+
 		public ITableWrapper GetTable(int index)
 		{
 			return new TableWrapper(this._range.Tables[index + 1]);

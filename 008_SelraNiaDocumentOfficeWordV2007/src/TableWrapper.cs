@@ -98,11 +98,11 @@ namespace SelraNia.Document.Office.Word.V2007
 		{
 			if (this._table.TableDirection == WdTableDirection.wdTableDirectionLtr  )
 			{
-			   return TableDirection.LeftToRight;
+			   return TableDirection.LTR;
 			}
 
 			// Any direction other than explicit LTR is treated as right-to-left.
-			return TableDirection.RightToLeft;
+			return TableDirection.RTL;
 		}
 
 		/// <summary>

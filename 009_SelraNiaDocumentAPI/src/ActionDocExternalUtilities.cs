@@ -13,10 +13,10 @@ using SelraNia.Client.Common.Resolve;
 using SelraNia.Common.ClientDataSets;
 using System.Globalization;
 using System.Threading;
-using SelraNia.Document.Logic.Globals;
 
 namespace SelraNia.Document.API
 {
+    using static SelraNia.Document.Logic.Globals;
     public static class ActionDocExternalUtilities
     {
         public static long GetUserID()
@@ -75,7 +75,7 @@ namespace SelraNia.Document.API
 
                 DocumentLogic docLogic = AddinLogic.ActiveDocument;
 
-                CDocDataSet newDoc = ABClientAPI.DocFactory.CreateDraft(GetUserID(), DocTypeEnum.CustomFormat,
+                CDocDataSet newDoc = ABClientAPI.DocFactory.CreateDraft(GetUserID(), DocTypeEnum.Task,
                    TypeID, docLogic.HeaderEditArea.Datasource, null);
 
                 // The parent link is set on both sides, on the new draft and on the header's
@@ -97,7 +97,7 @@ namespace SelraNia.Document.API
 
                 // The item is marked as inserted and added to the list without being rendered
                 // here. Any exception gives null, and steps already done are not undone.
-                item.Status = DocumentItemStatus.InsertedInHostDocument;
+                item.Status = DocumentItemStatus.Dirty;
 
                 docLogic.DocExtender.DocVariableFacade.DocData.DocumentItems.Add(item);
 
@@ -121,8 +121,8 @@ namespace SelraNia.Document.API
             }
 
             // A null name list adds nothing and reports success. Recipients always get
-            // DocRightsEnum.User rights.
-            if (toRecipients != null && ResolveEmails(toRecipients, doc, DocRightsEnum.User) != 0)
+            // DocRightsEnum.RECIPIENT rights.
+            if (toRecipients != null && ResolveEmails(toRecipients, doc, DocRightsEnum.RECIPIENT) != 0)
             {
                 success = false;
             }
@@ -269,12 +269,12 @@ namespace SelraNia.Document.API
 
             switch (fieldType)
             {
-                case FieldDataTypeEnum.String:
+                case FieldDataTypeEnum.TEXT:
                     {
                         value = rows[0].StringValue;
                     }
                     break;
-                case FieldDataTypeEnum.Lookup:
+                case FieldDataTypeEnum.LOOKUP:
                     {
                         try
                         {
@@ -287,7 +287,7 @@ namespace SelraNia.Document.API
 
                     }
                     break;
-                case FieldDataTypeEnum.Date:
+                case FieldDataTypeEnum.DATE:
                     {
                         try
                         {
@@ -300,12 +300,12 @@ namespace SelraNia.Document.API
 
                     }
                     break;
-                case FieldDataTypeEnum.Float:
+                case FieldDataTypeEnum.FLOAT:
                     {
                         value = rows[0].FloatValue.ToString();
                     }
                     break;
-                case FieldDataTypeEnum.User:
+                case FieldDataTypeEnum.USER:
                     {
                         value = rows[0].FieldDisplayString;
                     }
@@ -343,18 +343,18 @@ namespace SelraNia.Document.API
             // A field type with no case here leaves the row unchanged and still returns 0.
             switch (fieldType)
             {
-                case FieldDataTypeEnum.String:
+                case FieldDataTypeEnum.TEXT:
                     {
                         rows[0].StringValue = value;
                         rows[0].FieldDisplayString = value;
                         break;
                     }
-                case FieldDataTypeEnum.Lookup:
+                case FieldDataTypeEnum.LOOKUP:
                     {
                         result = HandleLookupFieldAttribute(value, rows[0], doc.PrimaryDoc.CustomTemplateID);
                         break;
                     }
-                case FieldDataTypeEnum.Date:
+                case FieldDataTypeEnum.DATE:
                     {
                         try
                         {
@@ -366,7 +366,7 @@ namespace SelraNia.Document.API
                         catch { return -1; }
                         break;
                     }
-                case FieldDataTypeEnum.Float:
+                case FieldDataTypeEnum.FLOAT:
                     {
                         try
                         {
@@ -379,7 +379,7 @@ namespace SelraNia.Document.API
                         catch { return -1; }
                         break;
                     }
-                case FieldDataTypeEnum.User:
+                case FieldDataTypeEnum.USER:
                     {
                         string[] result1 = HandleUserFieldAttribute(value, rows[0]);
 

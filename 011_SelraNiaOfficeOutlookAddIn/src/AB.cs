@@ -1,10 +1,8 @@
 using System;
 using System.Text;
-using TimeZoneInfo = SelraNia.Client.Common.Entities.TimeZoneInfo;
 using System.Linq;
 using SelraNia.Office.OutlookAddIn.UI.Resx;
 using System.Threading;
-using SelraNia.Client.SharedResources;
 using System.Globalization;
 
 namespace SelraNia.Office.OutlookAddIn
@@ -158,6 +156,8 @@ namespace SelraNia.Office.OutlookAddIn
         internal const string OUTLOOKNAME_STANDARD_COMMAND_BAR = "Standard";
 
         internal const string SELRANIA_TODAY = "AB Today";
+
+        internal const string ACTIONBOX_MAILITEM_NAME = "ActionBox";
 
         /// <summary>
         /// A log and error message rather than a property name.

@@ -21,13 +21,12 @@ using SelraNia.Client.Common.IPC;
 using SelraNia.Client.Common.Unmanaged;
 using SelraNia.Client.Common.Utils;
 using SelraNia.Client.Resources.Graphics;
-using SelraNia.Client.Resources.Graphics.ImagesByContext;
+using static SelraNia.Client.Resources.Graphics.ImagesByContext;
 using SelraNia.Client.UI.MessageBoxExLib;
 using SelraNia.Common.ClientDataSets;
 using SelraNia.Common.Config;
 using SelraNia.Common.DataSets;
 using SelraNia.Common.Logging;
-using SelraNia.Common.Security;
 using SelraNia.Common.Utilities;
 using SelraNia.Common.Utilities.Threading;
 using SelraNia.Common.Win32;
@@ -38,6 +37,7 @@ using SelraNia.Office.OutlookAddIn.UI;
 using SelraNia.Office.OutlookAddIn.UI.Ribbon;
 using SelraNia.Office.OutlookAddIn.UI.Resx;
 using SelraNia.Shared.Resources;
+using Messages = SelraNia.Shared.Resources.Messages;
 using OutlookApp = Microsoft.Office.Interop.Outlook.Application;
 using Explorer = Microsoft.Office.Interop.Outlook.Explorer;
 using Explorers = Microsoft.Office.Interop.Outlook.Explorers;
@@ -1347,7 +1347,7 @@ namespace SelraNia.Office.OutlookAddIn
                         delegate
                         {
                             LocalizedMessageBox.Show(message, Captions.Error,
-                                                     MessageBoxExButtons.Ok, MessageBoxIcon.Error);
+                                                     MessageBoxExButtons.OK, MessageBoxIcon.Error);
                         }
                         , null
                     );
@@ -1409,8 +1409,8 @@ namespace SelraNia.Office.OutlookAddIn
             UnregisterIpcProxyEvents();
 
             ExplorerManager.RefreshConnectionStatus(
-                new ConnectionStatusAndError(ConnectionStatus.RecievedLocalNotification,
-                                             ClientConnectionMode.HttpCom,
+                new ConnectionStatusAndError(ConnectionStatus.Disconnected,
+                                             ClientConnectionMode.AccessDenied,
                                              "COM mode"));
 
             ShowRestartOutlookMessage();

@@ -11,8 +11,6 @@ using System.Collections.Generic;
 // SELRANIA CLIENT API
 using SelraNia.Client.API;
 using SelraNia.Client.Common.Enums;
-using SelraNia.Client.Common.Entities;
-using SelraNia.Client.Common.Storage;
 using SelraNia.Client.Common.Interfaces.ClientProxy;
 using SelraNia.Client.Common.IPC;
 using SelraNia.Client.Common.IPC.Exceptions;
@@ -22,11 +20,8 @@ using SelraNia.Office.OutlookAddIn.UI.Resx;
 
 using SelraNia.Office.OutlookAddIn.Managers;
 using System.Resources;
-using SelraNia.Client.Common.Entities.Settings;
 using SelraNia.Client.Common.Interfaces;
-using SelraNia.Client.SharedResources;
 using Microsoft.Win32;
-using SelraNia.Client.Common.Extensions;
 using Microsoft.Office.Interop.Outlook;
 using Microsoft.Office.Core;
 using Exception = System.Exception;
@@ -131,6 +126,28 @@ namespace SelraNia.Office.OutlookAddIn
 		{
 			SelraNia.Common.Helpers.RegistrationHelper.UnregisterOutlookAddIn();
 		}
+
+		#region IRibbonExtensibility Members
+
+		/// <summary>
+		/// Outlook asks for the ribbon XML of each kind of window it opens (explorer, appointment
+		/// inspector, ...). The XML comes from the add-in manager; null means no custom UI.
+		/// </summary>
+		public string GetCustomUI(string RibbonID)
+		{
+			try
+			{
+				AddInManager.RibbonXmlRequested = true;
+				return AddInManager.Instance.GetRibbonXml(RibbonID);
+			}
+			catch (Exception ex)
+			{
+				HandleInvokeError(ex);
+				return null;
+			}
+		}
+
+		#endregion
 
 		private void menuItem1_Click(Microsoft.Office.Core.CommandBarButton Ctrl, ref System.Boolean CancelDefault)
 		{

@@ -40,7 +40,7 @@ namespace SelraNia.Office.OutlookAddIn
                 try
                 {
                     // ** CHECK FOR CONNECTIVITY (THROWS ERROR IF SERVER IS OFFNLINE) **
-                    theProxy.CheckConnectivityStatus(Client.Common.IPC.IpcClientCommunicationTypeEnum.Online);
+                    theProxy.CheckConnectivityStatus(Client.Common.IPC.IpcClientCommunicationTypeEnum.TwoWayCommunication);
                     // Set only when the connectivity check returns without throwing; any other
                     // exception leaves the state false and reaches the outer catch.
                     _isConnected = true;

@@ -60,9 +60,13 @@ namespace SelraNia.Document.Office.Word.V2003
             get { return _application.CommandBars; }
         }
 
+        /// <summary>
+        /// Word 2003 has no ribbon, so there are no callbacks to dispatch: late-bound calls see a
+        /// plain object.
+        /// </summary>
         public override System.Reflection.IReflect ReflectionInvoker
         {
-            get { throw new NotImplementedException();}
+            get { return typeof(object); }
         }
 
 		/// <summary>
@@ -197,7 +201,7 @@ namespace SelraNia.Document.Office.Word.V2003
                     ExitPointsAssistant.TraceExitPointResult(module, result);
                     // A successful result and a failed one both go on to the next module; every
                     // module is called.
-                    if (result != null && result.Status)
+                    if (result != null && result.Value)
                         continue;
                 }
                 catch (Exception ex)

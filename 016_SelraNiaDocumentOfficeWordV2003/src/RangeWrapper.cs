@@ -144,6 +144,11 @@ namespace SelraNia.Document.Office.Word.V2003
 			return new CommentWrapper(_range.Comments.Add(((RangeWrapper)target).Range, ref otext));
 		}
 
+		public IBookmarkWrapper GetBookmark(int index)
+		{
+			return new BookmarkWrapper(_range.Bookmarks[index + 1]);
+		}
+
 		public ITableWrapper GetTable(int index)
 		{
 			return new TableWrapper(_range.Tables[index + 1]);

@@ -72,11 +72,11 @@ namespace SelraNia.Document.Office.Word.V2003
 			// Any direction other than left-to-right is reported as Rtl.
 			if (_table.TableDirection == WordApp.WdTableDirection.wdTableDirectionLtr)
 			{
-				return TableDirection.Ltr;
+				return TableDirection.LTR;
 			}
 			else
 			{
-				return TableDirection.Rtl;
+				return TableDirection.RTL;
 			}
 		}
 

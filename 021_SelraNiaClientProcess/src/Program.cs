@@ -105,7 +105,7 @@ namespace SelraNia.Client.Process
             {
                 // A named mutex makes form creation and Init one at a time across processes; the
                 // finally block always releases it, even when Init throws.
-                string mutexNameInvokerForm = SynchronizationHelper.GetMutexName(ABMutex.IPCInvokerForm, false);
+                string mutexNameInvokerForm = SynchronizationHelper.GetMutexName(ABMutex.IPC_InvokerLoad, false);
 
                 bool invokerFormMutexCreated;
                 s_invokerLoadMutex = new System.Threading.Mutex(false, mutexNameInvokerForm, out invokerFormMutexCreated);
@@ -157,7 +157,7 @@ namespace SelraNia.Client.Process
             var currentProcess = System.Diagnostics.Process.GetCurrentProcess();
             var currentProcessId = currentProcess.Id;
             bool IsNewHandle;
-            string eventName = SynchronizationHelper.GetEventName(ABEvent.IPCProcess);
+            string eventName = SynchronizationHelper.GetEventName(ABEvent.IPC_SingleInstance);
 
             // The named auto-reset event acts as a lock between starting instances: whoever
             // creates it goes on, and the others wait their turn and then count processes. The
@@ -175,6 +175,10 @@ namespace SelraNia.Client.Process
                 }
                 else
                 {
+                    // Where named events are local to a process (Mono), another instance shows
+                    // only by the IPC port it holds.
+                    if (IsIpcPortTaken()) return false;
+
                     // Here we know that current process is single instance process.
                     // In order to deceide if IPC process is running
                     // in other E-mail client profile or other Windows account session
@@ -227,6 +231,24 @@ namespace SelraNia.Client.Process
                 return false;
             }
             return true;
+        }
+
+        /// <summary>
+        /// Opens and closes a channel on the IPC process port: that fails while another instance
+        /// serves the port.
+        /// </summary>
+        private static bool IsIpcPortTaken()
+        {
+            try
+            {
+                var channel = new System.Runtime.Remoting.Channels.Ipc.IpcServerChannel("SelraNiaIpcProcessProbe", SelraNia.Client.Common.IPC.IpcConstantsManager.ProcessPortName);
+                channel.StopListening(null);
+                return false;
+            }
+            catch (Exception)
+            {
+                return true;
+            }
         }
 
         private static void WriteFileVersionToFile()

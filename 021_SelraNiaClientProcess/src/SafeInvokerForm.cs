@@ -17,7 +17,6 @@ using SelraNia.Common;
 using SelraNia.Common.Config;
 using SelraNia.Common.Helpers;
 using SelraNia.Common.Logging;
-using SelraNia.Shared.Resources.Base;
 
 using Microsoft.Win32;
 
@@ -76,9 +75,9 @@ namespace SelraNia.Client.Process
             // name up here, so a status without an entry throws and triggers KillIPCProcess.
             m_connectionStatusDetails.Add(ConnectionStatus.Connected, "ConnectionGreen");
             m_connectionStatusDetails.Add(ConnectionStatus.Connecting, "ConnectionYellow");
-            m_connectionStatusDetails.Add(ConnectionStatus.Unavailable, "ConnectionRed");
+            m_connectionStatusDetails.Add(ConnectionStatus.Disconnected, "ConnectionRed");
             // The icon shows Unavailable until ConnectionManager reports a real status.
-            SetIconStatus(ConnectionStatus.Unavailable);
+            SetIconStatus(ConnectionStatus.Disconnected);
 
             FormClosing += SafeInvokerForm_FormClosing;
 
@@ -110,7 +109,7 @@ namespace SelraNia.Client.Process
                     long processId;
                     // long.MaxValue is used as the id of a view that is never shown; it exists
                     // only to warm up the view code.
-                    var form = CDocManager.Instance.CreateWarmupForm(long.MaxValue, SelraNia.Common.Types.DocTypeEnum.Message, Common.View.ViewType.EntityCard, out processId) as View.BaseForm;
+                    var form = CDocManager.Instance.CreateWarmupForm(long.MaxValue, SelraNia.Common.Types.DocTypeEnum.Task, Common.View.ViewType.Outlook, out processId) as View.BaseForm;
                     if (form == null)
                     {
                         Log.ClientLog.Warn("Failed to create invisible view.");
@@ -359,7 +358,7 @@ namespace SelraNia.Client.Process
             // Refreshes only when the ping result disagrees with what is shown, which covers a
             // status event handled before this form updated its display.
             if (server2IsAvailable && _currentlyDisplayedStatus != ConnectionStatus.Connected ||
-                !server2IsAvailable && _currentlyDisplayedStatus != ConnectionStatus.Unavailable)
+                !server2IsAvailable && _currentlyDisplayedStatus != ConnectionStatus.Disconnected)
             {
                 UpdateDisplayedStatus();
             }
@@ -402,7 +401,7 @@ namespace SelraNia.Client.Process
                         balloonMessage = Properties.Resources.SA_CONNECTING_BODY;
                         newTooltip = Properties.Resources.SA_CONNECTING_TOOLTIP;
                         break;
-                    case ConnectionStatus.Unavailable:
+                    case ConnectionStatus.Disconnected:
                         balloonTitle = Properties.Resources.SA_DISCONNECTED_TITLE;
                         balloonMessage = Properties.Resources.SA_DISCONNECTED_BODY + "\n" + status.Error;
                         newTooltip = Properties.Resources.SA_DISCONNECTED_TOOLTIP + "\n" + status.Error;

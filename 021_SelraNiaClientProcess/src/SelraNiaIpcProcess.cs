@@ -664,7 +664,7 @@ namespace SelraNia.Client.Process
         return;
       }
 
-      if (e.Operation == CacheOperation.Remove)
+      if (e.Operation == CacheOperation.Deleted)
       {
         m_updatesNotifier.NotifyItemsUpdated(new ChunkUpdate(e.UserID, e.EntityIDs));
         m_updatesNotifier.NotifyItemsUpdated(new ChunkUpdate(e.UserID, e.EntityIDs));

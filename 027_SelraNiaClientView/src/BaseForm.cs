@@ -12,7 +12,6 @@ using System.Windows.Forms;
 using SelraNia.Client.Common;
 using SelraNia.Client.Common.Commands;
 using SelraNia.Client.Common.Interfaces;
-using SelraNia.Client.Common.Logging;
 using SelraNia.Client.Common.Spelling;
 using SelraNia.Client.Common.Utils;
 using SelraNia.Client.Common.View;
@@ -20,10 +19,8 @@ using SelraNia.Client.Logic;
 using SelraNia.Client.Logic.ExceptionManagement;
 using SelraNia.Client.Logic.Utils;
 using SelraNia.Client.Process.Proxy;
-using SelraNia.Client.UI.FlightDeck;
 using SelraNia.Client.UI.Help;
 using SelraNia.Client.UI.Utils;
-using SelraNia.Client.View.Attachments;
 using SelraNia.Client.View.Dialogs;
 using SelraNia.Client.View.Helpers;
 using SelraNia.Client.View.Spelling;
@@ -33,14 +30,12 @@ using SelraNia.Common.ClientDataSets;
 using SelraNia.Common.ExitPoints;
 using SelraNia.Common.Helpers;
 using SelraNia.Common.Logging;
-using SelraNia.Common.Logic;
 using SelraNia.Common.Types;
 using SelraNia.Common.Utilities;
 using SelraNia.Shared.Resources;
 
 using Janus.Windows.Ribbon;
 
-using SelraNia.Client.UI.Presentation;
 
 namespace SelraNia.Client.View
 {
@@ -316,11 +311,11 @@ namespace SelraNia.Client.View
 						if (ctl is IViewable)
 							((IViewable)ctl).AttachmentsView();
 						break;
-					case EntityLogicalMode.Processes:
+					case EntityLogicalMode.ProcessExplorer:
 						if (ctl is IViewable)
 							((IViewable)ctl).ProcessExplorerView();
 						break;
-					case EntityLogicalMode.ProcessesGraphicView:
+					case EntityLogicalMode.GraphicProcessExplorer:
 						if (ctl is IViewable)
 							((IViewable)ctl).GraphicProcessExplorerView();
 						break;
@@ -610,7 +605,7 @@ namespace SelraNia.Client.View
 								// A float field passes its value as a range with lookup -1. Other
 								// fields pass their IntValue as the lookup. When there is no row
 								// or the value cannot be read, -1 is used.
-								if (field.DataType == (int)SelraNia.Common.Types.CustomFieldsDataType.Float)
+								if (field.DataType == (int)SelraNia.Common.Types.FieldDataTypeEnum.FLOAT)
 								{
 									aftetParsing = -1;
 									if (rows != null && rows.Length > 0)
@@ -625,7 +620,7 @@ namespace SelraNia.Client.View
 								test = -1;
 							}
 
-							if (field.DataType == (int)SelraNia.Common.Types.CustomFieldsDataType.Float && range.HasValue)
+							if (field.DataType == (int)SelraNia.Common.Types.FieldDataTypeEnum.FLOAT && range.HasValue)
 								UpdateInfluencingValues(userID, data, this.m_template, field.FieldID, test, this.Controls, range);
 							else if (test == -1)
 							{
@@ -850,7 +845,7 @@ namespace SelraNia.Client.View
 					// that becomes Modified after EndEdit also matches the next test.
 					if (r.RowState == DataRowState.Unchanged)
 					{
-						if (r.FieldsHasChangedInRow())
+						if (DataSetExtentions.FieldsHasChangedInRow(r))
 							r.EndEdit();
 						else
 							r.CancelEdit();
@@ -899,7 +894,7 @@ namespace SelraNia.Client.View
 					foreach (var field in data.CustomFields)
 					{
 						// We are only looking for lookups - since those are the ones used for locking.
-						if (field.FieldDataType == (int)CustomFieldsDataType.Lookup && !field.IsIntValueNull())
+						if (field.FieldDataType == (int)FieldDataTypeEnum.LOOKUP && !field.IsIntValueNull())
 						{
 							Log.ClientLog.Debug("Checking locked item: Getting lookup " + field.IntValue + " for template " + template.Template[0].TemplateID);
 
@@ -921,7 +916,7 @@ namespace SelraNia.Client.View
 								}
 							}
 						}
-						else if (field.FieldDataType == (int)CustomFieldsDataType.MultiLookup && !field.IsStringValueNull() && field.StringValue.Length > 0)
+						else if (field.FieldDataType == (int)FieldDataTypeEnum.MULTILOOKUP && !field.IsStringValueNull() && field.StringValue.Length > 0)
 						{
 							Log.ClientLog.Debug("Checking locked item: Getting multi lookups " + field.StringValue + " for template " + template.Template[0].TemplateID);
 
@@ -1031,7 +1026,7 @@ namespace SelraNia.Client.View
 			{
 				try
 				{
-					if (s.CheckSpelling() == SpellingResult.Canceled)
+					if (s.CheckSpelling() == SpellingResult.Ignored)
 					{
 						spellResultWindowInvoked = true;
 					}
@@ -1040,7 +1035,7 @@ namespace SelraNia.Client.View
 				{
 					SpellingChecker.HandleSpellCheckError(spException);
 					// Any failure stops the remaining checks; the completion message is shown only
-					// if some check returned Canceled before the failure.
+					// if some check returned Ignored before the failure.
 					break;
 				}
 				catch (Exception ex)
@@ -1485,7 +1480,7 @@ namespace SelraNia.Client.View
 			var args = new ExitPointCommandArgs(this.Handle, module);
 			onExitPointCommand(this, args);
 
-			if (args.Result.Status == ExitPointStatus.Exited)
+			if (args.Result.Status == ExitPointStatus.Modified)
 				CallAfterExitPoint();
 
 		}

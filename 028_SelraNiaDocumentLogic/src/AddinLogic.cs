@@ -28,15 +28,13 @@ using System.IO;
 using System.Globalization;
 using System.Threading;
 using SelraNia.Document.Logic.DebugInfo;
+using AboutDialog = SelraNia.Document.Logic.DebugInfo.AboutDialog;
 using System.Windows.Forms;
 using SelraNia.Shared.Resources;
+using Messages = SelraNia.Shared.Resources.Messages;
 using System.Drawing;
-using SelraNia.Client.API.Resources;
-using SelraNia.Client.API.ChunkTransferManager.Product;
 using SelraNia.Client.Logic.Helpers;
 using SelraNia.Client.Logic.ExceptionManagement;
-using SelraNia.Client.API.Utils;
-using SelraNia.Client.API.LiteEntities;
 using System.Reflection;
 using SelraNia.Client.Logic.Utils;
 using System.Collections;
@@ -289,7 +287,7 @@ namespace SelraNia.Document.Logic
             LoggingTimer logTimer = new LoggingTimer(); 
                         
             //Change document addin load status
-            _loadStatus = AddInLoadStatus.LoadInProgress;
+            _loadStatus = AddInLoadStatus.NotLoaded;
                         
             //Change current thread culture
             _systemCulture = Thread.CurrentThread.CurrentUICulture;
@@ -399,7 +397,7 @@ namespace SelraNia.Document.Logic
                     Load_RunUIWarmup();
                    
                     //Add in loaded
-                    _loadStatus = AddInLoadStatus.LoadSuccess;
+                    _loadStatus = AddInLoadStatus.Loaded;
                 }
             }
             catch (Exception ex)
@@ -443,7 +441,7 @@ namespace SelraNia.Document.Logic
             // because it only overwrites LoadInProgress.
             if (ClientProxy.Instance.DelegateAgentAPI.GetSettingsByUser(ApplicationUserId).CanCreateActionDoc == false)
             {
-                _loadStatus = AddInLoadStatus.DoesNotHaveRolePermission; 
+                _loadStatus = AddInLoadStatus.NoPermission; 
                 // The false flag marks the abort as one whose error is not published.
                 throw new AddinLoadAbortException(false, "User " + ApplicationUserId + " has no role permission to use the add in.");   
             }
@@ -485,7 +483,7 @@ namespace SelraNia.Document.Logic
                 Log.ClientLog.Debug("Checking connectivity to server");
                 // An access-denied result is treated as "account not ready yet", and the call then
                 // blocks until the account id is known.
-                ClientProxy.Instance.CheckConnectivityStatus(Client.Common.IPC.IpcClientCommunicationTypeEnum.SyncCommunication);
+                ClientProxy.Instance.CheckConnectivityStatus(Client.Common.IPC.IpcClientCommunicationTypeEnum.TwoWayCommunication);
             }
             catch (Client.Common.IPC.Exceptions.IpcAccessDeniedException)
             {
@@ -907,9 +905,9 @@ namespace SelraNia.Document.Logic
         private void HandleLoadError(Exception ex)
         {
             // Set loading status
-            if (_loadStatus == AddInLoadStatus.LoadInProgress)
+            if (_loadStatus == AddInLoadStatus.NotLoaded)
             {
-                _loadStatus = AddInLoadStatus.LoadFail;
+                _loadStatus = AddInLoadStatus.Error;
             }
 
             //Log error
@@ -1147,11 +1145,11 @@ namespace SelraNia.Document.Logic
                                 if (string.IsNullOrEmpty(propertyResult))
                                     break; 
 
-                                // A link that is present switches the document to Normal
+                                // A link that is present switches the document to Link
                                 // publishing, and the common data is saved back into the document
                                 // variables.
                                 ActiveDocument.DocData.Link = propertyResult;
-                                ActiveDocument.PublishType = DocumentPublishType.Normal;
+                                ActiveDocument.PublishType = DocumentPublishType.Link;
                                 docLogic.DocExtender.DocVariableFacade.SerializeCommonData();
                                 break;
                             case "RecipientsWithID": 
@@ -1182,7 +1180,7 @@ namespace SelraNia.Document.Logic
 
                                     var ds = ActiveDocument.DocData.GetMainItem().Datasource;
                                     ResolvedUsers resolvedUsers = new ResolvedUsers();
-                                    CDocUtils.AddUsersToDataset(ds, tempPropertyResulsts, new char[] { ',' }, DocRightsEnum.Read, resolvedUsers, true);
+                                    CDocUtils.AddUsersToDataset(ds, tempPropertyResulsts, new char[] { ',' }, DocRightsEnum.VIEWER, resolvedUsers, true);
                                 }
                                 break;
 

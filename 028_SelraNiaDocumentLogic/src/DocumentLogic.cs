@@ -17,6 +17,8 @@ using SelraNia.Client.Common.Utils;
 
 using SelraNia.Client.Logic;
 using SelraNia.Client.Logic.Document;
+using CloneHelper = SelraNia.Client.Logic.Document.CloneHelper;
+using ClonedData = SelraNia.Client.Logic.Document.ClonedData;
 using SelraNia.Client.Logic.ExceptionManagement;
 using SelraNia.Client.Logic.Helpers;
 using SelraNia.Client.Logic.Managers;
@@ -343,7 +345,7 @@ namespace SelraNia.Document.Logic
                     CDocDataSet publishedVersion = ClientProxy.Instance.CacheAPI.GetObject<CDocDataSet>(UserID, mainDocItem.ItemID);
                     if (publishedVersion != null && publishedVersion.Docs.Count > 0)
                     {
-                        return publishedVersion.PrimaryDoc.Status == (int)DocItemStatus.Draft;
+                        return publishedVersion.PrimaryDoc.Status == (int)StatusEnum.Draft;
                     }
                 }
                 return false;
@@ -678,9 +680,9 @@ namespace SelraNia.Document.Logic
 
                     // The refresh runs only while the server is online. Offline, the document
                     // opens with the cached metadata as is.
-                    if (ClientProxy.Instance.ServerAvailabilityStatusAndError.Status == ConnectionStatus.Online)
+                    if (ClientProxy.Instance.ServerAvailabilityStatusAndError.Status == ConnectionStatus.Connected)
                     {
-                        var type = RefreshDraftOnOpen ? RefreshType.Draft : RefreshType.MetaDataOnly;
+                        var type = RefreshDraftOnOpen ? RefreshType.OnLoad : RefreshType.MetaDataOnly;
                         RefreshHelper dt = new RefreshHelper(this, type);
                         dt.Start();
                     }
@@ -831,7 +833,7 @@ namespace SelraNia.Document.Logic
                 return;
             }
 
-            if (ClientProxy.Instance.ServerAvailabilityStatusAndError.Status != ConnectionStatus.Online)
+            if (ClientProxy.Instance.ServerAvailabilityStatusAndError.Status != ConnectionStatus.Connected)
             {
                 return;
             }
@@ -1156,7 +1158,7 @@ namespace SelraNia.Document.Logic
         {
             try
             {
-                if (ClientProxy.Instance.ServerAvailabilityStatusAndError.Status != ConnectionStatus.Online)
+                if (ClientProxy.Instance.ServerAvailabilityStatusAndError.Status != ConnectionStatus.Connected)
                 {
                     LocalizedMessageBox.Show(WindowHelper.GetCurrentMainWindow(), Properties.Resources.StatusReportOffline, Properties.Resources.StatusReport);
                     return;
@@ -1330,7 +1332,7 @@ namespace SelraNia.Document.Logic
                                     // Without content, tasks are kept when all sub-items are
                                     // requested, or when the original task is still open. The rest
                                     // are detached from the main item.
-                                    if (result.SubItems == SubItemsEnum.Include || CDocManager.TaskIsOpen(oldItem.Datasource))
+                                    if (result.SubItems == SubItemsEnum.All || CDocManager.TaskIsOpen(oldItem.Datasource))
                                     {
                                         taskDocsToAdd.Add(newItem.Datasource);
                                     }
@@ -1368,7 +1370,7 @@ namespace SelraNia.Document.Logic
                                 if (newItem.Datasource.PrimaryDoc.DocType == (int)DocTypeEnum.Task)
                                 {
                                     if ((result.SubItems == SubItemsEnum.Open && !CDocManager.TaskIsOpen(oldItem.Datasource))
-                                        || result.SubItems == SubItemsEnum.Exclude)
+                                        || result.SubItems == SubItemsEnum.None)
                                     {
                                         RemoveSubItem(newDocument, newItem, newDocMainItem);
                                         // remove the area contents
@@ -1546,7 +1548,7 @@ namespace SelraNia.Document.Logic
                     // then left as they are.
                     bool headerReloadState = (reloadState & ReloadState.Header) == ReloadState.Header;
                     bool allReloadState = (reloadState & ReloadState.All) == ReloadState.All;
-                    if (item.ItemType == DocTypeEnum.Header && headerReloadState && !allReloadState)
+                    if (item.ItemType == DocTypeEnum.Meeting && headerReloadState && !allReloadState)
                     {
                         Log.ClientLog.Debug("Reloading item's stopped after header item reload");
                         return;
@@ -1578,7 +1580,7 @@ namespace SelraNia.Document.Logic
                 }
 
                 EditAreaLogic ea;
-                if (item.ItemType == DocTypeEnum.Header)
+                if (item.ItemType == DocTypeEnum.Meeting)
                 {
                     // The header uses its own logic class, which finds the header area itself.
                     ea = new HeaderEditAreaLogic(this);
@@ -1678,7 +1680,7 @@ namespace SelraNia.Document.Logic
                     string email = ((IClientAPI)ABClientAPI.IpcProxy).DelegateAgentAPI.GetUserEmail(userID);
 
                     CDocDataSet.UsersRow newUser = cdoc.Users.AddUsersRow(
-                        userID, 0, userName, (int)PrincipalType.User, string.Empty, string.Empty, email);
+                        userID, 0, userName, (int)PrincipalTypeEnum.USER, string.Empty, string.Empty, email);
                 }
 
                 CDocHelper.SetFromUser(cdoc, userID);
@@ -1687,7 +1689,7 @@ namespace SelraNia.Document.Logic
                 // The header is re-rendered only for a draft whose header format actually shows
                 // the from-user field.
                 if (HeaderEditArea.EditArea != null && !HeaderEditArea.EditArea.IsDeleted() &&
-                  cdoc.PrimaryDoc.Status == (int)DocItemStatus.Draft && this.checkIfFromUserExistInHeader())
+                  cdoc.PrimaryDoc.Status == (int)StatusEnum.Draft && this.checkIfFromUserExistInHeader())
                 {
                     HeaderEditArea.Render(false, false, false, -1, false);
                 }
@@ -1711,7 +1713,7 @@ namespace SelraNia.Document.Logic
 
             builder.InitBuilder(DocData.GetMainItem().ItemGuid, template, DocExtender.IsTextDirectionRTL, HeaderEditArea.IsHeaderItem, EditingPreferencesHelper.ShowCustomFields);
 
-            return builder.ContainPlaceHolder(TemplateFieldType.FromUser);
+            return builder.ContainPlaceHolder(TemplateFieldType.From);
         }
 
 
@@ -1774,7 +1776,7 @@ namespace SelraNia.Document.Logic
             foreach (DocumentItem item in DocData.DocumentItems)
             {
                 if (item.Status != DocumentItemStatus.Deleted &&
-                    item.ItemType != DocTypeEnum.Header)
+                    item.ItemType != DocTypeEnum.Meeting)
                 {
                     retVal++;
                 }
@@ -2041,7 +2043,7 @@ namespace SelraNia.Document.Logic
 
                     GetNewItemPosition(out start, out end, out isInActionTable);
                     eaLogic.IsActionTableItem = isInActionTable;
-                    _docExtender.InsertSpecialArea(eaLogic.DocItem.ItemGuid, start, end, AreaType.Editable);
+                    _docExtender.InsertSpecialArea(eaLogic.DocItem.ItemGuid, start, end, AreaType.NewItemPlaceholder);
                 }
 
                 // The item is added and written to the variables before the area exits and the
@@ -2055,7 +2057,7 @@ namespace SelraNia.Document.Logic
 
                 if (openWindow)
                 {
-                    eaLogic.OpenEditWindow(ItemEditingStatus.New, typeSpecificFormat);
+                    eaLogic.OpenEditWindow(ItemEditingStatus.NewItem, typeSpecificFormat);
                 }
 
                 return true;
@@ -2275,7 +2277,7 @@ namespace SelraNia.Document.Logic
                 if (!isSuccessful)
                 {
                     DocumentItem item = new DocumentItem(
-                        ABClientAPI.DocFactory.CreateDraft(userID , DocTypeEnum.Header, typeID));
+                        ABClientAPI.DocFactory.CreateDraft(userID , DocTypeEnum.Meeting, typeID));
 
                     item.FormatPath = EditAreaTemplateHelper.DefaultHeaderEditAreaTemplate.Path;
 
@@ -2480,9 +2482,9 @@ namespace SelraNia.Document.Logic
                 bool wasTypeChanged;
                 // Headers are duplicated without type conversion. Other items may be converted to
                 // a type the user can use.
-                bool allowConvert = sourceDataSet.PrimaryDoc.DocType != (int)DocTypeEnum.Header;
+                bool allowConvert = sourceDataSet.PrimaryDoc.DocType != (int)DocTypeEnum.Meeting;
                 
-                CDocDataSet newSubItemCDoc = CDuplicateHelper.Instance.Duplicate(UserID, sourceDataSet, true, false, false, false, out wasTypeChanged, true, allowConvert);
+                CDocDataSet newSubItemCDoc = DocDuplicationHelper.Instance.Duplicate(UserID, sourceDataSet, true, false, false, false, out wasTypeChanged, true, allowConvert);
 
                 if (wasTypeChanged)
                 {
@@ -2532,13 +2534,13 @@ namespace SelraNia.Document.Logic
 
                     // reject all changes done in this exit point.
                     // those changes may be invalid.
-                    if (result != null && result.Status == ExitPointStatus.RejectAllAndContinue)
+                    if (result != null && result.Status == ExitPointStatus.Canceled)
                         newSubItemCDoc.RejectChanges();
 
-                    if (result != null && result.Status == ExitPointStatus.AcceptAllAndContinue)
+                    if (result != null && result.Status == ExitPointStatus.Accepted)
                         newSubItemCDoc.AcceptChanges();
 
-                    if (result != null && result.Status == ExitPointStatus.OK)
+                    if (result != null && result.Status == ExitPointStatus.Modified)
                         newSubItemCDoc.AcceptChanges();
 
                     if (result == null)
@@ -2562,14 +2564,14 @@ namespace SelraNia.Document.Logic
                 {
                     GetNewItemPosition(out newStart, out newEnd);
                 }
-                _docExtender.InsertSpecialArea(newSubItemLogic.DocItem.ItemGuid, newStart, newEnd, AreaType.Editable);
+                _docExtender.InsertSpecialArea(newSubItemLogic.DocItem.ItemGuid, newStart, newEnd, AreaType.NewItemPlaceholder);
 
                 // add the new item to the document's itemslist
                 _docExtender.DocVariableFacade.DocData.DocumentItems.Add(newSubItemLogic.DocItem);
                 _docExtender.DocVariableFacade.SerializeChangedItems();
 
                 // open new item's documentpropertiesdialog
-                newSubItemLogic.OpenEditWindow(ItemEditingStatus.Duplicated, false);
+                newSubItemLogic.OpenEditWindow(ItemEditingStatus.DuplicatedItem, false);
             }
             catch (Exception ex)
             {
@@ -2617,7 +2619,7 @@ namespace SelraNia.Document.Logic
                 if (doc.PrimaryDoc.Reference == HeaderEditArea.DocItem.ItemGuid)
                 {
                     HeaderEditArea.Datasource = doc;
-                    HeaderEditArea.DocItem.Status = DocumentItemStatus.Ok;
+                    HeaderEditArea.DocItem.Status = DocumentItemStatus.Unchanged;
                 }
                 else
                 {
@@ -2628,7 +2630,7 @@ namespace SelraNia.Document.Logic
 
                         EditAreaLogic ea = new EditAreaLogic(this, eaForDoc);
                         ea.Datasource = doc;
-                        ea.DocItem.Status=DocumentItemStatus.Ok;
+                        ea.DocItem.Status=DocumentItemStatus.Unchanged;
 
                         // #15594, update rendering required property depending on docItem
                         foreach (DocumentItem potentialDocItem in DocData.DocumentItems)
@@ -2674,14 +2676,14 @@ namespace SelraNia.Document.Logic
                 // changes, and one such task is enough to block carry forward.
                 if (item.ItemType == DocTypeEnum.Task)
                 {
-                    if (item.Status == DocumentItemStatus.Ok)
+                    if (item.Status == DocumentItemStatus.Unchanged)
                     {
                         publishedItemCounter++;
                     }
                     // if there are docs (not header, not task) they should have been published and their status should be ok upon reaching this code
                     else if (item.ItemType == DocTypeEnum.Task &&
                             item.Status != DocumentItemStatus.Deleted &&
-                            item.Status != DocumentItemStatus.Ok)
+                            item.Status != DocumentItemStatus.Unchanged)
                     {
                         return false;
                     }
@@ -2772,7 +2774,7 @@ namespace SelraNia.Document.Logic
             try
             {
                 // FBI 44290 - missing guids in the list of bookmarks - recalculate it
-                List<string> allGuids = GetOrderedGuidsList(BookmarkType.DocumentReferencing);
+                List<string> allGuids = GetOrderedGuidsList(BookmarkType.Item);
                 // get the index of the item in the bookmarks by the current item's guid and searched according the steps parameter
                 int guidIndex = allGuids.IndexOf(currItem.Datasource.PrimaryDoc.Reference) + steps;
 
@@ -2790,13 +2792,13 @@ namespace SelraNia.Document.Logic
                 // if the item is a header it is opened
                 if (newCurrEA.DocGuid == HeaderEditArea.DocItem.ItemGuid)
                 {
-                    HeaderEditArea.OpenEditWindow(ItemEditingStatus.Edit, false);
+                    HeaderEditArea.OpenEditWindow(ItemEditingStatus.ExistingItem, false);
                 }
                 else
                 {
                     // in any other case a new item is added and its editing window is opened
                     EditAreaLogic nextEa = new EditAreaLogic(this, newCurrEA);
-                    nextEa.OpenEditWindow(ItemEditingStatus.Edit, false);
+                    nextEa.OpenEditWindow(ItemEditingStatus.ExistingItem, false);
                 }
                 return true;
             }
@@ -3155,7 +3157,7 @@ namespace SelraNia.Document.Logic
             bool guidExists = false;
             foreach (DocumentItem currentDocItem in DocExtender.DocVariableFacade.DocData.DocumentItems)
             {
-                if (currentDocItem.ItemType != DocTypeEnum.Header)
+                if (currentDocItem.ItemType != DocTypeEnum.Meeting)
                 {
                     foreach (IEditArea ea in allEditAreas)
                     {
@@ -3193,7 +3195,7 @@ namespace SelraNia.Document.Logic
         {
             foreach (DocumentItem currentDocItem in DocExtender.DocVariableFacade.DocData.DocumentItems)
             {
-                if (currentDocItem.ItemType != DocTypeEnum.Header)
+                if (currentDocItem.ItemType != DocTypeEnum.Meeting)
                 {
                     foreach (IEditArea ea in iEditAreas)
                     {
@@ -3223,7 +3225,7 @@ namespace SelraNia.Document.Logic
         {
             foreach (DocumentItem currentDocItem in DocExtender.DocVariableFacade.DocData.DocumentItems)
             {
-                if (currentDocItem.ItemType != DocTypeEnum.Header)
+                if (currentDocItem.ItemType != DocTypeEnum.Meeting)
                 {
                     foreach (IEditArea ea in iEditAreas)
                     {
@@ -3297,7 +3299,7 @@ namespace SelraNia.Document.Logic
         {
             foreach (DocumentItem currentDocItem in DocExtender.DocVariableFacade.DocData.DocumentItems)
             {
-                if (currentDocItem.ItemType != DocTypeEnum.Header && currentDocItem.Status == DocumentItemStatus.Deleted)
+                if (currentDocItem.ItemType != DocTypeEnum.Meeting && currentDocItem.Status == DocumentItemStatus.Deleted)
                 {
                     for (int i = 0; i < HeaderEditArea.Datasource.Docs.Count; i++)
                     {
@@ -3420,7 +3422,7 @@ namespace SelraNia.Document.Logic
                             (Globals.AddinLogic.ActiveDocument.DocData.GetMainItem().Datasource.PrimaryDoc.
                                  IsDraftStatus
                                  ? Publish(DocSendActionEnum.Save)
-                                 : Publish(DocSendActionEnum.Send));
+                                 : Publish(DocSendActionEnum.Publish));
 
                         // The document counts as saved only if publishing succeeded.
                         _docExtender.IsSaved = publishResult.PublishedSuccessfully;
@@ -3543,7 +3545,7 @@ namespace SelraNia.Document.Logic
                                     (Globals.AddinLogic.ActiveDocument.DocData.GetMainItem().Datasource.PrimaryDoc.
                                          IsDraftStatus
                                          ? Publish(DocSendActionEnum.Save)
-                                         : Publish(DocSendActionEnum.Send));
+                                         : Publish(DocSendActionEnum.Publish));
 
                                 // The close continues only if publishing succeeded. Otherwise the
                                 // document stays open and unsaved.
@@ -3724,7 +3726,7 @@ namespace SelraNia.Document.Logic
             ConvertToSelraNiaDocument();
             try
             {
-                HeaderEditArea.OpenEditWindow(ItemEditingStatus.Edit, false);
+                HeaderEditArea.OpenEditWindow(ItemEditingStatus.ExistingItem, false);
             }
             catch (Exception ex)
             {
@@ -3845,7 +3847,7 @@ namespace SelraNia.Document.Logic
             List<CDocDataSet> ret = new List<CDocDataSet>();
             foreach (DocumentItem item in DocData.DocumentItems)
             {
-                if (item.Datasource.PrimaryDoc.DocType != (int)DocTypeEnum.Header)
+                if (item.Datasource.PrimaryDoc.DocType != (int)DocTypeEnum.Meeting)
                 {
                     ret.Add(item.Datasource);
                 }
@@ -4003,7 +4005,7 @@ namespace SelraNia.Document.Logic
                 // counts, and other items only if their area is in the text.
                 if (doci.Status != DocumentItemStatus.Deleted &&
                     (excludedItemGuids == null || Array.IndexOf(excludedItemGuids, doci.ItemGuid) < 0) &&
-                    (doci.ItemType == DocTypeEnum.Header || allEditAreasGuids.Contains(doci.ItemGuid)))
+                    (doci.ItemType == DocTypeEnum.Meeting || allEditAreasGuids.Contains(doci.ItemGuid)))
                 {
                     size += doci.GetAttachmentSize();
                 }
@@ -4208,7 +4210,7 @@ namespace SelraNia.Document.Logic
             // Ignored while a publish save is running, so the same publish cannot start twice.
             if (DocumentIsActive && !SaveInProcess)
             {
-                Publish(DocSendActionEnum.Send);
+                Publish(DocSendActionEnum.Publish);
             }
         }
 
@@ -4255,7 +4257,7 @@ namespace SelraNia.Document.Logic
                     attachmentToAdd.Notes = string.Empty;
                     attachmentToAdd.AttachedBy = UserID;
                     attachmentToAdd.AttachedByDelegate = UserID;
-                    attachmentToAdd.AttachType = (int)AttachmentType.document;
+                    attachmentToAdd.AttachType = (int)AttachmentTypeEnum.Document;
                     attachmentToAdd.Name = savePDFFileAsThisName;
                     attachmentToAdd.AttachedOn = DateTime.Now;
                     attachmentToAdd.BinaryData = docToAddAsAnAttachmentInBytes;
@@ -4291,7 +4293,7 @@ namespace SelraNia.Document.Logic
             if (DocumentIsActive)
             {
                 // Linear-flow documents cannot be carried forward.
-                if (DocData.GetMainItem().Datasource.FlowType == FlowType.Linear)
+                if (DocData.GetMainItem().Datasource.FlowType == FlowType.LinearProgress)
                 {
                     LocalizedMessageBox.Show(WindowHelper.GetCurrentMainWindow(), Properties.Resources.CannotCarryForwardLinearProgressDocument, "", MessageBoxExButtons.OK);
                     return;
@@ -4363,7 +4365,7 @@ namespace SelraNia.Document.Logic
                 eaLogic = new EditAreaLogic(this, e.EditArea);
             }
 
-            eaLogic.OpenEditWindow(ItemEditingStatus.Edit, false);
+            eaLogic.OpenEditWindow(ItemEditingStatus.ExistingItem, false);
         }
 
         // FBI 48972 - wait with closing the progress dialog until the document completes rendering

@@ -16,10 +16,8 @@ using SelraNia.Document.Logic.Properties;
 using SelraNia.Common.Types;
 using SelraNia.Common.Logging;
 using SelraNia.Client.API;
-using SelraNia.Common.Enums;
 using SelraNia.Client.Common.View;
 using SelraNia.Client.Common.Interfaces.Managers;
-using SelraNia.Client.Common.Interfaces.Business;
 using SelraNia.Client.Common.Cache;
 
 namespace SelraNia.Document.Logic
@@ -140,7 +138,7 @@ namespace SelraNia.Document.Logic
 
       // Action table builder areas have no matching document item in the metadata, so they skip
       // the guid lookup, which would otherwise throw.
-      if (editArea.BookmarkType != BookmarkType.ActionTableBuilder)
+      if (editArea.BookmarkType != BookmarkType.NonSelraNia)
       {
         SetDocItemByGuid(editArea.DocGuid);
       }
@@ -224,10 +222,10 @@ namespace SelraNia.Document.Logic
       // The status is forced to New only for footer areas, because the header check is already
       // implied by the footer comparison.
       if (_editArea != null &&
-          (_editArea.BookmarkType != BookmarkType.HeaderEditArea &&
-           _editArea.BookmarkType == BookmarkType.FooterEditArea)) // patch for header and footers 
+          (_editArea.BookmarkType != BookmarkType.Item &&
+           _editArea.BookmarkType == BookmarkType.NonSelraNia)) // patch for header and footers 
       {
-        status = ItemEditingStatus.New;
+        status = ItemEditingStatus.NewItem;
       }
 
       ItemEditWindow iw = FindEditWindow();
@@ -279,64 +277,64 @@ namespace SelraNia.Document.Logic
 
       switch (iw.View.FormResult)
       {
-        case EntityFormDialogResult.Save:
+        case EntityFormDialogResult.SaveAndClose:
           EditWindowAction_Save(iw);
           break;
 
-        case EntityFormDialogResult.No:
+        case EntityFormDialogResult.None:
           EditWindowAction_DiscardChanges(iw);
           break;
 
-        case EntityFormDialogResult.Cancel:
+        case EntityFormDialogResult.Delete:
           // Cancel on an existing item removes it from the document, while cancelling a new or
           // duplicated item only throws away its draft.
-          if (iw.ItemEditingStatus == ItemEditingStatus.Edit)
+          if (iw.ItemEditingStatus == ItemEditingStatus.ExistingItem)
             Delete();
           else
             EditWindowAction_DiscardNewItem(iw);
           break;
 
-        case EntityFormDialogResult.SaveAdAndSaveAndDuplicate:
+        case EntityFormDialogResult.SaveAndDuplicate:
           EditWindowAction_Save(iw);
           EditWindowAction_DuplicateAndOpen(iw);
           break;
 
-        case EntityFormDialogResult.DiscardAdAndDuplicate:
+        case EntityFormDialogResult.Duplicate:
           EditWindowAction_DiscardChanges(iw);
           EditWindowAction_DuplicateAndOpen(iw);
           break;
 
-        case EntityFormDialogResult.SaveAndNext:
+        case EntityFormDialogResult.SaveAndNextItem:
           EditWindowAction_Save(iw);
           _docLogic.GoToNextEditArea(this, true);
           break;
 
-        case EntityFormDialogResult.SaveAndPrevious:
+        case EntityFormDialogResult.SaveAndPreviousItem:
           EditWindowAction_Save(iw);
           _docLogic.GoToPreviousEditArea(this, true);
           break;
 
         // Navigation happens before the discard, so the next area is located while this item's
         // area is still in its current state.
-        case EntityFormDialogResult.DiscardAndNext:
+        case EntityFormDialogResult.NextItem:
           _docLogic.GoToNextEditArea(this, true);
           EditWindowAction_DiscardChanges(iw);
           break;
 
-        case EntityFormDialogResult.DiscardAndPrev:
+        case EntityFormDialogResult.PreviousItem:
           _docLogic.GoToPreviousEditArea(this, true);
           EditWindowAction_DiscardChanges(iw);
           break;
 
-        case EntityFormDialogResult.SaveAndPublish:
+        case EntityFormDialogResult.SendNow:
           EditWindowAction_Save(iw);
           // When publishing fails validation, the area reference is fetched again because
           // rendering during save may have replaced it, and then the window reopens in Edit mode.
-          PublishResult pr = PublishHelper.Publish(_docLogic, DocumentPublishType.PublishGoVersion, this.DocItem);
+          PublishResult pr = PublishHelper.Publish(_docLogic, DocumentPublishType.SingleActionItem, this.DocItem);
           if (!pr.PublishedSuccessfully && pr.HasValidationErrors)
           {
             _editArea = _docLogic.DocExtender.GetEditAreaByGuid(_docItem.ItemGuid);
-            OpenEditWindow(ItemEditingStatus.Edit, false);
+            OpenEditWindow(ItemEditingStatus.ExistingItem, false);
           }
           break;
       }
@@ -387,20 +385,20 @@ namespace SelraNia.Document.Logic
 
       switch (iw.ItemEditingStatus)
       {
-        case ItemEditingStatus.Edit:
+        case ItemEditingStatus.ExistingItem:
           // Changed items are serialized before rendering, so the document variables hold the
           // edited values.
           _docLogic.DocExtender.DocVariableFacade.SerializeChangedItems();
-          DocItem.Status = DocumentItemStatus.Updated;
+          DocItem.Status = DocumentItemStatus.Dirty;
           Render(false, false, true, -1, true);
           break;
-        case ItemEditingStatus.New:
-        case ItemEditingStatus.Duplicate:
+        case ItemEditingStatus.NewItem:
+        case ItemEditingStatus.DuplicatedItem:
           InsertNewItemToDocument(true, -1, true);
           Globals.ToolbarLogic.RefreshLoadedDocumentToolbar();
           // Only a new item whose format the user picked becomes the remembered recent format;
           // duplicates and type-specific formats leave it as it is.
-          if (!iw.TypeSpecificFormat && iw.ItemEditingStatus == ItemEditingStatus.New)
+          if (!iw.TypeSpecificFormat && iw.ItemEditingStatus == ItemEditingStatus.NewItem)
           {
             // if items format has changed because a user interaction we save this new format in the docLogic
             // it will be saved to the user profile when closing meeting module
@@ -412,7 +410,7 @@ namespace SelraNia.Document.Logic
 
     private void EditWindowAction_DiscardChanges(ItemEditWindow iw)
     {
-      if (iw.ItemEditingStatus == ItemEditingStatus.Edit)
+      if (iw.ItemEditingStatus == ItemEditingStatus.ExistingItem)
       {
         // The clone taken when the window opened replaces the edited item in the metadata, which
         // rolls back the in-memory changes.
@@ -645,7 +643,7 @@ namespace SelraNia.Document.Logic
     /// <param name="typeId"></param>
     protected virtual void CreateDocItem(long userId, long typeId)
     {
-      CreateDocItem(userId, DocTypeEnum.Attachment, typeId);
+      CreateDocItem(userId, DocTypeEnum.Task, typeId);
     }
 
     /// <summary>
@@ -657,7 +655,7 @@ namespace SelraNia.Document.Logic
     /// <param name="formatPath">The primary doc format path</param>
     protected virtual void CreateDocItem(long userId, long typeId, string formatPath)
     {
-      CreateDocItem(userId, DocTypeEnum.Attachment, typeId, formatPath);
+      CreateDocItem(userId, DocTypeEnum.Task, typeId, formatPath);
     }
 
     /// <summary>
@@ -713,7 +711,7 @@ namespace SelraNia.Document.Logic
       {
         // With no format given, attachments get the default item template and every other doc type
         // gets the header template.
-        _docItem.FormatPath = docType == DocTypeEnum.Attachment ? EditAreaTemplateHelper.DefaultEditAreaTemplate.Path : EditAreaTemplateHelper.DefaultHeaderEditAreaTemplate.Path;
+        _docItem.FormatPath = docType == DocTypeEnum.Task ? EditAreaTemplateHelper.DefaultEditAreaTemplate.Path : EditAreaTemplateHelper.DefaultHeaderEditAreaTemplate.Path;
       }
       else
       {
@@ -721,7 +719,7 @@ namespace SelraNia.Document.Logic
       }
 
       //set new item's status
-      _docItem.Status = DocumentItemStatus.Updated;
+      _docItem.Status = DocumentItemStatus.Dirty;
     }
 
     /// <summary>
@@ -780,13 +778,13 @@ namespace SelraNia.Document.Logic
 
     private void OpenNewEditWindow(ItemEditingStatus editingStatus, bool typeSpecificFormat, ItemWindowDelegate closeDelegate)
     {
-      List<IEditArea> allHeaders = DocLogic.DocExtender.GetAllEditAreas(BookmarkType.HeaderEditArea);
+      List<IEditArea> allHeaders = DocLogic.DocExtender.GetAllEditAreas(BookmarkType.Item);
       List<IEditArea> allAreas = DocLogic.DocExtender.GetAllEditAreas();
       bool first, last;
       GetAreaPosition(allHeaders, out first, out last);
 
-      CultureInfo culture = SelraNia.Client.Common.Utils.Win32ApiHelper.GetKeyboardCulture();
-      string formats = EditAreaTemplateHelper.LanguagesList;
+      CultureInfo culture = SelraNia.Client.UI.HtmlEditor.NativeMethods.GetKeyboardCulture();
+      var formats = EditAreaTemplateHelper.LanguagesList;
 
       // find out if item exists in document
       bool appearsInDocument = IsAreaOnDocument(allAreas);
@@ -815,8 +813,8 @@ namespace SelraNia.Document.Logic
       EntityViewOptions options = new EntityViewOptions();
       options.DocumentAttachmentSize = _docLogic.GetAttachmentSize(allAreas, new string[] { this._docItem.ItemGuid });
       // Next and previous navigation is offered only when editing an existing item.
-      options.AllowNextItem = options.AllowPreviousItem = (editingStatus == ItemEditingStatus.Edit); // when headers changed to subject
-      options.AlwaysSaveBeforeDuplicate=(editingStatus == ItemEditingStatus.New || editingStatus == ItemEditingStatus.Duplicate);
+      options.AllowNextItem = options.AllowPreviousItem = (editingStatus == ItemEditingStatus.ExistingItem); // when headers changed to subject
+      options.AlwaysSaveBeforeDuplicate=(editingStatus == ItemEditingStatus.NewItem || editingStatus == ItemEditingStatus.DuplicatedItem);
       IWin32Window hostWindow = WindowHelper.GetCurrentMainWindow();
 
       IEntityView entityView = ABClientAPI.CDocManager.Edit(dp, options);

@@ -1,6 +1,5 @@
 using System;
 using SelraNia.Document.Common.Interfaces.Host;
-using SelraNia.Document.Logic.LogicalExtenders;
 
 
 namespace SelraNia.Document.Logic

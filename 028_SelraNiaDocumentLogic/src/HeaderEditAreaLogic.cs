@@ -21,6 +21,7 @@ using SelraNia.Client.View;
 using SelraNia.Client.View.Document;
 using Microsoft.Office.Interop.Word;
 using SelraNia.Shared.Resources;
+using Messages = SelraNia.Shared.Resources.Messages;
 using SelraNia.Client.Logic.Helpers;
 using SelraNia.Client.Process.Proxy;
 
@@ -96,7 +97,7 @@ namespace SelraNia.Document.Logic
             // item yet, nothing is checked.
             ValidateHeaderSingularity();
 
-            CreateDocItem(userId, DocTypeEnum.Header, typeId);
+            CreateDocItem(userId, DocTypeEnum.Meeting, typeId);
         }
 
         #region overrides
@@ -198,11 +199,11 @@ namespace SelraNia.Document.Logic
         private void OpenNewEditWindow(ItemEditingStatus editingStatus, bool typeSpecificFormat, ItemWindowDelegate closeDelegate, CDocDataSet doc)
         {
             // Update area indexes
-            DocLogic.DocExtender.GetAllEditAreas(BookmarkType.SpecificTextEditArea);
+            DocLogic.DocExtender.GetAllEditAreas(BookmarkType.Item);
             DocLogic.DocExtender.GetAllEditAreas();
 
             // get the current input language
-            System.Globalization.CultureInfo cultureInfo = Win32ApiHelper.GetKeyboardCulture();
+            System.Globalization.CultureInfo cultureInfo = SelraNia.Client.UI.HtmlEditor.NativeMethods.GetKeyboardCulture();
             bool headerAndAppendsOnDoc = false;
 
             // create the item and edit window
@@ -260,7 +261,7 @@ namespace SelraNia.Document.Logic
             if (ApprovalProcessParentItemExists(Datasource, template, out parentID))
             {
                 CDocDataSet parentDoc = ClientProxy.Instance.CacheAPI.GetObject<CDocDataSet>(DocLogic.UserID, parentID);
-                OpenNewEditWindow(ItemEditingStatus.ClonedItemNotResaved, false, new ItemWindowDelegate(EditWindowClosedHandler), parentDoc);
+                OpenNewEditWindow(ItemEditingStatus.NewItem, false, new ItemWindowDelegate(EditWindowClosedHandler), parentDoc);
             }
             else
             {
@@ -287,7 +288,7 @@ namespace SelraNia.Document.Logic
                         // later click find the task through DocParents.
                         newDraft.AddDocChild(Datasource);
                         // we send it for drafting to the user to be able to edit/attach etc.
-                        OpenNewEditWindow(ItemEditingStatus.NewOrClonedItem, false, new ItemWindowDelegate(EditWindowClosedHandler), newDraft);
+                        OpenNewEditWindow(ItemEditingStatus.NewItem, false, new ItemWindowDelegate(EditWindowClosedHandler), newDraft);
                     }
                 }
             }
@@ -315,7 +316,7 @@ namespace SelraNia.Document.Logic
             // Any other result does nothing.
             switch (args.Window.View.FormResult)
             {
-                case EntityFormDialogResult.OK_SendTask:
+                case EntityFormDialogResult.SendNow:
                     {
                         PublishHelper.PublishSingleItem(_docLogic.UserID, args.Window.DocItem.Datasource);
                         LocalizedMessageBox.Show(WindowHelper.GetWordWindow(), Messages.Information.ActionMailSentSuccessfully, Captions.SelraNia);
@@ -402,7 +403,7 @@ namespace SelraNia.Document.Logic
         {
             foreach (DocumentItem item in DocLogic.DocExtender.DocVariableFacade.DocData.DocumentItems)
             {
-                if (item.ItemType == DocTypeEnum.Header)
+                if (item.ItemType == DocTypeEnum.Meeting)
                 {
                     return item;
                 }

@@ -4,7 +4,6 @@ using SelraNia.Common.ClientDataSets;
 using SelraNia.Common.Meeting;
 using SelraNia.Document.Common;
 using SelraNia.Document.Common.Interfaces.Host;
-using SelraNia.Office.Common.Interfaces;
 using SelraNia.Client.Common.View;
 
 namespace SelraNia.Document.Logic
@@ -40,7 +39,7 @@ namespace SelraNia.Document.Logic
                 throw new ArgumentNullException("view");
             // Only new or cloned items may have a null original item; every other status needs one
             // for rollback.
-            if (editingStatus != ItemEditingStatus.NewOrClonedItem && originalItem == null)
+            if (editingStatus != ItemEditingStatus.NewItem && originalItem == null)
                 throw new ArgumentNullException("Argument 'originalItem' must not be null except for new items.");
             _docItem = docItem;
             _originalItem = originalItem;

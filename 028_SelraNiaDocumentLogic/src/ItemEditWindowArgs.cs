@@ -2,7 +2,6 @@ using System;
 using SelraNia.Common.Meeting;
 using SelraNia.Document.Common;
 using SelraNia.Document.Common.Interfaces.Host;
-using SelraNia.Office.Common.Interfaces;
 using SelraNia.Client.Common.View;
 
 namespace SelraNia.Document.Logic

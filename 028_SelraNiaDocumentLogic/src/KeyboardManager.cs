@@ -1,7 +1,6 @@
 using System;
 using SelraNia.Client.Common.Utils;
 using SelraNia.Office.Common.CommandBar;
-using SelraNia.Office.Common.Interfaces;
 
 namespace SelraNia.Document.Logic
 {

@@ -22,7 +22,6 @@ using SelraNia.Document.Logic.ActionTables;
 using SelraNia.Document.Logic.Helpers;
 using SelraNia.Document.Logic.Properties;
 using SelraNia.Office.Common.CommandBar;
-using SelraNia.Office.Common.CommandBar.EventHandlers;
 using SelraNia.Office.Common.Ribbon;
 using SelraNia.Office.Common.Backstage;
 using SelraNia.Office.Common.Ribbon.Backstage;
@@ -1009,7 +1008,7 @@ namespace SelraNia.Document.Logic
             }
 
             // Zero means no stored default, so the fallback selection is kept.
-            long selectedType = ClientProxy.Instance.TypesAPI.GetDefaultType(userID, DocTypeEnum.TaskType);
+            long selectedType = ClientProxy.Instance.TypesAPI.GetDefaultType(userID, DocTypeEnum.Task);
             if (selectedType != 0L)
             {
                 IButton button = FindDefaultTypeButton(typesSplitButton, selectedType);
@@ -1164,7 +1163,7 @@ namespace SelraNia.Document.Logic
                 UpdateNewItemButtonLabel();
                 // GetTypeIdFromButton returns 0 when the selected button has no Tag, so the plain
                 // new-item entry is stored and raised as type 0.
-                ClientProxy.Instance.TypesAPI.SetDefaultType(Globals.AddinLogic.ActiveDocument.UserID, GetTypeIdFromButton(), DocTypeEnum.TaskType);
+                ClientProxy.Instance.TypesAPI.SetDefaultType(Globals.AddinLogic.ActiveDocument.UserID, GetTypeIdFromButton(), DocTypeEnum.Task);
                 RaiseAddNewItemClick(GetTypeIdFromButton());
             }
             else
@@ -1313,7 +1312,7 @@ namespace SelraNia.Document.Logic
             long userID = Convert.ToInt64(data[0]);
             long typeID = Convert.ToInt64(data[1]);
 
-            ClientProxy.Instance.TypesAPI.SetDefaultType(userID, typeID, DocTypeEnum.DocType);
+            ClientProxy.Instance.TypesAPI.SetDefaultType(userID, typeID, DocTypeEnum.Meeting);
         }
 
         private void btnAMFromRow_Click(object sender, ClickEventArgs e)
@@ -1387,7 +1386,7 @@ namespace SelraNia.Document.Logic
                 // The document is re-rendered only when the module reports success and the
                 // document is a SelraNia document.
                 if (ret != null
-                    && ret.Status == ExitPointStatus.Success
+                    && ret.Status == ExitPointStatus.Accepted
                     && Globals.AddinLogic.ActiveDocument.IsSelraNiaDocument)
                 {
                     Globals.AddinLogic.ActiveDocument.Render(Publish.ReloadState.All);
@@ -1429,7 +1428,7 @@ namespace SelraNia.Document.Logic
                 var doc = Globals.HostApplication.GetDocumentExtenderOfCurrentDocument();
                 var ret = module.Instance.ExecuteCommand(doc.getDocumentCOMObject(), underlyingDatasource);
                 if (ret != null 
-                    && ret.Status == ExitPointStatus.Success 
+                    && ret.Status == ExitPointStatus.Accepted 
                     && Globals.AddinLogic.ActiveDocument.IsSelraNiaDocument)
                 {
                     Globals.AddinLogic.ActiveDocument.Render(Publish.ReloadState.All);
@@ -1602,7 +1601,7 @@ namespace SelraNia.Document.Logic
                 // in an approval flow.
                 _btnCarryForward.Enabled = !Globals.AddinLogic.ActiveDocument.DocData.GetMainItem().Datasource.IsDraft &&
                     Globals.AddinLogic.ActiveDocument.DocData.GetMainItem().Datasource.IsItemsOwner(Globals.AddinLogic.ActiveDocument.UserID) &&
-                    Globals.AddinLogic.ActiveDocument.DocData.GetMainItem().Datasource.FlowType != FlowType.ApprovalFlow;
+                    Globals.AddinLogic.ActiveDocument.DocData.GetMainItem().Datasource.FlowType != FlowType.LinearProgress;
 
                 SetProcessExplorerButtonsStatus();
 
@@ -1693,7 +1692,7 @@ namespace SelraNia.Document.Logic
             {
                 _btnCarryForward.Enabled = !Globals.AddinLogic.ActiveDocument.DocData.GetMainItem().Datasource.IsDraft &&
                     Globals.AddinLogic.ActiveDocument.DocData.GetMainItem().Datasource.IsItemsOwner(Globals.AddinLogic.ActiveDocument.UserID) &&
-                    Globals.AddinLogic.ActiveDocument.DocData.GetMainItem().Datasource.FlowType != FlowType.ApprovalFlow;
+                    Globals.AddinLogic.ActiveDocument.DocData.GetMainItem().Datasource.FlowType != FlowType.LinearProgress;
             }
 
             if (ClientProxy.Instance.ABSettings.Document.IsDOD)
@@ -1739,7 +1738,7 @@ namespace SelraNia.Document.Logic
                     CDocDataSet dataSource = Globals.AddinLogic.ActiveDocument.DocData.GetMainItem().Datasource;
                     Log.ClientLog.Debug("SetSendButtonStatus - found data source! ");
                     // Save is allowed only while the main item's primary doc status is Draft.
-                    _btnSave.Enabled = dataSource.PrimaryDoc.Status == (long)TaskStatus.Draft;
+                    _btnSave.Enabled = dataSource.PrimaryDoc.Status == (long)StatusEnum.Draft;
                 }
 
                 Log.ClientLog.Debug("SetSendButtonStatus - Finished");
@@ -1789,7 +1788,7 @@ namespace SelraNia.Document.Logic
                                             CDocDataSet parentDataSource = fetchedDocDataSets[0];
                                             // A parent counts when it uses the approval template
                                             // and is not terminated.
-                                            if (parentDataSource != null && parentDataSource.PrimaryDoc.CustomTemplateID == parentTemplateID && parentDataSource.PrimaryDoc.Status != (long)TaskStatus.Terminated)
+                                            if (parentDataSource != null && parentDataSource.PrimaryDoc.CustomTemplateID == parentTemplateID && parentDataSource.PrimaryDoc.Status != (long)StatusEnum.Canceled)
                                             {
                                                 isParentSuperTaskEmpty = true;
                                                 break;
@@ -1816,7 +1815,7 @@ namespace SelraNia.Document.Logic
         private bool NoTypesDefinedAndDraftDoc()
         {
             bool isDelegateSettingsAllowNonTypeItems = ((IClientAPI)ABClientAPI.IpcProxy).DelegateAgentAPI.GetSettingsByUser(Globals.AddinLogic.ActiveDocument.UserID).AllowNonTypeItems;
-            DataRowCollection rows = ClientProxy.Instance.DelegateAgentAPI.GetFavoriteTemplatesTableFromSettings(Globals.AddinLogic.ActiveDocument.UserID, DocTypeEnum.DocType).Rows;
+            DataRowCollection rows = ClientProxy.Instance.DelegateAgentAPI.GetFavoriteTemplatesTableFromSettings(Globals.AddinLogic.ActiveDocument.UserID, DocTypeEnum.Meeting).Rows;
            
             bool isDraftItem = Globals.AddinLogic.ActiveDocument.IsSelraNiaDocument ? Globals.AddinLogic.ActiveDocument.DocData.GetMainItem().Datasource.IsDraft : true;
 

@@ -1,8 +1,10 @@
 // Stand-in for Aspose.Words' Document, FileFormatUtil and the format enums: a document is read for its
-// variables and written back with them. A .docx keeps them in word/settings.xml (w:docVars), read and written
+// variables and its content (see Reader), and written back with its variables, or written out as WordML or HTML
+// (see Writer). A .docx keeps its variables in word/settings.xml (w:docVars), read and written
 // through the framework's zip support; the Word stand-in saves .doc files in its own XML (<wordStandIn> with
 // <variable name value/> elements), and that XML is taken as LoadFormat.Doc. Binary .doc files are detected
-// but not read. A document is saved in the format it was read from, with everything else left as it was.
+// but not read; WordprocessingML 2003 is read for its content only. A document is saved as .doc or .docx in the
+// format it was read from, with everything else left as it was.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -11,6 +13,8 @@ using System.IO.Compression;
 using System.Linq;
 using System.Text;
 using System.Xml.Linq;
+using Aspose.Words.Properties;
+using Aspose.Words.Saving;
 
 namespace Aspose.Words
 {
@@ -24,7 +28,9 @@ namespace Aspose.Words
     public enum SaveFormat
     {
         Doc = 10,
-        Docx = 20
+        Docx = 20,
+        WordML = 30,
+        Html = 50
     }
 
     public class FileFormatInfo
@@ -81,7 +87,7 @@ namespace Aspose.Words
         }
     }
 
-    public class Document
+    public class Document : DocumentBase
     {
         internal const string MainPart = "word/document.xml";
         internal const string SettingsPart = "word/settings.xml";
@@ -109,8 +115,16 @@ namespace Aspose.Words
 
             this._format = FileFormatUtil.Detect(this._source);
             this.Variables = new VariableCollection();
+            this.CustomDocumentProperties = new CustomDocumentProperties();
             if (this._format == LoadFormat.Docx)
             {
+                Reader.ReadBody(this, ReadPart(this._source, MainPart).Elements().First(e => e.Name.LocalName == "body"));
+                XElement custom = ReadPart(this._source, "docProps/custom.xml");
+                foreach (XElement property in custom == null ? Enumerable.Empty<XElement>() : custom.Elements().Where(e => e.Name.LocalName == "property"))
+                {
+                    this.CustomDocumentProperties.Items.Add(new DocumentProperty((string)property.Attribute("name"), property.Elements().Select(e => e.Value).FirstOrDefault()));
+                }
+
                 XElement settings = ReadPart(this._source, SettingsPart);
                 XElement docVars = settings == null ? null : settings.Element(W + "docVars");
                 foreach (XElement docVar in docVars == null ? Enumerable.Empty<XElement>() : docVars.Elements(W + "docVar"))
@@ -120,21 +134,85 @@ namespace Aspose.Words
             }
             else if (this._format == LoadFormat.Doc && this._source[0] != 0xD0)
             {
-                foreach (XElement variable in XElement.Parse(Encoding.UTF8.GetString(this._source)).Elements("variable"))
+                XElement root = XElement.Parse(Encoding.UTF8.GetString(this._source).TrimStart('\uFEFF'));
+                Reader.ReadStandIn(this, root);
+                foreach (XElement variable in root.Elements("variable"))
                 {
                     this.Variables.Add((string)variable.Attribute("name"), (string)variable.Attribute("value"));
                 }
             }
+            else if (IsWordML(this._source))
+            {
+                Reader.ReadBody(this, XElement.Parse(Encoding.UTF8.GetString(this._source).TrimStart('\uFEFF')).Elements().First(e => e.Name.LocalName == "body"));
+            }
             else
             {
-                throw new NotSupportedException("Unsupported file format: only .docx files and the Word stand-in's documents can be read.");
+                throw new NotSupportedException("Unsupported file format: only .docx files, WordML and the Word stand-in's documents can be read.");
             }
         }
 
         public VariableCollection Variables { get; private set; }
 
+        public CustomDocumentProperties CustomDocumentProperties { get; private set; }
+
+        public override NodeType NodeType
+        {
+            get { return NodeType.Document; }
+        }
+
+        public NodeCollection<Section> Sections
+        {
+            get { return new NodeCollection<Section>(this, NodeType.Section, false); }
+        }
+
+        public Section FirstSection
+        {
+            get { return this.Sections[0]; }
+        }
+
+        /// <summary>Takes "//Name": every node of that type, in document order.</summary>
+        public NodeCollection SelectNodes(string xpath)
+        {
+            NodeType type;
+            if (!xpath.StartsWith("//") || !Enum.TryParse(xpath.Substring(2), out type))
+            {
+                throw new NotSupportedException("Only //NodeType paths are supported: " + xpath);
+            }
+
+            return this.GetChildNodes(type, true);
+        }
+
+        /// <summary>Tracked changes become plain text: deleted runs go, inserted ones stay.</summary>
+        public void AcceptAllRevisions()
+        {
+            foreach (Run run in this.Descendants().OfType<Run>().Where(r => r.IsDeleteRevision).ToList())
+            {
+                run.Remove();
+            }
+        }
+
+        public void Save(string fileName, SaveFormat saveFormat)
+        {
+            using (FileStream stream = File.Create(fileName))
+            {
+                this.Save(stream, saveFormat);
+            }
+        }
+
+        public void Save(Stream stream, HtmlSaveOptions saveOptions)
+        {
+            this.Save(stream, saveOptions.SaveFormat);
+        }
+
         public void Save(Stream stream, SaveFormat saveFormat)
         {
+            if (saveFormat == SaveFormat.WordML || saveFormat == SaveFormat.Html)
+            {
+                byte[] text = new UTF8Encoding(false).GetBytes(saveFormat == SaveFormat.WordML ? Writer.ToWordML(this) : Writer.ToHtml(this));
+                stream.Write(text, 0, text.Length);
+                return;
+            }
+
             if ((int)saveFormat != (int)this._format)
             {
                 throw new NotSupportedException("The document can only be saved in the format it was read from (" + this._format + ").");
@@ -144,9 +222,15 @@ namespace Aspose.Words
             stream.Write(bytes, 0, bytes.Length);
         }
 
+        private static bool IsWordML(byte[] bytes)
+        {
+            string head = Encoding.UTF8.GetString(bytes, 0, Math.Min(bytes.Length, 500));
+            return head.Contains("wordDocument") && head.Contains("http://schemas.microsoft.com/office/word/2003/wordml");
+        }
+
         private byte[] WriteStandIn()
         {
-            XElement root = XElement.Parse(Encoding.UTF8.GetString(this._source));
+            XElement root = XElement.Parse(Encoding.UTF8.GetString(this._source).TrimStart('\uFEFF'));
             root.Elements("variable").Remove();
             foreach (DictionaryEntry entry in this.Variables)
             {

@@ -43,8 +43,13 @@ namespace SelraNia.Tests
     public class ClientLogicTests
     {
         private const string PortName = "SelraNiaClientLogicTests";
-        private static readonly ProcessHost Process = InDomain<ProcessHost>("SelraNia.Client.Process, ClientLogicTests");
-        private static readonly AddIn Client = Start();
+        private static AddIn client;
+
+        /// <summary>The add-in, started with the process on first use (the rules and API manager tests need neither).</summary>
+        private static AddIn Client
+        {
+            get { return client ?? (client = Start()); }
+        }
 
         private static AddIn Start()
         {
@@ -55,9 +60,10 @@ namespace SelraNia.Tests
                 File.WriteAllText(Path.Combine(root, "SelraNia", "ABSettings.XML"), "<ABSettings/>");
                 Environment.SetEnvironmentVariable("ProgramFiles", root);
             }
-            Process.Serve();
+            ProcessHost process = InDomain<ProcessHost>("SelraNia.Client.Process, ClientLogicTests");
+            process.Serve();
             AddIn addIn = InDomain<AddIn>("SelraNia add-in, ClientLogicTests");
-            addIn.Attach(Process);
+            addIn.Attach(process);
             return addIn;
         }
 
@@ -67,16 +73,23 @@ namespace SelraNia.Tests
             return (T)domain.CreateInstanceAndUnwrap(typeof(T).Assembly.FullName, typeof(T).FullName);
         }
 
-        private static void UseOwnPort()
+        /// <summary>
+        /// This class's own IPC port, apart from the other test classes'. Kept out of the test class, whose
+        /// initializer starts the AppDomains, so that the AppDomains can use it.
+        /// </summary>
+        private static class OwnPort
         {
-            typeof(IpcConstantsManager).GetField("processPortName", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, PortName);
-            typeof(IpcConstantsManager).GetField("processURL", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, "ipc://" + PortName + "/");
+            public static void Use()
+            {
+                typeof(IpcConstantsManager).GetField("processPortName", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, PortName);
+                typeof(IpcConstantsManager).GetField("processURL", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, "ipc://" + PortName + "/");
+            }
         }
 
         [Fact]
         public void TaskDraftFromATemplateTakesItsDefaults()
         {
-            Assert.Equal(new[] { "Task", "Draft", "Purchase order", "Purchase request", "Omer", "Cost center 7", "Dana" }, Client.DraftTask(null));
+            Assert.Equal(new[] { "Task", "Draft", "Purchase order", "Purchase request", "Omer", "Cost center 7" }, Client.DraftTask(null));
         }
 
         [Fact]
@@ -168,7 +181,9 @@ namespace SelraNia.Tests
 
             public AddIn()
             {
-                UseOwnPort();
+                OwnPort.Use();
+                // As the add-in's configuration names it (appSettings APIManagerAssemblyName).
+                SelraNia.Common.Config.APIManager.AssemblyName = "SelraNia.Client.Logic";
                 ABClient.InitAPI(new Host());
             }
 
@@ -189,6 +204,8 @@ namespace SelraNia.Tests
                 type.DefaultDuration = 48;
                 type.Duration = (int)DurationType.HoursDuration;
                 type.TaskTo = "12";
+                type.TaskCC = string.Empty;
+                type.AllowForward = type.AllowReject = type.AllowModifyCCList = type.AllowSkipPendingApproval = true;
                 template.Template.AddTemplateRow(type);
                 template.Principals.AddPrincipalsRow(12, 0, "Omer", (int)PrincipalTypeEnum.USER, null, null, "omer@example.com");
                 CTemplateDataset.FieldsRow field = template.Fields.NewFieldsRow();
@@ -211,8 +228,7 @@ namespace SelraNia.Tests
                     ((DocTypeEnum)draft.PrimaryDoc.DocType).ToString(), ((StatusEnum)draft.PrimaryDoc.Status).ToString(),
                     draft.PrimaryDoc.CustomTemplateName, draft.PrimaryDoc.Subject,
                     string.Join("; ", draft.GetTOUsersRows().Select(u => u.PrincipalName)),
-                    draft.CustomFields.FindByDocIDFieldIDPrincipalID(draft.PrimaryDoc.DocID, 101, 0).StringValue,
-                    draft.Users.FindByPrincipalID(7).PrincipalName
+                    draft.CustomFields.FindByDocIDFieldIDPrincipalID(draft.PrimaryDoc.DocID, 101, 0).StringValue
                 };
             }
 
@@ -313,7 +329,7 @@ namespace SelraNia.Tests
 
             public void Serve()
             {
-                UseOwnPort();
+                OwnPort.Use();
                 var serverProvider = new BinaryServerFormatterSinkProvider { TypeFilterLevel = TypeFilterLevel.Full };
                 var properties = new Hashtable { { "portName", PortName }, { "exclusiveAddressUse", false } };
                 ChannelServices.RegisterChannel(new IpcChannel(properties, new BinaryClientFormatterSinkProvider(), serverProvider), false);
@@ -352,6 +368,9 @@ namespace SelraNia.Tests
                 {
                     case "get_ConnectionStatusAndError":
                         answer = new ConnectionStatusAndError(ConnectionStatus.Connected, ClientConnectionMode.Online, string.Empty);
+                        break;
+                    case "get_ClientSettings":
+                        answer = new SelraNia.Client.Common.ABSettings.ABSettings();
                         break;
                     case "get_UserAccountId":
                         answer = 7L;

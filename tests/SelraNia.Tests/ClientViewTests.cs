@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Data;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -11,14 +12,17 @@ using System.Runtime.Remoting.Messaging;
 using System.Runtime.Remoting.Proxies;
 using System.Runtime.Serialization.Formatters;
 using System.Windows.Forms;
+using Interop.Redemption;
 using SelraNia.Client.Common;
 using SelraNia.Client.Common.IPC;
 using SelraNia.Client.Common.IPC.Attributes;
 using SelraNia.Client.Common.View;
 using SelraNia.Client.Common.View.QADE;
 using SelraNia.Client.Logic.Managers;
+using SelraNia.Client.Process.Proxy;
 using SelraNia.Client.View.Forms;
 using SelraNia.Common.ClientDataSets;
+using SelraNia.Common.Config;
 using SelraNia.Common.JobScheduler;
 using SelraNia.Common.JobScheduler.Recurrences;
 using SelraNia.Common.Types;
@@ -31,7 +35,7 @@ namespace SelraNia.Tests
     /// views 006 maps) under Xvfb, in an add-in AppDomain whose ClientProxy (002) calls the client process over IPC.
     /// The process is stood for by one proxy, in another AppDomain, answering for every handler interface.
     /// </summary>
-    public class ClientViewTests
+    public class ClientViewTests : IClassFixture<ClientViewTests.Channels>
     {
         private const string PortName = "SelraNiaClientViewTests";
         private static ProcessHost Process;
@@ -39,13 +43,21 @@ namespace SelraNia.Tests
 
         private static AddIn Start()
         {
-            if (Environment.GetEnvironmentVariable("ProgramFiles") == null)
-            {
-                string root = Path.Combine(Path.GetTempPath(), "selrania-clientview-tests");
-                Directory.CreateDirectory(Path.Combine(root, "SelraNia"));
-                File.WriteAllText(Path.Combine(root, "SelraNia", "ABSettings.XML"), "<ABSettings/>");
-                Environment.SetEnvironmentVariable("ProgramFiles", root);
-            }
+            // The install folders: the log's settings (ProgramFiles) and the item preview's stylesheet (CommonProgramFiles).
+            string root = Path.Combine(Path.GetTempPath(), "selrania-clientview-tests");
+            foreach (string folder in new[] { "ProgramFiles", "CommonProgramFiles" })
+                if (Environment.GetEnvironmentVariable(folder) == null)
+                    Environment.SetEnvironmentVariable(folder, Path.Combine(root, folder));
+            string install = Path.Combine(Environment.GetEnvironmentVariable("ProgramFiles"), "SelraNia");
+            string preview = Path.Combine(Environment.GetEnvironmentVariable("CommonProgramFiles"), "SelraNia", "Preview");
+            Directory.CreateDirectory(install);
+            Directory.CreateDirectory(preview);
+            if (!File.Exists(Path.Combine(install, "ABSettings.XML")))
+                File.WriteAllText(Path.Combine(install, "ABSettings.XML"), "<ABSettings/>");
+            foreach (string name in new[] { "Email", "EditableEmail", "QADE" })
+                if (!File.Exists(Path.Combine(preview, name + ".xslt")))
+                    File.WriteAllText(Path.Combine(preview, name + ".xslt"), "<xsl:stylesheet version='1.0' xmlns:xsl='http://www.w3.org/1999/XSL/Transform'>" +
+                        "<xsl:template match='/'><html><body><xsl:value-of select='//Docs/Subject'/></body></html></xsl:template></xsl:stylesheet>");
             Process = InDomain<ProcessHost>("SelraNia.Client.Process");
             Process.Serve();
             return InDomain<AddIn>("SelraNia add-in, ClientViewTests");
@@ -58,37 +70,6 @@ namespace SelraNia.Tests
             return t;
         }
 
-        /// <summary>This test class's own IPC port, apart from the one ClientProxyTests serves.</summary>
-        private static void UseOwnPort()
-        {
-            typeof(IpcConstantsManager).GetField("processPortName", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, PortName);
-            typeof(IpcConstantsManager).GetField("processURL", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, "ipc://" + PortName + "/");
-        }
-
-        internal static CDocDataSet Item(DocTypeEnum type, string reference, string subject, params string[] recipients)
-        {
-            CDocDataSet doc = new CDocDataSet();
-            CDocDataSet.UsersRow owner = doc.Users.AddUsersRow(7, 0, "Dana", 1, null, null, "dana@example.com");
-            CDocDataSet.DocsRow row = doc.Docs.NewDocsRow();
-            row.DocID = 40 + (int)type;
-            row.DocType = (int)type;
-            row.Subject = subject;
-            row.Reference = reference;
-            row.DescriptionHTML = "<p>Plan</p>";
-            row.CreatedBy = 7;
-            row.FromUser = 7;
-            row.Status = (int)StatusEnum.Active;
-            row.StartDate = new DateTime(2026, 3, 2, 9, 0, 0);
-            row.DueDate = new DateTime(2026, 3, 9, 17, 0, 0);
-            doc.Docs.AddDocsRow(row);
-            doc.Rights.AddRightsRow(owner, (int)DocRightsEnum.ADMINISTRATOR, 0, 0, DateTime.Now, DateTime.Now);
-            for (int i = 0; i < recipients.Length; i++)
-                doc.Rights.AddRightsRow(doc.Users.AddUsersRow(8 + i, 0, recipients[i], 1, null, null, recipients[i] + "@example.com"),
-                    (int)DocRightsEnum.RECIPIENT, 1, 0, DateTime.Now, DateTime.Now);
-            doc.AcceptChanges();
-            return doc;
-        }
-
         [Theory]
         [InlineData(DocTypeEnum.Task)]
         [InlineData(DocTypeEnum.Meeting)]
@@ -96,14 +77,15 @@ namespace SelraNia.Tests
         public void EntityFormShowsTheItemsSubjectDueDateAndRecipients(DocTypeEnum type)
         {
             string[] shown = Client.Open(type);
-            Assert.Equal(new[] { "Budget review", new DateTime(2026, 3, 9, 17, 0, 0).ToString("g"), "Omer; Noa" }, shown);
+            Assert.Equal(new[] { "Budget review", Both.Due.ToString("g"), "Omer; Noa; " }, shown);
         }
 
         [Fact]
         public void SubjectAndDueDateChangedInTheFormReachTheDataSet()
         {
             Client.EditTask();
-            Assert.Equal("Budget review, moved " + new DateTime(2026, 3, 12, 17, 0, 0).ToString("g"), Process.Saved);
+            // The user works in dates only, so the day picked is stored at noon.
+            Assert.Equal("Budget review, moved " + Both.Due.Date.AddDays(3).AddHours(12).ToString("g"), Process.Saved);
         }
 
         [Fact]
@@ -112,39 +94,111 @@ namespace SelraNia.Tests
             Assert.Equal(new[] { "Weekly report|Omer, Noa|Dana|0|R-1", "Monthly audit||Dana|1|R-2" }, Client.ListRecurrentTasks());
         }
 
+        /// <summary>
+        /// Closes both sides' channels once the class has run: an add-in's ClientProxy listens on one port name
+        /// (SelraNiaIpcClientPort), which Mono lets only one channel of the process hold at a time.
+        /// </summary>
+        public class Channels : IDisposable
+        {
+            public void Dispose()
+            {
+                Client.Close();
+                Process.Close();
+            }
+        }
+
+        /// <summary>What both AppDomains use; apart from the test class, whose static fields start the domains.</summary>
+        internal static class Both
+        {
+            internal static readonly DateTime Due = DateTime.Today.AddDays(8).AddHours(17);
+
+            /// <summary>This test class's own IPC port, apart from the one ClientProxyTests serves.</summary>
+            internal static void UseOwnPort()
+            {
+                typeof(IpcConstantsManager).GetField("processPortName", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, PortName);
+                typeof(IpcConstantsManager).GetField("processURL", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, "ipc://" + PortName + "/");
+            }
+
+            /// <summary>An item as the server sends it; its DocID tells its type and whether it is a draft (5x) or sent (4x).</summary>
+            internal static CDocDataSet Item(DocTypeEnum type, StatusEnum status, string reference, string subject, params string[] recipients)
+            {
+                CDocDataSet doc = new CDocDataSet();
+                CDocDataSet.UsersRow owner = doc.Users.AddUsersRow(7, 0, "Dana", 1, null, null, "dana@example.com");
+                CDocDataSet.DocsRow row = doc.Docs.NewDocsRow();
+                row.DocID = (status == StatusEnum.Draft ? 50 : 40) + (int)type;
+                row.DocType = (int)type;
+                row.Subject = subject;
+                row.Reference = reference;
+                row.DescriptionHTML = "<p>Plan</p>";
+                row.CreatedBy = 7;
+                row.FromUser = 7;
+                row.CanEdit = row.CanPublish = true;
+                row.Status = (int)status;
+                row.CreatedOn = row.StartDate = DateTime.Today.AddDays(1).AddHours(9);
+                row.DueDate = Due;
+                // The server gives every column a value but the dates it has none for.
+                foreach (DataColumn column in doc.Docs.Columns)
+                    if (row.IsNull(column) && column.DataType != typeof(DateTime) && column.DataType != typeof(byte[]))
+                        row[column] = column.DataType == typeof(string) ? (object)string.Empty : Activator.CreateInstance(column.DataType);
+                doc.Docs.AddDocsRow(row);
+                doc.Rights.AddRightsRow(owner, (int)DocRightsEnum.ADMINISTRATOR, 0, 0, DateTime.Now, DateTime.Now);
+                for (int i = 0; i < recipients.Length; i++)
+                    doc.Rights.AddRightsRow(doc.Users.AddUsersRow(8 + i, 0, recipients[i], 1, null, null, recipients[i].ToLowerInvariant() + "@example.com"),
+                        (int)DocRightsEnum.RECIPIENT, 1, 0, DateTime.Now, DateTime.Now);
+                doc.AcceptChanges();
+                return doc;
+            }
+        }
+
         public class AddIn : MarshalByRefObject
         {
             public AddIn()
             {
-                UseOwnPort();
+                Both.UseOwnPort();
+                APIManager.AssemblyName = "SelraNia.Client.Logic";
+                // The recipients are in the user's address book (Outlook's, read through Redemption).
+                RDOSessionClass outlook = new RDOSessionClass();
+                outlook.Logon();
+                foreach (string name in new[] { "Omer", "Noa" })
+                    outlook.AddressBook.GAL.AddressEntries.Add("EX", name, name.ToLowerInvariant() + "@example.com");
                 ViewMap.AllowReplace = true;
                 ViewMap.SetImplementation<IEntityView>(ViewType.Outlook, () => new EntityForm());
             }
 
-            private static Form OpenForm(DocTypeEnum type)
+            private static Form OpenForm(DocTypeEnum type, StatusEnum status)
             {
                 IEntityView view;
                 IQADEView qade;
-                CDocManager.Instance.Open(7, Item(type, "T-1", "Budget review", "Omer", "Noa"), false, out view, out qade);
+                CDocManager.Instance.Open(7, Both.Item(type, status, "T-1", "Budget review", "Omer", "Noa"), false, out view, out qade);
                 return (Form)view;
             }
 
+            /// <summary>The form is closed as a user closes it, which takes it off the open views.</summary>
             public string[] Open(DocTypeEnum type)
             {
-                using (Form form = OpenForm(type))
+                Form form = OpenForm(type, StatusEnum.Active);
+                try
                 {
                     return new[] { Find(form, "tbSubject").Text, Find(form, "lblDueDate").Text, Find(form, "tbTo").Text };
+                }
+                finally
+                {
+                    form.Close();
                 }
             }
 
             public void EditTask()
             {
-                using (Form form = OpenForm(DocTypeEnum.Task))
+                Form form = OpenForm(DocTypeEnum.Task, StatusEnum.Draft);
+                try
                 {
-                    ((IEntityView)form).Edit();
                     Find(form, "tbSubject").Text = "Budget review, moved";
-                    ((DateTimePicker)Find(form, "dueDate")).Value = new DateTime(2026, 3, 12, 17, 0, 0);
+                    All(Find(form, "dueDateField")).OfType<DateTimePicker>().First().Value = Both.Due.AddDays(3);
                     All(form).OfType<ToolStrip>().SelectMany(t => t.Items.OfType<ToolStripButton>()).First(b => b.Text == "Save" && b.Available).PerformClick();
+                }
+                finally
+                {
+                    form.Close();
                 }
             }
 
@@ -158,6 +212,11 @@ namespace SelraNia.Tests
                         .Select(r => string.Join("|", new[] { "Name", "To", "From", "Active", "Ref" }.Select(c => Convert.ToString(r.Cells[c].Value))))
                         .ToArray();
                 }
+            }
+
+            public void Close()
+            {
+                ClientProxy.Instance.Dispose();
             }
 
             private static Control Find(Control parent, string name)
@@ -182,7 +241,7 @@ namespace SelraNia.Tests
 
             public void Serve()
             {
-                UseOwnPort();
+                Both.UseOwnPort();
                 var serverProvider = new BinaryServerFormatterSinkProvider { TypeFilterLevel = TypeFilterLevel.Full };
                 var properties = new Hashtable { { "portName", PortName }, { "exclusiveAddressUse", false } };
                 ChannelServices.RegisterChannel(new IpcChannel(properties, new BinaryClientFormatterSinkProvider(), serverProvider), false);
@@ -192,6 +251,12 @@ namespace SelraNia.Tests
                     if (uri != null)
                         RemotingServices.Marshal((MarshalByRefObject)new Handlers().GetTransparentProxy(), uri.ObjectUri, type);
                 }
+            }
+
+            public void Close()
+            {
+                foreach (IChannel channel in ChannelServices.RegisteredChannels)
+                    ChannelServices.UnregisterChannel(channel);
             }
 
             public override object InitializeLifetimeService() { return null; }
@@ -222,6 +287,15 @@ namespace SelraNia.Tests
                     case "get_UserAccountId":
                         answer = 7L;
                         break;
+                    case "get_ClientSettings":
+                        answer = new SelraNia.Client.Common.ABSettings.ABSettings();
+                        break;
+                    case "get_GetCurrentCulture":
+                        answer = new System.Globalization.CultureInfo("en-US");
+                        break;
+                    case "get_DateFormat":
+                        answer = "dd/MM/yyyy HH:mm";
+                        break;
                     case "GetUserName":
                         answer = "Dana";
                         break;
@@ -234,11 +308,12 @@ namespace SelraNia.Tests
                         break;
                     case "GetObject":
                         if (returns == typeof(CDocDataSet))
-                            answer = Item((DocTypeEnum)((long)call.Args[1] - 40), "T-1", "Budget review", "Omer", "Noa");
+                            answer = Both.Item((DocTypeEnum)((long)call.Args[1] % 10), (long)call.Args[1] >= 50 ? StatusEnum.Draft : StatusEnum.Active, "T-1", "Budget review", "Omer", "Noa");
                         else if (returns != typeof(object))
                             answer = Activator.CreateInstance(returns);
                         break;
                     case "UpdateDocs":
+                    case "UpdateDocsAsync":
                         var doc = ((CDocDataSet[])call.Args[1])[0];
                         ProcessHost.saved = doc.PrimaryDoc.Subject + " " + doc.PrimaryDoc.DueDate.ToString("g");
                         answer = call.Args[1];
@@ -246,8 +321,8 @@ namespace SelraNia.Tests
                     case "LoadRecurrentItemJobs":
                         answer = new[]
                         {
-                            new ScheduledItem { ItemData = Item(DocTypeEnum.Task, "R-1", "Weekly report", "Omer", "Noa"), Recurrence = new CWeeklyRecurrence { Enabled = true } },
-                            new ScheduledItem { ItemData = Item(DocTypeEnum.Task, "R-2", "Monthly audit"), Recurrence = new CWeeklyRecurrence { Enabled = false } }
+                            new ScheduledItem { ItemData = Both.Item(DocTypeEnum.Task, StatusEnum.Active, "R-1", "Weekly report", "Omer", "Noa"), Recurrence = new CWeeklyRecurrence { Enabled = true } },
+                            new ScheduledItem { ItemData = Both.Item(DocTypeEnum.Task, StatusEnum.Active, "R-2", "Monthly audit"), Recurrence = new CWeeklyRecurrence { Enabled = false } }
                         };
                         break;
                 }

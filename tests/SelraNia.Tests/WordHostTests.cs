@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using SelraNia.Common.Config;
 using SelraNia.Common.Types;
 using SelraNia.Document.Common;
@@ -88,6 +89,36 @@ namespace SelraNia.Tests
             facade.SetPublishType(DocumentPublishType.SingleActionItem);
             Assert.Equal(DocumentPublishType.SingleActionItem, facade.GetPublishType());
             Assert.Equal("2", new DocumentExtender(doc).GetVariableContent("PublishType"));
+        }
+
+        [Fact]
+        public void EditAreaBuilderFillsATemplateAndWrapsItInTheItemsBookmark()
+        {
+            string path = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".doc");
+            NewDocument("Task: [Subject] ([Status])\r[Field: Budget]\rThanks").SaveAs2(path, Word.WdSaveFormat.wdFormatDocument);
+            using (EditAreaBuilder builder = new EditAreaBuilder())
+            {
+                builder.InitBuilder(Guid1, new EditAreaTemplate("Task", path, "en", false), false, false, false);
+                Assert.True(builder.ContainPlaceHolder(TemplateFieldType.Status));
+                Assert.False(builder.ContainPlaceHolder(TemplateFieldType.DueDate));
+
+                builder.SetPlaceHolder(TemplateFieldType.Subject, "Order chairs");
+                builder.SetPlaceHolder(TemplateFieldType.Status, "Open");
+                string wml = builder.AreaWml;
+
+                // An unset custom field's placeholder is taken out; the item's bookmark spans the whole area.
+                Assert.Equal("Task: Order chairs (Open)\r\rThanks", Word2003Text(wml));
+                Assert.Contains("w:name=\"AB_" + Guid1 + "\"", wml);
+            }
+
+            File.Delete(path);
+        }
+
+        private static string Word2003Text(string wml)
+        {
+            System.Xml.Linq.XNamespace w = "http://schemas.microsoft.com/office/word/2003/wordml";
+            return string.Join("\r", System.Linq.Enumerable.Select(System.Xml.Linq.XElement.Parse(wml).Descendants(w + "p"),
+                p => string.Concat(System.Linq.Enumerable.Select(p.Descendants(w + "t"), t => t.Value))));
         }
     }
 }

@@ -4,7 +4,6 @@ using System.ComponentModel;
 using System.Collections;
 using System.Windows.Forms;
 using System.Diagnostics;
-using SelraNia.Client.UI.FormUtilityPanels;
 using SelraNia.Client.UI;
 using SelraNia.Client.Common;
 using SelraNia.Client.Logic.Controllers.Documents.PanelControllers;
@@ -13,24 +12,16 @@ using SelraNia.Client.UI.MessageBoxExLib;
 using SelraNia.Shared.Resources;
 using SelraNia.Client.UI.Utils;
 using SelraNia.Client.Logic.ExceptionManagement;
-using SelraNia.Client.Logic.Notifications;
-using SelraNia.Client.UI.MenuManagement;
-using SelraNia.Client.UI.Analysis;
 using SelraNia.Common;
 using SelraNia.Common.ClientDataSets;
-using AnalyticsFormulas.UI.Windows;
-using Analytics.Engine;
 using SelraNia.Client.Common.Interfaces;
-using SelraNia.Common.Exceptions;
-using SelraNia.Common.GlobalConstants;
-using SelraNia.Common.Integration;
 using System.Threading;
 using SelraNia.Common.Logging;
 using System.ComponentModel;
 using SelraNia.Client.Process.Proxy;
 using SelraNia.Client.Logic.Controllers.CommonControls;
-using SelraNia.Client.Common.Search;
 using SelraNia.Shared.Resources.Messages;
+using Messages = SelraNia.Shared.Resources.Messages;
 
 namespace SelraNia.Client.Logic.Controllers
 {
@@ -134,7 +125,18 @@ namespace SelraNia.Client.Logic.Controllers
         /// <summary>
         /// Form bindings must be set AFTER(!) a DataSource is set.
         /// </summary>
-        protected abstract void BindData();
+        protected virtual void BindData()
+        {
+            this.Form.Bind(this.DataSource);
+        }
+
+        /// <summary>
+        /// Clear data bindings for the form
+        /// </summary>
+        protected void ClearBinding()
+        {
+            this.Form.ClearBinding();
+        }
 
 
         /// <summary>
@@ -311,7 +313,7 @@ namespace SelraNia.Client.Logic.Controllers
 
         public static void ReleaseUI(BaseForm form)
         {
-            ReleaseUI(form, BaseForm.ReleaseOption.UnlockLockableUIs);
+            ReleaseUI(form, BaseForm.ReleaseOption.Show);
         }
 
         public static void ReleaseUI(BaseForm form, BaseForm.ReleaseOption option)

@@ -8,7 +8,6 @@ using System.Windows.Forms;
 using SelraNia.Client.Common;
 using SelraNia.Client.Logic.Helpers;
 using SelraNia.Client.Logic.Managers;
-using SelraNia.Client.Resources.Gui;
 using SelraNia.Client.UI;
 using SelraNia.Common.ClientDataSets;
 using SelraNia.Common.Logging;
@@ -236,7 +235,7 @@ namespace SelraNia.Client.Logic.Controllers
                 MyForm.Open -= BaseListViewController_Open;
 
                 MyForm.Open += new EventHandler<DataRowEventArgs>(BaseListViewController_ReturnSelection);
-                SetFormProperties(showOnlyFavorites, showProgress,DocTypeEnum.ALL);
+                SetFormProperties(showOnlyFavorites, showProgress,DocTypeEnum.Multi);
 
                 MyForm.OpenDialogForSingleSelection();
             
@@ -275,7 +274,7 @@ namespace SelraNia.Client.Logic.Controllers
         /// </summary>
         protected virtual void SetFormProperties(bool showOnlyFavorites,bool showProgress)
         {
-            SetFormProperties(showOnlyFavorites, showProgress, DocTypeEnum.DOCUMENT);
+            SetFormProperties(showOnlyFavorites, showProgress, DocTypeEnum.None);
         }
 
         /// <summary>

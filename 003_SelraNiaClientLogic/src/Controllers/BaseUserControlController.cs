@@ -1,7 +1,6 @@
 using System.Data;
 using System.Diagnostics;
 using SelraNia.Client.UI.CommonControls;
-using SelraNia.Client.Common.Configuration;
 using SelraNia.Client.Logic.Controllers;
 
 namespace SelraNia.Client.Logic.Controllers

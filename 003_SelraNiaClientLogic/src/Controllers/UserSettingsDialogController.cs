@@ -7,7 +7,6 @@ using SelraNia.Client.Common.Resolve;
 using SelraNia.Client.Logic.ExceptionManagement;
 using SelraNia.Client.Logic.Helpers;
 using SelraNia.Client.Logic.Managers;
-using SelraNia.Client.Logic.Outlook.Managers;
 using SelraNia.Client.Logic.ServiceAgents;
 using SelraNia.Client.Process.Proxy;
 using SelraNia.Client.UI;
@@ -18,6 +17,7 @@ using SelraNia.Common.Helpers;
 using SelraNia.Common.Types;
 using SelraNia.Common.Validation;
 using SelraNia.Shared.Resources;
+using Messages = SelraNia.Shared.Resources.Messages;
 
 namespace SelraNia.Client.Logic.Controllers
 {
@@ -554,7 +554,7 @@ namespace SelraNia.Client.Logic.Controllers
 
         private void OnUserSettingsChanged()
         {
-            ABClient.OnItemChanged(new SelraNia.Client.Common.DataSetEventArgs(UserID, SettingsDataSet, 0, 0, SelraNia.Client.Common.DataSetEventArgs.DataSetOperation.Save, null, System.Threading.Thread.CurrentThread.CurrentUICulture));
+            ABClient.OnItemChanged(new SelraNia.Client.Common.DataSetEventArgs(UserID, SettingsDataSet, 0, 0, SelraNia.Client.Common.DataSetEventArgs.DataSetOperation.Modified, null, System.Threading.Thread.CurrentThread.CurrentUICulture));
         }
 
         public static void ShowUserPreferences(CSettingsDataSet dsSettings, bool isDelegate)

@@ -5,6 +5,7 @@ using SelraNia.Client.Process.Proxy;
 using SelraNia.Common.ClientDataSets;
 using SelraNia.Common.Meeting;
 using SelraNia.Shared.Resources;
+using Messages = SelraNia.Shared.Resources.Messages;
 
 namespace SelraNia.Client.Logic.Document
 {

@@ -11,7 +11,6 @@ using SelraNia.Client.Process.Proxy;
 using SelraNia.Client.UI.MessageBoxExLib;
 using SelraNia.Common;
 using SelraNia.Common.ClientDataSets;
-using SelraNia.Common.Enums;
 using SelraNia.Common.ExitPoints;
 using SelraNia.Common.Helpers;
 using SelraNia.Common.Meeting;
@@ -19,6 +18,7 @@ using SelraNia.Common.SoapExtension;
 using SelraNia.Common.Types;
 using SelraNia.Shared.Resources;
 using System.Linq;
+using Messages = SelraNia.Shared.Resources.Messages;
 
 
 namespace SelraNia.Client.Logic.Document
@@ -78,12 +78,12 @@ namespace SelraNia.Client.Logic.Document
             {
                 // Same filter as in CloneItem: under master-only duplication, closed tasks were
                 // never cloned and so have no entry here.
-                if (duplicateResult.IsActive && duplicateResult.SubItems == SubItemsEnum.MasterOnly && !CDocManager.TaskIsOpen(oldItems[x].Datasource))
+                if (duplicateResult.IsActive && duplicateResult.SubItems == SubItemsEnum.Open && !CDocManager.TaskIsOpen(oldItems[x].Datasource))
                 {
                     continue;
                 }
 
-                if (oldItems[x].Status != DocumentItemStatus.ForDeletion)
+                if (oldItems[x].Status != DocumentItemStatus.Deleted)
                 {
                     UpdateSubItemsByMapping(clonedItems, clonedItems[i].Datasource, oldItems[x].Datasource, idMapping);
                     UpdateParentItemsByMapping(clonedItems, clonedItems[i].Datasource, oldItems[x].Datasource, idMapping);
@@ -105,7 +105,7 @@ namespace SelraNia.Client.Logic.Document
             List<CDocDataSet> items = new List<CDocDataSet>();
             for (int i = 0; i < DocumentItems.Count; i++) 
             {
-                if (DocumentItems[i].Status != DocumentItemStatus.ForDeletion)
+                if (DocumentItems[i].Status != DocumentItemStatus.Deleted)
                 {
                     items.Add(DocumentItems[i].Datasource);
                 }
@@ -131,11 +131,11 @@ namespace SelraNia.Client.Logic.Document
 
                 ExitPointsAssistant.TraceExitPointResult(module, result);
 
-                // Cancel or a null result rolls back that plug-in's changes to the copy; Ok and
-                // CancelEvent keep them.
-                if (result != null && result.Status == ExitPointStatus.Cancel) { doc.RejectChanges() ;}
-                if (result != null && result.Status == ExitPointStatus.CancelEvent) { doc.AcceptChanges();} 
-                if (result != null && result.Status == ExitPointStatus.Ok) { doc.AcceptChanges();} 
+                // Cancel or a null result rolls back that plug-in's changes to the copy; Accepted and
+                // Modified keep them.
+                if (result != null && result.Status == ExitPointStatus.Canceled) { doc.RejectChanges() ;}
+                if (result != null && result.Status == ExitPointStatus.Modified) { doc.AcceptChanges();} 
+                if (result != null && result.Status == ExitPointStatus.Accepted) { doc.AcceptChanges();} 
                 if (result == null) { doc.RejectChanges(); }
             }
             timer.Stop();
@@ -151,11 +151,11 @@ namespace SelraNia.Client.Logic.Document
             bool typeConverted = false;
             foreach (DocumentItem item in oldItems)
             {
-                // Form documents are always cloned, even when marked for deletion; other items are
+                // Meeting documents are always cloned, even when marked for deletion; other items are
                 // cloned only when not marked for deletion.
-                if (item.ItemType == DocTypeEnum.FormDocument || item.Status != DocumentItemStatus.ForDeletion)
+                if (item.ItemType == DocTypeEnum.Meeting || item.Status != DocumentItemStatus.Deleted)
                 {
-                    bool isSubItem = (item.ItemType != DocTypeEnum.FormDocument);
+                    bool isSubItem = (item.ItemType != DocTypeEnum.Meeting);
                     bool returnSubItem;
                     CloneItem(userId, clonedItems, idMapping, gudsMapping, item, evaluateDynamicFields, out returnSubItem, isSubItem, duplicateResult);
                     // Plug-ins run only for items whose type was converted, and they get the copy
@@ -197,7 +197,7 @@ namespace SelraNia.Client.Logic.Document
                                                                     false, isSubItem);
 
                 DocumentItem prop = new DocumentItem(newDoc);
-                prop.Status = DocumentItemStatus.ForInsertion;
+                prop.Status = DocumentItemStatus.Dirty;
                 prop.FormatPath = item.FormatPath;
 
                 clonedItems.Add(prop);

@@ -137,9 +137,9 @@ namespace SelraNia.Client.Logic.Document
                 Log.ClientLog.Error("Failed to remove unrelated users from item " + currentItem.PrimaryDoc.DocID, ex);
             }
 
-            // If either the publish data or the item has no send action, the item is only saved,
+            // If either the publish data or the item has the Save action, the item is only saved,
             // not published.
-            if (publishData.DocSendAction == DocSendActionEnum.None || currentItem.SendAction == DocSendActionEnum.None)
+            if (publishData.DocSendAction == DocSendActionEnum.Save || currentItem.SendAction == DocSendActionEnum.Save)
             {
                 EntityFormActionsHelper.Instance.Save(publishData.UserID, ref currentItem, null);
             }

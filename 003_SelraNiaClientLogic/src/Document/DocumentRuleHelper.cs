@@ -5,10 +5,9 @@ using SelraNia.Common.Types;
 using System.Data;
 using SelraNia.Common.ClientDataSets;
 using System.Windows.Forms;
-using SelraNia.Client.Controls;
 using SelraNia.Client.Common;
 using SelraNia.Client.Process.Proxy;
-using SelraNia.Common.Client;
+using Rule = SelraNia.Common.Types.Rule;
 
 namespace SelraNia.Client.Logic.Document
 {
@@ -194,9 +193,9 @@ namespace SelraNia.Client.Logic.Document
                     if (data.PrimaryDoc.CreatedBy != userID)
                     {
                         // hide the attachment if the user have no permission on it
-                        if ((!CheckIsAttachmentPermissionByType(userID, data, attachmentRow, DocRightsEnum.Read) &&
-                            !CheckIsAttachmentPermissionByType(userID, data, attachmentRow, DocRightsEnum.Write) &&
-                            !CheckIsAttachmentPermissionByType(userID, data, attachmentRow, DocRightsEnum.Delete)))
+                        if ((!CheckIsAttachmentPermissionByType(userID, data, attachmentRow, DocRightsEnum.ADMINISTRATOR) &&
+                            !CheckIsAttachmentPermissionByType(userID, data, attachmentRow, DocRightsEnum.RECIPIENT) &&
+                            !CheckIsAttachmentPermissionByType(userID, data, attachmentRow, DocRightsEnum.VIEWER)))
                         {
                             hiddenFields.Add("AttachID" + attachmentRow.AttachID);
                         }
@@ -300,7 +299,7 @@ namespace SelraNia.Client.Logic.Document
                         // The custom field value is looked up on the checked item, which may be
                         // the parent, with principal None. When no row exists, each checker gets
                         // null and handles it itself.
-                        CDocDataSet.CustomFieldsRow fieldvalue = checkdata.CustomFields.FindByDocIDFieldIDPrincipalID(checkdata.PrimaryDoc.DocID, fieldID, (long)DynamicFieldsPrincipal.None);
+                        CDocDataSet.CustomFieldsRow fieldvalue = checkdata.CustomFields.FindByDocIDFieldIDPrincipalID(checkdata.PrimaryDoc.DocID, fieldID, (long)PrincipalIdEnum.NO_BODY);
                         ruleApplies = CheckRuleCustomFieldDic[fieldinfo.DataType](userID, fieldvalue, rule);
                     }
                 }
@@ -333,12 +332,12 @@ namespace SelraNia.Client.Logic.Document
             }
 
             // check if "the sender" is affected user
-            if (affectedUsers.Contains(AffectedUsersEnum.Sender.ToString()) && data.PrimaryDoc.FromUser == userID)
+            if (affectedUsers.Contains(AffectedUsersEnum.From.ToString()) && data.PrimaryDoc.FromUser == userID)
             {
                 return true;
             }
 
-            if (affectedUsers.Contains(AffectedUsersEnum.To.ToString()) || affectedUsers.Contains(AffectedUsersEnum.CC.ToString()))
+            if (affectedUsers.Contains(AffectedUsersEnum.TO.ToString()) || affectedUsers.Contains(AffectedUsersEnum.CC.ToString()))
             {
                 for (int j = 0; j < data.Rights.Rows.Count; j++)
                 {
@@ -346,13 +345,13 @@ namespace SelraNia.Client.Logic.Document
                     // check if "TO" is affected user
                     if (right.PrincipalID == userID)
                     {
-                        if (affectedUsers.Contains(AffectedUsersEnum.To.ToString()) && right.Right == (int)DocRightsEnum.Write)
+                        if (affectedUsers.Contains(AffectedUsersEnum.TO.ToString()) && right.Right == (int)DocRightsEnum.RECIPIENT)
                         {
                             return true;
                         }
 
                         // check if "CC" is affected user
-                        if (affectedUsers.Contains(AffectedUsersEnum.CC.ToString()) && right.Right == (int)DocRightsEnum.Delete)
+                        if (affectedUsers.Contains(AffectedUsersEnum.CC.ToString()) && right.Right == (int)DocRightsEnum.VIEWER)
                         {
                             return true;
                         }
@@ -375,7 +374,7 @@ namespace SelraNia.Client.Logic.Document
                         // The display string is split on "; " and compared against user names
                         // exactly. For example, "Ann; Bob" matches the user name "Bob" but not
                         // "bob".
-                        if (data.CustomFields.FindByDocIDFieldIDPrincipalID(data.PrimaryDoc.DocID, rightID, (long)DynamicFieldsPrincipal.None).FieldDisplayString.Split(new string[] { "; " }, StringSplitOptions.None).ToList().Contains(userName))
+                        if (data.CustomFields.FindByDocIDFieldIDPrincipalID(data.PrimaryDoc.DocID, rightID, (long)PrincipalIdEnum.NO_BODY).FieldDisplayString.Split(new string[] { "; " }, StringSplitOptions.None).ToList().Contains(userName))
                         {
                             return true;
                         }
@@ -673,7 +672,7 @@ namespace SelraNia.Client.Logic.Document
                 // Right rows with principal ID 1 or lower are skipped. Read marks the sender,
                 // Write the TO users and Delete the CC users, matching the checks in
                 // CheckRuleAffectedUsers.
-                if (right.PrincipalID > 1 && right.Right == (int)DocRightsEnum.Read)
+                if (right.PrincipalID > 1 && right.Right == (int)DocRightsEnum.ADMINISTRATOR)
                 {
                     users.Add(right.PrincipalID.ToString());
                     // only one item is valid in this case
@@ -688,7 +687,7 @@ namespace SelraNia.Client.Logic.Document
             List<string> users = new List<string>();
             foreach (CDocDataSet.RightsRow right in data.Rights.Rows)
             {
-                if (right.PrincipalID > 1 && right.Right == (int)DocRightsEnum.Write)
+                if (right.PrincipalID > 1 && right.Right == (int)DocRightsEnum.RECIPIENT)
                 {
                     users.Add(right.PrincipalID.ToString());
                 }
@@ -702,7 +701,7 @@ namespace SelraNia.Client.Logic.Document
             List<string> users = new List<string>();
             foreach (CDocDataSet.RightsRow right in data.Rights.Rows)
             {
-                if (right.PrincipalID > 1 && right.Right == (int)DocRightsEnum.Delete)
+                if (right.PrincipalID > 1 && right.Right == (int)DocRightsEnum.VIEWER)
                 {
                     users.Add(right.PrincipalID.ToString());
                 }

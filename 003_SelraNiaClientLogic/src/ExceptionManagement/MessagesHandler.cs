@@ -4,6 +4,7 @@ using SelraNia.Client.UI.CommonControls;
 using SelraNia.Client.UI.Interfaces;
 using SelraNia.Client.UI.MessageBoxExLib;
 using SelraNia.Shared.Resources;
+using Messages = SelraNia.Shared.Resources.Messages;
 
 namespace SelraNia.Client.Logic.ExceptionManagement
 {

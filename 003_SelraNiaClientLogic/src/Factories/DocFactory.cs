@@ -10,23 +10,18 @@ using SelraNia.Client.Common.ExitPoints;
 using SelraNia.Client.Common.Interfaces;
 using SelraNia.Client.Common.Resolve;
 using SelraNia.Client.Common.Utils;
-using SelraNia.Client.Logic.Exceptions;
 using SelraNia.Client.Logic.ExceptionManagement;
 using SelraNia.Client.Logic.Helpers;
 using SelraNia.Client.Logic.Resolve;
-using SelraNia.Client.Process.Helpers;
 using SelraNia.Client.Process.Proxy;
 using SelraNia.Common.API;
-using SelraNia.Common.Caching;
 using SelraNia.Common.ClientDataSets;
-using SelraNia.Common.Config.GlobalSettings.Logic;
+using SelraNia.Common.Config;
 using SelraNia.Common.DataSets;
 using SelraNia.Common.Entities;
 using SelraNia.Common.ExitPoints;
 using SelraNia.Common.Helpers;
-using SelraNia.Common.Interfaces;
 using SelraNia.Common.Logging;
-using SelraNia.Common.Logging.Log;
 using SelraNia.Common.Types;
 using SelraNia.Common.Utilities;
 using SelraNia.Shared.Resources;
@@ -124,13 +119,13 @@ namespace SelraNia.Client.Logic.Factories
                 switch (dsDoc.Docs[0].DocType)
                 {
                     case (int)DocTypeEnum.Task:
-                        dsDuplicate.Docs[0].Status = (int)DocStatusEnum.Draft;
+                        dsDuplicate.Docs[0].Status = (int)StatusEnum.Draft;
                         break;
                     case (int)DocTypeEnum.Decision:
-                        dsDuplicate.Docs[0].Status = (int)DocStatusEnum.Pending;
+                        dsDuplicate.Docs[0].Status = (int)StatusEnum.Pending;
                         break;
-                    case (int)DocTypeEnum.Minutes:
-                        dsDuplicate.Docs[0].Status = (int)DocStatusEnum.Open;
+                    case (int)DocTypeEnum.Meeting:
+                        dsDuplicate.Docs[0].Status = (int)StatusEnum.Open;
                         break;
                 }
 
@@ -169,7 +164,7 @@ namespace SelraNia.Client.Logic.Factories
                     ExitPointsAssistant.TraceExitPointResult(extension, result);
 
                     // This exit point can return null result, so escape if.
-                    if (result != null && result.Status == ExitPointStatus.Rejected)
+                    if (result != null && result.Status == ExitPointStatus.Canceled)
                     {
                         // Rejected, or a null result, only rolls back that module's changes to the
                         // dataset. The duplicate is still returned and the loop carries on.
@@ -181,7 +176,7 @@ namespace SelraNia.Client.Logic.Factories
                         dsDuplicate.AcceptChanges();
                     }
 
-                    if (result != null && result.Status == ExitPointStatus.Unmodified)
+                    if (result != null && result.Status == ExitPointStatus.Accepted)
                     {
                         dsDuplicate.AcceptChanges();
                     }
@@ -276,7 +271,7 @@ namespace SelraNia.Client.Logic.Factories
                 {
                     DateTime reminder = ClientProxy.Instance.DelegateAgentAPI.GetDefaultReminderDate(userID,
                                                                        duplicateSet.Docs[0].DueDate,
-                                                                       DefaultReminderType.DefaultUserReminder);
+                                                                       DefaultReminderType.ReminderRecipientHours);
                     // DateTime.MinValue from GetDefaultReminderDate means there is no default
                     // reminder, so the column is set to null rather than to that value.
                     if (reminder.Equals(DateTime.MinValue))
@@ -290,7 +285,7 @@ namespace SelraNia.Client.Logic.Factories
 
                     reminder = ClientProxy.Instance.DelegateAgentAPI.GetDefaultReminderDate(userID,
                                                                  duplicateSet.Docs[0].DueDate,
-                                                                 DefaultReminderType.DefaultInitiatorReminder);
+                                                                 DefaultReminderType.ReminderSelfTasksFromMeHours);
                     if (reminder.Equals(DateTime.MinValue))
                     {
                         duplicateSet.Docs[0].SetInitiatorReminderNull();
@@ -327,14 +322,14 @@ namespace SelraNia.Client.Logic.Factories
             // Decides which branch the loop below takes. If the user already owns the source, all
             // other owners are removed. Otherwise the first owner row is taken over by the user
             // and the rest are removed.
-            bool hasOwnerRights = duplicateSet.Rights.FindByPrincipalIDRight(userID, (int)DocRightsEnum.Owner) != null;
+            bool hasOwnerRights = duplicateSet.Rights.FindByPrincipalIDRight(userID, (int)DocRightsEnum.ADMINISTRATOR) != null;
             bool pickedUpForReplacement = false;
             foreach (CDocDataSet.RightsRow rightRow in duplicateSet.Rights)
             {
                 // Rows are only collected here, not deleted, because deleting while enumerating
                 // the Rights table would change the collection. They are deleted near the end of
                 // the method.
-                if (rightRow.RowState != DataRowState.Deleted && rightRow.Right == (int)DocRightsEnum.Owner)
+                if (rightRow.RowState != DataRowState.Deleted && rightRow.Right == (int)DocRightsEnum.ADMINISTRATOR)
                 {
                     if (hasOwnerRights)
                     {
@@ -362,14 +357,14 @@ namespace SelraNia.Client.Logic.Factories
             }
 
             // Add the user ownership over the new document
-            var ownerRight = duplicateSet.Rights.FindByPrincipalIDRight(userID, (int)DocRightsEnum.Owner);
+            var ownerRight = duplicateSet.Rights.FindByPrincipalIDRight(userID, (int)DocRightsEnum.ADMINISTRATOR);
             // This adds an owner row only when the source had no owner rows at all. Both branches
             // above already leave exactly one owner row for the user.
             if (ownerRight == null)
             {
                 ownerRight = duplicateSet.Rights.NewRightsRow();
                 ownerRight.PrincipalID = userID;
-                ownerRight.Right = (int)DocRightsEnum.Owner;
+                ownerRight.Right = (int)DocRightsEnum.ADMINISTRATOR;
                 duplicateSet.Rights.AddRightsRow(ownerRight);
             }
             CDocDataSet.DocsRow docRow = duplicateSet.Docs[0];
@@ -393,7 +388,7 @@ namespace SelraNia.Client.Logic.Factories
             docRow.CanReject = docRow.CanReopen = docRow.CanRestore = docRow.CanFreeze = docRow.CanUnreject = docRow.CanForward = docRow.CanMoveToRecycle = docRow.CanComplete = docRow.CanDelete = false;
 
             // Mail
-            docRow.MailOptionKey = (int)MailOptionEnum.CurrentDocToWorkspace;
+            docRow.MailOptionKey = (int)SendMailEnum.REQUESTED;
 
             // This is the status given to every other principal's rights row. The document's own
             // status is set by the caller.
@@ -401,13 +396,13 @@ namespace SelraNia.Client.Logic.Factories
             switch (dsSourceDoc.Docs[0].DocType)
             {
                 case (int)DocTypeEnum.Task:
-                    taskType = (int)DocStatusEnum.New;
+                    taskType = (int)StatusEnum.New;
                     break;
                 case (int)DocTypeEnum.Decision:
-                    taskType = (int)DocStatusEnum.Pending;
+                    taskType = (int)StatusEnum.Pending;
                     break;
-                case (int)DocTypeEnum.Minutes:
-                    taskType = (int)DocStatusEnum.Open;
+                case (int)DocTypeEnum.Meeting:
+                    taskType = (int)StatusEnum.Open;
                     break;
             }
             foreach (CDocDataSet.RightsRow rightsRow in duplicateSet.Rights)
@@ -496,10 +491,10 @@ namespace SelraNia.Client.Logic.Factories
                 List<CDocDataSet.CustomFieldsRow> doomed = new List<CDocDataSet.CustomFieldsRow>();
                 foreach (CDocDataSet.CustomFieldsRow customFieldsRow in duplicateSet.CustomFields)
                 {
-                    // Only Create and Response fields are kept. All other usages are deleted after
+                    // Only creator fields are kept. All other usages are deleted after
                     // the loop, because a row cannot be deleted while the table is being
                     // enumerated.
-                    if (customFieldsRow.FieldUsage == (int)FieldUsageEnum.Create || customFieldsRow.FieldUsage == (int)FieldUsageEnum.Response)
+                    if (customFieldsRow.FieldUsage == (int)FieldUsageEnum.CREATOR_ONLY || customFieldsRow.FieldUsage == (int)FieldUsageEnum.CREATOR_AND_RECIPIENTS)
                     {
                         // Only rows of the source's primary document move to the new DocID. Rows
                         // of other documents keep their DocID.
@@ -586,7 +581,7 @@ namespace SelraNia.Client.Logic.Factories
             // Thus set this particular user to have ownership art application-level.
             CDocDataSet.RightsRow ownerRow = dsDoc.Rights.NewRightsRow();
             ownerRow.PrincipalID = userID;
-            ownerRow.Right = (int)DocRightsEnum.Owner;
+            ownerRow.Right = (int)DocRightsEnum.ADMINISTRATOR;
             dsDoc.Rights.AddRightsRow(ownerRow);
             CDocDataSet.DocsRow docRow = dsDoc.Docs.NewDocsRow();
             docRow.DocID = GeneralFactory.NextKey();
@@ -601,8 +596,9 @@ namespace SelraNia.Client.Logic.Factories
             docRow.Subject = "";
             docRow.DescriptionText = "";
             docRow.DescriptionHTML = "";
-            docRow.Priority = (int)SelraNia.Common.Types.Priority.Normal;
-            docRow.DelegatePrivacy = (int)DelegatePrivacyType.NotPrivate;
+            docRow.Recipients = "";
+            docRow.Priority = (int)SelraNia.Common.Types.PriorityEnum.Normal;
+            docRow.DelegatePrivacy = (int)DelegatePrivacyFlags.NONE;
 
             docRow.Reference = Guid.NewGuid().ToString("N");
 
@@ -625,7 +621,7 @@ namespace SelraNia.Client.Logic.Factories
             docRow.FolderID = 100;
             docRow.FolderName = ABClient.API.HostFolders != null ? ABClient.API.HostFolders.SelectedSelraNiaFolderFullPath : "ActionBox";
             docRow.IsPrimary = true;
-            docRow.MailOptionKey = docRow.SendMailOptions = (int)MailOptionEnum.CurrentDocToWorkspace;
+            docRow.MailOptionKey = docRow.SendMailOptions = (int)SendMailEnum.REQUESTED;
             docRow.NotifyModified = docRow.NotifyClosedByRecipients = docRow.NotifyClosed = true;
             docRow.IsDirty = false;
 
@@ -639,12 +635,12 @@ namespace SelraNia.Client.Logic.Factories
                 docRow.OwnerCanReject = ClientProxy.Instance.DelegateAgentAPI.DefaultTaskOwnerCanReject(userID);
             }
 
-            docRow.Priority = (int)SelraNia.Common.Types.Priority.Normal;
-            docRow.TStamp = (int)DocumentFlag.None;
+            docRow.Priority = (int)SelraNia.Common.Types.PriorityEnum.Normal;
+            docRow.TStamp = 0;
             dsDoc.Docs.AddDocsRow(docRow);
             if (type == DocTypeEnum.Task && userID != Int64.MaxValue)
             {
-                DateTime reminder = ClientProxy.Instance.DelegateAgentAPI.GetDefaultReminderDate(userID, docRow.DueDate, DefaultReminderType.DefaultUserReminder);
+                DateTime reminder = ClientProxy.Instance.DelegateAgentAPI.GetDefaultReminderDate(userID, docRow.DueDate, DefaultReminderType.ReminderRecipientHours);
                 // DateTime.MinValue means there is no default reminder, so the column is left as
                 // it is.
                 if (reminder != DateTime.MinValue)
@@ -652,7 +648,7 @@ namespace SelraNia.Client.Logic.Factories
                     docRow.UserReminder = reminder;
                 }
 
-                reminder = ClientProxy.Instance.DelegateAgentAPI.GetDefaultReminderDate(userID, docRow.DueDate, DefaultReminderType.DefaultInitiatorReminder);
+                reminder = ClientProxy.Instance.DelegateAgentAPI.GetDefaultReminderDate(userID, docRow.DueDate, DefaultReminderType.ReminderSelfTasksFromMeHours);
                 if (reminder != DateTime.MinValue)
                 {
                     docRow.InitiatorReminder = reminder;
@@ -663,7 +659,7 @@ namespace SelraNia.Client.Logic.Factories
             {
                 // Custom field rows need the DocID and CreatedBy set above, so this must run after
                 // the doc row is added.
-                CreateCustomFieldRows(dsDoc, template, userID, new FieldUsageEnum[] { FieldUsageEnum.Create, FieldUsageEnum.Response });
+                CreateCustomFieldRows(dsDoc, template, userID, new FieldUsageEnum[] { FieldUsageEnum.CREATOR_ONLY, FieldUsageEnum.CREATOR_AND_RECIPIENTS });
             }
             // AcceptChanges makes the new draft look unchanged, so later edits can be told apart
             // from these defaults.
@@ -691,37 +687,37 @@ namespace SelraNia.Client.Logic.Factories
             {
                 case DocTypeEnum.Task:
                     docRow.DocType = (int)DocTypeEnum.Task;
-                    docRow.Status = (int)DocStatusEnum.Draft;
+                    docRow.Status = (int)StatusEnum.Draft;
                     if (templateDS != null)
                     {
-                        AddUsersToDoc(docDS, templateDS, templateDS.Template[0].TaskTo, DocRightsEnum.To);
-                        AddUsersToDoc(docDS, templateDS, templateDS.Template[0].TaskCC, DocRightsEnum.Cc);
+                        AddUsersToDoc(docDS, templateDS, templateDS.Template[0].TaskTo, DocRightsEnum.RECIPIENT);
+                        AddUsersToDoc(docDS, templateDS, templateDS.Template[0].TaskCC, DocRightsEnum.VIEWER);
                     }
 
                     break;
-                case DocTypeEnum.Minutes:
-                    docRow.DocType = (int)DocTypeEnum.Minutes;
-                    docRow.Status = (int)DocStatusEnum.Open;
+                case DocTypeEnum.Meeting:
+                    docRow.DocType = (int)DocTypeEnum.Meeting;
+                    docRow.Status = (int)StatusEnum.Open;
                     docRow.MinutedBy = userID;
                     if (templateDS != null)
                     {
-                        AddUsersToDoc(docDS, templateDS, templateDS.Template[0].TaskTo, DocRightsEnum.To);
-                        AddUsersToDoc(docDS, templateDS, templateDS.Template[0].TaskCC, DocRightsEnum.Cc);
+                        AddUsersToDoc(docDS, templateDS, templateDS.Template[0].TaskTo, DocRightsEnum.RECIPIENT);
+                        AddUsersToDoc(docDS, templateDS, templateDS.Template[0].TaskCC, DocRightsEnum.VIEWER);
                     }
                     break;
                 case DocTypeEnum.Decision:
                     docRow.DocType = (int)DocTypeEnum.Decision;
-                    docRow.Status = (int)DocStatusEnum.Pending;
+                    docRow.Status = (int)StatusEnum.Pending;
                     if (templateDS != null)
                     {
-                        AddUsersToDoc(docDS, templateDS, templateDS.Template[0].DecisionTo, DocRightsEnum.To);
-                        AddUsersToDoc(docDS, templateDS, templateDS.Template[0].DecisionCC, DocRightsEnum.Cc);
+                        AddUsersToDoc(docDS, templateDS, templateDS.Template[0].DecisionTo, DocRightsEnum.RECIPIENT);
+                        AddUsersToDoc(docDS, templateDS, templateDS.Template[0].DecisionCC, DocRightsEnum.VIEWER);
                     }
 
                     break;
-                case DocTypeEnum.Unknown:
-                case DocTypeEnum.Undefined:
-                    // Both Unknown and Undefined are rejected before any default is applied.
+                case DocTypeEnum.None:
+                case DocTypeEnum.Multi:
+                    // Both None and Multi are rejected before any default is applied.
                     // Values outside the enum throw NotImplementedException instead.
                     throw new ArgumentException("Illegal document type value", "type");
                 default:
@@ -737,7 +733,7 @@ namespace SelraNia.Client.Logic.Factories
             {
                 // Template defaults are applied after the type-specific recipients, so they may
                 // overwrite values set above.
-                new TypeDefaults<CDocDataSet>(templateDS, type).ApplyDefaults(ref docDS);
+                SelraNia.Common.DocFactory.TypeDefaultsAssigner.ApplyDefaults(userID, templateDS, docDS, GlobalSettings.Logic.DocFactoryActions);
 
                 // Moves the reminders by the template duration, or clears them when the template
                 // has no due date.
@@ -749,11 +745,11 @@ namespace SelraNia.Client.Logic.Factories
                         templateDS.TemplateAttachments.Rows)
                     {
                         AttachmentTypeEnum aType = (AttachmentTypeEnum)rowTp.AttachType;
-                        // Only template attachments of the Document context are copied. The
+                        // Only template attachments of the ActionMail context are copied. The
                         // objectData is null, so only the reference and its AttachID are carried
                         // over.
                         if (AttachmentInfo.GetContext(aType)
-                            == AttachmentContextEnum.Document)
+                            == AttachmentContextEnum.ActionMail)
                         {
                             long rowId = rowTp.AttachID;
                             string rowName = rowTp.Name;
@@ -777,7 +773,7 @@ namespace SelraNia.Client.Logic.Factories
             }
 
             // Email and subscription default options
-            docDS.PrimaryDoc.MailOptionKey = (int)MailOptionEnum.CurrentDocToWorkspace;
+            docDS.PrimaryDoc.MailOptionKey = (int)SendMailEnum.REQUESTED;
 
             if (customFieldsValuesDS != null)
             {
@@ -826,7 +822,7 @@ namespace SelraNia.Client.Logic.Factories
                                                   childCanViewParent,
                                                   DateTime.Now,
                                                   parentDS.PrimaryDoc.DocType,
-                                                  GuidHelper.CreateReference());
+                                                  SelraNia.Common.GuidHelper.CreateReference());
 
                 //set child subject 
                 if (childCanViewParent)
@@ -850,7 +846,7 @@ namespace SelraNia.Client.Logic.Factories
 
                     // Descriptions are only copied from non-Minutes parents, and only into fields
                     // that are empty.
-                    if (parentDS.Docs[0].DocType != (int)DocTypeEnum.Minutes)
+                    if (parentDS.Docs[0].DocType != (int)DocTypeEnum.Meeting)
                     {
                         // Copy parent description HTML.
                         if (docDS.Docs[0].IsDescriptionHTMLNull() || docDS.Docs[0].DescriptionHTML == string.Empty)
@@ -872,7 +868,7 @@ namespace SelraNia.Client.Logic.Factories
 
                         DateTime reminder = ClientProxy.Instance.DelegateAgentAPI.GetDefaultReminderDate(userID,
                                                                              docDS.Docs[0].DueDate,
-                                                                             DefaultReminderType.DefaultUserReminder);
+                                                                             DefaultReminderType.ReminderRecipientHours);
                         if (reminder != DateTime.MinValue)
                         {
                             docDS.Docs[0].UserReminder = reminder;
@@ -880,7 +876,7 @@ namespace SelraNia.Client.Logic.Factories
 
                         reminder = ClientProxy.Instance.DelegateAgentAPI.GetDefaultReminderDate(userID,
                                                                    docDS.Docs[0].DueDate,
-                                                                    DefaultReminderType.DefaultInitiatorReminder);
+                                                                    DefaultReminderType.ReminderSelfTasksFromMeHours);
 
                         if (reminder != DateTime.MinValue)
                         {
@@ -903,7 +899,7 @@ namespace SelraNia.Client.Logic.Factories
             docDS.AcceptChanges();
             // The parent mapping only applies to a Task created from a Minutes values dataset.
             // Failures there are logged and the draft is still returned.
-            if (docDS.PrimaryDoc.DocType == (int)DocTypeEnum.Task && customFieldsValuesDS != null && customFieldsValuesDS.PrimaryDoc.DocType == (int)DocTypeEnum.Minutes)
+            if (docDS.PrimaryDoc.DocType == (int)DocTypeEnum.Task && customFieldsValuesDS != null && customFieldsValuesDS.PrimaryDoc.DocType == (int)DocTypeEnum.Meeting)
             {
                 try
                 {
@@ -942,12 +938,12 @@ namespace SelraNia.Client.Logic.Factories
         /// <returns>The updated doc dataset</returns>
         public CDocDataSet CreatorFromDocParent(CDocDataSet item, CDocDataSet parent)
         {
-            // Creator mapping is switched off entirely unless the ClientShowCreator setting is
+            // Creator mapping is switched off entirely unless the AllowChangeFromUser setting is
             // true.
-            if (SettingsLogic.Read<bool>(SettingsKey.ClientShowCreator))
+            if (GlobalSettings.Logic.SettingsLogic.Read<bool>(SettingsKey.AllowChangeFromUser))
             {
                 Log.ClientLog.Debug("Getting CreatorFromDocParent");
-                string creatorFromDocParentDictionaryStr = SettingsLogic.Read<string>(SettingsKey.ClientCreatorFromDocParentCustomFieldIDDictionary);
+                string creatorFromDocParentDictionaryStr = GlobalSettings.Logic.SettingsLogic.Read<string>(SettingsKey.CreatorFromDocParent);
 
                 Log.ClientLog.Debug("retrieved CreatorFromDocParent, value: " + (creatorFromDocParentDictionaryStr != null ? creatorFromDocParentDictionaryStr : ""));
                 // The setting maps a parent template ID to the ID of the custom field that holds
@@ -985,7 +981,7 @@ namespace SelraNia.Client.Logic.Factories
                                 // item can then end up with no owner.
                                 foreach (CDocDataSet.RightsRow rightRow in item.Rights.Rows)
                                 {
-                                    if (rightRow.Right == (int)DocRightsEnum.Owner)
+                                    if (rightRow.Right == (int)DocRightsEnum.ADMINISTRATOR)
                                     {
                                         rightRowsToDelete.Add(rightRow);
                                     }
@@ -1017,7 +1013,7 @@ namespace SelraNia.Client.Logic.Factories
                                         }
                                         // The new rights row is given SortIndex equal to the
                                         // current row count, so it sorts last.
-                                        item.Rights.AddRightsRow(userRow, (int)DocRightsEnum.Owner, item.Rights.Count, 0, DateTime.Now, Entity.NULL_DATE);
+                                        item.Rights.AddRightsRow(userRow, (int)DocRightsEnum.ADMINISTRATOR, item.Rights.Count, 0, DateTime.Now, Entity.NULL_DATE);
                                         // FromUser follows the new owner, so the creator shown
                                         // equals the owner.
                                         item.PrimaryDoc.FromUser = principalID;
@@ -1052,7 +1048,7 @@ namespace SelraNia.Client.Logic.Factories
         public CDocDataSet RecipientsFromDocParent(CDocDataSet item, CDocDataSet parent)
         {
             Log.ClientLog.Debug("Getting RecipientsFromDocParent");
-            string recipientsFromDocParentDictionaryStr = SettingsLogic.Read<string>(SettingsKey.ClientReceipientsFromDocParentCustomFieldIDDictionary);
+            string recipientsFromDocParentDictionaryStr = GlobalSettings.Logic.SettingsLogic.Read<string>(SettingsKey.RecipientsFromDocParent);
             Log.ClientLog.Debug("retrieved RecipientsFromDocParent, value: " + (recipientsFromDocParentDictionaryStr != null ? recipientsFromDocParentDictionaryStr : ""));
             Dictionary<long, long> dictionary = ParsingHelper.ParseLongLongDic(recipientsFromDocParentDictionaryStr);
             Log.ClientLog.Debug("Checking if Doc parent templateID " + parent.PrimaryDoc.CustomTemplateID + " exists in RecipientsFromDocParent dictionary");
@@ -1086,7 +1082,7 @@ namespace SelraNia.Client.Logic.Factories
                             // Cc and owner rows stay.
                             foreach (CDocDataSet.RightsRow rightRow in item.Rights.Rows)
                             {
-                                if (rightRow.Right == (int)DocRightsEnum.To)
+                                if (rightRow.Right == (int)DocRightsEnum.RECIPIENT)
                                 {
                                     rightRowsToDelete.Add(rightRow);
                                 }
@@ -1134,7 +1130,7 @@ namespace SelraNia.Client.Logic.Factories
                                         userRow.Email = email;
                                         item.Users.AddUsersRow(userRow);
                                     }
-                                    item.Rights.AddRightsRow(userRow, (int)DocRightsEnum.To, item.Rights.Count, 0, DateTime.Now, Entity.NULL_DATE);
+                                    item.Rights.AddRightsRow(userRow, (int)DocRightsEnum.RECIPIENT, item.Rights.Count, 0, DateTime.Now, Entity.NULL_DATE);
                                 }
                             }
                         }
@@ -1165,7 +1161,7 @@ namespace SelraNia.Client.Logic.Factories
         public CDocDataSet StartDateFromDocParent(CDocDataSet item, CDocDataSet parent)
         {
             Log.ClientLog.Debug("Getting StartDateFromDocParent");
-            string startDateFromDocParentDictionaryStr = SettingsLogic.Read<string>(SelraNia.Common.API.SettingsKey.ClientStartDateFromDocParentCustomFieldIDDictionary);
+            string startDateFromDocParentDictionaryStr = GlobalSettings.Logic.SettingsLogic.Read<string>(SelraNia.Common.API.SettingsKey.StartDateFromDocParent);
             Log.ClientLog.Debug("retrieved StartDateFromDocParent, value: " + (startDateFromDocParentDictionaryStr != null ? startDateFromDocParentDictionaryStr : ""));
             Dictionary<long, long> dictionary = ParsingHelper.ParseLongLongDic(startDateFromDocParentDictionaryStr);
             Log.ClientLog.Debug("Checking if Doc parent templateID " + parent.PrimaryDoc.CustomTemplateID + " exists in StartDateFromDocParent dictionary");
@@ -1221,7 +1217,7 @@ namespace SelraNia.Client.Logic.Factories
             Log.ClientLog.Debug("Entering StartDateFromDocParentDifferent");
             bool result = false;
             Log.ClientLog.Debug("Getting StartDateFromDocParent");
-            string startDateFromDocParentDictionaryStr = SettingsLogic.Read<string>(SelraNia.Common.API.SettingsKey.ClientStartDateFromDocParentCustomFieldIDDictionary);
+            string startDateFromDocParentDictionaryStr = GlobalSettings.Logic.SettingsLogic.Read<string>(SelraNia.Common.API.SettingsKey.StartDateFromDocParent);
             Log.ClientLog.Debug("retrieved StartDateFromDocParent, value: " + (startDateFromDocParentDictionaryStr != null ? startDateFromDocParentDictionaryStr : ""));
             Dictionary<long, long> dictionary = ParsingHelper.ParseLongLongDic(startDateFromDocParentDictionaryStr);
             Log.ClientLog.Debug("Checking if Doc parent templateID " + parent.PrimaryDoc.CustomTemplateID + " exists in StartDateFromDocParent dictionary");
@@ -1269,7 +1265,7 @@ namespace SelraNia.Client.Logic.Factories
             Log.ClientLog.Debug("Entering RecipientsFromDocParentDifferent");
             bool result = false;
             Log.ClientLog.Debug("Getting RecipientsFromDocParent");
-            string recipientsFromDocParentDictionaryStr = SettingsLogic.Read<string>(SettingsKey.ClientReceipientsFromDocParentCustomFieldIDDictionary);
+            string recipientsFromDocParentDictionaryStr = GlobalSettings.Logic.SettingsLogic.Read<string>(SettingsKey.RecipientsFromDocParent);
             Log.ClientLog.Debug("retrieved RecipientsFromDocParent, value: " + (recipientsFromDocParentDictionaryStr != null ? recipientsFromDocParentDictionaryStr : ""));
             Dictionary<long, long> dictionary = ParsingHelper.ParseLongLongDic(recipientsFromDocParentDictionaryStr);
             Log.ClientLog.Debug("Checking if Doc parent templateID " + parent.PrimaryDoc.CustomTemplateID + " exists in RecipientsFromDocParent dictionary");
@@ -1300,7 +1296,7 @@ namespace SelraNia.Client.Logic.Factories
                             List<CDocDataSet.RightsRow> rightRows = new List<CDocDataSet.RightsRow>();
                             foreach (CDocDataSet.RightsRow rightRow in item.Rights.Rows)
                             {
-                                if (rightRow.Right == (int)DocRightsEnum.To)
+                                if (rightRow.Right == (int)DocRightsEnum.RECIPIENT)
                                 {
                                     rightRows.Add(rightRow);
                                 }
@@ -1359,10 +1355,10 @@ namespace SelraNia.Client.Logic.Factories
 
             Log.ClientLog.Debug("Entering CreatorFromDocParentDifferent");
             bool result = false;
-            if (SettingsLogic.Read<bool>(SettingsKey.ClientShowCreator))
+            if (GlobalSettings.Logic.SettingsLogic.Read<bool>(SettingsKey.AllowChangeFromUser))
             {
                 Log.ClientLog.Debug("Getting CreatorFromDocParent");
-                string creatorFromDocParentDictionaryStr = SettingsLogic.Read<string>(SettingsKey.ClientCreatorFromDocParentCustomFieldIDDictionary);
+                string creatorFromDocParentDictionaryStr = GlobalSettings.Logic.SettingsLogic.Read<string>(SettingsKey.CreatorFromDocParent);
                 Log.ClientLog.Debug("retrieved CreatorFromDocParent, value: " + (creatorFromDocParentDictionaryStr != null ? creatorFromDocParentDictionaryStr : ""));
                 Dictionary<long, long> dictionary = ParsingHelper.ParseLongLongDic(creatorFromDocParentDictionaryStr);
                 Log.ClientLog.Debug("Checking if Doc parent templateID " + parent.PrimaryDoc.CustomTemplateID + " exists in CreatorFromDocParent dictionary");
@@ -1462,7 +1458,7 @@ namespace SelraNia.Client.Logic.Factories
             {
                 if (templateDS.Template[0].HasDueDate)
                 {
-                    bool hours = (templateDS.Template[0].Duration == (int)CommonConstants.DurationType.HoursDuration);
+                    bool hours = (templateDS.Template[0].Duration == (int)DurationType.HoursDuration);
                     // DefaultDuration is counted in hours. In days mode it is divided by 24.
                     // Example: 48 gives 2 days.
                     docDS.PrimaryDoc.DueDate = hours
@@ -1559,7 +1555,7 @@ namespace SelraNia.Client.Logic.Factories
                     CDocDataSet.RightsRow rightsRow = dsDocument.Rights.NewRightsRow();
                     rightsRow.PrincipalID = principal.PrincipalID;
                     rightsRow.Right = (int)docRightsEnum;
-                    rightsRow.UserStatus = (int)DocStatusEnum.Sent;
+                    rightsRow.UserStatus = (int)StatusEnum.Sent;
                     dsDocument.Rights.AddRightsRow(rightsRow);
                 }
             }
@@ -1739,7 +1735,7 @@ namespace SelraNia.Client.Logic.Factories
                     // Check the status in the result.
                     switch (result.Status)
                     {
-                        case ExitPointStatus.Unmodified:
+                        case ExitPointStatus.Accepted:
                         case ExitPointStatus.Modified:
                             // The cal was must accpet the change entity.
                             entity.AcceptChanges();
@@ -1747,12 +1743,12 @@ namespace SelraNia.Client.Logic.Factories
 
                         // A rejection rolls back pending changes and aborts creation by throwing
                         // to the caller.
-                        case ExitPointStatus.Rejected:
+                        case ExitPointStatus.Canceled:
                             // Reject changes in the entity.
                             entity.RejectChanges();
 
                             // Exit method and throw an exception.
-                            throw new LogicException(result.Reason, ServerErrorCodes.ExitPointRejected);
+                            throw new LogicException(result.Reason, ServerErrorCodes.CANCELED_BY_EXIT_POINT);
 
                         default:
                             entity.RejectChanges();
@@ -1865,16 +1861,15 @@ namespace SelraNia.Client.Logic.Factories
 
             switch ((FieldUsageEnum)fieldsRow.Usage)
             {
-                case FieldUsageEnum.Speed:
-                case FieldUsageEnum.Create:
-                case FieldUsageEnum.Response:
-                    // Speed, Create and Response values are document-level and are stored under
+                case FieldUsageEnum.CREATOR_ONLY:
+                case FieldUsageEnum.CREATOR_AND_RECIPIENTS:
+                    // Creator field values are document-level and are stored under
                     // PrincipalID 0.
                     CDocDataSet.CustomFieldsRow localRow = docs.CustomFields.FindByDocIDFieldIDPrincipalID(docID, fieldID, 0);
                     return getFieldViewValue(userID, template, fieldID, extractFieldValue(localRow));
 
-                case FieldUsageEnum.MyDoc:
-                case FieldUsageEnum.Finish:
+                case FieldUsageEnum.RECIPIENTS_PUBLIC:
+                case FieldUsageEnum.RECIPIENTS_PRIVATE:
                     // The creator sees every recipient's answer joined together. Anyone else sees
                     // only their own answer.
                     if (docs.Docs.FindByDocID(docID).CreatedBy == userID)
@@ -1972,24 +1967,24 @@ namespace SelraNia.Client.Logic.Factories
 
             switch ((FieldDataTypeEnum)fieldDataSet.ABFields[0].DataType)
             {
-                case FieldDataTypeEnum.Bool:
+                case FieldDataTypeEnum.BOOL:
                     return value.ToString();
 
-                case FieldDataTypeEnum.Date:
+                case FieldDataTypeEnum.DATE:
                     return ((DateTime)value).ToShortDateString();
 
-                case FieldDataTypeEnum.Float:
+                case FieldDataTypeEnum.FLOAT:
                     // Shows at most two decimals. Example: 2.5 gives "2.5" and 3.456 gives "3.46".
                     return ((double)value).ToString("0.##");
 
-                case FieldDataTypeEnum.String:
-                case FieldDataTypeEnum.User:
+                case FieldDataTypeEnum.TEXT:
+                case FieldDataTypeEnum.USER:
                     return value;
 
-                case FieldDataTypeEnum.SimpleLookup:
+                case FieldDataTypeEnum.LOOKUP:
                     return getLookupValue(template, (long)value);
 
-                case FieldDataTypeEnum.MultiLookup:
+                case FieldDataTypeEnum.MULTILOOKUP:
                     string[] items = ((string)value).Split(',');
 
                     if (items == null || items.Length == 0)
@@ -2063,15 +2058,15 @@ namespace SelraNia.Client.Logic.Factories
 
                 if (dsTemplate != null)
                 {
-                    // The creator also gets Finish columns. Others only get Response columns.
+                    // The creator also gets private response columns. Others only get public ones.
                     if (dsDoc.Docs[0].CreatedBy == userID)
                     {
-                        expression += ((int)FieldUsageEnum.Finish).ToString() + ", " +
-                            ((int)FieldUsageEnum.Response).ToString() + ")";
+                        expression += ((int)FieldUsageEnum.RECIPIENTS_PRIVATE).ToString() + ", " +
+                            ((int)FieldUsageEnum.RECIPIENTS_PUBLIC).ToString() + ")";
                     }
                     else
                     {
-                        expression += ((int)FieldUsageEnum.Response).ToString() + ")";
+                        expression += ((int)FieldUsageEnum.RECIPIENTS_PUBLIC).ToString() + ")";
                     }
 
                     rows = dsTemplate.Fields.Select(expression, m_sortBy) as CTemplateDataset.FieldsRow[];
@@ -2087,25 +2082,25 @@ namespace SelraNia.Client.Logic.Factories
                         // fields hold display strings.
                         switch (row.DataType)
                         {
-                            case (int)FieldDataTypeEnum.MultiLookup:
-                            case (int)FieldDataTypeEnum.SimpleLookup:
-                            case (int)FieldDataTypeEnum.String:
-                            case (int)FieldDataTypeEnum.User:
+                            case (int)FieldDataTypeEnum.MULTILOOKUP:
+                            case (int)FieldDataTypeEnum.LOOKUP:
+                            case (int)FieldDataTypeEnum.TEXT:
+                            case (int)FieldDataTypeEnum.USER:
                                 dataColumn.DataType = System.Type.GetType("System.String");
                                 dt.Columns.Add(dataColumn);
                                 break;
 
-                            case (int)FieldDataTypeEnum.Float:
+                            case (int)FieldDataTypeEnum.FLOAT:
                                 dataColumn.DataType = System.Type.GetType("System.Double");
                                 dt.Columns.Add(dataColumn);
                                 break;
 
-                            case (int)FieldDataTypeEnum.Date:
+                            case (int)FieldDataTypeEnum.DATE:
                                 dataColumn.DataType = System.Type.GetType("System.DateTime");
                                 dt.Columns.Add(dataColumn);
                                 break;
 
-                            case (int)FieldDataTypeEnum.Bool:
+                            case (int)FieldDataTypeEnum.BOOL:
                                 // Apparantly since we also save the display string
                                 // of the boolean value there's no sense in odering
                                 // it by int.
@@ -2116,7 +2111,7 @@ namespace SelraNia.Client.Logic.Factories
                     }
                 }
 
-                expression = "Right = " + ((int)DocRightsEnum.To).ToString();
+                expression = "Right = " + ((int)DocRightsEnum.RECIPIENT).ToString();
                 m_sortBy = "SortIndex";
 
                 CDocDataSet.RightsRow[] drows = dsDoc.Rights.Select(expression, m_sortBy) as CDocDataSet.RightsRow[];
@@ -2147,24 +2142,24 @@ namespace SelraNia.Client.Logic.Factories
                                     switch (frow.DataType)
                                     {
                                         // We need to Display string for this fields for the "Export-to-excel" option.
-                                        case (int)FieldDataTypeEnum.MultiLookup:
-                                        case (int)FieldDataTypeEnum.SimpleLookup:
-                                        case (int)FieldDataTypeEnum.String:
-                                        case (int)FieldDataTypeEnum.User:
+                                        case (int)FieldDataTypeEnum.MULTILOOKUP:
+                                        case (int)FieldDataTypeEnum.LOOKUP:
+                                        case (int)FieldDataTypeEnum.TEXT:
+                                        case (int)FieldDataTypeEnum.USER:
                                             fieldValue = (crow.IsFieldDisplayStringNull()) ? "" : crow.FieldDisplayString;
                                             break;
 
-                                        case (int)FieldDataTypeEnum.Float:
+                                        case (int)FieldDataTypeEnum.FLOAT:
                                             if (!crow.IsFloatValueNull())
                                                 fieldValue = crow.FloatValue;
                                             break;
 
-                                        case (int)FieldDataTypeEnum.Date:
+                                        case (int)FieldDataTypeEnum.DATE:
                                             if (!crow.IsDateValueNull())
                                                 fieldValue = crow.DateValue;
                                             break;
 
-                                        case (int)FieldDataTypeEnum.Bool:
+                                        case (int)FieldDataTypeEnum.BOOL:
                                             if (!crow.IsIntValueNull())
                                                 fieldValue = crow.IntValue;
                                             break;
@@ -2268,30 +2263,30 @@ namespace SelraNia.Client.Logic.Factories
             {
                 switch (fieldRow.DataType)
                 {
-                    case (int)SelraNia.Common.Types.FieldDataTypeEnum.Bool:
+                    case (int)SelraNia.Common.Types.FieldDataTypeEnum.BOOL:
                         // Example: "True", " true" and "1" all become "1". Anything else,
                         // including null, becomes "0".
                         CustomCommandsHelper.RestoreDefaultBool(restoredValue != null &&
                             (restoredValue.ToLower().Trim() == "true" || restoredValue == "1") ? "1" : "0", restoreToken, customFieldRow);
                         break;
-                    case (int)SelraNia.Common.Types.FieldDataTypeEnum.SimpleLookup:
+                    case (int)SelraNia.Common.Types.FieldDataTypeEnum.LOOKUP:
                         CustomCommandsHelper.RestoreDefaultLookup(restoredValue, restoreToken, fieldRow, customFieldRow);
                         break;
-                    case (int)SelraNia.Common.Types.FieldDataTypeEnum.MultiLookup:
+                    case (int)SelraNia.Common.Types.FieldDataTypeEnum.MULTILOOKUP:
                         CustomCommandsHelper.RestoreDefaultMultiLookup(restoredValue, restoreToken, fieldRow, customFieldRow);
                         break;
-                    case (int)SelraNia.Common.Types.FieldDataTypeEnum.String:
+                    case (int)SelraNia.Common.Types.FieldDataTypeEnum.TEXT:
                         // A null default becomes an empty text.
                         restoredValue = restoredValue ?? string.Empty;
                         CustomCommandsHelper.RestoreDefaultText(restoredValue, restoreToken, customFieldRow);
                         break;
-                    case (int)SelraNia.Common.Types.FieldDataTypeEnum.User:
+                    case (int)SelraNia.Common.Types.FieldDataTypeEnum.USER:
                         CustomCommandsHelper.RestoreDefaultUser(restoreToken, customFieldRow);
                         break;
-                    case (int)SelraNia.Common.Types.FieldDataTypeEnum.Float:
+                    case (int)SelraNia.Common.Types.FieldDataTypeEnum.FLOAT:
                         CustomCommandsHelper.RestoreDefaultNumeric(restoredValue, restoreToken, customFieldRow);
                         break;
-                    case (int)SelraNia.Common.Types.FieldDataTypeEnum.Date:
+                    case (int)SelraNia.Common.Types.FieldDataTypeEnum.DATE:
                         DateTime dueDate = DateTime.Today;
                         double result = 0;
 
@@ -2371,7 +2366,7 @@ namespace SelraNia.Client.Logic.Factories
         private void SetCustomFieldDynamicValue(CTemplateDataset dsTemplate, CDocDataSet.CustomFieldsRow customFieldRow)
         {
             // Only Date fields get a dynamic value. All other types keep their copied values.
-            if (customFieldRow.FieldDataType == (int)FieldDataTypeEnum.Date)
+            if (customFieldRow.FieldDataType == (int)FieldDataTypeEnum.DATE)
             {
                 CTemplateDataset.FieldPropertiesRow defaultValueRow = GetFieldDefaultValueRow(dsTemplate, customFieldRow.FieldDataType, customFieldRow.FieldID);
                 if ((defaultValueRow != null) && !defaultValueRow.IsValueNull() && !string.IsNullOrEmpty(defaultValueRow.Value))
@@ -2408,16 +2403,16 @@ namespace SelraNia.Client.Logic.Factories
             // Lookup and user types have no key here, so the search uses an empty key.
             switch (dataType)
             {
-                case (int)SelraNia.Common.Types.FieldDataTypeEnum.Bool:
+                case (int)SelraNia.Common.Types.FieldDataTypeEnum.BOOL:
                     key = "AB_Bool.AB_Bool_DefaultValue";
                     break;
-                case (int)SelraNia.Common.Types.FieldDataTypeEnum.String:
+                case (int)SelraNia.Common.Types.FieldDataTypeEnum.TEXT:
                     key = "AB_Text.AB_Text_DefaultValue";
                     break;
-                case (int)SelraNia.Common.Types.FieldDataTypeEnum.Float:
+                case (int)SelraNia.Common.Types.FieldDataTypeEnum.FLOAT:
                     key = "AB_Numeric.AB_Numeric_DefaultValue";
                     break;
-                case (int)SelraNia.Common.Types.FieldDataTypeEnum.Date:
+                case (int)SelraNia.Common.Types.FieldDataTypeEnum.DATE:
                     key = "AB_Date.AB_Date_DefaultValue";
                     break;
             }
@@ -2442,7 +2437,7 @@ namespace SelraNia.Client.Logic.Factories
 
                     // A simple lookup takes only the first default. A multi lookup joins all
                     // defaults with commas.
-                    if (field.DataType == (int)SelraNia.Common.Types.FieldDataTypeEnum.SimpleLookup)
+                    if (field.DataType == (int)SelraNia.Common.Types.FieldDataTypeEnum.LOOKUP)
                         break;
 
                     lookUpDefaultValue += ",";
@@ -2467,7 +2462,7 @@ namespace SelraNia.Client.Logic.Factories
                 {
                     lookUpDefaultValue += lookUpValuesRow.Value;
 
-                    if (field.DataType == (int)SelraNia.Common.Types.FieldDataTypeEnum.SimpleLookup)
+                    if (field.DataType == (int)SelraNia.Common.Types.FieldDataTypeEnum.LOOKUP)
                         break;
 
                     lookUpDefaultValue += ",";

@@ -19,7 +19,7 @@ namespace SelraNia.Client.Logic.Factories
 			var dataSet = new CTemplateDataset();
 
             // New templates default to the task document type.
-            InitTemplate(userID, dataSet, (int)SelraNia.Common.Enumerators.ItemType.Task, false);
+            InitTemplate(userID, dataSet, (int)SelraNia.Common.Types.DocTypeEnum.Task, false);
 
 		    // Accepting changes leaves the fresh template with no pending changes.
 		    dataSet.AcceptChanges();
@@ -81,8 +81,8 @@ namespace SelraNia.Client.Logic.Factories
                     long fieldID; fieldIDs.TryGetValue(fieldsRow.FieldID, out fieldID);
                     fieldsRow.FieldID = fieldID;
 
-                    if (fieldsRow.DataType == (int)SelraNia.Common.Enumerators.FieldType.Combo
-                        || fieldsRow.DataType == (int)SelraNia.Common.Enumerators.FieldType.List)
+                    if (fieldsRow.DataType == (int)SelraNia.Common.Types.FieldDataTypeEnum.LOOKUP
+                        || fieldsRow.DataType == (int)SelraNia.Common.Types.FieldDataTypeEnum.MULTILOOKUP)
                     {
                         foreach (var valuesRow in fieldsRow.GetLookupValuesRows())
                         {
@@ -153,8 +153,8 @@ namespace SelraNia.Client.Logic.Factories
 
                 fields.Add(fieldRow.FieldID, newFieldID);
 
-                if (fieldRow.DataType == (int)SelraNia.Common.Enumerators.FieldType.List
-                    || fieldRow.DataType == (int)SelraNia.Common.Enumerators.FieldType.Combo)
+                if (fieldRow.DataType == (int)SelraNia.Common.Types.FieldDataTypeEnum.MULTILOOKUP
+                    || fieldRow.DataType == (int)SelraNia.Common.Types.FieldDataTypeEnum.LOOKUP)
                 {
                     foreach (CTemplateDataset.LookupValuesRow valueRow in fieldRow.GetLookupValuesRows())
                     {

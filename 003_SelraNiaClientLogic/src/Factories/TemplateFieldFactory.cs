@@ -92,25 +92,25 @@ namespace SelraNia.Client.Logic.Factories
                     {
                         switch (fieldRow.DataType)
                         {
-                            case (int)SelraNia.Common.Enumerators.FieldType.Boolean:
+                            case (int)SelraNia.Common.Types.FieldDataTypeEnum.BOOL:
                                 field = CreateBoolField(fieldRow);
                                 break;
-                            case (int)SelraNia.Common.Enumerators.FieldType.DateTime:
+                            case (int)SelraNia.Common.Types.FieldDataTypeEnum.DATE:
                                 field = CreateDateTimeField(fieldRow);
                                 break;
-                            case (int)SelraNia.Common.Enumerators.FieldType.Numeric:
+                            case (int)SelraNia.Common.Types.FieldDataTypeEnum.FLOAT:
                                 field = CreateNumericField(fieldRow);
                                 break;
-                            case (int)SelraNia.Common.Enumerators.FieldType.Combo:
+                            case (int)SelraNia.Common.Types.FieldDataTypeEnum.LOOKUP:
                                 field = CreateComboField(fieldRow);
                                 break;
-                            case (int)SelraNia.Common.Enumerators.FieldType.List:
+                            case (int)SelraNia.Common.Types.FieldDataTypeEnum.MULTILOOKUP:
                                 field = CreateListField(fieldRow);
                                 break;
-                            case (int)SelraNia.Common.Enumerators.FieldType.Text:
+                            case (int)SelraNia.Common.Types.FieldDataTypeEnum.TEXT:
                                 field = CreateTextField(fieldRow);
                                 break;
-                            case (int)SelraNia.Common.Enumerators.FieldType.User:
+                            case (int)SelraNia.Common.Types.FieldDataTypeEnum.USER:
                                 field = CreateUserField(fieldRow);
                                 break;
                         }
@@ -121,7 +121,7 @@ namespace SelraNia.Client.Logic.Factories
 
                         switch (fieldRow.DataType)
                         {
-                            case (int)SelraNia.Common.Enumerators.FieldType.DateTime:
+                            case (int)SelraNia.Common.Types.FieldDataTypeEnum.DATE:
                                 {
                                     if ((field.DataSource as CDocDataSet.CustomFieldsRow).IsDateValueNull())
                                     {
@@ -138,7 +138,7 @@ namespace SelraNia.Client.Logic.Factories
                                     }
                                 }
                                 break;
-                            case (int)SelraNia.Common.Enumerators.FieldType.Combo:
+                            case (int)SelraNia.Common.Types.FieldDataTypeEnum.LOOKUP:
                                 {
                                     long? parentID = null;
                                     if (!(field.DataSource as CDocDataSet.CustomFieldsRow).IsIntValueNull())
@@ -153,7 +153,7 @@ namespace SelraNia.Client.Logic.Factories
                                         parentID);
                                 }
                                 break;
-                            case (int)SelraNia.Common.Enumerators.FieldType.List:
+                            case (int)SelraNia.Common.Types.FieldDataTypeEnum.MULTILOOKUP:
                                 {
                                     (field as CheckedListTemplateField).RePopulateList(
                                         fieldRow.Table.DataSet as CTemplateDataset, fieldRow.FieldID,
@@ -198,7 +198,7 @@ namespace SelraNia.Client.Logic.Factories
             bool isRecipient = true;
             if (dsDoc != null)
             {
-                isRecipient = dsDoc.Rights.FindByPrincipalIDRight(userID, (int)SelraNia.Common.Enumerators.ActionRights.Read) != null;
+                isRecipient = dsDoc.Rights.FindByPrincipalIDRight(userID, (int)SelraNia.Common.Types.DocRightsEnum.RECIPIENT) != null;
             }
 
             return isRecipient;

@@ -1,7 +1,7 @@
 using SelraNia.Common.API;
 using SelraNia.Client.Process.Proxy;
 using SelraNia.Common.ClientDataSets;
-using SelraNia.Common.Config.GlobalSettings.Logic;
+using SelraNia.Common.Config;
 using SelraNia.Common.Logging;
 using SelraNia.Common.Types;
 using System;
@@ -115,7 +115,7 @@ namespace SelraNia.Client.Logic.Helpers
             // The global setting is the default. A template with a positive TemplateID, or the
             // cached custom template, overrides it. The resulting field is instance state on the
             // singleton, and it is read later by the date replacers and GetCustomFieldValue.
-            UseDateTime = SettingsLogic.Read<bool>(SettingsKey.DateTimeAllowed);
+            UseDateTime = GlobalSettings.Logic.SettingsLogic.Read<bool>(SettingsKey.UseDateTime);
             try
             {
                 if (templateDS != null && templateDS.Template != null && templateDS.Template.Count > 0)
@@ -339,7 +339,7 @@ namespace SelraNia.Client.Logic.Helpers
                         // When time is not wanted, only the text before the first space of the
                         // display string is kept. For example, "12/05/2024 14:30" becomes
                         // "12/05/2024". This assumes the display string puts the date part first.
-                        if (customFields[0].FieldDataType == (int)FieldDataTypes.Date && !UseDateTime)
+                        if (customFields[0].FieldDataType == (int)FieldDataTypeEnum.DATE && !UseDateTime)
                         {
                             result = customFields[0].FieldDisplayString.Split(' ')[0];
                         }
@@ -378,7 +378,7 @@ namespace SelraNia.Client.Logic.Helpers
         {
             Log.ClientLog.Debug($"Entering ReplaceFieldNumeratorBookmarks, DocID: {docDS.PrimaryDoc.DocID}, ParentDocID: {(parentDocDS != null ? parentDocDS.PrimaryDoc.DocID.ToString() : "null")}, customFieldID: {customField.FieldID.ToString()}");
             //we only do it for Text fields
-            if (customField.FieldDataType == (int)FieldDataTypes.Text)
+            if (customField.FieldDataType == (int)FieldDataTypeEnum.TEXT)
             {
                 string prefix, suffix, numeratorString;
 
@@ -529,7 +529,7 @@ namespace SelraNia.Client.Logic.Helpers
             string result = string.Empty;
             // Due and start dates are filled only for tasks. A DateTime.MinValue date is treated
             // as unset and yields an empty string.
-            if (docDS != null && docDS.PrimaryDoc != null && docDS.PrimaryDoc.DocType == (int)DocTypesEnum.Task && docDS.PrimaryDoc.DueDate != DateTime.MinValue)
+            if (docDS != null && docDS.PrimaryDoc != null && docDS.PrimaryDoc.DocType == (int)DocTypeEnum.Task && docDS.PrimaryDoc.DueDate != DateTime.MinValue)
             {
                 // The user format is split at spaces into a date part and a time part. With time
                 // enabled, they are swapped to "time date". For example, "dd/MM/yyyy HH:mm" gives
@@ -556,7 +556,7 @@ namespace SelraNia.Client.Logic.Helpers
         {
             Log.ClientLog.Debug("Replacing bookmark to StartDate");
             string result = string.Empty;
-            if (docDS != null && docDS.PrimaryDoc != null && docDS.PrimaryDoc.DocType == (int)DocTypesEnum.Task && docDS.PrimaryDoc.StartDate != DateTime.MinValue)
+            if (docDS != null && docDS.PrimaryDoc != null && docDS.PrimaryDoc.DocType == (int)DocTypeEnum.Task && docDS.PrimaryDoc.StartDate != DateTime.MinValue)
             {
                 string[] DateFormat = ClientProxy.Instance.DelegateAgentAPI.DateFormat.Split(new[] { " " }, StringSplitOptions.None);
                 result = docDS.PrimaryDoc.StartDate.ToString(UseDateTime && DateFormat.Length > 1 ? DateFormat[1] + " " + DateFormat[0] : DateFormat[0]);
@@ -585,7 +585,7 @@ namespace SelraNia.Client.Logic.Helpers
             {
                 // The value is a ';'-separated list. Recipients get Action rights, while the CC
                 // setter below adds viewers with FYI rights.
-                CDocUtils.AddUsersToDataset(docDS, Value, new[] { ';' }, DocRightsEnum.Action, new ResolvedUsers(), false);
+                CDocUtils.AddUsersToDataset(docDS, Value, new[] { ';' }, DocRightsEnum.RECIPIENT, new ResolvedUsers(), false);
             }
             return docDS;
         }
@@ -595,7 +595,7 @@ namespace SelraNia.Client.Logic.Helpers
 
             if (docDS != null)
             {
-                CDocUtils.AddUsersToDataset(docDS, Value, new[] { ';' }, DocRightsEnum.FYI, new ResolvedUsers(), false);
+                CDocUtils.AddUsersToDataset(docDS, Value, new[] { ';' }, DocRightsEnum.VIEWER, new ResolvedUsers(), false);
             }
             return docDS;
         }

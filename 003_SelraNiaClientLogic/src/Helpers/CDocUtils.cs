@@ -176,24 +176,24 @@ namespace SelraNia.Client.Logic.Helpers
             var fieldDataType = (FieldDataTypeEnum)(fieldRow.FieldDataType);
             switch (fieldDataType)
             {
-                case FieldDataTypeEnum.String:
+                case FieldDataTypeEnum.TEXT:
                     fieldRow.StringValue = value;
                     fieldRow.FieldDisplayString = value;
                     break;
-                case FieldDataTypeEnum.Lookup:
+                case FieldDataTypeEnum.LOOKUP:
                     SetLookupFieldValue(userId, value, fieldRow, target, isInfluencing);
                     break;
-                case FieldDataTypeEnum.MultiLookup:
+                case FieldDataTypeEnum.MULTILOOKUP:
                     // The multi-lookup choices come from the template of the item's primary doc,
                     // not from the template argument.
                     SetMultiLookupFieldValue(userId, value, fieldRow, target.PrimaryDoc.CustomTemplateID, isInfluencing);
                     break;
-                case FieldDataTypeEnum.Date:
+                case FieldDataTypeEnum.DATE:
                     // This might throw an exception if the date cannot be parsed.
                     fieldRow.DateValue = dtParser(value);
                     fieldRow.FieldDisplayString = value;
                     break;
-                case FieldDataTypeEnum.Float:
+                case FieldDataTypeEnum.FLOAT:
                     // Parsing uses the current thread culture, so "1,5" can be read as 1.5 or as
                     // 15 depending on the machine. Text that is not a number throws before the row
                     // changes.
@@ -201,7 +201,7 @@ namespace SelraNia.Client.Logic.Helpers
                     fieldRow.FloatValue = floatValue;
                     fieldRow.FieldDisplayString = value;
                     break;
-                case FieldDataTypeEnum.User:
+                case FieldDataTypeEnum.USER:
                     // Resolve the users.
                     CTemplateDataset.FieldsRow[] fieldRows = template.GetFieldRowByFieldId(fieldRow.FieldID);
                     bool singleUser = false;
@@ -213,7 +213,7 @@ namespace SelraNia.Client.Logic.Helpers
                     // defaults pass ParseUsers here, which turns a list of user IDs into names.
                     SetUserFieldValue(uParser != null ? uParser(value) : value, fieldRow, prevResolvedUsers, singleUser);
                     break;
-                case FieldDataTypeEnum.Bool:
+                case FieldDataTypeEnum.BOOL:
                     // ParseBool accepts the localized Yes/No captions or "1"/"0" and throws on
                     // anything else. The display string is always the fixed English "Yes" or "No".
                     fieldRow.IntValue = (ParseBool(value) ? 1 : 0);
@@ -387,7 +387,7 @@ namespace SelraNia.Client.Logic.Helpers
             {
                 // Matching is by display name, ignoring case. One name can map to several IDs, and
                 // all of them are added.
-                Utilities.ReverseDictionary<long, string> rlookupItems = new Utilities.ReverseDictionary<long, string>(lookupItems, StringComparer.CurrentCultureIgnoreCase);
+                SelraNia.Common.Utilities.ReverseDictionary<long, string> rlookupItems = new SelraNia.Common.Utilities.ReverseDictionary<long, string>(lookupItems, StringComparer.CurrentCultureIgnoreCase);
 
                 for (int i = 0; i < values.Length; i++)
                 {
@@ -944,7 +944,7 @@ namespace SelraNia.Client.Logic.Helpers
             string strRetVal = string.Empty;
             switch ((FieldDataTypeEnum)(rows[0].FieldDataType))
             {
-                case FieldDataTypeEnum.Bool:
+                case FieldDataTypeEnum.BOOL:
 
                     if (!row.IsIntValueNull())
                     {
@@ -953,28 +953,28 @@ namespace SelraNia.Client.Logic.Helpers
                         strRetVal = (row.IntValue == 0 ? Captions.No : Captions.Yes);
                     }
                     break;
-                case FieldDataTypeEnum.String:
+                case FieldDataTypeEnum.TEXT:
                     if (!row.IsStringValueNull())
                     {
                         strRetVal = row.StringValue;
                     }
                     break;
-                case FieldDataTypeEnum.Date:
+                case FieldDataTypeEnum.DATE:
                     if (!row.IsDateValueNull())
                     {
                         strRetVal = dtFormatter(row.DateValue);
                     }
                     break;
-                case FieldDataTypeEnum.Float:
+                case FieldDataTypeEnum.FLOAT:
                     if (!row.IsFloatValueNull())
                     {
                         // The number is formatted with the current thread culture.
                         strRetVal = row.FloatValue.ToString();
                     }
                     break;
-                case FieldDataTypeEnum.Lookup:
-                case FieldDataTypeEnum.User:
-                case FieldDataTypeEnum.MultiLookup:
+                case FieldDataTypeEnum.LOOKUP:
+                case FieldDataTypeEnum.USER:
+                case FieldDataTypeEnum.MULTILOOKUP:
                 default:
                     // For all other types just use the display value.
                     if (!row.IsFieldDisplayStringNull())

@@ -20,7 +20,7 @@ namespace SelraNia.Client.Logic.Helpers
         {
             if(!IsClientConnected())
             {
-                throw CommandUnavailableException.Create(CommandUnavailableReason.ServerNotConnected);
+                throw CommandUnavailableException.Create(CommandUnavailableReason.ClientOffline);
             }
         }
 

@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using SelraNia.Common.ClientDataSets.CDocDataSetTableAdapters;
 using SelraNia.Client.Common.Resolve;
 using SelraNia.Client.Logic.Resolve;
 using SelraNia.Shared.Resources;
@@ -38,7 +37,7 @@ namespace SelraNia.Client.Logic.Helpers
                             // For a list-box lookup the loop stops after the first matching row,
                             // leaving that value without a trailing comma and keeping its ID out
                             // of validValues.
-                            if (field.DataType == (int)SelraNia.Common.CFieldDataType.LookupListBox)
+                            if (field.DataType == (int)SelraNia.Common.Types.FieldDataTypeEnum.LOOKUP)
                                 break;
                             validVals = validVals + val + ",";
                             displayString += ",";

@@ -1,9 +1,9 @@
 using System;
-using SelraNia.Common.ClientDataSets.CDocDataSetTableAdapters;
 using SelraNia.Client.Logic.Factories;
 using SelraNia.Client.Common.Interfaces;
 using SelraNia.Shared.Resources;
 using System.Windows.Forms;
+using Messages = SelraNia.Shared.Resources.Messages;
 
 namespace SelraNia.Client.Logic.Helpers
 {
@@ -43,7 +43,7 @@ namespace SelraNia.Client.Logic.Helpers
 
             // Only actions with at least one parent prompt the user; other item types are
             // duplicated without parent links.
-            if (origData.PrimaryDoc.DocType == (int)SelraNia.Common.DocTypes.Action && origData.DocParents.Count > 0)
+            if (origData.PrimaryDoc.DocType == (int)SelraNia.Common.Types.DocTypeEnum.Task && origData.DocParents.Count > 0)
             {
                 if (MessageBox.Show(string.Format(Messages.Information.ConnectToParentItems, origData.PrimaryDoc.Subject), Captions.Duplicate, MessageBoxButtons.YesNo) == DialogResult.Yes)
                 {

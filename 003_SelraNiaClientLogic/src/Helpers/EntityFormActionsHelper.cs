@@ -7,38 +7,26 @@ using System.Text;
 using System.Windows.Forms;
 using SelraNia.Client.Common;
 using SelraNia.Client.Common.Cache;
-using SelraNia.Client.Common.Cache.TemplatesCache;
 using SelraNia.Client.Common.ExitPoints;
 using SelraNia.Client.Common.Interfaces;
-using SelraNia.Client.Common.Interfaces.Entities;
 using SelraNia.Client.Common.Interfaces.Managers;
-using SelraNia.Client.Common.Selection;
 using SelraNia.Client.Common.Utils;
 using SelraNia.Client.Common.View;
-using SelraNia.Client.Logic.Dialogs.ForwardTask;
-using SelraNia.Client.Logic.Dialogs.RejectTask;
-using SelraNia.Client.Logic.Entities;
-using SelraNia.Client.Logic.Helpers.UserInterface;
-using SelraNia.Client.Logic.TemplateField;
-using SelraNia.Client.OutlookIntergration;
 using SelraNia.Client.Process.Proxy;
 using SelraNia.Client.UI.MessageBoxExLib;
-using SelraNia.Client.UI.TaskPad;
 using SelraNia.Common;
 using SelraNia.Common.ClientDataSets;
 using SelraNia.Common.DataSets;
 using SelraNia.Common.DocPreview;
 using SelraNia.Common.Excel;
 using SelraNia.Common.ExitPoints;
-using SelraNia.Common.Isolator;
 using SelraNia.Common.JobScheduler;
 using SelraNia.Common.Logging;
-using SelraNia.Common.Outlook;
 using SelraNia.Common.SoapExtension;
 using SelraNia.Common.Types;
 using SelraNia.Common.Validation;
-using SelraNia.Logging;
 using SelraNia.Shared.Resources;
+using Messages = SelraNia.Shared.Resources.Messages;
 
 namespace SelraNia.Client.Logic.Helpers
 {
@@ -87,19 +75,19 @@ namespace SelraNia.Client.Logic.Helpers
 
       bool isPublishAction = false;
 
-      TraceHelper.SaveDataSetToXML(data, TracingDirection.ClientToServer);
+      TraceHelper.SaveDataSetToXML(data, TracingDirection.BeforeSave);
 
       // A draft is marked Published locally before sending. An already saved draft therefore goes
       // through PublishDocs, not UpdateDocs.
       if (data.IsDraft)
       {
-        data.PrimaryDoc.Status = (int)ItemStatuses.Published;
+        data.PrimaryDoc.Status = (int)StatusEnum.Published;
 				isPublishAction = true;
       }
 
 			// Deleted attachment rows have their binary data stripped before the dataset is sent.
 			RemoveDeletedAttachmentsData(ref data);
-      TraceHelper.SaveDataSetToXML(data, TracingDirection.ServerToClient);
+      TraceHelper.SaveDataSetToXML(data, TracingDirection.AfterSave);
 
 
 			if (data.PrimaryDoc.DocID < 0)
@@ -142,7 +130,7 @@ namespace SelraNia.Client.Logic.Helpers
 				}
       }
 
-			TraceHelper.SaveDataSetToXML(data, TracingDirection.MessageReturn);
+			TraceHelper.SaveDataSetToXML(data, TracingDirection.AfterSave);
     }
 
     public void Complete(long userID, ref CDocDataSet data, ProgressNotifierDetails progressDetails)
@@ -163,7 +151,7 @@ namespace SelraNia.Client.Logic.Helpers
     TaskComplete[] CreateCompleteParams()
     {
     	TaskComplete[] completeParams = new TaskComplete[1];
-    	completeParams[0].CompleteAction = CompleteActionEnum.TaskComplete;
+    	completeParams[0].CompleteAction = CompleteActionEnum.COMPLETE;
     	completeParams[0].CompleteParam = 0;
     	completeParams[0].DateComplete = DateTime.Now;
     	completeParams[0].MoveToRecycle = false;
@@ -197,7 +185,7 @@ namespace SelraNia.Client.Logic.Helpers
 		TaskComplete[] CreateCompleteAndArchiveParams()
 		{
 			TaskComplete[] completeAndArchiveParams = new TaskComplete[1];
-			completeAndArchiveParams[0].CompleteAction = CompleteActionEnum.TaskComplete;
+			completeAndArchiveParams[0].CompleteAction = CompleteActionEnum.COMPLETE;
 			completeAndArchiveParams[0].CompleteParam = 0;
 			completeAndArchiveParams[0].DateComplete = DateTime.Now;
 			completeAndArchiveParams[0].MoveToRecycle = true;
@@ -219,7 +207,7 @@ namespace SelraNia.Client.Logic.Helpers
     TaskComplete[] CreateFreezeParams()
     {
     	TaskComplete[] completeParams = new TaskComplete[1];
-    	completeParams[0].CompleteAction = CompleteActionEnum.Freeze;
+    	completeParams[0].CompleteAction = CompleteActionEnum.FREEZE;
     	completeParams[0].CompleteParam = 0;
     	completeParams[0].DateComplete = DateTime.Now;
     	completeParams[0].MoveToRecycle = false;
@@ -241,7 +229,7 @@ namespace SelraNia.Client.Logic.Helpers
     TaskComplete[] CreateCancelParams()
     {
     	TaskComplete[] completeParams = new TaskComplete[1];
-    	completeParams[0].CompleteAction = CompleteActionEnum.Cancel;
+    	completeParams[0].CompleteAction = CompleteActionEnum.CANCEL;
     	completeParams[0].CompleteParam = 0;
     	completeParams[0].DateComplete = DateTime.Now;
     	completeParams[0].MoveToRecycle = false;
@@ -326,7 +314,7 @@ namespace SelraNia.Client.Logic.Helpers
 						data = newData[0];
 						// Once the server assigns a real ID, an open form view registered under
 						// the temporary negative ID is moved to the new one.
-						GenericViewManager<IEntityView>.ChangeViewDocIDIfRequired(userID, prevDocId, data.PrimaryDoc.DocID, ViewType.Form);
+						GenericViewManager<IEntityView>.ChangeViewDocIDIfRequired(userID, prevDocId, data.PrimaryDoc.DocID, ViewType.Outlook);
 					}
       	}
       }
@@ -373,7 +361,7 @@ namespace SelraNia.Client.Logic.Helpers
           OutlookHelper.ShowMailItemInspector(mailItemDetails);
           break;
 
-        case MailDistribution.PersonalMail:
+        case MailDistribution.Initiator:
           CDocDataSet.UsersRow owner = data.GetOwnerRow();
 
           // With no owner row, the mail window is never shown and the problem is only logged.
@@ -418,8 +406,8 @@ namespace SelraNia.Client.Logic.Helpers
 
         switch ((DocRightsEnum)currentRightRow.Right)
         {
-        case DocRightsEnum.Read:
-        case DocRightsEnum.Write:
+        case DocRightsEnum.ADMINISTRATOR:
+        case DocRightsEnum.RECIPIENT:
 
           if (emailToDictionary.ContainsKey(userRow.PrincipalID))
             continue;
@@ -427,9 +415,9 @@ namespace SelraNia.Client.Logic.Helpers
           emailToDictionary.Add(userRow.PrincipalID, userRow.Email);
           break;
 
-        case DocRightsEnum.Approve:
-        case DocRightsEnum.View:
-        case DocRightsEnum.Print:
+        case DocRightsEnum.VIEWER:
+        case DocRightsEnum.EXPLICIT_VIEWER:
+        case DocRightsEnum.IMPLICIT_VIEWER:
           if (emailCCDictionary.ContainsKey(userRow.PrincipalID))
             continue;
 
@@ -448,7 +436,7 @@ namespace SelraNia.Client.Logic.Helpers
       // Reopens the item for the calling user only, with mail sent to the recipients.
       reopenParams[0].TaskID = data.PrimaryDoc.DocID;
       reopenParams[0].ReopenForUsers = new Int64[] { userID };
-      reopenParams[0].MailOptionsKeys = SendMailEnum.Recipients;
+      reopenParams[0].MailOptionsKeys = SendMailEnum.EVERYONE;
       ReopenTasks(userID, ref data, new[] { data }, reopenParams, progressDetails);
     }
 
@@ -480,9 +468,9 @@ namespace SelraNia.Client.Logic.Helpers
 
 			// A copy of an item in the recycle bin is moved to the user folder so that it does not
 			// start out in the recycle bin.
-			if ((duplicatedCDoc != null) && (duplicatedCDoc.PrimaryDoc.FolderID == (long)SystemFolder.SystemFolderRecycleBin))
+			if ((duplicatedCDoc != null) && (duplicatedCDoc.PrimaryDoc.FolderID == (long)SystemFolders.Recycle))
 			{
-				duplicatedCDoc.PrimaryDoc.FolderID = (long)SystemFolder.SystemFolderMyCollege;
+				duplicatedCDoc.PrimaryDoc.FolderID = (long)SystemFolders.Root;
 			}
 
 			if (templateOrEntityTypeNoLongerExist)
@@ -569,7 +557,7 @@ namespace SelraNia.Client.Logic.Helpers
           }
           else
           {
-            parentDS = CacheAccessor.GetEntity<CDocDataSet>(userID, docDS.DocParents[0].ParentID);  
+            parentDS = CacheAccessor.GetEntity<CDocDataSet>(userID, docDS.DocParents[0].ParentID, false);  
           }          
         }
         RefreshDescription(descHtml, docDS, parentDS, parentDS);
@@ -602,7 +590,7 @@ namespace SelraNia.Client.Logic.Helpers
 					// When a template is found, its duration setting decides whether times are
 					// shown, replacing the user-level setting read above. A failed lookup is
 					// logged and the user setting stays in force.
-					useDateTime = activeTemplate.Template[0].Duration == (int)TimeDurationEnum.SetHoursAndMinutes;
+					useDateTime = activeTemplate.Template[0].Duration == (int)DurationType.HoursDuration;
 				}
 	    }
 	    catch (Exception ex)
@@ -652,7 +640,7 @@ namespace SelraNia.Client.Logic.Helpers
 						replacedValue = customRows[0].FieldDisplayString;
 	          // When times are off, a date-time custom field keeps only the text before its first
 	          // space, so "01/02/2020 10:30" becomes "01/02/2020".
-	          if (customRows[0].FieldDataType == (int)Lookup.DataTypes.DataTypeDateTime && useDateTime == false)
+	          if (customRows[0].FieldDataType == (int)FieldDataTypeEnum.DATE && useDateTime == false)
 	          {
 							replacedValue = customRows[0].FieldDisplayString.Split(' ')[0];
 	          }
@@ -709,7 +697,7 @@ namespace SelraNia.Client.Logic.Helpers
             if (customRows != null && customRows.Length > 0)
             {
 				replacedValue = customRows[0].FieldDisplayString;
-				if (customRows[0].FieldDataType == (int)Lookup.DataTypes.DataTypeDateTime && useDateTime == false)
+				if (customRows[0].FieldDataType == (int)FieldDataTypeEnum.DATE && useDateTime == false)
 				{
 					replacedValue = customRows[0].FieldDisplayString.Split(' ')[0];
 				}
@@ -845,7 +833,7 @@ namespace SelraNia.Client.Logic.Helpers
 
 		public void Decline(long userID, ref CDocDataSet data, ProgressNotifierDetails progressDetails)
     {
-			TaskReject[] rejectParams = new TaskReject[1] {new TaskReject() {MailOptionsKeys = SendMailEnum.Recipients}};
+			TaskReject[] rejectParams = new TaskReject[1] {new TaskReject() {MailOptionsKeys = SendMailEnum.EVERYONE}};
 			
 			Decline(userID, data, rejectParams, progressDetails);
     }
@@ -1118,7 +1106,7 @@ namespace SelraNia.Client.Logic.Helpers
 	  private bool CheckOwnershipOnServer(long userID, long docID)
 	  {
 		  // check if AppServer available - check same way elsewhere in the application
-			if (ClientProxy.Instance.ServerAvailabilityStatusAndError.Status != ConnectionStatus.Online)
+			if (ClientProxy.Instance.ServerAvailabilityStatusAndError.Status != ConnectionStatus.Connected)
 		  {
 			  return false;
 		  }
@@ -1146,11 +1134,11 @@ namespace SelraNia.Client.Logic.Helpers
 				}
 				ExitPointsAssistant.TraceExitPointResult<IItemValidatorEvents, DataSet>(module, moduleResult);
 
-				// The first non-null module result is kept until one reports Applied; after an
-				// Applied result, later module results are traced but never replace it. A module
+				// The first non-null module result is kept until one reports Accepted; after an
+				// Accepted result, later module results are traced but never replace it. A module
 				// that throws is logged and skipped, and if every module throws or returns null
 				// the method returns null.
-				if (result == null || result.Status != ExitPointStatus.Applied)
+				if (result == null || result.Status != ExitPointStatus.Accepted)
 				{
 					if (moduleResult != null)
 					{

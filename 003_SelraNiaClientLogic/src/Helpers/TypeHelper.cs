@@ -3,7 +3,6 @@ using System.Diagnostics;
 using System.Collections.Generic;
 using System.Linq;
 using SelraNia.Common;
-using SelraNia.Client.Common.Resources;
 using SelraNia.Client.Common.Utils;
 using SelraNia.Client.Logic.Utils;
 using SelraNia.Client.Logic.Properties;

@@ -1,16 +1,10 @@
-using SelraNia.Client.Common.Interfaces.Logic;
-using SelraNia.Client.Global.BaseObjectWrappers;
 using SelraNia.Client.Process.Proxy;
 using SelraNia.Client.Logic.Managers;
 using SelraNia.Common.API;
 using SelraNia.Common.Config;
 using SelraNia.Common.ClientDataSets;
 using SelraNia.Common.DataSets;
-using SelraNia.Common.Licensing;
 using SelraNia.Common.Types;
-using SelraNia.Utilities.WordAutomation;
-using SelraNia.SecurityBroker;
-using SelraNia.SecurityBroker.Security;
 using SelraNia.Shared.Resources;
 
 namespace SelraNia.Client.Logic.Logic

@@ -3,16 +3,14 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using System.Windows.Forms;
-using LorriVio.API;
 using Microsoft.Office.Interop.Outlook;
+using Folder = Microsoft.Office.Interop.Outlook.Folder;
 using SelraNia.Common.Types;
 using SelraNia.Common.Logging;
 using SelraNia.Client.Process.Proxy;
 using SelraNia.Common.Entities.Objects.Appointment;
 using SelraNia.Common.Entities;
 using SelraNia.Common.ClientDataSets;
-using SelraNia.Client.UI.Forms.DocPreview;
-using SelraNia.Client.Resources.Extensions;
 
 namespace SelraNia.Client.Logic.Logic
 {

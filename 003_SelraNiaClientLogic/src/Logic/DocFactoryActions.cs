@@ -125,9 +125,9 @@ namespace SelraNia.Client.Logic.Logic
         {
             // "ActionBox" is returned when no host folder provider is available.
             string selectedFolderPath = "ActionBox";
-            if (LorriVio.API.HostFolders != null)
+            if (ABClient.API.HostFolders != null)
             {
-                selectedFolderPath = LorriVio.API.HostFolders.SelectedSelraNiaFolderFullPath;
+                selectedFolderPath = ABClient.API.HostFolders.SelectedSelraNiaFolderFullPath;
             }
 
             return selectedFolderPath;

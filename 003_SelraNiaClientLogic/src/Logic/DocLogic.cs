@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using LorriVio.API;
 using Microsoft.Office.Interop.Word;
 using SelraNia.Client.Resources;
 using SelraNia.Common;
@@ -9,9 +8,7 @@ using SelraNia.Common.Entities;
 using SelraNia.Common.ClientDataSets;
 using SelraNia.Common.Types;
 using SelraNia.Common.Excel;
-using SelraNia.Common.Tools;
 using SelraNia.Common.Entities.Objects;
-using SelraNia.Common.Settings;
 using SelraNia.Common.API;
 using DataTable = System.Data.DataTable;
 using SelraNia.Client.Process.Proxy;

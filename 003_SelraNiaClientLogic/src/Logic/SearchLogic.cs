@@ -2,7 +2,6 @@ using System;
 using SelraNia.Client.Process.Proxy;
 using SelraNia.Common.ClientDataSets;
 using SelraNia.Common.DataSets;
-using SelraNia.Shared.Resources.StringResources;
 using SelraNia.Common.Types;
 using SelraNia.Common.API;
 

@@ -44,61 +44,57 @@ namespace SelraNia.Client.Logic.Logic
             switch (key)
             {
                     
-                case SettingsKey.URL_InstallDir:
+                case SettingsKey.BaseDirectory:
                     result = ClientProxy.Instance.ABSettings.FilesAndFolders.InstallDir;
                     break;
 
-                case SettingsKey.URL_DocumentLink:
+                case SettingsKey.DocumentLink:
                     result = ClientProxy.Instance.ABSettings.Urls.DocumentLink;
                     break;
 
-                case SettingsKey.URL_AttachmentLink:
+                case SettingsKey.AttachmentLink:
                     result = ClientProxy.Instance.ABSettings.Urls.AttachmentLink;
                     break;
 
-                case SettingsKey.URL_ItemPreviewLink:
+                case SettingsKey.ItemPreviewLink:
                     result = ClientProxy.Instance.ABSettings.Urls.ItemPreviewLink;
                     break;
 
-                case SettingsKey.Report_MaxDescriptionSize:
+                case SettingsKey.MaxDescriptionSize:
                     result = ClientProxy.Instance.ABSettings.Report.MaxDescriptionSize;
                     break;
 
-                case SettingsKey.Report_Logo1_Url:
+                case SettingsKey.ReportLogo1:
                     result = ClientProxy.Instance.ABSettings.Urls.ReportLogo1;
                     break;
 
-                case SettingsKey.Report_Logo2_Url:
+                case SettingsKey.ReportLogo2:
                     result = ClientProxy.Instance.ABSettings.Urls.ReportLogo2;
                     break;
 
-                case SettingsKey.Report_AutoFit:
+                case SettingsKey.HtmlColumnsAutoFit:
                     result = ClientProxy.Instance.ABSettings.Report.HtmlColumnsAutoFit;
                     break;
-                case SettingsKey.Report_UserLinkNumberFormat:
+                case SettingsKey.ItemLinkUserNumber:
                     result = ClientProxy.Instance.ABSettings.Report.ItemLinkUserNumber; 
                     break;
-                case SettingsKey.Document_UseStarterAddin:
+                case SettingsKey.UseWordStarterAddin:
                     result = ClientProxy.Instance.ABSettings.Document.UseStarterAddin;
                     break;
-                case SettingsKey.Document_Version6_1Compatibility:
+                case SettingsKey.Version6_1Compatibility:
                     result = ClientProxy.Instance.ABSettings.Document.Version6_1Compatibility;
                     break;
-                case SettingsKey.User_EnabledExcelFields:
-                    // An empty array is returned for this key regardless of server settings.
-                    result = new string[] { };
-                    break;
-                case SettingsKey.User_ClientType:
+                case SettingsKey.UserClientType:
                     accountID = ClientProxy.Instance.DelegateAgentAPI.UserAccountId;
                     // Only the first entry of UserDetails is read; an empty list throws here.
                     result = ClientProxy.Instance.DelegateAgentAPI.GetUserSettings(accountID, false).UserDetails[0].ClientType;
                     break;
-                case SettingsKey.URL_WebAccessURL:
+                case SettingsKey.WebAccessURL:
                     result = ClientProxy.Instance.ABSettings.Urls.WebAccessURL;
                     break;
-                case SettingsKey.URL_DocumentStoreURL:
+                case SettingsKey.WebUrlCustom:
                 // Both keys return the same base address derived from the GeneralAPI setting.
-                case SettingsKey.URL_GeneralAPI:
+                case SettingsKey.WebURL:
                     string generalAPI = ClientProxy.Instance.ABSettings.Urls.GeneralAPI;
 
                     if (!string.IsNullOrEmpty(generalAPI))
@@ -106,10 +102,10 @@ namespace SelraNia.Client.Logic.Logic
 
                     result = generalAPI;
                     break;
-                case SettingsKey.URL_LocalDatabaseHome:
+                case SettingsKey.LocalDatabaseHome:
                     result = ClientProxy.Instance.ABSettings.FilesAndFolders.LocalDatabaseHome;
                     break;
-                case SettingsKey.User_AllowChangeFromUser:
+                case SettingsKey.AllowChangeFromUser:
                     // Each user setting key fetches the user's settings from the server again,
                     // with no caching between calls.
                     accountID = ClientProxy.Instance.DelegateAgentAPI.UserAccountId;
@@ -117,71 +113,66 @@ namespace SelraNia.Client.Logic.Logic
                         ClientProxy.Instance.DelegateAgentAPI.GetUserSettings(accountID, false).
                         AllowChangeFromUser;
                     break;
-                case SettingsKey.User_AllowSplitItem:
+                case SettingsKey.AllowSplitItem:
                     accountID = ClientProxy.Instance.DelegateAgentAPI.UserAccountId;
                     result = ClientProxy.Instance.DelegateAgentAPI.GetUserSettings(accountID, false).AllowSplitItem;
                     break;
 
-                case SettingsKey.User_HasCreatorAdminRight:
+                case SettingsKey.HasCreatorAdminRight:
                     accountID = ClientProxy.Instance.DelegateAgentAPI.UserAccountId;
                     result =
                         ClientProxy.Instance.DelegateAgentAPI.GetUserSettings(accountID, false).HasCreatorAdminRight;
                     break;
 
-                case SettingsKey.User_EnabledHosts:
-                    // Null here always resolves to the caller's default.
-                    result = null;
-                    break;
-
-                case SettingsKey.UI_EditorFontAndSizeDefaults:
+                case SettingsKey.EditorFontAndSizeDefaults:
                     result = ClientProxy.Instance.ABSettings.UI.EditorFontAndSizeDefaults;
                     break;
 
-                case SettingsKey.User_GroupFieldID:
+                case SettingsKey.GroupFieldID:
                     accountID = ClientProxy.Instance.DelegateAgentAPI.UserAccountId;
                     result = ClientProxy.Instance.DelegateAgentAPI.GetUserSettings(accountID, false).GroupFieldID;
                     break;
-                case SettingsKey.User_RecurrenceFieldID:
+                case SettingsKey.RecurrenceFieldID:
                     accountID = ClientProxy.Instance.DelegateAgentAPI.UserAccountId;
                     result = ClientProxy.Instance.DelegateAgentAPI.GetUserSettings(accountID, false).RecurrenceFieldID;
                     break;
-                case SettingsKey.User_RecurrenceIntervalFieldID:
+                case SettingsKey.RecurrenceIntervalFieldID:
                     accountID = ClientProxy.Instance.DelegateAgentAPI.UserAccountId;
                     result = ClientProxy.Instance.DelegateAgentAPI.GetUserSettings(accountID, false).RecurrenceIntervalFieldID;
                     break;
-                case SettingsKey.User_RecurrenceDateFieldID:
+                case SettingsKey.RecurrenceDateFieldID:
                     accountID = ClientProxy.Instance.DelegateAgentAPI.UserAccountId;
                     result = ClientProxy.Instance.DelegateAgentAPI.GetUserSettings(accountID, false).RecurrenceDateFieldID;
                     break;
-                case SettingsKey.User_UseDateTime:
+                case SettingsKey.UseDateTime:
                     accountID = ClientProxy.Instance.DelegateAgentAPI.UserAccountId;
                     result = ClientProxy.Instance.DelegateAgentAPI.GetUserSettings(accountID, false).UseDateTime;
                     break;
-                case SettingsKey.UI_TaskPreviewXSLT:
+                case SettingsKey.TaskPreviewXSLT:
                     result = ClientProxy.Instance.ABSettings.UI.TaskPreviewXSLT;
                     break;
-                case SettingsKey.UI_DocPreviewXSLT:
+                case SettingsKey.DocPreviewXSLT:
                     result = ClientProxy.Instance.ABSettings.UI.DocPreviewXSLT;
                     break;
-                case SettingsKey.UI_EditableEmailPreview:
+                case SettingsKey.EditableEmailPreview:
                     result = ClientProxy.Instance.ABSettings.UI.EditableEmailPreview;
                     break;
-                case SettingsKey.DefaultTaskDataFromDocParent_StartDate:
+                case SettingsKey.StartDateFromDocParent:
                     accountID = ClientProxy.Instance.DelegateAgentAPI.UserAccountId;
                     result = ClientProxy.Instance.DelegateAgentAPI.GetUserSettings(accountID, false).StartDateFromDocParent;
                     break;
-                case SettingsKey.DefaultTaskDataFromDocParent_Recipients:
+                case SettingsKey.RecipientsFromDocParent:
                     accountID = ClientProxy.Instance.DelegateAgentAPI.UserAccountId;
                     result = ClientProxy.Instance.DelegateAgentAPI.GetUserSettings(accountID, false).RecipientsFromDocParent;
                     break;
-                case SettingsKey.DefaultTaskDataFromDocParent_Creator:
+                case SettingsKey.CreatorFromDocParent:
                     accountID = ClientProxy.Instance.DelegateAgentAPI.UserAccountId;
                     result = ClientProxy.Instance.DelegateAgentAPI.GetUserSettings(accountID, false).CreatorFromDocParent;
                     break;
-                case SettingsKey.URLSelraNiaToday:
+                case SettingsKey.SelraNiaToday:
                     result = ClientProxy.Instance.ABSettings.Urls.SelraNiaToday;
                     break;
-                case SettingsKey.Data_MaxUsersResolve:
+                case SettingsKey.MaxUsersResolve:
                     result = ClientProxy.Instance.ABSettings.Data.MaxUsersResolve;
                     break;
                 default:

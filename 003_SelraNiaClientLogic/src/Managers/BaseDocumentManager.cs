@@ -23,6 +23,7 @@ using SelraNia.Common.Types;
 using SelraNia.Common.Utilities;
 using SelraNia.Shared.Resources;
 using DialogResultEx = SelraNia.Client.UI.MessageBoxExLib.DialogResultEx;
+using Messages = SelraNia.Shared.Resources.Messages;
 
 #endregion
 
@@ -276,7 +277,7 @@ namespace SelraNia.Client.Logic.Managers
                 CDocDataSet.AttachmentsRow drAttachments = cDocDataSet.Attachments.NewAttachmentsRow();
 
                 drAttachments.AttachedBy = userID;
-                drAttachments.AttachType = (int)AttachTypeEnum.File;
+                drAttachments.AttachType = (int)AttachmentTypeEnum.EMBEDDED;
                 drAttachments.Notes = description;
                 drAttachments.Name = fileName;
                 drAttachments.BinaryData = binFile;
@@ -301,7 +302,7 @@ namespace SelraNia.Client.Logic.Managers
                     CDocDataSet.AttachmentsRow drAttachments = cDocDataSet.Attachments.NewAttachmentsRow();
 
                     drAttachments.AttachedBy = userID;
-                    drAttachments.AttachType = (int)AttachTypeEnum.File;
+                    drAttachments.AttachType = (int)AttachmentTypeEnum.EMBEDDED;
                     drAttachments.Notes = description;
                     drAttachments.Name = fileName;
                     drAttachments.AttachedOn = System.DateTime.Now;
@@ -461,7 +462,7 @@ namespace SelraNia.Client.Logic.Managers
                 childCanViewParent,
                 DateTime.Now,
                 parentDoc.Docs[0].DocType,
-                GuidHelper.CreateReference());
+                SelraNia.Common.GuidHelper.CreateReference());
 
             // Fields are inherited only by a new, unsaved child (negative DocID) that may view its
             // parent, and only where the child's field is empty.
@@ -475,7 +476,7 @@ namespace SelraNia.Client.Logic.Managers
                 }
 
                 // The description is not inherited from parents of this document type.
-                if (parentDoc.Docs[0].DocType != (int)DocTypeEnum.InstructionWithoutResponible)
+                if (parentDoc.Docs[0].DocType != (int)DocTypeEnum.Meeting)
                 {
                     if (childDoc.Docs[0].IsDescriptionHTMLNull()
                         || childDoc.Docs[0].DescriptionHTML == string.Empty)

@@ -81,7 +81,7 @@ namespace SelraNia.Client.Logic.Managers
         /// <inheritdoc />
         public long OpenManagerAsDialog(long userID, bool showOnlyFavorites)
         {
-            return this.OpenManagerAsDialog(userID, false, DocTypeEnum.NotSpecified);
+            return this.OpenManagerAsDialog(userID, false, DocTypeEnum.None);
         }
         /// <inheritdoc />
         public long OpenManagerAsDialog(long userID, bool showOnlyFavorites, DocTypeEnum docType)

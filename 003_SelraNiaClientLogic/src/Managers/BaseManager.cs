@@ -11,6 +11,7 @@ using SelraNia.Client.UI.Utils;
 using SelraNia.Common.ClientDataSets;
 using SelraNia.Common.Logging;
 using SelraNia.Shared.Resources;
+using Messages = SelraNia.Shared.Resources.Messages;
 
 #endregion
 
@@ -423,7 +424,7 @@ namespace SelraNia.Client.Logic.Managers
         /// <param name="data">The data.</param>
         virtual public void RaiseDeleted(long userID, DataSet data)
         {
-            OnDeleted(new DataSetEventArgs(userID, data, DataSetEventArgs.DataSetOperation.Del));
+            OnDeleted(new DataSetEventArgs(userID, data, DataSetEventArgs.DataSetOperation.Deleted));
         }
         #endregion
     }

@@ -8,7 +8,6 @@ using SelraNia.Client.Common.View;
 using SelraNia.Client.Common.View.QADE;
 using SelraNia.Client.Common.Roles;
 using SelraNia.Client.Logic.Controllers;
-using SelraNia.Client.Logic.Dao;
 using SelraNia.Client.Logic.Document;
 using SelraNia.Client.Logic.Factories;
 using SelraNia.Client.Process.Proxy;
@@ -115,13 +114,13 @@ namespace SelraNia.Client.Logic.Managers
 
             switch (entity.Mode)
             {
-                case OfflineModificationStatus.Online:
+                case OfflineModificationStatus.None:
                     res = Open(userID, entity.Data, modal);
                     break;
-                case OfflineModificationStatus.Offline:
+                case OfflineModificationStatus.Modified:
                     res = OpenOffline(userID, entity.Data, modal);
                     break;
-                // Any mode other than Online or Offline opens nothing and yields IntPtr.Zero.
+                // Any mode other than None or Modified opens nothing and yields IntPtr.Zero.
                 default:
                     res = IntPtr.Zero;
                     break;
@@ -251,7 +250,7 @@ namespace SelraNia.Client.Logic.Managers
             {
                 // open this CDoc in the quick-create form
                 if (!ClientProxy.Instance.DelegateAgentAPI.GetSettingsByUser(userID).CanCreateQuickDoc)
-                    throw new RoleUnAuthorizedException(RoleUnAuthorizedOperation.CreateQuickDoc);
+                    throw new RoleUnAuthorizedException(RoleUnAuthorizedOperation.QuickDocCreation);
                 view = OpenQuickDocForEdit(userID, cdoc, templateDS);
                 res = view.Handle;
             }
@@ -259,7 +258,7 @@ namespace SelraNia.Client.Logic.Managers
             else
             {
                 if (!ClientProxy.Instance.DelegateAgentAPI.GetSettingsByUser(userID).CanCreateActionDoc)
-                    throw new RoleUnAuthorizedException(RoleUnAuthorizedOperation.CreateActionDoc);
+                    throw new RoleUnAuthorizedException(RoleUnAuthorizedOperation.ActionDocCreation);
                 // Only the first parent is passed on, so a new action document is linked to at
                 // most one parent item.
                 if (cdoc.DocParents != null && cdoc.DocParents.Count > 0)
@@ -295,7 +294,7 @@ namespace SelraNia.Client.Logic.Managers
 
             // Views are keyed by user, DocID and view type, and createdNew tells whether this call
             // built the form or found an existing one.
-            view = GenericViewManager<IEntityView>.GetView(userID, cdoc.PrimaryDoc.DocID, SelraNia.Client.Common.View.ViewType.SelraNiaMeetingClientEntity, out createdNew);
+            view = GenericViewManager<IEntityView>.GetView(userID, cdoc.PrimaryDoc.DocID, SelraNia.Client.Common.View.ViewType.Outlook, out createdNew);
 
             // Only a newly built form is given a layout and data. An existing window is just
             // raised, so its current contents are kept.
@@ -336,7 +335,7 @@ namespace SelraNia.Client.Logic.Managers
                 catch (ObjectDisposedException)
                 {
                     Log.ClientLog.Info("Removing disposed view of item: " + cdoc.PrimaryDoc.DocID + " for user: " + userID);
-                    GenericViewManager<IEntityView>.RemoveView(userID, cdoc.PrimaryDoc.DocID, SelraNia.Client.Common.View.ViewType.SelraNiaMeetingClientEntity);
+                    GenericViewManager<IEntityView>.RemoveView(userID, cdoc.PrimaryDoc.DocID, SelraNia.Client.Common.View.ViewType.Outlook);
 
                     throw;
                 }
@@ -428,13 +427,13 @@ namespace SelraNia.Client.Logic.Managers
             // In these modes the sub-items are cloned and only agenda items are attached, with
             // both the child link and the parent link set on the data sets.
             if (!duplicateResult.IsActive ||                                    // does not return subItems
-                duplicateResult.SubItems == SubItemsEnum.FilteredActive ||      // return only AIs and DIs
-                duplicateResult.SubItems == SubItemsEnum.CompleteFilteredActive // return only AIs and DIs (but only active ones)
+                duplicateResult.SubItems == SubItemsEnum.All ||      // return only AIs and DIs
+                duplicateResult.SubItems == SubItemsEnum.Open // return only AIs and DIs (but only active ones)
             )
             {
                 foreach (DocumentItem documentItem in CloneHelper.GetClonedData(originalDocData.DocumentItems, userID, false, duplicateResult).DocItemList)
                 {
-                    if (documentItem.ItemType == DocTypeEnum.AgendaItem)
+                    if (documentItem.ItemType == DocTypeEnum.Task)
                     {
                         duplicatedDocData.DocumentItems.Add(documentItem);
                         duplicatedDocItem.Datasource.AddDocChild(documentItem.Datasource);
@@ -452,7 +451,7 @@ namespace SelraNia.Client.Logic.Managers
                     CDocDataSet.DocsRow originalDocsRow = originalCdoc.Docs[i];
 
                     if (!duplicateResult.IsActive ||
-                        duplicateResult.SubItems != SubItemsEnum.CompleteFilteredActive ||
+                        duplicateResult.SubItems != SubItemsEnum.Open ||
                         TaskIsOpen((StatusEnum)originalDocsRow.Status)
                     )
                     {
@@ -470,14 +469,14 @@ namespace SelraNia.Client.Logic.Managers
                     }
                 }
             }
-            else if (duplicateResult.SubItems == SubItemsEnum.CompleteFiltered)
+            else if (duplicateResult.SubItems == SubItemsEnum.CarryForward)
             {
                 // This mode refetches each agenda item from the cache by force and keeps only
                 // those still open. The original's item at the same index i is reused, which
                 // assumes DocumentItems and Docs share the same order.
                 for (int i = 0; i < originalCdoc.Docs.Count; i++)
                 {
-                    if (originalCdoc.Docs[i].DocType == (int)DocTypeEnum.AgendaItem)
+                    if (originalCdoc.Docs[i].DocType == (int)DocTypeEnum.Task)
                     {
                         CDocDataSet childCdoc = InternallyGetObjects(userID, originalCdoc.Docs[i].DocID);
                         if (TaskIsOpen(childCdoc))
@@ -524,7 +523,7 @@ namespace SelraNia.Client.Logic.Managers
 
         public IntPtr Edit(long userID, CDocDataSet cdoc)
         {
-            return Edit(userID, cdoc, false, ViewType.SelraNiaMeetingClientEntity);
+            return Edit(userID, cdoc, false, ViewType.Outlook);
         }
 
         public IntPtr Edit(long userID, CDocDataSet cdoc, ViewType viewType)
@@ -534,7 +533,7 @@ namespace SelraNia.Client.Logic.Managers
 
         public IntPtr Edit(long userID, CDocDataSet cdoc, bool modal)
         {
-            return Edit(userID, cdoc, modal, ViewType.SelraNiaMeetingClientEntity);
+            return Edit(userID, cdoc, modal, ViewType.Outlook);
         }
 
         /// <summary>
@@ -553,7 +552,7 @@ namespace SelraNia.Client.Logic.Managers
                  templateDS = ClientProxy.Instance.CacheAPI.GetObject<CTemplateDataset>(userID, cdoc.PrimaryDoc.CustomTemplateID);
             }
 
-            if (cdoc.PrimaryDoc.DocID > 0 && cdoc.PrimaryDoc.DocType == (int)DocTypeEnum.ActionDoc)
+            if (cdoc.PrimaryDoc.DocID > 0 && cdoc.PrimaryDoc.DocType == (int)DocTypeEnum.Meeting)
             {
                 if (cdoc.IsQuickDoc())
                 {
@@ -607,7 +606,7 @@ namespace SelraNia.Client.Logic.Managers
             bool createdNew;
 
             IEntityView view = GenericViewManager<IEntityView>.GetView(p.UserID, p.DocItem.Datasource.PrimaryDoc.DocID,
-                ViewType.SelraNiaMeetingClientAttachment, out createdNew);
+                ViewType.Word, out createdNew);
 
             if (createdNew)
             {
@@ -635,7 +634,7 @@ namespace SelraNia.Client.Logic.Managers
                         p.DocItem.FormatPath = view.SelectedFormatPath.Replace(ClientProxy.Instance.ABSettings.FilesAndFolders.InstallDir, "");
                     }
 
-                    DialogResult res = view.FormResult;
+                    DialogResult res = (DialogResult)view.FormResult;
                 }
                 else
                 {
@@ -673,7 +672,7 @@ namespace SelraNia.Client.Logic.Managers
             
 
             // get the views
-            IQADEView view = GenericViewManager<IQADEView>.GetView(userID, cdocDS.PrimaryDoc.DocID, ViewType.SelraNiaMeetingClientEntity, out createdNew);
+            IQADEView view = GenericViewManager<IQADEView>.GetView(userID, cdocDS.PrimaryDoc.DocID, ViewType.Outlook, out createdNew);
 
             if (createdNew)
             {
@@ -711,7 +710,7 @@ namespace SelraNia.Client.Logic.Managers
         {
             bool createdNew;
             // get the views
-            IEntityView view = GenericViewManager<IEntityView>.GetView(userID, cdoc.PrimaryDoc.DocID, ViewType.SelraNiaMeetingClientEntity, out createdNew);
+            IEntityView view = GenericViewManager<IEntityView>.GetView(userID, cdoc.PrimaryDoc.DocID, ViewType.Outlook, out createdNew);
 
             // Forms with document-link attachments are rebound even when a view already exists;
             // the view is closed after the editor is started.
@@ -730,7 +729,7 @@ namespace SelraNia.Client.Logic.Managers
         {
             bool createdNew;
             IEditUpdatesView view = GenericViewManager<IEditUpdatesView>.GetView(userID, data.PrimaryDoc.DocID,
-                ViewType.SelraNiaMeetingClientEntity, out createdNew);
+                ViewType.Outlook, out createdNew);
 
             
             view.UserId = userID;
@@ -752,7 +751,7 @@ namespace SelraNia.Client.Logic.Managers
         {
             bool createdNew;
             IEmailView view = GenericViewManager<IEmailView>.GetView(userID, data.PrimaryDoc.DocID,
-                ViewType.SelraNiaMeetingClientEntity, out createdNew);
+                ViewType.Outlook, out createdNew);
 
             view.ShowItemLink = ClientProxy.Instance.ABSettings.UI.AuditEmailSettings.ShowItemLink;
             view.AllowEditPreview = ClientProxy.Instance.ABSettings.UI.AuditEmailSettings.AllowEditPreview;
@@ -789,7 +788,7 @@ namespace SelraNia.Client.Logic.Managers
         {
             bool createdNew;
             // get the views
-            IEntityView view = GenericViewManager<IEntityView>.GetView(userID, cdoc.PrimaryDoc.DocID,ViewType.SelraNiaMeetingClientEntity, out createdNew);
+            IEntityView view = GenericViewManager<IEntityView>.GetView(userID, cdoc.PrimaryDoc.DocID,ViewType.Outlook, out createdNew);
 
             if (createdNew == true)
             {
@@ -832,7 +831,7 @@ namespace SelraNia.Client.Logic.Managers
         {
             bool createdNew;
             // get the views
-            IEntityView view = GenericViewManager<IEntityView>.GetView(userID, cdoc.PrimaryDoc.DocID,ViewType.SelraNiaMeetingClientEntity, out createdNew);
+            IEntityView view = GenericViewManager<IEntityView>.GetView(userID, cdoc.PrimaryDoc.DocID,ViewType.Outlook, out createdNew);
 
             if (createdNew)
             {
@@ -860,12 +859,12 @@ namespace SelraNia.Client.Logic.Managers
         #region Offline Warmup
         public void WarmUp(long userID)
         {
-            WarmUp(userID, DocTypeEnum.AgendaItem, ViewType.SelraNiaMeetingClientEntity);
+            WarmUp(userID, DocTypeEnum.Task, ViewType.Outlook);
         }
 
         public void WarmUpDocument(long userID)
         {
-            WarmUp(userID, DocTypeEnum.ActionDoc, ViewType.SelraNiaMeetingClientAttachment);
+            WarmUp(userID, DocTypeEnum.Meeting, ViewType.Word);
         }
 
         /// <summary>
@@ -882,7 +881,7 @@ namespace SelraNia.Client.Logic.Managers
 
                 if (view != null)
                 {
-                    if (docType == DocTypeEnum.AgendaItem)
+                    if (docType == DocTypeEnum.Task)
                     {
                         view.View();
                     }
@@ -942,10 +941,10 @@ namespace SelraNia.Client.Logic.Managers
         /// </summary>
         public bool viewExist(long userID, long docID)
         {
-            bool flag = GenericViewManager<IEntityView>.ViewExists(userID, docID, ViewType.SelraNiaMeetingClientEntity);
+            bool flag = GenericViewManager<IEntityView>.ViewExists(userID, docID, ViewType.Outlook);
             if (!flag)
             {
-                flag = GenericViewManager<IEntityView>.ViewExists(userID, docID, ViewType.SelraNiaMeetingClientAttachment);
+                flag = GenericViewManager<IEntityView>.ViewExists(userID, docID, ViewType.Word);
             }
 
             return flag;

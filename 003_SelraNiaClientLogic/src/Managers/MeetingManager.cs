@@ -24,6 +24,7 @@ namespace SelraNia.Client.Logic.Managers
 	using SelraNia.Client.Process.Proxy;
 	using SelraNia.Client.UI;
 	using SelraNia.Client.UI.Documents.Dialogs;
+	using SelraNia.Client.UI.Documents.Dialogs.PendingMeetings;
 	using SelraNia.Client.UI.CommonControls;
 	using SelraNia.Common;
 	using SelraNia.Common.ClientDataSets;
@@ -155,7 +156,7 @@ namespace SelraNia.Client.Logic.Managers
 				// online; when online, the dialog still opens.
 				if (dsTemplate == null)
 				{
-					if (ClientProxy.Instance.ServerAvailabilityStatusAndError.Status != ConnectionStatus.Online)
+					if (ClientProxy.Instance.ServerAvailabilityStatusAndError.Status != ConnectionStatus.Connected)
 						return;
 				}
 			}
@@ -171,7 +172,7 @@ namespace SelraNia.Client.Logic.Managers
 				dsTemplate = ClientProxy.Instance.CacheAPI.GetObject<CTemplateDataset>(userID, templateId);
 				if (dsTemplate == null)
 				{
-					if (ClientProxy.Instance.ServerAvailabilityStatusAndError.Status != ConnectionStatus.Online)
+					if (ClientProxy.Instance.ServerAvailabilityStatusAndError.Status != ConnectionStatus.Connected)
 						return null;
 				}
 			}

@@ -111,7 +111,7 @@ namespace SelraNia.Client.Logic.Managers
 			DataSet targs = LoadItemDataSet(userID, entityID);
 
 			// The value slot carries the new favourite state as 1 or 0 instead of a timestamp.
-			ABClient.OnItemChanged(new DataSetEventArgs(userID, targs, entityID, isFavorite ? 1 : 0, DataSetEventArgs.DataSetOperation.Updated, String.Empty, Thread.CurrentThread.CurrentUICulture));
+			ABClient.OnItemChanged(new DataSetEventArgs(userID, targs, entityID, isFavorite ? 1 : 0, DataSetEventArgs.DataSetOperation.Modified, String.Empty, Thread.CurrentThread.CurrentUICulture));
 
 		}
 

@@ -230,7 +230,7 @@ namespace SelraNia.Client.Logic.Managers
 			DataSet targs = LoadItemDataSet(userID, entityID);
 
 
-			ABClient.OnItemChanged(new DataSetEventArgs(userID, targs, entityID, value, DataSetEventArgs.DataSetOperation.Updated, String.Empty, Thread.CurrentThread.CurrentUICulture));
+			ABClient.OnItemChanged(new DataSetEventArgs(userID, targs, entityID, value, DataSetEventArgs.DataSetOperation.Modified, String.Empty, Thread.CurrentThread.CurrentUICulture));
 		}
 
 		public override void ToggleEnabled(long userID, long entityID, bool enable)

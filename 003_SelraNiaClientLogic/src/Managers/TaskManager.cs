@@ -7,21 +7,19 @@ using SelraNia.Client.Common.Interfaces.Managers;
 using SelraNia.Client.Logic.Controllers;
 using SelraNia.Client.Logic.Controllers.CommonControls;
 using SelraNia.Client.Logic.Controllers.Documents;
-using SelraNia.Client.Logic.Exceptions;
 using SelraNia.Client.Logic.Factories;
 using SelraNia.Client.Logic.Helpers;
 using SelraNia.Client.Process.Proxy;
 using SelraNia.Client.Resources;
-using SelraNia.Client.Resources.NodeIcon;
 using SelraNia.Client.UI.Documents.Dialogs;
 using SelraNia.Common.ClientDataSets;
-using SelraNia.Common.Configuration;
 using SelraNia.Common.DataSets;
 using SelraNia.Common.Types;
 using SelraNia.Shared.Resources;
 using System.Windows.Forms;
 using SelraNia.Common.Logging;
 using System.Linq;
+using Messages = SelraNia.Shared.Resources.Messages;
 
 namespace SelraNia.Client.Logic.Managers
 {
@@ -247,7 +245,7 @@ namespace SelraNia.Client.Logic.Managers
 
                     attRow.Notes = String.Empty;
                     attRow.AttachedBy = userID;
-                    attRow.AttachType = (int)AttachmentTypeEnum.File;
+                    attRow.AttachType = (int)AttachmentTypeEnum.EMBEDDED;
                     // Only the file name is stored; the directory part of the path is dropped.
                     attRow.Name = Path.GetFileName(file);
                     // The whole file is read into memory, and a missing or locked path throws out

@@ -4,13 +4,10 @@ using System.Data;
 using System.Diagnostics;
 
 using SelraNia.Client.Common;
-using SelraNia.Client.Common.DataStructures;
 using SelraNia.Client.Common.Interfaces.Managers;
 using SelraNia.Client.Common.Interfaces.ClientProxy;
 using SelraNia.Client.Common.Utils;
-using SelraNia.Client.Global.BaseObjectWrappers;
 using SelraNia.Client.Logic.Controllers;
-using SelraNia.Client.Logic.Controllers.Contacts;
 using SelraNia.Client.Logic.Controllers.Templates;
 using SelraNia.Client.Logic.Factories;
 using SelraNia.Client.Process.Proxy;
@@ -23,7 +20,7 @@ using SelraNia.Common.DataSets;
 using SelraNia.Common.Logging;
 using SelraNia.Common.Types;
 using SelraNia.Shared.Resources;
-using SelraNia.Utilities;
+using Messages = SelraNia.Shared.Resources.Messages;
 
 namespace SelraNia.Client.Logic.Managers
 {
@@ -81,10 +78,10 @@ namespace SelraNia.Client.Logic.Managers
         {
             switch (e.Operation)
             {
-                case DataSetEventArgs.DataSetOperation.Added:
+                case DataSetEventArgs.DataSetOperation.Created:
                     ClientProxy.Instance.CacheAPI.AddObject(e.UserID, (e.Data as CTemplateDataset));
                     break;
-                case DataSetEventArgs.DataSetOperation.Updated:
+                case DataSetEventArgs.DataSetOperation.Modified:
                     {
                         // Both e.Data and the cached copy are read at Template[0] by the timestamp
                         // comparison, so each must hold at least one template row.
@@ -222,7 +219,7 @@ namespace SelraNia.Client.Logic.Managers
         {
             CTemplateDataset template = (CTemplateDataset)LoadItemDataSet(userID, entityID);
             long bpTemplateID = template.GetBestPractice();
-            return ((IClientAPI)ABClient.API.Proxy).EntityAPI.ActionItem.ProcessBestPractice(userID, bpTemplateID, BestPracticeType.Template,
+            return ((IClientAPI)ABClient.API.Proxy).EntityAPI.ActionItem.ProcessBestPractice(userID, bpTemplateID, BestPracticeType.CommonBestPractice,
                                                             template);
         }
 
@@ -318,7 +315,7 @@ namespace SelraNia.Client.Logic.Managers
 
             // GetHashCode on an enum yields its underlying integer, so the filter reads, for
             // example, "Usage = 2" when that member's value is 2.
-            string filter = string.Format("Usage = {0}", CreatorFieldUsageEnum.SetValueOnDocumentCreation.GetHashCode());
+            string filter = string.Format("Usage = {0}", FieldUsageEnum.CREATOR_ONLY.GetHashCode());
 
             if (templateID > 0)
             {
@@ -488,7 +485,7 @@ namespace SelraNia.Client.Logic.Managers
 
         public virtual CEntityList GetFavoriteTemplatesFromSettings(long userID)
         {
-            return GetFavoriteTemplatesFromSettings(userID, DocTypeEnum.ActionItem);
+            return GetFavoriteTemplatesFromSettings(userID, DocTypeEnum.Task);
         }
 
         /// <summary>
@@ -622,7 +619,7 @@ namespace SelraNia.Client.Logic.Managers
 
         public virtual CEntityList DownloadAllTemplatesFromServer(long userID)
         {
-            return DownloadAllTemplatesFromServer(userID, DocTypeEnum.ActionItem);
+            return DownloadAllTemplatesFromServer(userID, DocTypeEnum.Task);
         }
 
         /// <summary>

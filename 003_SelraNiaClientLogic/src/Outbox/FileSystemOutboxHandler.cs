@@ -6,7 +6,6 @@ using SelraNia.Client.Common.Interfaces;
 using SelraNia.Client.Common.Outbox;
 using SelraNia.Common.Logging;
 using SelraNia.Common.Meeting;
-using SelraNia.Common.Trees;
 using SelraNia.Common.Types;
 
 using SelraNia.Shared.Resources;

@@ -8,7 +8,6 @@ using SelraNia.Client.Common.Outbox;
 using SelraNia.Client.UI.CommonControls;
 
 using SelraNia.Common.Meeting;
-using SelraNia.Common.Web;
 using SelraNia.Shared.Resources;
 using SelraNia.Common.Logging;
 
@@ -59,7 +58,7 @@ namespace SelraNia.Client.Logic.Outbox
 
             // Prevent showing ban error message here - it would be annoying. 
             // Banned error message will be shown next time when user tries to make some action.
-            if (logicEx.ErrorCode != ServerErrorCodes.BannedUser)
+            if (logicEx.ErrorCode != ServerErrorCodes.USERS_ARE_DISABLED)
             {
               innerMessage = string.Format(Captions.MoreDetails, logicEx.Message);
             }

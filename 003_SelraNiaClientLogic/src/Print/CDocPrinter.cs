@@ -5,7 +5,6 @@ using System.Runtime.InteropServices;
 
 using SelraNia.Common.DocPreview;
 using SelraNia.Client.Process.Proxy;
-using SelraNia.Client.Common.PreviewProvider;
 using SelraNia.Client.Common.Utils;
 using SelraNia.Common;
 using SelraNia.Common.ClientDataSets;

@@ -743,7 +743,7 @@ namespace SelraNia.Client.Logic.Resolve {
 				ResolvedNamesCahceAgent.Instance.Remove(OutlookResolverAgent.formatString, addressEntry);
 				MessagesHandler.Instance.ShowException(String.Format(Shared.Resources.Captions.ErrorValidatingGroup, addressEntry.Name));
 				throw new UserCanceledException(new LogicException(String.Format(Shared.Resources.Captions.ErrorValidatingGroup, addressEntry.Name),
-										ServerErrorCodes.ErrorSendingToNonUser));
+										ServerErrorCodes.RESOLVE_USER_NOT_FOUND));
 			}
 		}
 

@@ -158,13 +158,13 @@ namespace SelraNia.Client.Logic.ServiceAgents
 
             // Meetings use participant, viewer and absent groups; other documents use confirm and
             // viewer, and emptyRight stays empty.
-            if (dsDoc.Docs[0].DocType == (int)DocTypes.MEETING)
+            if (dsDoc.Docs[0].DocType == (int)SelraNia.Common.Types.DocTypeEnum.Meeting)
             {
                 DefaultRight = DocRightNames.MEETING_PARTICIPANT;
                 viewerRight = DocRightNames.VIEWER;
                 emptyRight = DocRightNames.MEETING_ABSENT;
                 minimumRight = ((int)DocRightsEnum.VIEWER);
-                defaultRightGroup = GetDocUsers(dsDoc, DocRightsEnum.MEETING_RIGHT);
+                defaultRightGroup = GetDocUsers(dsDoc, DocRightsEnum.MEETING_PARTICIPANT);
                 viewerRightGroup = GetDocUsers(dsDoc, DocRightsEnum.VIEWER);
                 absentRightGroup = GetDocUsers(dsDoc, DocRightsEnum.MEETING_ABSENT);
             }
@@ -172,8 +172,8 @@ namespace SelraNia.Client.Logic.ServiceAgents
             {
                 DefaultRight = DocRightNames.RECIPIENT;
                 viewerRight = DocRightNames.VIEWER;
-                minimumRight = (int)DocRightsEnum.CONFIRM;
-                defaultRightGroup = GetDocUsers(dsDoc, DocRightsEnum.CONFIRM);
+                minimumRight = (int)DocRightsEnum.MEETING_PARTICIPANT;
+                defaultRightGroup = GetDocUsers(dsDoc, DocRightsEnum.MEETING_PARTICIPANT);
                 viewerRightGroup = GetDocUsers(dsDoc, DocRightsEnum.VIEWER);
             }
 
@@ -186,15 +186,15 @@ namespace SelraNia.Client.Logic.ServiceAgents
             // must contain it.
             List<IResolvable> absentRightUsers = UsersDictionary[emptyRight];
 
-            if (dsDoc.Docs[0].DocType == (int)DocTypes.MEETING)
+            if (dsDoc.Docs[0].DocType == (int)SelraNia.Common.Types.DocTypeEnum.Meeting)
             {
-                this.AddUsersToDataSource(defaultRightUsers, dsDoc, DocRightsEnum.MEETING_RIGHT);
+                this.AddUsersToDataSource(defaultRightUsers, dsDoc, DocRightsEnum.MEETING_PARTICIPANT);
                 this.AddUsersToDataSource(viewerRightUsers, dsDoc, DocRightsEnum.VIEWER);
                 this.AddUsersToDataSource(absentRightUsers, dsDoc, DocRightsEnum.MEETING_ABSENT);
                 return;
             }
 
-            this.AddUsersToDataSource(defaultRightUsers, dsDoc, DocRightsEnum.CONFIRM);
+            this.AddUsersToDataSource(defaultRightUsers, dsDoc, DocRightsEnum.MEETING_PARTICIPANT);
             this.AddUsersToDataSource(viewerRightUsers, dsDoc, DocRightsEnum.VIEWER);
         }
 
@@ -232,7 +232,7 @@ namespace SelraNia.Client.Logic.ServiceAgents
                         fakePrincipalID = random.Next(Int32.MinValue, -3);
                         usersView.RowFilter = "PrincipalID = " + fakePrincipalID;
                     }
-                    usersRow = docDS.Users.AddUsersRow(fakePrincipalID, 0, rge.Name, (rge.IsDistributionList) ? (int)UserTypes.DL : (int)UserTypes.USER, rge.JobTitle, string.Empty, rge.SMTPAddress);
+                    usersRow = docDS.Users.AddUsersRow(fakePrincipalID, 0, rge.Name, (rge.IsDistributionList) ? (int)PrincipalTypeEnum.GROUP : (int)PrincipalTypeEnum.USER, rge.JobTitle, string.Empty, rge.SMTPAddress);
                 }
                 else
                 {
@@ -241,7 +241,7 @@ namespace SelraNia.Client.Logic.ServiceAgents
                 // A user who already holds this right is not given a second row.
                 if (docDS.Rights.FindByPrincipalIDRight(usersRow.PrincipalID, (int)right) == null)
                 {
-                    docDS.Rights.AddRightsRow(usersRow, (int)right, NewRowID++, (int)DocProcessStateEnums.UNDEFINED, DateTime.Now, Entity.NULL_DATE);
+                    docDS.Rights.AddRightsRow(usersRow, (int)right, NewRowID++, (int)SelraNia.Common.Types.StatusEnum.None, DateTime.Now, Entity.NULL_DATE);
                 }
             }
         }
@@ -257,7 +257,7 @@ namespace SelraNia.Client.Logic.ServiceAgents
             deleteThese = (CDocDataSet.RightsRow[])docDS.Rights.Select("Right = " + (int)right);
             for (int i = 0; i < deleteThese.Length; i++)
             {
-                if ((right == DocRightsEnum.WRITE) && (deleteThese[i].PrincipalID != docDS.PrimaryDoc.FromUser))
+                if ((right == DocRightsEnum.RECIPIENT) && (deleteThese[i].PrincipalID != docDS.PrimaryDoc.FromUser))
                 {
                     continue;
                 }

@@ -8,6 +8,7 @@ using SelraNia.Common.Meeting.DocumentVariables;
 using SelraNia.Common.Types;
 using SelraNia.Shared.Resources;
 using AttachmentImplementationEnum = SelraNia.Common.Types.AttachmentImplementationEnum;
+using Messages = SelraNia.Shared.Resources.Messages;
 
 namespace SelraNia.Client.Logic.Utils
 {
@@ -26,7 +27,7 @@ namespace SelraNia.Client.Logic.Utils
             {
                 string userName = ClientProxy.Instance.DelegateAgentAPI.GetUserName(userID);
                 string userEmail=ClientProxy.Instance.DelegateAgentAPI.GetUserEmail(userID);
-                doc.Users.AddUsersRow(userID, 0, userName, (int) Role.ReadOnly,string.Empty,string.Empty, userEmail);
+                doc.Users.AddUsersRow(userID, 0, userName, (int) PrincipalTypeEnum.USER,string.Empty,string.Empty, userEmail);
             }
         }
 
@@ -56,7 +57,7 @@ namespace SelraNia.Client.Logic.Utils
             foreach (CTemplateDataset.TemplateAttachmentsRow attach in typeDS.TemplateAttachments)
             {
                 var attachType = (AttachmentTypeEnum)attach.AttachType;
-                if (AttachmentInfo.GetContext(attachType) != AttachmentContextEnum.ActionType) continue;
+                if (AttachmentInfo.GetContext(attachType) != AttachmentContextEnum.DotTemplate) continue;
 
                 var fName = attach.Name;
                 if (string.IsNullOrEmpty(fName))
@@ -66,19 +67,19 @@ namespace SelraNia.Client.Logic.Utils
 
                 switch (AttachmentInfo.GetImplementation(attachType))
                 {
-                    case AttachmentImplementationEnum.Database:
+                    case AttachmentImplementationEnum.Embedded:
                     {
                         tmpFilename = CreateTempFile(ClientProxy.Instance.EntityAPI.GetAttachmentData(userId, attach.AttachID), Path.GetExtension(fName));
                         fileName = fName;
                         break;
                     }
-                    case AttachmentImplementationEnum.LocalPath:
+                    case AttachmentImplementationEnum.Link:
                     {
                         tmpFilename = fName;
                         fileName = fName;
                         break;
                     }
-                    case AttachmentImplementationEnum.WebLink:
+                    case AttachmentImplementationEnum.Url:
                     {
                         tmpFilename = CreateTempFileFromURL(fName);
                         fileName = fName;
@@ -167,13 +168,13 @@ namespace SelraNia.Client.Logic.Utils
             string file = null;
             switch (impl)
             {
-                case AttachmentImplementationEnum.Database:
-                case AttachmentImplementationEnum.LocalPath:
+                case AttachmentImplementationEnum.Embedded:
+                case AttachmentImplementationEnum.Link:
                 {
                     file = attachmentPath;
                     break;
                 }
-                case AttachmentImplementationEnum.WebLink:
+                case AttachmentImplementationEnum.Url:
                 {
                     file = CreateTempFileFromURL(attachmentPath);
                     break;

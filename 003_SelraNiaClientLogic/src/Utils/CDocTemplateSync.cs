@@ -54,8 +54,8 @@ namespace SelraNia.Client.Logic.Utils
 						// Data types not listed here keep only the display string and do not log.
 						switch ((FieldDataTypeEnum)doc.CustomFields[i].FieldDataType)
 						{
-							case FieldDataTypeEnum.Boolean:
-							case FieldDataTypeEnum.Lookup:
+							case FieldDataTypeEnum.BOOL:
+							case FieldDataTypeEnum.LOOKUP:
 								{
 									int value;
 									if (Int32.TryParse(fields[fieldID].Value, out value))
@@ -68,7 +68,7 @@ namespace SelraNia.Client.Logic.Utils
 									}
 								}
 								break;
-							case FieldDataTypeEnum.Numeric:
+							case FieldDataTypeEnum.FLOAT:
 								{
 									float value;
 									if (float.TryParse(fields[fieldID].Value, out value))
@@ -81,12 +81,12 @@ namespace SelraNia.Client.Logic.Utils
 									}
 								}
 								break;
-							case FieldDataTypeEnum.Text:
-							case FieldDataTypeEnum.MultiLookup:
-							case FieldDataTypeEnum.User:
+							case FieldDataTypeEnum.TEXT:
+							case FieldDataTypeEnum.MULTILOOKUP:
+							case FieldDataTypeEnum.USER:
 								doc.CustomFields[i].StringValue = fields[fieldID].Value;
 								break;
-							case FieldDataTypeEnum.Date:
+							case FieldDataTypeEnum.DATE:
 								DateTime dateValue;
 								if (DateTime.TryParse(fields[fieldID].Value, out dateValue))
 								{
@@ -172,7 +172,7 @@ namespace SelraNia.Client.Logic.Utils
 
 			foreach (CTemplateDataset.TemplateAttachmentsRow attach in template.TemplateAttachments)
 			{
-				if (AttachmentInfo.GetContext((AttachmentTypeEnum)attach.AttachType) == AttachmentContextEnum.TaskAndDoc)
+				if (AttachmentInfo.GetContext((AttachmentTypeEnum)attach.AttachType) == AttachmentContextEnum.ActionMail)
 				{
 					// userRow may be null if the current user is not in the Users table; it is
 					// passed on as it is.
@@ -209,13 +209,13 @@ namespace SelraNia.Client.Logic.Utils
 				// trimmed and split into "5" and "7". Entries that do not parse as numbers are
 				// skipped later.
 				string[] itemsID = template.Template[0].TaskTo.Trim(',').Split(',');
-				AddUsers(doc, itemsID, DocRightsEnum.Execute, template);
+				AddUsers(doc, itemsID, DocRightsEnum.RECIPIENT, template);
 			}
 
 			if (!String.IsNullOrEmpty(template.Template[0].TaskCC))
 			{
 				string[] itemsID = template.Template[0].TaskCC.Trim(',').Split(',');
-				AddUsers(doc, itemsID, DocRightsEnum.CarbonCopy, template);
+				AddUsers(doc, itemsID, DocRightsEnum.VIEWER, template);
 			}
 
 		}
@@ -277,7 +277,7 @@ namespace SelraNia.Client.Logic.Utils
 					CDocDataSet.RightsRow rightRow = doc.Rights.NewRightsRow();
 					rightRow.PrincipalID = row.PrincipalID;
 					rightRow.Right = (int)docRightsEnum;
-					rightRow.UserStatus = (int)ReadStatusEnum.NotRelevant;
+					rightRow.UserStatus = (int)StatusEnum.None;
 					doc.Rights.AddRightsRow(rightRow);
 				}
 			}
@@ -310,11 +310,11 @@ namespace SelraNia.Client.Logic.Utils
 		{
 			switch ((FieldUsageEnum)field.Usage)
 			{
-				case FieldUsageEnum.OneField:
-				case FieldUsageEnum.OnePerUser:
+				case FieldUsageEnum.RECIPIENTS_PUBLIC:
+				case FieldUsageEnum.RECIPIENTS_PRIVATE:
 					return userID;
-				case FieldUsageEnum.OnePerTask:
-				case FieldUsageEnum.OnePerDoc:
+				case FieldUsageEnum.CREATOR_AND_RECIPIENTS:
+				case FieldUsageEnum.CREATOR_ONLY:
 					return 0;
 				default:
 					return userID;

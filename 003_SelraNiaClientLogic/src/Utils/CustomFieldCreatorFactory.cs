@@ -14,25 +14,25 @@ namespace SelraNia.Client.Logic.Utils
 		{
 			switch ((FieldDataTypeEnum)field.DataType)
 			{
-				case FieldDataTypeEnum.Boolean:
+				case FieldDataTypeEnum.BOOL:
 					return new BooleanCustomFieldCreator(field, customFieldsTable, userID, templateID);
 
-				case FieldDataTypeEnum.Date:
+				case FieldDataTypeEnum.DATE:
 					return new DateCustomFieldCreator(field, customFieldsTable, userID, templateID);
 
-				case FieldDataTypeEnum.Numeric:
+				case FieldDataTypeEnum.FLOAT:
 					return new NumericCustomFieldCreator(field, customFieldsTable, userID, templateID);
 
-				case FieldDataTypeEnum.Lookup:
+				case FieldDataTypeEnum.LOOKUP:
 					return new LookupCustomFieldCreator(field, customFieldsTable, userID, templateID);
 
-				case FieldDataTypeEnum.MultiLookup:
+				case FieldDataTypeEnum.MULTILOOKUP:
 					return new MultiLookupCustomFieldCreator(field, customFieldsTable, userID, templateID);
 
-				case FieldDataTypeEnum.Text:
+				case FieldDataTypeEnum.TEXT:
 					return new TextCustomFieldCreator(field, customFieldsTable, userID, templateID);
 
-				case FieldDataTypeEnum.User:
+				case FieldDataTypeEnum.USER:
 					return new UserCustomFieldCreator(field, customFieldsTable, userID, templateID);
 
 				default:

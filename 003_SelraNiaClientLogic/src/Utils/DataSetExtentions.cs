@@ -8,11 +8,11 @@ namespace SelraNia.Client.Logic.Utils
     /// Static helpers that decide whether a DataSet holds edits worth saving, skipping columns
     /// whose differences are not real user edits.
     /// </summary>
-    class DataSetExtentions : DataSet
+    static class DataSetExtentions
     {
         #region Static Methods
 
-        public static bool GetChangesVerbose(DataSet target)
+        public static bool GetChangesVerbose(this DataSet target)
         {
             return GetChangesVerbose(target, ChangesOptions.None);
         }
@@ -21,7 +21,7 @@ namespace SelraNia.Client.Logic.Utils
         /// ForceDirty wins before anything is inspected, so it reports true even for a DataSet with
         /// no changes.
         /// </summary>
-        public static bool GetChangesVerbose(DataSet target, ChangesOptions options)
+        public static bool GetChangesVerbose(this DataSet target, ChangesOptions options)
         {
             if ((options & ChangesOptions.ForceDirty) == ChangesOptions.ForceDirty)
                 return true;

@@ -12,11 +12,11 @@ namespace SelraNia.Client.API.Factories
         /// </summary>
         public static void CreateViewMap()
         {
-            ViewMap.SetImplementation<IEntityView>(ViewType.inline, () => new EntityForm());
-            ViewMap.SetImplementation<IEntityView>(ViewType.document, () => new DocumentEntityForm());
-            ViewMap.SetImplementation<IQADEView>(ViewType.inline, () => new QADE());
-            ViewMap.SetImplementation<IEditUpdatesView>(ViewType.inline, () => new EditUpdatesForm());
-            ViewMap.SetImplementation<IEmailView>(ViewType.inline, () => new EmailForm());
+            ViewMap.SetImplementation<IEntityView>(ViewType.Outlook, () => new EntityForm());
+            ViewMap.SetImplementation<IEntityView>(ViewType.Word, () => new DocumentEntityForm());
+            ViewMap.SetImplementation<IQADEView>(ViewType.Outlook, () => new QADE());
+            ViewMap.SetImplementation<IEditUpdatesView>(ViewType.Outlook, () => new EditUpdatesForm());
+            ViewMap.SetImplementation<IEmailView>(ViewType.Outlook, () => new EmailForm());
         }
     }
 }

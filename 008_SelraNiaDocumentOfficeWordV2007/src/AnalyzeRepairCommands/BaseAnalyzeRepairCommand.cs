@@ -38,7 +38,7 @@ namespace SelraNia.Document.Office.Word.V2007.AnalyzeRepairCommands
         public bool Analyze()
         {
             bool flag = this.Execute(true);
-            this.m_status = flag ? AnalyzeAndRepairStatus.AnalyzeSucceeded : AnalyzeAndRepairStatus.AnalyzeFailed;
+            this.m_status = flag ? AnalyzeAndRepairStatus.AnalyzedOK : AnalyzeAndRepairStatus.AnalyzedFail;
             return flag;
         }
 
@@ -51,7 +51,7 @@ namespace SelraNia.Document.Office.Word.V2007.AnalyzeRepairCommands
         public bool Repair()
         {
             bool flag = this.Execute(false);
-            this.m_status = flag ? AnalyzeAndRepairStatus.RepairSucceeded : AnalyzeAndRepairStatus.RepairFailed;
+            this.m_status = flag ? AnalyzeAndRepairStatus.RepairOK : AnalyzeAndRepairStatus.RepairFail;
             return flag;
         }
     }

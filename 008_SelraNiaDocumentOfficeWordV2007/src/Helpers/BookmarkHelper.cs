@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using Microsoft.Office.Interop.Word;
 using SelraNia.Document.Common;
-using SelraNia.Document.Office.Word.V2007.DocumentOperationsHelper;
+using static SelraNia.Document.Office.Word.V2007.Helpers.DocumentOperationsHelper;
 using SelraNia.Common.Logging;
 using System.Threading;
 using System.Runtime.InteropServices;
@@ -50,7 +50,7 @@ namespace SelraNia.Document.Office.Word.V2007.Helpers
             AreaTypeUtil.ThrowIfNotSpecific(areaType);
 
             string bookmarkName;
-            if (areaType == AreaType.NewItemContent)
+            if (areaType == AreaType.NewItemPlaceholder)
             {
                 bookmarkName = NEW_ITEM_BOOKMARK_PREFIX;
             }
@@ -71,7 +71,7 @@ namespace SelraNia.Document.Office.Word.V2007.Helpers
         public static string GetBookmarkNameByGuid(string guid, BookmarkType bmType)
         {
             string bookmarkName;
-            if (bmType == BookmarkType.NewItem)
+            if (bmType == BookmarkType.NewItemPlaceholder)
             {
                 bookmarkName = NEW_ITEM_BOOKMARK_PREFIX;
             }
@@ -105,14 +105,14 @@ namespace SelraNia.Document.Office.Word.V2007.Helpers
         /// <returns>Whether the given bookmark is an SelraNia-owned one.</returns>
         public static bool IsSelraNiaBookmark(string bookmarkName)
         {
-            return GetBookmarkType(bookmarkName) != BookmarkType.Unknown;
+            return GetBookmarkType(bookmarkName) != BookmarkType.NonSelraNia;
         }
 
         /// <summary>
         /// Gets the type of bookmark given.
         /// </summary>
         /// <param name="bookmark">Bookmark to get type for.</param>
-        /// <returns>Type of bookmark, or <see cref="BookmarkType.Unknown"/> if it is unknown.</returns>
+        /// <returns>Type of bookmark, or <see cref="BookmarkType.NonSelraNia"/> if it is unknown.</returns>
         public static BookmarkType GetBookmarkType(Bookmark bookmark)
         {
             return GetBookmarkType(bookmark.Name);
@@ -122,7 +122,7 @@ namespace SelraNia.Document.Office.Word.V2007.Helpers
         /// Gets the type of bookmark by its name.
         /// </summary>
         /// <param name="bookmarkName">Name of the bookmark to get type for.</param>
-        /// <returns>Type of bookmark, or <see cref="BookmarkType.Unknown"/> if it is unknown.</returns>
+        /// <returns>Type of bookmark, or <see cref="BookmarkType.NonSelraNia"/> if it is unknown.</returns>
         public static BookmarkType GetBookmarkType(string bookmarkName)
         {
             ExceptionHelper.ThrowIfArgumentNullOrEmpty(bookmarkName, "bookmarkName");
@@ -138,10 +138,10 @@ namespace SelraNia.Document.Office.Word.V2007.Helpers
                 // "AB_" is not a prefix of "ABNI_", so the two name forms cannot be confused.
                 if (bookmarkName.StartsWith(NEW_ITEM_BOOKMARK_PREFIX) && bookmarkName.Length == NEW_ITEM_BOOKMARK_PREFIX.Length + BookmarkGuidLength)
                 {
-                    return BookmarkType.NewItem;
+                    return BookmarkType.NewItemPlaceholder;
                 }
             }
-            return BookmarkType.Unknown;
+            return BookmarkType.NonSelraNia;
         }
 
         /// <summary>
@@ -154,7 +154,7 @@ namespace SelraNia.Document.Office.Word.V2007.Helpers
             {
                 case BookmarkType.Item:
                     return BookmarkHelper.ITEM_BOOKMARK_PREFIX;
-                case BookmarkType.NewItem:
+                case BookmarkType.NewItemPlaceholder:
                     return NEW_ITEM_BOOKMARK_PREFIX;
                 default:
                     throw new NotSupportedException();
@@ -230,7 +230,7 @@ namespace SelraNia.Document.Office.Word.V2007.Helpers
         {
             ExceptionHelper.ThrowIfArgumentNull(bookmark, "bookmark");
             BookmarkType bookmarkType = BookmarkHelper.GetBookmarkType(bookmark);
-            if (bookmarkType == BookmarkType.Unknown)
+            if (bookmarkType == BookmarkType.NonSelraNia)
             {
                 throw new ArgumentException("The given bookmark is not SelraNia's", "bookmark");
             }
@@ -319,9 +319,9 @@ namespace SelraNia.Document.Office.Word.V2007.Helpers
             Bookmark found = FindBookmarkByName(document, bookmarkName);
             if (found == null)
             {
-                bookmarkName = GetBookmarkNameByGuid(guid, BookmarkType.NewItem);
+                bookmarkName = GetBookmarkNameByGuid(guid, BookmarkType.NewItemPlaceholder);
                 found = FindBookmarkByName(document, bookmarkName);
-                bmType = BookmarkType.NewItem;
+                bmType = BookmarkType.NewItemPlaceholder;
             }
             return found;
         }
@@ -399,8 +399,8 @@ namespace SelraNia.Document.Office.Word.V2007.Helpers
             // absent, and every occurrence of the chosen name is replaced.
             if (wml.IndexOf(currentBookmarkName) < 0)
             {
-                currentBookmarkName = BookmarkHelper.GetBookmarkNameByGuid(currentGuid, BookmarkType.NewItem);
-                newBookmarkName = BookmarkHelper.GetBookmarkNameByGuid(newGuid, BookmarkType.NewItem);
+                currentBookmarkName = BookmarkHelper.GetBookmarkNameByGuid(currentGuid, BookmarkType.NewItemPlaceholder);
+                newBookmarkName = BookmarkHelper.GetBookmarkNameByGuid(newGuid, BookmarkType.NewItemPlaceholder);
             }
             return wml.Replace(currentBookmarkName, newBookmarkName);
         }

@@ -12,7 +12,6 @@ using SelraNia.Client.Resources;
 using Microsoft.Office.Interop.Word;
 using System.Diagnostics;
 using System.Globalization;
-using SelraNia.Client.UI.Extensions;
 
 namespace SelraNia.Document.Office.Word.V2007.Helpers
 {
@@ -128,11 +127,11 @@ namespace SelraNia.Document.Office.Word.V2007.Helpers
         /// <param name="areaType">Area types that have fixed images (NIP and None Format).</param>
         public static InlineShape InsertImageToRange(Range range, AreaType areaType)
         {
-            if (areaType == AreaType.NIP)
+            if (areaType == AreaType.NewItemPlaceholder)
             {
                 return InsertNIPToRange(range);
             }
-            else if (areaType == AreaType.NoneFormat)
+            else if (areaType == AreaType.NoneFormatItem)
             {
                 return InsertNoneFormatToRange(range);
             }
@@ -162,7 +161,7 @@ namespace SelraNia.Document.Office.Word.V2007.Helpers
         /// <param name="path">Path to the file.</param>
         public static void InsertFile(DocumentExtender document, int index, int? endIndex, string path, string guid)
         {
-            InsertContent(document, index, endIndex, path, AreaType.File, guid);
+            InsertContent(document, index, endIndex, path, AreaType.RegularItem, guid);
         }
 
         /// <summary>
@@ -179,18 +178,18 @@ namespace SelraNia.Document.Office.Word.V2007.Helpers
 
         private static void InsertContent(DocumentExtender docExtender, int index, int? endIndex, string path, AreaType areaType, string guid)
         {
-            areaType.ThrowIfNotSpecific();
+            AreaTypeUtil.ThrowIfNotSpecific(areaType);
 
             bool hasPath = !string.IsNullOrEmpty(path);
-            bool isActualItem = (areaType == AreaType.File);
+            bool isActualItem = (areaType == AreaType.RegularItem);
 
-            if (areaType == AreaType.File && !hasPath)
+            if (areaType == AreaType.RegularItem && !hasPath)
             {
                 throw new ArgumentException("'path' argument must not be empty when inserting an item.'");
             }
             else if (!isActualItem && hasPath)
             {
-                if (areaType == AreaType.NoneFormat)
+                if (areaType == AreaType.NoneFormatItem)
                 {
                     throw new ArgumentException("'path' argument must be empty when inserting none format.");
                 }
@@ -201,7 +200,7 @@ namespace SelraNia.Document.Office.Word.V2007.Helpers
                 Range range = GetRangeForInsert(docExtender, index, endIndex);
 
                 //FIX range alignment
-                if (endIndex.HasValue && endIndex > index && areaType == AreaType.NIP && range.Characters[range.Characters.Count].Text == "\r")
+                if (endIndex.HasValue && endIndex > index && areaType == AreaType.NewItemPlaceholder && range.Characters[range.Characters.Count].Text == "\r")
                 {
                     range = GetRangeByPosition(docExtender, range.Start, range.End - 1);
                 }
@@ -217,7 +216,7 @@ namespace SelraNia.Document.Office.Word.V2007.Helpers
                 int elementToPush = index + 1;
                 bool wasRecoveryRequired = RepositionBookmark(docExtender, elementToPush, 1, 0, out recoveryBookmarkGuid);
 
-                if (areaType != AreaType.File)
+                if (areaType != AreaType.RegularItem)
                 {
                     string bookName = BookmarkHelper.GetBookmarkNameByGuid(guid, areaType);
 
@@ -449,7 +448,7 @@ namespace SelraNia.Document.Office.Word.V2007.Helpers
 
         public static void InsertFileToSelection(DocumentExtender docExtender, string path, string areaGuid)
         {
-            InsertAreaToSelection(docExtender, path, areaGuid, AreaType.File);
+            InsertAreaToSelection(docExtender, path, areaGuid, AreaType.RegularItem);
         }
 
         public static void InsertSpecialAreaToSelection(DocumentExtender docExtender, string areaGuid, AreaType areaType)

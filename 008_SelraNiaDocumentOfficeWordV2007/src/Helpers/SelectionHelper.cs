@@ -1,5 +1,4 @@
 using System;
-using SelraNia.Common.Constants;
 using SelraNia.Common.Logging;
 
 namespace SelraNia.Document.Office.Word.V2007.Helpers

@@ -3,8 +3,6 @@ using SelraNia.Document.Common.Interfaces.Host.EditControls;
 using SelraNia.Document.Common.Interfaces.Host;
 using SelraNia.Common.Logging;
 using SelraNia.Common.Types;
-using SelraNia.Common.Constants;
-using SelraNia.Common.Types.ResourceStrings;
 
 namespace SelraNia.Document.Office.Word.V2007.Helpers
 {
@@ -133,7 +131,7 @@ namespace SelraNia.Document.Office.Word.V2007.Helpers
                 return (PrincipalPositionType)Convert.ToInt32(GetAttributeValue(node, AttributePosition));
             }
 
-            return PrincipalPositionType.Static;
+            return PrincipalPositionType.None;
         }
 
         public static void SetPositionTypeAttribute(Word.XMLNode node, PrincipalPositionType positionType)

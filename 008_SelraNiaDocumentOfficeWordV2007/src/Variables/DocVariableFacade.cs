@@ -6,7 +6,7 @@ using SelraNia.Common.Meeting.DocumentVariables;
 using Microsoft.Office.Interop.Word;
 using SelraNia.Client.Common;
 using SelraNia.Common.Logging;
-using SelraNia.Document.Office.Word.V2007.DocumentOperationsHelper;
+using static SelraNia.Document.Office.Word.V2007.Helpers.DocumentOperationsHelper;
 using SelraNia.Common.ClientDataSets;
 using SelraNia.Client.Process.Proxy;
 using SelraNia.Common.Types;
@@ -162,7 +162,7 @@ namespace SelraNia.Document.Office.Word.V2007.Variables
                     Log.ClientLog.Debug("fixVariables - got item's datasource");
                     // Rebuilt items count as unchanged, since they were just copied from the
                     // server.
-                    item.Status = DocumentItemStatus.NO_CHANGE;
+                    item.Status = DocumentItemStatus.Unchanged;
                     item.FormatPath = "NONE_FORMAT";
                     item.ItemGuid = cDocs_Data[0].PrimaryDoc.Reference;
                     Log.ClientLog.Debug("fixVariables - set item's guid " + item.ItemGuid);

@@ -251,9 +251,9 @@ namespace SelraNia.Office.OutlookAddIn.ABObjects
             [DebuggerNonUserCode]
             get
             {
-                // Distribution list items carry no actions, so null is returned without reading
+                // Non-SelraNia items carry no actions, so null is returned without reading
                 // the item.
-                if (m_mailType == ABMailType.DistributionListProperty)
+                if (m_mailType == ABMailType.NonAB)
                 {
                     return null;
                 }
@@ -273,7 +273,7 @@ namespace SelraNia.Office.OutlookAddIn.ABObjects
             {
                 // Actions are only stored for period, quick doc and task items; for any other type
                 // the assignment is silently ignored.
-                if (MailType != ABMailType.Period && MailType != ABMailType.QuickDoc && MailType != ABMailType.Task)
+                if (MailType != ABMailType.Meeting && MailType != ABMailType.Decision && MailType != ABMailType.Task)
                 {
                     return;
                 }
@@ -292,7 +292,7 @@ namespace SelraNia.Office.OutlookAddIn.ABObjects
             [DebuggerNonUserCode]
             get 
             {
-                if (m_mailType == ABMailType.DistributionListProperty)
+                if (m_mailType == ABMailType.NonAB)
                 {
                     return null;
                 }
@@ -307,7 +307,7 @@ namespace SelraNia.Office.OutlookAddIn.ABObjects
             {
                 // As with actions, the version is only written for period, quick doc and task
                 // items.
-                if (MailType != ABMailType.Period && MailType != ABMailType.QuickDoc && MailType != ABMailType.Task)
+                if (MailType != ABMailType.Meeting && MailType != ABMailType.Decision && MailType != ABMailType.Task)
                 {
                     return;
                 }
@@ -386,7 +386,7 @@ namespace SelraNia.Office.OutlookAddIn.ABObjects
             {
                 // None counts as "not loaded", so the type is read from the item until it has a
                 // value.
-                if (m_mailType == ABMailType.None)
+                if (m_mailType == ABMailType.NonAB)
                 {
                     m_mailType = MailItemManipulator.Instance.GetMAPIPropertyABMailType(MailItem);
                 }
@@ -425,9 +425,9 @@ namespace SelraNia.Office.OutlookAddIn.ABObjects
             [DebuggerNonUserCode]
             get
             {
-                // Only a distribution list item yields its subject and entity ID; every other type
+                // Only a non-SelraNia item yields its subject and entity ID; every other type
                 // yields the pair ("No Type", -1).
-                return MailType != ABMailType.DistributionListProperty ? new KeyValuePair<string, long>("No Type", -1) : new KeyValuePair<string, long>(m_subject, EntityID);
+                return MailType != ABMailType.NonAB ? new KeyValuePair<string, long>("No Type", -1) : new KeyValuePair<string, long>(m_subject, EntityID);
             }
         }
 
@@ -480,14 +480,14 @@ namespace SelraNia.Office.OutlookAddIn.ABObjects
                             // The first Docs row decides the item's type, entity ID and timestamp,
                             // so the dataset must hold at least one document row.
                             var docType = (DocTypeEnum)cds.Docs[0].DocType; 
-                            if (docType == DocTypeEnum.MeetingDocType)
+                            if (docType == DocTypeEnum.Meeting)
                             {
                                 MailIsQuickDoc = cds.IsQuickDoc();
                             }
 
                             // Type, entity ID and timestamp are written before the fields and
                             // actions, because the ABActions setter checks MailType.
-                            MailType = docType.ToABMailType();
+                            MailType = EnumConvert.ToABMailType(docType);
                             EntityID = cds.Docs[0].DocID;
                             TimeStamp = cds.Docs[0].TStamp;
 
@@ -677,12 +677,12 @@ namespace SelraNia.Office.OutlookAddIn.ABObjects
             // shows its own HTML description, and every other case builds the full preview.
             if (AddInManager.Instance.Proxy.ABSettings.Data.ThinClient || DocDS.IsServerThinClient(userSettingsDs.ThinClient))
             {     
-                var thinBody = CDocPreview.HostPreviewThin(DocDS, PreviewHost.OutlookInspector); 
+                var thinBody = CDocPreview.HostPreviewThin(DocDS, PreviewHost.Outlook); 
 
                 MailItemManipulator.Instance.MailItemSetHtmlBody(item, thinBody);
                 
             }            
-            else if (document.DocType == (int)DocTypeEnum.MeetingDocType && AddInManager.Instance.Proxy.ABSettings.Data.PreviewMeetingProtocol)
+            else if (document.DocType == (int)DocTypeEnum.Meeting && AddInManager.Instance.Proxy.ABSettings.Data.PreviewMeetingProtocol)
             {
                 MailItemManipulator.Instance.MailItemSetHtmlBody(item, document.DescriptionHTML);
             }
@@ -690,7 +690,7 @@ namespace SelraNia.Office.OutlookAddIn.ABObjects
             {
                 var now = DateTime.Now; // log performance
 
-                var body = CDocPreview.HostPreview(DocDS, PreviewHost.OutlookInspector, userID);
+                var body = CDocPreview.HostPreview(DocDS, PreviewHost.Outlook, userID);
 
                 // hide the fields that the template rules hide from the viewer
                 if (DocDS.PrimaryDoc.CustomTemplateID > 0)
@@ -835,7 +835,7 @@ namespace SelraNia.Office.OutlookAddIn.ABObjects
                     // when it belongs to the user the item is built for.
                     if (row.DocID == docID)
                     {
-                        if ((row.FieldUsage != (int)CustomFieldUsageEnum.Private) || (row.PrincipalID == userID))
+                        if ((row.FieldUsage != (int)FieldUsageEnum.RECIPIENTS_PRIVATE) || (row.PrincipalID == userID))
                         {
                             MailItemManipulator.Instance.SetUserProperty(item, row.FieldName, typeof (string), row.FieldDisplayString);
 
@@ -869,7 +869,7 @@ namespace SelraNia.Office.OutlookAddIn.ABObjects
 
             switch (document.DocType)
             {
-                case (int)DocTypeEnum.TaskDocType:
+                case (int)DocTypeEnum.Task:
                     {
                         if (document.IsRecipientsNull() == false)
                         {
@@ -952,7 +952,7 @@ namespace SelraNia.Office.OutlookAddIn.ABObjects
 
                     break;
 
-                case (int)DocTypeEnum.DecisionDocType:
+                case (int)DocTypeEnum.Decision:
                     {
                         if (document.IsRecipientsNull() == false)
                         {
@@ -977,7 +977,7 @@ namespace SelraNia.Office.OutlookAddIn.ABObjects
 
                     break;
 
-                case (int)DocTypeEnum.MeetingDocType:
+                case (int)DocTypeEnum.Meeting:
                     {
                         if ((document.IsDueDateNull() == false) && Entity.IsNullDate(document.DueDate) == false)
                         {

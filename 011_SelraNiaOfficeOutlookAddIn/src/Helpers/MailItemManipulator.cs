@@ -8,20 +8,16 @@ using System.Threading;
 using System.Reflection;
 
 using SelraNia.Common;
-using SelraNia.Common.Enums;
 using SelraNia.Common.Logging;
 using SelraNia.Common.Types;
 using SelraNia.Client.API;
-using SelraNia.Client.Common.FaultExceptions;
-using SelraNia.Client.Common.PersistentStore.Objects;
 using SelraNia.Client.Common.Unmanaged;
-using SelraNia.Client.Common.Exceptions;
 using SelraNia.Office.OutlookAddIn.Managers;
 using SelraNia.Office.OutlookAddIn.ABObjects;
-using SelraNia.Client.Common.DataAccess;
 using Microsoft.Office.Interop.Outlook;
 using Outlook = Microsoft.Office.Interop.Outlook;
 using Redemption = Interop.Redemption;
+using ClientDataSets = SelraNia.Common.ClientDataSets;
 using MAPIUtils = Interop.Redemption.MAPIUtils;
 using MAPIUtilsClass = Interop.Redemption.MAPIUtilsClass;
 using Exception = System.Exception;
@@ -350,7 +346,7 @@ namespace SelraNia.Office.OutlookAddIn.Helpers
                 case Microsoft.Office.Interop.Outlook.OlImportance.olImportanceLow:
                     return SelraNia.Common.Types.PriorityEnum.Low;
                 default:
-                    return SelraNia.Common.Types.PriorityEnum.Medium;
+                    return SelraNia.Common.Types.PriorityEnum.Normal;
             }
         }
 
@@ -641,7 +637,7 @@ namespace SelraNia.Office.OutlookAddIn.Helpers
             switch (docType)
             {
                 //@this is dealt by Outlook.. but since we also want to use this attribute for ourselves we will take control
-                case ABMailType.Item:
+                case ABMailType.MTD:
                     {
                         icon = 0x0001;
                         break;
@@ -658,11 +654,11 @@ namespace SelraNia.Office.OutlookAddIn.Helpers
                         }
                         break;
                     }
-                case ABMailType.Member:
+                case ABMailType.Meeting:
                     {
                         break;
                     }
-                case ABMailType.Reminder:
+                case ABMailType.RemindersLocalStorage:
                     {
                         break;
                     }
@@ -670,7 +666,7 @@ namespace SelraNia.Office.OutlookAddIn.Helpers
                     {
                         break;
                     }
-                case ABMailType.Delete:
+                case ABMailType.DeleteMTD:
                     {
                         break;
                     }
@@ -678,7 +674,7 @@ namespace SelraNia.Office.OutlookAddIn.Helpers
                     {
                         break;
                     }
-                case ABMailType.SelraNiaError:
+                case ABMailType.NonAB:
                     {
                         // Dont delete this!! Used by Exchange addin!!
                         break;
@@ -914,7 +910,7 @@ namespace SelraNia.Office.OutlookAddIn.Helpers
                 return false;
             }
             ABMailType abMailType = GetMAPIPropertyABMailType(mailItem);
-            if (abMailType == ABMailType.Delete || abMailType == ABMailType.DeleteTemplate)
+            if (abMailType == ABMailType.DeleteMTD || abMailType == ABMailType.DeleteTemplate)
             {
                 return true;
             }
@@ -923,7 +919,7 @@ namespace SelraNia.Office.OutlookAddIn.Helpers
         }
         internal bool isSelraNiaDeleteOrder(ABMailType type)
         {
-            if (type == ABMailType.Delete || type == ABMailType.DeleteTemplate)
+            if (type == ABMailType.DeleteMTD || type == ABMailType.DeleteTemplate)
             {
                 return true;
             }
@@ -938,7 +934,7 @@ namespace SelraNia.Office.OutlookAddIn.Helpers
                 return false;
             }
             ABMailType abMailType = GetMAPIPropertyABMailType(mailItem);
-            if (abMailType == ABMailType.Delete || abMailType == ABMailType.DeleteTemplate)
+            if (abMailType == ABMailType.DeleteMTD || abMailType == ABMailType.DeleteTemplate)
             {
                 entityID = GetMAPIPropertyEntityID(mailItem);
                 return true;

@@ -1,26 +1,16 @@
 using System;
 using System.Windows.Forms;
-using SelraNia.Client.Common.Logic;
-using SelraNia.Client.Common.UIProcessEvents;
-using SelraNia.Client.Common.UIProcessEvents.Context.MainForm;
-using SelraNia.Client.View.Common.Exceptions;
-using SelraNia.Client.View.Common.Views;
-using SelraNia.Client.View.Common.Views.MainForm;
 using SelraNia.Common.ClientDataSets;
 using SelraNia.Common.DataSets;
-using SelraNia.Common.Logging.Log;
+using Log = SelraNia.Common.Logging.Log;
 using SelraNia.Client.Resources;
-using SelraNia.Common.PollingService;
 using SelraNia.Common;
-using SelraNia.Common.Exceptions;
 using SelraNia.Client.Logic;
 using SelraNia.Common.Types;
 using SelraNia.Client.View;
 using SelraNia.Client.Common;
 using SelraNia.Client.UI;
-using SelraNia.Client.UI.Monitor;
 using Microsoft.Office.Interop.Outlook;
-using SelraNia.Office.Common.Logic;
 using SelraNia.Client.Common.Interfaces;
 using SelraNia.Client.Process.Proxy;
 

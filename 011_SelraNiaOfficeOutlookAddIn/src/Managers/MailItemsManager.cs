@@ -23,8 +23,6 @@ using SelraNia.Office.OutlookAddIn.Helpers;
 using SelraNia.Client.Common;
 using SelraNia.Client.Common.Interfaces.Managers;
 using SelraNia.Client.Common.Interfaces.ClientProxy;
-using SelraNia.Client.Common.Interfaces.Misc;
-using SelraNia.Client.Common.Managers;
 using SelraNia.Client.Common.Utils.Attachments;
 
 using SelraNia.Common;
@@ -730,16 +728,16 @@ namespace SelraNia.Office.OutlookAddIn.Managers
       // is ignored. Template items reaching this path are treated as a caller error.
       switch (type)
       {
-        case ABMailType.Reminder: //Legacy item type - support (Auto-Migration)
+        case ABMailType.RemindersLocalStorage: //Legacy item type - support (Auto-Migration)
           remindersItem = abMailItem.MailItem;
           return;
 
         case ABMailType.Template: //Templates are not registered as we do not synchronize templates anymore
           throw new InvalidOperationException("Item type must not be a template.");
 
-        case ABMailType.TODO:
+        case ABMailType.Meeting:
         case ABMailType.Task:
-        case ABMailType.Request:
+        case ABMailType.Decision:
           break;
 
         default:
@@ -772,7 +770,7 @@ namespace SelraNia.Office.OutlookAddIn.Managers
       // template list and the item is hard-deleted, so templates never enter the index.
       switch (type)
       {
-        case ABMailType.Reminder: //Legacy item type - support (Auto-Migration)
+        case ABMailType.RemindersLocalStorage: //Legacy item type - support (Auto-Migration)
           remindersItem = abMailItem.MailItem;
           return;
 
@@ -782,9 +780,9 @@ namespace SelraNia.Office.OutlookAddIn.Managers
           MailItemManipulator.Instance.HardDelete(abMailItem.MailItem);
           return;
 
-        case ABMailType.TODO:
+        case ABMailType.Meeting:
         case ABMailType.Task:
-        case ABMailType.Request:
+        case ABMailType.Decision:
           // now stores requests as well as tasks (request => mail item colored/flagged/representative of a TBW task)
           break;
 
@@ -919,7 +917,7 @@ namespace SelraNia.Office.OutlookAddIn.Managers
     internal void RemoveMTD(long userID, long docID)
     {
       bool deletedByUser = false;
-      ABMailItem itemToremove = GetABMailItemStoredLocally(userID, docID, ABMailType.Delete, ref deletedByUser);
+      ABMailItem itemToremove = GetABMailItemStoredLocally(userID, docID, ABMailType.DeleteMTD, ref deletedByUser);
 
       if (!deletedByUser && itemToremove != null)
       {
@@ -1096,7 +1094,7 @@ namespace SelraNia.Office.OutlookAddIn.Managers
       if (mailItem == null)
         return;
 
-      if (abItem.Type == ABMailType.TODO)
+      if (abItem.Type == ABMailType.Meeting)
       {
         StatusEnum currentStatus = (StatusEnum)MailItemManipulator.Instance.GetMAPIPropertyValue(mailItem, "StatusValue", MailItemManipulator.MAPIPropertyType.NamedProperty, typeof(int), (object)0);
 
@@ -1352,8 +1350,8 @@ namespace SelraNia.Office.OutlookAddIn.Managers
 
     private void handleDelete(ABMailType type, long userID, long entityID)
     {
-      // Only Delete and DeleteNoTrace remove the index entry, and every other type is ignored.
-      if (type == ABMailType.Delete || type == ABMailType.DeleteNoTrace)
+      // Only DeleteMTD and MTD remove the index entry, and every other type is ignored.
+      if (type == ABMailType.DeleteMTD || type == ABMailType.MTD)
       {
         //Remove item from the MTD dictionary
         RemoveMTD(userID, entityID);
@@ -1365,10 +1363,10 @@ namespace SelraNia.Office.OutlookAddIn.Managers
     {
       switch (type)
       {
-        // DeleteNoTrace removes the index entry on the processing queue and drops the client
-        // cache. Xml types only drop the cached template. Other delete types do nothing here apart
+        // MTD removes the index entry on the processing queue and drops the client
+        // cache. DeleteTemplate only drops the cached template. Other delete types do nothing here apart
         // from deleting the item below.
-        case ABMailType.DeleteNoTrace:
+        case ABMailType.MTD:
 
           //Remove item from the MTD dictionary
           this._am.ProcessingQueueManager.ProcessQueue.Enqueue(new MailItemProcessQueueManager.ProcessRequestEntry(this, new object[] { userID, entityID }, null, this.RemoveMTD));
@@ -1381,7 +1379,7 @@ namespace SelraNia.Office.OutlookAddIn.Managers
           break;
 
 
-        case ABMailType.Xml:
+        case ABMailType.DeleteTemplate:
 
           if (AddInManager.Instance.IsABAPILoaded)
           {
@@ -1423,7 +1421,7 @@ namespace SelraNia.Office.OutlookAddIn.Managers
       {
         switch (e.Operation)
         {
-          case DataSetEventArgs.DataSetOperation.New:
+          case DataSetEventArgs.DataSetOperation.Created:
             {
               if (!(e.Data is CTemplateDataset))
               {
@@ -1432,7 +1430,7 @@ namespace SelraNia.Office.OutlookAddIn.Managers
             }
             break;
 
-          case DataSetEventArgs.DataSetOperation.Update:
+          case DataSetEventArgs.DataSetOperation.Modified:
             {
               // Only document datasets are applied; settings and template updates are ignored.
               if (e.Data != null && !(e.Data is CSettingsDataSet) && !(e.Data is CTemplateDataset) && e.Data is CDocDataSet)
@@ -1442,7 +1440,7 @@ namespace SelraNia.Office.OutlookAddIn.Managers
               break;
             }
 
-          case DataSetEventArgs.DataSetOperation.Delete:
+          case DataSetEventArgs.DataSetOperation.Deleted:
             {
               bool deletedByUser = false;
               bool isStored = IsDocumentStoredLocally(e.UserID, e.ItemID, ref deletedByUser);
@@ -1456,7 +1454,7 @@ namespace SelraNia.Office.OutlookAddIn.Managers
             }
             break;
 
-          case DataSetEventArgs.DataSetOperation.Favorite:
+          case DataSetEventArgs.DataSetOperation.TemplateDeleted:
             break;
         }
       }
@@ -1596,7 +1594,7 @@ namespace SelraNia.Office.OutlookAddIn.Managers
 
       try
       {
-        ABMailItem abMailItem = GetABMailItemStoredLocally(userID, entityID, ABMailType.Delete, ref deletedByUser);
+        ABMailItem abMailItem = GetABMailItemStoredLocally(userID, entityID, ABMailType.DeleteMTD, ref deletedByUser);
 
         // Updates for entities that are missing locally or deleted by the user are dropped. They
         // are not recreated.
@@ -1624,7 +1622,7 @@ namespace SelraNia.Office.OutlookAddIn.Managers
           }
 
           //Add icons to mail item
-          if (((CDocDataSet)data).PrimaryDoc.DocType == (int)DocTypeEnum.File)
+          if (((CDocDataSet)data).PrimaryDoc.DocType == (int)DocTypeEnum.Meeting)
           {
             bool isAsapDoc = ((CDocDataSet)data).IsQuickDoc();
             if (!isAsapDoc)
@@ -1947,7 +1945,7 @@ namespace SelraNia.Office.OutlookAddIn.Managers
 
       // Gets the current ABMialItem stored loacally, the local item is needed
       bool docExisted = false;
-      ABMailItem abMailItem = GetABMailItemStoredLocally(userID, entityID, ABMailType.Delete, ref docExisted);
+      ABMailItem abMailItem = GetABMailItemStoredLocally(userID, entityID, ABMailType.DeleteMTD, ref docExisted);
 
       // The flag here holds "deleted by user". An entity that is missing or was deleted by the
       // user is recreated in the target folder, not moved.
@@ -2019,11 +2017,11 @@ namespace SelraNia.Office.OutlookAddIn.Managers
         //build a recepient list of users that are in the same document's accessright list as the given user but dissmiss
         //the user.
         string semicolon = ";";
-        DocTypeEnum docType = DocTypeEnum.File;
+        DocTypeEnum docType = DocTypeEnum.Meeting;
         string subject = dataSet.Docs[0].Subject;
         // Non-file documents get a rendered preview as the body, and file documents use their HTML
         // description.
-        string body = (dataSet.Docs[0].DocType != (int)docType) ? CDocPreview.HostPreview(dataSet, PreviewHost.DaemonBody) : dataSet.Docs[0].DescriptionHTML ?? "Description HTML unavailable";
+        string body = (dataSet.Docs[0].DocType != (int)docType) ? CDocPreview.HostPreview(dataSet, PreviewHost.Outlook) : dataSet.Docs[0].DescriptionHTML ?? "Description HTML unavailable";
         string sendTo = String.Empty;
         string copyTo = String.Empty;
 
@@ -2034,7 +2032,7 @@ namespace SelraNia.Office.OutlookAddIn.Managers
             continue;
 
           //check if there is a view doc right to be the isEdit level user that suppose to get mail.
-          if (dataSet.Rights.FindByPrincipalIDRight(user.PrincipalID, (int)DocRightsEnum.View) != null && docType != DocTypeEnum.File)
+          if (dataSet.Rights.FindByPrincipalIDRight(user.PrincipalID, (int)DocRightsEnum.VIEWER) != null && docType != DocTypeEnum.Meeting)
           {
             copyTo += user.Email + semicolon;
           }
@@ -2053,13 +2051,35 @@ namespace SelraNia.Office.OutlookAddIn.Managers
     }
     #endregion
 
+    /// <summary>
+    /// Marks the shadow mail item of an entity read or unread; entities missing locally or deleted
+    /// by the user are left alone.
+    /// </summary>
+    public void SetMailItemUnread(long userID, long entityID, bool unread)
+    {
+      try
+      {
+        bool deletedByUser = false;
+        ABMailItem abMailItem = GetABMailItemStoredLocally(userID, entityID, ABMailType.DeleteMTD, ref deletedByUser);
+
+        if (!deletedByUser && abMailItem != null && abMailItem.MailItem != null)
+        {
+          MailItemManipulator.Instance.MailItemSetUnRead(abMailItem.MailItem, unread);
+        }
+      }
+      catch (Exception ex)
+      {
+        Log.ClientLog.Error("Error occurred >>>>> SetMailItemUnread .", ex);
+      }
+    }
+
     public void SetMailItemReadIfNeeded(long userID, long entityID)
     {
       MailItem mailItem = null;
       try
       {
         bool deletedByUser = false;
-        ABMailItem abMailItem = GetABMailItemStoredLocally(userID, entityID, ABMailType.Delete, ref deletedByUser);
+        ABMailItem abMailItem = GetABMailItemStoredLocally(userID, entityID, ABMailType.DeleteMTD, ref deletedByUser);
 
         if (!deletedByUser && abMailItem != null)
         {
@@ -2249,11 +2269,11 @@ namespace SelraNia.Office.OutlookAddIn.Managers
 
       switch (type)
       {
-        case ABMailType.TODO:
+        case ABMailType.Meeting:
         case ABMailType.Task:
-        case ABMailType.Request:
-        case ABMailType.Delete:
-        case ABMailType.DeleteNoTrace:
+        case ABMailType.Decision:
+        case ABMailType.DeleteMTD:
+        case ABMailType.MTD:
           if (UserMTDs.ContainsKey(userID) && UserMTDs[userID].ContainsKey(entityID))
           {
             abMailItem = UserMTDs[userID][entityID];
@@ -2261,7 +2281,7 @@ namespace SelraNia.Office.OutlookAddIn.Managers
           break;
 
         case ABMailType.Template:
-        case ABMailType.Xml:
+        case ABMailType.DeleteTemplate:
           // The index holds only document entries, and asking for template types is a caller
           // error.
           throw new ArgumentException("Outlook host no longer stores Templates");
@@ -2285,11 +2305,11 @@ namespace SelraNia.Office.OutlookAddIn.Managers
 
       switch (type)
       {
-        case ABMailType.TODO:
+        case ABMailType.Meeting:
         case ABMailType.Task:
-        case ABMailType.Request:
-        case ABMailType.Delete:
-        case ABMailType.DeleteNoTrace:
+        case ABMailType.Decision:
+        case ABMailType.DeleteMTD:
+        case ABMailType.MTD:
           // Going through IsDocumentStoredLocally means a lookup can remove an entry that is stale
           // or in Deleted Items.
           if (IsDocumentStoredLocally(userID, entityID, ref deletedByUser))
@@ -2299,7 +2319,7 @@ namespace SelraNia.Office.OutlookAddIn.Managers
           break;
 
         case ABMailType.Template:
-        case ABMailType.Xml:
+        case ABMailType.DeleteTemplate:
           throw new ArgumentException("Outlook host no longer stores Templates");
 
         default:
@@ -2386,7 +2406,7 @@ namespace SelraNia.Office.OutlookAddIn.Managers
     [Obsolete("Not in use, due to new reminders implementaiton.")]
     public DateTime? GetReminder(long userID, long docID, DateTime? reminderTime)
     {
-      ABMailItem ABItem = GetABMailItemStoredLocallyWithoutPhysicalValidation(userID, docID, ABMailType.Delete);
+      ABMailItem ABItem = GetABMailItemStoredLocallyWithoutPhysicalValidation(userID, docID, ABMailType.DeleteMTD);
 
       if (ABItem != null)
       {
@@ -2643,7 +2663,7 @@ namespace SelraNia.Office.OutlookAddIn.Managers
           string warningMessage = null;
           bool userCanceled;
           IAttachmentAppender attachmentAppender = new CDocAttachmentAppender(infoDocument, userID);
-          bool succeeded = AttachmentHelper.Attach(attachmentData.ToArray(), null, AttachmentTypeEnum.File, attachmentAppender, -1, out errorMessage, out warningMessage, out userCanceled);
+          bool succeeded = AttachmentHelper.Attach(attachmentData.ToArray(), null, AttachmentTypeEnum.EMBEDDED, attachmentAppender, -1, out errorMessage, out warningMessage, out userCanceled);
 
           string message = null;
           if (!succeeded)

@@ -8,22 +8,16 @@ using System.IO;
 using System.Net;
 
 using SelraNia.Client.Common;
-using SelraNia.Client.Common.Logic;
-using SelraNia.Client.Common.HelperInterfaces;
 using SelraNia.Client.Common.Interfaces;
 using SelraNia.Client.Common.Interfaces.ClientProxy;
 using SelraNia.Client.Common.Interfaces.Managers;
-using SelraNia.Client.Common.Localization;
-using SelraNia.Client.Common.Logic.BaseForms;
 using SelraNia.Client.API;
 using SelraNia.Client.API.Factories;
 using SelraNia.Client.Common.Outbox;
-using SelraNia.Client.Settings;
 using SelraNia.Client.Process.Proxy;
 
 using SelraNia.Common.Types;
 using SelraNia.Common.Meeting;
-using SelraNia.Common.Contacts;
 using SelraNia.Common.ClientDataSets;
 using SelraNia.Common.Logging;
 
@@ -159,7 +153,7 @@ namespace SelraNia.Office.OutlookAddIn.Managers
         protected virtual void WaitForSAToConnect()
         {
             // Polls once a second with no upper limit while the connection is recovering.
-            while (AddInManager.Instance.Proxy.ServerAvailabilityStatusAndError.Status == ConnectionStatus.RecoveringFromDisconnection)
+            while (AddInManager.Instance.Proxy.ServerAvailabilityStatusAndError.Status == ConnectionStatus.Connecting)
                 Thread.Sleep(1000);
         }
 

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
-using SelraNia.Client.Common.Moc;
 using SelraNia.Client.Common.Utils;
 using SelraNia.Client.Process.Proxy;
 using SelraNia.Client.View;
@@ -40,9 +39,11 @@ namespace SelraNia.Office.OutlookAddIn.Managers
 		/// </returns>
 		public static object OpenDocsByCalendarReference(ref AppointmentItem appointmentItem)
 		{
+			// A ref parameter cannot be used inside the anonymous method, so it works on a copy.
+			AppointmentItem appointment = appointmentItem;
 			return (M2O.One2M(delegate()
             {					
-							string calendarReference = GetCalendarReference(ref appointmentItem);
+							string calendarReference = GetCalendarReference(ref appointment);
 							long userAccountID =  ClientProxy.Instance.DelegateAgentAPI.UserAccountId;
 							List<CalendarReferenceItem> calendarList = ClientProxy.Instance.EntityAPI.GetDocsByCalendarReference(userAccountID, calendarReference);
 							// An empty list opens nothing; exactly one match opens that meeting,
@@ -55,9 +56,9 @@ namespace SelraNia.Office.OutlookAddIn.Managers
 									// The DELEGATE property may be missing or unparsable; any
 									// exception falls back to the current account. If TryParse
 									// fails it writes zero into userID.
-									if (appointmentItem.ItemProperties["DELEGATE"] != null)
+									if (appointment.ItemProperties["DELEGATE"] != null)
 									{
-										long.TryParse(appointmentItem.ItemProperties["DELEGATE"].Value.ToString(), out userID);
+										long.TryParse(appointment.ItemProperties["DELEGATE"].Value.ToString(), out userID);
 									}
 								}
 								catch (System.Exception exp)

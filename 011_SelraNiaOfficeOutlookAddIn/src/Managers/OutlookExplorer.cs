@@ -36,7 +36,7 @@ namespace SelraNia.Office.OutlookAddIn.Managers
         readonly Explorer _olExplorer;
         ExplorerEvents_10_Event _explorerEvents;
         readonly OutlookExplorerManager _explorerManager;
-        static ClientConnectionMode _connectionMode = ClientConnectionMode.OnlineSelected;
+        static ClientConnectionMode _connectionMode = ClientConnectionMode.AccessDenied;
         bool _isInsideABFolder;
         MAPIFolder _currentFolder;
         long _prevUserId;
@@ -280,8 +280,8 @@ namespace SelraNia.Office.OutlookAddIn.Managers
             CEntityList actionItemTemplates = null;
             CEntityList actionDocTemplates = null;
 
-            var actionItemDefaultId = AddInManager.Instance.Proxy.TypesAPI.GetDefaultType(userID, DocTypeEnum.AIDoc);
-            var actionDocDefaultId = AddInManager.Instance.Proxy.TypesAPI.GetDefaultType(userID, DocTypeEnum.ActionDoc);
+            var actionItemDefaultId = AddInManager.Instance.Proxy.TypesAPI.GetDefaultType(userID, DocTypeEnum.Task);
+            var actionDocDefaultId = AddInManager.Instance.Proxy.TypesAPI.GetDefaultType(userID, DocTypeEnum.Meeting);
             var allowNonTypeItems = AddInManager.Instance.Proxy.DelegateAgentAPI.GetUserSettings(userID, false).AllowNonTypeItems;
 
             try
@@ -384,9 +384,9 @@ namespace SelraNia.Office.OutlookAddIn.Managers
                     return;
                 }
 
-                // Sync for online and offline selected modes
-                if (_connectionMode == ClientConnectionMode.OnlineSelected || // don't activate when sync is running
-                    _connectionMode == ClientConnectionMode.OfflineSelected)
+                // No selection handling while access is denied or offline
+                if (_connectionMode == ClientConnectionMode.AccessDenied ||
+                    _connectionMode == ClientConnectionMode.Offline)
                 {
                     return;
                 }
@@ -397,7 +397,7 @@ namespace SelraNia.Office.OutlookAddIn.Managers
 
                     if (count == 0)
                     {
-                        resetCommands(new ABActions((int)ABActionTypes.None));
+                        resetCommands(new ABActions(0));
                     }
                     else if (count == 1)
                     {
@@ -438,7 +438,7 @@ namespace SelraNia.Office.OutlookAddIn.Managers
 
         void handleWithMultipleSelectedItems(List<MailItem> selectedMailItems)
         {
-            int availableActions = (int)ABActionTypes.None;
+            int availableActions = 0;
 
             if (selectedMailItems != null)
             {
@@ -449,7 +449,7 @@ namespace SelraNia.Office.OutlookAddIn.Managers
                 // action is turned off.
                 if (firstSelectedMail < 0)
                 {
-                    resetCommands(new ABActions((int)ABActionTypes.None));
+                    resetCommands(new ABActions(0));
                     return;
                 }
 
@@ -457,7 +457,7 @@ namespace SelraNia.Office.OutlookAddIn.Managers
                 // action is granted at first and the loop below takes it away if any mail cannot
                 // be archived. An empty list would fail on the [0] index before this point, and
                 // the catch in the caller logs it.
-                availableActions = (int)ABActionTypes.AIClosePending; // add close action temporairly because the frist mail 
+                availableActions = (int)ABActions.Actions.CanComplete; // add close action temporairly because the frist mail 
 
                 // is ok to be closed( we checked on the first mail)
                 foreach (MailItem selectedMailItem in selectedMailItems)
@@ -465,9 +465,9 @@ namespace SelraNia.Office.OutlookAddIn.Managers
                     // Any one mail that cannot be archived drops the whole selection to no
                     // actions. Example: with three mails where the second cannot be archived, the
                     // loop stops at the second and only Delete stays enabled.
-                    if (!(_am.MailItemsManager.GetABMailItemStoredLocallyWithoutPhysicalValidation(userId, MailItemManipulator.Instance.GetMAPIPropertyEntityID(selectedMailItem), ABMailType.NotSpecified).ABActions.CanArchive))
+                    if (!(_am.MailItemsManager.GetABMailItemStoredLocallyWithoutPhysicalValidation(userId, MailItemManipulator.Instance.GetMAPIPropertyEntityID(selectedMailItem), ABMailType.MTD).ABActions.CanArchive))
                     {
-                        availableActions = (int)ABActionTypes.None;
+                        availableActions = 0;
                         break;
                     }
                 }
@@ -491,11 +491,11 @@ namespace SelraNia.Office.OutlookAddIn.Managers
             long userID = CurrentSelraNiaUserID;
             if (mailID < 0)
             {
-                resetCommands(new ABActions((int)ABActionTypes.None));
+                resetCommands(new ABActions(0));
                 return;
             }
 
-            ABMailItem mailItem = _am.MailItemsManager.GetABMailItemStoredLocallyWithoutPhysicalValidation(userID, mailID, ABMailType.NotSpecified);
+            ABMailItem mailItem = _am.MailItemsManager.GetABMailItemStoredLocallyWithoutPhysicalValidation(userID, mailID, ABMailType.MTD);
             if (mailItem != null)
                 resetCommands(mailItem.ABActions); 
         }
@@ -758,9 +758,9 @@ namespace SelraNia.Office.OutlookAddIn.Managers
             {
                 _prevUserId = userId;
 
-                // While a selected mode is active, the user-dependent command toggles are skipped,
+                // While access is denied or offline, the user-dependent command toggles are skipped,
                 // because RefreshConnectionStatus keeps every button off in that mode.
-                if ((_connectionMode != ClientConnectionMode.OnlineSelected && _connectionMode != ClientConnectionMode.OfflineSelected))
+                if ((_connectionMode != ClientConnectionMode.AccessDenied && _connectionMode != ClientConnectionMode.Offline))
                 {
                     ToggleSynchronizeButton(CurrentSelraNiaUserID);
                     ToggleCommandsVsUserRole();
@@ -795,11 +795,11 @@ namespace SelraNia.Office.OutlookAddIn.Managers
                 bool val = settings.AllowNonTypeItems;
                 // Favourite templates are looked up only when type-less items are not allowed.
                 // When val is true the lists stay null and are never read.
-                CEntityList actDocTemplates = val ? null : ABClientAPI.TemplateManager.GetFavoriteTemplatesFromSettings(CurrentSelraNiaUserID, DocTypeEnum.ActionDoc);
+                CEntityList actDocTemplates = val ? null : ABClientAPI.TemplateManager.GetFavoriteTemplatesFromSettings(CurrentSelraNiaUserID, DocTypeEnum.Meeting);
 
                 bool docEnabled = (settings.CanCreateQuickDoc || settings.CanCreateActionDoc) && ((val) || (actDocTemplates.List.Count > 0));
 
-                CEntityList actTemplates = val ? null : ABClientAPI.TemplateManager.GetFavoriteTemplatesFromSettings(CurrentSelraNiaUserID, DocTypeEnum.AIDoc);
+                CEntityList actTemplates = val ? null : ABClientAPI.TemplateManager.GetFavoriteTemplatesFromSettings(CurrentSelraNiaUserID, DocTypeEnum.Task);
 
                 bool actEnabled = settings.CanCreateActionMail && ((val) || (actTemplates.List.Count > 0));
 
@@ -877,9 +877,9 @@ namespace SelraNia.Office.OutlookAddIn.Managers
             // and user handlers in each explorer check this stored value.
             _connectionMode = connStatusAndError.AccountMode;
 
-            if (_connectionMode == ClientConnectionMode.OnlineSelected || _connectionMode == ClientConnectionMode.OfflineSelected)
+            if (_connectionMode == ClientConnectionMode.AccessDenied || _connectionMode == ClientConnectionMode.Offline)
             {
-                // When a selected mode is active, every button is disabled and the role toggles
+                // While access is denied or offline, every button is disabled and the role toggles
                 // below are skipped.
                 _commandManager.EnableAllButtons(false, true);
                 return;

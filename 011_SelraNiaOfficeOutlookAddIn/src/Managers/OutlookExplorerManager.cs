@@ -6,34 +6,20 @@ using System.Linq;
 using System.Threading;
 using SelraNia.Client.API;
 using SelraNia.Client.Common;
-using SelraNia.Client.Common.Activities;
-using SelraNia.Client.Common.ClientProxy;
-using SelraNia.Client.Common.DataSets;
-using SelraNia.Client.Common.Dna;
-using SelraNia.Client.Common.Licensing;
-using SelraNia.Client.Common.Logic;
-using SelraNia.Client.Common.Logic.Api;
-using SelraNia.Client.Common.Logic.ClientLogic.Scheduling;
 using SelraNia.Client.Common.Unmanaged;
 using SelraNia.Client.Process.Proxy;
 using SelraNia.Client.Resources;
 using SelraNia.Client.UI;
-using SelraNia.Client.View.ModelessDlgs;
 using SelraNia.Common;
-using SelraNia.Common.Extensions;
 using SelraNia.Common.Logging;
-using SelraNia.Common.Logic.CatalogApi;
 using SelraNia.Common.Types;
 using SelraNia.Office.OutlookAddIn.Helpers;
-using SelraNia.Office.OutlookAddIn.ModelessDlgs;
 using SelraNia.Shared.Resources;
 using Microsoft.Office.Core;
 using Microsoft.Office.Interop.Outlook;
 using Application = Microsoft.Office.Interop.Outlook.Application;
 using Exception = System.Exception;
-using IObjectModel = SelraNia.Common.Logic.CatalogApi.IObjectModel;
 using MessageBox = System.Windows.Forms.MessageBox;
-using Task = SelraNia.Common.Logic.CatalogApi.Task;
 using ThreadState = System.Threading.ThreadState;
 
 namespace SelraNia.Office.OutlookAddIn.Managers
@@ -43,7 +29,7 @@ namespace SelraNia.Office.OutlookAddIn.Managers
 	/// OutlookExplorerManager
 	/// This class will handle all Outlook explorer's and thier relative ribbon UI elements.
 	/// </summary>
-	internal class OutlookExplorerManager : UnmanagedResourceHandler
+	internal partial class OutlookExplorerManager : UnmanagedResourceHandler
 	{
 		#region Data Members
 
@@ -192,8 +178,8 @@ namespace SelraNia.Office.OutlookAddIn.Managers
 			{
 				// Each template gets one entry per document pass, so both calls must stay paired
 				// with the matching pair in UpdateTemplateName.
-				item.AddTemplateEntry(userID, templateID, templateName, DocTypeEnum.FirstPass);
-				item.AddTemplateEntry(userID, templateID, templateName, DocTypeEnum.SecondPass);
+				item.AddTemplateEntry(userID, templateID, templateName, DocTypeEnum.Task);
+				item.AddTemplateEntry(userID, templateID, templateName, DocTypeEnum.Meeting);
 			}
 
 			// Add to static collection of templates.
@@ -219,8 +205,8 @@ namespace SelraNia.Office.OutlookAddIn.Managers
 		{
 			foreach (var item in m_explorerUIList)
 			{
-				item.UpdateTemplateName(userID, templateID, templateName, DocTypeEnum.FirstPass);
-				item.UpdateTemplateName(userID, templateID, templateName, DocTypeEnum.SecondPass);
+				item.UpdateTemplateName(userID, templateID, templateName, DocTypeEnum.Task);
+				item.UpdateTemplateName(userID, templateID, templateName, DocTypeEnum.Meeting);
 			}
 
 			// An unknown user or template falls back to NewTemplateAdded, which adds both menu

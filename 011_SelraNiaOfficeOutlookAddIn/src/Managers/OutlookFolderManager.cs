@@ -13,9 +13,9 @@ namespace SelraNia.Office.OutlookAddIn.Managers
 	using System.Runtime.InteropServices;
 	using Resx = UI.Resx;
 	using Exception = System.Exception;
+	using SelraNia.Common;
 	using SelraNia.Common.ClientDataSets;
 	using SelraNia.Common.Entities;
-	using SelraNia.Common.Expressions;
 	using SelraNia.Common.Helpers;
 	using SelraNia.Common.Logging;
 	using SelraNia.Common.Types;
@@ -23,23 +23,18 @@ namespace SelraNia.Office.OutlookAddIn.Managers
 	using SelraNia.Client.Common.Unmanaged;
 	using SelraNia.Client.API;
 	using SelraNia.Client.Common.Interfaces.ClientProxy;
-	using SelraNia.Client.Common.Interfaces.Entities;
 	using SelraNia.Client.Common.Interfaces.Managers;
 	using SelraNia.Client.Common.IPC.Updates;
 	using SelraNia.Client.UI.MessageBoxExLib;
-	using SelraNia.Client.Logic.ABObjects;
-	using SelraNia.Client.Logic.ObjectWrappers;
 	using SelraNia.Client.Logic.Helpers;
 	using SelraNia.Client.Process.Proxy;
 	using SelraNia.Office.Common;
-	using SelraNia.Office.Common.Interfaces;
 	using SelraNia.Office.OutlookAddIn.ABObjects;
-	using SelraNia.Office.OutlookAddIn.Serialization;
 	using SelraNia.Office.OutlookAddIn.Helpers;
-	using SelraNia.Office.OutlookAddIn.Interfaces;
 	using Microsoft.Office.Interop.Outlook;
 	using Interop.Redemption;
 	using OutlookMAPIFolder = Microsoft.Office.Interop.Outlook.MAPIFolder;
+	using Folders = Microsoft.Office.Interop.Outlook.Folders;
 
 	/// <summary>
 	/// Provides utilities for managing the SelraNia folder structurein the user's mailbox.
@@ -234,7 +229,7 @@ namespace SelraNia.Office.OutlookAddIn.Managers
 			});
 			tmr.Start();
 
-			_am.Proxy.PollingAPI.ExecutePolling(_am.UserAccountID, PollingTypeEnum.PollNow);
+			_am.Proxy.PollingAPI.ExecutePolling(_am.UserAccountID, PollingTypeEnum.Polling);
 
 			Log.ClientLog.Debug(overallRefreshTimer.End("RefreshUser Settings & Polling - End"));
 
@@ -259,7 +254,7 @@ namespace SelraNia.Office.OutlookAddIn.Managers
 				bool isDelegate = userID != _am.UserAccountID;
 				// A forced download runs only while the server connection is open. A forced
 				// request while offline does nothing at all.
-				if (forceDownloadSettings && _am.Proxy.ServerAvailabilityStatusAndError.Status == ConnectionStatus.Open)
+				if (forceDownloadSettings && _am.Proxy.ServerAvailabilityStatusAndError.Status == ConnectionStatus.Connected)
 				{
 					ThreadPool.QueueUserWorkItem(state =>
 					{
@@ -278,11 +273,11 @@ namespace SelraNia.Office.OutlookAddIn.Managers
 
 							// UI updates are sent back to the UI thread, because Outlook object
 							// model calls are made there.
-							AddInManager.Instance.RunInUIThread(new Action<long>(_am.ExplorerManager.RepopulateTemplateSelectionListForCurrentMailBox), userID);
+							AddInManager.Instance.RunInUIThread(new Action<long>(_am.ExplorerManager.RepopulateTemplateSelectionListForCurrentMailBox), new object[] { userID });
 							if (!isDelegate)
 							{
 								AddInManager.Instance.RunInUIThread(new MethodInvoker(_am.ExplorerManager.ToggleUserRoleCommands), null);
-								AddInManager.Instance.RunInUIThread(new Action<bool>(RefreshDelegators), true);
+								AddInManager.Instance.RunInUIThread(new Action<bool>(RefreshDelegators), new object[] { true });
 							}
 						}
 						catch (Exception ex)
@@ -1513,9 +1508,9 @@ namespace SelraNia.Office.OutlookAddIn.Managers
 					return;
 				}
 
-				// The requested view type is replaced here, so every call uses the AllOpenItems
+				// The requested view type is replaced here, so every call uses the MTD (all items)
 				// view.
-				viewType = ABMailType.AllOpenItems;
+				viewType = ABMailType.MTD;
 
 				newView = getViewFromFolder(currentFolder.Views, viewType);
 
@@ -1607,7 +1602,7 @@ namespace SelraNia.Office.OutlookAddIn.Managers
 					return;
 				}
 
-				viewType = ABMailType.AllOpenItems;
+				viewType = ABMailType.MTD;
 
 				newView = getViewFromFolder(currentFolder.Views, viewType);
 
@@ -1725,13 +1720,13 @@ namespace SelraNia.Office.OutlookAddIn.Managers
 		{
 			switch (viewType)
 			{
-				case ABMailType.SelraNiaTask:
+				case ABMailType.Task:
 					return Properties.ViewResx.SelraNiaTasksView;
 				case ABMailType.Decision:
 					return Properties.ViewResx.SelraNiaDecisionsView;
 				case ABMailType.Meeting:
 					return Properties.ViewResx.SelraNiaMeetingsView;
-				case ABMailType.AllOpenItems:
+				case ABMailType.MTD:
 					return Properties.ViewResx.SelraNiaMTDView;
 			}
 			return string.Empty;
@@ -2116,7 +2111,7 @@ namespace SelraNia.Office.OutlookAddIn.Managers
 					{
 						long entityID = MailItemManipulator.Instance.GetMAPIPropertyEntityID(mailItem);
 						long userID = MailItemManipulator.Instance.GetMAPIPropertyUserID(mailItem);
-						ABMailItem abMailItem = _am.MailItemsManager.GetABMailItemStoredLocallyWithoutPhysicalValidation(userID, entityID, ABMailType.AllOpenItems);
+						ABMailItem abMailItem = _am.MailItemsManager.GetABMailItemStoredLocallyWithoutPhysicalValidation(userID, entityID, ABMailType.MTD);
 						if (abMailItem != null)
 						{
 							mailItem = MailItemManipulator.Instance.MailItemMove(mailItem, abMailItem.Parent);
@@ -2654,7 +2649,7 @@ namespace SelraNia.Office.OutlookAddIn.Managers
 				{
 					switch (mailType)
 					{
-						case ABMailType.SelraNiaTask:
+						case ABMailType.Task:
 						case ABMailType.Decision:
 						case ABMailType.Meeting:
 							{
@@ -2799,7 +2794,7 @@ namespace SelraNia.Office.OutlookAddIn.Managers
 			long currentFolderUserID = GetUserID(CurrentFolder);
 			bool mailItemFetchedFromDB = false;
 			ABMailItem correctPlacementReferenceMailItem =
-			  _am.MailItemsManager.GetABMailItemStoredLocally(currentFolderUserID, entityID, ABMailType.AllOpenItems, ref mailItemFetchedFromDB);
+			  _am.MailItemsManager.GetABMailItemStoredLocally(currentFolderUserID, entityID, ABMailType.MTD, ref mailItemFetchedFromDB);
 
 			// A folder found in Deleted Items is moved back only when its item is already cached
 			// locally, not fetched from the database. It goes to the deepest part of the item's

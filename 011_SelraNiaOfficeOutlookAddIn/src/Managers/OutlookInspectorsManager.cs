@@ -1,13 +1,6 @@
 using System.Windows.Forms;
 using SelraNia.Client.API;
-using SelraNia.Client.Common.Extensions;
 using SelraNia.Client.Common.Utils;
-using SelraNia.Client.Logic.BL;
-using SelraNia.Client.Logic.User.Extensions;
-using SelraNia.Client.Logic.User.Managers;
-using SelraNia.Client.Logic.User.Managers.Email;
-using SelraNia.Client.Process.Proxy.Extensions;
-using SelraNia.Office.OutlookAddIn.Ribbon;
 using SelraNia.Shared.Resources;
 using SelraNia.Client.Common;
 
@@ -19,7 +12,7 @@ namespace SelraNia.Office.OutlookAddIn.Managers
 {    
     using Office = Microsoft.Office.Core;
 
-    internal class OutlookInspectorsManager : BaseManager
+    internal partial class OutlookInspectorsManager : BaseManager
     {
         #region Private Members
         private readonly Inspectors m_inspectors;

@@ -34,13 +34,13 @@ namespace SelraNia.Office.OutlookAddIn.Managers
                 // FullSmartOffline uses the disabled-account rule and SelraNiaOffline uses the
                 // regular offline rule. Both currently return None, so only online mode allows
                 // All.
-                case ClientConnectionMode.FullSmartOffline:
+                case ClientConnectionMode.AccessDenied:
                     allowedActions = GetActionsStatusForOfflineDisabledAccount();
                     break;
-                case ClientConnectionMode.SelraNiaOffline:
+                case ClientConnectionMode.Offline:
                     allowedActions = GetActionsStatusForOfflineRegularAccount();
                     break;
-                case ClientConnectionMode.SelraNiaOnlineMode:
+                case ClientConnectionMode.Online:
                     allowedActions = GetActionsStatusForOnlineRegularAccount();
                     break;
             }

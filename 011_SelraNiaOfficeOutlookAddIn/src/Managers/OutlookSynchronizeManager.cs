@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using System.Threading;
 using System.Globalization;
 using System.ComponentModel;
-using WinOfficeCommon = SelraNia.Office.Common.WinFormUI;
 using OfficeCommon = SelraNia.Office.Common;
 using System.Windows.Forms;
 using stdole;
@@ -20,10 +19,8 @@ using SelraNia.Common;
 using SelraNia.Common.ClientDataSets;
 using SelraNia.Common.DataSets;
 using SelraNia.Common.Logging;
-using SelraNia.Common.MetaData;
 using SelraNia.Office.OutlookAddIn.ABObjects;
 using SelraNia.Office.OutlookAddIn.UI.Resx;
-using General = SelraNia.Office.Common.Utilities.General;
 
 
 
@@ -738,7 +735,7 @@ namespace SelraNia.Office.OutlookAddIn.Managers
                             bool isDirty = true;
                             // New documents are dirty by default. The server flag is used only
                             // when it is present and the document is not an email.
-                            if (!ds.PrimaryDoc.IsIsDirtyNull() && ds.PrimaryDoc.DocType != (int)DocType.Email)
+                            if (!ds.PrimaryDoc.IsIsDirtyNull() && ds.PrimaryDoc.DocType != (int)SelraNia.Common.Types.DocTypeEnum.Email)
                                 isDirty = ds.PrimaryDoc.IsDirty;
                             string customFolderPath = ds.PrimaryDoc.FolderName;
                             string rootPath = delegateFolderPath;

@@ -5,39 +5,23 @@ using System.Linq;
 using SelraNia.Client.Common.Interfaces.IpcProcess;
 using SelraNia.Client.Common.Interfaces.IpcProcess.Polling;
 using SelraNia.Client.Common.IPC;
-using SelraNia.Client.Common.SharedMemoryService;
 using SelraNia.Client.Logic;
-using SelraNia.Client.Logic.Common;
-using SelraNia.Client.View.Common;
-using SelraNia.Client.View.Common.Exceptions;
 using SelraNia.Common;
-using SelraNia.Common.AppConfig;
 using SelraNia.Common.ClientDataSets;
 using SelraNia.Common.DataSets;
-using SelraNia.Common.DataSets.Serializers;
-using SelraNia.Common.Logging.Log;
+using Log = SelraNia.Common.Logging.Log;
 using SelraNia.Common.Types;
-using SelraNia.Office.Common.Constants;
-using SelraNia.Office.Common.Helpers.FileExportServices;
-using SelraNia.Office.Common.Interfaces;
-using SelraNia.Office.Common.Logic;
 using SelraNia.Office.Common.Ribbon;
 using SelraNia.Office.OutlookAddIn.Helpers;
 using SelraNia.Office.OutlookAddIn.Managers;
 using SelraNia.Office.OutlookAddIn.UI;
 using Microsoft.Office.Interop.Outlook;
 using SelraNia.Client.UI;
-using SelraNia.Client.UI.Monitor;
 using SelraNia.Client.Common.Interfaces;
 using SelraNia.Client.Common.Interfaces.ClientProxy;
 using SelraNia.Office.Common.RibbonCore;
-using SelraNia.Common.PollingService;
 using SelraNia.Client.Resources;
-using SelraNia.Common.Exceptions;
 using SelraNia.Client.Common;
-using SelraNia.Client.Common.ExceptionHandling;
-using SelraNia.Client.Common.Logic;
-using SelraNia.Client.UI.Forms;
 using SelraNia.Client.View;
 using SelraNia.Office.OutlookAddIn.ABObjects;
 using SelraNia.Client.Process.Proxy;
@@ -185,28 +169,28 @@ namespace SelraNia.Office.OutlookAddIn.Managers
 
         private bool? IsEntityUpdated(long principalID, long entityID, ABMailType type, int TStamp, ref bool deletedByUser)
         {
-            // News and task items are always reported as up to date, so timestamp checks never
+            // Non-SelraNia and task items are always reported as up to date, so timestamp checks never
             // trigger an add or update for them.
-            if (type == ABMailType.DLGateNews || type == ABMailType.Task)
+            if (type == ABMailType.NonAB || type == ABMailType.Task)
                 return true;
 
 
             // The result has three states: true means up to date, false means a stored item exists
             // but is stale, and null means no stored item, which callers treat as new.
-            return _am.MailItemsManager.IsEntityTStampUpToDate(principalID, entityID, type, TStamp, out deletedByUser);
+            return _am.MailItemsManager.IsEntityTStampUpToDate(principalID, entityID, type, TStamp, ref deletedByUser);
         }
 
         private bool? IsEntityMoved(long principalID, long entityID, ABMailType type, string folderName, ref bool deletedByUser)
         {
-            // News and task items always report "moved" here, even though their timestamps are
+            // Non-SelraNia and task items always report "moved" here, even though their timestamps are
             // never checked.
-            if (type == ABMailType.DLGateNews || type == ABMailType.Task)
+            if (type == ABMailType.NonAB || type == ABMailType.Task)
                 return true;
 
             bool? res;
             try
             {
-                res = _am.MailItemsManager.IsEntityFolderUpToDate(principalID, entityID, type, folderName, out deletedByUser);
+                res = _am.MailItemsManager.IsEntityFolderUpToDate(principalID, entityID, type, folderName, ref deletedByUser);
             }
             catch (Exception ex)
             {
@@ -330,8 +314,8 @@ namespace SelraNia.Office.OutlookAddIn.Managers
                     AddInManager.Instance.UserAccountID,
                     principalID,
                     row.EntityID,
-                    (int)DistributionEntityTypeEnum.Item,
-                    (int)DistributionEventTypeEnum.MSOutlookItemSync,
+                    (int)DistributionEntityTypeEnum.DOC,
+                    (int)DistributionEventTypeEnum.UPDATE,
                     row.TStamp);
                 }
             }
@@ -354,7 +338,7 @@ namespace SelraNia.Office.OutlookAddIn.Managers
                 {
                     delegateID = row.DelegateID; entityID = row.EntityID;
                     ABMailType type = GetABMailTypeByDistributionEntityType(row.EntityType);
-                    if (type == ABMailType.Unknown)
+                    if (type == ABMailType.NonAB)
                     {
                         Log.ClientLog.Info(string.Format("ProcessUpdates, unsupported DistributionEntityType = '{0}'. No action will be taken for entityID = '{1}', principalID='{2}'", (DistributionEntityTypeEnum)row.EntityType, row.EntityID, row.DelegateID));
                         row.Delete();
@@ -428,9 +412,9 @@ namespace SelraNia.Office.OutlookAddIn.Managers
             // After a move, any later event with a positive timestamp other than a delete counts
             // as a repeat; a delete, or a non-positive timestamp, still goes through unless the
             // event type repeats.
-            if ((previousEvent == DistributionEventTypeEnum.MSOutlookItemMove))
+            if ((previousEvent == DistributionEventTypeEnum.FOLDER_CHANGE))
             {
-                if (currentEvent != DistributionEventTypeEnum.MSOutlookItemDelete)
+                if (currentEvent != DistributionEventTypeEnum.REMOVE)
                 {
                     if (timeStamp > 0)
                     {
@@ -440,9 +424,9 @@ namespace SelraNia.Office.OutlookAddIn.Managers
             }
             // An update that follows a create or an update adds nothing new for the same entity
             // within one batch.
-            if (((previousEvent == DistributionEventTypeEnum.MSOutlookItemCreate) ||
-                (previousEvent == DistributionEventTypeEnum.MSOutlookItemUpdate)) &&
-                (currentEvent == DistributionEventTypeEnum.MSOutlookItemUpdate))
+            if (((previousEvent == DistributionEventTypeEnum.NEW) ||
+                (previousEvent == DistributionEventTypeEnum.UPDATE)) &&
+                (currentEvent == DistributionEventTypeEnum.UPDATE))
             {
                 return true;
             }
@@ -481,7 +465,7 @@ namespace SelraNia.Office.OutlookAddIn.Managers
                         // it still counts when later rows are checked for duplicates.
                         processed[entityID] = currentEvent;
                         ABMailType type = GetABMailTypeByDistributionEntityType(row.EntityType);
-                        if (type == ABMailType.Unknown)
+                        if (type == ABMailType.NonAB)
                         {
                             Log.ClientLog.Info(string.Format("ProcessUpdates, unsupported DistributionEntityType = '{0}'. No action will be taken for entityID = '{1}', principalID='{2}'", (DistributionEntityTypeEnum)row.EntityType, row.EntityID, row.DelegateID));
                         }
@@ -496,7 +480,7 @@ namespace SelraNia.Office.OutlookAddIn.Managers
                             // Moves are always requested again, because the timestamp check does
                             // not detect folder changes.
                             if ((deletedByUser == false && updated != true) ||
-                                currentEvent == DistributionEventTypeEnum.MSOutlookItemMove)
+                                currentEvent == DistributionEventTypeEnum.FOLDER_CHANGE)
                             {
                                 updateDetails.AddItem(entityID);
                             }
@@ -566,17 +550,17 @@ namespace SelraNia.Office.OutlookAddIn.Managers
                         }
                         else
                         {
-                            updated = IsEntityUpdated(userEntityData.UserID, docID, ABMailType.Entity, docRow.TStamp, ref deletedByUser);
+                            updated = IsEntityUpdated(userEntityData.UserID, docID, ABMailType.MTD, docRow.TStamp, ref deletedByUser);
                         }
 
                         // The same deletedByUser flag is passed again, so the folder check can
                         // overwrite the value that came from the timestamp check.
-                        bool? moved = IsEntityMoved(userEntityData.UserID, docID, ABMailType.Entity, data.PrimaryDoc.FolderName, ref deletedByUser);
+                        bool? moved = IsEntityMoved(userEntityData.UserID, docID, ABMailType.MTD, data.PrimaryDoc.FolderName, ref deletedByUser);
                         if (updated == true || deletedByUser == true || moved == true)
                         {
                             if (moved == true)
                             {
-                                EnqueueMoveEntity(userEntityData.UserID, docID, ABMailType.Entity, data);
+                                EnqueueMoveEntity(userEntityData.UserID, docID, ABMailType.MTD, data);
                                 itemsUpdated++;
                             }
                             succesfulUpdates.Add(new UserData<long>(userEntityData.UserID, docID));
@@ -593,12 +577,12 @@ namespace SelraNia.Office.OutlookAddIn.Managers
                         // also updated or added after the move.
                         if (updated == null)
                         {
-                            EnqueueAddEntity(userEntityData.UserID, docID, ABMailType.Entity, data);
+                            EnqueueAddEntity(userEntityData.UserID, docID, ABMailType.MTD, data);
                             itemsAdded++;
                         }
                         else
                         {
-                            EnqueueUpdateEntity(userEntityData.UserID, docID, docRow.TStamp, ABMailType.Entity, data, userEntityData.ForceRefresh);
+                            EnqueueUpdateEntity(userEntityData.UserID, docID, docRow.TStamp, ABMailType.MTD, data, userEntityData.ForceRefresh);
                             itemsUpdated++;
                         }
                         succesfulUpdates.Add(new UserData<long>(userEntityData.UserID, docID));
@@ -635,7 +619,7 @@ namespace SelraNia.Office.OutlookAddIn.Managers
             int itemsDeleted = 0;
             foreach (UserData<long> userEntityData in chunkUpdate.EntitiesToDelete)
             {
-                EnqueueDeleteEntity(userEntityData.UserID, userEntityData.Data, ABMailType.Entity);
+                EnqueueDeleteEntity(userEntityData.UserID, userEntityData.Data, ABMailType.MTD);
                 itemsDeleted++;
                 succesfulUpdates.Add(userEntityData);
             }
@@ -680,10 +664,10 @@ namespace SelraNia.Office.OutlookAddIn.Managers
 
             for (int i = 0; i < keys.Length; i++)
             {
-                bool deletedByUser;
+                bool deletedByUser = false;
                 // Unlike GetPrincipalExistingMTDs, each item is looked up through its locally
                 // stored copy; entries that cannot be found there are left out.
-                ABMailItem mail = _am.MailItemsManager.GetABMailItemStoredLocally(principalID, keys[i], ABMailType.Entity, out deletedByUser);
+                ABMailItem mail = _am.MailItemsManager.GetABMailItemStoredLocally(principalID, keys[i], ABMailType.MTD, ref deletedByUser);
                 if (mail != null)
                 {
                     senitizedPopUpdateDetails.IDS.AddIDSRow(mail.EntityID, mail.TimeStamp);
@@ -698,23 +682,23 @@ namespace SelraNia.Office.OutlookAddIn.Managers
 
         private static ABMailType GetABMailTypeByDistributionEntityType(int DistributionEntityType)
         {
-            ABMailType retVal = ABMailType.Unknown;
+            ABMailType retVal = ABMailType.NonAB;
 
-            // Only News and Item types map to a mail type; Task, Meeting, Ticket and any other
-            // value give Unknown and are skipped by callers.
+            // Only DOC (and ALERT, as non-SelraNia) types map to a mail type; the others
+            // give NonAB and are skipped by callers.
             switch ((DistributionEntityTypeEnum)DistributionEntityType)
             {
-                case DistributionEntityTypeEnum.Task:
+                case DistributionEntityTypeEnum.TEMPLATE:
                     break;
-                case DistributionEntityTypeEnum.News:
-                    retVal = ABMailType.DLGateNews;
+                case DistributionEntityTypeEnum.ALERT:
+                    retVal = ABMailType.NonAB;
                     break;
-                case DistributionEntityTypeEnum.Item:
-                    retVal = ABMailType.Item;
+                case DistributionEntityTypeEnum.DOC:
+                    retVal = ABMailType.MTD;
                     break;
-                case DistributionEntityTypeEnum.Meeting:
+                case DistributionEntityTypeEnum.REMINDER:
                     break;
-                case DistributionEntityTypeEnum.Ticket:
+                case DistributionEntityTypeEnum.AUTOREMINDER:
                     break;
             }
             return retVal;

@@ -117,9 +117,9 @@ namespace SelraNia.Office.OutlookAddIn.UI {
 
 			if (m_selectDocumentRelatedToMeComboBox == null || m_selectDocumentRelatedToMeComboBox.ListCount == 0) {
 				strings = new string[] { StatusSummeryEnumResx.ResourceManager.GetString(StatusSummeryEnum.OPEN_STATUSES.ToString()),
-					SearchWhereUserInEnumResx.ResourceManager.GetString(SearchWhereUserInEnum.From.ToString()) + " " + userName,
-					SearchWhereUserInEnumResx.ResourceManager.GetString(SearchWhereUserInEnum.To.ToString()) + " " + userName,
-					SearchWhereUserInEnumResx.ResourceManager.GetString(SearchWhereUserInEnum.CC.ToString()) + " " + userName,
+					SearchWhereUserInEnumResx.ResourceManager.GetString(SearchWhereUserInEnum.Task_From.ToString()) + " " + userName,
+					SearchWhereUserInEnumResx.ResourceManager.GetString(SearchWhereUserInEnum.Task_To.ToString()) + " " + userName,
+					SearchWhereUserInEnumResx.ResourceManager.GetString(SearchWhereUserInEnum.Task_Cc.ToString()) + " " + userName,
 					};
 
 				m_selectDocumentRelatedToMeComboBox.DropDownWidth = getLongestStringLength(strings);
@@ -152,9 +152,9 @@ namespace SelraNia.Office.OutlookAddIn.UI {
 		{
 			// Entries 2 to 4 are From, To and CC; entry 1 is left unchanged. Rewriting them
 			// updates the user name without rebuilding the list.
-			m_selectDocumentRelatedToMeComboBox.set_List(ABOutlookFilterBar.INDEX_START + 1, SearchWhereUserInEnumResx.ResourceManager.GetString(SearchWhereUserInEnum.From.ToString()) + " " + userName);
-			m_selectDocumentRelatedToMeComboBox.set_List(ABOutlookFilterBar.INDEX_START + 2, SearchWhereUserInEnumResx.ResourceManager.GetString(SearchWhereUserInEnum.To.ToString()) + " " + userName);
-			m_selectDocumentRelatedToMeComboBox.set_List(ABOutlookFilterBar.INDEX_START + 3, SearchWhereUserInEnumResx.ResourceManager.GetString(SearchWhereUserInEnum.CC.ToString()) + " " + userName);
+			m_selectDocumentRelatedToMeComboBox.set_List(ABOutlookFilterBar.INDEX_START + 1, SearchWhereUserInEnumResx.ResourceManager.GetString(SearchWhereUserInEnum.Task_From.ToString()) + " " + userName);
+			m_selectDocumentRelatedToMeComboBox.set_List(ABOutlookFilterBar.INDEX_START + 2, SearchWhereUserInEnumResx.ResourceManager.GetString(SearchWhereUserInEnum.Task_To.ToString()) + " " + userName);
+			m_selectDocumentRelatedToMeComboBox.set_List(ABOutlookFilterBar.INDEX_START + 3, SearchWhereUserInEnumResx.ResourceManager.GetString(SearchWhereUserInEnum.Task_Cc.ToString()) + " " + userName);
 
 			GetDefaultFilter(FilterEnum.RelatedToMe, m_selectDocumentRelatedToMeComboBox);
 		}
@@ -188,12 +188,12 @@ namespace SelraNia.Office.OutlookAddIn.UI {
 		private ABMailType GetABMailTypeByIndex(int index) {
 			// Anything other than INDEX_TASKS or INDEX_MEETINGS, including INDEX_ALL_ABDOCUMENTS
 			// and 0, gives All.
-			ABMailType retVal = ABMailType.All;
+			ABMailType retVal = ABMailType.MTD;
 
 			if (index == INDEX_TASKS) {
-				retVal = ABMailType.ActionMail;
+				retVal = ABMailType.Task;
 			} else if (index == INDEX_MEETINGS) {
-				retVal = ABMailType.ActionDocument;
+				retVal = ABMailType.Meeting;
 			}
 			return retVal;
 		}
@@ -438,7 +438,7 @@ namespace SelraNia.Office.OutlookAddIn.UI {
 		{
 			try
 			{
-				FilterChanged(FilterEnum.Type, m_selectDocumentTypeComboBox.ListIndex);
+				FilterChanged(FilterEnum.DocType, m_selectDocumentTypeComboBox.ListIndex);
 			}
 			catch (Exception e)
 			{

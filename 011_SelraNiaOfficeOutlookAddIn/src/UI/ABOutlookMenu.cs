@@ -1,5 +1,4 @@
 using System;
-using SelraNia.Client.API.Diagnostics;
 using SelraNia.Common.Logging;
 using SelraNia.Office.OutlookAddIn.Managers;
 using Microsoft.Office.Core;

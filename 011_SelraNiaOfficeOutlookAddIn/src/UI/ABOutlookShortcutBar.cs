@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Windows.Forms;
-using SelraNia.Common.Interfaces;
 using SelraNia.Office.OutlookAddIn.Managers;
 using Microsoft.Office.Core;
 using Microsoft.Office.Interop.Outlook;

@@ -1,11 +1,11 @@
 using System;
 using SelraNia.Client.API;
-using SelraNia.Client.API.Diagnostics;
 using SelraNia.Client.Common.IPC.Exceptions;
 using SelraNia.Client.Common.Roles;
 using SelraNia.Common.Types;
 using SelraNia.Office.OutlookAddIn.Managers;
 using SelraNia.Shared.Resources;
+using Messages = SelraNia.Shared.Resources.Messages;
 using System.Windows.Forms;
 using SelraNia.Client.UI.MessageBoxExLib;
 using SelraNia.Common.ClientDataSets;
@@ -123,7 +123,7 @@ namespace SelraNia.Office.OutlookAddIn.UI
 					// command's own message.
 					if (webex.Status == WebExceptionStatus.Timeout)
 					{
-						IpcUnavailableException ipcEx = IpcUnavailableException.Create(Client.Common.Commands.IpcUnavailableReason.CommunicationError);
+						IpcUnavailableException ipcEx = IpcUnavailableException.Create(Client.Common.Commands.IpcUnavailableReason.NetworkTimeout);
 						SelraNia.Client.API.ABClientAPI.ExceptionHandler.Publish(ipcEx, ipcEx.Message);
 					}
 					else
@@ -148,7 +148,7 @@ namespace SelraNia.Office.OutlookAddIn.UI
 		}
 
 		/// <summary>
-		/// Operations other than NewDocument and QuickDocument get the generic unexpected error
+		/// Operations other than ActionDocCreation and QuickDocCreation get the generic unexpected error
 		/// text.
 		/// </summary>
 		static string GetExceptionStringForRoleUnAuthorizedOperation(RoleUnAuthorizedException re)
@@ -156,10 +156,10 @@ namespace SelraNia.Office.OutlookAddIn.UI
 			string exceptionString = string.Empty;
 			switch (re.UnAuthorizedOperation)
 			{
-				case RoleUnAuthorizedOperation.NewDocument:
+				case RoleUnAuthorizedOperation.ActionDocCreation:
 					exceptionString = Messages.Errors.ErrorNotAllowedCreateActionDoc;
 					break;
-				case RoleUnAuthorizedOperation.QuickDocument:
+				case RoleUnAuthorizedOperation.QuickDocCreation:
 					exceptionString = Messages.Errors.ErrorNotAllowedCreateQuickDoc;
 					break;
 				default:
@@ -171,7 +171,7 @@ namespace SelraNia.Office.OutlookAddIn.UI
 
 		static bool IsItemCreationCommand(CmdType cmdType)
 		{
-			if (cmdType == CmdType.NewAI || cmdType == CmdType.NewAD || cmdType == CmdType.NewQD)
+			if (cmdType == CmdType.CreateNewItem || cmdType == CmdType.CreateNewDoc || cmdType == CmdType.CreateNewDecision)
 			{
 				return true;
 			}

@@ -10,7 +10,6 @@ using SelraNia.Common;
 using SelraNia.Common.ClientDataSets;
 using SelraNia.Common.Logging;
 using SelraNia.Common.Types;
-using SelraNia.Office.OutlookAddIn.Forms;
 using SelraNia.Office.OutlookAddIn.Helpers;
 using SelraNia.Office.OutlookAddIn.Managers;
 using SelraNia.Office.OutlookAddIn.UICommands;
@@ -216,7 +215,7 @@ namespace SelraNia.Office.OutlookAddIn.UI
         {
             try
             {
-                CreateCommandEventHandler(Ctrl, ref CancelDefault, DocTypeEnum.Document);
+                CreateCommandEventHandler(Ctrl, ref CancelDefault, DocTypeEnum.Meeting);
             }
             catch (Exception exc)
             {
@@ -228,7 +227,7 @@ namespace SelraNia.Office.OutlookAddIn.UI
         {
             try
             {
-                CreateCommandEventHandler(Ctrl, ref CancelDefault, DocTypeEnum.ActionItem);
+                CreateCommandEventHandler(Ctrl, ref CancelDefault, DocTypeEnum.Task);
             }
             catch (Exception exc)
             {
@@ -254,7 +253,7 @@ namespace SelraNia.Office.OutlookAddIn.UI
 
                     typeId = sel.TypeID;
 
-                    if (docType == DocTypeEnum.ActionItem)
+                    if (docType == DocTypeEnum.Task)
                     {  // 'ActionItem'
                         typeName = sel.TypeName;
                         forceTypeId = false;
@@ -455,11 +454,11 @@ namespace SelraNia.Office.OutlookAddIn.UI
         {
             try
             {
-                if (docType == DocTypeEnum.ActionItem)
+                if (docType == DocTypeEnum.Task)
                 {
                     SelectedTemplateCaptionActionItem = value;
                 }
-                else if (docType == DocTypeEnum.Document)
+                else if (docType == DocTypeEnum.Meeting)
                 {
                     SelectedTemplateCaptionDocument = value;
                 }
@@ -522,13 +521,13 @@ namespace SelraNia.Office.OutlookAddIn.UI
             switch (sc)
             {
                 case ShortCuts.SelraNiaMenu:
-                    RepopulateTemplateSelectionListForUser(userID, ref templatesItemsList, ref _popItemTypeMenu, templatePopupMenuIndexActionItem, DocTypeEnum.ActionItem, sc, allowNonTypeItems);
-                    RepopulateTemplateSelectionListForUser(userID, ref templatesDocsList, ref _popDocTypeMenu, templatePopupMenuIndexDocument, DocTypeEnum.Document, sc, allowNonTypeItems);
+                    RepopulateTemplateSelectionListForUser(userID, ref templatesItemsList, ref _popItemTypeMenu, templatePopupMenuIndexActionItem, DocTypeEnum.Task, sc, allowNonTypeItems);
+                    RepopulateTemplateSelectionListForUser(userID, ref templatesDocsList, ref _popDocTypeMenu, templatePopupMenuIndexDocument, DocTypeEnum.Meeting, sc, allowNonTypeItems);
                     break;
 
                 case ShortCuts.SelraNiaShortCutBar:
-                    RepopulateTemplateSelectionListForUser(userID, ref templatesItemsList, ref _popItemTypes, templatePopupShortcutIndexActionItem, DocTypeEnum.ActionItem, sc, allowNonTypeItems);
-                    RepopulateTemplateSelectionListForUser(userID, ref templatesDocsList, ref _popDocTypes, templatePopupShortcutIndexDocument, DocTypeEnum.Document, sc, allowNonTypeItems);
+                    RepopulateTemplateSelectionListForUser(userID, ref templatesItemsList, ref _popItemTypes, templatePopupShortcutIndexActionItem, DocTypeEnum.Task, sc, allowNonTypeItems);
+                    RepopulateTemplateSelectionListForUser(userID, ref templatesDocsList, ref _popDocTypes, templatePopupShortcutIndexDocument, DocTypeEnum.Meeting, sc, allowNonTypeItems);
                     break;
 
                 default:
@@ -601,7 +600,7 @@ namespace SelraNia.Office.OutlookAddIn.UI
 
             Dictionary<long, Office.CommandBarButton> templateSelectionButtons = _typeButtonList[templateSelectionPopup];
 
-            long? toUse = (docType == DocTypeEnum.ActionItem ? _selectedItemType : _selectedDocType);
+            long? toUse = (docType == DocTypeEnum.Task ? _selectedItemType : _selectedDocType);
 
             // Without a "no type" entry, a default of 0 is replaced by the first template in the
             // view, if any.

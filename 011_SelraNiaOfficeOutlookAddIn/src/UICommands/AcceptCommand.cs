@@ -1,7 +1,6 @@
 using SelraNia.Client.API;
 using SelraNia.Client.Common.Interfaces.ClientProxy;
 using SelraNia.Common.ClientDataSets;
-using SelraNia.Common.Interfaces.Managers;
 using SelraNia.Common.Logging;
 using SelraNia.Common.Types;
 using SelraNia.Office.Common.RibbonCore;

@@ -7,7 +7,6 @@ using SelraNia.Client.Common;
 using SelraNia.Client.Common.Interfaces.ClientProxy;
 using SelraNia.Client.View;
 using SelraNia.Office.OutlookAddIn.UI;
-using Redemption;
 using Microsoft.Office.Interop.Outlook;
 using SelraNia.Client.API;
 using SelraNia.Client.Logic;

@@ -1,5 +1,4 @@
 using SelraNia.Client.Common.Interfaces.ClientProxy;
-using SelraNia.Common.Interfaces.Managers;
 using SelraNia.Common.Types;
 using SelraNia.Office.Common.RibbonCore;
 using SelraNia.Office.OutlookAddIn.Helpers;
@@ -30,7 +29,7 @@ namespace SelraNia.Office.OutlookAddIn.UICommands
                 // Only tasks are cancelled; any other mail type is ignored.
                 if (AddInManager.Instance.MailItemsManager.UserMTDs[UserID][docID].MailType == ABMailType.Task)
                 {
-                    TaskComplete[] tasksComplete = CreateCompleteParams(CompleteActionEnum.Cancel);
+                    TaskComplete[] tasksComplete = CreateCompleteParams(CompleteActionEnum.CANCEL);
                     CDocDataSet[] res = AddInManager.Instance.Proxy.EntityAPI.ActionItem.CompleteTask(UserID, docID, tasksComplete);
                     if (res != null &&
                         res.Length != 0)

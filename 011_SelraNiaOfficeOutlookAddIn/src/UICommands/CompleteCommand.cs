@@ -1,5 +1,4 @@
 using SelraNia.Client.Common.Interfaces.ClientProxy;
-using SelraNia.Common.Interfaces.Managers;
 using SelraNia.Common.Types;
 using SelraNia.Office.Common.RibbonCore;
 using SelraNia.Office.OutlookAddIn.Helpers;
@@ -29,7 +28,7 @@ namespace SelraNia.Office.OutlookAddIn.UICommands
                 // Items with a parent status are left untouched.
                 if (!CommandManager.IsParentStatus(UserID, docID))
                 {
-                    TaskComplete[] tasksComplete = CreateCompleteParams(CompleteActionEnum.Complete);
+                    TaskComplete[] tasksComplete = CreateCompleteParams(CompleteActionEnum.COMPLETE);
                     CDocDataSet[] res = AddInManager.Instance.Proxy.EntityAPI.ActionItem.CompleteTask(UserID, docID, tasksComplete);
                     if (res != null &&
                         res.Length != 0)

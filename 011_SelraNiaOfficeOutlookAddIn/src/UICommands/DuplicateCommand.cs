@@ -1,5 +1,4 @@
 using SelraNia.Client.Common.Interfaces.ClientProxy;
-using SelraNia.Common.Interfaces.Managers;
 using SelraNia.Common.Types;
 using SelraNia.Office.Common.RibbonCore;
 using SelraNia.Office.OutlookAddIn.Helpers;

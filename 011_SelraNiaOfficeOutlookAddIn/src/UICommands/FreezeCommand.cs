@@ -1,6 +1,5 @@
 using SelraNia.Client.API;
 using SelraNia.Client.Common.Interfaces.ClientProxy;
-using SelraNia.Common.Interfaces.Managers;
 using SelraNia.Common.Types;
 using SelraNia.Office.Common.RibbonCore;
 using SelraNia.Office.OutlookAddIn.Helpers;
@@ -32,7 +31,7 @@ namespace SelraNia.Office.OutlookAddIn.UICommands
                 {
                     // Tasks are frozen through the shared complete-task call, and the local item
                     // is refreshed from the first result.
-                    TaskComplete[] tasksComplete = CreateCompleteParams(CompleteActionEnum.Freeze);
+                    TaskComplete[] tasksComplete = CreateCompleteParams(CompleteActionEnum.FREEZE);
                     CDocDataSet[] res = AddInManager.Instance.Proxy.EntityAPI.ActionItem.CompleteTask(UserID, docID, tasksComplete);
                     if (res != null &&
                         res.Length != 0)

@@ -10,7 +10,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System;
 using SelraNia.Client.Common.Interfaces.ClientProxy;
-using SelraNia.Common.Interfaces.Managers;
 using SelraNia.Office.OutlookAddIn.Helpers;
 using System.Data;
 

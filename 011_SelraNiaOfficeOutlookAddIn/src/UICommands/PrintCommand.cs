@@ -1,4 +1,3 @@
-using SelraNia.Common.Interfaces.Managers;
 using SelraNia.Common.Types;
 using SelraNia.Office.Common.RibbonCore;
 using SelraNia.Office.OutlookAddIn.Helpers;

@@ -41,7 +41,7 @@ namespace SelraNia.Document.Office.Word.V2003.AnalyzeRepairCommands
         {
             // true means inspect only; Repair passes false to apply changes.
             bool isAnalyzed = Execute(true);
-            m_status = isAnalyzed ? AnalyzeAndRepairStatus.Analyzed : AnalyzeAndRepairStatus.AnalyzeFailed;
+            m_status = isAnalyzed ? AnalyzeAndRepairStatus.AnalyzedOK : AnalyzeAndRepairStatus.AnalyzedFail;
 
             return isAnalyzed;
         }
@@ -50,7 +50,7 @@ namespace SelraNia.Document.Office.Word.V2003.AnalyzeRepairCommands
         {
             bool isRepaired = Execute(false);
             // Each call overwrites the status, so it reflects only the most recent step.
-            m_status = isRepaired ? AnalyzeAndRepairStatus.Repaired : AnalyzeAndRepairStatus.RepairFailed;
+            m_status = isRepaired ? AnalyzeAndRepairStatus.RepairOK : AnalyzeAndRepairStatus.RepairFail;
 
             return isRepaired;
         }

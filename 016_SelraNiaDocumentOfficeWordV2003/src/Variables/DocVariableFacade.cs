@@ -5,9 +5,7 @@ using WordApp = Microsoft.Office.Interop.Word;
 using SelraNia.Document.Common.Interfaces.Host;
 using SelraNia.Common.Meeting;
 using SelraNia.Common;
-using SelraNia.Common.Meeting.Serializer;
 using SelraNia.Common.Meeting.DocumentVariables;
-using SelraNia.Common.Linq;
 using SelraNia.Common.Logging;
 using SelraNia.Common.Types;
 

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Threading;
-using SelraNia.Common.Linq;
 using SelraNia.Common.Meeting;
 using WordApp = Microsoft.Office.Interop.Word;
 using SelraNia.Common.Logging;

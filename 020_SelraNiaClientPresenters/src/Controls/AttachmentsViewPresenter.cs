@@ -10,10 +10,10 @@ using System.Windows.Forms;
 
 using SelraNia.Shared;
 using SelraNia.Shared.Resources;
+using Messages = SelraNia.Shared.Resources.Messages;
 using SelraNia.Client.Common.View;
 using SelraNia.Client.Common.Utils.Attachments;
 using SelraNia.Client.Logic.ExceptionManagement;
-using SelraNia.Client.Common.Utils.Documents;
 
 using LogicFactories = SelraNia.Client.Logic.Factories;
 using Logging = SelraNia.Common.Logging;
@@ -25,7 +25,6 @@ using ClientDataSets = SelraNia.Common.ClientDataSets;
 using CommonUtils = SelraNia.Common.Utilities;
 using Actions = SelraNia.Client.Common.Enums;
 using AttachmentTypeEnum = SelraNia.Common.Types.AttachmentTypeEnum;
-using AttachmentDataSources = SelraNia.Common.Types.AttachmentDataSourceEnum;
 using AttachmentInfo = SelraNia.Common.Types.AttachmentInfo;
 using AttachmentImplementationEnum = SelraNia.Common.Types.AttachmentImplementationEnum;
 using AttachmentContextEnum = SelraNia.Common.Types.AttachmentContextEnum;
@@ -36,7 +35,6 @@ using ExceptionManagement = SelraNia.Client.Logic.ExceptionManagement;
 using SelraNia.Client.Logic.Document;
 using SelraNia.Common.Meeting;
 using SelraNia.Client.Process.Proxy;
-using SelraNia.Client.UI.Controls;
 
 
 namespace SelraNia.Client.Presenters.Controls
@@ -267,10 +265,10 @@ namespace SelraNia.Client.Presenters.Controls
                 // the view and the exception propagates to the caller.
                 SelraNia.Client.Logic.Utils.AttachmentHelper.ValidateUserCanAddTheAttachment(data, this.userID);
 
-                SelraNia.Common.Shared.Settings settings = ClientProxy.Instance.DelegateAgentAPI.GetSettingsByUser(UserID);
+                ClientDataSets.CSettingsDataSet settings = ClientProxy.Instance.DelegateAgentAPI.GetSettingsByUser(UserID);
                 string AttachmentsWhiteList = settings.AttachmentsWhiteList.Replace(" ", "").ToLower();
 
-                if (attachmentType == AttachmentTypeEnum.FILE || attachmentType == AttachmentTypeEnum.FILE_LINKED)
+                if (attachmentType == AttachmentTypeEnum.EMBEDDED || attachmentType == AttachmentTypeEnum.LINK)
                 {
                     // remove all files with extensions that not in the white list
                     if (fileNames != null && fileNames.Length > 0)
@@ -468,7 +466,7 @@ namespace SelraNia.Client.Presenters.Controls
                                 }
                                 break;
 
-                            case AttachmentTypeEnum.DOCTAL:
+                            case AttachmentTypeEnum.DOCUMENT_EMBEDDED:
                                 {
                                     fileHelper.WriteAllBytes(newFileName, bytes);
                                     if (isTempFile)
@@ -521,7 +519,7 @@ namespace SelraNia.Client.Presenters.Controls
             // running are ignored.
             if (progressArgs.Guid == this.m_requestGuid)
             {
-                if (progressArgs.Status == SOAP.ProgressStatus.Downloading)
+                if (progressArgs.Status == SOAP.ProgressStatus.Recieving)
                 {
                     view.UpdateProgress(sender, progressArgs);
                 }
@@ -709,7 +707,7 @@ namespace SelraNia.Client.Presenters.Controls
 
             // Computer files are opened as documents or links; every other context goes through
             // the normal file-opening path.
-            if (AttachmentInfo.GetContext((AttachmentTypeEnum)args.AttachmentRow.AttachType) == AttachmentContextEnum.ComputerFile)
+            if (AttachmentInfo.GetContext((AttachmentTypeEnum)args.AttachmentRow.AttachType) == AttachmentContextEnum.ActionMail)
             {
                 if (string.IsNullOrEmpty(args.FileName) == false) //For DOCTAL may be skipped
                     OpenActionDocFileOrLink(args.FileName);
@@ -727,7 +725,7 @@ namespace SelraNia.Client.Presenters.Controls
             // A FILE that was already downloaded and opened is reopened from its local copy, so
             // edits made in that copy are not overwritten by a fresh download. Cancel tells the
             // caller no download was started.
-            if (row.AttachType == (int)AttachmentTypeEnum.FILE && args.Open && _openAttachments.ContainsKey(row.AttachID))
+            if (row.AttachType == (int)AttachmentTypeEnum.EMBEDDED && args.Open && _openAttachments.ContainsKey(row.AttachID))
             {
                 OpenAttachment oa = _openAttachments[row.AttachID];
                 if (fileHelper.Exists(oa.Path))
@@ -760,7 +758,7 @@ namespace SelraNia.Client.Presenters.Controls
         {
             AttachmentDownloadEventArgs args = null;
             ClientDataSets.CDocDataSet.AttachmentsRow row = null;
-            AttachmentTypeEnum attachType = AttachmentTypeEnum.FILE;
+            AttachmentTypeEnum attachType = AttachmentTypeEnum.EMBEDDED;
 
             Exception ex = null;
             byte[] bytes = null;
@@ -820,8 +818,8 @@ namespace SelraNia.Client.Presenters.Controls
                       if (row == null || row.IsAttachTypeNull())
                           return false;
 
-                      if (row.AttachType != (int)AttachmentTypeEnum.HYPERLINK &&
-                        row.AttachType != (int)AttachmentTypeEnum.FILE_LINKED &&
+                      if (row.AttachType != (int)AttachmentTypeEnum.URL &&
+                        row.AttachType != (int)AttachmentTypeEnum.LINK &&
                         row.AttachType != (int)AttachmentTypeEnum.URL)
                       {
                           return false;
@@ -840,7 +838,7 @@ namespace SelraNia.Client.Presenters.Controls
                       if (row == null || row.IsCanDeleteNull() || row.IsAttachTypeNull())
                           return false;
 
-                      if (row.AttachType == (int)AttachmentTypeEnum.DOCTAL ||
+                      if (row.AttachType == (int)AttachmentTypeEnum.DOCUMENT_EMBEDDED ||
                         row.AttachType == (int)AttachmentTypeEnum.URL ||
                         row.AttachType == (int)AttachmentTypeEnum.MEETING)
                       {
@@ -858,14 +856,14 @@ namespace SelraNia.Client.Presenters.Controls
                   {
                       return
                         row != null
-                        ? row.AttachType == (int)AttachmentTypeEnum.FILE || row.AttachType == (int)AttachmentTypeEnum.DOCTAL ||
+                        ? row.AttachType == (int)AttachmentTypeEnum.EMBEDDED || row.AttachType == (int)AttachmentTypeEnum.DOCUMENT_EMBEDDED ||
                         row.AttachType == (int)AttachmentTypeEnum.MEETING
                         : false;
                   }
                 );
 
                 this.view.CanEdit = view.AllowEdit && selectionHasSingleRow && selectedRows[0] != null
-                  && AttachmentInfo.GetContext((AttachmentTypeEnum)selectedRows[0].AttachType) == AttachmentContextEnum.ComputerFile;
+                  && AttachmentInfo.GetContext((AttachmentTypeEnum)selectedRows[0].AttachType) == AttachmentContextEnum.ActionMail;
             }
         }
 
@@ -909,7 +907,7 @@ namespace SelraNia.Client.Presenters.Controls
         public void UpdateOpenAttachmentData(out Actions.ModifiedAttachmentAction action,
          out Dictionary<long, OpenAttachment> updatedAttachments, bool alwaysUseupdatedAttachments)
         {
-            action = Actions.ModifiedAttachmentAction.None;    //initialize
+            action = Actions.ModifiedAttachmentAction.Ignore;    //initialize
 
             updatedAttachments = GetModifiedAttachments();
             if (updatedAttachments.Count < 1)
@@ -934,7 +932,7 @@ namespace SelraNia.Client.Presenters.Controls
 
             // None means the user declined or adding attachments is not allowed; the tracked
             // copies are dropped so they are not offered again.
-            if (action != Actions.ModifiedAttachmentAction.None)
+            if (action != Actions.ModifiedAttachmentAction.Ignore)
             {
                 ProcessUpdatedAttachments(action, updatedAttachments);
             }
@@ -983,7 +981,7 @@ namespace SelraNia.Client.Presenters.Controls
             {
                 actionToPerform = ReplaceEmbeddedAttachment;
             }
-            else if (action == Actions.ModifiedAttachmentAction.Duplicate)
+            else if (action == Actions.ModifiedAttachmentAction.AddAsNew)
             {
                 actionToPerform = DuplicateEmbeddedAttachment;
             }

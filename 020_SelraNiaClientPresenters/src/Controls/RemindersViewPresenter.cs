@@ -46,7 +46,7 @@ namespace SelraNia.Client.Presenters.Controls
             Boolean showReminder = ((_view.IsDocumentSubItemReminders) && (_data.PrimaryDoc.DocID < 0));
             // Outside the sub-item view, editing needs a non-ActionDoc primary that is editable
             // and a user holding some rights on the data.
-            Boolean showUserReminder = ((!_view.IsDocumentSubItemReminders) && (_data.PrimaryDoc.DocType != (int)SelraNia.Common.Types.DocTypeEnum.ActionDoc) && (_data.PrimaryDoc.CanEdit && _data.HasAnyRights(_userID)));
+            Boolean showUserReminder = ((!_view.IsDocumentSubItemReminders) && (_data.PrimaryDoc.DocType != (int)SelraNia.Common.Types.DocTypeEnum.Meeting) && (_data.PrimaryDoc.CanEdit && _data.HasAnyRights(_userID)));
             _view.CanEdit = (showReminder || showUserReminder) ? true : false;
 
             // Tracking is the sub-item view showing an existing item; the dataset is told whether

@@ -9,6 +9,7 @@ using SelraNia.Common.Logging;
 using SelraNia.Client.Logic.Managers;
 using SelraNia.Client.UI.MessageBoxExLib;
 using SelraNia.Shared.Resources;
+using Messages = SelraNia.Shared.Resources.Messages;
 using System.Windows.Forms;
 using SelraNia.Client.UI.Utils;
 using SelraNia.Common;
@@ -122,24 +123,24 @@ namespace SelraNia.Client.Presenters.Controls
             }
 
             DialogResultEx result;
-            // The plural or singular confirmation is picked by selection count; Ignore cancels the
+            // The plural or singular confirmation is picked by selection count; No cancels the
             // whole removal.
             if (subItems.Count > 1)
             {
                 result = LocalizedMessageBox.Show(Messages.Confirmations.DeleteSubItems, Captions.SelraNia,
-                MessageBoxExButtons.AllowIgnore | MessageBoxExButtons.AllowRetry,
+                MessageBoxExButtons.YesNo,
                 MessageBoxIcon.Warning,
                 true, "Presenters.Controls.SubItemsViewPresenter.RemoveSubItem");
             }
             else
             {
                 result = LocalizedMessageBox.Show(Messages.Confirmations.DeleteSubItem, Captions.SelraNia,
-                MessageBoxExButtons.AllowIgnore | MessageBoxExButtons.AllowRetry,
+                MessageBoxExButtons.YesNo,
                 MessageBoxIcon.Warning,
                 true, "Presenters.Controls.SubItemsViewPresenter.RemoveSubItem");
             }
 
-            if (result == DialogResultEx.Ignore)
+            if (result == DialogResultEx.No)
             {
                 return;
             }
@@ -423,7 +424,7 @@ namespace SelraNia.Client.Presenters.Controls
                 // The current dataset is passed twice to CreateDraft, making the new mail a child
                 // of this item.
                 CDocDataSet newMail = Logic.Factories.DocFactory.Instance.CreateDraft(_userID,
-                                                                           SelraNia.Common.Types.DocTypeEnum.ActionMail, type,
+                                                                           SelraNia.Common.Types.DocTypeEnum.Task, type,
                                                                            _data, _data);
                 if (newMail != null)
                 {
@@ -462,7 +463,7 @@ namespace SelraNia.Client.Presenters.Controls
             {
                 CTemplateDataset type = ClientProxy.Instance.CacheAPI.GetObject<CTemplateDataset>(_userID, typeId);
                 CDocDataSet newDoc = Logic.Factories.DocFactory.Instance.CreateDraft(_userID,
-                                                                           SelraNia.Common.Types.DocTypeEnum.ActionDoc,
+                                                                           SelraNia.Common.Types.DocTypeEnum.Meeting,
                                                                            type, _data, _data);
                 if (newDoc != null)
                 {
@@ -531,8 +532,8 @@ namespace SelraNia.Client.Presenters.Controls
                 // error.
                 switch (roleAUex.UnAuthorizedOperation)
                 {
-                    case Client.Common.Roles.RoleUnAuthorizedOperation.CreateActionDoc: { message = Messages.Errors.ErrorNotAllowedCreateActionDoc; break; }
-                    case Client.Common.Roles.RoleUnAuthorizedOperation.CreateQuickDoc: { message = Messages.Errors.ErrorNotAllowedCreateQuickDoc; break; }
+                    case Client.Common.Roles.RoleUnAuthorizedOperation.ActionDocCreation: { message = Messages.Errors.ErrorNotAllowedCreateActionDoc; break; }
+                    case Client.Common.Roles.RoleUnAuthorizedOperation.QuickDocCreation: { message = Messages.Errors.ErrorNotAllowedCreateQuickDoc; break; }
                     default: { message = Messages.Errors.ErrorOccured; break; }
                 }
                 UIExceptionHandler.HandleException(roleAUex, message);

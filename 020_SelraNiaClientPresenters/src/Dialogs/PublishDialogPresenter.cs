@@ -8,7 +8,6 @@ using SelraNia.Client.Logic.Document;
 using SelraNia.Client.Logic.ExceptionManagement;
 using SelraNia.Client.Process.Proxy;
 using SelraNia.Common.ClientDataSets;
-using SelraNia.Common.Exceptions;
 using SelraNia.Common.Logging;
 using SelraNia.Common.Meeting;
 using SelraNia.Common.Types;
@@ -95,9 +94,9 @@ namespace SelraNia.Client.Presenters.Dialogs
             _docSendAction = publishData.DocSendAction;
             // The status shown for each item that succeeds depends on whether the run saves a
             // draft or publishes.
-            _successStatus = _docSendAction == DocSendActionEnum.SaveAsDraft
-                                 ? PublishedItemStatus.DraftSaved
-                                 : PublishedItemStatus.Published;
+            _successStatus = _docSendAction == DocSendActionEnum.Save
+                                 ? PublishedItemStatus.Saved
+                                 : PublishedItemStatus.Sent;
 
             _publishData = publishData;
         }
@@ -141,7 +140,7 @@ namespace SelraNia.Client.Presenters.Dialogs
                 
                 itemsToUpdateList.Add(new ItemDataForPublish(
                     item.PrimaryDoc.Subject,
-                    PublishedItemStatus.Waiting,
+                    PublishedItemStatus.NotSent,
                     null,
                     item.PrimaryDoc.DocID,
                     i,
@@ -253,7 +252,7 @@ namespace SelraNia.Client.Presenters.Dialogs
                         _view.DisableAbort();
                     }
 
-                    OnItemPublishStarted(new PublishProgressEventArgs(info.PublishData.OperationGuid, new ItemDataForPublish(currentItem.PrimaryDoc.Subject, PublishedItemStatus.Waiting, null, currentItem.PrimaryDoc.DocID, itemIndex, currentItem.PrimaryDoc.Reference)));
+                    OnItemPublishStarted(new PublishProgressEventArgs(info.PublishData.OperationGuid, new ItemDataForPublish(currentItem.PrimaryDoc.Subject, PublishedItemStatus.NotSent, null, currentItem.PrimaryDoc.DocID, itemIndex, currentItem.PrimaryDoc.Reference)));
 
                     string errorMessage = null;
                     PublishedItemStatus result = _successStatus;
@@ -264,7 +263,7 @@ namespace SelraNia.Client.Presenters.Dialogs
                     }
                     catch (Exception ex)
                     {
-                        result = PublishedItemStatus.Failed;
+                        result = PublishedItemStatus.Error;
                         HandleItemError(info, currentItem, ex, itemIndex, out errorMessage);
                     }
 
@@ -465,7 +464,7 @@ namespace SelraNia.Client.Presenters.Dialogs
                         // Deleted rows cannot have their fields read, so they are skipped.
                         if (item.RowState != System.Data.DataRowState.Deleted)
                         {
-                            if (item.AttachType == (int)AttachTypeEnum.Bookmark || item.AttachType == (int)AttachTypeEnum.BookmarkInternal)
+                            if (item.AttachType == (int)AttachmentTypeEnum.Bookmark || item.AttachType == (int)AttachmentTypeEnum.BookmarkInternal)
                             {
                                 removeThese.Add(item);
                                 continue;
@@ -539,7 +538,7 @@ namespace SelraNia.Client.Presenters.Dialogs
                             // Keep other workers from taking new items until the user answers the
                             // dialog.
                             info.ErrorDialogWaitHandle.Reset();
-                            PublishErrorDialogResult errorResult = _view.ShowPublishError(item.PrimaryDoc.Subject, parsedErrorMessage, false, false);
+                            PublishErrorReaction errorResult = _view.ShowPublishError(item.PrimaryDoc.Subject, parsedErrorMessage, false, false);
                             if (errorResult.Abort)
                             {
                                 info.StoppedByUser = true;
@@ -593,10 +592,10 @@ namespace SelraNia.Client.Presenters.Dialogs
                         case IpcUnavailableReason.NetworkError:
                             defaultMessage = Errors.ErrorIpcUnavailableNetworkError;
                             break;
-                        case IpcUnavailableReason.TimeOut:
+                        case IpcUnavailableReason.NetworkTimeout:
                             defaultMessage = Errors.ErrorIpcUnavailableServerTimeOut;
                             break;
-                        case IpcUnavailableReason.TimeOutSendingAttachments:
+                        case IpcUnavailableReason.ServerTimeoutWithAttachments:
                             defaultMessage = Errors.ErrorIpcUnavailableServerTimeOutWithAttachments;
                             break;
                         default:

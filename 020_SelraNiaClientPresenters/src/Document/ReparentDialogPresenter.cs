@@ -4,16 +4,13 @@ using System.Data;
 using System.Collections.Generic;
 
 using SelraNia.Common.ClientDataSets;
-using SelraNia.Common.Exceptions;
 using SelraNia.Common.Logging;
-using SelraNia.Common.Resources;
 using SelraNia.Common.Types;
 using SelraNia.Common.Meeting;
 
 using SelraNia.Client.Common.View;
 using SelraNia.Client.Process.Proxy;
 
-using SelraNia.Shared.Resources.Extensions;
 
 namespace SelraNia.Client.Presenters.Document
 {
@@ -42,7 +39,7 @@ namespace SelraNia.Client.Presenters.Document
             if (docs.Count > 0)
             {
                 DocumentItem docItem = docs[0];
-                Disabled = docItem.Datasource.FlowType == FlowType.Sequence && docItem.ItemID > 0 && !(ClientProxy.Instance.CacheAPI.GetObject<CDocDataSet>(userID,docItem.ItemID).PrimaryDoc.Status == (int)MeetingStatus.Active);
+                Disabled = docItem.Datasource.FlowType == FlowType.LinearProgress && docItem.ItemID > 0 && !(ClientProxy.Instance.CacheAPI.GetObject<CDocDataSet>(userID,docItem.ItemID).PrimaryDoc.Status == (int)StatusEnum.Active);
             }
             
             RegisterEvents();
@@ -241,7 +238,7 @@ namespace SelraNia.Client.Presenters.Document
             if (parentChanged == false && item.ParentId != 0)
             {
                 doc.Datasource.AddDocParent(m_docsDictionary[item.ParentId].Datasource);
-                doc.Status = DocumentItemStatus.Updated;
+                doc.Status = DocumentItemStatus.Dirty;
             }
         }
 
@@ -269,7 +266,7 @@ namespace SelraNia.Client.Presenters.Document
                     else if (parentRow.DocType != (int)DocTypeEnum.Meeting  && m_docsDictionary.ContainsKey(parentRow.ParentID))
                     {
                         parentRow.Delete();
-                        doc.Status = DocumentItemStatus.Updated;
+                        doc.Status = DocumentItemStatus.Dirty;
                     }
                 }
             }
@@ -291,7 +288,7 @@ namespace SelraNia.Client.Presenters.Document
                 if (doc.Datasource.Docs.FindByDocID(child.ID) == null)
                 {
                     doc.Datasource.AddDocChild(m_docsDictionary[child.ID].Datasource);
-                    doc.Status = DocumentItemStatus.Updated;
+                    doc.Status = DocumentItemStatus.Dirty;
                 }
             }
         }
@@ -312,7 +309,7 @@ namespace SelraNia.Client.Presenters.Document
                         // Delete only marks the row, so the count stays the same and indexing
                         // stays valid while looping.
                         row.Delete();
-                        doc.Status = DocumentItemStatus.Updated;
+                        doc.Status = DocumentItemStatus.Dirty;
                     }
                 }
             }

@@ -5,6 +5,7 @@ using SelraNia.Client.Logic.Managers;
 using SelraNia.Common.ClientDataSets;
 using SelraNia.Client.Logic.ExceptionManagement;
 using SelraNia.Shared.Resources;
+using Messages = SelraNia.Shared.Resources.Messages;
 
 namespace SelraNia.Client.Presenters.Forms
 {

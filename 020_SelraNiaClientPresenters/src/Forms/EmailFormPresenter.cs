@@ -4,6 +4,7 @@ namespace SelraNia.Client.Presenters.Forms
 
     using System;
     using System.Collections.Generic;
+    using SelraNia.Common;
     using SelraNia.Common.ClientDataSets;
     using SelraNia.Common.Entities;
     using SelraNia.Common.Helpers;
@@ -96,8 +97,8 @@ namespace SelraNia.Client.Presenters.Forms
                 }
             }
             // The check prevents a duplicate Recipient right for the same principal.
-            if (_data.Rights.FindByPrincipalIDRight(UserRow.PrincipalID, (int)DocRightsEnum.Recipient)== null)
-                _data.Rights.AddRightsRow(UserRow, (int)DocRightsEnum.Recipient, 1, 0, DateTime.Now, Entity.NULL_DATE);
+            if (_data.Rights.FindByPrincipalIDRight(UserRow.PrincipalID, (int)DocRightsEnum.RECIPIENT)== null)
+                _data.Rights.AddRightsRow(UserRow, (int)DocRightsEnum.RECIPIENT, 1, 0, DateTime.Now, Entity.NULL_DATE);
         }
         #endregion
         #region Public methods
@@ -115,7 +116,7 @@ namespace SelraNia.Client.Presenters.Forms
                     {
                         // EMails always have -1 as TStamp for having 10 ms interval
                         _data.Activities[0].TStamp = -1;
-                        _data.Activities[0].ActivityType = (int)ActivityTypeEnum.Email;
+                        _data.Activities[0].ActivityType = (int)ActivityTypeEnum.SystemTaskMail;
                     }
                 }
             }
@@ -142,7 +143,7 @@ namespace SelraNia.Client.Presenters.Forms
             SendEmailOptions sendEmailAction = (SendEmailOptions)0;
             if (saveActivity)
             {
-                sendEmailAction |= SendEmailOptions.AllowActivities;
+                sendEmailAction |= SendEmailOptions.CreateActivity;
             }
             AddActivity(saveActivity, activityText, activityRichText);
             // Examples: header and rich text give "header<br/>rich". Header only gives "header".
@@ -168,7 +169,7 @@ namespace SelraNia.Client.Presenters.Forms
             
             // At least one principal must hold the Recipient right, otherwise the send is
             // rejected.
-            if (!ValidationHelper.ValidateUsersWithRightExist(_data.Rights, DocRightsEnum.Recipient))
+            if (!ValidationHelper.ValidateUsersWithRightExist(_data.Rights, DocRightsEnum.RECIPIENT))
             {
                 List<ValidationError> errors = new List<ValidationError>();
                 List<ValidationWarning> warnings = new List<ValidationWarning>();
@@ -210,7 +211,7 @@ namespace SelraNia.Client.Presenters.Forms
                 _data.Users.AddUsersRow(adminUserRow);
             }
 
-            if ((_data.Rights.FindByPrincipalIDRight(adminUserID, (int)DocRightsEnum.Admin)) == null)
+            if ((_data.Rights.FindByPrincipalIDRight(adminUserID, (int)DocRightsEnum.ADMINISTRATOR)) == null)
             {
                 // The right is still added after this warning. The warning only records that the
                 // principal could not be identified.
@@ -229,7 +230,7 @@ namespace SelraNia.Client.Presenters.Forms
 
                 _data.Rights.AddRightsRow(
                     adminUserRow,
-                    (int)DocRightsEnum.Admin,
+                    (int)DocRightsEnum.ADMINISTRATOR,
                     1,
                     0,
                     DateTime.Now,
@@ -242,7 +243,7 @@ namespace SelraNia.Client.Presenters.Forms
                 CDocDataSet.UsersRow actualAdminUserRow = _data.Users.FindByPrincipalID(_userID);
                 if (actualAdminUserRow != null)
                 {
-                    if ((_data.Rights.FindByPrincipalIDRight(_userID, (int)DocRightsEnum.Admin)) == null)
+                    if ((_data.Rights.FindByPrincipalIDRight(_userID, (int)DocRightsEnum.ADMINISTRATOR)) == null)
                     {
                         if (actualAdminUserRow.IsNull("PrincipalID"))
                         {
@@ -259,7 +260,7 @@ namespace SelraNia.Client.Presenters.Forms
 
                         _data.Rights.AddRightsRow(
                             actualAdminUserRow,
-                            (int)DocRightsEnum.Admin,
+                            (int)DocRightsEnum.ADMINISTRATOR,
                             1,
                             0,
                             DateTime.Now,

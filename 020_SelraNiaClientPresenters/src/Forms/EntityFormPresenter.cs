@@ -11,24 +11,18 @@ using SelraNia.Shared.Resources.Messages;
 using SelraNia.Common;
 using SelraNia.Common.ClientDataSets;
 using SelraNia.Common.DocPreview;
-using SelraNia.Common.Enums;
 using SelraNia.Common.Entities;
 using SelraNia.Common.ExitPoints;
 using SelraNia.Common.JobScheduler;
 using SelraNia.Common.Logging;
-using SelraNia.Common.PlatformContext;
 using SelraNia.Common.SoapExtension;
 using SelraNia.Common.Types;
 
 using SelraNia.Client.Common;
-using SelraNia.Client.Common.CTBP;
 using SelraNia.Client.Common.Enums;
 using SelraNia.Client.Common.ExitPoints;
 using SelraNia.Client.Common.Interfaces.Managers;
-using SelraNia.Client.Common.Security;
 using SelraNia.Client.Common.View;
-using SelraNia.Client.Common.WorkSpace;
-using SelraNia.Client.Common.Types;
 
 using SelraNia.Client.Logic;
 using SelraNia.Client.Logic.Document;
@@ -40,7 +34,6 @@ using SelraNia.Client.Logic.Print;
 using SelraNia.Client.Process.Proxy;
 
 using SelraNia.Client.UI.MessageBoxExLib;
-using SelraNia.Client.UI.ProgressIndicator;
 #endregion
 
 namespace SelraNia.Client.Presenters.Forms
@@ -165,8 +158,8 @@ namespace SelraNia.Client.Presenters.Forms
             // decides whether date and time are used; otherwise the user's own setting decides.
             // The null-conditional makes a null template fall through to the user setting, but a
             // non-null template with no rows would throw on index 0.
-            UseDateTime = (template?.Template[0].TemplateID > 0 ? template.Template[0].Duration == (int)Duration.DateTime :
-                       ClientProxy.Instance.DelegateAgentAPI.GetUserSettings(userID).UseDateTime);
+            UseDateTime = (template?.Template[0].TemplateID > 0 ? template.Template[0].Duration == (int)DurationType.DateTime :
+                       ClientProxy.Instance.DelegateAgentAPI.GetUserSettings(userID, false).UseDateTime);
             // Events must be wired before the first command toggle, so the view is fully connected
             // as soon as the constructor returns.
             RegisterEvents();
@@ -372,7 +365,7 @@ namespace SelraNia.Client.Presenters.Forms
         private void Duplicate(DuplicateResult duplicateResult)
         {
             CDocDataSet duplicatedDoc = EntityFormActionsHelper.Instance.Duplicate(UserID, _data);
-            if (_data.PrimaryDoc.DocType == CDocTypeID.Item)
+            if (_data.PrimaryDoc.DocType == (int)DocTypeEnum.Task)
             {
                 if (duplicatedDoc != null)
                     CDocManager.Instance.Open(UserID, duplicatedDoc);
@@ -432,7 +425,7 @@ namespace SelraNia.Client.Presenters.Forms
 
         private PrintOptions getPrintOptions()
         {
-            if (_data.PrimaryDoc.DocType == CDocTypeID.Quick)
+            if (_data.PrimaryDoc.DocType == (int)DocTypeEnum.Meeting)
                 return PrintOptionsManager.Load<DocPrintOptions>();
             else
                 return PrintOptionsManager.Load<ItemPrintOptions>();
@@ -554,13 +547,13 @@ namespace SelraNia.Client.Presenters.Forms
                     continue;
                 }
                 ExitPointsAssistant.TraceExitPointResult(module, status);
-                if (status != null && status.Status == ExitPointStatus.Cancel)
+                if (status != null && status.Status == ExitPointStatus.Canceled)
                     break;
             }
             sw.Stop();
             ExitPointsAssistant.TraceExitPointTiming(modules, sw.ElapsedMilliseconds);
             // With no modules, or when every module threw, the result is treated as Continue.
-            return status == null ? new EmailEventResult(ExitPointStatus.Continue, string.Empty, null) : status;
+            return status == null ? new EmailEventResult(ExitPointStatus.Accepted, string.Empty, null) : status;
         }
         
         private void SendMail(MailDistribution mailDistribution)
@@ -585,7 +578,7 @@ namespace SelraNia.Client.Presenters.Forms
             // Without one, the duration is -1 and the due date is cleared to NULL_DATE.
             _data.ItemDuration = HasTimeline ? (int)(_data.PrimaryDoc.DueDate - _data.PrimaryDoc.StartDate).TotalHours : -1; 
             _data.PrimaryDoc.DueDate = HasTimeline ? _data.PrimaryDoc.DueDate : Entity.NULL_DATE;
-            EntityFormActionsHelper.Instance.SaveRecurrentTask(UserID, (action == RecurrenceAction.Save), _data, recurrence, progressDetails);
+            EntityFormActionsHelper.Instance.SaveRecurrentTask(UserID, (action == RecurrenceAction.New), _data, recurrence, progressDetails);
         }
         
         #endregion
@@ -725,11 +718,11 @@ namespace SelraNia.Client.Presenters.Forms
                 status = CallExitPoint(hWnd);
 
             // Mail is sent unless a module cancelled. The view is told the exit points have
-            // finished only when the status is Awaiting.
-            if (status.Status != ExitPointStatus.Cancel)
+            // finished only when the status is Modified.
+            if (status.Status != ExitPointStatus.Canceled)
             {
                 CDocManager.Instance.SendEmail(UserID, Data, Template, e.Distribution);
-                if (status.Status == ExitPointStatus.Awaiting)
+                if (status.Status == ExitPointStatus.Modified)
                     View.OnAfterExitPoint();
             }
         }
@@ -742,9 +735,8 @@ namespace SelraNia.Client.Presenters.Forms
 
         private void OnEditUpdates(object sender, EventArgs e)
         {
-            // The current flag is passed both by value and by ref, so the manager can read the old
-            // value and write back the new one.
-            CDocManager.Instance.EditUpdates(UserID, Data, _hasChanges, ref _hasChanges);
+            // The current flag goes in and the manager's result overwrites it.
+            CDocManager.Instance.EditUpdates(UserID, Data, _hasChanges, out _hasChanges);
         }
 
         private void View_Schedule(object sender, EventArgs e)

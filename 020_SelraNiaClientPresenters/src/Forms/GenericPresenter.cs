@@ -5,7 +5,6 @@ using System.Diagnostics;
 using System.Windows.Forms;
 using SelraNia.Client.Common.ExitPoints;
 using SelraNia.Client.Common.View;
-using SelraNia.Client.Logic.EmailManagement;
 using SelraNia.Common.ClientDataSets;
 using SelraNia.Common.ExitPoints;
 
@@ -69,7 +68,7 @@ namespace SelraNia.Client.Presenters.Forms
                 ExitPointsAssistant.TraceExitPointResult(module, result);
 
                 // Cancel from any module stops the remaining modules from running.
-                if (result != null && result.Status == ExitPointStatus.Cancel)
+                if (result != null && result.Status == ExitPointStatus.Canceled)
                     break;
             }
 
@@ -80,7 +79,7 @@ namespace SelraNia.Client.Presenters.Forms
 
             // With no modules, or none returning a result, callers get a None status rather than
             // null.
-            return result ?? new EmailEventResult(ExitPointStatus.None, string.Empty, null);
+            return result ?? new EmailEventResult(ExitPointStatus.Unhandled, string.Empty, null);
         }
 
         protected abstract CDocDataSet GetExitPointData();
@@ -111,7 +110,7 @@ namespace SelraNia.Client.Presenters.Forms
             ExitPointsAssistant.TraceExitPointTiming(new List<IExitPointModule<IToolbarCommand>>(new[] { e.Module }), timer.ElapsedMilliseconds);
 
             // Ensures the view never receives a null result, even after a thrown error.
-            e.Result = e.Result ?? new ToolbarCommandResult(ExitPointStatus.None, string.Empty, null);
+            e.Result = e.Result ?? new ToolbarCommandResult(ExitPointStatus.Unhandled, string.Empty, null);
         }
     }
 }

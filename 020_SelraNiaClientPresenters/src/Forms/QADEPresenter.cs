@@ -23,10 +23,10 @@ using SelraNia.Common.ClientDataSets;
 using SelraNia.Common.DocPreview;
 using SelraNia.Common.ExitPoints;
 using SelraNia.Common.Meeting;
-using SelraNia.Common.ObjectModel;
 using SelraNia.Common.Types;
 using SelraNia.Common.Validation;
 using SelraNia.Shared.Resources;
+using Messages = SelraNia.Shared.Resources.Messages;
 using SelraNia.Client.UI.MessageBoxExLib;
 using Log = SelraNia.Common.Logging.Log;
 
@@ -128,7 +128,7 @@ namespace SelraNia.Client.Presenters.Forms
           {
             // In a linear flow, sub-items are only saved, except that the first one is published
             // if it is new. For example, with sub-items A(new), B(new) and C, only A gets Publish.
-            if (_view.DocFlowType == FlowType.Linear)
+            if (_view.DocFlowType == FlowType.LinearProgress)
             {
               doc2.Datasource.SendAction = DocSendActionEnum.Save;
               if (subDocOrder == 0 && doc2.Datasource.PrimaryDoc.DocID < 0)
@@ -178,7 +178,7 @@ namespace SelraNia.Client.Presenters.Forms
       publishData.DeletedGUIDs = null;
       publishData.ItemsToUpdate = itemsToPublish;
       publishData.CurrentItemsOnDocument = currentGuids;
-      publishData.DocSubType = DocSubTypeEnum.Incoming;
+      publishData.DocSubType = DocSubTypeEnum.QuickMeeting;
       publishData.DocSendAction = sendAction;
 
       var fieldsFromDocParentDictionary = this.GetFieldsFromDocParentEntitiesDic();
@@ -232,16 +232,16 @@ namespace SelraNia.Client.Presenters.Forms
             BookmarkHelper.Instance.ReplaceDocNumeratorBookmarks(ref cdoc, docParentCDoc, customCTemplateDoc);
           }
 
-          if (cdoc.PrimaryDoc.DocType == (int)DocTypeEnum.DocSubItem)
+          if (cdoc.PrimaryDoc.DocType == (int)DocTypeEnum.Task)
           {
             // Parent fields are compared only for sub-items that are new, Forwarded or
             // Tobeanswered. Other statuses keep their own start date, recipients and creator.
-            if (cdoc.PrimaryDoc.DocID < 0 || cdoc.PrimaryDoc.Status == (int)DocStatusEnum.Forwarded || cdoc.PrimaryDoc.Status == (int)DocStatusEnum.Tobeanswered)
+            if (cdoc.PrimaryDoc.DocID < 0 || cdoc.PrimaryDoc.Status == (int)StatusEnum.Forwarded || cdoc.PrimaryDoc.Status == (int)StatusEnum.WAITING_FOR_ANSWERS)
             {
               try
               {
                 //get the main doc from publish data
-                var mainDocumentInPublishData = itemsToPublish.Where(d => d.PrimaryDoc.DocID == cdoc.DocParents[0].ParentID && d.PrimaryDoc.DocType == (int)DocTypeEnum.Document).ToList();
+                var mainDocumentInPublishData = itemsToPublish.Where(d => d.PrimaryDoc.DocID == cdoc.DocParents[0].ParentID && d.PrimaryDoc.DocType == (int)DocTypeEnum.Meeting).ToList();
                 if (mainDocumentInPublishData.Count > 0)
                 {
                   docParentCDoc = mainDocumentInPublishData[0];
@@ -295,7 +295,7 @@ namespace SelraNia.Client.Presenters.Forms
                 // The parent is looked up again in the current ItemsToUpdate. An earlier field's
                 // UpdateFunc may already have replaced items, so each later field works from those
                 // results.
-                var documentInPublishData = publishData.ItemsToUpdate.Where(d => d.PrimaryDoc.DocID == cDoc.DocParents[0].ParentID && d.PrimaryDoc.DocType == (int)DocTypeEnum.Document).ToList();
+                var documentInPublishData = publishData.ItemsToUpdate.Where(d => d.PrimaryDoc.DocID == cDoc.DocParents[0].ParentID && d.PrimaryDoc.DocType == (int)DocTypeEnum.Meeting).ToList();
                 if (documentInPublishData.Count > 0)
                 {
                   publishData.ItemsToUpdate[index] = fieldsFromDocParentDictionary[field].UpdateFunc(cDoc, documentInPublishData[0]);
@@ -367,7 +367,7 @@ namespace SelraNia.Client.Presenters.Forms
     {
       // Confirmation is needed only for a linear flow with more than one item. A single item or a
       // non-linear flow passes without a prompt.
-      return _data.GetMainItem().Datasource.FlowType != FlowType.Linear || _data.DocumentItems.Count <= 1 ||
+      return _data.GetMainItem().Datasource.FlowType != FlowType.LinearProgress || _data.DocumentItems.Count <= 1 ||
              LocalizedMessageBox.Show(Messages.Information.ConfirmLinearProgress, Captions.SelraNia,
                  MessageBoxExButtons.YesNo) == DialogResultEx.Yes;
     }
@@ -416,7 +416,7 @@ namespace SelraNia.Client.Presenters.Forms
       List<long> idList = new List<long>();
       foreach (System.Collections.Generic.List<ItemDataForPublish> sublist in documentPublishOperationInfo.Items)
         foreach (ItemDataForPublish item in sublist)
-          if (item.Status == PublishedItemStatus.OK)
+          if (item.Status == PublishedItemStatus.Sent)
             idList.Add(item.ID);
       return idList.ToArray();
     }
@@ -489,11 +489,11 @@ namespace SelraNia.Client.Presenters.Forms
       for (int i = 0; i < items.Count; i++)
       {
         DocumentItem di = items[i];
-        if (di.ItemType == DocTypeEnum.Document)
+        if (di.ItemType == DocTypeEnum.Meeting)
         {
           updated.Add(di.Datasource);
         }
-        else if (di.Status == DocumentItemStatus.Updated)
+        else if (di.Status == DocumentItemStatus.Dirty)
         {
           updated.Add(di.Datasource);
         }
@@ -517,8 +517,8 @@ namespace SelraNia.Client.Presenters.Forms
           {
             foreach (CDocDataSet.UsersRow user in toUsers)
             {
-              // A user who already holds EditReply on the main document is skipped entirely.
-              string filter = $"PrincipalID = {user.PrincipalID} AND Right = {(int)DocRightsCodeEnum.EditReply}";
+              // A user who already holds the recipient right on the main document is skipped entirely.
+              string filter = $"PrincipalID = {user.PrincipalID} AND Right = {(int)DocRightsEnum.RECIPIENT}";
               if (_doc.Datasource.Rights.Select(filter).Length == 0)
               {
                 //doc level - recepients list can contains external recepients that have no ID
@@ -544,7 +544,7 @@ namespace SelraNia.Client.Presenters.Forms
                 DataRow[] rights = user.GetChildRows("UsersRights");
                 foreach (DataRow right in rights)
                 {
-                  if ((int)right["Right"] == (int)DocRightsCodeEnum.EditReply)
+                  if ((int)right["Right"] == (int)DocRightsEnum.RECIPIENT)
                   {
                     CDocDataSet.RightsRow rw = _doc.Datasource.Rights.NewRightsRow();
                     rw.ItemArray = right.ItemArray;
@@ -577,7 +577,7 @@ namespace SelraNia.Client.Presenters.Forms
 
     public virtual ExitPointStatus RunExternalValidations()
     {
-      ExitPointStatus result = ExitPointStatus.Normal;
+      ExitPointStatus result = ExitPointStatus.Accepted;
 
       var stopwatch = new Stopwatch();
       var documentValidatorModules = ExitPointsManager.Instance.LoadModules<IDocumentValidatorEvents>();
@@ -595,8 +595,8 @@ namespace SelraNia.Client.Presenters.Forms
           moduleResult = module.Instance.Validate(context, ref docs);
           ExitPointsAssistant.TraceExitPointResult(module, moduleResult);
 
-          if (moduleResult != null && moduleResult.Status == ExitPointStatus.Cancel)
-            result = ExitPointStatus.Cancel;
+          if (moduleResult != null && moduleResult.Status == ExitPointStatus.Canceled)
+            result = ExitPointStatus.Canceled;
         }
         catch (Exception ex)
         {
@@ -611,8 +611,8 @@ namespace SelraNia.Client.Presenters.Forms
 
     private PrintOptions getPrintOptions()
     {
-      return _data.GetMainItem().Datasource.PrimaryDoc.DocType == (int)DocTypeEnum.Document
-          ? PrintOptionsManager.Load<DocPrintOptions>()
+      return _data.GetMainItem().Datasource.PrimaryDoc.DocType == (int)DocTypeEnum.Meeting
+          ? (PrintOptions)PrintOptionsManager.Load<DocPrintOptions>()
           : PrintOptionsManager.Load<ItemPrintOptions>();
     }
 
@@ -736,7 +736,7 @@ namespace SelraNia.Client.Presenters.Forms
 
       // Mail is sent unless the exit point cancelled. OnAfterExitPoint is called only for
       // AfterEnded, and it is still called when sending fails.
-      if (result.Status != ExitPointStatus.Cancel)
+      if (result.Status != ExitPointStatus.Canceled)
       {
         try
         {
@@ -746,7 +746,7 @@ namespace SelraNia.Client.Presenters.Forms
         {
           ExceptionHandler.Instance.Publish(ex);
         }
-        if (result.Status == ExitPointStatus.AfterEnded)
+        if (result.Status == ExitPointStatus.Modified)
         {
           ((IExitPointView)this._view).OnAfterExitPoint();
         }

@@ -9,29 +9,18 @@ using System.Data;
 using SelraNia.Common;
 using SelraNia.Common.ClientDataSets;
 using SelraNia.Common.Entities;
-using SelraNia.Common.Exceptions;
 using SelraNia.Common.JobScheduler;
 using SelraNia.Common.Logging;
 using SelraNia.Common.Meeting;
 using SelraNia.Common.Types;
 
 using SelraNia.Client.Common.Cache;
-using SelraNia.Client.Common.CommunicationInterfaces;
-using SelraNia.Client.Common.Entities;
 using SelraNia.Client.Common.Enums;
 using SelraNia.Client.Common.View;
-using SelraNia.Client.Logic.Actions;
 using SelraNia.Client.Logic.Factories;
 using SelraNia.Client.Logic.Helpers;
-using SelraNia.Client.Logic.Store;
-using SelraNia.Client.Logic.Tasks;
-using SelraNia.Client.Logic.Validation;
-using SelraNia.Client.Logic.Workspace;
-using SelraNia.Client.Presenters.ToolWindows;
 using SelraNia.Client.Process.Proxy;
-using SelraNia.Client.UI.SelraNiaVisualizer;
 using SelraNia.Client.UI.MessageBoxExLib;
-using SelraNia.Interop.Different.Winforms;
 
 namespace SelraNia.Client.Presenters.Forms
 {
@@ -149,8 +138,8 @@ namespace SelraNia.Client.Presenters.Forms
 
                 if (data != null)
                 {
-                    // A new draft carries no recurrence yet, only the NewItem action.
-                    AddRecurrenceInformationToData(null, data, RecurrenceAction.NewItem);
+                    // A new draft carries no recurrence yet, only the New action.
+                    AddRecurrenceInformationToData(null, data, RecurrenceAction.New);
 
                     OpenRecurrentTask(data);
                 }
@@ -167,7 +156,7 @@ namespace SelraNia.Client.Presenters.Forms
         }
         /// <summary>
         /// Throws when the reference has no loaded recurrence; the form is opened with the existing
-        /// recurrence and the ExistingItem action.
+        /// recurrence and the Update action.
         /// </summary>
         public void UpdateRecurrenceTask(string reference)
         {
@@ -182,7 +171,7 @@ namespace SelraNia.Client.Presenters.Forms
                     throw new Exception("Update Task has failed");
                 }
 
-                AddRecurrenceInformationToData(recurrence, data, RecurrenceAction.ExistingItem);
+                AddRecurrenceInformationToData(recurrence, data, RecurrenceAction.Update);
 
                 OpenRecurrentTask(data);
             }
@@ -257,7 +246,7 @@ namespace SelraNia.Client.Presenters.Forms
 
                 // The duplicate is opened as a new item so saving creates a separate job rather
                 // than updating the original.
-                AddRecurrenceInformationToData(duplicateRecurrence, dup, RecurrenceAction.NewItem);
+                AddRecurrenceInformationToData(duplicateRecurrence, dup, RecurrenceAction.New);
 
                 OpenRecurrentTask(dup);
             }
@@ -276,7 +265,7 @@ namespace SelraNia.Client.Presenters.Forms
         {          
             RecurrenceList.Clear();
             itemsList.Clear();
-            List<ScheduledItem> scheduledItems = ClientProxy.Instance.SchedulingAPI.LoadRecurrentItemJobs(UserID); 
+            ScheduledItem[] scheduledItems = ClientProxy.Instance.SchedulingAPI.LoadRecurrentItemJobs(UserID); 
             foreach (ScheduledItem scheduledItem in scheduledItems)
             {
                 UpdateItemInLists(scheduledItem.ItemData, scheduledItem.Recurrence);

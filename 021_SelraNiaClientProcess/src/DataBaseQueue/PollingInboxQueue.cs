@@ -8,7 +8,7 @@ using System;
 
 namespace SelraNia.Client.Process.DataBaseQueue
 {
-  internal class PollingInboxQueue : IPollingInboxQueue
+  internal class PollingInboxQueue : IPollingQueue
   {
 
     const int MaxDequeueEntries = 10;

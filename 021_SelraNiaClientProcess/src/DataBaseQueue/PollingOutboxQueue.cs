@@ -7,7 +7,7 @@ using SelraNia.Common.Offline;
 
 namespace SelraNia.Client.Process.DataBaseQueue
 {
-  internal class PollingOutboxQueue : IPollingOutboxQueue
+  internal class PollingOutboxQueue : IPollingQueue
   {
     private const int MaxDequeueEntries = 10;
 

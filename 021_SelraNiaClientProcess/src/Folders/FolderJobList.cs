@@ -175,7 +175,7 @@ namespace SelraNia.Client.Process.Folders
 
     private void OnConnectionStatusChanged(object sender, EventArgs e)
     {
-      if (ServerAvailability2.Instance.Status == ConnectionStatus.SoftwareConnection)
+      if (ServerAvailability2.Instance.Status == ConnectionStatus.Connected)
       {
         _resetEvent.Set();
       }
@@ -311,7 +311,7 @@ namespace SelraNia.Client.Process.Folders
       try
       {
         ConsumingService.UpdateItemsFolder(userID, itemIDs, fullPaths, UpdateFolderOptions.None);
-        ((IClientAPI)ABClientAPI.IpcProxy).PollingAPI.ExecutePolling(((IClientAPI)ABClientAPI.IpcProxy).DelegateAgentAPI.UserAccountId, PollingTypeEnum.Online);
+        ((IClientAPI)ABClientAPI.IpcProxy).PollingAPI.ExecutePolling(((IClientAPI)ABClientAPI.IpcProxy).DelegateAgentAPI.UserAccountId, PollingTypeEnum.Polling);
       }
       catch (Exception ex)
       {
@@ -326,7 +326,7 @@ namespace SelraNia.Client.Process.Folders
       try
       {
         ConsumingService.MoveFolderItems(userID, sourcePath, targetPath, UpdateFolderOptions.None);
-        ((IClientAPI)ABClientAPI.IpcProxy).PollingAPI.ExecutePolling(((IClientAPI)ABClientAPI.IpcProxy).DelegateAgentAPI.UserAccountId, PollingTypeEnum.Online);
+        ((IClientAPI)ABClientAPI.IpcProxy).PollingAPI.ExecutePolling(((IClientAPI)ABClientAPI.IpcProxy).DelegateAgentAPI.UserAccountId, PollingTypeEnum.Polling);
       }
       catch (Exception ex)
       {
@@ -416,7 +416,7 @@ namespace SelraNia.Client.Process.Folders
     private bool AreJobsReady()
     {
       WriteLog(Level.Debug, "Folder jobs count: {0}, connection status: {1}.", Count, ServerAvailability2.Instance.Status);
-      return Count > 0 && ServerAvailability2.Instance.Status == ConnectionStatus.SoftwareConnection;
+      return Count > 0 && ServerAvailability2.Instance.Status == ConnectionStatus.Connected;
     }
 
     private string ArrayToString<T>(T[] array)

@@ -1,6 +1,5 @@
 using SelraNia.Common.DataSets;
 using SelraNia.Common.Cache;
-using SelraNia.Common.Exceptions;
 using SelraNia.Common.Entities;
 using SelraNia.Common.Logging;
 using SelraNia.Common.ClientDataSets;

@@ -17,39 +17,37 @@ namespace SelraNia.Client.Process.Helpers
         {
             get
             {
-                ClientConnectionMode retVal = ClientConnectionMode.ClientOfflineTimeout;
+                ClientConnectionMode retVal = ClientConnectionMode.Offline;
 
                 ResponseStatus serverResponseStatus
                     = ServerAvailability2.Instance.ServerResponseStatus;
 
                 switch (serverResponseStatus)
                 {
-                    case ResponseStatus.Unknown:
-                    case ResponseStatus.NotAwaitable:
-                    case ResponseStatus.HttpRequestError:
+                    case ResponseStatus.UnexpectedError:
                         {
-                            retVal = ClientConnectionMode.ClientOffline;
+                            retVal = ClientConnectionMode.Offline;
                             break;
                         }
-                    case ResponseStatus.NoError:
+                    case ResponseStatus.Connected:
                         {
                             ConnectionStatus connectionStatus
                                 = ServerAvailability2.Instance.Status;
-                            if (connectionStatus != ConnectionStatus.Abort)
+                            if (connectionStatus != ConnectionStatus.Connected)
                             {
-                                retVal = ClientConnectionMode.ClientOfflineTimeout;
+                                retVal = ClientConnectionMode.Offline;
                             }
                             else
                             {
-                                retVal = ClientConnectionMode.ClientOnline;
+                                retVal = ClientConnectionMode.Online;
                             }
                             break;
                         }
-                    case ResponseStatus.LoginError:
+                    case ResponseStatus.AccessDenied:
                         {
                             if (SelraNiaIpcProcess.UserAccountID != 0)
                             {
-                                retVal = ClientConnectionMode.ClientOfflineTimeout;
+                                retVal = ClientConnectionMode.Offline;
                             }
                             break;
                         }

@@ -2,7 +2,6 @@ namespace SelraNia.Client.Process.Interfaces
 {
     using System.Timers;
 
-    using SelraNia.Common.Extensions;
     using SelraNia.Common.Logging;
 
     using SelraNia.Client.Process.Interfaces;

@@ -1,6 +1,5 @@
 using SelraNia.Common.ClientDataSets;
 using System.Data;
-using SelraNia.Common.Exceptions;
 using SelraNia.Common.DataSets;
 using SelraNia.Common.Cache;
 using System;
@@ -19,7 +18,7 @@ namespace SelraNia.Client.Process.Logic
 		{
 			try
 			{
-                if(ConnectionHelper.ClientConnectionModeStatus == ClientConnectionMode.ClientOnline)
+                if(ConnectionHelper.ClientConnectionModeStatus == ClientConnectionMode.Online)
 				{
                     CDocDataSet[] cDocs = ConsumingService.GetClientDocs(accountID, ids);	
 					if (cDocs != null)
@@ -33,7 +32,7 @@ namespace SelraNia.Client.Process.Logic
 				}
 				else
 				{
-                    throw CommandUnavailableException.Create(CommandUnavailableReason.ConnectionFailed);
+                    throw CommandUnavailableException.Create(CommandUnavailableReason.ClientOffline);
 				}
 
 			}

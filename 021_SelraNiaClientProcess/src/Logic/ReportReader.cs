@@ -1,6 +1,5 @@
 using SelraNia.Common.ClientDataSets;
 using System.Data;
-using SelraNia.Common.Exceptions;
 using SelraNia.Common.DataSets;
 using SelraNia.Common.Cache;
 using System;

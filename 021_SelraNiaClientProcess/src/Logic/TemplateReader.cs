@@ -21,7 +21,7 @@ namespace SelraNia.Client.Process.Logic
 			{
 				for (int i = 0; i < ids.Length; i++)
 				{
-                    if(ConnectionHelper.ClientConnectionModeStatus == ClientConnectionMode.ClientOnline)
+                    if(ConnectionHelper.ClientConnectionModeStatus == ClientConnectionMode.Online)
 					{
                         CTemplateDataset[] cTemplates = TemplateAPI.Instance.GetClientTemplate(accountID, ids[i]); 
 						if (cTemplates == null || cTemplates.Length == 0)

@@ -5,7 +5,6 @@ using SelraNia.Common.API;
 using SelraNia.Common.Cache;
 using SelraNia.Common.DataSets;
 using SelraNia.Client.Web;
-using SelraNia.Common.Exceptions;
 using SelraNia.Common.Logging;
 using SelraNia.Common.ClientDataSets;
 using SelraNia.Client.Common.Interfaces.ClientProxy;

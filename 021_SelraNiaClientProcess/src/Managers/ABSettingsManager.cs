@@ -55,7 +55,7 @@ namespace SelraNia.Client.Process.Managers
             ABSettings retSettings = new ABSettings();
             string settingsFileName = ((SettingsCollection<ABSettings, ABSettingsSectionsEnum>)retSettings).GetSettingsFileName();
             if (!File.Exists(settingsFileName))
-                throw new SettingsException("Settings file not found : " + settingsFileName, SettingsErrorCode.InvalidSettings);
+                throw new SettingsException("Settings file not found : " + settingsFileName, SettingsErrorCode.NotFoundInFileSystem);
             try
             {
                 XmlDocument xmlDoc = new XmlDocument();
@@ -72,7 +72,7 @@ namespace SelraNia.Client.Process.Managers
             }
             catch (Exception e)
             {
-                throw new SettingsException("Error in Settings file.", SettingsErrorCode.CorruptedSettings, e);
+                throw new SettingsException("Error in Settings file.", SettingsErrorCode.SettingsError, e);
             }
             return retSettings;
         }
@@ -96,7 +96,7 @@ namespace SelraNia.Client.Process.Managers
             }
             catch (Exception e)
             {
-                throw new SettingsException("Failed to read settings from localDB.", SettingsErrorCode.Unknown, e);
+                throw new SettingsException("Failed to read settings from localDB.", SettingsErrorCode.NotFoundInLocalDB, e);
             }
             return retSettings;
         }
@@ -175,7 +175,7 @@ namespace SelraNia.Client.Process.Managers
         [Obsolete("Hash generated on server", true)]
         private void GenerateSettingsHash(string settingsString)
         {
-            HashHelper.ComputeHash(settingsString);
+            SelraNia.Common.HashHelper.ComputeHash(settingsString);
         }
 
         #region ISettingsReloader
@@ -230,7 +230,7 @@ namespace SelraNia.Client.Process.Managers
             // Throws when nothing loaded, or when both sources threw.
             if (settings == null || (localDbLoadFailed && fileSystemLoadFailed))
             {
-                throw new SettingsException("Failed to load ABSettings.", SettingsErrorCode.CorruptedSettings);
+                throw new SettingsException("Failed to load ABSettings.", SettingsErrorCode.SettingsError);
             }
 
             return settings;

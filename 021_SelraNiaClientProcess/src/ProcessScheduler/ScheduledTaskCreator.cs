@@ -12,6 +12,7 @@ using SelraNia.Client.Process.Managers.Offline;
 using SelraNia.Client.Process.Managers.Polling;
 using SelraNia.Client.Process.Services;
 using SelraNia.Client.Web;
+using TypeHelper = SelraNia.Client.Process.Helpers.TypeHelper;
 
 namespace SelraNia.Client.Process.ProcessScheduler
 {
@@ -245,7 +246,7 @@ namespace SelraNia.Client.Process.ProcessScheduler
                 scheduleInterval = new TimeSpan(0, minutes, 0);
             }
             var task = new ScheduleDetails("Polling", PollingManager.Instance.Polling, 
-                new object[] {SelraNiaIpcProcess.UserAccountID, PollingTypeEnum.LinearPolling}, this, scheduleInterval, DateTime.Now.Add(scheduleInterval), true);
+                new object[] {SelraNiaIpcProcess.UserAccountID, PollingTypeEnum.Polling}, this, scheduleInterval, DateTime.Now.Add(scheduleInterval), true);
             _s.AddTask(task);
         }
 

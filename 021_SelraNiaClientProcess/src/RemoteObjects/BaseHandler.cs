@@ -35,11 +35,11 @@ namespace SelraNia.Client.Process.RemoteObjects
         }
 
         /// <summary>
-        /// Maps a web failure to an IPC exception. ConnectFailure counts as having no server
-        /// address, Timeout as a server timeout, and any other status as a server error. This
+        /// Maps a web failure to an IPC exception. ConnectFailure counts as the client being
+        /// offline, Timeout as a server timeout, and any other status as a server error. This
         /// method always throws.
         /// </summary>
-        protected virtual void HandleWebException(WebException webEx, object[] data)
+        protected virtual void HandleWebException(WebException webEx, object[] data = null)
         {
             Log.ClientLog.Debug(string.Format("WebException occured, status = {0}", 
                 webEx.Status.ToString()), webEx);
@@ -47,11 +47,11 @@ namespace SelraNia.Client.Process.RemoteObjects
             switch (webEx.Status)
             {
 				case WebExceptionStatus.ConnectFailure:
-					throw CommandUnavailableException.Create(CommandUnavailableReason.NoServerAddress);
+					throw CommandUnavailableException.Create(CommandUnavailableReason.ClientOffline);
 				case WebExceptionStatus.Timeout:
-					throw IpcUnavailableException.Create(IpcUnavailableReason.ServerTimeout);
+					throw IpcUnavailableException.Create(IpcUnavailableReason.NetworkTimeout);
 				default:
-					throw IpcUnavailableException.Create(IpcUnavailableReason.ServerError);
+					throw IpcUnavailableException.Create(IpcUnavailableReason.NetworkError);
             }
         }
 
@@ -83,13 +83,13 @@ namespace SelraNia.Client.Process.RemoteObjects
 		}
 
         /// <summary>
-        /// Throws unless the client connection mode is Available.
+        /// Throws unless the client connection mode is Online.
         /// </summary>
         protected void EnsureConnectivity()
         {
-            if (ConnectionHelper.ClientConnectionModeStatus != Common.ClientConnectionMode.Available)
+            if (ConnectionHelper.ClientConnectionModeStatus != Common.ClientConnectionMode.Online)
                 throw CommandUnavailableException.Create(
-                    CommandUnavailableReason.NoServerAddress);
+                    CommandUnavailableReason.ClientOffline);
         }
 
         #endregion

@@ -42,7 +42,7 @@ namespace SelraNia.Client.Process.RemoteObjects
                     // remove from Inbox
                     InboxQueueHelper.EnqueueDeleteCommand(userID, entityID);
                 }
-                else if (forceRead && cDataset.PrimaryDoc.FolderID != (long)SelraNiaFolder.Recycled)
+                else if (forceRead && cDataset.PrimaryDoc.FolderID != (long)SelraNia.Common.Types.SystemFolders.Recycle)
                 {
                     // check inbox read status
                     InboxQueueHelper.EnqueueUpdateCommand(userID, cDataset, forceRead);

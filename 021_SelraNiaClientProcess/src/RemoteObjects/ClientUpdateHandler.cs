@@ -26,17 +26,21 @@ namespace SelraNia.Client.Process.RemoteObjects
         /// </returns>
         public ClientUpdateInfo GetClientUpdateInfo()
         {
-            //fetch update info.
-            string infoFile = UpdateScheduler.GetInfoFilePath();
+            //fetch available updates...
+            string folder = UpdateDownloader.Instance.ReadUpdatePath();
+            if (folder == null)
+            {
+                return null;
+            }
+
+            //fetch update info: UpdateScheduler.Enable writes it beside the downloaded update.
+            string infoFile = UpdateScheduler.GetInfoFilePath(new ClientUpdateInfo(null, folder));
             if (!File.Exists(infoFile))
             {
                 Log.ClientLog.WarnFormat("'{0}' not found.", infoFile);
                 return null;
             }
-            var setupInfo = InfoBase<SetupInfo>.FromXml(File.ReadAllText(infoFile));
-
-            //fetch available updates...
-            string folder = UpdateDownloader.Instance.ReadUpdatePath();
+            var setupInfo = InfoBase<ClientUpdateInfo>.FromXml(File.ReadAllText(infoFile)).SetupDetails;
 
             return new ClientUpdateInfo(setupInfo, folder);
         }

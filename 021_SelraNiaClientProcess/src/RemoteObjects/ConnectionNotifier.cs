@@ -79,7 +79,7 @@ namespace SelraNia.Client.Process.RemoteObjects
                 //user account, verification stage
                 ServerAvailability2.Instance.CheckUserConnectivityStatus();
 
-                if (ServerAvailability2.Instance.ServerResponseStatus != SelraNia.Common.ServerAvailability.ResponseStatus.OK)
+                if (ServerAvailability2.Instance.ServerResponseStatus != SelraNia.Common.ServerAvailability.ResponseStatus.Connected)
                 {
                     throw new IpcAccessDeniedException(ServerAvailability2.Instance.Error);
                 }

@@ -27,7 +27,6 @@ using SelraNia.Common.Logging;
 using SelraNia.Common.Types;
 
 using SelraNia.Client.Common;
-using SelraNia.Client.Common.Process;
 using SelraNia.Client.Common.Utils;
 
 #endregion
@@ -579,11 +578,11 @@ namespace SelraNia.Client.Process.RemoteObjects
 
 		public virtual CSettingsDataSet.FavoriteTemplatesDataTable GetFavoriteTemplatesTableFromSettings(long userID)
 		{
-			return this.GetFavoriteTemplatesTableFromSettings(userID, DocTypeEnum.AnyDocument);
+			return this.GetFavoriteTemplatesTableFromSettings(userID, DocTypeEnum.Multi);
 		}
 
 		/// <summary>
-		/// For AnyDocument, this returns the settings' own table, so changes made by the caller go
+		/// For Multi, this returns the settings' own table, so changes made by the caller go
 		/// straight into the settings. For any other type, it returns a detached copy of the
 		/// matching rows. AcceptChanges leaves the rows of that copy in the unchanged state.
 		/// </summary>
@@ -591,7 +590,7 @@ namespace SelraNia.Client.Process.RemoteObjects
 		{
 			var mySettings = GetSettingsByUser(userID);
 			var retVal = mySettings.FavoriteTemplates;
-			if (docType != DocTypeEnum.AnyDocument)
+			if (docType != DocTypeEnum.Multi)
 			{
 				retVal = new CSettingsDataSet.FavoriteTemplatesDataTable();
 				var rows = mySettings.FavoriteTemplates.Select("DocType=" + ((int)docType).ToString());
@@ -1174,7 +1173,7 @@ namespace SelraNia.Client.Process.RemoteObjects
 			
 			switch (connectionStatus)
 			{
-				case ConnectionStatus.OnLineServerConnected:
+				case ConnectionStatus.Connected:
                     if (returnIfServerConnected)
                     {
                         if(entityValidMethod())
@@ -1189,7 +1188,7 @@ namespace SelraNia.Client.Process.RemoteObjects
                     }
                     break;
 
-				case ConnectionStatus.OffLine:
+				case ConnectionStatus.Disconnected:
 					return entityValidMethod();
 			}
 
@@ -1236,7 +1235,7 @@ namespace SelraNia.Client.Process.RemoteObjects
         /// </summary>
         private void HandleConnectionStatusChanged(object sender, EventArgs e)
         {
-            if(ConnectionManager.Instance.FullStatus.Status != ConnectionStatus.OnLineServerConnected)
+            if(ConnectionManager.Instance.FullStatus.Status != ConnectionStatus.Connected)
             {
                 _accountIdWaitHandle.Set();
                 _cultureWaitHandle.Set();

@@ -14,12 +14,9 @@ using SelraNia.Client.Common.View;
 using SelraNia.Client.Common.ABSettings;
 using SelraNia.Common;
 using SelraNia.Common.ClientDataSets;
-using SelraNia.Shared;
 using SelraNia.Client.Common.IPC;
 using SelraNia.Client.Common.IPC.Offline;
-using SelraNia.Client.Common.Core;
 using SelraNia.Client.Common.Interfaces.IpcProcess.Entity;
-using SelraNia.Client.Process.Extensions;
 using SelraNia.Client.Logic.Helpers;
 using SelraNia.Client.Logic.Managers;
 using SelraNia.Client.View.Dialogs;
@@ -29,7 +26,6 @@ using SelraNia.Client.Process.Helpers.Executor;
 using SelraNia.Client.Process.Helpers.Queue;
 using SelraNia.Client.Common.Commands;
 using SelraNia.Client.Common.IPC.Exceptions;
-using SelraNia.Client.UI.Controls.Progress;
 using SelraNia.Client.Web;
 using SelraNia.Common.Excel;
 using SelraNia.Common.Logging;
@@ -45,8 +41,9 @@ using SelraNia.Shared.Resources;
 using SelraNia.Common.Entities.Objects.Appointment;
 using SelraNia.Common.JobScheduler;
 using SelraNia.Common.Meeting;
-using SelraNia.Common.Logging.LogWrapper;
 using OneWayAttribute = System.Runtime.Remoting.Messaging.OneWayAttribute;
+using ConnectionHelper = SelraNia.Client.Process.Helpers.ConnectionHelper;
+using Messages = SelraNia.Shared.Resources.Messages;
 
 namespace SelraNia.Client.Process.RemoteObjects
 {
@@ -57,7 +54,7 @@ namespace SelraNia.Client.Process.RemoteObjects
         /// marshal through it to the UI thread, so it must be assigned before any of those calls.
         /// </summary>
         private static ISynchronizeInvoke invoker;
-        private delegate nint OpenByDocIDDelegate(long userID, long docID);
+        private delegate IntPtr OpenByDocIDDelegate(long userID, long docID);
         private delegate void DocumentPublish(long accountID, PublishMeetingData documentData);
 
         private BestPracticeEditorForm bestPracticeForm;
@@ -81,22 +78,22 @@ namespace SelraNia.Client.Process.RemoteObjects
         /// Runs on the UI thread through the invoker. The culture is set first so the form is built
         /// with the process culture, and the open time is logged.
         /// </summary>
-        private nint OpenByDocID(long userID, long docID)
+        private IntPtr OpenByDocID(long userID, long docID)
         {
             LoggingTimer timer = new LoggingTimer();
             SelraNiaIpcProcess.SetCultureInfo();
-            nint retVal = CDocManager.Instance.Open(userID, docID);
+            IntPtr retVal = CDocManager.Instance.Open(userID, docID);
             Log.ClientLog.Debug(timer.End("====== OpenByDocID finished"));
             return retVal;
         }
 
-        private delegate nint OpenByCDocDelegateWithCaption(long userID, CDocDataSet cDoc, string caption);
+        private delegate IntPtr OpenByCDocDelegateWithCaption(long userID, CDocDataSet cDoc, string caption);
 
         /// <summary>
         /// Runs on the UI thread. Returns IntPtr.Zero when no duplicate could be built, so no
         /// dialog is shown.
         /// </summary>
-        private nint duplicateQD(long userID, CDocDataSet data)
+        private IntPtr duplicateQD(long userID, CDocDataSet data)
         {
             SelraNiaIpcProcess.SetCultureInfo();
 
@@ -106,8 +103,8 @@ namespace SelraNia.Client.Process.RemoteObjects
                 return IntPtr.Zero;
             }
 
-            // Behavioral flow items open the dialog in the variant selected by the second flag.
-            bool isKD = data.FlowType == FlowType.Behavioral;
+            // Linear progress flow items open the dialog in the variant selected by the second flag.
+            bool isKD = data.FlowType == FlowType.LinearProgress;
 
             DuplicateDialog dlg = new DuplicateDialog(false, isKD);
             dlg.DataBind(userID, data, duplicateData);
@@ -116,47 +113,47 @@ namespace SelraNia.Client.Process.RemoteObjects
             return dlg.Handle;
         }
 
-        private delegate nint OpenByCDocDelegate(long userID, CDocDataSet cDoc);
+        private delegate IntPtr OpenByCDocDelegate(long userID, CDocDataSet cDoc);
 
-        private nint OpenByCDoc(long userID, CDocDataSet cDoc)
+        private IntPtr OpenByCDoc(long userID, CDocDataSet cDoc)
         {
             SelraNiaIpcProcess.SetCultureInfo();
             return CDocManager.Instance.Open(userID, cDoc);
         }
 
-        private nint EditByCDoc(long userID, CDocDataSet cDoc)
+        private IntPtr EditByCDoc(long userID, CDocDataSet cDoc)
         {
             SelraNiaIpcProcess.SetCultureInfo();
             return CDocManager.Instance.Edit(userID, cDoc);
         }
 
-        private nint RespondByCDoc(long userID, CDocDataSet cDoc)
+        private IntPtr RespondByCDoc(long userID, CDocDataSet cDoc)
         {
             SelraNiaIpcProcess.SetCultureInfo();
             return CDocManager.Instance.Respond(userID, cDoc);
         }
 
-        private nint RespondByDocID(long userID, long docId)
+        private IntPtr RespondByDocID(long userID, long docId)
         {
             SelraNiaIpcProcess.SetCultureInfo();
             return CDocManager.Instance.Respond(userID, docId);
         }
 
         /// <summary>
-        /// Used in every offline branch. With the flag set, this throws WorkingOffline, so the
+        /// Used in every offline branch. With the flag set, this throws ClientOffline, so the
         /// caller gets an exception instead of a default value.
         /// </summary>
         private void ThrowCommandUnavailableWhileOfflineException()
         {
             if (m_throwOfflineModeExceptions)
             {
-                throw CommandUnavailableException.Create(CommandUnavailableReason.WorkingOffline);
+                throw CommandUnavailableException.Create(CommandUnavailableReason.ClientOffline);
             }
         }
 
         /// <summary>
         /// On a timeout, a request that carries embedded attachments raises IpcUnavailableException
-        /// with NonCriticalTimeout instead of going through the base handling. This lets the caller
+        /// with ServerTimeoutWithAttachments instead of going through the base handling. This lets the caller
         /// treat the server as still reachable. Every other status, and any timeout without
         /// embedded attachments or without a CDocDataSet array, falls through to the base handler.
         /// </summary>
@@ -173,7 +170,7 @@ namespace SelraNia.Client.Process.RemoteObjects
                     if (CDocDataSet.HasEmbeddedAttahment((CDocDataSet[])docs))
                     {
                         Log.ClientLog.Debug(string.Format(@"WebException occured, status = {0}", webEx.Status.ToString()), webEx);
-                        throw IpcUnavailableException.Create(IpcUnavailableReason.NonCriticalTimeout);
+                        throw IpcUnavailableException.Create(IpcUnavailableReason.ServerTimeoutWithAttachments);
                     }
                 }
             }
@@ -291,7 +288,7 @@ namespace SelraNia.Client.Process.RemoteObjects
         }
 
         /// <summary>
-        /// When offline, this returns NoPermissions instead of throwing, so callers see "not
+        /// When offline, this returns Offline instead of throwing, so callers see "not
         /// allowed" instead of an offline error.
         /// </summary>
         public PublushPermissionsReturnData HasPermissionsToPublish(long accountID, string docGuid, long docType)
@@ -313,7 +310,7 @@ namespace SelraNia.Client.Process.RemoteObjects
                 }
             }
             // Also reached when a SOAP or web exception handler returns without throwing.
-            return new PublushPermissionsReturnData(PublushPermissionsResult.NoPermissions, String.Empty, false, 0, String.Empty);
+            return new PublushPermissionsReturnData(PublushPermissionsResult.Offline, String.Empty, false, 0, String.Empty);
 
         }
 
@@ -379,7 +376,7 @@ namespace SelraNia.Client.Process.RemoteObjects
         {
             CDocDataSet[] cdoc = new CDocDataSet[] { dsDoc };
 
-            // The mode is read once so that the online check and the WorkingOffline check below
+            // The mode is read once so that the online check and the Offline check below
             // see the same state.
             ClientConnectionMode mode = ConnectionHelper.ClientConnectionModeStatus;
             if (mode == ClientConnectionMode.Online)
@@ -402,7 +399,7 @@ namespace SelraNia.Client.Process.RemoteObjects
             {
                 ThrowCommandUnavailableWhileOfflineException();
                 // the client is working offline
-                if (mode == ClientConnectionMode.WorkingOffline)
+                if (mode == ClientConnectionMode.Offline)
                 {
                     InboxQueueHelper.EnqueueUpdateCommand(accountID, dsDoc);
                     OutboxQueueHelper.EnqueueCreateDocCommand(accountID, dsDoc);
@@ -490,14 +487,14 @@ namespace SelraNia.Client.Process.RemoteObjects
                 {
                     SetCurrentCulture();
                     // Every task is checked before anything is sent. One locked task rejects the
-                    // whole batch with AnotherUserHasLockedTheItem, and none of the tasks are
+                    // whole batch with UNIQUE_LOCKING, and none of the tasks are
                     // completed.
                     foreach (CDocDataSet task in tasks)
                     {
                         long viewingUserID;
                         if (BaseForm.IsLockedItem(task, null, out viewingUserID))
                         {
-                            throw new LogicException(Messages.Errors.LockedItem, ServerErrorCodes.AnotherUserHasLockedTheItem);
+                            throw new LogicException(Messages.Errors.LockedItem, ServerErrorCodes.UNIQUE_LOCKING);
                         }
                     }
                     // The null progress argument makes this a plain synchronous call. The async
@@ -517,7 +514,7 @@ namespace SelraNia.Client.Process.RemoteObjects
             {
                 ThrowCommandUnavailableWhileOfflineException();
                 // the client is working offline
-                if (mode == ClientConnectionMode.WorkingOffline)
+                if (mode == ClientConnectionMode.Offline)
                 {
                     OutboxQueueHelper.EnqueueFreezeCompleteCommand(accountID, tasks, completeParams);
                 }
@@ -546,7 +543,7 @@ namespace SelraNia.Client.Process.RemoteObjects
                             long viewingUserID;
                             if (BaseForm.IsLockedItem(task, null, out viewingUserID))
                             {
-                                throw new LogicException(Messages.Errors.LockedItem, ServerErrorCodes.AnotherUserHasLockedTheItem);
+                                throw new LogicException(Messages.Errors.LockedItem, ServerErrorCodes.UNIQUE_LOCKING);
                             }
                         }
                         cDoc = EntityExecutorHelper.CompleteTasks(accountID, tasks, completeParams, progressDetails)[0];
@@ -596,7 +593,7 @@ namespace SelraNia.Client.Process.RemoteObjects
                         long viewingUserID;
                         if (BaseForm.IsLockedItem(task, null, out viewingUserID))
                         {
-                            throw new LogicException(Messages.Errors.LockedItem, ServerErrorCodes.AnotherUserHasLockedTheItem);
+                            throw new LogicException(Messages.Errors.LockedItem, ServerErrorCodes.UNIQUE_LOCKING);
                         }
                     }
                     cDocsResult = EntityExecutorHelper.ForwardTasks(accountID, tasks, forwardParams, null);
@@ -636,7 +633,7 @@ namespace SelraNia.Client.Process.RemoteObjects
                             long viewingUserID;
                             if (BaseForm.IsLockedItem(task, null, out viewingUserID))
                             {
-                                throw new LogicException(Messages.Errors.LockedItem, ServerErrorCodes.AnotherUserHasLockedTheItem);
+                                throw new LogicException(Messages.Errors.LockedItem, ServerErrorCodes.UNIQUE_LOCKING);
                             }
                         }
                         cDoc = EntityExecutorHelper.ForwardTasks(accountID, tasks, forwardParams, progressDetails)[0];
@@ -682,7 +679,7 @@ namespace SelraNia.Client.Process.RemoteObjects
                         long viewingUserID;
                         if (BaseForm.IsLockedItem(task, null, out viewingUserID))
                         {
-                            throw new LogicException(Messages.Errors.LockedItem, ServerErrorCodes.AnotherUserHasLockedTheItem);
+                            throw new LogicException(Messages.Errors.LockedItem, ServerErrorCodes.UNIQUE_LOCKING);
                         }
                     }
                     cDocsResult = EntityExecutorHelper.RejectTasks(accountID, tasks, rejectParams, null);
@@ -722,7 +719,7 @@ namespace SelraNia.Client.Process.RemoteObjects
                             long viewingUserID;
                             if (BaseForm.IsLockedItem(task, null, out viewingUserID))
                             {
-                                throw new LogicException(Messages.Errors.LockedItem, ServerErrorCodes.AnotherUserHasLockedTheItem);
+                                throw new LogicException(Messages.Errors.LockedItem, ServerErrorCodes.UNIQUE_LOCKING);
                             }
                         }
                         cDoc = EntityExecutorHelper.RejectTasks(accountID, tasks, rejectParams, progressDetails)[0];
@@ -768,7 +765,7 @@ namespace SelraNia.Client.Process.RemoteObjects
                         long viewingUserID;
                         if (BaseForm.IsLockedItem(doc, null, out viewingUserID))
                         {
-                            throw new LogicException(Messages.Errors.LockedItem, ServerErrorCodes.AnotherUserHasLockedTheItem);
+                            throw new LogicException(Messages.Errors.LockedItem, ServerErrorCodes.UNIQUE_LOCKING);
                         }
                     }
                     cDocsResult = EntityExecutorHelper.ReopenTasks(accountID, docs, reopenParams, null);
@@ -808,7 +805,7 @@ namespace SelraNia.Client.Process.RemoteObjects
                             long viewingUserID;
                             if (BaseForm.IsLockedItem(doc, null, out viewingUserID))
                             {
-                                throw new LogicException(Messages.Errors.LockedItem, ServerErrorCodes.AnotherUserHasLockedTheItem);
+                                throw new LogicException(Messages.Errors.LockedItem, ServerErrorCodes.UNIQUE_LOCKING);
                             }
                         }
                         cDoc = EntityExecutorHelper.ReopenTasks(accountID, docs, reopenParams, progressDetails)[0];
@@ -1014,7 +1011,7 @@ namespace SelraNia.Client.Process.RemoteObjects
             {
                 ThrowCommandUnavailableWhileOfflineException();
                 // the client is working offline
-                if (mode == ClientConnectionMode.WorkingOffline)
+                if (mode == ClientConnectionMode.Offline)
                 {
                     OutboxQueueHelper.EnqueueUpdateDocsCommand(accountID, cds);
                 }
@@ -1327,7 +1324,7 @@ namespace SelraNia.Client.Process.RemoteObjects
                     long viewingUserID;
                     if (BaseForm.IsLockedItem(data, null, out viewingUserID))
                     {
-                        throw new LogicException(Messages.Errors.LockedItem, ServerErrorCodes.AnotherUserHasLockedTheItem);
+                        throw new LogicException(Messages.Errors.LockedItem, ServerErrorCodes.UNIQUE_LOCKING);
                     }
                     cDocsResult = EntityExecutorHelper.ImOnIt(accountID, data, null);
                 }
@@ -1364,7 +1361,7 @@ namespace SelraNia.Client.Process.RemoteObjects
                         long viewingUserID;
                         if (BaseForm.IsLockedItem(data, null, out viewingUserID))
                         {
-                            throw new LogicException(Messages.Errors.LockedItem, ServerErrorCodes.AnotherUserHasLockedTheItem);
+                            throw new LogicException(Messages.Errors.LockedItem, ServerErrorCodes.UNIQUE_LOCKING);
                         }
                         // The first document of the server reply is reported.
                         ret = EntityExecutorHelper.ImOnIt(accountID, data, progressDetails)[0];
@@ -1397,7 +1394,7 @@ namespace SelraNia.Client.Process.RemoteObjects
         {
             CDocDataSet[] cdoc = null;
 
-            // This checks for Offline, not for Online, so WorkingOffline passes here and the cache
+            // This checks for Offline, not for Online, so AccessDenied passes here and the cache
             // lookup runs. The inner ImOnIt then handles it as not online.
             if (ConnectionHelper.ClientConnectionModeStatus != ClientConnectionMode.Offline)
             {
@@ -1423,10 +1420,10 @@ namespace SelraNia.Client.Process.RemoteObjects
             // the connection state changes during the call.
             ClientConnectionMode mode = ConnectionHelper.ClientConnectionModeStatus;
             SetCurrentCulture();
-            // In WorkingOffline mode, a locally changed copy takes precedence over the cache. The
+            // In Offline mode, a locally changed copy takes precedence over the cache. The
             // status is marked Modified before the lookup, so it stays Modified even when no
             // offline copy exists and the cache is used below.
-            if (mode == ClientConnectionMode.WorkingOffline)
+            if (mode == ClientConnectionMode.Offline)
             {
                 offlineModification = OfflineModificationStatus.Modified;
                 cdsDoc = EntityExecutorHelper.GetOfflineEntity(accountID, entityID);
@@ -1464,7 +1461,7 @@ namespace SelraNia.Client.Process.RemoteObjects
         /// handle. Otherwise Invoke blocks until the form is shown on the UI thread and returns its
         /// handle.
         /// </summary>
-        public nint Open(long accountID, long entityID)
+        public IntPtr Open(long accountID, long entityID)
         {
             try
             {
@@ -1475,7 +1472,7 @@ namespace SelraNia.Client.Process.RemoteObjects
                 }
                 else
                 {
-                    return (nint)invoker.Invoke(new OpenByDocIDDelegate(OpenByDocID), new object[] { accountID, entityID });
+                    return (IntPtr)invoker.Invoke(new OpenByDocIDDelegate(OpenByDocID), new object[] { accountID, entityID });
                 }
             }
             catch (Exception ex1)
@@ -1498,7 +1495,7 @@ namespace SelraNia.Client.Process.RemoteObjects
             }
         }
 
-        public nint DuplicateQD(long userID, CDocDataSet cDoc)
+        public IntPtr DuplicateQD(long userID, CDocDataSet cDoc)
         {
             try
             {
@@ -1509,7 +1506,7 @@ namespace SelraNia.Client.Process.RemoteObjects
                 }
                 else
                 {
-                    return (nint)invoker.Invoke(new OpenByCDocDelegate(duplicateQD), new object[] { userID, cDoc });
+                    return (IntPtr)invoker.Invoke(new OpenByCDocDelegate(duplicateQD), new object[] { userID, cDoc });
                 }
             }
             catch (Exception ex1)
@@ -1530,7 +1527,7 @@ namespace SelraNia.Client.Process.RemoteObjects
             }
         }
 
-        public nint Open(long accountID, CDocDataSet cDoc)
+        public IntPtr Open(long accountID, CDocDataSet cDoc)
         {
             try
             {
@@ -1541,7 +1538,7 @@ namespace SelraNia.Client.Process.RemoteObjects
                 }
                 else
                 {
-                    return (nint)invoker.Invoke(new OpenByCDocDelegate(OpenByCDoc), new object[] { accountID, cDoc });
+                    return (IntPtr)invoker.Invoke(new OpenByCDocDelegate(OpenByCDoc), new object[] { accountID, cDoc });
                 }
             }
             catch (Exception ex1)
@@ -1626,7 +1623,7 @@ namespace SelraNia.Client.Process.RemoteObjects
 
         }
 
-        public nint Edit(long accountID, CDocDataSet cDoc)
+        public IntPtr Edit(long accountID, CDocDataSet cDoc)
         {
             try
             {
@@ -1637,7 +1634,7 @@ namespace SelraNia.Client.Process.RemoteObjects
                 }
                 else
                 {
-                    return (nint)invoker.Invoke(new OpenByCDocDelegate(EditByCDoc), new object[] { accountID, cDoc });
+                    return (IntPtr)invoker.Invoke(new OpenByCDocDelegate(EditByCDoc), new object[] { accountID, cDoc });
                 }
             }
             catch (Exception ex1)
@@ -1658,7 +1655,7 @@ namespace SelraNia.Client.Process.RemoteObjects
             }
         }
 
-        public nint Respond(long accountID, CDocDataSet cDoc)
+        public IntPtr Respond(long accountID, CDocDataSet cDoc)
         {
             try
             {
@@ -1669,7 +1666,7 @@ namespace SelraNia.Client.Process.RemoteObjects
                 }
                 else
                 {
-                    return (nint)invoker.Invoke(new OpenByCDocDelegate(RespondByCDoc), new object[] { accountID, cDoc });
+                    return (IntPtr)invoker.Invoke(new OpenByCDocDelegate(RespondByCDoc), new object[] { accountID, cDoc });
                 }
             }
             catch (Exception ex1)
@@ -1690,7 +1687,7 @@ namespace SelraNia.Client.Process.RemoteObjects
             }
         }
 
-        public nint Respond(long accountID, long docId)
+        public IntPtr Respond(long accountID, long docId)
         {
             try
             {
@@ -1701,7 +1698,7 @@ namespace SelraNia.Client.Process.RemoteObjects
                 }
                 else
                 {
-                    return (nint)invoker.Invoke(new OpenByDocIDDelegate(RespondByDocID), new object[] { accountID, docId });
+                    return (IntPtr)invoker.Invoke(new OpenByDocIDDelegate(RespondByDocID), new object[] { accountID, docId });
                 }
             }
             catch (Exception ex1)
@@ -2069,7 +2066,7 @@ namespace SelraNia.Client.Process.RemoteObjects
             return cdoc.PrimaryDoc.CanCancel;
         }
 
-        private delegate nint LongDelegate(long l);
+        private delegate IntPtr LongDelegate(long l);
 
         // Biz Logic: CanArchive
         private static bool Evaluate_CanArchive(CDocDataSet cdoc)

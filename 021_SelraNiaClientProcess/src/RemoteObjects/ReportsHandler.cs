@@ -5,25 +5,16 @@ using System.Windows.Forms;
 using SelraNia.Common;
 using SelraNia.Common.DataSets;
 using SelraNia.Common.Entities;
-using SelraNia.Common.ExceptionServices;
-using SelraNia.Common.Extensions;
 using SelraNia.Common.Logging;
 using SelraNia.Common.Properties;
 using SelraNia.Common.Types;
 using SelraNia.Client.Logic;
-using SelraNia.Client.Logic.Common;
-using SelraNia.Client.Logic.Controllers.Folder;
-using SelraNia.Client.Logic.Doc;
-using SelraNia.Client.Action;
 using SelraNia.Client.UI;
-using SelraNia.Client.UI.Forms.Message;
 using SelraNia.Client.Web;
 using SelraNia.Common.ClientDataSets;
 using SelraNia.Common.JobScheduler;
 using SelraNia.Common.ReportService;
-using SelraNia.Client.Process.Common;
 using SelraNia.Client.Process.Folders;
-using SelraNia.Client.ExceptionHandling;
 using SelraNia.Client.Common.Interfaces.IpcProcess.Reports;
 using SelraNia.Client.Logic.Controllers.Report;
 using System.IO;
@@ -129,9 +120,9 @@ namespace SelraNia.Client.Process.RemoteObjects
                     ReportExporter reportExporter = new ReportExporter(accountID, reportDataSet);
                     long[] entityIDs = reportExporter.GetEntityIDs();
                     string savedPath = "";
-                    // The exporter chooses the save path and passes it back through the ref
+                    // The exporter chooses the save path and passes it back through the out
                     // argument. The data comes back as Base64 and is decoded to raw file bytes.
-                    var result = Convert.FromBase64String(reportExporter.GetReportString(entityIDs, ref savedPath));
+                    var result = Convert.FromBase64String(reportExporter.GetReportString(entityIDs, out savedPath));
                     File.WriteAllBytes(savedPath, result);
                     new System.Diagnostics.Process
                     {

@@ -3,25 +3,16 @@ using System.Windows.Forms;
 using SelraNia.Common;
 using SelraNia.Common.DataSets;
 using SelraNia.Common.Entities;
-using SelraNia.Common.ExceptionServices;
-using SelraNia.Common.Extensions;
 using SelraNia.Common.Logging;
 using SelraNia.Common.Properties;
 using SelraNia.Common.Types;
 using SelraNia.Client.Logic;
-using SelraNia.Client.Logic.Common;
-using SelraNia.Client.Logic.Controllers.Folder;
-using SelraNia.Client.Logic.Doc;
-using SelraNia.Client.Action;
 using SelraNia.Client.UI;
-using SelraNia.Client.UI.Forms.Message;
 using SelraNia.Client.Web;
 using SelraNia.Common.ClientDataSets;
 using SelraNia.Common.JobScheduler;
 using SelraNia.Common.ReportService;
-using SelraNia.Client.Process.Common;
 using SelraNia.Client.Process.Folders;
-using SelraNia.Client.ExceptionHandling;
 using SelraNia.Client.Common.Interfaces.IpcProcess.Scheduling;
 
 namespace SelraNia.Client.Process.RemoteObjects

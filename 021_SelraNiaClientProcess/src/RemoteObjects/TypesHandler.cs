@@ -8,7 +8,6 @@ using SelraNia.Client.Common.Interfaces.IpcProcess.Types;
 using SelraNia.Client.Common;
 using SelraNia.Client.Web;
 using SelraNia.Client.Common.Interfaces;
-using SelraNia.Client.Common.IPC.DataSets;
 using SelraNia.Client.Common.Commands;
 using SelraNia.Client.Common.IPC.Exceptions;
 using SelraNia.Client.Process.Managers;
@@ -16,7 +15,6 @@ using System.Web.Services.Protocols;
 using System.Net;
 using System.IO;
 using SelraNia.Client.Process.Helpers;
-using SelraNia.Common.ClientDataSets.Compress;
 
 namespace SelraNia.Client.Process.RemoteObjects
 {
@@ -27,17 +25,17 @@ namespace SelraNia.Client.Process.RemoteObjects
     public class TypesHandler : BaseHandler, ITypesHandler
     {
         /// <summary>
-        /// A timeout while sending a template with an embedded attachment is reported as the user
-        /// not being logged on; every other web error uses the base mapping.
+        /// A timeout while sending a template with an embedded attachment is reported as a server
+        /// timeout with attachments; every other web error uses the base mapping.
         /// </summary>
-        protected override void HandleWebException(WebException webEx, object[] types)
+        protected override void HandleWebException(WebException webEx, object[] types = null)
         {
             // The cast assumes types is always a CTemplateDataset array, which holds for the calls
             // made in this class.
             if (webEx.Status == WebExceptionStatus.Timeout && types != null && CTemplateDataset.HasEmbeddedAttahment((CTemplateDataset[])types))
             {
                 Log.ClientLog.Debug(String.Format("WebException occured, status = {0}", webEx.Status.ToString()), webEx);
-                throw IpcUnavailableException.Create(IpcUnavailableReason.UserNotLoggedOn);
+                throw IpcUnavailableException.Create(IpcUnavailableReason.ServerTimeoutWithAttachments);
             }
             else
                 base.HandleWebException(webEx, types);
@@ -50,7 +48,7 @@ namespace SelraNia.Client.Process.RemoteObjects
         //Get User Settings from Settings Cache
         private CSettingsDataSet GetUserSettings(long userID)
         {
-            return Cache.CacheAccessor.GetEntity<CSettingsDataSet>(userID, false);
+            return Common.Cache.CacheAccessor.GetEntity<CSettingsDataSet>(userID, false);
         }
 
         //Convert ID dataset to long array
@@ -68,13 +66,13 @@ namespace SelraNia.Client.Process.RemoteObjects
         //Get default type key for user
         private string GetKeyForUser(long userID, DocTypeEnum docType)
         {
-            // Any doc type not listed below, such as ActionPad, uses the mail key.
+            // Any doc type not listed below, such as Task, uses the mail key.
             string typeKey = defaultActionMailType;
-            if (docType == DocTypeEnum.ActionDoc || docType == DocTypeEnum.Custom)
+            if (docType == DocTypeEnum.Meeting || docType == DocTypeEnum.Multi)
                 typeKey = defaultActionDocType;
-            else if (docType == DocTypeEnum.ActionMail || docType == DocTypeEnum.ActionWire || docType == DocTypeEnum.ActionCom)
+            else if (docType == DocTypeEnum.ActionMail || docType == DocTypeEnum.Decision || docType == DocTypeEnum.None)
                 typeKey = defaultActionMailType;
-            // Per-user key, for example user 42 with ActionDoc gives "42_DefaultActionDocType".
+            // Per-user key, for example user 42 with Meeting gives "42_DefaultActionDocType".
             return string.Format("{0}_{1}", userID, typeKey);
         }
 
@@ -82,9 +80,9 @@ namespace SelraNia.Client.Process.RemoteObjects
         private string GetKeyForAllUser(long userID, DocTypeEnum docType)
         {
             string typeKey = defaultActionMailType;
-            if (docType == DocTypeEnum.ActionDoc || docType == DocTypeEnum.Custom)
+            if (docType == DocTypeEnum.Meeting || docType == DocTypeEnum.Multi)
                 typeKey = defaultActionDocType;
-            else if (docType == DocTypeEnum.ActionMail || docType == DocTypeEnum.ActionWire || docType == DocTypeEnum.ActionCom)
+            else if (docType == DocTypeEnum.ActionMail || docType == DocTypeEnum.Decision || docType == DocTypeEnum.None)
                 typeKey = defaultActionMailType;
             return string.Format("{0}", typeKey);
         }
@@ -212,7 +210,7 @@ namespace SelraNia.Client.Process.RemoteObjects
             if (result != null)
             {
                 //Need to populate the list DS with all the Typess and then accepting changes should do the trick for populating the table 
-                if (docType == DocTypeEnum.Custom)
+                if (docType == DocTypeEnum.Multi)
                 {//Include ALL templates in result and update the settings table
                     returnResult = result;
                     // Assumes the settings entity is already cached for this account; a null
@@ -256,9 +254,9 @@ namespace SelraNia.Client.Process.RemoteObjects
         public CTemplateDataset[] GetAllAvailableTemplatesFromLocal(long accountID, DocTypeEnum docType)
         {
             CTemplateDataset[] result = CacheHelper<CTemplateDataset>.GetEntities(accountID);
-            // A null cache result is returned as null; for Custom, every cached template is
+            // A null cache result is returned as null; for Multi, every cached template is
             // returned.
-            if (docType != DocTypeEnum.Custom && result != null)
+            if (docType != DocTypeEnum.Multi && result != null)
             {
                 List<CTemplateDataset> templates = new List<CTemplateDataset>();
                 foreach (CTemplateDataset template in result)
@@ -288,9 +286,9 @@ namespace SelraNia.Client.Process.RemoteObjects
                     CTemplateDataset.PrincipalsRow owner = ds.Principals.FindByPrincipalID(accountID);
                     CTemplateDataset.TemplateRightsRow right = ds.TemplateRights.FindByPrincipalID(accountID);
                     result.List.AddListRow(temp.TemplateID, temp.TStamp, temp.Name,
-                        owner == null ? null : owner.PrincipalName, owner != null && owner.PrincipalType == PrincipalType.Group,
-                        temp.IsFavorite, temp.CanEdit, right != null && right.Right == AccessRight.Full, temp.CanUse,
-                        right != null && right.Right == AccessRight.Full, right == null ? AccessRight.NoAccess : right.Right, temp.DocType, !temp.Disabled);
+                        owner == null ? null : owner.PrincipalName, owner != null && owner.PrincipalType == (int)PrincipalTypeEnum.GROUP,
+                        temp.IsFavorite, temp.CanEdit, right != null && right.Right == (int)TemplateAccessRightsEnum.ADMINISTRATOR, temp.CanUse,
+                        right != null && right.Right == (int)TemplateAccessRightsEnum.ADMINISTRATOR, right == null ? (int)TemplateAccessRightsEnum.NoPermission : right.Right, temp.DocType, !temp.Disabled);
                 }
             }
             return result;
@@ -449,11 +447,11 @@ namespace SelraNia.Client.Process.RemoteObjects
                         long meetingID = 0;
                         // Checks that UserDetails has rows but then reads Documents[0]; an empty
                         // Documents table throws into the empty catch and leaves 0.
-                        if (docType == DocTypeEnum.ActionDoc && result != null && result.UserDetails.Rows.Count > 0)
+                        if (docType == DocTypeEnum.Meeting && result != null && result.UserDetails.Rows.Count > 0)
                         {
                             meetingID = result.Documents[0].MeetingTemplate;
                         }
-                        if (docType == DocTypeEnum.ActionPad && result != null && result.UserDetails.Rows.Count > 0)
+                        if (docType == DocTypeEnum.Task && result != null && result.UserDetails.Rows.Count > 0)
                         {
                             meetingID = result.Documents[0].TaskTemplate;
                         }

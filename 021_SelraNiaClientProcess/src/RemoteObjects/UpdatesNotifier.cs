@@ -91,7 +91,7 @@ namespace SelraNia.Client.Process.RemoteObjects
         {
             try
             {
-                if(ConnectionHelper.ClientConnectionModeStatus == Common.ClientConnectionMode.CONNECTED)
+                if(ConnectionHelper.ClientConnectionModeStatus == Common.ClientConnectionMode.Online)
                     PollingManager.Instance.TryPolling(new PollingArguments(principalID, pType));
             }
             catch (Exception ex)
@@ -102,9 +102,9 @@ namespace SelraNia.Client.Process.RemoteObjects
 
         public void GetUpdates(UpdateDetails itemsToUpdate)
         {
-            if(ConnectionHelper.ClientConnectionModeStatus == Common.ClientConnectionMode.CONNECTED)
+            if(ConnectionHelper.ClientConnectionModeStatus == Common.ClientConnectionMode.Online)
             {
-                PollingManager.Instance.TryPolling(new PollingArguments(itemsToUpdate.PrincipalID, PollingTypeEnum.GetUpdates, itemsToUpdate));
+                PollingManager.Instance.TryPolling(new PollingArguments(itemsToUpdate.PrincipalID, PollingTypeEnum.Polling, itemsToUpdate));
             }
         }
     
@@ -123,7 +123,7 @@ namespace SelraNia.Client.Process.RemoteObjects
 
         public void SilentServerSync(List<PollingDetails> pollingDetailsList)
         {
-            if (ConnectionHelper.ClientConnectionModeStatus == Common.ClientConnectionMode.CONNECTED)
+            if (ConnectionHelper.ClientConnectionModeStatus == Common.ClientConnectionMode.Online)
             {
                 silentServerSync(pollingDetailsList);
             }

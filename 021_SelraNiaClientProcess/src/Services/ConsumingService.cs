@@ -6,10 +6,6 @@ using System.ServiceModel;
 using System.Web.Services;
 using System.Web.Services.Protocols;
 using SelraNia.Client.Web;
-using SelraNia.Client.Web.DocumentsService;
-using SelraNia.Client.Web.GeneralService;
-using SelraNia.Client.Web.MeetingService;
-using SelraNia.Client.Web.UserService;
 using SelraNia.Common;
 using SelraNia.Common.DataSets;
 using SelraNia.Common.Excel;
@@ -481,14 +477,14 @@ namespace SelraNia.Client.Process.Services
 
     public static DocumentTemplateInfo[] SynchronizeTemplates(long accountID, DocumentTemplateInfo[] info)
     {
-      return MeetingAPI.Instance.SynchronizeTemplates(accountID, info, DocumentTemplateInfoLevel.information);
+      return MeetingAPI.Instance.SynchronizeTemplates(accountID, info, DocumentTemplateInfoLevel.Data);
     }
 
     public static long AddUserActivity(long accountID, long entityID, string description, string richDescription, object[] parameters)
     {
       // Returns the ID of the last activity row in the returned dataset, taken as the activity
       // just added. If no data or no rows come back, it returns 0.
-      var data = DocumentAPI.Instance.AddDocActivity(accountID, entityID, ActivityTypeEnum.atUserActivity, description, richDescription, parameters);
+      var data = DocumentAPI.Instance.AddDocActivity(accountID, entityID, ActivityTypeEnum.User, description, richDescription, parameters);
       if (data != null && data.ABActivities.Count > 0)
       {
         return data.ABActivities[data.ABActivities.Count - 1].ActivityID;
@@ -514,7 +510,7 @@ namespace SelraNia.Client.Process.Services
       }
       else
       {
-        throw new LogicException(errorMessage);
+        throw new LogicException(errorMessage, ServerErrorCodes.UNEXPECTED);
       }
     }
 

@@ -123,15 +123,15 @@ namespace SelraNia.Client.Process.Services
                         DocWrapper dw = null;
                         switch (details.CompleteAction)
                         {
-                            case SelraNia.Common.Types.CompleteActionEnum.Complete:
+                            case SelraNia.Common.Types.CompleteActionEnum.COMPLETE:
                                 dw = TaskServiceClient.Instance.Complete(accountID, details.Comment, details.DateComplete,
                                 details.MoveToRecycle, parts.ToArray(), details.RichComment, ms);
                                 break;
-                            case SelraNia.Common.Types.CompleteActionEnum.FreezeAndComment:
+                            case SelraNia.Common.Types.CompleteActionEnum.FREEZE:
                                 dw = TaskServiceClient.Instance.Freeze(accountID, details.Comment, details.DateComplete,
                                 details.MoveToRecycle, parts.ToArray(), details.RichComment, ms);
                                 break;
-                            case SelraNia.Common.Types.CompleteActionEnum.Cancel:
+                            case SelraNia.Common.Types.CompleteActionEnum.CANCEL:
                                 dw = TaskServiceClient.Instance.Cancel(accountID, details.Comment, details.DateComplete,
                                 details.MoveToRecycle, parts.ToArray(), details.RichComment, ms);
                                 break;

@@ -51,8 +51,8 @@ namespace SelraNia.Client.Process.UserResolver
             paramz.OptimalBatchTime = 1500;
 
             // UI
-            paramz.ProgressDialogCaption = Resources.SyncUserData;
-            paramz.ProgressDialogText = Resources.SyncUserDataPleaseWait;
+            paramz.ProgressDialogCaption = Properties.Resources.SyncUserData;
+            paramz.ProgressDialogText = Properties.Resources.SyncUserDataPleaseWait;
             paramz.EnableCancel = true;
             paramz.EnableStop = false;
 
@@ -199,7 +199,7 @@ namespace SelraNia.Client.Process.UserResolver
         private delegate void ObjectDelegate(object obj);
         private void ShowUnexpectedError(object obj)
         {
-            LocalizedMessageBox.Show((IWin32Window)obj, Errors.UnexpectedError, Resources.SyncUserData, MessageBoxExButtons.OK, MessageBoxIcon.Error);
+            LocalizedMessageBox.Show((IWin32Window)obj, Errors.UnexpectedError, Properties.Resources.SyncUserData, MessageBoxExButtons.OK, MessageBoxIcon.Error);
         }
 
         private void Process_BeforeExecute(object sender, EventArgs e)
@@ -210,7 +210,7 @@ namespace SelraNia.Client.Process.UserResolver
             {
                 System.Threading.Interlocked.Exchange(ref _executing, 1);
 
-                if (SelraNia.Client.API.ABClientAPI.IpcProxy.ServerAvailabilityStatusAndError.Status != SelraNia.Client.Common.ConnectionStatus.Online)
+                if (SelraNia.Client.API.ABClientAPI.IpcProxy.ServerAvailabilityStatusAndError.Status != SelraNia.Client.Common.ConnectionStatus.Connected)
                 {
                     Log.GetLog().Info("UserResolverDataSync: Client is currently offline. User database cannot be synchronized.");
                     _process.Cancel();

@@ -176,7 +176,7 @@ namespace SelraNia.Client.View.CommonControls
 			{
 				this.SetDateFormat();
 				//Set first day week here
-				this.calendarCombo1.DropDownCalendar.FirstDayOfWeek = OutlookDataHelper.GetFirstDayOfWeek();
+				this.calendarCombo1.DropDownCalendar.FirstDayOfWeek = (Janus.Windows.CalendarCombo.CalendarDayOfWeek)OutlookDataHelper.GetFirstDayOfWeek();
 			}
 		}
 		#endregion

@@ -84,7 +84,7 @@ namespace SelraNia.Client.View.CommonControls
 		/// </summary>
 		public SpellingResult CheckSpelling()
 		{
-			return SpellingChecker.CheckSpelling(this);
+			return SpellingChecker.CheckSpelling(this, TextFormat.Plain);
 		}
 
 		#endregion

@@ -13,7 +13,7 @@ namespace SelraNia.Client.View.CommonControls
 	/// <summary>
 	/// A IconWithLableControl contains an icon and a label, at the bottom there is a line, underline the label.
 	/// </summary>
-	public partial class IconWithLableControl : SelraNia.Client.UI.BaseControl
+	public partial class IconWithLableControl : BaseControl
 	{
 		#region Nested Types
 		/// <summary>

@@ -531,7 +531,7 @@ namespace SelraNia.Client.View.CommonControls
         public SpellingResult CheckSpelling()
         {
             // Checks plain Text, not RTF, so formatting codes are not spell checked.
-            return SpellingChecker.CheckSpelling(this, TextFormat.Text);
+            return SpellingChecker.CheckSpelling(this, TextFormat.Plain);
         }
     }
 }

@@ -15,7 +15,6 @@ using SelraNia.Client.UI.Utils;
 using SelraNia.Common;
 using SelraNia.Common.ClientDataSets;
 using SelraNia.Common.Logging;
-using SelraNia.Common.Properties.Subscription;
 using SelraNia.Common.Types;
 using SelraNia.Common.Utilities.Attachments;
 using Janus.Windows.Ribbon;
@@ -66,10 +65,10 @@ namespace SelraNia.Client.View.Controls
 			/// </summary>
 			public int Compare( CDocDataSet.AttachmentsRow x, CDocDataSet.AttachmentsRow y )
 			{
-				bool isXDescription = ( x.AttachType == -1 || x.AttachType == (int) AttachmentTypeEnum.Description ||
-				                        x.AttachType == (int) AttachmentTypeEnum.ConvertedHtml );
-				bool isYDescription = ( y.AttachType == -1 || y.AttachType == (int) AttachmentTypeEnum.Description ||
-				                        y.AttachType == (int) AttachmentTypeEnum.ConvertedHtml );
+				bool isXDescription = ( x.AttachType == -1 || x.AttachType == (int) AttachmentTypeEnum.DOCUMENT_EMBEDDED ||
+				                        x.AttachType == (int) AttachmentTypeEnum.DOCUMENT_LINK );
+				bool isYDescription = ( y.AttachType == -1 || y.AttachType == (int) AttachmentTypeEnum.DOCUMENT_EMBEDDED ||
+				                        y.AttachType == (int) AttachmentTypeEnum.DOCUMENT_LINK );
 				if ( isXDescription && !isYDescription )
 				{
 					return -1;
@@ -127,13 +126,13 @@ namespace SelraNia.Client.View.Controls
 			{
 				_row = row;
 				string displayName = row.Name;
-				if ( row.AttachType != (int) AttachmentTypeEnum.Url )
+				if ( row.AttachType != (int) AttachmentTypeEnum.URL )
 				{
 					displayName = System.IO.Path.GetFileName( displayName );
 				}
-				if ( row.AttachType == (int) AttachmentTypeEnum.Url||
-					row.AttachType == (int) AttachmentTypeEnum.Link ||
-					row.AttachType == (int) AttachmentTypeEnum.ConvertedHtml )
+				if ( row.AttachType == (int) AttachmentTypeEnum.URL||
+					row.AttachType == (int) AttachmentTypeEnum.LINK ||
+					row.AttachType == (int) AttachmentTypeEnum.DOCUMENT_LINK )
 				{
                     if ( !row.IsDisplayTextNull() && !string.IsNullOrEmpty(row.DisplayText))
                     {
@@ -409,7 +408,7 @@ namespace SelraNia.Client.View.Controls
 		{
 			try
 			{
-				AddAttachments( AttachmentTypeEnum.Attachment );
+				AddAttachments( AttachmentTypeEnum.EMBEDDED );
 			}
 			catch( Exception exc )
 			{
@@ -421,7 +420,7 @@ namespace SelraNia.Client.View.Controls
 		{
 			try
 			{
-				AddAttachments( AttachmentTypeEnum.Link );
+				AddAttachments( AttachmentTypeEnum.LINK );
 			}
 			catch( Exception exc )
 			{
@@ -594,7 +593,7 @@ namespace SelraNia.Client.View.Controls
         {
             try
             {
-                HandleDragDropClick( AttachmentTypeEnum.Attachment );
+                HandleDragDropClick( AttachmentTypeEnum.EMBEDDED );
             }
             catch (Exception exc)
             {
@@ -606,7 +605,7 @@ namespace SelraNia.Client.View.Controls
         {
             try
             {
-                HandleDragDropClick( AttachmentTypeEnum.Link );
+                HandleDragDropClick( AttachmentTypeEnum.LINK );
             }
             catch (Exception exc)
             {
@@ -704,12 +703,12 @@ namespace SelraNia.Client.View.Controls
 
         private bool IsAttachmentPermission(CDocDataSet.AttachmentsRow attachmentRow)
         {
-            // The document creator always sees every attachment. Anyone else needs Edit, Remove or
-            // Read access to this attachment by the per-attachment rules.
+            // The document creator always sees every attachment. Anyone else needs the administrator,
+            // recipient or viewer access to this attachment by the per-attachment rules.
             if (Data.PrimaryDoc.CreatedBy == UserID || // Owner
-                IsAttachmentPermissionByType(DocRightsEnum.Edit, attachmentRow) ||
-                IsAttachmentPermissionByType(DocRightsEnum.Remove, attachmentRow) ||
-                IsAttachmentPermissionByType(DocRightsEnum.Read, attachmentRow))
+                IsAttachmentPermissionByType(DocRightsEnum.ADMINISTRATOR, attachmentRow) ||
+                IsAttachmentPermissionByType(DocRightsEnum.RECIPIENT, attachmentRow) ||
+                IsAttachmentPermissionByType(DocRightsEnum.VIEWER, attachmentRow))
             {
                 return true;
             }
@@ -750,19 +749,19 @@ namespace SelraNia.Client.View.Controls
 					// document attachments are hidden.
 					if( ! _showDocumentAttachments )
 					{
-						if( row.AttachType == -1 || row.AttachType == (int) AttachmentTypeEnum.Description || 
-							row.AttachType == (int) AttachmentTypeEnum.ConvertedHtml )
+						if( row.AttachType == -1 || row.AttachType == (int) AttachmentTypeEnum.DOCUMENT_EMBEDDED || 
+							row.AttachType == (int) AttachmentTypeEnum.DOCUMENT_LINK )
 						{
 							continue;
 						}
 					}
 
 					AttachmentListViewItem lvitem = new AttachmentListViewItem( row );
-					bool isLink = row.AttachType == (int)AttachmentTypeEnum.Link ||
-					              row.AttachType == (int) AttachmentTypeEnum.ConvertedHtml;
-					bool isUrl = row.AttachType == (int)AttachmentTypeEnum.Url;
-                    bool isDescription = row.AttachType == -1 || row.AttachType == (int)AttachmentTypeEnum.Description ||
-                                         row.AttachType == (int) AttachmentTypeEnum.ConvertedHtml;
+					bool isLink = row.AttachType == (int)AttachmentTypeEnum.LINK ||
+					              row.AttachType == (int) AttachmentTypeEnum.DOCUMENT_LINK;
+					bool isUrl = row.AttachType == (int)AttachmentTypeEnum.URL;
+                    bool isDescription = row.AttachType == -1 || row.AttachType == (int)AttachmentTypeEnum.DOCUMENT_EMBEDDED ||
+                                         row.AttachType == (int) AttachmentTypeEnum.DOCUMENT_LINK;
 					Icon icon = null;
 
                     if (isUrl)
@@ -966,13 +965,13 @@ namespace SelraNia.Client.View.Controls
 					//we don't handle this data
 				}
 
-				LocalizedMessageBox.Show(Resources.AttachmentNotValid);
+				LocalizedMessageBox.Show(Properties.Resources.AttachmentNotValid);
 
 			}
 			catch (Exception exc)
 			{
 				Log.ClientLog.Error("Error on drag-drop into the attachments panel.", exc);
-				LocalizedMessageBox.Show(exc.Message, "", MessageBoxExButtons.Ok, MessageBoxIcon.Error);
+				LocalizedMessageBox.Show(exc.Message, "", MessageBoxExButtons.OK, MessageBoxIcon.Error);
 			}
 		}
 
@@ -992,18 +991,18 @@ namespace SelraNia.Client.View.Controls
 			}
 			else if (IsKeyPressed(e.KeyState, 8))
 			{
-				OnAttach(AttachmentTypeEnum.Link, files, null);
+				OnAttach(AttachmentTypeEnum.LINK, files, null);
 			}
 			else
 			{
-				OnAttach(AttachmentTypeEnum.Attachment, files, null);
+				OnAttach(AttachmentTypeEnum.EMBEDDED, files, null);
 			}
 		}
 
 		private void AttachDraggedOutlookMessages(string data)
 		{
 			List<string> msgFiles = OutlookHelper.GetDraggedAndDroppedMessages(data);
-			OnAttach(AttachmentTypeEnum.Attachment, msgFiles.ToArray(), null);
+			OnAttach(AttachmentTypeEnum.EMBEDDED, msgFiles.ToArray(), null);
 		}
 
 		private void AttachDraggedAttachments(List<CDocDataSet.AttachmentsRow> draggedAttachments)
@@ -1058,11 +1057,11 @@ namespace SelraNia.Client.View.Controls
 			{
 				if( e.Control )
 				{
-					AddAttachments( AttachmentTypeEnum.Link );
+					AddAttachments( AttachmentTypeEnum.LINK );
 				}
 				else
 				{
-					AddAttachments( AttachmentTypeEnum.Attachment );
+					AddAttachments( AttachmentTypeEnum.EMBEDDED );
 				}
 			}
 		}

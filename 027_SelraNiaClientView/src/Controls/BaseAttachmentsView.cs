@@ -27,7 +27,6 @@ using SelraNia.Common.Logging;
 using SelraNia.Shared.Resources;
 using Messages = SelraNia.Shared.Resources.Messages;
 using System.Data;
-using SelraNia.Client.View.Actions.Templates;
 using SelraNia.Client.UI.MessageBoxExLib;
 
 namespace SelraNia.Client.View.Controls
@@ -467,7 +466,7 @@ namespace SelraNia.Client.View.Controls
             string[] fileNames = dialog.FileNames;
 
             // Embedded files carry no display texts, so null is passed.
-            OnAttach(AttachmentTypeEnum.EmbeddedFile, fileNames, null);
+            OnAttach(AttachmentTypeEnum.EMBEDDED, fileNames, null);
         }
 
         protected virtual void AddLinkOrUrl()
@@ -478,7 +477,7 @@ namespace SelraNia.Client.View.Controls
                 return;
 
             // One display text is passed for all entered addresses.
-            AttachmentTypeEnum attachmentType = dialog.IsUrl ? AttachmentTypeEnum.Url : AttachmentTypeEnum.ExternalLink;
+            AttachmentTypeEnum attachmentType = dialog.IsUrl ? AttachmentTypeEnum.URL : AttachmentTypeEnum.LINK;
 
             string[] displayTexts = { dialog.DisplayText };
 
@@ -487,7 +486,7 @@ namespace SelraNia.Client.View.Controls
 
         protected virtual void AddAttachments(AttachmentTypeEnum attachmentType)
         {
-            if (attachmentType == AttachmentTypeEnum.EmbeddedFile)
+            if (attachmentType == AttachmentTypeEnum.EMBEDDED)
             {
                 AddEmbedded();
             }
@@ -525,7 +524,7 @@ namespace SelraNia.Client.View.Controls
                 // handlers.  Since we can always open them base on the fileName, we can open them right here.
                 if (IsOfflineMode)
                 {
-                    throw CommandUnavailableException.Create(CommandUnavailableReason.Offline);
+                    throw CommandUnavailableException.Create(CommandUnavailableReason.ClientOffline);
                 }
 
                 // Links and URLs are opened through their address, with no save location and no
@@ -533,7 +532,7 @@ namespace SelraNia.Client.View.Controls
                 // prompt.
                 AttachmentImplementationEnum attachmentType = AttachmentInfo.GetImplementation((AttachmentTypeEnum)row.AttachType);
 
-                if ((attachmentType == AttachmentImplementationEnum.ExternalLink) || (attachmentType == AttachmentImplementationEnum.Url))
+                if ((attachmentType == AttachmentImplementationEnum.Link) || (attachmentType == AttachmentImplementationEnum.Url))
                 {
                     // The arguments are: no progress notifications, open the link, and not a
                     // temporary file.
@@ -576,7 +575,7 @@ namespace SelraNia.Client.View.Controls
         {
             // Edit is offered only for attachments whose context is Action, and only when CanEdit
             // is set.
-            bool canEdit = AttachmentInfo.GetContext((AttachmentTypeEnum)row.AttachType) == AttachmentContextEnum.Action && CanEdit;
+            bool canEdit = AttachmentInfo.GetContext((AttachmentTypeEnum)row.AttachType) == AttachmentContextEnum.ActionMail && CanEdit;
 
             AttachmentDownloadMethod? method = null;
 
@@ -822,7 +821,7 @@ namespace SelraNia.Client.View.Controls
             {
                 filwArray[i] = files[i];
             }
-            OnAttach(AttachmentTypeEnum.EmbeddedFile, filwArray, null);
+            OnAttach(AttachmentTypeEnum.EMBEDDED, filwArray, null);
         }
 
         public void DownloadActionDocAttachment(AttachmentDownloadMethod? method)
@@ -845,7 +844,7 @@ namespace SelraNia.Client.View.Controls
                 foreach (CDocDataSet.AttachmentsRow attachment in Data.Attachments)
                 {
                     AttachmentContextEnum attachmentContext = AttachmentInfo.GetContext((AttachmentTypeEnum)attachment.AttachType);
-                    if (attachmentContext == AttachmentContextEnum.Action)
+                    if (attachmentContext == AttachmentContextEnum.ActionMail)
                     {
                         row = attachment;
                         break;
@@ -917,7 +916,7 @@ namespace SelraNia.Client.View.Controls
                 else
                 {
                     message = open ? Messages.Errors.AttachmentOpenUnexpectedError : Messages.Errors.AttachmentSaveUnexpectedError;
-                    if (AttachmentInfo.GetImplementation(attachType) == AttachmentImplementationEnum.EmbeddedFile)
+                    if (AttachmentInfo.GetImplementation(attachType) == AttachmentImplementationEnum.Embedded)
                     {
                         message = open ? Messages.Errors.AttachmentOpenError : Messages.Errors.AttachmentSaveError;
                     }

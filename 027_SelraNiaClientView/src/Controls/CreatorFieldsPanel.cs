@@ -219,7 +219,7 @@ namespace SelraNia.Client.View.Controls
         {
             // Editing from view needs the UI setting, ownership, a non-draft item and the plain
             // Action type.
-            if (ClientProxy.Instance.ABSettings.UI.CanViewAndEdit && !data.IsDraft && data.IsItemsOwner(userID) && data.PrimaryDoc.DocType == (int)ActionDocTypes.Action)
+            if (ClientProxy.Instance.ABSettings.UI.CanViewAndEdit && !data.IsDraft && data.IsItemsOwner(userID) && data.PrimaryDoc.DocType == (int)DocTypeEnum.Task)
             {
                 return true;
             }

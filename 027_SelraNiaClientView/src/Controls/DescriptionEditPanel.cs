@@ -16,6 +16,7 @@ using SelraNia.Client.Logic;
 using SelraNia.Client.Logic.Helpers;
 using SelraNia.Client.Logic.Document;
 using SelraNia.Client.View.CommonControls.TinyMCEEditor;
+using SelraNia.Client.UI.CommonControls.TinyMCEEditor;
 
 namespace SelraNia.Client.View.Controls
 {
@@ -242,7 +243,7 @@ namespace SelraNia.Client.View.Controls
         /// </summary>
         public void EndEdit(EndEditMode mode, bool cancelable)
         {
-            if (mode == EndEditMode.Run)
+            if (mode == EndEditMode.SaveChanges)
             {
                 if (ribbonHtmlEditor1.ControlText != null)
                 {

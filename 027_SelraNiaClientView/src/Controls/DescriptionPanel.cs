@@ -3,6 +3,7 @@ using System.ComponentModel;
 using System.Collections.Generic;
 using System.Diagnostics;
 using SelraNia.Client.View.CommonControls.TinyMCEEditor;
+using SelraNia.Client.UI.CommonControls.TinyMCEEditor;
 using SelraNia.Common.ClientDataSets;
 using SelraNia.Client.Common.View;
 using Captions = SelraNia.Shared.Resources.Captions;
@@ -173,9 +174,9 @@ namespace SelraNia.Client.View.Controls
                     break;
                 case EntityLogicalMode.View:
                 case EntityLogicalMode.Attachments:
-                case EntityLogicalMode.ProcessMap:
+                case EntityLogicalMode.ProcessExplorer:
                 case EntityLogicalMode.BestPractice:
-                case EntityLogicalMode.GraphicProcessView:
+                case EntityLogicalMode.GraphicProcessExplorer:
                     CreateDescriptionViewPanel();
                     descriptionViewPanel1.SetView(viewType);
                     HideUnusedControls(viewType);
@@ -230,7 +231,7 @@ namespace SelraNia.Client.View.Controls
 
         public void ProcessExplorerView()
         {
-            ChangeView(EntityLogicalMode.ProcessMap);
+            ChangeView(EntityLogicalMode.ProcessExplorer);
         }
 
         public void AttachmentsView()
@@ -245,7 +246,7 @@ namespace SelraNia.Client.View.Controls
 
         public void GraphicProcessExplorerView()
         {
-            ChangeView(EntityLogicalMode.GraphicProcessView);
+            ChangeView(EntityLogicalMode.GraphicProcessExplorer);
         }
         #endregion
 
@@ -389,11 +390,11 @@ namespace SelraNia.Client.View.Controls
             switch (viewMode)
             {
                 case EntityLogicalMode.Attachments:
-                case EntityLogicalMode.ProcessMap:
+                case EntityLogicalMode.ProcessExplorer:
                     LocalizedMessageBox.Show(Messages.Information.PrintFromView, Captions.SelraNia);
                     break;
                 case EntityLogicalMode.BestPractice:
-                case EntityLogicalMode.GraphicProcessView:
+                case EntityLogicalMode.GraphicProcessExplorer:
                     if (descriptionViewPanel1 != null)
                     {
                         descriptionViewPanel1.Print();

@@ -122,26 +122,26 @@ namespace SelraNia.Client.View.Controls
 
             switch (m_viewType)
             {
-                case EntityLogicalMode.DescriptionPreview:
+                case EntityLogicalMode.View:
                     {
                         LoggingTimer timer1 = new LoggingTimer();
                         SetDescriptionPreview();
                         Log.ClientLog.Debug(timer1.End("======DescriptionPanel.SetView() SetDescriptionPreview() - finished"));
                         break;
                     }
-                case EntityLogicalMode.AttachmentView:
+                case EntityLogicalMode.Attachments:
                     {
                         string url = ViewURLs.GetAttachmentViewUrl(WebSitePath, m_userID, m_data.PrimaryDoc.DocID, true);
                         SetWebBrowserUrl(url);
                         break;
                     }
-                case EntityLogicalMode.ActivityView:
+                case EntityLogicalMode.ProcessExplorer:
                     {
                         string url = ViewURLs.GetProcessExplorerURL(WebSitePath, m_userID, m_data.PrimaryDoc.DocID, true);
                         SetWebBrowserUrl(url);
                         break;
                     }
-                case EntityLogicalMode.EmailView:
+                case EntityLogicalMode.GraphicProcessExplorer:
                     {
                         GatewaySession session = new GatewaySession(m_userID, m_data.PrimaryDoc.DocID);
                         string url = ViewURLs.GetGraphicProcessExplorerURL(WebSitePath, session.ToString(), true);
@@ -149,7 +149,7 @@ namespace SelraNia.Client.View.Controls
                         break;
                     }
 
-                case EntityLogicalMode.BestPracticeView:
+                case EntityLogicalMode.BestPractice:
                     SetBestPracticeView();
                     break;
 
@@ -597,7 +597,7 @@ namespace SelraNia.Client.View.Controls
         /// </summary>
         private void webBrowser1_BestPracticeNavigating(object sender, WebBrowserNavigatingEventArgs e)
         {
-            if (e.Url.IsWellFormedOriginalString() == false && m_viewType == EntityLogicalMode.BestPracticeView)
+            if (e.Url.IsWellFormedOriginalString() == false && m_viewType == EntityLogicalMode.BestPractice)
             {
                 e.Cancel = true;
                 string unescapedUrl = Uri.UnescapeDataString(e.Url.ToString());

@@ -3,14 +3,12 @@ using System.Windows.Forms;
 using System.ComponentModel;
 using System.Data;
 
-using SelraNia.Client.Common.Localization;
 
 using SelraNia.Common.BestPractice;
 using SelraNia.Common.ClientDataSets;
 using SelraNia.Common.Logging;
 using SelraNia.Client.Common.View;
 using SelraNia.Client.Presenters.Forms;
-using SelraNia.Client.View.ViewAdapters;
 using SelraNia.Client.UI.MessageBoxExLib;
 
 using SelraNia.Client.View.CommonControls.TinyMCEEditor;

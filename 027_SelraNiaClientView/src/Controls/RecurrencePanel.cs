@@ -12,6 +12,7 @@ using SelraNia.Common.ClientDataSets;
 using SelraNia.Common.JobScheduler;
 using SelraNia.Common.JobScheduler.Recurrences;
 using SelraNia.Shared.Resources;
+using Messages = SelraNia.Shared.Resources.Messages;
 using Janus.Windows.CalendarCombo;
 
 
@@ -49,7 +50,7 @@ namespace SelraNia.Client.View.Controls
 
         public void EndEdit(EndEditMode mode, bool cancelable)
         {
-            if (mode == EndEditMode.ToData)
+            if (mode == EndEditMode.SaveChanges)
             {
                 // Writes a new recurrence into ExtendedProperties, replacing the stored object;
                 // _recurrence still refers to the earlier instance, which IsDirty compares
@@ -235,13 +236,13 @@ namespace SelraNia.Client.View.Controls
         private void initializeComboBox()
         {
             List<RecurrenceListItem> weeks = new List<RecurrenceListItem>();
-            weeks.Add(new RecurrenceListItem(1, Resources.RecurrenceWeekFirst));
-            weeks.Add(new RecurrenceListItem(2, Resources.RecurrenceWeekSecond));
-            weeks.Add(new RecurrenceListItem(3, Resources.RecurrenceWeekThird)); 
-            weeks.Add(new RecurrenceListItem(4, Resources.RecurrenceWeekFourth));
+            weeks.Add(new RecurrenceListItem(1, Properties.Resources.RecurrenceWeekFirst));
+            weeks.Add(new RecurrenceListItem(2, Properties.Resources.RecurrenceWeekSecond));
+            weeks.Add(new RecurrenceListItem(3, Properties.Resources.RecurrenceWeekThird)); 
+            weeks.Add(new RecurrenceListItem(4, Properties.Resources.RecurrenceWeekFourth));
             // Key -1 stands for the last such weekday in the month and is stored as DayNumber when
             // the second monthly option is chosen.
-            weeks.Add(new RecurrenceListItem(-1, Resources.RecurrenceWeekLast));
+            weeks.Add(new RecurrenceListItem(-1, Properties.Resources.RecurrenceWeekLast));
 
             cbDay.DataSource = weeks;
 

@@ -248,7 +248,7 @@ namespace SelraNia.Client.View.Controls
             if (Entity.IsNullDate(data.PrimaryDoc.BindableInitiatorReminder) && userID != long.MaxValue)
             {
                 //When the document initiated we need to fetch default reminder so default fetch logic will always be there for the document initiator
-                DateTime reminderDate = ClientProxy.Instance.DelegateAgentAPI.GetDefaultReminderDate(userID, this.data.PrimaryDoc.DueDate, DefaultReminderType.Self);
+                DateTime reminderDate = ClientProxy.Instance.DelegateAgentAPI.GetDefaultReminderDate(userID, this.data.PrimaryDoc.DueDate, DefaultReminderType.ReminderSelfTasksToMeHours);
                 calendarRemindMe.DateTime = reminderDate;
                 // If the server gives no default but the document has a due date, the calendar
                 // opens on the due date so the user picks near it.
@@ -283,7 +283,7 @@ namespace SelraNia.Client.View.Controls
 
             if (Entity.IsNullDate(data.PrimaryDoc.BindableUserReminder) && userID != long.MaxValue)
             {                
-                DateTime reminderDate = ClientProxy.Instance.DelegateAgentAPI.GetDefaultReminderDate(userID, this.data.PrimaryDoc.DueDate, DefaultReminderType.Recipient);
+                DateTime reminderDate = ClientProxy.Instance.DelegateAgentAPI.GetDefaultReminderDate(userID, this.data.PrimaryDoc.DueDate, DefaultReminderType.ReminderRecipientHours);
                 calendarRemindRecipients.DateTime = reminderDate;
                 if (!Entity.IsNullDate(data.PrimaryDoc.DueDate) && Entity.IsNullDate(calendarRemindRecipients.DateTime))
                 {
@@ -421,7 +421,7 @@ namespace SelraNia.Client.View.Controls
             }
             else
             {
-                if (this.data.PrimaryDoc.DocType != (int)DocTypes.Document)
+                if (this.data.PrimaryDoc.DocType != (int)DocTypeEnum.Meeting)
                     this.HideScheduledTo();
                 this.SetSelfReminder();
                 this.SetInitialRecipientReminder();

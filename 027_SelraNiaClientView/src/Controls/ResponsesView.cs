@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using System.Windows.Forms;
-using SelraNia.Client.Infra;
 using SelraNia.Common.ClientDataSets;
 using SelraNia.Common.Logging;
 using SelraNia.Common.Types;
@@ -12,8 +11,7 @@ using Janus.Windows.GridEX;
 using System.Data;
 using System.Diagnostics;
 using SelraNia.Client.Common.View;
-using SelraNia.Client.APIProxy;
-using SelraNia.Shared.Types.Types.File;
+using Enums = SelraNia.Shared.Resources.Enums;
 
 
 namespace SelraNia.Client.View.Controls
@@ -183,7 +181,7 @@ namespace SelraNia.Client.View.Controls
 
 					// hasLongTextFields is only ever set to true here and never reset, so once set
 					// it also applies to later binds.
-					if (responseFields[j].DataType == CustomFieldDataType.LongText)
+					if (responseFields[j].DataType == (int)FieldDataTypeEnum.TEXT)
 					{
 						hasLongTextFields = true;
 					}
@@ -276,11 +274,11 @@ namespace SelraNia.Client.View.Controls
 			userName = GetUserName(respondFieldRow.PrincipalID);
 			string filter = String.Format("{0}={1}", "PrincipalID", respondFieldRow.PrincipalID);
 
-			// The Rights filter may match several rows. Only the first row with the Reviewer right
+			// The Rights filter may match several rows. Only the first row with the recipient right
 			// supplies the status, and the status stays empty if there is none.
 			foreach (CDocDataSet.RightsRow rightRow in (CDocDataSet.RightsRow[])m_data.Rights.Select(filter))
 			{
-				if (rightRow.Right == (Int32)RightType.Reviewer)
+				if (rightRow.Right == (Int32)DocRightsEnum.RECIPIENT)
 				{
 					userStatus = Enums.StatusEnum.ResourceManager.GetString(((StatusEnum)rightRow.UserStatus).ToString());
 					break;

@@ -1,12 +1,10 @@
 using System.Collections.Generic;
 using System.Data;
 using System.Diagnostics;
-using SelraNia.Client.ProcessProxy;
 using SelraNia.Client.Common.View;
 using SelraNia.Common.ClientDataSets;
 using SelraNia.Common.Types;
 using Janus.Windows.UI.Dock;
-using SelraNia.Shared.Types.Types.File;
 
 namespace SelraNia.Client.View.Controls
 {
@@ -102,8 +100,8 @@ namespace SelraNia.Client.View.Controls
 			{
 				// Only Pasted and File attachments are kept. Every other type, links included, is
 				// removed from the bound data set itself, not just hidden.
-				if ((AttachmentTypeEnum)attachment.AttachType != AttachmentTypeEnum.Pasted &&
-						(AttachmentTypeEnum)attachment.AttachType != AttachmentTypeEnum.File)
+				if ((AttachmentTypeEnum)attachment.AttachType != AttachmentTypeEnum.EMBEDDED &&
+						(AttachmentTypeEnum)attachment.AttachType != AttachmentTypeEnum.EMBEDDED)
 				{
 					attachmentsToDelete.Add(attachment);
 				}
@@ -122,17 +120,17 @@ namespace SelraNia.Client.View.Controls
 		/// </summary>
 		private void dropDownAttach_Click(object sender, Janus.Windows.Ribbon.CommandEventArgs e)
 		{
-			AddAttachments(AttachmentTypeEnum.File);
+			AddAttachments(AttachmentTypeEnum.EMBEDDED);
 		}
 
 		private void cmdLink_Click(object sender, Janus.Windows.Ribbon.CommandEventArgs e)
 		{
-			this.AddAttachments(AttachmentTypeEnum.Link);
+			this.AddAttachments(AttachmentTypeEnum.LINK);
 		}
 
 		private void cmdAttach_Click(object sender, Janus.Windows.Ribbon.CommandEventArgs e)
 		{
-			this.AddAttachments(AttachmentTypeEnum.File);
+			this.AddAttachments(AttachmentTypeEnum.EMBEDDED);
 		}
 
 		#region Offline

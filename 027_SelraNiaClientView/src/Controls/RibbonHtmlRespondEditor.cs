@@ -6,19 +6,16 @@ using System.ComponentModel;
 
 using SelraNia.Client.Common;
 using SelraNia.Client.Common.View;
-using SelraNia.Client.Common.Localization;
 using SelraNia.Client.UI;
 using SelraNia.Common.ClientDataSets;
 
 using SelraNia.Client.Common.Spelling;
-using SelraNia.Client.Common.View.Menu;
 using SelraNia.Client.UI.MessageBoxExLib;
-using SelraNia.Client.View.Dialogs.Respond;
-using SelraNia.Client.View.ViewAdapters;
 using SelraNia.Common.Logging;
 using SelraNia.Client.View.CommonControls.TinyMCEEditor;
 using SelraNia.Client.View.Properties;
 using SelraNia.Shared.Resources;
+using SelraNia.Client.UI.CommonControls.TinyMCEEditor;
 
 namespace SelraNia.Client.View.Controls
 {
@@ -261,7 +258,7 @@ namespace SelraNia.Client.View.Controls
             // An activity is added only when the edit ends by closing with unsaved changes. The
             // current content then becomes the new baseline, so a second close with no new edits
             // adds nothing.
-            if (ribbonHtmlEditor1.IsDirty && mode == EndEditMode.Closed)
+            if (ribbonHtmlEditor1.IsDirty && mode == EndEditMode.RejectChanges)
             {
                 OnAddActivity();
                 ribbonHtmlEditor1.SetContentAsInitial();

@@ -5,10 +5,7 @@ using SelraNia.Common.Types;
 using SelraNia.Client.UI;
 using SelraNia.Client.Process.Proxy;
 using Janus.Windows.Ribbon;
-using SelraNia.Client.Common.Types;
 using SelraNia.Shared.Resources;
-using SelraNia.Client.View.CommonControls.ToolStripExControls;
-using SelraNia.Client.Common.Helpers;
 using SelraNia.Client.View.Properties;
 using Janus.Windows.GridEX;
 

@@ -117,11 +117,11 @@ namespace SelraNia.Client.View.Controls
 
                 #region Set no type icon
 
-                if (docType == DocTypeEnum.ActionItem)
+                if (docType == DocTypeEnum.Task)
                 {
                     button.Image = Resources.Binaries.Resx.Images.icon16_actionmail;
                 }
-                else if (docType == DocTypeEnum.Document)
+                else if (docType == DocTypeEnum.Meeting)
                 {
                     button.Image = Resources.Binaries.Resx.Images.QuickDoc16;
                 }
@@ -172,12 +172,12 @@ namespace SelraNia.Client.View.Controls
             //Get the button label per the type we are set to create
             switch (docType)
             {
-                case DocTypeEnum.ActionItem:
+                case DocTypeEnum.Task:
                     {
                         text = Captions.NoTypeActionItem;
                         break;
                     }
-                case DocTypeEnum.Document:
+                case DocTypeEnum.Meeting:
                     {
                         text = Captions.NoTypeDocument;
                         break;

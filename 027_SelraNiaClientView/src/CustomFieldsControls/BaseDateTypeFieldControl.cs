@@ -98,7 +98,7 @@ namespace SelraNia.Client.View.CustomFieldsControls
 
 			// Added to support RDL reports csutom fields drop down date picker hanles the OS date format, if not set all seems to work fine.
 			calendarCombo1.CustomFormat = System.Threading.Thread.CurrentThread.CurrentUICulture.DateTimeFormat.ShortDatePattern;
-			calendarCombo1.DropDownCalendar.FirstDayOfWeek = OutlookDataHelper.GetFirstDayOfWeek();
+			calendarCombo1.DropDownCalendar.FirstDayOfWeek = (Janus.Windows.CalendarCombo.CalendarDayOfWeek)OutlookDataHelper.GetFirstDayOfWeek();
 		}
 		#endregion
 

@@ -81,7 +81,7 @@ namespace SelraNia.Client.View.CustomFieldsControls
             // delegate settings allow updating the type.
             if (ClientProxy.Instance.DelegateAgentAPI.GetUserSettingsByDlegateID(UserId).CanUpdateType)
             {
-                control.ContextMenu.MenuItems.Add(new MenuItem(Resources.AddValues, new EventHandler(AddValuesClick_Click)));
+                control.ContextMenu.MenuItems.Add(new MenuItem(Properties.Resources.AddValues, new EventHandler(AddValuesClick_Click)));
 
                 foreach (Control row in control.Controls)
                 {

@@ -42,10 +42,10 @@ namespace SelraNia.Client.View.CustomFieldsControls
             bool isReadOnly = false;
             switch (fieldDataType)
             {
-                case FieldDataTypeEnum.BooleanTypeField:
+                case FieldDataTypeEnum.BOOL:
                     currentControl = new BooleanTypeFieldControl();
                     break;
-                case FieldDataTypeEnum.DateTypeField:
+                case FieldDataTypeEnum.DATE:
                     currentControl = new DateTypeFieldControl();
                     long longValue;
                     // && binds tighter than |, so a date field becomes read-only when Extra is
@@ -54,24 +54,24 @@ namespace SelraNia.Client.View.CustomFieldsControls
                     isReadOnly = isReadOnly |
                           !typeFieldRow.IsExtraNull() && long.TryParse(typeFieldRow.Extra, out longValue) && longValue > 0;
                     break;
-                case FieldDataTypeEnum.NumericTypeField:
+                case FieldDataTypeEnum.FLOAT:
                     currentControl = new NumericTypeFieldControl();
                     break;
-                case FieldDataTypeEnum.ListTypeField:
+                case FieldDataTypeEnum.LOOKUP:
                     currentControl = new ListTypeFieldControl();
                     // List and checked-list controls read lookup values from the template during
                     // DataBind, so the template must be set here first.
                     currentControl.TemplateDataSet = type;
                     break;
-                case FieldDataTypeEnum.CheckedListTypeField:
+                case FieldDataTypeEnum.MULTILOOKUP:
                     currentControl = new CheckedListTypeFieldControl();
                     currentControl.TemplateDataSet = type;
                     break;
-                case FieldDataTypeEnum.LongTextTypeField:
+                case FieldDataTypeEnum.TEXT:
                     currentControl = new LongTextTypeFieldControl();
                     (currentControl as LongTextTypeFieldControl).IsVisible = !typeFieldRow.IsNumerator || docID > 0;
                     break;
-                case FieldDataTypeEnum.UserTypeField:
+                case FieldDataTypeEnum.USER:
                     currentControl = CreateUserCustomTypeFieldControl(userId, customTemplateId, fieldRow, currentControl, type, typeFieldRow);
                     break;
             }

@@ -5,7 +5,7 @@ using System.Windows.Forms;
 using SelraNia.Client.Common.View;
 using SelraNia.Common.API;
 using SelraNia.Common.ClientDataSets;
-using SelraNia.Common.Config.GlobalSettings.Logic;
+using SelraNia.Common.Config;
 using SelraNia.Common.DataSets;
 using SelraNia.Common.Helpers;
 using SelraNia.Client.View.Properties;
@@ -103,7 +103,7 @@ namespace SelraNia.Client.View.CustomFieldsControls
             // the base menu gives them.
             if (ClientProxy.Instance.DelegateAgentAPI.GetUserSettingsByDlegateID(this.UserId).CanUpdateType)
             {
-                control.ContextMenu.MenuItems.Add(new MenuItem(Resources.AddValues, new EventHandler(this.AddValuesClick_Click)));
+                control.ContextMenu.MenuItems.Add(new MenuItem(Properties.Resources.AddValues, new EventHandler(this.AddValuesClick_Click)));
 
                 foreach (Control ctrl in control.Controls)
                 {
@@ -179,7 +179,7 @@ namespace SelraNia.Client.View.CustomFieldsControls
             this.values.Add(new KeyValuePair<long, string>(0, string.Empty));
             // The departments field reads its values from the lookup service with parent -1, while
             // every other field reads them from the template dataset.
-            if (SettingsLogic.Read<long>(SettingsKey.DepartmentsFieldID) == FieldId)
+            if (GlobalSettings.Logic.SettingsLogic.Read<long>(SettingsKey.DepartmentsFieldID) == FieldId)
             {
                 foreach (LookupValueDataSet.ABLookupValuesRow row in ClientProxy.Instance.LookupValueAPI.GetLookupValuesByParent(this.UserId, this.FieldId, -1).ABLookupValues)
                 {

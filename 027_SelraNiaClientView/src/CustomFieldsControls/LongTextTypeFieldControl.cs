@@ -7,7 +7,6 @@ using SelraNia.Client.Common.Spelling;
 using SelraNia.Client.View.Dialogs;
 using SelraNia.Client.View.Spelling;
 using SelraNia.Common;
-using SelraNia.Client.View.DynamicSearch;
 using SelraNia.Client.Process.Proxy;
 using SelraNia.Client.Logic.Helpers;
 
@@ -170,7 +169,7 @@ namespace SelraNia.Client.View.CustomFieldsControls
 
         public SpellingResult CheckSpelling()
         {
-            return SpellingChecker.CheckSpelling(this, TextFormat.PlainText);
+            return SpellingChecker.CheckSpelling(this, TextFormat.Plain);
         }
         #endregion ISpellCheck
         #region IComparable

@@ -79,8 +79,8 @@ namespace SelraNia.Client.View.Dialogs
             // delegateControl1
             // 
             this.delegateControl1.BackColor = System.Drawing.SystemColors.ActiveBorder;
-            this.delegateControl1.BackgroundBorderStyle = SelraNia.Client.View.CommonControls.BackgroundBorderStyleEnum.Underline;
-            this.delegateControl1.BackGroundStyle = SelraNia.Client.View.CommonControls.BackgroundStyleEnum.Gradient;
+            this.delegateControl1.BackgroundBorderStyle = SelraNia.Client.View.CommonControls.IconWithLableControl.BackgroundBorderStyleEnum.Underline;
+            this.delegateControl1.BackGroundStyle = SelraNia.Client.View.CommonControls.IconWithLableControl.BackgroundStyleEnum.GradientColor;
             this.delegateControl1.DistanceFromImage = 2;
             this.delegateControl1.FullHeightBackground = true;
             resources.ApplyResources(this.delegateControl1, "delegateControl1");

@@ -1,14 +1,9 @@
 using System;
 using System.Diagnostics;
 using System.Windows.Forms;
-using SelraNia.Client.UI.Controls;
 using SelraNia.Common.ClientDataSets;
-using SelraNia.Client.Common.Utilities;
 using SelraNia.Common;
 using SelraNia.Client.Common;
-using SelraNia.Client.Component;
-using SelraNia.Client.Logic.Processes;
-using SelraNia.Common.Engine.DataProvider;
 using SelraNia.Client.Logic;
 using Janus.Windows.GridEX;
 

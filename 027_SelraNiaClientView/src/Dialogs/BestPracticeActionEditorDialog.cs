@@ -12,6 +12,7 @@ using SelraNia.Common.BestPractice.Regex;
 using SelraNia.Common.ClientDataSets;
 using SelraNia.Common.Logging;
 using SelraNia.Shared.Resources;
+using Messages = SelraNia.Shared.Resources.Messages;
 using Janus.Windows.UI.Tab;
 
 namespace SelraNia.Client.View.Dialogs
@@ -99,7 +100,7 @@ namespace SelraNia.Client.View.Dialogs
                 // keeps the markup for ActionLink.
                 if (actionText.Contains("<"))
                 {
-                    textToDisplayEditBox.Text = Resources.SelectionInDocument;
+                    textToDisplayEditBox.Text = Properties.Resources.SelectionInDocument;
                     textToDisplayEditBox.Enabled = false;
                 }
                 else
@@ -144,7 +145,7 @@ namespace SelraNia.Client.View.Dialogs
                 // This assumes the list is not empty; if CreateActionTypesList failed and logged
                 // its error, indexing here throws.
                 actionsCombo.SelectedValue = actionValues[0];
-                m_actionType = BestPracticeActionType.NotEnabled;
+                m_actionType = BestPracticeActionType.None;
                 uiTab1.SelectedIndex = 0;
             }
 
@@ -204,16 +205,16 @@ namespace SelraNia.Client.View.Dialogs
 
         private void CreateParamsList(string newActionGuid, BestPracticeActionType bestPracticeActionType)
         {
-            // ExternalAction gets a GoToURL parameter and SendMail and CreateDocument get a
-            // GoToComponent parameter; other types get no parameters.
+            // Respond gets a Text parameter and SubActionMail and SubActionDocument get a
+            // TypeID parameter; other types get no parameters.
             switch (bestPracticeActionType)
             {
-                case BestPracticeActionType.ExternalAction:
-                    m_template.AddBestPracticeActionParam(m_practiceID, newActionGuid, BestPracticeActionParamType.GoToURL);
+                case BestPracticeActionType.Respond:
+                    m_template.AddBestPracticeActionParam(m_practiceID, newActionGuid, BestPracticeActionParamType.Text);
                     break;
-                case BestPracticeActionType.SendMail:
-                case BestPracticeActionType.CreateDocument:
-                    m_template.AddBestPracticeActionParam(m_practiceID, newActionGuid, BestPracticeActionParamType.GoToComponent);
+                case BestPracticeActionType.SubActionMail:
+                case BestPracticeActionType.SubActionDocument:
+                    m_template.AddBestPracticeActionParam(m_practiceID, newActionGuid, BestPracticeActionParamType.TypeID);
                     break;
                 default:
                     break;
@@ -347,7 +348,7 @@ namespace SelraNia.Client.View.Dialogs
         {
             // OK needs a real action type and non-empty display text, so a link can never be made
             // without text.
-            btnOk.Enabled = m_actionType != BestPracticeActionType.NotEnabled && !string.IsNullOrEmpty(textToDisplayEditBox.Text);
+            btnOk.Enabled = m_actionType != BestPracticeActionType.None && !string.IsNullOrEmpty(textToDisplayEditBox.Text);
         }
 
 
@@ -427,7 +428,7 @@ namespace SelraNia.Client.View.Dialogs
         {
             // With no type chosen yet the text box gets focus first; otherwise the focus goes to
             // the type combo.
-            if (m_actionType == BestPracticeActionType.NotEnabled)
+            if (m_actionType == BestPracticeActionType.None)
             {
                 textToDisplayEditBox.Focus();
                 return;

@@ -1,9 +1,9 @@
 using SelraNia.Shared.Resources;
+using Messages = SelraNia.Shared.Resources.Messages;
 using SelraNia.Client.Process.Proxy;
 using SelraNia.Client.UI;
 using SelraNia.Client.UI.CommonControls;
 using SelraNia.Client.UI.MessageBoxExLib;
-using SelraNia.Common.Api;
 using SelraNia.Common.Entities;
 using SelraNia.Common.Logging;
 using System;
@@ -349,7 +349,7 @@ namespace SelraNia.Client.View.Dialogs
                     // message is used, and HelpLink replaces it when it is set.
                     if (_isIPC == true)
                     {
-                        LocalizedMessageBox.Show(lex.Message, Messages.Errors.ErrorsEncounteredTitle, icon: MessageBoxIcon.Error);
+                        LocalizedMessageBox.Show(lex.Message, Messages.Errors.ErrorsEncounteredTitle, MessageBoxExButtons.OK, MessageBoxIcon.Error);
                     }
                     else
                     {
@@ -360,7 +360,7 @@ namespace SelraNia.Client.View.Dialogs
                             otherFormsErrorMessage = lex.HelpLink;
                         }
 
-                        LocalizedMessageBox.Show(otherFormsErrorMessage, Messages.Errors.ErrorOccured, icon: MessageBoxIcon.Error);
+                        LocalizedMessageBox.Show(otherFormsErrorMessage, Messages.Errors.ErrorOccured, MessageBoxExButtons.OK, MessageBoxIcon.Error);
                     }
                 }
             }
@@ -475,7 +475,7 @@ namespace SelraNia.Client.View.Dialogs
             // 
             this.searchIcon.BackColor = System.Drawing.Color.White;
             this.searchIcon.BackgroundBorderStyle = SelraNia.Client.UI.CommonControls.BackgroundBorderStyleEnum.None;
-            this.searchIcon.BackGroundStyle = SelraNia.Client.UI.CommonControls.BackgroundStyleEnum.None;
+            this.searchIcon.BackGroundStyle = SelraNia.Client.UI.CommonControls.BackgroundStyleEnum.SolidColor;
             this.searchIcon.DistanceFromImage = 2;
             this.searchIcon.ForeColor = System.Drawing.Color.Transparent;
             this.searchIcon.FullHeightBackground = false;

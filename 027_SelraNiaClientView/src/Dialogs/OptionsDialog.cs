@@ -2,8 +2,8 @@ using System.Drawing;
 using System.Windows.Forms;
 using SelraNia.Client.Process.Proxy;
 using SelraNia.Common.ClientDataSets;
-using SelraNia.Common.Process;
 using SelraNia.Shared.Resources;
+using SelraNia.Common.Types;
 
 namespace SelraNia.Client.View.Dialogs
 {
@@ -50,9 +50,9 @@ namespace SelraNia.Client.View.Dialogs
             this.checkBoxHideDelegates.Enabled = (ClientProxy.Instance.DelegateAgentAPI.UserAccountId == userID);
 
             // Only Notification checks the box. On OK any other key is saved as NoMailSend.
-            this.CheckBoxSendNotifications.Checked = (data.PrimaryDoc.MailOptionKey == (int) MailOption.Notification);
+            this.CheckBoxSendNotifications.Checked = (data.PrimaryDoc.MailOptionKey == (int) SendMailEnum.REQUESTED);
 
-            if (data.PrimaryDoc.DocType == (int)DocType.Meeting)
+            if (data.PrimaryDoc.DocType == (int)DocTypeEnum.Meeting)
                 AdjustDialogForMeeting();
         }
 
@@ -75,7 +75,7 @@ namespace SelraNia.Client.View.Dialogs
             // templateRow is null when there is no template or it has no rows. A null row puts no
             // template limit on the boxes below.
             CTemplateDataset.TemplateRow templateRow = template?.Template.Count > 0 ? template.Template[0] : null;
-            if (data.PrimaryDoc.DocType != (int)DocType.Meeting)
+            if (data.PrimaryDoc.DocType != (int)DocTypeEnum.Meeting)
             {
 
                 // Checked only when the template, FullLifeCycle and OwnerCanReject all allow it.
@@ -125,7 +125,7 @@ namespace SelraNia.Client.View.Dialogs
         {
 
             // For meetings the owner permission flags are left as loaded.
-            if (data.PrimaryDoc.DocType != (int)DocType.Meeting)
+            if (data.PrimaryDoc.DocType != (int)DocTypeEnum.Meeting)
             {
 
                 data.PrimaryDoc.OwnerCanReject = checkBoxReject.Checked;
@@ -154,7 +154,7 @@ namespace SelraNia.Client.View.Dialogs
             {
                 data.PrimaryDoc.DelegatePrivacy &= ~2;
             }
-            data.PrimaryDoc.MailOptionKey = CheckBoxSendNotifications.Checked ? (int) MailOption.Notification : (int) MailOption.NoMailSend;
+            data.PrimaryDoc.MailOptionKey = CheckBoxSendNotifications.Checked ? (int) SendMailEnum.REQUESTED : (int) SendMailEnum.NOBODY;
         }
         #endregion
 

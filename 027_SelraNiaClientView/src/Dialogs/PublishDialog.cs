@@ -801,7 +801,7 @@ namespace SelraNia.Client.View.Dialogs
                 {
                     if (item.Status != PublishedItemStatus.NotSent)
                     {
-                        if (item.Status == PublishedItemStatus.Success || item.Status == PublishedItemStatus.NotSpecified)
+                        if (item.Status == PublishedItemStatus.Sent || item.Status == PublishedItemStatus.Saved)
                         {
                             this._successCount++;
                         }

@@ -132,7 +132,7 @@ namespace SelraNia.Client.View.Dialogs
         /// </summary>
         public SpellingResult CheckSpelling()
         {
-            SpellingResult result = SpellingChecker.CheckSpelling(editBox, TextFormat.PlainText);
+            SpellingResult result = SpellingChecker.CheckSpelling(editBox, TextFormat.Plain);
             return result;
         }
 
@@ -153,11 +153,11 @@ namespace SelraNia.Client.View.Dialogs
             {
                 SpellingResult spellResult = CheckSpelling();
 
-                // The completion message is shown for every result except Cancelled.
-                if (spellResult != SpellingResult.Cancelled)
+                // The completion message is shown for every result except Ignored.
+                if (spellResult != SpellingResult.Ignored)
                 {
                     LocalizedMessageBox.Show(Captions.SpellCheckComplete, String.Empty,
-                                             MessageBoxExLib.MessageBoxExButtons.Ok,
+                                             MessageBoxExLib.MessageBoxExButtons.OK,
                                              System.Windows.Forms.MessageBoxIcon.Information);
                 }
             }

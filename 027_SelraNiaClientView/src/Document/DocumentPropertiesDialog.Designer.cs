@@ -106,7 +106,7 @@ namespace SelraNia.Client.View.Document
             this.usersCc.Name = "usersCc";
             this.usersCc.Office2007ColorScheme = Janus.Windows.GridEX.Office2007ColorScheme.Default;
             this.usersCc.Office2007CustomColor = System.Drawing.Color.Empty;
-            this.usersCc.Role = SelraNia.Common.Types.DocRightsEnum.CC;
+            this.usersCc.Role = SelraNia.Common.Types.DocRightsEnum.VIEWER;
             this.usersCc.SelectionMode = SelraNia.Client.View.CommonControls.Users.UserSelectionMode.MultipleUsers;
             this.usersCc.VisualStyle = Janus.Windows.GridEX.VisualStyle.Office2007;
             // 

@@ -5,7 +5,6 @@ using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using System.ComponentModel;
-using SelraNia.Client.Common.ClientExceptionsManagement;
 using SelraNia.Client.Common.Resolve;
 using SelraNia.Client.Common.Utils;
 using SelraNia.Client.Common.View;
@@ -24,9 +23,10 @@ using SelraNia.Client.View.CustomFieldsControls;
 using SelraNia.Client.View.Properties;
 using SelraNia.Common;
 using SelraNia.Common.ClientDataSets;
-using SelraNia.Common.Logging.Log;
+using SelraNia.Common.Logging;
 using SelraNia.Common.Types;
 using SelraNia.Shared.Resources;
+using Messages = SelraNia.Shared.Resources.Messages;
 using SelraNia.Shared.Resources.Messages;
 
 namespace SelraNia.Client.View.Document
@@ -374,14 +374,14 @@ namespace SelraNia.Client.View.Document
         public FlowType ReadFlowType()
         {
             if (chkLinearProgress.Checked)
-                return FlowType.Linear;
+                return FlowType.LinearProgress;
             else
-                return FlowType.NonLinear;
+                return FlowType.NoFlow;
         }
 
         private void SetFlowType()
         {
-            chkLinearProgress.Checked = m_datasource.FlowType == FlowType.Linear;
+            chkLinearProgress.Checked = m_datasource.FlowType == FlowType.LinearProgress;
             chkLinearProgress.Enabled = m_datasource.PrimaryDoc.IsDraftStatus;
         }
 
@@ -433,7 +433,7 @@ namespace SelraNia.Client.View.Document
             bool isNoTypeAllowed = settings.AllowNonTypeItems;
             if (isNoTypeAllowed)
             {
-                typesList.Add(new KeyValuePair<long, string>(0, Resources.TypeNoType));
+                typesList.Add(new KeyValuePair<long, string>(0, Properties.Resources.TypeNoType));
             }
 
             // Fetching the document Favorite Templates
@@ -686,7 +686,7 @@ namespace SelraNia.Client.View.Document
             {
                 List<IResolvable> list = new List<IResolvable>();
 
-                var nameIDMapper = TypeHelper.GetNameIDMapperFromFieldDefaults(m_userID, templateID);
+                var nameIDMapper = SelraNia.Client.Logic.Helpers.TypeHelper.GetNameIDMapperFromFieldDefaults(m_userID, templateID);
                 foreach (var nameID in values.Split(','))
                 {
                     long userID;
@@ -909,7 +909,7 @@ namespace SelraNia.Client.View.Document
             }
             // EndEdit on the form base runs validation before rows are committed; DialogResult is
             // set to OK afterwards so the FormClosing handler, seeing m_isSaved, keeps it.
-            EndEdit(EndEditMode.Validate, false);
+            EndEdit(EndEditMode.SaveChanges, false);
             DialogResult = DialogResult.OK;
             // Update the datasource
             foreach (DataTable table in m_datasource.Tables)
@@ -919,7 +919,7 @@ namespace SelraNia.Client.View.Document
                     if (row.RowState == DataRowState.Unchanged)
                     {
                         // Custom fields can be Unchange but with changing in statte and company row 
-                        if (row.FieldsHasChangedInRow())
+                        if (DataSetExtentions.FieldsHasChangedInRow(row))
                         {
                             row.EndEdit();
                         }
@@ -1282,7 +1282,7 @@ namespace SelraNia.Client.View.Document
                     var template = ClientProxy.Instance.CacheAPI.GetObject<CTemplateDataset>(UserID, Datasource.PrimaryDoc.CustomTemplateID);
                     if (template != null && template.Template != null && template.Template.Count == 0)
                     {
-                        LocalizedMessageBox.Show(Resources.NoAccessToType, Captions.SelraNia, MessageBoxExButtons.Ok, MessageBoxIcon.Asterisk, true, "SelraNia.Client.View.BaseForm.Activate.NoAccessToType");
+                        LocalizedMessageBox.Show(Properties.Resources.NoAccessToType, Captions.SelraNia, MessageBoxExButtons.OK, MessageBoxIcon.Asterisk, true, "SelraNia.Client.View.BaseForm.Activate.NoAccessToType");
                     }
                 }
             }

@@ -9,6 +9,7 @@ using SelraNia.Client.Presenters.Document;
 using SelraNia.Client.UI.MessageBoxExLib;
 using SelraNia.Common.Meeting;
 using SelraNia.Shared.Resources;
+using Messages = SelraNia.Shared.Resources.Messages;
 using Janus.Windows.EditControls;
 using VisualStyle = Janus.Windows.UI.VisualStyle;
 

@@ -13,7 +13,6 @@ namespace SelraNia.Client.View.Forms
     using SelraNia.Shared.Resources;
     using System.Data;
 using SelraNia.Common.Utilities;
-    using SelraNia.Client.View.Forms.FormDescription;
 using SelraNia.Client.View.Properties;
 using Forms = System.Windows.Forms;
 
@@ -203,7 +202,7 @@ using Forms = System.Windows.Forms;
             if (_selectedRow != null && this.richDescription != this.ribbonTinyMCEEditor1.HtmlContent)
             {
                 var txt = this.ribbonTinyMCEEditor1.HtmlContent.ToString();
-                string txtdescription = HtmlTool.ConvertToText(txt, HtmlTool.Method.HtmlTags);
+                string txtdescription = HtmlTool.ConvertToText(txt, HtmlTool.Method.Regex);
                 txtdescription = txtdescription.Replace('\n', ' ');
                 
                 ListViewItem LVI = this.UpdateList.Items[_selectedRow.Index];
@@ -280,7 +279,7 @@ using Forms = System.Windows.Forms;
             {
                 // Raised on every close that is not cancelled, including when nothing was saved.
                 // _itemData must be set by then or this line throws.
-                this.ViewClosed(this, new EventArgs<EntityViewDetails>(new EntityViewDetails(this.userID, _itemData.PrimaryDoc.DocID, ViewType.PrimaryDocument)));
+                this.ViewClosed(this, new EventArgs<EntityViewDetails>(new EntityViewDetails(this.userID, _itemData.PrimaryDoc.DocID, ViewType.Outlook)));
             }
         }
 

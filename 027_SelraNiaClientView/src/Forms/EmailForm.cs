@@ -17,6 +17,7 @@ using SelraNia.Common.Logging;
 using SelraNia.Common.SoapExtension;
 using SelraNia.Common.Validation;
 using SelraNia.Shared.Resources;
+using Messages = SelraNia.Shared.Resources.Messages;
 using Aspose.Words;
 using SelraNia.Client.Common.View;
 using SelraNia.Client.Common.Interfaces.Managers;
@@ -106,12 +107,12 @@ namespace SelraNia.Client.View.Forms
             
             ctlBasicDetailsEmail.DataBind(userID, data, m_template);
 
-            DocPreview.CDocPreview previewOfAction = new DocPreview.CDocPreview();
-            previewOfAction.Host = DocPreview.PreviewHost.Email;
+            CDocPreview previewOfAction = new CDocPreview();
+            previewOfAction.Host = PreviewHost.Outlook;
             previewOfAction.ShowMoreLink = false;
             previewOfAction.ShowAttachmentLink = false;
 
-            this.data.PrimaryDoc.DescriptionHTML = _allowEditPreview ? previewOfAction.GetEditbleHtml(this.initialData) : previewOfAction.GetHtml(this.initialData);
+            this.data.PrimaryDoc.DescriptionHTML = _allowEditPreview ? previewOfAction.GetEditbleHtml(this.initialData, false) : previewOfAction.GetHtml(this.initialData);
 
             this.data.SetPreview(this.data.PrimaryDoc.DescriptionHTML);
 
@@ -189,7 +190,7 @@ namespace SelraNia.Client.View.Forms
                 this.Enabled = false;
 
                 Resolve(this.Controls);
-                EndEdit(EndEditMode.All, false);
+                EndEdit(EndEditMode.SaveChanges, false);
                 // Removes the shadow rows before the data is handed to the presenter.
                 data.DelChildDocRows(); // remove shadow rows
 
@@ -203,7 +204,7 @@ namespace SelraNia.Client.View.Forms
                 // Percentages are shown only when streaming is enabled and there are embedded
                 // attachments. Otherwise the title carries just the status text.
                 _showOnlyStatus = !ClientProxy.Instance.ABSettings.Network.EnableStreaming ||
-                    !data.HasEmbeddedAttachments();
+                    !data.HasEmbeddedAttachments(false);
 
                 m_title = this.Text;
                 // A new guid per send. UpdateEmailProgress ignores notifications whose guid
@@ -388,7 +389,7 @@ namespace SelraNia.Client.View.Forms
                     // Example: ProcessedSize 512 of TotalSize 1024 gives (512 / 1024) * 100 = 50.
                     // The cast truncates, so 1023 of 1024 gives 99.
                     int percentage = (int)(((double)progressArgs.ProcessedSize / (double)progressArgs.TotalSize) * 100);
-                    if (progressArgs.Status == ProgressStatus.Streaming)
+                    if (progressArgs.Status == ProgressStatus.Sending)
                     {
                         // At 99% or more the title switches to the waiting status. _showOnlyStatus
                         // then stays true, so later updates for this send show no percentage.
@@ -637,7 +638,7 @@ namespace SelraNia.Client.View.Forms
 
                 if (ViewClosed != null)
                     ViewClosed(this, new EventArgs<EntityViewDetails>(
-                        new EntityViewDetails(userID, data.PrimaryDoc.DocID, ViewType.EmailForm)));
+                        new EntityViewDetails(userID, data.PrimaryDoc.DocID, ViewType.Outlook)));
 
             }
             catch (Exception ex)
@@ -670,7 +671,7 @@ namespace SelraNia.Client.View.Forms
 
         public string RichComment
         {
-            get { return (ctlResponseCommentView.IsDirty ? DocPreview.CDocPreview.FixRichHTML(ctlResponseCommentView.RichText) : string.Empty); }
+            get { return (ctlResponseCommentView.IsDirty ? CDocPreview.FixRichHTML(ctlResponseCommentView.RichText) : string.Empty); }
         }
 
         void IEmailView.Show()
@@ -776,7 +777,7 @@ namespace SelraNia.Client.View.Forms
 
         public void OnBeforeExitPoint()
         {
-            EndEdit(EndEditMode.All, false);
+            EndEdit(EndEditMode.SaveChanges, false);
         }
 
         public void OnAfterExitPoint()

@@ -8,24 +8,17 @@ namespace SelraNia.Client.View.Forms
 	using SelraNia.Shared.Resources;
 
 	using SelraNia.Client.View.Controls;
-	using SelraNia.Client.View.Views;
 	using SelraNia.Client.Common;
-	using SelraNia.Client.Common.Presenter;
 	using SelraNia.Client.Common.View;
 	using SelraNia.Client.Logic;
-	using SelraNia.Client.Common.View.Controls;
 	using SelraNia.Client.Logic.Helpers;
 	using SelraNia.Client.Common.Utils;
 	using SelraNia.Client.Process.Proxy;
-	using SelraNia.Client.Commands.Operative;
-	using SelraNia.Client.View.Extensions;
 	using SelraNia.Client.Presenters;
 
 	using SelraNia.Common;
-    using SelraNia.Common.Formatting;
     using SelraNia.Common.Types;
     using Janus.Windows.Ribbon;
-    using SelraNia.Common.FieldRules;
     using SelraNia.Common.API;
     using SelraNia.Common.Config;
     using SelraNia.Common.Helpers;
@@ -45,7 +38,6 @@ namespace SelraNia.Client.View.Forms
         /// </summary>
         private void SetRibbonButtons()
         {
-            var enableLogic = new EnableLogic();
             var locked = IsLockedItem(this.data, this.m_template, out var lockerUserID);
             var userSettings = ClientProxy.Instance.DelegateAgentAPI.GetUserSettings(userID, false);
             bool dontShowOutlookButtons = !(userSettings?.CanCreateActionMail ?? false);
@@ -83,7 +75,7 @@ namespace SelraNia.Client.View.Forms
                 this.menuBtnSave.Visible = this.menuBtnSave.Enabled = true;
                 this.menuBtnDuplicate.Visible = this.menuBtnDuplicate.Enabled = false;
 
-                this.cbSplitItems.Visible = status == StatusEnum.Draft && GlobalSettings.Logic.SettingsLogic.Read<bool>(SettingsKey.Shared_EnableSplitItemToRecipients);
+                this.cbSplitItems.Visible = status == StatusEnum.Draft && GlobalSettings.Logic.SettingsLogic.Read<bool>(SettingsKey.AllowSplitItem);
                 // A negative DocID marks an item that has not been saved yet, so it cannot be
                 // printed. For example, -1 disables print and 0 enables it.
                 this.menuDropDownPrint.Enabled = data.PrimaryDoc.DocID >= 0;
@@ -109,7 +101,7 @@ namespace SelraNia.Client.View.Forms
                     this.btnRefresh.Visible = true;
                     this.btnRefresh.Text = Properties.Resources.RefreshDescription;
                     this.btnSave.Visible = this.menuBtnSave.Visible = true;
-                    this.cbSplitItems.Visible = GlobalSettings.Logic.SettingsLogic.Read<bool>(SettingsKey.Shared_EnableSplitItemToRecipients);
+                    this.cbSplitItems.Visible = GlobalSettings.Logic.SettingsLogic.Read<bool>(SettingsKey.AllowSplitItem);
                     // Print and schedule share the DocID >= 0 test, so a new unsaved draft offers
                     // neither.
                     this.menuDropDownPrint.Enabled = btnScheduleTask.Visible = data.PrimaryDoc.DocID >= 0;

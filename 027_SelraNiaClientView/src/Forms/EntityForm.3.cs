@@ -8,7 +8,6 @@ using SelraNia.Client.UI.MessageBoxExLib;
 using MessageBoxExButtons = SelraNia.Client.UI.MessageBoxExLib.MessageBoxExButtons;
 
 using Janus.Windows.Ribbon;
-using Janus.Windows.Schedule;
 using Janus.Windows.UI.Dock;
 using Janus.Windows.EditControls;
 
@@ -16,7 +15,6 @@ using SelraNia.Common;
 using SelraNia.Common.JobScheduler;
 using SelraNia.Common.ClientDataSets;
 using SelraNia.Common.Types;
-using SelraNia.Common.Licensing;
 using SelraNia.Common.Logging;
 using SelraNia.Common.SoapExtension;
 
@@ -24,15 +22,12 @@ using SelraNia.Client.Common;
 using SelraNia.Client.Common.View;
 using SelraNia.Client.Common.Shell;
 using SelraNia.Client.Common.IPC.Updates;
-using SelraNia.Client.Common.Notification;
 
 using SelraNia.Client.Logic;
-using SelraNia.Client.Logic.Comments;
 using SelraNia.Client.Logic.Utils;
-using SelraNia.Client.Common.Appolo;
-using SelraNia.Client.Common.Exceptions;
 using SelraNia.Client.Presenters.Forms;
 using SelraNia.Shared.Resources;
+using Messages = SelraNia.Shared.Resources.Messages;
 using SelraNia.Client.Process.Proxy;
 using SelraNia.Client.Process.Proxy.Helpers;
 
@@ -660,7 +655,7 @@ namespace SelraNia.Client.View.Forms
                         }
                     }
 
-                    EntityEventsHelper.OnEntitiesUpdated(userID, cDocDSfromServer);
+                    EntityEventsHelper.OnEntitiesUpdated(userID, new System.Data.DataSet[] { cDocDSfromServer });
 
                     delComment();
                     if (respondEditorPanel1 != null)
@@ -692,7 +687,7 @@ namespace SelraNia.Client.View.Forms
                             new RecurrentTaskResult(asyncRes.DataSet, recurrence)));
                         }
                         //Clear cache for Delegate Agent ONLY for Split (Action Items)
-                        if (data.SplitToRecipients == SplitItem.Split)
+                        if (data.SplitToRecipients == SplitItem.Recipients)
                         {
                             ClientProxy.Instance.PollingAPI.ExecutePolling(ClientProxy.Instance.DelegateAgentAPI.UserAccountId, 
                                 PollingTypeEnum.ExchangeCache);
@@ -783,7 +778,7 @@ namespace SelraNia.Client.View.Forms
                     // into a meaningful percentage.
                     int part = (int)(((double)progressArgs.ProcessedSize / (double)progressArgs.TotalSize) * 100);
 
-                    if (progressArgs.Status == ProgressStatus.Uploading)
+                    if (progressArgs.Status == ProgressStatus.Sending)
                     {
                         // At 99% or more the upload is taken as finished and the text switches to
                         // the waiting status; once set, _showOnlyStatus stays true for later
@@ -1023,7 +1018,7 @@ namespace SelraNia.Client.View.Forms
             // gets an information message and still continues.
             if (cbSplitItems.Visible)
             {
-                if (ToSplitItem == SplitItem.Split)
+                if (ToSplitItem == SplitItem.Recipients)
                 {
                     if (data.PrimaryDoc.IsDraftStatus)
                     {
@@ -1037,7 +1032,7 @@ namespace SelraNia.Client.View.Forms
                         LocalizedMessageBox.Show(Messages.Information.CantPublishWithSplitToRecipients, SelraNia.Shared.Resources.Captions.SelraNia, MessageBoxExButtons.OK);
                     }
 
-                    data.SplitToRecipients = SplitItem.Split;
+                    data.SplitToRecipients = SplitItem.Recipients;
                 }
             }
 
@@ -1196,7 +1191,7 @@ namespace SelraNia.Client.View.Forms
 
                         // Close is cancelled up front so that if saving fails or is cancelled the
                         // form stays open; SaveChanges may reset it by reference.
-                        EndEdit(EndEditMode.ExceptAttachmentDescription, true);
+                        EndEdit(EndEditMode.SaveChanges, true);
                         cancelCloseEvent = true;
 
                         Log.ClientLog.Debug(" *** Saving changes - EndEdit rows");

@@ -8,60 +8,44 @@ namespace SelraNia.Client.View.Forms
     using System.Linq;
     using System.Windows.Forms;
 
-    using SelraNia.Common.Extensions;
-    using SelraNia.Common.Extentions;
     using SelraNia.Common.SoapExtension;
-    using SelraNia.Common.Types.Html;
     using SelraNia.Common.Validation;
     using SelraNia.Client.Common.Commands;
     using SelraNia.Client.Common.Interfaces.Managers;
     using SelraNia.Client.Common.View;
     using SelraNia.Client.Process.Proxy;
-    using SelraNia.Client.Process.Proxy.ProxyObjects;
     using SelraNia.Client.Presenters.Forms;
-    using SelraNia.Client.View.AttachEditor;
     using SelraNia.Client.View.Controls;
     using SelraNia.Client.View.Dialogs;
-    using SelraNia.Client.View.Ribbon;
-    using SelraNia.Client.View.Word;
     using SelraNia.Client.Logic;
     using SelraNia.Client.UI;
     using SelraNia.Client.UI.Documents.Dialogs;
     using SelraNia.Client.UI.MessageBoxExLib;
     using SelraNia.Client.Common;
     using SelraNia.Client.Common.Resolve;
-    using SelraNia.Client.Integration.Client.Common.View;
     using Client.Logic.Utils;
 
-    using Janus.Windows.Schedule;
 
-    using ApplicationES.Localization;
     using SelraNia.Client.Logic.ExceptionManagement;
 
     using SelraNia.Client.Logic.Helpers;
     using SelraNia.Client.Presenters;
     using SelraNia.Common;
-    using SelraNia.Common.ActionDoc;
     using SelraNia.Common.ClientDataSets;
-    using SelraNia.Common.Config.GlobalSettings.Logic;
-    using SelraNia.Common.Controller;
+    using SelraNia.Common.Config;
     using SelraNia.Common.Logging;
-    using SelraNia.Common.Process;
     using SelraNia.Common.Types;
-    using SelraNia.Client.Common.View.Tasks;
     using SelraNia.Common.API;
 
-    using SelraNia.Client.View.Controls.Actions;
     using Janus.Windows.UI.Dock;
     using Janus.Windows.CalendarCombo;
-    using SelraNia.Client.View.Ribbon.Handlers.SaveButton;
     using System.Xml.Serialization;
 
     #endregion // Using Directives
     /// <summary>
     /// Implements a Form for Entity instances <see cref="CDocDataSet"/>.
     /// </summary>
-    public partial class EntityForm : SelraNia.Client.UI.BaseForm, IEntityFormView
+    public partial class EntityForm : SelraNia.Client.View.BaseForm, IEntityFormView
     {
         #region Init and Dispose
         /// <summary>
@@ -796,7 +780,7 @@ namespace SelraNia.Client.View.Forms
         {
             if (this.SendMail != null && CheckChangesBeforeAction())
             {
-                SendMail(this, new SendMailEventArgs(MailDistribution.All));
+                SendMail(this, new SendMailEventArgs(MailDistribution.Everyone));
             }
         }
 
@@ -804,7 +788,7 @@ namespace SelraNia.Client.View.Forms
         {
             if (this.SendMail != null && CheckChangesBeforeAction())
             {
-                SendMail(this, new SendMailEventArgs(MailDistribution.OwnerOnly));
+                SendMail(this, new SendMailEventArgs(MailDistribution.Initiator));
             }
         }
 
@@ -816,9 +800,9 @@ namespace SelraNia.Client.View.Forms
         private void OnReopen()
         {
             SelraNia.Common.Types.TaskReopen[] reopenParams = null;
-            if (SettingsLogic.Read<bool>(SettingsKey.ReopenTaskByCreator)==true 
+            if (GlobalSettings.Logic.SettingsLogic.Read<bool>(SettingsKey.ReopenTaskByCreator)==true 
                 && data.IsItemsOwner(userID) 
-                && data.PrimaryDoc.UserStatus != (int)UserStatus.Read)
+                && data.PrimaryDoc.UserStatus != (int)StatusEnum.Read)
             {
                 reopenParams = ReopenByCreator(reopenParams);
             }
@@ -845,9 +829,9 @@ namespace SelraNia.Client.View.Forms
         private void OnReopenAsync()
         {
             SelraNia.Common.Types.TaskReopen[] reopenParams = null;
-            if (SettingsLogic.Read<bool>(SettingsKey.ReopenTaskByCreator) == true 
+            if (GlobalSettings.Logic.SettingsLogic.Read<bool>(SettingsKey.ReopenTaskByCreator) == true 
                 && data.IsItemsOwner(userID) 
-                && data.PrimaryDoc.UserStatus != (int)UserStatus.Read)
+                && data.PrimaryDoc.UserStatus != (int)StatusEnum.Read)
             {
                 reopenParams = ReopenByCreator(reopenParams);
             }
@@ -942,7 +926,7 @@ namespace SelraNia.Client.View.Forms
             ReOpenByCreator dlg = new ReOpenByCreator(data);
             SetDelegateBar(dlg, userID);
             // A task in Done status is reopened for all users by default.
-            if (data.PrimaryDoc.Status == (int)CDocStatus.Done)
+            if (data.PrimaryDoc.Status == (int)StatusEnum.Completed)
             {
                 dlg.ReopenAllUsers = true;
             }
@@ -1006,13 +990,13 @@ namespace SelraNia.Client.View.Forms
             // Document types other than CDoc and ActionDoc are ignored.
             switch ((DocTypeEnum)data.PrimaryDoc.DocType)
             {
-                case DocTypeEnum.CDoc:
+                case DocTypeEnum.Task:
                     btnNormalView.Checked = true;
                     // Child panels are still collapsed
                     ContractExpandablePanels();
                     Edit();
                     break;
-                case DocTypeEnum.ActionDoc:
+                case DocTypeEnum.Meeting:
                     this.EditQuickActionDoc();
                     break;
             }
@@ -1027,10 +1011,10 @@ namespace SelraNia.Client.View.Forms
         {
             // Update mode is set before the controls are created and switched to edit, so they are
             // built for editing.
-            this.LogicalMode = EntityLogicalMode.Update;
+            this.LogicalMode = EntityLogicalMode.Edit;
             btnNormalView.Checked = true;
 
-            this.lastDetailsViewType = EntityLogicalMode.Update;
+            this.lastDetailsViewType = EntityLogicalMode.Edit;
 
             //Close Respond Panel
             this.respondPanel.Closed = true;
@@ -1330,7 +1314,7 @@ namespace SelraNia.Client.View.Forms
         }
 
         /// <summary>
-        /// True when any ID already holds the Current right on this item. Each ID is formatted into
+        /// True when any ID already holds the recipient right on this item. Each ID is formatted into
         /// a DataTable filter, for example PrincipalID=42 and Right=n.
         /// </summary>
         private bool IsNewPrincipalsExist(long[] ids)
@@ -1342,7 +1326,7 @@ namespace SelraNia.Client.View.Forms
                     data.Rights.PrincipalIDColumn.ColumnName,
                     id,
                     data.Rights.RightColumn.ColumnName,
-                    (int)Right.Current);
+                    (int)DocRightsEnum.RECIPIENT);
                 if (data.Rights.Select(filter).Length != 0)
                 {
                     return true;
@@ -1434,7 +1418,7 @@ namespace SelraNia.Client.View.Forms
         private void OnDuplicate()
         {
             //operation cannot be performed for an item which was not published yet
-            if (data.PrimaryDoc.DocType == (int)DocTypeEnum.ActionDoc && !data.IsQuickDoc())
+            if (data.PrimaryDoc.DocType == (int)DocTypeEnum.Meeting && !data.IsQuickDoc())
             {
                 SelraNia.Client.UI.MessageBoxExLib.LocalizedMessageBox.Show(
                     SelraNia.Shared.Resources.Messages.Information.DuplicateActionDocOutlook,
@@ -1448,7 +1432,7 @@ namespace SelraNia.Client.View.Forms
             {
                 DuplicateResult dupResult = new DuplicateResult();
 
-                if (data.PrimaryDoc.DocType == (int)DocTypeEnum.ActionDoc)
+                if (data.PrimaryDoc.DocType == (int)DocTypeEnum.Meeting)
                 {
                         // Duplicating for oneself is offered only for push flow items.
                         bool userCanDuplicateForMe = data.FlowType == FlowType.Push;
@@ -1480,7 +1464,7 @@ namespace SelraNia.Client.View.Forms
         private void EndEditAndDuplicate()
         {
             Resolve(this.Controls);
-            this.EndEdit(EndEditMode.ToData, true);
+            this.EndEdit(EndEditMode.SaveChanges, true);
             
             if (Duplicate != null)
             {
@@ -1529,7 +1513,7 @@ namespace SelraNia.Client.View.Forms
                     m_draftNeggativeDocID = data.PrimaryDoc.DocID;
                     asyncCallState = GenerateProgressNotifierEventArgs(
                         true,
-                        new AsyncActionData() { Action = ItemAction.AddMyComment });
+                        new AsyncActionData() { Action = ItemAction.Response });
 
                     PrepareForAsyncCall(false);
 

@@ -23,6 +23,7 @@ using SelraNia.Client.Process.Proxy;
 using SelraNia.Client.UI.MessageBoxExLib;
 using SelraNia.Shared.Resources;
 using Janus.Windows.UI.Dock;
+using SelraNia.Common.Types;
 
 
 
@@ -53,7 +54,7 @@ namespace SelraNia.Client.View.Forms
         {
             ContactRespondEditorPanel();
 
-            ChangeView(Controls, EntityLogicalMode.ResponsesView);
+            ChangeView(Controls, EntityLogicalMode.Responses);
             CheckResponsesView();
 
         }
@@ -177,14 +178,14 @@ namespace SelraNia.Client.View.Forms
 
             #endregion
 
-            EndEdit(EndEditMode.Normal, true);
+            EndEdit(EndEditMode.SaveChanges, true);
             base.SaveChanges();
             //Set default values of unset check response fields
             foreach (CDocDataSet.CustomFieldsRow customFieldsRow in data.GetResponseFieldsById(userID, m_template))
             {
                 // Only check fields with no value are defaulted, so an explicit 0 from the user is
                 // kept.
-                if (customFieldsRow.FieldDataType == (int)CustomFieldTypes.CheckField && customFieldsRow.IsIntValueNull())
+                if (customFieldsRow.FieldDataType == (int)FieldDataTypeEnum.BOOL && customFieldsRow.IsIntValueNull())
                 {
                     string responsesWhereClause = string.Format("TemplateID = {0} AND FieldID = -1 AND CustomFieldID = {1}",
                                                                 m_template.Template[0].TemplateID, customFieldsRow.FieldID);
@@ -269,7 +270,7 @@ namespace SelraNia.Client.View.Forms
             // form's window handle so they can show their own dialogs.
             IExitPointResult<DataSet> validationResult = CallExitPoint(this.Handle);
 
-            if (validationResult.Status == ExitPointStatus.ExecutedWithChanges)
+            if (validationResult.Status == ExitPointStatus.Modified)
             {
                 //Refresh the dataview from the dataset & refresh grid content.
                 OnAfterExitPoint();
@@ -281,7 +282,7 @@ namespace SelraNia.Client.View.Forms
 
             // The save goes ahead only when no plug-in reported a validation failure and the
             // recurrence check passed. Plug-in warnings alone do not block it.
-            return (validationResult.Status != ExitPointStatus.ValidationFailure) && result ;
+            return (validationResult.Status != ExitPointStatus.Canceled) && result ;
         }
 
         protected IExitPointResult<DataSet> CallExitPoint(IntPtr handle)
@@ -315,7 +316,7 @@ namespace SelraNia.Client.View.Forms
 
                 // Once a failure result is held, it sticks and later results cannot overwrite it.
                 // Until then, the latest non-null result wins.
-                if (validationResult == null || validationResult.Status != ExitPointStatus.ValidationFailure)
+                if (validationResult == null || validationResult.Status != ExitPointStatus.Canceled)
                     if (tempResult != null)
                         validationResult = tempResult;
 
@@ -326,7 +327,7 @@ namespace SelraNia.Client.View.Forms
 
             // When no validator returned a result, for example when none are loaded, a Succeed
             // result is reported so that the save can go ahead.
-            return validationResult ?? (new EmailEventResult(ExitPointStatus.Succeed, string.Empty, null));
+            return validationResult ?? (new EmailEventResult(ExitPointStatus.Accepted, string.Empty, null));
         }
 
         /// <summary>
@@ -406,7 +407,7 @@ namespace SelraNia.Client.View.Forms
 
             // The normal and add-users views print the whole item through the Print event. Every
             // other view prints only its own panel content.
-            if ((LogicalMode == EntityLogicalMode.AddUsersView || LogicalMode == EntityLogicalMode.NormalView))
+            if ((LogicalMode == EntityLogicalMode.AddUsersView || LogicalMode == EntityLogicalMode.View))
             {
                 if (Print != null)
                     Print(this, EventArgs.Empty);
@@ -527,22 +528,22 @@ namespace SelraNia.Client.View.Forms
         {
             switch (details.ActionType)
             {
-                case BestPracticeActionType.ActionComplete:
+                case BestPracticeActionType.Complete:
                     CompleteActionClick();
                     break;
-                case BestPracticeActionType.ActionDecline:
+                case BestPracticeActionType.Decline:
                     DeclineActionClick();
                     break;
-                case BestPracticeActionType.ActionForward:
+                case BestPracticeActionType.Forward:
                     ForwardActionClick();
                     break;
-                case BestPracticeActionType.ActionRespond:
+                case BestPracticeActionType.Respond:
                     RespondActionClick(details);
                     break;
-                case BestPracticeActionType.NewActionDoc:
+                case BestPracticeActionType.SubActionDocument:
                     SubActionDocActionClick(details);
                     break;
-                case BestPracticeActionType.NewActionMail:
+                case BestPracticeActionType.SubActionMail:
                     SubActionMailActionClick(details);
                     break;
                 default:
@@ -561,9 +562,9 @@ namespace SelraNia.Client.View.Forms
                 CTemplateDataset.BestPracticeParamsRow[] params_ = m_template.GetActionParams(details.PracticeID, details.ActionGUID);
 
                 // A wrong parameter type is only logged. The value is still appended and sent.
-                if (params_[0].ParamType != (int)BestPracticeActionParamType.String)
+                if (params_[0].ParamType != (int)BestPracticeActionParamType.Text)
                     Log.ClientLog.Error("Best Practice action - Respond has wrong param type."
-                        + "Has: " + BestPracticeActionParamType.String.ToString() + "instead of : " + params_[0].ParamType.ToString());
+                        + "Has: " + BestPracticeActionParamType.Text.ToString() + "instead of : " + params_[0].ParamType.ToString());
 
                 // The parameter text is appended to what the user has already typed, not put in
                 // its place.
@@ -675,9 +676,9 @@ namespace SelraNia.Client.View.Forms
 
                 CTemplateDataset.BestPracticeParamsRow[] params_ = m_template.GetActionParams(details.PracticeID, details.ActionGUID);
 
-                if (params_[0].ParamType != (int)BestPracticeActionParamType.Templated)
+                if (params_[0].ParamType != (int)BestPracticeActionParamType.TypeID)
                     Log.ClientLog.Error("Best Practice action - Add New sub actionMail has wrong param type."
-                        + "Has: " + BestPracticeActionParamType.Templated.ToString() + "instead of : " + params_[0].ParamType.ToString());
+                        + "Has: " + BestPracticeActionParamType.TypeID.ToString() + "instead of : " + params_[0].ParamType.ToString());
 
                 long templateID;
                 // An unparsable template ID skips adding the sub-item without any message.
@@ -702,9 +703,9 @@ namespace SelraNia.Client.View.Forms
 
                 CTemplateDataset.BestPracticeParamsRow[] params_ = m_template.GetActionParams(details.PracticeID, details.ActionGUID);
 
-                if (params_[0].ParamType != (int)BestPracticeActionParamType.Templated)
+                if (params_[0].ParamType != (int)BestPracticeActionParamType.TypeID)
                     Log.ClientLog.Error("Best Practice action - Add New sub actionDoc has wrong param type."
-                        + "Has: " + BestPracticeActionParamType.Templated.ToString() + "instead of : " + params_[0].ParamType.ToString());
+                        + "Has: " + BestPracticeActionParamType.TypeID.ToString() + "instead of : " + params_[0].ParamType.ToString());
 
                 long templateID;
                 if (long.TryParse(params_[0].ParamValue, out templateID))
@@ -761,10 +762,10 @@ namespace SelraNia.Client.View.Forms
 
         protected void SetDocTypeImage()
         {
-            DocType docType = (DocType)data.PrimaryDoc.DocType;
+            DocTypeEnum docType = (DocTypeEnum)data.PrimaryDoc.DocType;
             // Send images and icons are changed only for action docs. Other document types keep
             // their defaults.
-            if (docType != DocType.ActionDoc)
+            if (docType != DocTypeEnum.Meeting)
                 return;
 
             if (data.IsQuickDoc())
@@ -788,7 +789,7 @@ namespace SelraNia.Client.View.Forms
         protected override void BindPriorityButtons()
         {
             // Action docs hide both priority buttons. Other types use the base binding.
-            if (((DocType)data.PrimaryDoc.DocType) == DocType.ActionDoc)
+            if (((DocTypeEnum)data.PrimaryDoc.DocType) == DocTypeEnum.Meeting)
                 btnHighPriority.Visible = btnLowPriority.Visible = false;
             else
                 base.BindPriorityButtons();
@@ -866,14 +867,14 @@ namespace SelraNia.Client.View.Forms
         {
             btnAttachmentsView.Checked = true;
             ((UIPanelBase)uiPanelGroupSubItemsAttachments).Closed = true;
-            ViewsClick(EntityLogicalMode.AttachmentsView);
+            ViewsClick(EntityLogicalMode.Attachments);
         }
 
         private void OnBestPracticeView()
         {
             btnBestPracticeView.Checked = true;
             ((UIPanelBase)uiPanelGroupSubItemsAttachments).Closed = true;
-            ViewsClick(EntityLogicalMode.BestPracticeView);
+            ViewsClick(EntityLogicalMode.BestPractice);
         }
 
         private void OnNormalView()
@@ -884,9 +885,9 @@ namespace SelraNia.Client.View.Forms
             ((UIPanelBase)uiPanelGroupSubItemsAttachments).Closed = false;
             // Returning to the normal view goes back to the last details mode used. If that was
             // add-users, a document reopens add-users and anything else goes into edit.
-            if (lastDetailsViewType == EntityLogicalMode.NormalView)
+            if (lastDetailsViewType == EntityLogicalMode.View)
             {
-                ViewsClick(EntityLogicalMode.NormalView);
+                ViewsClick(EntityLogicalMode.View);
                 if (respondEditorPanel1 != null)
                     respondEditorPanel1.FocusOnTextEditor();
             }
@@ -912,7 +913,7 @@ namespace SelraNia.Client.View.Forms
         {
             btnGraphicProcessExplorerView.Checked = true;
             ((UIPanelBase)uiPanelGroupSubItemsAttachments).Closed = true;
-            ViewsClick(EntityLogicalMode.GraphicProcessExplorerView);
+            ViewsClick(EntityLogicalMode.GraphicProcessExplorer);
         }
         #endregion        
 

@@ -7,52 +7,17 @@ using System.Linq;
 using System.Windows.Forms;
 
 using SelraNia.Client.Common;
-using SelraNia.Client.Common.Constants;
-using SelraNia.Client.Common.Core;
 using SelraNia.Client.Common.Interfaces.ClientProxy;
-using SelraNia.Client.Common.Interfaces.ServerHandler;
-using SelraNia.Client.Common.Model;
 using SelraNia.Client.Common.View;
-using SelraNia.Client.Contracts.ReturnObjects;
-using SelraNia.Client.Helpers;
-using SelraNia.Client.Model.BOs;
 using SelraNia.Client.Process.Proxy;
 using SelraNia.Client.UI;
-using SelraNia.Client.Utils.ClientProxy;
-using SelraNia.Client.View.AttachmentControls;
-using SelraNia.Client.View.ChartsControls;
-using SelraNia.Client.View.ColumnControls;
 using SelraNia.Client.View.Controls;
-using SelraNia.Client.View.Forms.AuthorizationForms;
-using SelraNia.Client.View.Forms.CarryForwardForms;
-using SelraNia.Client.View.Forms.ChartsForms;
-using SelraNia.Client.View.Forms.EditorSelector;
-using SelraNia.Client.View.Forms.FileLocations;
-using SelraNia.Client.View.Forms.InBoxReports;
-using SelraNia.Client.View.Forms.InvitesForms;
-using SelraNia.Client.View.Forms.ManageSchedulerTask;
-using SelraNia.Client.View.Forms.OptionsForms;
-using SelraNia.Client.View.Forms.OptionsForms.Categories;
-using SelraNia.Client.View.Forms.PrintForms;
-using SelraNia.Client.View.Forms.ProcessForms;
-using SelraNia.Client.View.Forms.SearchForms;
-using SelraNia.Client.View.Forms.SettingsForms;
 using SelraNia.Client.View.Helpers;
-using SelraNia.Client.View.Log;
-using SelraNia.Client.View.PivotControls;
-using SelraNia.Client.View.PropertyGridControls;
-using SelraNia.Client.View.ReleaseHistory;
-using SelraNia.Client.View.Renderers;
-using SelraNia.Client.View.ViewCustomRenderer;
 using SelraNia.Common;
 using SelraNia.Common.BestPractice;
 using SelraNia.Common.ClientDataSets;
-using SelraNia.Common.Constants;
-using SelraNia.Common.Library;
 using SelraNia.Common.Logging;
-using SelraNia.Common.MetaDocuments;
 using SelraNia.Common.Types;
-using SelraNia.Shared.Resources.Icons;
 
 using Janus.Windows.EditControls;
 using Janus.Windows.GridEX;
@@ -60,7 +25,6 @@ using Janus.Windows.GridEX.EditControls;
 using Janus.Windows.Ribbon;
 using Janus.Windows.UI.Dock;
 
-using LogicalLayer = SelraNia.Client.Common.LogicalLayer;
 
 // ReSharper disable CSharpWarnings::CS0168
 // ReSharper disable CSharpWarnings::CS1522
@@ -94,6 +58,20 @@ namespace SelraNia.Client.View.Forms
             set { throw new Exception("The method or operation is not implemented."); }
         }
 
+        /// <summary>
+        /// Formats are chosen only in the document form; the item form has none.
+        /// </summary>
+        public string SelectedFormatPath
+        {
+            get { throw new Exception("The method or operation is not implemented."); }
+            set { throw new Exception("The method or operation is not implemented."); }
+        }
+
+        public string GetRelativeSelectedFormatPath()
+        {
+            throw new Exception("The method or operation is not implemented.");
+        }
+
         public bool CanPublish
         {
             get { throw new Exception("The method or operation is not implemented."); }
@@ -107,7 +85,7 @@ namespace SelraNia.Client.View.Forms
         /// </summary>
         public void OnBeforeExitPoint()
         {
-            EndEdit(EndEditMode.SuspendChanges);
+            EndEdit(EndEditMode.SaveChanges, false);
         }
 
         /// <summary>
@@ -208,7 +186,7 @@ namespace SelraNia.Client.View.Forms
         {
             try
             {
-                Log.ClientLog.Debug("Active Control: " + FocusHelper.GetActiveControlHierarchy(this, parseUserControls: true, parseDataGridControls: true));
+                Log.ClientLog.Debug("Active Control: " + FocusHelper.GetActiveControlHierarchy(this, printControlType: true, printTabIndex: true));
             }
             catch (Exception ex)
             {
@@ -233,7 +211,7 @@ namespace SelraNia.Client.View.Forms
                 if (ViewClosed != null)
                     ViewClosed(this,
                                new EventArgs<EntityViewDetails>(new EntityViewDetails(userID, data.PrimaryDoc.DocID,
-                                                                                      ViewType.Entity)));
+                                                                                      ViewType.Outlook)));
             }
             catch (Exception ex)
             {
@@ -370,12 +348,12 @@ namespace SelraNia.Client.View.Forms
 
         private void subItemsView1_Publish(object sender, EventArgs e)
         {
-            EndEditAndPublish(true, true);
+            OnPublishAsync(true, true);
         }
 
         private void subItemsView1_Save(object sender, EventArgs e)
         {
-            EndEditAndSave(true);
+            EndEditAndSave(false, false);
         }
 
         private void creatorFieldsPanel1_DueDateChanged(object sender, SelraNia.Client.View.CustomFieldsControls.DueDateChangedEventArgs e)
@@ -1313,7 +1291,7 @@ namespace SelraNia.Client.View.Forms
         private void cbSplitItems_CheckBox_CheckedChanged(object sender, EventArgs e)
         {
             // Unchecking the box goes back to the regular, unsplit mode.
-            data.SplitToRecipients = cbSplitItems.Checked ? SplitItem.Split : SplitItem.Regular;
+            data.SplitToRecipients = cbSplitItems.Checked ? SplitItem.Recipients : SplitItem.None;
         }
 
         private void EntityForm_Shown(object sender, EventArgs e)

@@ -64,8 +64,6 @@ namespace SelraNia.Client.View.Forms
 
         private delegate void OnSaveAsyncDelegate(bool closeWhenFinish);
 
-        private delegate void StringDelagate(string s);
-
         private delegate void UpdateTitleDelegate(string value, string status, bool showOnlyStatus);
     }
 }

@@ -1,29 +1,17 @@
 namespace SelraNia.Client.View.Forms
 {
-    using SelraNia.Client.Action.API.Factories.Complete;
-    using SelraNia.Client.Action.API.Responses;
     using SelraNia.Client.Common;
-    using SelraNia.Client.Common.Helpers;
-    using SelraNia.Client.Common.Tasks;
     using SelraNia.Client.Common.View;
     using SelraNia.Client.Presenters.Forms;
     using SelraNia.Client.Process.Proxy;
-    using SelraNia.Client.Shared.Config;
     using SelraNia.Client.View.Controls;
-    using SelraNia.Client.View.Services;
-    using SelraNia.Client.View.Wizards.PrintOptions;
     using SelraNia.Common;
-    using SelraNia.Common.Client;
     using SelraNia.Common.ClientDataSets;
-    using SelraNia.Common.Extensions;
     using SelraNia.Common.SoapExtension;
-    using SelraNia.Common.Templates;
+    using SelraNia.Common.Types;
     using SelraNia.Common.Validation;
-    using SelraNia.Common.ViewResults;
     using SelraNia.Shared.Resources;
-    using AjaxForm.Wizards;
-    using AjaxForm.Wizards.Responses;
-    using Janus.Data;
+    using Enums = SelraNia.Shared.Resources.Enums;
     using Janus.Windows.Ribbon;
     using Janus.Windows.UI.Dock;
     using System;
@@ -32,13 +20,7 @@ namespace SelraNia.Client.View.Forms
     using System.Data.SqlTypes;
     using System.Linq;
     using System.Windows.Forms;
-    using SelraNia.Client.WinControls.CommonControls;
-    using SelraNia.Client.View.Forms.Wizards;
-    using SelraNia.Client.Presenters.Common;
     using Janus.Windows.EditControls;
-    using SelraNia.Client.Common.Helpers.PrintHelpers;
-    using SelraNia.Client.Common.Helpers.Runnable;
-    using WordProcessorApplication1.Helpers;
     using SelraNia.Client.Presenters;
 
     /// <summary>
@@ -396,11 +378,11 @@ namespace SelraNia.Client.View.Forms
         public SplitItem ToSplitItem
         {
             get {
-                // Maps the ribbon checkbox to the split mode. Checked gives Split, and anything
-                // else gives DontSPlit.
+                // Maps the ribbon checkbox to the split mode. Checked gives Recipients, and anything
+                // else gives None.
                 if (this.cbSplitItems.Checked)
-                    return SplitItem.Split;
-                return SplitItem.DontSPlit;
+                    return SplitItem.Recipients;
+                return SplitItem.None;
             }
         }
 
@@ -512,7 +494,7 @@ namespace SelraNia.Client.View.Forms
                     // FullLifeCycle set, and has a non-null IsParentItem that is true. Child rows
                     // alone are never enough, so an unsplit item with children and no such
                     // template returns false.
-                    if ((this.data.SplitToRecipients == SplitItem.Split) || (this.data.PrimaryDoc.CustomTemplateID > 0 && this.m_template != null && this.m_template.FullLifeCycle && !m_template.Template[0].IsIsParentItemNull() && this.m_template.Template[0].IsParentItem))
+                    if ((this.data.SplitToRecipients == SplitItem.Recipients) || (this.data.PrimaryDoc.CustomTemplateID > 0 && this.m_template != null && this.m_template.FullLifeCycle && !m_template.Template[0].IsIsParentItemNull() && this.m_template.Template[0].IsParentItem))
                     {
                         return true;
                     }
@@ -524,7 +506,7 @@ namespace SelraNia.Client.View.Forms
         /// <summary>
         /// Details is the starting value, before any other view has been selected.
         /// </summary>
-        private EntityLogicalMode lastDetailsViewType = EntityLogicalMode.Details;
+        private EntityLogicalMode lastDetailsViewType = EntityLogicalMode.View;
 
         public EntityForm()
         {
@@ -545,7 +527,7 @@ namespace SelraNia.Client.View.Forms
             // Changes are ignored from construction on, so edits made while the form is being
             // filled are not treated as user changes.
             ignoreChanges = true;
-            descriptionPanel1.EditorLoosingFocus += new SelraNia.Client.View.CommonControls.TinyMCEEditor.EditorLooseFocusEventHandler(panel_EditorLoosingFocus);
+            descriptionPanel1.EditorLoosingFocus += new SelraNia.Client.UI.CommonControls.TinyMCEEditor.EditorLooseFocusEventHandler(panel_EditorLoosingFocus);
             // Caches the translated display text for every ProgressStatus value once per form, so
             // each status lookup does not go back to the resource manager.
             m_progressStatusValues = SelraNia.Shared.Resources.ResourceHelper.GetEnumTranslations<SelraNia.Common.SoapExtension.ProgressStatus>(Enums.ProgressStatus.ResourceManager);
@@ -596,7 +578,6 @@ namespace SelraNia.Client.View.Forms
         private bool _showOnlyStatus;
 
         #region Designer fields
-        private System.ComponentModel.IContainer components;
         private Janus.Windows.UI.Dock.UIPanelManager uiPanelManager1;
         private Janus.Windows.UI.Dock.UIPanel attachmentsPanel;
         private Janus.Windows.UI.Dock.UIPanelInnerContainer uiPanel1Container;

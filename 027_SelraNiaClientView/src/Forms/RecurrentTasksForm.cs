@@ -60,7 +60,7 @@ namespace SelraNia.Client.View.Forms
             try
             { 
                 _presenter = new RecurrentTasksFormPresenter(userID, this);
-                delegateControl1.DataBind(userID, data);
+                delegateControl1.DataBind(userID, data, m_template);
 
                 LoadData();
                 // With no templates there is nothing to select, so the row commands start
@@ -279,7 +279,7 @@ namespace SelraNia.Client.View.Forms
         private void Loadlayout()
         {
             LoadLayoutAndBoundData(data);
-            LoadLayoutSizeAndLocation();
+            LoadLayoutSizeAndLocation(data);
         }
 
         protected override string GetFormSizeConst(CDocDataSet cdoc) { return "RecurrentTaskFormSize"; }

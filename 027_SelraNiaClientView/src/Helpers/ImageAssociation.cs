@@ -1,5 +1,5 @@
 using SelraNia.Client.Resources.Binaries.Resx;
-using SelraNia.Common.Logging.Log;
+using static SelraNia.Common.Logging.Log;
 using System;
 using System.Drawing;
 using System.IO;

@@ -174,7 +174,7 @@ namespace SelraNia.Client.View.Spelling
                 int pid;
                 Win32ApiHelper.GetWindowThreadProcessId(hWnd, out pid);
                 // Process names are compared without case and without the ".exe" suffix.
-                if (String.Compare(Process.GetProcessById(pid).ProcessName, "WINWORD", true) == 0)
+                if (String.Compare(System.Diagnostics.Process.GetProcessById(pid).ProcessName, "WINWORD", true) == 0)
                 {
                     List<IntPtr> list = ((List<IntPtr>)(((GCHandle)lParam).Target));
                     list.Add(hWnd);

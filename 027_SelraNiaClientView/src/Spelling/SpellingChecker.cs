@@ -14,6 +14,7 @@ using SelraNia.Client.UI.MessageBoxExLib;
 using Captions = SelraNia.Shared.Resources.Captions;
 using SelraNia.Client.UI.Utils;
 using System.Runtime.InteropServices;
+using SpellingError = SelraNia.Client.UI.Spelling.SpellingError;
 
 
 namespace SelraNia.Client.View.Spelling
@@ -130,12 +131,12 @@ namespace SelraNia.Client.View.Spelling
                     if (this.GetContentText(document).Equals(oldText))
                     {
                         // cancelled
-                        result = SpellingResult.Cancelled;
+                        result = SpellingResult.Ignored;
                     }
                     else
                     {
                         // has been changed
-                        result = SpellingResult.Changed;
+                        result = SpellingResult.Corrected;
 
                         // get back the text
                         try { text = this.ExportText(document, format); }
@@ -201,11 +202,11 @@ namespace SelraNia.Client.View.Spelling
             // Disabled controls and read-only text boxes are reported as Cancelled and never
             // checked.
             if (!control.Enabled)
-                return SpellingResult.Cancelled;
+                return SpellingResult.Ignored;
 
             var textBox = control as TextBox;
             if (textBox != null && textBox.ReadOnly)
-                return SpellingResult.Cancelled;
+                return SpellingResult.Ignored;
 
             if (speller == null)
                 speller = new SpellingChecker();
@@ -240,7 +241,7 @@ namespace SelraNia.Client.View.Spelling
             }
 
             // The control is only written back when the text was changed.
-            if (result == SpellingResult.Changed)
+            if (result == SpellingResult.Corrected)
             {
                 if (fieldControl != null)
                 {
@@ -392,7 +393,7 @@ namespace SelraNia.Client.View.Spelling
         {
             switch (format)
             {
-                case TextFormat.Text:
+                case TextFormat.Plain:
                     range.InsertAfter(text);
                     break;
 
@@ -461,7 +462,7 @@ namespace SelraNia.Client.View.Spelling
             object saveFormat = null;
             switch (format)
             {
-                case TextFormat.Text:
+                case TextFormat.Plain:
                     return document.Content.Text;
                 case TextFormat.Html:
                     saveFormat = Word.WdSaveFormat.wdFormatFilteredHTML;

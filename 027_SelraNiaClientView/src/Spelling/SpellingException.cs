@@ -1,5 +1,6 @@
 using System;
 using System.Diagnostics.CodeAnalysis;
+using SpellingError = SelraNia.Client.UI.Spelling.SpellingError;
 
 namespace SelraNia.Client.View.Spelling
 {

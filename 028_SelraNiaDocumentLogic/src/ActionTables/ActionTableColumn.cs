@@ -2,16 +2,13 @@ using System;
 using System.Collections.Generic;
 using System.Text;
 using SelraNia.Shared.Resources.Enums;
-using SelraNia.CTLXml.Typed;
 using SelraNia.Client.Logic.Helpers;
 using SelraNia.Common.ClientDataSets;
 using SelraNia.Document.Common.Interfaces.Host;
-using SelraNia.Document.Logic.OfficeDLLs.Word;
-using SelraNia.Client.API.Proxy;
 using SelraNia.Client.Common.Resolve;
-using SelraNia.Client.Process.Logic.Processor;
-using LogCommon;
 using SelraNia.Common.Types;
+using DocRightsEnum = SelraNia.Common.Types.DocRightsEnum;
+using FieldDataTypeEnum = SelraNia.Common.Types.FieldDataTypeEnum;
 using SelraNia.Client.Process.Proxy;
 using SelraNia.Common.Entities;
 
@@ -124,7 +121,7 @@ namespace SelraNia.Document.Logic.ActionTables
                 case "xxxToxxx":
                     if (rc.To != null)
                     {
-                        CDocUtils.AddUsersToDataset(target, rc.To, new char[] { ';' }, DocRightsEnum.Recipient_Read, resolvedUsers, false);
+                        CDocUtils.AddUsersToDataset(target, rc.To, new char[] { ';' }, DocRightsEnum.RECIPIENT, resolvedUsers, false);
                         return;
                     }
                     break;
@@ -132,7 +129,7 @@ namespace SelraNia.Document.Logic.ActionTables
                     if (rc.From != null)
                     {
                         List<IResolvable> tmp;
-                        CDocUtils.AddUsersToDataset(target, rc.From, new char[] { ';' }, DocRightsEnum.Owner_CRU, resolvedUsers,
+                        CDocUtils.AddUsersToDataset(target, rc.From, new char[] { ';' }, DocRightsEnum.ADMINISTRATOR, resolvedUsers,
                             true, out tmp, true);
                         
                         // Only the first resolved sender becomes the owner; any further addresses
@@ -149,7 +146,7 @@ namespace SelraNia.Document.Logic.ActionTables
                 case "xxxCCxxx":
                     if (rc.CC != null)
                     {
-                        CDocUtils.AddUsersToDataset(target, rc.CC, new char[] { ';' }, DocRightsEnum.CC_Read, resolvedUsers, false);
+                        CDocUtils.AddUsersToDataset(target, rc.CC, new char[] { ';' }, DocRightsEnum.VIEWER, resolvedUsers, false);
                         return;
                     }
                     break;
@@ -287,7 +284,7 @@ namespace SelraNia.Document.Logic.ActionTables
             // own setting decides whether times are shown.
             if (ctemplate == null || ctemplate.Template[0].TemplateID <= 0) // new template, not saved yet - use user defaul setting
                 useDateTime = ClientProxy.Instance.DelegateAgentAPI.GetUserSettings(_tableInfo.DocLogic.UserID, false).UseDateTime;
-            else if (ctemplate.Template[0].Duration != (int)TaskDurationEnum.Timeline) // new template supprt for date time formatting is not enabled 
+            else if (ctemplate.Template[0].Duration != (int)DurationType.DateTime) // new template supprt for date time formatting is not enabled 
                 useDateTime = false;
             else
                 useDateTime = true;
@@ -305,10 +302,10 @@ namespace SelraNia.Document.Logic.ActionTables
                     target.SetHtml(description, direction);
                     return;
                 case "xxxToxxx":
-                    InsertUserListToCell(ref target, cdoc, DocRightsEnum.Recipient_Read);
+                    InsertUserListToCell(ref target, cdoc, DocRightsEnum.RECIPIENT);
                     return;
                 case "xxxCCxxx":
-                    InsertUserListToCell(ref target, cdoc, DocRightsEnum.CC_Read);
+                    InsertUserListToCell(ref target, cdoc, DocRightsEnum.VIEWER);
                     return;
                 case "xxxDueDatexxx":
                     InsertDateToCell(ref target, cdoc.PrimaryDoc.DueDate, useDateTime);
@@ -358,7 +355,7 @@ namespace SelraNia.Document.Logic.ActionTables
                         rows = cdoc.GetCustomFieldRowsByName(_fieldName);
                         if (rows.Length > 0)
                         {
-                            if (rows[0].FieldDataType == (int)FieldTypeEnum.Calendar)
+                            if (rows[0].FieldDataType == (int)FieldDataTypeEnum.DATE)
                                 isCalendarField = true;
 
                             if (value != null)

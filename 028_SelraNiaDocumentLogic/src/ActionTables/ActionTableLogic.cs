@@ -343,7 +343,7 @@ namespace SelraNia.Document.Logic.ActionTables
                     _docLogic.DocExtender.GetSelection().TypeParagraph();
 
                     //Insert document
-                    _docLogic.DocExtender.InsertFileToSelection(filename, ref startPosition, ref endPosition);
+                    _docLogic.DocExtender.InsertFileToSelection(filename, out startPosition, out endPosition);
 
                     if (startPosition >= 0 && endPosition >= 0)
                         FixTableAlignment(startPosition, endPosition);
@@ -746,7 +746,7 @@ namespace SelraNia.Document.Logic.ActionTables
             if (ds == null)
                 throw new ArgumentNullException("ds");
 
-            if (ds.Template[0].DocType == (int)CDocDataSet.CDocRow.DocTypeEnum.Meeting)
+            if (ds.Template[0].DocType == (int)DocTypeEnum.Meeting)
                 throw new ActionTableException(String.Format(Shared.Resources.Messages.Errors.InvalidActionTableADType, ds.Template[0].Name));
 
             if (ds.Template[0].CanUse == false)
@@ -761,7 +761,7 @@ namespace SelraNia.Document.Logic.ActionTables
 
             // Only StopExecute cancels; a null result or any other status goes on with the type ID
             // returned by the exit point.
-            if (result != null && result.Status == ExitPointStatus.StopExecute)
+            if (result != null && result.Status == ExitPointStatus.Canceled)
             {
                 cancel = true;
                 return false;
@@ -1342,13 +1342,13 @@ namespace SelraNia.Document.Logic.ActionTables
 
         private void ApplyRemindersToItem(DocumentItem item)
         {
-            DateTime initiatorReminderDate = GetDefaultReminderDate(_docLogic.UserID, item.Datasource.PrimaryDoc.DueDate, DefaultReminderType.InitiatorReminder);
+            DateTime initiatorReminderDate = GetDefaultReminderDate(_docLogic.UserID, item.Datasource.PrimaryDoc.DueDate, DefaultReminderType.ReminderSelfTasksFromMeHours);
             // A reminder is only written when a date was calculated, so any value already on the
             // item is kept otherwise.
             if (initiatorReminderDate != DateTime.MinValue)
                 item.Datasource.PrimaryDoc.InitiatorReminder = initiatorReminderDate;
 
-            DateTime userReminderDate = GetDefaultReminderDate(_docLogic.UserID, item.Datasource.PrimaryDoc.DueDate, DefaultReminderType.UserReminder);
+            DateTime userReminderDate = GetDefaultReminderDate(_docLogic.UserID, item.Datasource.PrimaryDoc.DueDate, DefaultReminderType.ReminderRecipientHours);
             if (userReminderDate != DateTime.MinValue)
                 item.Datasource.PrimaryDoc.UserReminder = userReminderDate;
         }
@@ -1553,7 +1553,7 @@ namespace SelraNia.Document.Logic.ActionTables
                 ICellWrapper cell;
                 // The message appears only for items after the first in a serial flow whose data
                 // has more than one parent row.
-                if (docIndexDeleted > 0 && _docLogic.DocData.GetMainItem().Datasource.FlowType == FlowType.Serial)
+                if (docIndexDeleted > 0 && _docLogic.DocData.GetMainItem().Datasource.FlowType == FlowType.LinearProgress)
                 {
                     EditAreaLogic editArea = sender as EditAreaLogic;
                     if (editArea != null)
@@ -1641,7 +1641,7 @@ namespace SelraNia.Document.Logic.ActionTables
 
                             switch (rowField.FieldDataType)
                             {
-                                case FieldDataTypeEnum.UserList:
+                                case FieldDataTypeEnum.USER:
                                     return true;
 
                             }

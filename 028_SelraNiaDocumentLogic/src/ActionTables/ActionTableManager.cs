@@ -5,12 +5,9 @@ using System.Linq;
 
 using SelraNia.Client.Common.Utils;
 using SelraNia.Client.Process.Proxy;
-using SelraNia.Common.Entities.Extensions;
 using SelraNia.Document.Common;
 using SelraNia.Document.Common.Interfaces.Host;
 using SelraNia.Common.ClientDataSets;
-using SelraNia.Document.Logic.Extensions;
-using SelraNia.Client.UI.Extensions;
 
 namespace SelraNia.Document.Logic.ActionTables
 {

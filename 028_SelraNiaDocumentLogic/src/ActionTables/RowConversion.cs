@@ -114,7 +114,7 @@ namespace SelraNia.Document.Logic.ActionTables
 			var res = module.Instance.BeforeRowConversion(this.Row.NativeObject, this.Data, ref typeID);
 
 			this.TypeID = typeID;
-			if (res.Status == ExitPointStatus.Cancel)
+			if (res.Status == ExitPointStatus.Canceled)
 				this.Cancel = true;
 			return res;
 		}

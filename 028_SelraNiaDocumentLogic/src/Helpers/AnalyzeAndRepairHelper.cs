@@ -40,8 +40,8 @@ namespace SelraNia.Document.Logic.Helpers
 
             RunAnalyzeOperations(commands, dialog);
 
-            // Any command whose status is not AnalyzeSucceeded, for example one that reported
-            // RepairNeeded, skips the early return and offers a repair.
+            // Any command whose status is not AnalyzedOK, for example one that reported
+            // AnalyzedFail, skips the early return and offers a repair.
             if (HasAnalyzeSucceeded(commands))
             {
                 dialog.SetAnalyzeFinishedWithSuccess();
@@ -51,7 +51,7 @@ namespace SelraNia.Document.Logic.Helpers
             dialog.SetAnalyzeFinishedWithFailure();
             // The handler captures the command list and document, so a repair acts on the analyze
             // results as they stood; clicking Repair twice runs the repair pass again over
-            // commands still marked RepairNeeded.
+            // commands still marked AnalyzedFail.
             dialog.RepairClick += 
                 (sender, e) =>
                     {
@@ -59,7 +59,7 @@ namespace SelraNia.Document.Logic.Helpers
                         if (HasRepairSucceeded(commands))
                         {
                             dialog.SetRepairFinishedWithSuccess();
-                            // The document is reloaded only when no command reports RepairFailed,
+                            // The document is reloaded only when no command reports RepairFail,
                             // so a partial repair leaves the open document as it is.
                             document.ReloadDocument();
                         }
@@ -86,9 +86,9 @@ namespace SelraNia.Document.Logic.Helpers
             Int32 commandIndex = 0;
             foreach (IAnalyzeRepairCommand analyzeRepairCommand in commands)
             {
-                // Only commands that analyze marked as RepairNeeded are repaired; the others keep
+                // Only commands that analyze marked as AnalyzedFail are repaired; the others keep
                 // their rows as the analyze pass left them.
-                if (analyzeRepairCommand.Status == AnalyzeAndRepairStatus.RepairNeeded)
+                if (analyzeRepairCommand.Status == AnalyzeAndRepairStatus.AnalyzedFail)
                 {
                     dialog.SetOperationAsRunning(commandIndex);
 
@@ -121,10 +121,10 @@ namespace SelraNia.Document.Logic.Helpers
             Boolean result = true;
             foreach (IAnalyzeRepairCommand analyzeRepairCommand in commands)
             {
-                // Every command has to report exactly AnalyzeSucceeded. An empty list counts as
+                // Every command has to report exactly AnalyzedOK. An empty list counts as
                 // success.
                 result = 
-                    analyzeRepairCommand.Status == AnalyzeAndRepairStatus.AnalyzeSucceeded;
+                    analyzeRepairCommand.Status == AnalyzeAndRepairStatus.AnalyzedOK;
 
                 if (!result)
                 {
@@ -151,9 +151,9 @@ namespace SelraNia.Document.Logic.Helpers
             Boolean result = true;
             foreach (IAnalyzeRepairCommand analyzeRepairCommand in commands)
             {
-                // Any status except RepairFailed passes, so commands that never needed repair do
+                // Any status except RepairFail passes, so commands that never needed repair do
                 // not block success.
-                result = analyzeRepairCommand.Status != AnalyzeAndRepairStatus.RepairFailed;
+                result = analyzeRepairCommand.Status != AnalyzeAndRepairStatus.RepairFail;
                 if (!result)
                 {
                     return false;

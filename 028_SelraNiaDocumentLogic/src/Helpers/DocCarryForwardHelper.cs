@@ -70,7 +70,7 @@ namespace SelraNia.Document.Logic.Helpers
             if (_docExtender != null)
             {
                 CFargs.templateID = _docExtender.DocVariableFacade.DocData.GetMainItem().Datasource.PrimaryDoc.CustomTemplateID;
-                CFargs.templatePath = CarryForwardHelper.GetActionTemplatePath(UserID, CFargs.templateID, out nametemplatePath);
+                CFargs.templatePath = AttachmentHelper.GetActionTypeDotTemplatePath(UserID, CFargs.templateID, out nametemplatePath);
             }
 
             CarryForwardDialog dialog = new CarryForwardDialog();

@@ -86,7 +86,7 @@ namespace SelraNia.Document.Logic.Helpers
 
                 var headerArea = docFromFileInfo.DocLogic.HeaderEditArea;
                 headerArea.DocItem = docData.GetMainItem();
-                EditAreaResult headerResult = headerArea.Render(true);
+                EditAreaResult headerResult = headerArea.Render(true, false, false, -1, false);
                 resultList.Add(headerResult);
 
                 string description = docData.GetMainItem().Datasource.PrimaryDoc.DescriptionHTML;
@@ -114,7 +114,7 @@ namespace SelraNia.Document.Logic.Helpers
 
                     EditAreaLogic editArea = new EditAreaLogic(docFromFileInfo.DocLogic);
                     editArea.DocItem = docData.DocumentItems[i];
-                    EditAreaResult result = editArea.Render(true);
+                    EditAreaResult result = editArea.Render(true, false, false, -1, false);
                     resultList.Add(result);
                 }
 

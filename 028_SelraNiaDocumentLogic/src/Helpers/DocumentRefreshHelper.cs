@@ -56,7 +56,7 @@ namespace SelraNia.Document.Logic.Helpers
 
                 bool invalidTemplate;
                 EditAreaLogic editAreaLogic;
-                if (newItem.ItemType == DocTypeEnum.HEADER)
+                if (newItem.ItemType == DocTypeEnum.Meeting)
                 {
                     editAreaLogic = docLogic.HeaderEditArea;
                     // The header keeps its current format after validation instead of taking one
@@ -81,13 +81,13 @@ namespace SelraNia.Document.Logic.Helpers
                 // AcceptChanges marks the server data as unmodified, so the refresh does not count
                 // as a local edit that would be saved back.
                 newItem.Datasource.AcceptChanges();
-                newItem.Status = DocumentItemStatus.Open;
+                newItem.Status = DocumentItemStatus.Unchanged;
                 
                 editAreaLogic.DocItem = newItem;
                 
                 if (editArea != null && refreshDocumentSurface)
                 {
-                    editAreaLogic.Render(false, false, true);
+                    editAreaLogic.Render(false, false, true, -1, false);
                 }
             }
         }
@@ -106,7 +106,7 @@ namespace SelraNia.Document.Logic.Helpers
             {
                 DocumentItem item = document.DocData.DocumentItems[i];
 
-                if (item.ItemType == DocTypeEnum.HEADER)
+                if (item.ItemType == DocTypeEnum.Meeting)
                 {
                     continue;
                 }

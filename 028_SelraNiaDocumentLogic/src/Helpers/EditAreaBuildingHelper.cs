@@ -77,7 +77,7 @@ namespace SelraNia.Document.Logic.Helpers
                     case TemplateFieldType.CC:
                         value = GetResolvedUsersNamesByRight(item.Datasource, CDocDataSet.CCRight);
                         break;
-                    case TemplateFieldType.Owner:
+                    case TemplateFieldType.From:
                         value = GetOwnerName(item.Datasource);
                         break;
                     case TemplateFieldType.StartDate:
@@ -96,7 +96,7 @@ namespace SelraNia.Document.Logic.Helpers
                     case TemplateFieldType.DueDate:
                         value = FormatDateValue(item.Datasource.PrimaryDoc.BindableDueDateValue);;
                         break;
-                    case TemplateFieldType.PublishedDate:
+                    case TemplateFieldType.PublishDate:
                         // A negative DocID is treated as an item that has not been saved yet, so
                         // no published date is shown for it.
                         if (item.Datasource.PrimaryDoc.DocID < 0 || item.Datasource.PrimaryDoc.IsPublishedDateNull() ||
@@ -118,10 +118,10 @@ namespace SelraNia.Document.Logic.Helpers
                     case TemplateFieldType.Subject:
                         value = item.Datasource.PrimaryDoc.Subject;
                         break;
-                    case TemplateFieldType.ActionNumber:
+                    case TemplateFieldType.DocID:
                         value = item.Datasource.PrimaryDoc.DocID.ToString();
                         break;
-                    case TemplateFieldType.PersonalizedFormat:
+                    case TemplateFieldType.Type:
                         value = item.Datasource.PrimaryDoc.CustomTemplateName;
                         break;
                     case TemplateFieldType.Status:
@@ -136,7 +136,7 @@ namespace SelraNia.Document.Logic.Helpers
                             value = string.Empty;
                         }
                         break;
-                    case TemplateFieldType.Activities:
+                    case TemplateFieldType.Updates:
                         // Activity history is rendered only in status report mode; otherwise the
                         // placeholder is still set, to empty, so the template marker is cleared.
                         if (statusReportMode)
@@ -150,8 +150,8 @@ namespace SelraNia.Document.Logic.Helpers
                         break;
                     // These fields are skipped with continue, so SetPlaceHolder is never called
                     // for them and their template content stays as it is.
-                    case TemplateFieldType.ActionNumberGraf:
-                    case TemplateFieldType.BusinessID:
+                    case TemplateFieldType.SingleCustomField:
+                    case TemplateFieldType.CustomFields:
                         continue;
                     default:
                         throw new ArgumentOutOfRangeException("Field of type [" + fieldType + "] is not supported");
@@ -214,7 +214,7 @@ namespace SelraNia.Document.Logic.Helpers
                 string fieldValue = string.Empty;
                 switch ((FieldDataTypeEnum) customField.FieldDataType)
                 {
-                    case FieldDataTypeEnum.YesNo:
+                    case FieldDataTypeEnum.BOOL:
                         // A null IntValue leaves the field blank; any non-zero value, not only 1,
                         // maps to Yes.
                         if (!customField.IsIntValueNull())
@@ -229,37 +229,37 @@ namespace SelraNia.Document.Logic.Helpers
                             }
                         }
                         break;
-                    case FieldDataTypeEnum.Date:
+                    case FieldDataTypeEnum.DATE:
                         if (!customField.IsDateValueNull())
                         {
                             fieldValue = FormatDateValue(customField.DateValue);
                         }
                         break;
-                    case FieldDataTypeEnum.Number:
+                    case FieldDataTypeEnum.NUMBER:
                         if (!customField.IsFloatValueNull())
                         {
                             fieldValue = customField.FloatValue.ToString();
                         }
                         break;
-                    case FieldDataTypeEnum.Role:
+                    case FieldDataTypeEnum.LOOKUP:
                         if (!customField.IsFieldDisplayStringNull())
                         {
                             fieldValue = customField.FieldDisplayString;
                         }
                         break;
-                    case FieldDataTypeEnum.Group:
+                    case FieldDataTypeEnum.MULTILOOKUP:
                         if (!customField.IsFieldDisplayStringNull())
                         {
                             fieldValue = customField.FieldDisplayString;
                         }
                         break;
-                    case FieldDataTypeEnum.Text:
+                    case FieldDataTypeEnum.TEXT:
                         if (!customField.IsStringValueNull())
                         {
                             fieldValue = customField.StringValue;
                         }
                         break;
-                    case FieldDataTypeEnum.User:
+                    case FieldDataTypeEnum.USER:
                         if (!customField.IsFieldDisplayStringNull())
                         {
                             // Example: "Ann; Bob;" is trimmed to "Ann; Bob". In vertical layout it

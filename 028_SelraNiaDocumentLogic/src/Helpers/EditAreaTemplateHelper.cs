@@ -124,7 +124,7 @@ namespace SelraNia.Document.Logic.Helpers
 
 		private static void ShowInvalidFormatMessageInternal()
 		{
-			LocalizedMessageBox.Show(WindowHelper.GetCurrentMainWindow(), Resources.FormatNotFound, Captions.SelraNia, MessageBoxExButtons.Ok);
+			LocalizedMessageBox.Show(WindowHelper.GetCurrentMainWindow(), Resources.FormatNotFound, Captions.SelraNia, MessageBoxExButtons.OK);
 		}
 
         private static bool IsTemplateValid(IEditAreaTemplate template)

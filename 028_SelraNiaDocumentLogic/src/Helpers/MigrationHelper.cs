@@ -11,7 +11,6 @@ using SelraNia.Client.Common.Interfaces.ClientProxy;
 using SelraNia.Client.Logic.ExceptionManagement;
 using SelraNia.Common;
 using SelraNia.Common.ClientDataSets;
-using SelraNia.Common.Extensions;
 using SelraNia.Common.Helpers;
 using SelraNia.Common.Logging;
 using SelraNia.Common.Meeting;
@@ -60,7 +59,7 @@ namespace SelraNia.Document.Logic.Helpers
             List<string> errors = new List<string>();
 
             // First, we make sure we have access to the server
-            if (ABClientAPI.IpcProxy.ServerAvailabilityStatusAndError.Status != Client.Common.ConnectionStatus.Online)
+            if (ABClientAPI.IpcProxy.ServerAvailabilityStatusAndError.Status != Client.Common.ConnectionStatus.Connected)
             {
                 // Nothing is migrated while the server is offline, because the metadata step needs
                 // server data.
@@ -99,7 +98,7 @@ namespace SelraNia.Document.Logic.Helpers
                 {
                     // Only an access-control logic exception gets its own message. Any other logic
                     // exception is reported as the generic unexpected error without its message.
-                    if (ltex.ErrorCode == ServerErrorCodes.AccessControl)
+                    if (ltex.ErrorCode == ServerErrorCodes.NO_PERMISSION)
                     {
                         userError = Errors.MigrationNoPermissions;
                     }
@@ -255,7 +254,7 @@ namespace SelraNia.Document.Logic.Helpers
             string typeName = item.Datasource.PrimaryDoc.CustomTemplateName;
             EditAreaTemplateType templateType;
 
-            if (item.ItemType == DocTypeEnum.BaseDoc)
+            if (item.ItemType == DocTypeEnum.Meeting)
             {
                 templateType = EditAreaTemplateType.Header;
             }
@@ -330,7 +329,7 @@ namespace SelraNia.Document.Logic.Helpers
                 doc = GetCDocWithoutGuid(oldMetaDataDocs);
                 // Only a header (BaseDoc) may be matched without a reference. Any other
                 // reference-less doc counts as a failure.
-                if (doc == null || doc.PrimaryDoc.DocType != (int)DocTypeEnum.BaseDoc)
+                if (doc == null || doc.PrimaryDoc.DocType != (int)DocTypeEnum.Meeting)
                 {
                     // The message reads "doc isnot null" when a doc was found but is not a
                     // BaseDoc.
@@ -352,7 +351,7 @@ namespace SelraNia.Document.Logic.Helpers
         private static void MigrateDecision(CDocDataSet doc)
         {
             // Decision items are treated as process items.
-            doc.PrimaryDoc.DocType = (int)DocTypeEnum.ProcessDoc;
+            doc.PrimaryDoc.DocType = (int)DocTypeEnum.Task;
         }
 
         private static List<CDocDataSet> GetUpdatedCDocsFromServer(List<string> oldDocumentGuids, List<long> oldDocumentIds, long publisherUserId)

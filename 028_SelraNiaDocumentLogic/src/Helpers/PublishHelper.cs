@@ -8,10 +8,8 @@ using SelraNia.Client.Common.Utils;
 using SelraNia.Client.Logic.Factories;
 using SelraNia.Client.Logic.Helpers;
 using SelraNia.Client.Process.Proxy;
-using SelraNia.Client.Resources.Properties;
 using SelraNia.Client.UI.MessageBoxExLib;
 using SelraNia.Common.ClientDataSets;
-using SelraNia.Common.Constants;
 using SelraNia.Common.Helpers;
 using SelraNia.Common.Logging;
 using SelraNia.Common.Meeting;
@@ -20,6 +18,7 @@ using SelraNia.Document.Common;
 using SelraNia.Document.Common.Interfaces.Host;
 using SelraNia.Document.Logic.Publish;
 using SelraNia.Shared.Resources;
+using Messages = SelraNia.Shared.Resources.Messages;
 
 namespace SelraNia.Document.Logic.Helpers
 {
@@ -32,7 +31,7 @@ namespace SelraNia.Document.Logic.Helpers
     {
         public static PublishResult Publish(DocumentLogic document, DocumentPublishType publishType)
         {
-            return Publish(document, publishType, null, DocSendActionEnum.Send);
+            return Publish(document, publishType, null, DocSendActionEnum.Publish);
         }
 
         public static PublishResult Publish(DocumentLogic document, DocumentPublishType publishType, DocSendActionEnum sendAction)
@@ -42,7 +41,7 @@ namespace SelraNia.Document.Logic.Helpers
 
         public static PublishResult Publish(DocumentLogic document, DocumentPublishType publishType, DocumentItem docToPublish)
         {
-            return Publish(document, publishType, docToPublish, DocSendActionEnum.Send);
+            return Publish(document, publishType, docToPublish, DocSendActionEnum.Publish);
         }
 
         /// <summary>
@@ -74,15 +73,15 @@ namespace SelraNia.Document.Logic.Helpers
             document.DocExtender.DocVariableFacade.SerializeChangedItems();
 
             bool success = true;
-            // Only a normal publish saves, and only when the document is unsaved or has no path
+            // Only an attachment publish saves, and only when the document is unsaved or has no path
             // yet. In every other case success stays true.
-            if (publishType == DocumentPublishType.NormalPublish && (!document.DocExtender.IsSaved || string.IsNullOrEmpty(document.DocExtender.GetPath())))
+            if (publishType == DocumentPublishType.Attachment && (!document.DocExtender.IsSaved || string.IsNullOrEmpty(document.DocExtender.GetPath())))
             {
                 Log.ClientLog.Debug("Saving document");
                 success = publish.SaveDocument();
             }
 
-            if (publishType == DocumentPublishType.NormalPublish)
+            if (publishType == DocumentPublishType.Attachment)
             {
                 // The subject is set before the save result is checked, so it is applied even when
                 // the save failed.
@@ -207,7 +206,7 @@ namespace SelraNia.Document.Logic.Helpers
             for (int i = 0; i < items.Count; i++)
             {
                 DocumentItem item = items[i];
-                if (item.ItemType == DocTypeEnum.NonType)
+                if (item.ItemType == DocTypeEnum.None)
                 {
                     var userSettings = ABClientAPI.IpcProxy.DelegateAgentAPI.GetSettingsByUser(userID);
 
@@ -216,7 +215,7 @@ namespace SelraNia.Document.Logic.Helpers
                     // makes index 0 throw.
                     if (!userSettings.AllowNonTypeItems && item.Datasource.PrimaryDoc.CustomTemplateID == 0)
                     {
-                        var favoriteTemplates = ClientProxy.Instance.DelegateAgentAPI.GetFavoriteTemplatesTableFromSettings(userID, DocTypeEnum.NonType).Rows;
+                        var favoriteTemplates = ClientProxy.Instance.DelegateAgentAPI.GetFavoriteTemplatesTableFromSettings(userID, DocTypeEnum.None).Rows;
                         if (favoriteTemplates != null)
                         {
                             if (favoriteTemplates[0] is CSettingsDataSet.FavoriteTemplatesRow favoriteTemplate)
@@ -229,7 +228,7 @@ namespace SelraNia.Document.Logic.Helpers
                     
                     list.Add(item.Datasource);
                 }
-                else if (item.Status == DocumentItemStatus.Modified)
+                else if (item.Status == DocumentItemStatus.Dirty)
                 {
                     list.Add(item.Datasource);
                 }
@@ -348,10 +347,10 @@ namespace SelraNia.Document.Logic.Helpers
         {
             // The prompt appears only for linear-flow documents that hold more than one item.
             // Otherwise this returns true without asking.
-            if (data.GetMainItem().Datasource.FlowType == FlowType.Linear_Flow && data.DocumentItems.Count > 1)
+            if (data.GetMainItem().Datasource.FlowType == FlowType.LinearProgress && data.DocumentItems.Count > 1)
             {
                 string message = Messages.Information.ConfirmLinearProgress;
-                if (sendAction == DocSendActionEnum.None)
+                if (sendAction == DocSendActionEnum.Save)
                 {
                     message = Messages.Information.ConfirmLinearProgressSave;
                 }
@@ -371,7 +370,7 @@ namespace SelraNia.Document.Logic.Helpers
         private static void ApplyLinearProgress(DocumentData data, long userID)
         {
             DocumentItem main = data.GetMainItem();
-            if (main.Datasource.FlowType != FlowType.Linear_Flow)
+            if (main.Datasource.FlowType != FlowType.LinearProgress)
                 return;
 
             List<CDocDataSet.DocsRow> list = main.Datasource.GetOrderedSubItems();
@@ -402,7 +401,7 @@ namespace SelraNia.Document.Logic.Helpers
                         // DocID below zero means the item has not yet been stored on the server.
                         if (item.Datasource.PrimaryDoc.DocID < 0)
                         {
-                            item.Datasource.SendAction = DocSendActionEnum.Send; //a new doc should always be sent, since its in progress and the next one wont be sent
+                            item.Datasource.SendAction = DocSendActionEnum.Publish; //a new doc should always be sent, since its in progress and the next one wont be sent
                             continue;
                         }
                     }
@@ -410,7 +409,7 @@ namespace SelraNia.Document.Logic.Helpers
 
                 if (item != null)
                 {
-                    item.Datasource.SendAction = DocSendActionEnum.None;
+                    item.Datasource.SendAction = DocSendActionEnum.Save;
                 }
             }
         }
@@ -538,7 +537,7 @@ namespace SelraNia.Document.Logic.Helpers
                             
                             // Marked as Modified so the child is included by GetUpdatedList even
                             // when the user never edited it.
-                            item.Status = DocumentItemStatus.Modified; // even if the parent item wasnt modified, since TO user has been changed, it needs to be published
+                            item.Status = DocumentItemStatus.Dirty; // even if the parent item wasnt modified, since TO user has been changed, it needs to be published
                         }
                         
                         Log.ClientLog.Debug("ApplyParentItems - updating child to parent: " + item.Datasource.PrimaryDoc.DocID);
@@ -548,11 +547,11 @@ namespace SelraNia.Document.Logic.Helpers
                         CopyGlobalFieldsFromParent(template, item, parentItem); // copy custom fields from parent to subitem
                     }
 
-                    if (main != null && main.Datasource.PrimaryDoc.DocType == (int)DocTypeEnum.Relevant && item.Datasource.PrimaryDoc.DocType == (int)DocTypeEnum.Normal)
+                    if (main != null && main.Datasource.PrimaryDoc.DocType == (int)DocTypeEnum.Meeting && item.Datasource.PrimaryDoc.DocType == (int)DocTypeEnum.Task)
                     {
                         // Only new, draft or rejected items are checked, so existing items in
                         // progress keep their own fields.
-                        if (item.Datasource.PrimaryDoc.DocID < 0 || item.Datasource.PrimaryDoc.Status == (int)DocStatusEnum.Draft || item.Datasource.PrimaryDoc.Status == (int)DocStatusEnum.Rejected)
+                        if (item.Datasource.PrimaryDoc.DocID < 0 || item.Datasource.PrimaryDoc.Status == (int)StatusEnum.Draft || item.Datasource.PrimaryDoc.Status == (int)StatusEnum.Rejected)
                         {
                             try
                             {

@@ -113,7 +113,7 @@ namespace SelraNia.Document.Logic.Helpers
                 {
                     // When no refresh was needed, the "done" message still appears, but only for
                     // OnOpen and MetaDataOnly refreshes.
-                    if (_refreshType == RefreshType.OnOpen || _refreshType == RefreshType.MetaDataOnly)
+                    if (_refreshType == RefreshType.OnLoad || _refreshType == RefreshType.MetaDataOnly)
                     {
                         NotifyRefreshDone();
                     }

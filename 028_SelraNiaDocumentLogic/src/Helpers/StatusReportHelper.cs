@@ -135,8 +135,8 @@ namespace SelraNia.Document.Logic.Helpers
             foreach (var item in document.DocData.DocumentItems)
             {
                 // Skip the removed items
-                if ((item.ItemType == DocTypeEnum.BaseDoc) ||
-                    (item.Status != DocumentItemStatus.Removed))
+                if ((item.ItemType == DocTypeEnum.Meeting) ||
+                    (item.Status != DocumentItemStatus.Deleted))
                 {
                     itemGuidList.Add(item.ItemGuid);
                 }

@@ -86,7 +86,7 @@ namespace SelraNia.Document.Logic.Helpers
             {
                 // Document items are always included; other items are skipped once the entity is
                 // known to be missing.
-                if (currentItem.ItemType == DocTypeEnum.Document || currentItem.Status != DocumentItemStatus.EntityNotFound)
+                if (currentItem.ItemType == DocTypeEnum.Document || currentItem.Status != DocumentItemStatus.Deleted)
                 {
                     // A timestamp of 0 is sent when details timestamps are not used or not set.
                     int timeStamp = 0;

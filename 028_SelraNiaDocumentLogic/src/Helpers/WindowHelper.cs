@@ -1,7 +1,7 @@
 using System.Diagnostics;
 using System.Windows.Forms;
 using SelraNia.Client.Common.IPC;
-using SelraNia.Document.Logic.Globals;
+using static SelraNia.Document.Logic.Globals;
 
 namespace SelraNia.Document.Logic.Helpers
 {
@@ -13,7 +13,7 @@ namespace SelraNia.Document.Logic.Helpers
         /// <returns></returns>
         public static IWin32Window GetWordWindow()
         {
-            return Globals.AddinLogic.MainWordWindow;
+            return AddinLogic.MainWordWindow;
         }
 
         /// <summary>

@@ -4,7 +4,6 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using SelraNia.Client.API;
-using SelraNia.Client.Common.ClientDataSets;
 using SelraNia.Client.Common.ExitPoints;
 using SelraNia.Common;
 using SelraNia.Common.ClientDataSets;
@@ -73,7 +72,7 @@ namespace SelraNia.Document.Logic.Publish
 
                     // A module link replaces the default only when it returned Continue with a
                     // non-empty value; on error the default stays.
-                    if (result != null && result.Status == ExitPointStatus.Continue && !string.IsNullOrEmpty(result.Value))
+                    if (result != null && result.Status == ExitPointStatus.Accepted && !string.IsNullOrEmpty(result.Value))
                     {
                         link = result.Value;
                         if (link.Contains("://"))

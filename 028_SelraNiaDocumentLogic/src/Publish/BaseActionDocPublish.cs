@@ -19,20 +19,16 @@ using SelraNia.Common.Helpers;
 using SelraNia.Common.Logging;
 using SelraNia.Common.Meeting;
 using SelraNia.Common.Types;
-using SelraNia.Common.Extensions;
-using SelraNia.Client.Common.Interfaces.Document;
 
 using SelraNia.Client.API;
 using SelraNia.Client.Process.Proxy;
 
 using SelraNia.Client.UI.MessageBoxExLib;
-using SelraNia.Client.Sets;
 using SelraNia.Client.Common.Document;
 using SelraNia.Client.Common.Interfaces;
 using SelraNia.Client.Logic.Helpers;
 using SelraNia.Document.Logic.Publish;
 using SelraNia.Document.Logic.Helpers;
-using SelraNia.Client.Common.Interfaces.Host;
 using Microsoft.Office.Interop.Word;
 using SelraNia.Document.Logic.Properties;
 
@@ -128,7 +124,7 @@ namespace SelraNia.Document.Logic.Publish
                 Log.ClientLog.Debug("ApplyLinearProgress - primary doc found, guid: " + showOrgDoc.PrimaryDoc.Reference);
                 // Linear progress applies only when the primary doc's flow type is Linear. Any
                 // other flow leaves every SendAction untouched.
-                if (showOrgDoc.FlowType != FlowType.Linear)
+                if (showOrgDoc.FlowType != FlowType.LinearProgress)
                 {
                     return;
                 }
@@ -267,7 +263,7 @@ namespace SelraNia.Document.Logic.Publish
             if (ownershipResult == DialogResultEx.Cancel)
                 return false;
 
-            if (ownershipResult == DialogResultEx.YesToAll)
+            if (ownershipResult == DialogResultEx.Yes)
             {
                 // Docs whose types the user may not publish are collected into
                 // docsWithUnauthorizedTypes and skipped when ownership changes.
@@ -306,7 +302,7 @@ namespace SelraNia.Document.Logic.Publish
             foreach (DocumentItem item in _docLogic.DocExtender.DocVariableFacade.DocData.DocumentItems)
             {
                 // Every item except the action doc gets the current user as admin.
-                if (item.ItemType != DocTypeEnum.ActionDoc)
+                if (item.ItemType != DocTypeEnum.Meeting)
                 {
                     CDocHelper.SetAsAdmin(item.Datasource, _docLogic.UserID);
                 }
@@ -369,9 +365,9 @@ namespace SelraNia.Document.Logic.Publish
 
             switch (permission.Permission)
             {
-                case PublushPermissionsResult.HasPermissions:
+                case PublushPermissionsResult.Allowed:
                     return true;
-                case PublushPermissionsResult.HasNoPublishPermission:
+                case PublushPermissionsResult.BasedOnType:
                     if (permission.HasNoType)
                     {
                         LocalizedMessageBox.Show(WindowHelper.GetCurrentMainWindow(), Properties.Resources.NoPermissionToPublishNoType, Shared.Resources.Captions.SelraNia);
@@ -381,10 +377,10 @@ namespace SelraNia.Document.Logic.Publish
                         LocalizedMessageBox.Show(WindowHelper.GetCurrentMainWindow(), string.Format(Properties.Resources.NoPermissionToPublishWithType, permission.TypeName), Shared.Resources.Captions.SelraNia);
                     }
                     return false;
-                case PublushPermissionsResult.PublisherOfflineError:
+                case PublushPermissionsResult.Offline:
                     LocalizedMessageBox.Show(WindowHelper.GetCurrentMainWindow(), Shared.Resources.Messages.Errors.PublishOffline, Shared.Resources.Captions.SelraNia);
                     return false;
-                case PublushPermissionsResult.NoPublishPermission:
+                case PublushPermissionsResult.OriginalPublisher:
                     LocalizedMessageBox.Show(WindowHelper.GetCurrentMainWindow(), string.Format(Properties.Resources.NoPermissionsToPublish, permission.PrublisherName), Shared.Resources.Captions.SelraNia);
                     return false;
                 default:
@@ -435,7 +431,7 @@ namespace SelraNia.Document.Logic.Publish
             {
                 // ReadOnly items are not validated. On the first failure the offending item is
                 // selected so the user can see which one failed.
-                if (item.Status != DocumentItemStatus.ReadOnly && !ValidateSingleCDoc(item.Datasource))
+                if (item.Status != DocumentItemStatus.Unchanged && !ValidateSingleCDoc(item.Datasource))
                 { 
                     _docLogic.SelectItem(item.ItemGuid);
                     return false;
@@ -576,7 +572,7 @@ namespace SelraNia.Document.Logic.Publish
 
         protected void DeleteHiddenAttachments()
         {
-            string selectString = string.Format("{0} = {1}", _docLogic.HeaderEditArea.Datasource.Attachments.AttachTypeColumn.ColumnName, ((int)DocAttachTypeEnum.Hidden));
+            string selectString = string.Format("{0} = {1}", _docLogic.HeaderEditArea.Datasource.Attachments.AttachTypeColumn.ColumnName, ((int)AttachmentTypeEnum.HIDDEN));
             CDocDataSet.AttachmentsRow[] hiddenAttachments = (CDocDataSet.AttachmentsRow[])
                                                             _docLogic.HeaderEditArea.Datasource.Attachments.Select(selectString);
 
@@ -741,8 +737,8 @@ namespace SelraNia.Document.Logic.Publish
             {
                 foreach (ItemDataForPublish idp in pData)
                 {
-                    if (idp.Status == PublishedItemStatus.UpdateSuccessful
-                        || idp.Status == PublishedItemStatus.InsertSuccessful)
+                    if (idp.Status == PublishedItemStatus.Saved
+                        || idp.Status == PublishedItemStatus.Sent)
                     {
                         successfullyUpdatedDocs.Add(idp.ID);
                     }
@@ -757,7 +753,7 @@ namespace SelraNia.Document.Logic.Publish
         {
             DialogResultEx resultCode;
             // The action doc counts as selected only when it is the single doc being checked.
-            bool actionDocSelected = (docs.Count == 1 && docs[0].ItemType == DocTypeEnum.ActionDoc);
+            bool actionDocSelected = (docs.Count == 1 && docs[0].ItemType == DocTypeEnum.Meeting);
             
             if (actionDocSelected)
             {
@@ -821,7 +817,7 @@ namespace SelraNia.Document.Logic.Publish
 
                 docOwners = string.Format(Properties.Resources.OwnershipChange, docOwners);
                 return LocalizedMessageBox.Show(WindowHelper.GetCurrentMainWindow(), docOwners, Properties.Resources.ConfirmationCaption,
-                                                MessageBoxExButtons.YesYesToAllNoNoToAllCancel, MessageBoxIcon.Warning);
+                                                MessageBoxExButtons.YesNoCancel, MessageBoxIcon.Warning);
             }
             return DialogResultEx.None;
         }

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Data;
 using System.Windows.Forms;
 using SelraNia.Client.API;
-using SelraNia.Client.Common.Exceptions;
 using SelraNia.Client.Common.ExitPoints;
 using SelraNia.Client.Common.IPC;
 using SelraNia.Client.Common.IPC.Exceptions;
@@ -14,7 +13,6 @@ using SelraNia.Client.UI.MessageBoxExLib;
 using SelraNia.Common;
 using SelraNia.Common.ClientDataSets;
 using SelraNia.Common.ExitPoints;
-using SelraNia.Common.Extensions;
 using SelraNia.Common.Helpers;
 using SelraNia.Common.Logging;
 using SelraNia.Common.Meeting;
@@ -22,10 +20,8 @@ using SelraNia.Common.SoapExtension;
 using SelraNia.Common.Types;
 using SelraNia.Common.Validation;
 using SelraNia.Document.Common.Interfaces.Host;
-using SelraNia.Document.Logic.Commands;
 using SelraNia.Document.Logic.Helpers;
 using SelraNia.Shared.Resources;
-using CAB.CSharp.Extensions.Helpers;
 
 namespace SelraNia.Document.Logic.Publish {
 	public abstract class BaseActionMailPublish : BasePublish {
@@ -74,7 +70,7 @@ namespace SelraNia.Document.Logic.Publish {
 		/// True for items that are not attachments and that the current user sent.
 		/// </summary>
 		protected bool IsDocForAMDPublish( DocumentItem doc ) {
-			return doc.ItemType != DocTypeEnum.ActionDocAttachment && doc.Datasource.PrimaryDoc.FromUser == _docLogic.UserID;
+			return doc.ItemType != DocTypeEnum.Meeting && doc.Datasource.PrimaryDoc.FromUser == _docLogic.UserID;
 		}
 
 		public override bool RunValidations( DocSendActionEnum sendAction ) {

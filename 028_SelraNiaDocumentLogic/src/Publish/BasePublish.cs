@@ -19,11 +19,10 @@ using SelraNia.Common.Helpers;
 using SelraNia.Common.Meeting;
 using SelraNia.Common.Types;
 using SelraNia.Common.Validation;
-using SelraNia.Document.Logic.Exceptions;
 using SelraNia.Document.Logic.Helpers;
 using SelraNia.Document.Logic.Properties;
 using SelraNia.Shared.Resources;
-using CAB.DataObjects;
+using Messages = SelraNia.Shared.Resources.Messages;
 using Log = SelraNia.Common.Logging.Log;
 using activeX = Microsoft.Office.Interop.Word;
 
@@ -58,7 +57,7 @@ namespace SelraNia.Document.Logic.Publish {
 		public virtual bool RunValidations( DocSendActionEnum sendAction ) {
 			// Publishing needs the server, so it is refused at once unless the connection status
 			// is Online.
-			if ( ABClientAPI.IpcProxy.ServerAvailabilityStatusAndError.Status != ConnectionStatus.Online ) {
+			if ( ABClientAPI.IpcProxy.ServerAvailabilityStatusAndError.Status != ConnectionStatus.Connected ) {
 				LocalizedMessageBox.Show( WindowHelper.GetCurrentMainWindow(), Messages.Errors.PublishOffline, Captions.SelraNia );
 				return false;
 			}
@@ -93,13 +92,13 @@ namespace SelraNia.Document.Logic.Publish {
 
 					ExitPointsAssistant.TraceExitPointResult( module, result );
 
-					if ( result != null && result.Status == ExitPointStatus.Stop ) {
+					if ( result != null && result.Status == ExitPointStatus.Canceled ) {
 						returnValue = false;
 					}
 
 					// Reload sets the result back to true even after an earlier module asked to
 					// stop, so the last Stop or Reload decides.
-					if ( result != null && result.Status == ExitPointStatus.Reload ) {
+					if ( result != null && result.Status == ExitPointStatus.Modified ) {
 						_reloadState = ReloadState.All;
 						returnValue = true;
 					}

@@ -14,7 +14,7 @@ namespace SelraNia.Document.Logic.Publish {
 		/// Return an instance of the appropriate Publish class
 		/// </summary>
 		public static BasePublish GetPublishClass( DocumentPublishType publishType, DocumentLogic documentLogic ) {
-			// Passes no item, so a Mail publish made this way has no item to publish.
+			// Passes no item, so a single-item publish made this way has no item to publish.
 			return GetPublishClass( publishType, documentLogic, null );
 		}
 
@@ -25,11 +25,11 @@ namespace SelraNia.Document.Logic.Publish {
 			// Each publish type maps to one class; an unknown type throws NotSupportedException
 			// rather than returning null.
 			switch( publishType ) {
-				case DocumentPublishType.AttachAndReplaceAll:
+				case DocumentPublishType.Attachment:
 					return new ActionDocAttachmentPublish( documentLogic );
-				case DocumentPublishType.LinkToSelraNia:
+				case DocumentPublishType.Link:
 					return new ActionDocLinkPublish( documentLogic );
-				case DocumentPublishType.Mail:
+				case DocumentPublishType.SingleActionItem:
 					// Only the mail publish uses docToPublish.
 					return new SingleActionMailPublish( documentLogic, docToPublish );
 				default:

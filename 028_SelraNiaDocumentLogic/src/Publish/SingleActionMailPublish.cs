@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
-using SelraNia.Client.Common.ClientDataSets;
 using SelraNia.Client.Common.IPC.Exceptions;
 using SelraNia.Client.Logic.ExceptionManagement;
 using SelraNia.Client.Logic.Helpers;
@@ -16,8 +15,8 @@ using SelraNia.Common.Types;
 using SelraNia.Document.Common.Interfaces.Host;
 using SelraNia.Document.Logic.Helpers;
 using SelraNia.Shared.Resources;
+using Messages = SelraNia.Shared.Resources.Messages;
 using SelraNia.Document.Logic.Properties;
-using SelraNia.Common.Security;
 using SelraNia.Common.Helpers;
 
 namespace SelraNia.Document.Logic.Publish
@@ -158,7 +157,7 @@ namespace SelraNia.Document.Logic.Publish
                     {
                         // Failures in relation recovery are only logged, as the item is already
                         // published.
-                        RelationHelper.RecoverBrokenRelationships(currentItem, _docLogic.GetAllItemDocs(), ref recoveredCount, ref failedCount);
+                        RelationHelper.RecoverBrokenRelationships(currentItem, _docLogic.GetAllItemDocs(), out recoveredCount, out failedCount);
                         currentItem.AcceptChanges();
                     }
                     catch (Exception ex)

@@ -9,11 +9,12 @@ using SelraNia.Client.Process.Proxy;
 using SelraNia.Client.UI;
 using SelraNia.Client.UI.Documents.Dialogs;
 using SelraNia.Common.ClientDataSets;
-using SelraNia.Common.Logging.Log;
+using SelraNia.Common.Logging;
 using SelraNia.Common.Types;
 using SelraNia.Common.Utilities;
 using SelraNia.Client.Logic.Managers;
 using SelraNia.Shared.Resources;
+using Messages = SelraNia.Shared.Resources.Messages;
 
 namespace SelraNia.Client.Logic.Controllers.CommonControls
 {
@@ -203,13 +204,13 @@ namespace SelraNia.Client.Logic.Controllers.CommonControls
 			{
                 // On failure the UI is released here and again after the catch, so ReleaseUI runs
                 // twice on the error path.
-                ReleaseUI(fc.FormToLock, BaseForm.ReleaseOption.Reset);
+                ReleaseUI(fc.FormToLock, BaseForm.ReleaseOption.Show);
 
 				Log.ClientLog.Error(ex.Message);
 				ExceptionHandler.Instance.Publish(ex);
 			}
 
-            ReleaseUI(fc.FormToLock, BaseForm.ReleaseOption.Reset);
+            ReleaseUI(fc.FormToLock, BaseForm.ReleaseOption.Show);
         }
 
 		/// <summary>
@@ -227,7 +228,7 @@ namespace SelraNia.Client.Logic.Controllers.CommonControls
 
 			try
 			{
-				DocumentID docID = CDocDataSetFormatter.GetID(dsDoc);
+				long docID = CDocDataSetFormatter.GetID(dsDoc);
 
 				TaskForward[] taskForwardParams = new TaskForward[1];
 				// ReSharper disable SuspiciousTypeConversion.Global

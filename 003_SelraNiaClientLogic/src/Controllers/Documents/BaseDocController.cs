@@ -13,10 +13,7 @@ using System.Threading;
 using System.Windows.Forms;
 
 using SelraNia.Common;
-using SelraNia.Common.BusinessEntities;
 using SelraNia.Common.ClientDataSets;
-using SelraNia.Common.Configuration;
-using SelraNia.Common.Exceptions;
 using SelraNia.Common.Logging;
 using SelraNia.Common.ServerAvailability;
 using SelraNia.Common.Types;
@@ -25,7 +22,6 @@ using SelraNia.Common.Validation.Document;
 
 using SelraNia.Client.Common;
 using SelraNia.Client.Common.ABSettings.ABSections;
-using SelraNia.Client.Common.Dialogs;
 using SelraNia.Client.Common.Utils;
 using SelraNia.Client.Logic.Controllers.Documents.PanelControllers;
 using SelraNia.Client.Logic.Document;
@@ -54,6 +50,7 @@ using AttachmentArgument = SelraNia.Client.Common.ABSettings.ABSections.MTDButto
 using FieldValueArgument = SelraNia.Client.Common.ABSettings.ABSections.MTDButtonExtension.FieldValueArgument;
 using CustomFieldValueArgument = SelraNia.Client.Common.ABSettings.ABSections.MTDButtonExtension.CustomFieldValueArgument;
 using RegistryValueArgument = SelraNia.Client.Common.ABSettings.ABSections.MTDButtonExtension.RegistryValueArgument;
+using Messages = SelraNia.Shared.Resources.Messages;
 
 #endregion
 
@@ -610,10 +607,10 @@ namespace SelraNia.Client.Logic.Controllers.Documents
             string argValue = string.Empty;
             switch (fieldValueArgument.Field)
             {
-                case FieldValueArgument.Fields.SelraNiaItemID:                    
+                case FieldValueArgument.Fields.DocID:                    
                     argValue = this.DocDataSet.Docs[0].DocID.ToString();                    
                     break;
-                case FieldValueArgument.Fields.CurrentUserID:
+                case FieldValueArgument.Fields.UserID:
                     argValue = this.UserID.ToString();                    
                     break;
             }
@@ -785,7 +782,7 @@ namespace SelraNia.Client.Logic.Controllers.Documents
                         DocForm.CreatorReminderVisible = true;
                         if (docsRow.DocID > 0 && docsRow.Status != (int)StatusEnum.Saved && docsRow.Status != (int)StatusEnum.MeetingSaved)
                         {
-                            DocForm.CreatorReminderTime = ABClient.API.HostStorage.GetReminder(UserID, docsRow.DocID);
+                            DocForm.CreatorReminderTime = ABClient.API.HostStorage.GetReminder(UserID, docsRow.DocID, null);
                             DocForm.RecipientsReminderVisible = initedByRecipient;
                         }
                         else
@@ -930,7 +927,7 @@ namespace SelraNia.Client.Logic.Controllers.Documents
         {
             if (oldId != newId)
             {
-                OnIDChange(new SelraNia.Client.Logic.Controllers.Documents.ConrollerIdChangeEventArgs(userID, oldId, newId));
+                OnIDChange(new SelraNia.Client.Logic.Controllers.ConrollerIdChangeEventArgs(userID, oldId, newId));
             }
         }
 
@@ -979,7 +976,7 @@ namespace SelraNia.Client.Logic.Controllers.Documents
             {
                 if (!m_preValidatedData.ContainsKey(docID) || !dsDoc.Docs[0].StartDate.Equals(m_preValidatedData[docID]["StartDate"]))
                 {
-                    BaseController.ReleaseUI(args.DocForm, BaseForm.ReleaseOption.UnlockUIOnly);
+                    BaseController.ReleaseUI(args.DocForm, BaseForm.ReleaseOption.Show);
                     if (MessagesHandler.Instance.AskYesNo(SelraNia.Shared.Resources.Messages.Confirmations.StartDateBeforeToday) == DialogResultEx.No)
                         return;
                     BaseController.LockUI(args.DocForm);
@@ -990,7 +987,7 @@ namespace SelraNia.Client.Logic.Controllers.Documents
             {
                 if (!m_preValidatedData.ContainsKey(docID) || !dsDoc.Docs[0].DueDate.Equals(m_preValidatedData[docID]["DueDate"]))
                 {
-                    BaseController.ReleaseUI(args.DocForm, BaseForm.ReleaseOption.UnlockUIOnly);
+                    BaseController.ReleaseUI(args.DocForm, BaseForm.ReleaseOption.Show);
                     if (MessagesHandler.Instance.AskYesNo(SelraNia.Shared.Resources.Messages.Confirmations.DueDateBeforeToday) == DialogResultEx.No)
                         return;
                     BaseController.LockUI(args.DocForm);
@@ -1005,7 +1002,7 @@ namespace SelraNia.Client.Logic.Controllers.Documents
                     {
                         if (!m_preValidatedData.ContainsKey(docID) || !dsDoc.Docs[0].InitiatorReminder.Equals(m_preValidatedData[docID]["InitiatorReminder"]))
                         {
-                            BaseController.ReleaseUI(args.DocForm, BaseForm.ReleaseOption.UnlockUIOnly);
+                            BaseController.ReleaseUI(args.DocForm, BaseForm.ReleaseOption.Show);
                             MessagesHandler.Instance.ShowMessage(Messages.Validations.ReminderDateEarlierThanToday);
                             return;
                         }
@@ -1015,7 +1012,7 @@ namespace SelraNia.Client.Logic.Controllers.Documents
                     {
                         if (!m_preValidatedData.ContainsKey(docID) || !dsDoc.Docs[0].UserReminder.Equals(m_preValidatedData[docID]["UserReminder"]))
                         {
-                            BaseController.ReleaseUI(args.DocForm, BaseForm.ReleaseOption.UnlockUIOnly);
+                            BaseController.ReleaseUI(args.DocForm, BaseForm.ReleaseOption.Show);
                             MessagesHandler.Instance.ShowMessage(Messages.Validations.ReminderDateEarlierThanToday);
                             return;
                         }
@@ -1029,10 +1026,10 @@ namespace SelraNia.Client.Logic.Controllers.Documents
 
             if (list.Count != 0)
             {
-                BaseController.ReleaseUI(args.DocForm, BaseForm.ReleaseOption.UnlockUIOnly);
+                BaseController.ReleaseUI(args.DocForm, BaseForm.ReleaseOption.Show);
 
-                // if there are diffrent errors its impossible to pass the only action(publish or update) to the format message collectiors, so we make sure its not possible 'action param' is not bein used by making it equal to Update always,
-                DocActionsEnum action = DocActionsEnum.Update;
+                // if there are diffrent errors its impossible to pass the only action(publish or update) to the format message collectiors, so we make sure its not possible 'action param' is not bein used by making it equal to Publish always,
+                DocActionsEnum action = DocActionsEnum.PUBLISH;
                 ExceptionHandler.Instance.Publish(ErrorMessagesFormatter.GetErrorMessage(list, action, (DocTypeEnum)dsDoc.Docs[0].DocType));
                 return;
             }
@@ -1045,7 +1042,7 @@ namespace SelraNia.Client.Logic.Controllers.Documents
 
                 if (publishDoc && parentDoc != null && CDocDataSetFormatter.IsDocDraft(parentDoc))
                 {
-                    BaseController.ReleaseUI(args.DocForm, BaseForm.ReleaseOption.UnlockUIOnly);
+                    BaseController.ReleaseUI(args.DocForm, BaseForm.ReleaseOption.Show);
                     LocalizedMessageBox.Show(Messages.Errors.ErrorParentDocMustBePublished, "Error", MessageBoxExButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
                     return;
                 }
@@ -1074,32 +1071,32 @@ namespace SelraNia.Client.Logic.Controllers.Documents
                             dsDoc.Docs[0].Status = (int)StatusEnum.DecisionPublished;
                         else
                         {
-                            BaseController.ReleaseUI(args.DocForm, BaseForm.ReleaseOption.UnlockUIOnly);
+                            BaseController.ReleaseUI(args.DocForm, BaseForm.ReleaseOption.Show);
                             ExceptionHandler.Instance.Publish(Messages.Errors.UnexpectedError);
                         }
                     }
-                    TraceHelper.SaveDataSetToXML(dsDoc, TracingDirection.ReqToServer);
+                    TraceHelper.SaveDataSetToXML(dsDoc, TracingDirection.BeforeSave);
                     result = ClientProxy.Instance.EntityAPI.ActionItem.CreateDoc(userID, dsDoc);
-                    TraceHelper.SaveDataSetToXML(result[0], TracingDirection.ResFormServer);
+                    TraceHelper.SaveDataSetToXML(result[0], TracingDirection.AfterSave);
                     TaskManager.Instance.RaiseCreated(userID, result[0], folderName);
                 }
                 else
                     if (CDocDataSetFormatter.IsDocDraft(dsDoc) && publishDoc)
                     {
-                        TraceHelper.SaveDataSetToXML(dsDoc, TracingDirection.ReqToServer);
+                        TraceHelper.SaveDataSetToXML(dsDoc, TracingDirection.BeforeSave);
                         result = ClientProxy.Instance.EntityAPI.PublishDocs(userID, new CDocDataSet[] { dsDoc });
-                        TraceHelper.SaveDataSetToXML(result[0], TracingDirection.ResFormServer);
+                        TraceHelper.SaveDataSetToXML(result[0], TracingDirection.AfterSave);
                     }
                     else
                     {
-                        TraceHelper.SaveDataSetToXML(dsDoc, TracingDirection.ReqToServer);
+                        TraceHelper.SaveDataSetToXML(dsDoc, TracingDirection.BeforeSave);
                         result = ClientProxy.Instance.EntityAPI.UpdateDocs(userID, new CDocDataSet[] { dsDoc });
-                        TraceHelper.SaveDataSetToXML(result[0], TracingDirection.ResFormServer);
+                        TraceHelper.SaveDataSetToXML(result[0], TracingDirection.AfterSave);
                     }
 
                 if (result == null || result.Length == 0)
                 {
-                    BaseController.ReleaseUI(args.DocForm, BaseForm.ReleaseOption.UnlockUIOnly);
+                    BaseController.ReleaseUI(args.DocForm, BaseForm.ReleaseOption.Show);
 
                     ExceptionHandler.Instance.Publish(Messages.Errors.DocUpdateFailed);
 
@@ -1116,7 +1113,7 @@ namespace SelraNia.Client.Logic.Controllers.Documents
                 foreach (DataRowView rowView in docsView)
                 {
                     rowView.Row.RejectChanges();
-                    ABClient.OnItemChanged(new DataSetEventArgs(userID, null, docID, -1, DataSetEventArgs.DataSetOperation.DELETE, string.Empty, Thread.CurrentThread.CurrentUICulture));
+                    ABClient.OnItemChanged(new DataSetEventArgs(userID, null, docID, -1, DataSetEventArgs.DataSetOperation.Deleted, string.Empty, Thread.CurrentThread.CurrentUICulture));
                     rowView.Row.Delete();
                 }
                 dsDoc.EnforceConstraints = enforceConstraints;
@@ -1139,27 +1136,27 @@ namespace SelraNia.Client.Logic.Controllers.Documents
                         MeetingManager.Instance.RaiseClosed(userID, dsDoc);
                         break;
                     default:
-                        BaseController.ReleaseUI(args.DocForm, BaseForm.ReleaseOption.UnlockUIOnly);
+                        BaseController.ReleaseUI(args.DocForm, BaseForm.ReleaseOption.Show);
                         throw new InvalidEnumArgumentException();
                 }
             }
             catch (ServerAvailabilityException sae)
             {
-                ReleaseUI(args.DocForm, BaseForm.ReleaseOption.UnlockUIOnly);
+                ReleaseUI(args.DocForm, BaseForm.ReleaseOption.Show);
                 ExceptionHandler.Instance.Publish(sae);
                 return;
             }
             catch (Exception e)
             {
-                BaseController.ReleaseUI(args.DocForm, BaseForm.ReleaseOption.UnlockUIOnly);
+                BaseController.ReleaseUI(args.DocForm, BaseForm.ReleaseOption.Show);
                 ExceptionHandler.Instance.Publish(e, Messages.Errors.DocUpdateFailed);
                 return;
             }
 
             if (args.CloseOnSave)
-                ReleaseUI(args.DocForm, BaseForm.ReleaseOption.ReleaseUIAndCloseForm);
+                ReleaseUI(args.DocForm, BaseForm.ReleaseOption.Close);
             else
-                ReleaseUI(args.DocForm, BaseForm.ReleaseOption.UnlockUIOnly);
+                ReleaseUI(args.DocForm, BaseForm.ReleaseOption.Show);
 
             if (updateDocumentFinished != null)
                 updateDocumentFinished(result[0], closeOnSave, args.InitiatorReminderDateTime);
@@ -1225,7 +1222,7 @@ namespace SelraNia.Client.Logic.Controllers.Documents
                                 HandleFieldValueArgument(argument as FieldValueArgument, arguments, true);
                                 Log.ClientLog.DebugFormat("After. Result: {0}.", arguments);
                                 break;
-                            case MTDButtonExtension.BaseArgument.ArgumentTypes.CustomField:
+                            case MTDButtonExtension.BaseArgument.ArgumentTypes.CustomFieldValue:
                                 Log.ClientLog.DebugFormat("Before replacing {0} in {1}.", argument.ArgumentPlaceHolder, target);
                                 HandleCustomFieldArgument(argument as CustomFieldValueArgument, target, false);
                                 Log.ClientLog.DebugFormat("After. Result: {0}.", target);
@@ -1234,7 +1231,7 @@ namespace SelraNia.Client.Logic.Controllers.Documents
                                 HandleCustomFieldArgument(argument as CustomFieldValueArgument, arguments, true);
                                 Log.ClientLog.DebugFormat("After. Result: {0}.", arguments);
                                 break;
-                            case MTDButtonExtension.BaseArgument.ArgumentTypes.Hkey_Local_Machine:
+                            case MTDButtonExtension.BaseArgument.ArgumentTypes.RegistryValue:
                                 Log.ClientLog.DebugFormat("Before replacing {0} in {1}.", argument.ArgumentPlaceHolder, target);
                                 HandleRegistryValueArgument(argument as RegistryValueArgument, target, false);
                                 Log.ClientLog.DebugFormat("After. Result: {0}.", target);
@@ -1286,7 +1283,7 @@ namespace SelraNia.Client.Logic.Controllers.Documents
             CTemplateDataset templateDs = ClientProxy.Instance.CacheAPI.GetObject<CTemplateDataset>(userID, docDs.Docs[0].CustomTemplateID);
             if (null != templateDs)
             {
-                fieldRows = templateDs.Fields.Select("Usage = " + (int)TemplateUsageEnum.Creator);
+                fieldRows = templateDs.Fields.Select("Usage = " + (int)FieldUsageEnum.CREATOR_ONLY);
 
                 // Get the custom ui definitions and show the controls
                 BaseDocPanel.AddTemplateFields(editCC.FieldsPanel, TemplateFieldFactory.GenerateFields(0, docDs, fieldRows as CTemplateDataset.FieldsRow[]), false);
@@ -1378,7 +1375,7 @@ namespace SelraNia.Client.Logic.Controllers.Documents
 
             if (list.Count != 0)
             {
-                DocActionsEnum action = publishDoc ? DocActionsEnum.Update : DocActionsEnum.Save;
+                DocActionsEnum action = publishDoc ? DocActionsEnum.PUBLISH : DocActionsEnum.CREATE;
                 ExceptionHandler.Instance.Publish(ErrorMessagesFormatter.GetErrorMessage(list, action, (DocTypeEnum)DocDataSet.Docs[0].DocType));
                 return false;
             }
@@ -1464,7 +1461,7 @@ namespace SelraNia.Client.Logic.Controllers.Documents
                 List<string> list = ABDocumentValidator.IsValidForDelete(dsDoc);
                 if (list.Count != 0)
                 {
-                    ExceptionHandler.Instance.Publish(ErrorMessagesFormatter.GetErrorMessage(list, DocActionsEnum.Delete, (DocTypeEnum)dsDoc.Docs[0].DocType));
+                    ExceptionHandler.Instance.Publish(ErrorMessagesFormatter.GetErrorMessage(list, DocActionsEnum.DELETE, (DocTypeEnum)dsDoc.Docs[0].DocType));
                     return deleted;
                 }
 
@@ -1484,7 +1481,7 @@ namespace SelraNia.Client.Logic.Controllers.Documents
                 }
                 catch (Exception exception)
                 {
-                    BaseController.ReleaseUI(form, BaseForm.ReleaseOption.UnlockUIOnly);
+                    BaseController.ReleaseUI(form, BaseForm.ReleaseOption.Show);
 
                     if (null != ABClient.API.HostStorage)
                     {

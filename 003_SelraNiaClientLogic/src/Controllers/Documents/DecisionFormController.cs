@@ -19,8 +19,9 @@ using SelraNia.Client.Logic.Controllers.Documents.PanelControllers;
 using SelraNia.Client.UI;
 using SelraNia.Client.UI.Documents;
 using SelraNia.Client.Resources;
-using SelraNia.Client.Utilities;
-using SelraNia.Common.Assets;
+using Messages = SelraNia.Shared.Resources.Messages;
+using Types = SelraNia.Common.Types;
+using MessageBoxExLib = SelraNia.Client.UI.MessageBoxExLib;
 
 namespace SelraNia.Client.Logic.Controllers.Documents
 {
@@ -62,7 +63,7 @@ namespace SelraNia.Client.Logic.Controllers.Documents
 
             CDocDataSet.DocsRow currentDoc = docDataSet.Docs[0];
             // Details can be edited only on an approved decision the user can edit.
-            bool canEditDetails = (currentDoc.CanEdit && docDataSet.Docs[0].Status == (int)AdmissionStatus.Approved);
+            bool canEditDetails = (currentDoc.CanEdit && docDataSet.Docs[0].Status == (int)StatusEnum.DecisionPublished);
 
             DecisionFormView.CanEditDetails = canEditDetails;
             DecisionFormView.CanAddActivity = currentDoc.CanAddAttachment;
@@ -144,7 +145,7 @@ namespace SelraNia.Client.Logic.Controllers.Documents
             optionsDlg.PrivacyOptionsEditable = docDS.Docs[0].CanEdit;
             optionsDlg.AllowModifyCCList = docDS.Docs[0].OwnerCanModifyCC;
             optionsDlg.HideDelegates = docDS.Docs[0].UserDelegatePrivacy;
-            optionsDlg.HideRecipients = (docDS.Docs[0].DelegatePrivacy == (int)DelegatePrivacy.RecipientsWithoutDelegate);
+            optionsDlg.HideRecipients = (docDS.Docs[0].DelegatePrivacy == (int)DelegatePrivacyFlags.HIDE_FROM_RECIPIENTS_DELEGATES);
             bool docIsDraft = CDocDataSetFormatter.IsDocDraft(docDS);
             optionsDlg.ShowDialog();
             if (optionsDlg.DialogResult == DialogResult.OK)
@@ -155,7 +156,7 @@ namespace SelraNia.Client.Logic.Controllers.Documents
                 {
                     docDS.Docs[0].OwnerCanModifyCC = optionsDlg.AllowModifyCCList;
                     docDS.Docs[0].UserDelegatePrivacy = optionsDlg.HideDelegates;
-                    docDS.Docs[0].DelegatePrivacy = optionsDlg.HideRecipients ? (int)DelegatePrivacy.RecipientsWithoutDelegate : (int)DelegatePrivacy.All;
+                    docDS.Docs[0].DelegatePrivacy = optionsDlg.HideRecipients ? (int)DelegatePrivacyFlags.HIDE_FROM_RECIPIENTS_DELEGATES : (int)DelegatePrivacyFlags.NONE;
                 }
 
             }
@@ -180,12 +181,12 @@ namespace SelraNia.Client.Logic.Controllers.Documents
         {
             bool success = true;
 
-            // Manager means a Rights row exists for this user with the Manager right.
-            bool isUserDocManager = dsDecision.Rights.FindByPrincipalIDRight(userID, (int)Types.Rights.Manager) != null;
+            // Manager means a Rights row exists for this user with the ADMINISTRATOR right.
+            bool isUserDocManager = dsDecision.Rights.FindByPrincipalIDRight(userID, (int)DocRightsEnum.ADMINISTRATOR) != null;
 
             switch (dsDecision.Docs[0].Status)
             {
-                case (int)AdmissionStatus.Draft:
+                case (int)StatusEnum.DecisionDraft:
                     // Verify user with manager rights
                     if (isUserDocManager)
                     {
@@ -201,7 +202,7 @@ namespace SelraNia.Client.Logic.Controllers.Documents
                     }
                     break;
 
-                case (int)AdmissionStatus.Approved:
+                case (int)StatusEnum.DecisionPublished:
 
                     if (isUserDocManager)
                     { //Open DeleteDialog
@@ -211,7 +212,7 @@ namespace SelraNia.Client.Logic.Controllers.Documents
                         errors = ABDocumentValidator.IsValidForDelete(dsDecision);
                         if (errors.Count > 0)
                         {
-                            ExceptionHandler.Instance.Publish(ErrorMessagesFormatter.GetErrorMessage(errors, DocActionsEnum.Delete, (DocTypeEnum)dsDecision.Docs[0].DocType));
+                            ExceptionHandler.Instance.Publish(ErrorMessagesFormatter.GetErrorMessage(errors, DocActionsEnum.DELETE, (DocTypeEnum)dsDecision.Docs[0].DocType));
                             return false;
                         }
                         else
@@ -258,7 +259,7 @@ namespace SelraNia.Client.Logic.Controllers.Documents
                                 {
                                     if (updatedDecisions != null && updatedDecisions.Length > 0 && updatedDecisions[0] != null)
                                     {
-                                        ABClient.OnItemChanged(new DataSetEventArgs(userID, updatedDecisions[0], updatedDecisions[0].Docs[0].DocID, updatedDecisions[0].Docs[0].TStamp, DataSetEventArgs.DataSetOperation.Update, string.Empty, System.Threading.Thread.CurrentThread.CurrentUICulture));
+                                        ABClient.OnItemChanged(new DataSetEventArgs(userID, updatedDecisions[0], updatedDecisions[0].Docs[0].DocID, updatedDecisions[0].Docs[0].TStamp, DataSetEventArgs.DataSetOperation.Modified, string.Empty, System.Threading.Thread.CurrentThread.CurrentUICulture));
                                     }
                                 }
                                 success = true;
@@ -275,8 +276,8 @@ namespace SelraNia.Client.Logic.Controllers.Documents
                     }
                     break;
 
-                case (int)AdmissionStatus.Frozen:
-                case (int)AdmissionStatus.Cancelled:
+                case (int)StatusEnum.DecisionFrozen:
+                case (int)StatusEnum.DecisionCancelled:
                     BaseDocController.DocDelete(userID, dsDecision, form);
                     break;
 
@@ -291,7 +292,7 @@ namespace SelraNia.Client.Logic.Controllers.Documents
             List<string> errors = ABDocumentValidator.IsValidForDelete(dsDecision);
             if (errors.Count > 0)
             {
-                ExceptionHandler.Instance.Publish(ErrorMessagesFormatter.GetErrorMessage(errors, DocActionsEnum.Delete, (DocTypeEnum)dsDecision.Docs[0].DocType));
+                ExceptionHandler.Instance.Publish(ErrorMessagesFormatter.GetErrorMessage(errors, DocActionsEnum.DELETE, (DocTypeEnum)dsDecision.Docs[0].DocType));
                 return;
             }
 
@@ -352,7 +353,7 @@ namespace SelraNia.Client.Logic.Controllers.Documents
             List<string> errors = ABDecisionValidator.IsValidForFreeze(dsDecision);
             if (errors.Count > 0)
             {
-                ExceptionHandler.Instance.Publish(ErrorMessagesFormatter.GetErrorMessage(errors, DocActionsEnum.Freeze, DocTypeEnum.Decision));
+                ExceptionHandler.Instance.Publish(ErrorMessagesFormatter.GetErrorMessage(errors, DocActionsEnum.FREEZE, DocTypeEnum.Decision));
                 return freez;
             }
             FreezeDialog freezeDialog = new FreezeDialog();
@@ -365,7 +366,7 @@ namespace SelraNia.Client.Logic.Controllers.Documents
                
                 Types.DecisionFreeze[] freezeParam = new Types.DecisionFreeze[1];
                 freezeParam[0].Comment = freezeDialog.Comments;
-                freezeParam[0].CompleteAction = Types.CompleteActionEnum.Freez;
+                freezeParam[0].CompleteAction = Types.CompleteActionEnum.FREEZE;
                 // The dialog's apply-to-children choice travels as CompleteParam.
                 freezeParam[0].CompleteParam = freezeDialog.ApplyToChildren;
                 try
@@ -378,7 +379,7 @@ namespace SelraNia.Client.Logic.Controllers.Documents
                 catch (Exception excpt)
                 {
                     // On failure the form UI is released before the error is published.
-                    ReleaseUI(form, BaseForm.ReleaseOption.None);
+                    ReleaseUI(form, BaseForm.ReleaseOption.Show);
                     ExceptionHandler.Instance.Publish(excpt, Messages.Errors.TaskFreezeFailed);
                 }
 
@@ -417,7 +418,7 @@ namespace SelraNia.Client.Logic.Controllers.Documents
             List<string> errors = ABDecisionValidator.IsValidForReopen(dsDecision);
             if (errors.Count > 0)
             {
-                ExceptionHandler.Instance.Publish(ErrorMessagesFormatter.GetErrorMessage(errors, DocActionsEnum.Reopen, DocTypeEnum.Decision));
+                ExceptionHandler.Instance.Publish(ErrorMessagesFormatter.GetErrorMessage(errors, DocActionsEnum.REOPEN, DocTypeEnum.Decision));
                 return decisionsFromDB;
             }
 

@@ -15,8 +15,8 @@ using SelraNia.Client.Process.Proxy;
 using SelraNia.Client.Logic.Managers;
 using SelraNia.Client.Logic.Controllers.Documents.PanelControllers;
 using SelraNia.Client.Resources;
-using SelraNia.Client.Utilities;
-using SelraNia.Common.Assets;
+using Messages = SelraNia.Shared.Resources.Messages;
+using Types = SelraNia.Common.Types;
 
 namespace SelraNia.Client.Logic.Controllers.Documents
 {
@@ -76,9 +76,9 @@ namespace SelraNia.Client.Logic.Controllers.Documents
             optionsDlg.PrivacyOptionsEditable = docDS.Docs[0].CanEdit;
             optionsDlg.AllowModifyCCList = docDS.Docs[0].OwnerCanModifyCC;
             optionsDlg.HideDelegates = docDS.Docs[0].UserDelegatePrivacy;
-            // Checked only for RecipientsWithoutDelegate. Any other stored value shows unchecked,
-            // and pressing OK then writes back All.
-            optionsDlg.HideRecipients = (docDS.Docs[0].DelegatePrivacy == (int)DelegatePrivacy.RecipientsWithoutDelegate);
+            // Checked only for HIDE_FROM_RECIPIENTS_DELEGATES. Any other stored value shows unchecked,
+            // and pressing OK then writes back NONE.
+            optionsDlg.HideRecipients = (docDS.Docs[0].DelegatePrivacy == (int)DelegatePrivacyFlags.HIDE_FROM_RECIPIENTS_DELEGATES);
 
             bool docIsDraft = CDocDataSetFormatter.IsDocDraft(docDS);
             optionsDlg.ShowDialog();
@@ -87,7 +87,7 @@ namespace SelraNia.Client.Logic.Controllers.Documents
             {
                 docDS.Docs[0].OwnerCanModifyCC = optionsDlg.AllowModifyCCList;
                 docDS.Docs[0].UserDelegatePrivacy = optionsDlg.HideDelegates;
-                docDS.Docs[0].DelegatePrivacy = optionsDlg.HideRecipients ? (int)DelegatePrivacy.RecipientsWithoutDelegate : (int)DelegatePrivacy.All;
+                docDS.Docs[0].DelegatePrivacy = optionsDlg.HideRecipients ? (int)DelegatePrivacyFlags.HIDE_FROM_RECIPIENTS_DELEGATES : (int)DelegatePrivacyFlags.NONE;
             }
         }
 
@@ -125,7 +125,7 @@ namespace SelraNia.Client.Logic.Controllers.Documents
 
             // A DataTable.Select expression comparing the attachment type column to the numeric
             // enum value, for example "AttachType = 3".
-            string filter = docDataSet.Attachments.AttachTypeColumn.ColumnName + " = " + ((int)DocFileTypeEnum.EmailMessage).ToString();
+            string filter = docDataSet.Attachments.AttachTypeColumn.ColumnName + " = " + ((int)AttachmentTypeEnum.EMBEDDED).ToString();
             CDocDataSet.AttachmentsRow[] emailAttachements = (CDocDataSet.AttachmentsRow[])docDataSet.Attachments.Select(filter);
             bool emailAttachmentsFound = false;
             if (emailAttachements.Length > 0)
@@ -133,11 +133,11 @@ namespace SelraNia.Client.Logic.Controllers.Documents
 
             // The report needs a published meeting and at least one email attachment. Plain export
             // needs an email attachment and edit rights.
-            DocForm.CanExportToWordReport = docDataSet.Docs[0].Status != (int)Types.MeetingStatus.Draft && emailAttachmentsFound;
+            DocForm.CanExportToWordReport = docDataSet.Docs[0].Status != (int)StatusEnum.MeetingDraft && emailAttachmentsFound;
             DocForm.CanExportToWord = emailAttachmentsFound && docDataSet.Docs[0].CanEdit;
 
             DocForm.SubDocs.CanAddNewMeeting = false;
-            MeetingFormView.IsDraft = (DocDataSet.Docs[0].Status == (int)Types.MeetingStatus.Draft);
+            MeetingFormView.IsDraft = (DocDataSet.Docs[0].Status == (int)StatusEnum.MeetingDraft);
         }
 
 
@@ -152,7 +152,7 @@ namespace SelraNia.Client.Logic.Controllers.Documents
             // Publishing a draft skips the base save entirely. The form is closed first when
             // asked, then MeetingManager publishes the data set, and true is always returned.
             // Everything else goes through the base save.
-            if (publishDoc && (DocDataSet.Docs[0].Status == (int)Types.MeetingStatus.Draft))
+            if (publishDoc && (DocDataSet.Docs[0].Status == (int)StatusEnum.MeetingDraft))
             {
                 if (closeOnSave)
                 {

@@ -18,12 +18,14 @@ namespace SelraNia.Client.Logic.Controllers.Documents
     using SelraNia.Common;
     using SelraNia.Common.API;
     using SelraNia.Common.ClientDataSets;
-    using SelraNia.Common.Config.GlobalSettings.Logic;
+    using SelraNia.Common.Config;
     using SelraNia.Common.Logging;
     using SelraNia.Common.Types;
     using SelraNia.Common.Utilities;
     using SelraNia.Common.Validation.Document;
     using SelraNia.Shared.Resources;
+    using Messages = SelraNia.Shared.Resources.Messages;
+    using MessageBoxExLib = SelraNia.Client.UI.MessageBoxExLib;
 
     /// <summary>
     /// Task editor form controller.
@@ -259,7 +261,7 @@ namespace SelraNia.Client.Logic.Controllers.Documents
 
             var userStatus = (StatusEnum)dsTask.Docs[0].UserStatus;
             var isTaskSender = dsTask.Docs[0].FromUser == userID;
-            if (dsTask.Rights.FindByPrincipalIDRight(userID, (int)DocRightsEnum.Delete) != null && !isTaskSender)
+            if (dsTask.Rights.FindByPrincipalIDRight(userID, (int)DocRightsEnum.VIEWER) != null && !isTaskSender)
             {
                 result = DocDelete(userID, dsTask, form);
             }
@@ -327,7 +329,7 @@ namespace SelraNia.Client.Logic.Controllers.Documents
                 if (callBackReturnArgs.MoveToRecycle)
                 {
                     this.OnDeleted(
-                        new DataSetEventArgs(this.UserID, this.DataSource, DataSetEventArgs.DataSetOperation.Delete));
+                        new DataSetEventArgs(this.UserID, this.DataSource, DataSetEventArgs.DataSetOperation.Deleted));
                 }
             }
 
@@ -371,8 +373,8 @@ namespace SelraNia.Client.Logic.Controllers.Documents
             dialog.Forward = docDS.Docs[0].OwnerCanForward;
             dialog.Modify = docDS.Docs[0].OwnerCanModifyCC;
             dialog.CanChangeModify = docDS.Docs[0].CreatedBy == this.UserID;
-            dialog.HideDelegates = (docDS.Docs[0].DelegatePrivacy & (int)DelegatePrivacyLevelEnums.HideDelegate) != 0; 
-            dialog.HideRecipients = (docDS.Docs[0].DelegatePrivacy & (int)DelegatePrivacyLevelEnums.HideDelegateRecipients) != 0;
+            dialog.HideDelegates = (docDS.Docs[0].DelegatePrivacy & (int)DelegatePrivacyFlags.HIDE_FROM_DELEGATES) != 0; 
+            dialog.HideRecipients = (docDS.Docs[0].DelegatePrivacy & (int)DelegatePrivacyFlags.HIDE_FROM_RECIPIENTS_DELEGATES) != 0;
 
             bool isDocDraft = CDocDataSetFormatter.IsDocDraft(docDS);
             // Drafts always start with both visibility options allowed; other tasks take them from
@@ -399,10 +401,10 @@ namespace SelraNia.Client.Logic.Controllers.Documents
                 docDS.Docs[0].OwnerCanModifyCC = docDS.Docs[0].CcCanModifyCc = dialog.Modify;
                 docDS.Docs[0].CcCanModifyCc = docDS.Docs[0].CcCanModifyCc;
                 // The privacy mask is rebuilt from zero, so clearing a box clears its flag. With
-                // both boxes checked, it becomes HideDelegate | HideDelegateRecipients.
+                // both boxes checked, it becomes HIDE_FROM_DELEGATES | HIDE_FROM_RECIPIENTS_DELEGATES.
                 docDS.Docs[0].DelegatePrivacy = 0;
-                docDS.Docs[0].DelegatePrivacy |= dialog.HideDelegates ? (int)DelegatePrivacyLevelEnums.HideDelegate : 0;
-                docDS.Docs[0].DelegatePrivacy |= dialog.HideRecipients ? (int)DelegatePrivacyLevelEnums.HideDelegateRecipients : 0;
+                docDS.Docs[0].DelegatePrivacy |= dialog.HideDelegates ? (int)DelegatePrivacyFlags.HIDE_FROM_DELEGATES : 0;
+                docDS.Docs[0].DelegatePrivacy |= dialog.HideRecipients ? (int)DelegatePrivacyFlags.HIDE_FROM_RECIPIENTS_DELEGATES : 0;
             }
         }
 
@@ -452,7 +454,7 @@ namespace SelraNia.Client.Logic.Controllers.Documents
             if (validationResult.Count > 0)
             {
                 ExceptionHandler.Instance.Publish(
-                    ErrorMessagesFormatter.GetErrorMessage(validationResult, DocActionsEnum.Reopen, DocTypeEnum.ActionItem));
+                    ErrorMessagesFormatter.GetErrorMessage(validationResult, DocActionsEnum.REOPEN, DocTypeEnum.Task));
                 return null;
             }
 
@@ -461,7 +463,7 @@ namespace SelraNia.Client.Logic.Controllers.Documents
             // The creator-side dialog that picks which users to reopen for is used only when the
             // setting allows multiple recipients, the user owns the items, and the user's own
             // status is not Forwarded.
-            if (SettingsLogic.Read<bool>(SettingsKey.ReOpenAllowMultipleRecipients) &&
+            if (GlobalSettings.Logic.SettingsLogic.Read<bool>(SettingsKey.AllowSplitItem) &&
                 dsTask.IsItemsOwner(userID) && status != StatusEnum.Forwarded)
             {
                 var dialog = new ReOpenByCreator(dsTask);
@@ -606,7 +608,7 @@ namespace SelraNia.Client.Logic.Controllers.Documents
 
             if (args.MoveToRecycleBin)
             {
-                this.OnDeleted(new DataSetEventArgs(this.UserID, this.DataSource, DataSetEventArgs.DataSetOperation.Delete));
+                this.OnDeleted(new DataSetEventArgs(this.UserID, this.DataSource, DataSetEventArgs.DataSetOperation.Deleted));
             }
 
             var cDoc = args.CDoc;
@@ -646,7 +648,7 @@ namespace SelraNia.Client.Logic.Controllers.Documents
             if (validationResult.Count > 0)
             {
                 ExceptionHandler.Instance.Publish(
-                    ErrorMessagesFormatter.GetErrorMessage(validationResult, DocActionsEnum.Forward, DocTypeEnum.ActionItem));
+                    ErrorMessagesFormatter.GetErrorMessage(validationResult, DocActionsEnum.FORWARD, DocTypeEnum.Task));
                 return;
             }
 
@@ -713,7 +715,7 @@ namespace SelraNia.Client.Logic.Controllers.Documents
             if (validationResult.Count > 0)
             {
                 ExceptionHandler.Instance.Publish(
-                    ErrorMessagesFormatter.GetErrorMessage(validationResult, DocActionsEnum.Reject, DocTypeEnum.ActionItem));
+                    ErrorMessagesFormatter.GetErrorMessage(validationResult, DocActionsEnum.REJECT, DocTypeEnum.Task));
                 return null;
             }
 
@@ -832,7 +834,7 @@ namespace SelraNia.Client.Logic.Controllers.Documents
                 // Required response fields are checked only for a recipient who is not the sender,
                 // and only for a plain Close. Delete, freeze and other actions skip this check.
                 if (args.UserID != args.DsTask.PrimaryDoc.FromUser &&
-                    args.CompleteParams[0].CompleteAction == CompleteActionEnum.Close)
+                    args.CompleteParams[0].CompleteAction == CompleteActionEnum.COMPLETE)
                 {
                     var templateid = args.DsTask.Docs[0].CustomTemplateID;
                     var templateDataSet = ClientProxy.Instance.CacheAPI.GetObject<CTemplateDataset>(
@@ -845,7 +847,7 @@ namespace SelraNia.Client.Logic.Controllers.Documents
                     {
                         // This exits before CompleteTasks, so the form is unlocked here and kept
                         // in memory for the user to fill in the missing fields.
-                        ReleaseUI(args.Form, BaseForm.ReleaseOption.KeepInMemory);
+                        ReleaseUI(args.Form, BaseForm.ReleaseOption.Show);
 
                         if (ABClient.API.HostStorage != null)
                         {
@@ -853,7 +855,7 @@ namespace SelraNia.Client.Logic.Controllers.Documents
                         }
 
                         ExceptionHandler.Instance.Publish(
-                            ErrorMessagesFormatter.GetErrorMessage(validationResult, DocActionsEnum.Close, DocTypeEnum.ActionItem));
+                            ErrorMessagesFormatter.GetErrorMessage(validationResult, DocActionsEnum.CLOSE, DocTypeEnum.Task));
 
                         return;
                     }
@@ -897,7 +899,7 @@ namespace SelraNia.Client.Logic.Controllers.Documents
             {
                 // Any failure unlocks the form, keeps it in memory and unhides the mail item, so
                 // the task stays visible and editable.
-                ReleaseUI(args.Form, BaseForm.ReleaseOption.KeepInMemory);
+                ReleaseUI(args.Form, BaseForm.ReleaseOption.Show);
 
                 if (ABClient.API.HostStorage != null)
                 {
@@ -941,7 +943,7 @@ namespace SelraNia.Client.Logic.Controllers.Documents
             if (validationResult.Count > 0)
             {
                 ExceptionHandler.Instance.Publish(
-                    ErrorMessagesFormatter.GetErrorMessage(validationResult, DocActionsEnum.Close, DocTypeEnum.ActionItem));
+                    ErrorMessagesFormatter.GetErrorMessage(validationResult, DocActionsEnum.CLOSE, DocTypeEnum.Task));
                 return;
             }
 
@@ -953,7 +955,7 @@ namespace SelraNia.Client.Logic.Controllers.Documents
                                          new TaskComplete()
                                              {
                                                  Comment = string.Empty,
-                                                 CompleteAction = CompleteActionEnum.Close,
+                                                 CompleteAction = CompleteActionEnum.COMPLETE,
                                                  CompleteParam = 0,
                                                  DateComplete = DateTime.Now,
                                                  MoveToRecycle = false
@@ -969,7 +971,7 @@ namespace SelraNia.Client.Logic.Controllers.Documents
                 if (MessagesHandler.Instance.ConfirmDeletion(
                     string.Format(Messages.Confirmations.DeleteDraftTask, dsTask.Docs[0].Subject)) == MessageBoxExLib.DialogResultEx.Yes)
                 {
-                    completeParams[0].CompleteAction = CompleteActionEnum.Delete;
+                    completeParams[0].CompleteAction = CompleteActionEnum.DELETE;
                     completeParams[0].CompleteParam = 2;
                     completeParams[0].MoveToRecycle = true;
                     close = true;
@@ -982,11 +984,11 @@ namespace SelraNia.Client.Logic.Controllers.Documents
                 if (showCompleteDialog)
                 {
                     // The dialog type depends on the delete flag. When deleting, the sender gets
-                    // Delete and any other user gets MultivalueDelete; a plain close gets Default.
+                    // CreatorDeletion and any other user gets RecipientDeletion; a plain close gets Completion.
                     var dialog = new FinalizeTaskDialog(
                         delete
-                            ? isTaskSender ? FinalizationType.Delete : FinalizationType.MultivalueDelete
-                            : FinalizationType.Default);
+                            ? isTaskSender ? FinalizationType.CreatorDeletion : FinalizationType.RecipientDeletion
+                            : FinalizationType.Completion);
 
                     SetDelegateBar(dialog, userID);
 
@@ -1037,7 +1039,7 @@ namespace SelraNia.Client.Logic.Controllers.Documents
                 }
                 catch (Exception ex)
                 {
-                    ReleaseUI(form, BaseForm.ReleaseOption.KeepInMemory);
+                    ReleaseUI(form, BaseForm.ReleaseOption.Show);
                     ExceptionHandler.Instance.Publish(
                         ex, Messages.Errors.TaskCompleteFailed);
                 }
@@ -1102,7 +1104,7 @@ namespace SelraNia.Client.Logic.Controllers.Documents
             if (validationResult.Count > 0)
             {
                 ExceptionHandler.Instance.Publish(
-                    ErrorMessagesFormatter.GetErrorMessage(validationResult, DocActionsEnum.Freeze, DocTypeEnum.ActionItem));
+                    ErrorMessagesFormatter.GetErrorMessage(validationResult, DocActionsEnum.FREEZE, DocTypeEnum.Task));
                 return null;
             }
 
@@ -1112,7 +1114,7 @@ namespace SelraNia.Client.Logic.Controllers.Documents
                                    {
                                        new TaskComplete()
                                            {
-                                               CompleteAction = CompleteActionEnum.Freeze,
+                                               CompleteAction = CompleteActionEnum.FREEZE,
                                                Comment = string.Empty,
                                                CompleteParam = 0
                                            }
@@ -1153,7 +1155,7 @@ namespace SelraNia.Client.Logic.Controllers.Documents
             }
             catch (Exception ex)
             {
-                ReleaseUI(form, BaseForm.ReleaseOption.KeepInMemory);
+                ReleaseUI(form, BaseForm.ReleaseOption.Show);
                 ExceptionHandler.Instance.Publish(
                     ex, Messages.Errors.TaskFreezeFailed);
             }

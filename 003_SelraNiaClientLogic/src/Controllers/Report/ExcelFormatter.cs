@@ -29,6 +29,7 @@ using SelraNia.Shared.Resources.Enums;
 using SelraNia.Client.Process.Proxy;
 using SelraNia.Shared.Resources;
 using System.Windows.Forms.VisualStyles;
+using Messages = SelraNia.Shared.Resources.Messages;
 
 namespace SelraNia.Client.Logic.Controllers.Report
 {
@@ -837,7 +838,7 @@ namespace SelraNia.Client.Logic.Controllers.Report
 				if(!string.IsNullOrEmpty(dateString))
 				{
 					string display = cell.Values[v][1];
-					display = HtmlTool.ConvertToText(display, HtmlTool.Method.Simple);
+					display = HtmlTool.ConvertToText(display, HtmlTool.Method.Regex);
 					cellText.Append(dateString + NEW_LINE + display + NEW_LINE);
 				    indexesAndLengths.Add(new KeyValuePair<int, int>(dateString.Length, display.Length));
 				}		
@@ -932,7 +933,7 @@ namespace SelraNia.Client.Logic.Controllers.Report
 				this._mainWorksheet.Cells[rIdx, cIdx] = "";
 				return;
 			}
-            if (GetCellDataType(cell) == CellDataType.DateTime)
+            if (GetCellDataType(cell) == CellDataType.Date)
             {
                 this._mainWorksheet.Cells[rIdx, cIdx] = FixCellText(GetDateString(cell, 0));
                 if (cell.Name.Equals("ReportDueDate"))
@@ -943,7 +944,7 @@ namespace SelraNia.Client.Logic.Controllers.Report
                         range = (Excel.Range)this._mainWorksheet.Cells[rIdx, cIdx];
                         // Set due date color to red if the due date is overdue,
                         // otherwise, color it to black
-                        if (cell.DataKind == CellDataKind.OverDue)
+                        if (cell.DataKind == CellDataKind.Overdue)
                         {
                             range.Font.ColorIndex = 3;
                         }
@@ -1008,7 +1009,7 @@ namespace SelraNia.Client.Logic.Controllers.Report
 					try
 					{
 						if((DateTime)rawValues[0] > DateTime.MinValue)
-							return CellDataType.DateTime;
+							return CellDataType.Date;
 					}
 					catch(InvalidCastException)
 					{

@@ -28,6 +28,7 @@ namespace SelraNia.Client.Logic.Controllers.Report
     using DialogResult = System.Windows.Forms.DialogResult;
     using Form = System.Windows.Forms.Form;
     using MethodInvoker = System.Windows.Forms.MethodInvoker;
+    using Messages = SelraNia.Shared.Resources.Messages;
 
     /// <summary>
     /// Controller for the report definition dialog. It tracks unsaved edits in isModified, keeps
@@ -241,8 +242,8 @@ namespace SelraNia.Client.Logic.Controllers.Report
         {
             // Only Create or Save replaces the stored criteria. Any other outcome keeps the
             // previous XML, but the indicator is refreshed in every case.
-            if (e.Operation == DataSetEventArgs.DataSetOperation.Create ||
-                e.Operation == DataSetEventArgs.DataSetOperation.Save)
+            if (e.Operation == DataSetEventArgs.DataSetOperation.Created ||
+                e.Operation == DataSetEventArgs.DataSetOperation.Modified)
             {
                 var criteriasDS = (CSearchDataSet)e.Data;
                 if (criteriasDS != null)
@@ -531,9 +532,9 @@ namespace SelraNia.Client.Logic.Controllers.Report
             try
             {
                 #region save to database
-                TraceHelper.SaveDataSetToXML(this.DataSource, TracingDirection.From_Client);
+                TraceHelper.SaveDataSetToXML(this.DataSource, TracingDirection.BeforeSave);
                 resultDS = ReportManager.Instance.UpdateReports(UserID, new ReportDataSet[] { this.DataSource as ReportDataSet });
-                TraceHelper.SaveDataSetToXML(resultDS[0], TracingDirection.To_Client);
+                TraceHelper.SaveDataSetToXML(resultDS[0], TracingDirection.AfterSave);
                 #endregion save to database
             }
             catch (Exception ex)

@@ -19,6 +19,7 @@ using SelraNia.Common.DataSets;
 using SelraNia.Common.Logging;
 using SelraNia.Shared.Resources;
 using SelraNia.Client.UI;
+using Messages = SelraNia.Shared.Resources.Messages;
 
 namespace SelraNia.Client.Logic.Controllers.Report
 {
@@ -352,7 +353,7 @@ namespace SelraNia.Client.Logic.Controllers.Report
 				catch (Exception ex)
 				{
 					Log.ClientLog.Error("Excel report ailed to open report ", ex);
-					LocalizedMessageBox.Show(CommonStrings.FileInUse, Captions.SelraNia, MessageBoxExButtons.Ok, MessageBoxIcon.Error);
+					LocalizedMessageBox.Show(CommonStrings.FileInUse, Captions.SelraNia, MessageBoxExButtons.OK, MessageBoxIcon.Error);
 				}
 			}
 

@@ -171,10 +171,10 @@ namespace SelraNia.Client.Logic.Controllers.Report
 				{
 					if (row.Enabled)
 					{
-						// Mail-to and mail-cc usage marks the field with the second flag; template
+						// Recipient (response) usage marks the field with the second flag; template
 						// fields get zero for the activity count.
 						result.Add(new ReportFieldListItem(new ReportField(row.FieldID, row.Name, ""), true, 
-							row.Usage == (Int32) MetadataUsageEnum.MailTo || row.Usage == (Int32) MetadataUsageEnum.MailCc, 0));
+							row.Usage == (Int32) FieldUsageEnum.RECIPIENTS_PUBLIC || row.Usage == (Int32) FieldUsageEnum.RECIPIENTS_PRIVATE, 0));
 					}
 				}
 			}

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Data;
 using System.Windows.Forms;
 using SelraNia.Client.Common;
-using SelraNia.Client.Common.Logging;
 using SelraNia.Client.Logic.Controllers.CommonControls;
 using SelraNia.Client.Logic.Controllers.Report.DialogControllers;
 using SelraNia.Client.Logic.ExceptionManagement;
@@ -12,7 +11,6 @@ using SelraNia.Client.Logic.Managers;
 using SelraNia.Client.Process.Proxy;
 using SelraNia.Client.UI;
 using SelraNia.Client.UI.CommonControls;
-using SelraNia.Client.UI.GridValueProviders;
 using SelraNia.Client.UI.MessageBoxExLib;
 using SelraNia.Client.UI.Report.Forms;
 using SelraNia.Client.UI.Utils;
@@ -20,10 +18,10 @@ using SelraNia.Common.ClientDataSets;
 
 using SelraNia.Common.Types;
 using SelraNia.Shared.Resources;
-using SelraNia.Common.Xml;
 using SelraNia.Client.Logic.ExceptionManagement;
 using SelraNia.Common.Validation;
 using SelraNia.Common.Logging;
+using Messages = SelraNia.Shared.Resources.Messages;
 
 namespace SelraNia.Client.Logic.Controllers.Report
 {
@@ -306,8 +304,8 @@ namespace SelraNia.Client.Logic.Controllers.Report
           return;
         }
 
-        if (e.Operation == DataSetEventArgs.DataSetOperation.ItemAdded ||
-                e.Operation == DataSetEventArgs.DataSetOperation.ItemUpdated)
+        if (e.Operation == DataSetEventArgs.DataSetOperation.Created ||
+                e.Operation == DataSetEventArgs.DataSetOperation.Modified)
         {
           ReportDataSet reportDSet = e.Data as ReportDataSet;
           if (reportDSet != null)

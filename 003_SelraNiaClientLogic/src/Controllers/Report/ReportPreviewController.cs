@@ -1,13 +1,13 @@
 using System;
 using System.Windows.Forms;
 using System.ComponentModel;
-using SelraNia.Client.Logic.Common;
 using SelraNia.Client.UI;
 using SelraNia.Common.ClientDataSets;
 using SelraNia.Client.UI.Report.Forms;
 using SelraNia.Shared.Resources;
 using SelraNia.Client.Common;
 using SelraNia.Client.UI.MessageBoxExLib;
+using Messages = SelraNia.Shared.Resources.Messages;
 
 namespace SelraNia.Client.Logic.Controllers.Report
 {
@@ -46,7 +46,7 @@ namespace SelraNia.Client.Logic.Controllers.Report
     /// <param name="html">The html.</param>
     public void SetHtml(string html)
     {
-      ((Form as ReportPreview).SetHtml(html));
+      (Form as ReportPreview).SetHtml(html);
     }
 
     /// <summary>
@@ -55,7 +55,7 @@ namespace SelraNia.Client.Logic.Controllers.Report
     /// <param name="uri">The URI.</param>
     public void Navigate(string uri)
     {
-      ((Form as ReportPreview).Navigate(uri));
+      (Form as ReportPreview).Navigate(uri);
     }
 
     /// <summary>

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 
-using SelraNia.Client.Common.GroupedLists;
 using SelraNia.Client.Process.Proxy;
 using SelraNia.Common.Types;
 using SelraNia.Common.DataSets;
@@ -122,27 +121,27 @@ namespace SelraNia.Client.Logic.Controllers.Search
             m_advancedFields.Add(new AdvancedField("AllRelations", new AdvancedFieldList()));
 
             m_advancedFields["AllRelations"].Children.Add(new AdvancedField("AllRelationsParent", new AdvancedFieldList()));
-            m_advancedFields["AllRelations"].Children["AllRelationsParent"].Children.Add(new AdvancedField("Doc.Parent.ID", FieldDataTypeEnum.Number));
-            m_advancedFields["AllRelations"].Children["AllRelationsParent"].Children.Add(new AdvancedField("Doc.Parent.Subject", FieldDataTypeEnum.Text));
-            m_advancedFields["AllRelations"].Children["AllRelationsParent"].Children.Add(new AdvancedField("Doc.Parent.DescriptionText", FieldDataTypeEnum.Text));
+            m_advancedFields["AllRelations"].Children["AllRelationsParent"].Children.Add(new AdvancedField("Doc.Parent.ID", FieldDataTypeEnum.FLOAT));
+            m_advancedFields["AllRelations"].Children["AllRelationsParent"].Children.Add(new AdvancedField("Doc.Parent.Subject", FieldDataTypeEnum.TEXT));
+            m_advancedFields["AllRelations"].Children["AllRelationsParent"].Children.Add(new AdvancedField("Doc.Parent.DescriptionText", FieldDataTypeEnum.TEXT));
             // Only the Parent and Ancestor groups have a Match field; Child and Descendant do not.
-            m_advancedFields["AllRelations"].Children["AllRelationsParent"].Children.Add(new AdvancedField("Doc.Parent.Match", FieldDataTypeEnum.Boolean));
+            m_advancedFields["AllRelations"].Children["AllRelationsParent"].Children.Add(new AdvancedField("Doc.Parent.Match", FieldDataTypeEnum.BOOL));
 
             m_advancedFields["AllRelations"].Children.Add(new AdvancedField("AllRelationsChild", new AdvancedFieldList()));
-            m_advancedFields["AllRelations"].Children["AllRelationsChild"].Children.Add(new AdvancedField("Doc.Child.ID", FieldDataTypeEnum.Number));
-            m_advancedFields["AllRelations"].Children["AllRelationsChild"].Children.Add(new AdvancedField("Doc.Child.Subject", FieldDataTypeEnum.Text));
-            m_advancedFields["AllRelations"].Children["AllRelationsChild"].Children.Add(new AdvancedField("Doc.Child.DescriptionText", FieldDataTypeEnum.Text));
+            m_advancedFields["AllRelations"].Children["AllRelationsChild"].Children.Add(new AdvancedField("Doc.Child.ID", FieldDataTypeEnum.FLOAT));
+            m_advancedFields["AllRelations"].Children["AllRelationsChild"].Children.Add(new AdvancedField("Doc.Child.Subject", FieldDataTypeEnum.TEXT));
+            m_advancedFields["AllRelations"].Children["AllRelationsChild"].Children.Add(new AdvancedField("Doc.Child.DescriptionText", FieldDataTypeEnum.TEXT));
 
             m_advancedFields["AllRelations"].Children.Add(new AdvancedField("AllRelationsAncestor", new AdvancedFieldList()));
-            m_advancedFields["AllRelations"].Children["AllRelationsAncestor"].Children.Add(new AdvancedField("Doc.Ancestor.ID", FieldDataTypeEnum.Number));
-            m_advancedFields["AllRelations"].Children["AllRelationsAncestor"].Children.Add(new AdvancedField("Doc.Ancestor.Subject", FieldDataTypeEnum.Text));
-            m_advancedFields["AllRelations"].Children["AllRelationsAncestor"].Children.Add(new AdvancedField("Doc.Ancestor.DescriptionText", FieldDataTypeEnum.Text));
-            m_advancedFields["AllRelations"].Children["AllRelationsAncestor"].Children.Add(new AdvancedField("Doc.Ancestor.Match", FieldDataTypeEnum.Boolean));
+            m_advancedFields["AllRelations"].Children["AllRelationsAncestor"].Children.Add(new AdvancedField("Doc.Ancestor.ID", FieldDataTypeEnum.FLOAT));
+            m_advancedFields["AllRelations"].Children["AllRelationsAncestor"].Children.Add(new AdvancedField("Doc.Ancestor.Subject", FieldDataTypeEnum.TEXT));
+            m_advancedFields["AllRelations"].Children["AllRelationsAncestor"].Children.Add(new AdvancedField("Doc.Ancestor.DescriptionText", FieldDataTypeEnum.TEXT));
+            m_advancedFields["AllRelations"].Children["AllRelationsAncestor"].Children.Add(new AdvancedField("Doc.Ancestor.Match", FieldDataTypeEnum.BOOL));
 
             m_advancedFields["AllRelations"].Children.Add(new AdvancedField("AllRelationsDescendant", new AdvancedFieldList()));
-            m_advancedFields["AllRelations"].Children["AllRelationsDescendant"].Children.Add(new AdvancedField("Doc.Descendant.ID", FieldDataTypeEnum.Number));
-            m_advancedFields["AllRelations"].Children["AllRelationsDescendant"].Children.Add(new AdvancedField("Doc.Descendant.Subject", FieldDataTypeEnum.Text));
-            m_advancedFields["AllRelations"].Children["AllRelationsDescendant"].Children.Add(new AdvancedField("Doc.Descendant.DescriptionText", FieldDataTypeEnum.Text));
+            m_advancedFields["AllRelations"].Children["AllRelationsDescendant"].Children.Add(new AdvancedField("Doc.Descendant.ID", FieldDataTypeEnum.FLOAT));
+            m_advancedFields["AllRelations"].Children["AllRelationsDescendant"].Children.Add(new AdvancedField("Doc.Descendant.Subject", FieldDataTypeEnum.TEXT));
+            m_advancedFields["AllRelations"].Children["AllRelationsDescendant"].Children.Add(new AdvancedField("Doc.Descendant.DescriptionText", FieldDataTypeEnum.TEXT));
 
             #endregion
         }

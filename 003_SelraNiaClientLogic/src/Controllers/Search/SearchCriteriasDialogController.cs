@@ -17,14 +17,15 @@ using SelraNia.Common;
 using SelraNia.Common.API;
 using SelraNia.Common.ClientDataSets;
 using SelraNia.Common.DataSets;
+using SelraNia.Common.DataSets.ClientBindingDataSets;
 using SelraNia.Common.Logging;
 using SelraNia.Common.Search;
+using CriteriaInformation = SelraNia.Common.Search.CriteriaInformation;
 using SelraNia.Common.Utilities;
 using SelraNia.Common.Validation;
 using SelraNia.Client.UI.Utils;
 using SelraNia.Client.UI.Search;
 using SelraNia.Client.UI.Search.UserControls;
-using SelraNia.Common.Structs;
 using SelraNia.Shared.Resources;
 using SelraNia.Common.Types;
 using SelraNia.Client.UI.MessageBoxExLib;
@@ -32,6 +33,7 @@ using SelraNia.Client.Logic.Managers;
 using SelraNia.Client.Logic.Logic;
 using SelraNia.Client.Logic.ExceptionManagement;
 using SelraNia.Client.Common.Utils;
+using Messages = SelraNia.Shared.Resources.Messages;
 namespace SelraNia.Client.Logic.Controllers.Search
 {
     public class SearchCriteriasDialogController : BaseController
@@ -62,6 +64,7 @@ namespace SelraNia.Client.Logic.Controllers.Search
         [Flags]
         public enum CriteriaCreationOptions
         {
+            None = 0x0,
             CreateSearchInDataBase = 0x1,
             AllowSave = 0x2,
             AllowQuickCancel = 0x4,
@@ -203,7 +206,7 @@ namespace SelraNia.Client.Logic.Controllers.Search
                 m_SearchLookupDS = new SearchLookupDataSet();
 
                 #region DOC TYPE
-                SearchLookupDataSet.DocTypesRow docTypesRow1 = m_SearchLookupDS.DocTypes.AddDocTypesRow((int)DocTypeEnum.ActionMail, Captions.ActionMail);
+                SearchLookupDataSet.DocTypesRow docTypesRow1 = m_SearchLookupDS.DocTypes.AddDocTypesRow((int)DocTypeEnum.Task, Captions.ActionMail);
                 SearchLookupDataSet.DocTypesRow docTypesRow2 = m_SearchLookupDS.DocTypes.AddDocTypesRow((int)DocTypeEnum.Meeting, Shared.Resources.Enums.DocTypeEnum.Meeting);
                 #endregion
 
@@ -218,7 +221,7 @@ namespace SelraNia.Client.Logic.Controllers.Search
                     string statusTranslation = SelraNia.Shared.Resources.Enums.StatusEnum.ResourceManager.GetString(item.ToString());
                     // Statuses are grouped by case-insensitive name prefix. Listed statuses are
                     // skipped, and names matching neither prefix are left out.
-                    if (docType.StartsWith(DocTypeEnum.ActionMail.ToString().ToLower()))
+                    if (docType.StartsWith(DocTypeEnum.Task.ToString().ToLower()))
                     {
                         m_SearchLookupDS.StatusesFields.AddStatusesFieldsRow(docTypesRow1, (int)item, statusTranslation);
                     }
@@ -252,10 +255,10 @@ namespace SelraNia.Client.Logic.Controllers.Search
                                 case SelraNia.Common.Types.DocTypeEnum.Meeting:
                                     m_SearchLookupDS.SearchInFields.AddSearchInFieldsRow(docTypesRow2, (int)item, name);
                                     break;
-                                case SelraNia.Common.Types.DocTypeEnum.ActionMail:
+                                case SelraNia.Common.Types.DocTypeEnum.Task:
                                     m_SearchLookupDS.SearchInFields.AddSearchInFieldsRow(docTypesRow1, (int)item, name);
                                     break;
-                                case SelraNia.Common.Types.DocTypeEnum.Task:
+                                case SelraNia.Common.Types.DocTypeEnum.Decision:
                                     break;
                                 default:
                                     break;
@@ -285,10 +288,10 @@ namespace SelraNia.Client.Logic.Controllers.Search
                                 case SelraNia.Common.Types.DocTypeEnum.Meeting:
                                     m_SearchLookupDS.WhereImInFields.AddWhereImInFieldsRow(docTypesRow2, (int)item, name);
                                     break;
-                                case SelraNia.Common.Types.DocTypeEnum.ActionMail:
+                                case SelraNia.Common.Types.DocTypeEnum.Task:
                                     m_SearchLookupDS.WhereImInFields.AddWhereImInFieldsRow(docTypesRow1, (int)item, name);
                                     break;
-                                case SelraNia.Common.Types.DocTypeEnum.Task:
+                                case SelraNia.Common.Types.DocTypeEnum.Decision:
                                     break;
                                 default:
                                     break;
@@ -318,10 +321,10 @@ namespace SelraNia.Client.Logic.Controllers.Search
                                 case SelraNia.Common.Types.DocTypeEnum.Meeting:
                                     m_SearchLookupDS.DateFields.AddDateFieldsRow(docTypesRow2, (int)item, name);
                                     break;
-                                case SelraNia.Common.Types.DocTypeEnum.ActionMail:
+                                case SelraNia.Common.Types.DocTypeEnum.Task:
                                     m_SearchLookupDS.DateFields.AddDateFieldsRow(docTypesRow1, (int)item, name);
                                     break;
-                                case SelraNia.Common.Types.DocTypeEnum.Task:
+                                case SelraNia.Common.Types.DocTypeEnum.Decision:
                                     break;
                                 default:
                                     break;
@@ -360,7 +363,7 @@ namespace SelraNia.Client.Logic.Controllers.Search
                 // The first template row is NO_TEMPLATE, shown as "Any", so an unselected template
                 // maps to -1.
                 m_SearchLookupDS.Templates.AddTemplatesRow(NO_TEMPLATE, Captions.Any);
-                foreach (Common.ClientDataSets.CEntityList.ListRow List in SelraNia.Client.Logic.Managers.TemplateManager.Instance.GetFavoriteTemplatesFromSettings(UserID).List)
+                foreach (SelraNia.Common.ClientDataSets.CEntityList.ListRow List in SelraNia.Client.Logic.Managers.TemplateManager.Instance.GetFavoriteTemplatesFromSettings(UserID).List)
                 {
                     m_SearchLookupDS.Templates.AddTemplatesRow(List.EntityID, List.Name);
                 }
@@ -444,7 +447,7 @@ namespace SelraNia.Client.Logic.Controllers.Search
 
             if ((m_CriteriaCreationOptions & CriteriaCreationOptions.AllowSave) > 0)
             {
-                SearchForm.OKButtonText = Captions.Save;
+                ((Button)SearchForm.AcceptButton).Text = Captions.Save;
             }
             Log.ClientLog.Debug("SearchCriteriasDialogController.InitForm: finish.");
         }
@@ -523,10 +526,10 @@ namespace SelraNia.Client.Logic.Controllers.Search
 
                     switch (key)
                     {
-                        case (int)SimpleSearchFieldsEnum.MDTM_DocSubject:
-                        case (int)SimpleSearchFieldsEnum.ACT_Subject:
-                        case (int)SimpleSearchFieldsEnum.MDTM_DocBody:
-                        case (int)SimpleSearchFieldsEnum.ACT_Body:
+                        case (int)SimpleSearchFieldsEnum.Meeting_Subject:
+                        case (int)SimpleSearchFieldsEnum.Task_Subject:
+                        case (int)SimpleSearchFieldsEnum.Meeting_Protocol:
+                        case (int)SimpleSearchFieldsEnum.Task_Description:
                             {
                                 string keyAsString = key.ToString();
 
@@ -618,9 +621,9 @@ namespace SelraNia.Client.Logic.Controllers.Search
             string templateParentKey = "AllTemplates";
             SearchForm.AddMenuParentItem(templateParentKey, "AllTemplates");
 
-            List<Common.ClientDataSets.CEntityList.ListRow> favoriteTemplatesList = SelraNia.Client.Logic.Managers.TemplateManager.Instance.GetFavoriteTemplatesFromSettings(UserID).List;
+            SelraNia.Common.ClientDataSets.CEntityList.ListDataTable favoriteTemplatesList = SelraNia.Client.Logic.Managers.TemplateManager.Instance.GetFavoriteTemplatesFromSettings(UserID).List;
 
-            foreach (Common.ClientDataSets.CEntityList.ListRow favoriteTemplateRow in favoriteTemplatesList)
+            foreach (SelraNia.Common.ClientDataSets.CEntityList.ListRow favoriteTemplateRow in favoriteTemplatesList)
             {
                 // In case we close the form there is no need to continue building form controls for no reason 
                 if (SearchForm.IsDisposed)
@@ -659,7 +662,7 @@ namespace SelraNia.Client.Logic.Controllers.Search
                         Log.ClientLog.Error("InitTemplateFields - Failed to add field " + templateFieldRow.FieldID + "!!!", exc);
                         continue;
                     }
-                    if (templateFieldRow.Usage == (int)TemplateFieldUsageEnum.Request || templateFieldRow.Usage == (int)TemplateFieldUsageEnum.Both )
+                    if (templateFieldRow.Usage == (int)FieldUsageEnum.CREATOR_ONLY || templateFieldRow.Usage == (int)FieldUsageEnum.CREATOR_AND_RECIPIENTS )
                     {
                         if (!requestHeadingAdded)
                         {
@@ -668,7 +671,7 @@ namespace SelraNia.Client.Logic.Controllers.Search
                         }
                         SearchForm.AddMenuItem(fieldInformation, ("C" + templateTreeNodeKey), 2);
                     }
-                    else if (templateFieldRow.Usage == (int)TemplateFieldUsageEnum.Response || templateFieldRow.Usage == (int)TemplateFieldUsageEnum.Both)
+                    else if (templateFieldRow.Usage == (int)FieldUsageEnum.RECIPIENTS_PUBLIC || templateFieldRow.Usage == (int)FieldUsageEnum.RECIPIENTS_PRIVATE)
                     {
                         if (!responseHeadingAdded)
                         {
@@ -722,14 +725,14 @@ namespace SelraNia.Client.Logic.Controllers.Search
             // Searching deleted documents is stored as a FolderFilter row for the deleted folder.
             // The block below adds that row when the option is on and it is missing, and removes
             // the first such row when the option is off, so the option maps to at most one row.
-            string undeletedFilterExpression = dataSource.FolderFilter.FolderIDColumn.ColumnName + " = " + ((int)FolderPathEnum.DeletedFolder).ToString();
+            string undeletedFilterExpression = dataSource.FolderFilter.FolderIDColumn.ColumnName + " = " + ((int)SystemFolders.Recycle).ToString();
             DataRow[] undeletedFilterRows = dataSource.FolderFilter.Select(undeletedFilterExpression);
 
             if (SearchForm.SearchDeletedDocs)
             {
                 if (undeletedFilterRows.Length == 0)
                 {
-                    dataSource.FolderFilter.AddFolderFilterRow((long)FolderPathEnum.DeletedFolder);
+                    dataSource.FolderFilter.AddFolderFilterRow((long)SystemFolders.Recycle);
                 }
             }
             else
@@ -748,7 +751,7 @@ namespace SelraNia.Client.Logic.Controllers.Search
             //Remove all unnecessary information to prevent unrelated data submittion
      
 
-            if (dataSource.SafeCrossData == CrossDataSearch.EntireOrganization)
+            if (dataSource.SafeCrossData == CrossDataSearch.CrossOrganization)
             {
                 foreach (DataRow hf in dataSource.HierarchyFilter.Rows)
                 {
@@ -782,9 +785,9 @@ namespace SelraNia.Client.Logic.Controllers.Search
                 {
                     try
                     {
-                        TraceHelper.SaveDataSetToXML(DataSource, TracingDirection.Before_Request);
+                        TraceHelper.SaveDataSetToXML(DataSource, TracingDirection.BeforeSave);
                         m_dataSource = searchLogic.CreateSearch(UserID, (DataSource as CSearchDataSet), true);
-                        TraceHelper.SaveDataSetToXML(m_dataSource, TracingDirection.After_Request);
+                        TraceHelper.SaveDataSetToXML(m_dataSource, TracingDirection.AfterSave);
                     }
                     catch (Exception exc)
                     {
@@ -797,9 +800,9 @@ namespace SelraNia.Client.Logic.Controllers.Search
                 {
                     try
                     {
-                        TraceHelper.SaveDataSetToXML(DataSource, TracingDirection.Before_Request);
+                        TraceHelper.SaveDataSetToXML(DataSource, TracingDirection.BeforeSave);
                         m_dataSource = searchLogic.UpdateSearches(UserID, new CSearchDataSet[] { (DataSource as CSearchDataSet) })[0];
-                        TraceHelper.SaveDataSetToXML(m_dataSource, TracingDirection.After_Request);
+                        TraceHelper.SaveDataSetToXML(m_dataSource, TracingDirection.AfterSave);
 
                     }
                     catch (Exception exc)
@@ -957,7 +960,7 @@ namespace SelraNia.Client.Logic.Controllers.Search
                     CDocDataSet.DocsRow doc = (e.Row as CDocDataSet.DocsRow);
                     if (SelraNia.Client.Logic.Controllers.Documents.BaseDocController.DocRestore(UserID, doc.DocID))
                     {
-                        doc.FolderID = (long)FolderPathEnum.InboxFolder;
+                        doc.FolderID = (long)SystemFolders.Root;
                     }
                     RefreshRow(doc.DocID);
                 }
@@ -1069,7 +1072,7 @@ namespace SelraNia.Client.Logic.Controllers.Search
                         response = ((int)StatusEnum.Invitation).ToString();
                         break;
                     }
-                    case (int)DocTypeEnum.ActionMail:
+                    case (int)DocTypeEnum.Decision:
                     {
                         response = ((int)StatusEnum.Open).ToString();
                         break;
@@ -1194,7 +1197,7 @@ namespace SelraNia.Client.Logic.Controllers.Search
 
                 switch (criteriaInformation.FieldDataType)
                 {
-                    case FieldDataTypeEnum.YesOrNo:
+                    case FieldDataTypeEnum.BOOL:
                         {
                             string yesOrNo;
 
@@ -1210,7 +1213,7 @@ namespace SelraNia.Client.Logic.Controllers.Search
                             fieldInformation.DisplayValue = yesOrNo;
                         }
                         break;
-                    case FieldDataTypeEnum.Date:
+                    case FieldDataTypeEnum.DATE:
                         {
                             if (!(((SelraNia.Common.Search.CriteriaInformation.DateCriteriaInformation)criteriaInformation)).OperatorInformation.IsValueConstant)
                             {
@@ -1223,21 +1226,21 @@ namespace SelraNia.Client.Logic.Controllers.Search
 
                             break;
                         }
-                    case FieldDataTypeEnum.Number:
+                    case FieldDataTypeEnum.FLOAT:
                         {
                             fieldInformation.DisplayValue = criteriaInformation.CriteriaValue;
                             break;
                         }
-                    case FieldDataTypeEnum.Text:
-                    case FieldDataTypeEnum.MicrosoftOfficeDocument:
+                    case FieldDataTypeEnum.TEXT:
+                    case FieldDataTypeEnum.SEARCH:
                         {
                             fieldInformation.DisplayValue = criteriaInformation.CriteriaValue;
                             break;
                         }
-                    case FieldDataTypeEnum.Users:
+                    case FieldDataTypeEnum.USER:
                         {
                             if (!string.IsNullOrEmpty(criteriaInformation.CriteriaValue)
-                                && criteriaInformation.OperatorInformation.CurrentOperatorValue != (int)SearchUsersOperatorsEnum.WhereImIn)
+                                && criteriaInformation.OperatorInformation.CurrentOperatorValue != (int)SelraNia.Common.Search.OperatorInformation.UserOperatorInformation.UserOperatorTypesEnum.Me)
                             {
                                 // Stored user lists may use ';' or ',' as the separator. Display
                                 // always uses ';'. Where-I-am-in values are left unresolved.
@@ -1261,8 +1264,8 @@ namespace SelraNia.Client.Logic.Controllers.Search
 
                             break;
                         }
-                    case FieldDataTypeEnum.SingleLookup:
-                    case FieldDataTypeEnum.MultiLookup:
+                    case FieldDataTypeEnum.LOOKUP:
+                    case FieldDataTypeEnum.MULTILOOKUP:
                         {
                             //get lookup values
                             CTemplateDataset templateDS = ClientProxy.Instance.CacheAPI.GetObject<CTemplateDataset>(UserID, fieldInformation.TemplateID);
@@ -1323,13 +1326,13 @@ namespace SelraNia.Client.Logic.Controllers.Search
                 addedCriteria.CustomFieldID = customFieldInformation.CustomFieldID;
             }
 
-            if (customFieldInformation.FieldDataType == FieldDataTypeEnum.Users)
+            if (customFieldInformation.FieldDataType == FieldDataTypeEnum.USER)
             {
                 SearchForm.AddNewFieldPanel(customFieldInformation, addedCriteria, (IResolvable)UserResolverAgent.Instance);
             }
             else
             {
-                if ((customFieldInformation.FieldDataType == FieldDataTypeEnum.MultiLookup || customFieldInformation.FieldDataType == FieldDataTypeEnum.SingleLookup) && addedCriteria.IsCustomField)
+                if ((customFieldInformation.FieldDataType == FieldDataTypeEnum.MULTILOOKUP || customFieldInformation.FieldDataType == FieldDataTypeEnum.LOOKUP) && addedCriteria.IsCustomField)
                 {
                     CTemplateDataset.LookupValuesDataTable lookupValues = GetLookupValues(customFieldInformation.TemplateID, customFieldInformation.CustomFieldID);
                     SearchForm.AddNewFieldPanel(customFieldInformation, addedCriteria, lookupValues);
@@ -1338,7 +1341,7 @@ namespace SelraNia.Client.Logic.Controllers.Search
                 {
                     switch (customFieldInformation.FieldDataType)
                     {
-                        case FieldDataTypeEnum.Date:
+                        case FieldDataTypeEnum.DATE:
                             SearchForm.AddNewFieldPanel(customFieldInformation, addedCriteria, null, ClientProxy.Instance.DelegateAgentAPI.DateFormat);
                             break;
                         default:
@@ -1353,7 +1356,7 @@ namespace SelraNia.Client.Logic.Controllers.Search
         {
             // Only one Office-document criterion is allowed. A second one shows a warning and is
             // not added.
-            if (fieldInformation.FieldDataType == FieldDataTypeEnum.MicrosoftOfficeDocument)
+            if (fieldInformation.FieldDataType == FieldDataTypeEnum.SEARCH)
             {
                 criteria.CriteriaValue = fieldInformation.DisplayValue;
                 criteria.CustomFieldID = fieldInformation.CustomFieldID;
@@ -1361,7 +1364,7 @@ namespace SelraNia.Client.Logic.Controllers.Search
                 //Only one DocInDoc criteria can be created from now (v34)
                 foreach (CriteriaInformation.ICriteriaInformation file in SearchInfo.AdvancedSearchInfo.CriteriaCollection)
                 {
-                    if (file.FieldDataType == FieldDataTypeEnum.MicrosoftOfficeDocument)
+                    if (file.FieldDataType == FieldDataTypeEnum.SEARCH)
                     {
                         LocalizedMessageBox.Show(
                             Messages.Validations.SearchInSearchLimit, 
@@ -1388,18 +1391,18 @@ namespace SelraNia.Client.Logic.Controllers.Search
 
             switch (criteria.FieldDataType)
             {
-                case FieldDataTypeEnum.Users:
+                case FieldDataTypeEnum.USER:
                     SearchForm.AddNewFieldPanel(fieldInformation, criteria, (IResolvable)UserResolverAgent.Instance);
                     break;
-                case FieldDataTypeEnum.MultiLookup:
-                case FieldDataTypeEnum.SingleLookup:
+                case FieldDataTypeEnum.MULTILOOKUP:
+                case FieldDataTypeEnum.LOOKUP:
                     SearchForm.AddNewFieldPanel(fieldInformation, criteria, GetLookupValues(fieldInformation.TemplateID, criteria.CustomFieldID));
                     break;
-                case FieldDataTypeEnum.Date:
-                case FieldDataTypeEnum.Text:
-                case FieldDataTypeEnum.YesOrNo:
-                case FieldDataTypeEnum.Number:
-                case FieldDataTypeEnum.MicrosoftOfficeDocument:
+                case FieldDataTypeEnum.DATE:
+                case FieldDataTypeEnum.TEXT:
+                case FieldDataTypeEnum.BOOL:
+                case FieldDataTypeEnum.FLOAT:
+                case FieldDataTypeEnum.SEARCH:
                     SearchForm.AddNewFieldPanel(fieldInformation, criteria);
                     break;
             }
@@ -1449,9 +1452,9 @@ namespace SelraNia.Client.Logic.Controllers.Search
 
         private KeyValuePair<long, string> FindFieldTemplateID(long customFieldID)
         {
-            List<Common.ClientDataSets.CEntityList.ListRow> favoriteTemplatesList = SelraNia.Client.Logic.Managers.TemplateManager.Instance.GetFavoriteTemplatesFromSettings(UserID).List;
+            SelraNia.Common.ClientDataSets.CEntityList.ListDataTable favoriteTemplatesList = SelraNia.Client.Logic.Managers.TemplateManager.Instance.GetFavoriteTemplatesFromSettings(UserID).List;
 
-            foreach (Common.ClientDataSets.CEntityList.ListRow favoriteTemplateRow in favoriteTemplatesList)
+            foreach (SelraNia.Common.ClientDataSets.CEntityList.ListRow favoriteTemplateRow in favoriteTemplatesList)
             {
                 CTemplateDataset templateDS = ClientProxy.Instance.CacheAPI.GetObject<CTemplateDataset>(UserID, favoriteTemplateRow.EntityID);
                 foreach (CTemplateDataset.FieldsRow templateFieldRow in templateDS.Fields)
@@ -1653,7 +1656,7 @@ namespace SelraNia.Client.Logic.Controllers.Search
                             response = ((int)StatusEnum.Invitation).ToString();
                             break;
                         }
-                    case (int)DocTypeEnum.ActionMail:
+                    case (int)DocTypeEnum.Decision:
                         {
                             response = ((int)StatusEnum.Open).ToString();
                             break;
@@ -1688,8 +1691,8 @@ namespace SelraNia.Client.Logic.Controllers.Search
                         showEnd = true;
                         break;
                     }
-                case SearchDateOperatorsEnum.MoreThan:
-                case SearchDateOperatorsEnum.LessThan:
+                case SearchDateOperatorsEnum.After:
+                case SearchDateOperatorsEnum.Before:
                 case SearchDateOperatorsEnum.EqualsTo:
                     {
                         showStart = true;
@@ -1751,7 +1754,7 @@ namespace SelraNia.Client.Logic.Controllers.Search
 
             if (SearchForm.SearchDeletedDocs)
             {
-                info.DataSource.FolderFilter.AddFolderFilterRow((long)FolderPathEnum.DeletedFolder);
+                info.DataSource.FolderFilter.AddFolderFilterRow((long)SystemFolders.Recycle);
             }
             
             PerformSearchArgs args = new PerformSearchArgs();
@@ -1880,9 +1883,9 @@ namespace SelraNia.Client.Logic.Controllers.Search
                 long tmpFile = 0;
                 if (long.TryParse(inFiles[0], out tmpFile))
                 {
-                    if(tmpFile == ((int)SimpleSearchFieldsEnum.ACT_Attachment) ||
-                        tmpFile == ((int)SimpleSearchFieldsEnum.MDTM_DocAttachment) ||
-                        tmpFile == ((int)SimpleSearchFieldsEnum.MDTM_ReplyExternalFile))
+                    // This version has no attachment or external-file search field of its own:
+                    // any key it does not know (the reserved gaps of SimpleSearchFieldsEnum) is one.
+                    if(!Enum.IsDefined(typeof(SimpleSearchFieldsEnum), (int)tmpFile))
                     {
                         SearchForm.MatchWholeWords = false;
                         SearchForm.MatchWholeWordsEnabled = false;

@@ -7,6 +7,7 @@ using SelraNia.Client.UI.Search.Forms;
 using SelraNia.Common.ClientDataSets;
 using SelraNia.Common.DataSets;
 using SelraNia.Shared.Resources;
+using Messages = SelraNia.Shared.Resources.Messages;
 
 namespace SelraNia.Client.Logic.Controllers.Search
 {

@@ -2,10 +2,7 @@
 
 using System.Linq;
 using System.Windows.Forms;
-using ABClient;
-using SelraNia.Client.Areas.Administration.Search;
 using SelraNia.Client.Common;
-using SelraNia.Client.Common.Delegates;
 using SelraNia.Client.Logic.Controllers.Documents;
 using SelraNia.Client.Logic.Controllers.Search.DialogControllers;
 using SelraNia.Client.Logic.ExceptionManagement;
@@ -30,6 +27,7 @@ using System.ComponentModel;
 using System.Data;
 using System.Diagnostics;
 using System.Threading;
+using Messages = SelraNia.Shared.Resources.Messages;
 
 #endregion
 
@@ -417,7 +415,7 @@ namespace SelraNia.Client.Logic.Controllers.Search
         {
             try
             {
-                if (e.Operation == DataSetEventArgs.DataSetOperation.Update || e.Operation == DataSetEventArgs.DataSetOperation.Add)
+                if (e.Operation == DataSetEventArgs.DataSetOperation.Modified || e.Operation == DataSetEventArgs.DataSetOperation.Created)
                 {
                     // Only search changes cause a reload, and only while the client is connected,
                     // because the reload goes to the server.

@@ -6,11 +6,9 @@ using System.Threading;
 using System.Windows.Forms;
 
 using SelraNia.Client.Common;
-using SelraNia.Client.Common.DataSetEventArgs;
 using SelraNia.Client.Common.IPC.Exceptions;
 using SelraNia.Client.Common.Resolve;
 using SelraNia.Client.Common.Utils;
-using SelraNia.Client.Logic.Basics;
 using SelraNia.Client.Logic.Controllers.Templates.DialogControllers;
 using SelraNia.Client.Logic.ExceptionManagement;
 using SelraNia.Client.Logic.Helpers;
@@ -28,7 +26,7 @@ using SelraNia.Client.UI.Templates.Forms;
 using SelraNia.Client.UI.Utils;
 using SelraNia.Common.API;
 using SelraNia.Common.ClientDataSets;
-using SelraNia.Common.Config.GlobalSettings.Logic;
+using SelraNia.Common.Config;
 using SelraNia.Common.Entities;
 using SelraNia.Common.Logging;
 using SelraNia.Common.Types;
@@ -36,6 +34,7 @@ using SelraNia.Common.Utilities;
 using SelraNia.Common.Utilities.Threading;
 using SelraNia.Common.Validation;
 using SelraNia.Shared.Resources;
+using Messages = SelraNia.Shared.Resources.Messages;
 
 namespace SelraNia.Client.Logic.Controllers.Templates
 {
@@ -71,11 +70,11 @@ namespace SelraNia.Client.Logic.Controllers.Templates
             // Update.
             if (templateDataSet.Template[0].TemplateID < 0)
             {
-                dataSetOperation = DataSetEventArgs.DataSetOperation.Insert;
+                dataSetOperation = DataSetEventArgs.DataSetOperation.Created;
             }
             else
             {
-                dataSetOperation = DataSetEventArgs.DataSetOperation.Update;
+                dataSetOperation = DataSetEventArgs.DataSetOperation.Modified;
             }
             // Defaults to true so that a failed settings call leaves creation allowed; only an
             // explicit false from the server locks the form.
@@ -272,11 +271,11 @@ namespace SelraNia.Client.Logic.Controllers.Templates
                     {
                         isChanged = true;
                     }
-                    if (dsTemplate.Template[0].DocType == (int)DocTypeEnum.Email && TemplateForm.SelectedDocType != DocTypeEnum.Email)
+                    if (dsTemplate.Template[0].DocType == (int)DocTypeEnum.Task && TemplateForm.SelectedDocType != DocTypeEnum.Task)
                     {
                         isChanged = true;
                     }
-                    else if (dsTemplate.Template[0].DocType == (int)DocTypeEnum.Word && TemplateForm.SelectedDocType != DocTypeEnum.Word)
+                    else if (dsTemplate.Template[0].DocType == (int)DocTypeEnum.Meeting && TemplateForm.SelectedDocType != DocTypeEnum.Meeting)
                     {
                         isChanged = true;
                     }
@@ -520,14 +519,14 @@ namespace SelraNia.Client.Logic.Controllers.Templates
 
                 using (_templateLock.ReadLock())
                 {
-                    TraceHelper.SaveDataSetToXML(dsTemplate, TracingDirection.LogicClient_To_Process);
+                    TraceHelper.SaveDataSetToXML(dsTemplate, TracingDirection.BeforeSave);
 
                     // The server call runs under the read lock, so UI handlers that take the write
                     // lock wait until it returns.
                     dsTemplateResult = UpdateTemplate(UserID, dsTemplate);
                 }
 
-                TraceHelper.SaveDataSetToXML(dsTemplateResult, TracingDirection.Process_To_LogicClient);
+                TraceHelper.SaveDataSetToXML(dsTemplateResult, TracingDirection.AfterSave);
                 // The local rows are replaced with the server result so that new positive ids and
                 // timestamps replace the negative placeholders. AcceptChanges then marks
                 // everything as saved.
@@ -751,9 +750,9 @@ namespace SelraNia.Client.Logic.Controllers.Templates
             errorMessage = null;
             if (!ds.Template[0].IsIsRecurrentNull() && ds.Template[0].IsRecurrent)
             {
-                long startDateField = SettingsLogic.Read<long>(SettingsKey.RecurrencePatternField);
-                long everyField = SettingsLogic.Read<long>(SettingsKey.RecurrenceIntervalField);
-                long untilField = SettingsLogic.Read<long>(SettingsKey.RecurrenceEndingField);
+                long startDateField = GlobalSettings.Logic.SettingsLogic.Read<long>(SettingsKey.RecurrenceFieldID);
+                long everyField = GlobalSettings.Logic.SettingsLogic.Read<long>(SettingsKey.RecurrenceIntervalFieldID);
+                long untilField = GlobalSettings.Logic.SettingsLogic.Read<long>(SettingsKey.RecurrenceDateFieldID);
 
                 bool startFound = false;
                 bool everyFound = false;
@@ -829,13 +828,13 @@ namespace SelraNia.Client.Logic.Controllers.Templates
             // These settings override the enable states set in InitializeUsersDialog: Word turns
             // off the option group and duration, Email keeps the option group on, and other kinds
             // allow attachments only for correspondence.
-            if (docType == DocTypeEnum.Word)
+            if (docType == DocTypeEnum.Meeting)
             {
                 optionsDialog.EnableOptionGroup = false;
                 optionsDialog.EnableDuration = false;
                 optionsDialog.DotAttachments.Enabled = true;
             }
-            else if (docType == DocTypeEnum.Email)
+            else if (docType == DocTypeEnum.Task)
             {
                 optionsDialog.DotAttachments.Enabled = true;
                 optionsDialog.EnableOptionGroup = true;
@@ -874,21 +873,21 @@ namespace SelraNia.Client.Logic.Controllers.Templates
             optionsDialog.IsCorrespondenceEnabled = optionsDialog.IsRecurrentEnabled = !optionsDialog.FullLifeCycle;
 
             optionsDialog.DotAttachments.DataBind(userID, templateDataSet);
-            if (docType == DocTypeEnum.Word)
+            if (docType == DocTypeEnum.Meeting)
             {
                 optionsDialog.DotTemplateValidator = AttachmentHelper.ValidateDotTemplatePath;
                 optionsDialog.DotAttachments.Enabled = true;
-                optionsDialog.DocType = (int)DocTypeEnum.Word;
+                optionsDialog.DocType = (int)DocTypeEnum.Meeting;
             }
-            else if (docType == DocTypeEnum.Email)
+            else if (docType == DocTypeEnum.Task)
             {
                 optionsDialog.DotAttachments.Enabled = true;
-                optionsDialog.DocType = (int)DocTypeEnum.Email;
+                optionsDialog.DocType = (int)DocTypeEnum.Task;
             }
             else
             {
                 optionsDialog.DotAttachments.Enabled = false;
-                optionsDialog.DocType = (int)DocTypeEnum.Empty;
+                optionsDialog.DocType = (int)DocTypeEnum.None;
             }
         }
 
@@ -1066,9 +1065,9 @@ namespace SelraNia.Client.Logic.Controllers.Templates
             permissionsDialog.CreatedBy = templateDataSet.Principals.Select("PrincipalID=" + templateDataSet.Template[0].CreatedBy)[0]["PrincipalName"].ToString();
             bool publicForEveryone = false;
             // "Public for everyone" means the All group is a known principal and holds the Use
-            // right on the template.
+            // (CanRunEntry) right on the template.
             if (templateDataSet.Principals.Select("PrincipalID=" + Group.AllGroupID).Length > 0 &&
-                templateDataSet.TemplateRights.Select("PrincipalID=" + Group.AllGroupID + " AND Right=" + (int)AccessRightEnum.Use).Length > 0)
+                templateDataSet.TemplateRights.Select("PrincipalID=" + Group.AllGroupID + " AND Right=" + (int)TemplateAccessRightsEnum.CanRunEntry).Length > 0)
             {
                 publicForEveryone = true;
             }
@@ -1085,18 +1084,18 @@ namespace SelraNia.Client.Logic.Controllers.Templates
                 {
                     if (templateDataSet.Principals.Select("PrincipalID=" + Group.AllGroupID.ToString()).Length == 0)
                     {
-                        templateDataSet.Principals.AddPrincipalsRow(Group.AllGroupID, (int)PrincipalType.Group, String.Empty, (int)GroupsType.ActiveDirectory, String.Empty, String.Empty, String.Empty);
+                        templateDataSet.Principals.AddPrincipalsRow(Group.AllGroupID, 0, String.Empty, (int)PrincipalTypeEnum.GROUP, String.Empty, String.Empty, String.Empty);
                     }
-                    dialogController.RightTableValues.Rows.Add(new Object[] { Group.AllGroupID, (int)AccessRightEnum.Modify });
+                    dialogController.RightTableValues.Rows.Add(new Object[] { Group.AllGroupID, (int)TemplateAccessRightsEnum.CanEditEntry });
                 }
 
                 if (permissionsDialog.PublicForEveryone)
                 {
-                    dialogController.RightTableValues.Select("PrincipalID=" + Group.AllGroupID.ToString())[0]["Right"] = (int)AccessRightEnum.Use;
+                    dialogController.RightTableValues.Select("PrincipalID=" + Group.AllGroupID.ToString())[0]["Right"] = (int)TemplateAccessRightsEnum.CanRunEntry;
                 }
                 else
                 {
-                    dialogController.RightTableValues.Select("PrincipalID=" + Group.AllGroupID.ToString())[0]["Right"] = (int)AccessRightEnum.Modify;
+                    dialogController.RightTableValues.Select("PrincipalID=" + Group.AllGroupID.ToString())[0]["Right"] = (int)TemplateAccessRightsEnum.CanEditEntry;
                 }
 
                 // The template rights are replaced as a whole with the dialog's table, not merged
@@ -1112,6 +1111,24 @@ namespace SelraNia.Client.Logic.Controllers.Templates
         }
 
         private delegate void ToggleFavoriteDelegate(long userID, long templateID);
+
+        /// <summary>
+        /// Adds the template to the user's favorites on the server, or removes it. A template
+        /// already in the list, or already out of it, is only logged.
+        /// </summary>
+        internal static void ToggleFavorite(long userID, long templateID, bool isFavorite)
+        {
+            if (isFavorite)
+            {
+                ToggleFavoriteTemplate(ClientProxy.Instance.TypesAPI.AddToFavorites, userID, templateID,
+                    ServerErrorCodes.ALREADY_IN_LIST, "Template {0} is already a favorite of user {1}.");
+            }
+            else
+            {
+                ToggleFavoriteTemplate(ClientProxy.Instance.TypesAPI.RemoveFromFavorites, userID, templateID,
+                    ServerErrorCodes.ITEM_NOT_IN_LIST, "Template {0} is not a favorite of user {1}.");
+            }
+        }
 
         /// <summary>
         /// Runs the favorite toggle and logs, instead of rethrowing, only the single server error
@@ -1145,7 +1162,7 @@ namespace SelraNia.Client.Logic.Controllers.Templates
 
         private static bool IsServerError(Exception ex, out ServerErrorCodes serverError)
         {
-            serverError = ServerErrorCodes.None;
+            serverError = ServerErrorCodes.UNEXPECTED;
             LogicException logicException = ExceptionHandler.ExtractLogicException(ex);
             if (logicException != null)
             {
@@ -1240,7 +1257,7 @@ namespace SelraNia.Client.Logic.Controllers.Templates
 
             switch ((FieldDataTypeEnum)field.DataType)
             {
-                case FieldDataTypeEnum.Textual:
+                case FieldDataTypeEnum.TEXT:
                     dlg = new TextualFieldDialog();
                     dlg.SetFieldsRow(field);
                     (dlg as TextualFieldDialog).DefaultValue = (String)getDefaultValueForField(field);
@@ -1262,12 +1279,12 @@ namespace SelraNia.Client.Logic.Controllers.Templates
                         }
                     }
                     break;
-                case FieldDataTypeEnum.Boolean:
+                case FieldDataTypeEnum.BOOL:
                     dlg = new BooleanFieldDialog();
                     dlg.SetFieldsRow(field);
                     (dlg as BooleanFieldDialog).DefaultValue = (Boolean)getDefaultValueForField(field);
                     break;
-                case FieldDataTypeEnum.Date:
+                case FieldDataTypeEnum.DATE:
                     dlg = new DateFieldDialog();
                     dlg.SetFieldsRow(field);
                     (dlg as DateFieldDialog).initLookupValues(field);
@@ -1276,18 +1293,18 @@ namespace SelraNia.Client.Logic.Controllers.Templates
                     (dlg as DateFieldDialog).ShowLocked = (selectedLookup > 0);
                     (dlg as DateFieldDialog).selectedLookup = selectedLookup;
                     break;
-                case FieldDataTypeEnum.Numeric:
+                case FieldDataTypeEnum.FLOAT:
                     dlg = new NumericFieldDialog();
                     dlg.SetFieldsRow(field);
                     (dlg as NumericFieldDialog).DefaultValue = (Double)getDefaultValueForField(field);
                     break;
-                case FieldDataTypeEnum.ComboValues:
+                case FieldDataTypeEnum.LOOKUP:
                     openLookup(UserID, out dlg, field, disableLookup);
                     break;
-                case FieldDataTypeEnum.Chooser:
+                case FieldDataTypeEnum.MULTILOOKUP:
                     openLookup(UserID, out dlg, field, disableLookup);
                     break;
-                case FieldDataTypeEnum.User:
+                case FieldDataTypeEnum.USER:
                     dlg = new UserFieldDialog();
                     dlg.SetFieldsRow(field);
                     (dlg as UserFieldDialog).IsMultiSelect = field.IsMultiUserField();
@@ -1502,7 +1519,7 @@ namespace SelraNia.Client.Logic.Controllers.Templates
                 fieldsDataTable.NameColumn.ColumnName, fieldName.Replace("'", "''"),
                 fieldsDataTable.EnabledColumn.ColumnName, fieldsRow.Enabled,
                 fieldsDataTable.UsageColumn.ColumnName, (int)fieldUsage,
-                fieldsDataTable.UsageColumn.ColumnName, fieldUsage == FieldUsageEnum.Creator ? (int)FieldUsageEnum.Both : (int)FieldUsageEnum.All);
+                fieldsDataTable.UsageColumn.ColumnName, fieldUsage == FieldUsageEnum.CREATOR_ONLY ? (int)FieldUsageEnum.CREATOR_AND_RECIPIENTS : (int)FieldUsageEnum.RECIPIENTS_PRIVATE);
 
             CTemplateDataset.FieldsRow[] fieldSimilars = (CTemplateDataset.FieldsRow[])fieldsDataTable.Select(filter);
             if (fieldSimilars.Length > 0)
@@ -1569,7 +1586,7 @@ namespace SelraNia.Client.Logic.Controllers.Templates
             else
             {
                 copyLookupValuesToDataSet(dlg as ComboFieldDialog, field);
-                field.Template.LookupValues.RemoveRedundantLookupValues(field.FieldID);
+                field.Template.LookupValues.RemoveRedundantLookupValues();
             }
 
             return hresult;
@@ -1579,7 +1596,7 @@ namespace SelraNia.Client.Logic.Controllers.Templates
             bool disableLookup)
         {
             CTemplateDataset dsTemplate = (CTemplateDataset)field.Table.DataSet;
-            dialog = new ComboFieldDialog(field.DataType == (int)FieldDataTypeEnum.Chooser, disableLookup);
+            dialog = new ComboFieldDialog(field.DataType == (int)FieldDataTypeEnum.MULTILOOKUP, disableLookup);
             (dialog as ComboFieldDialog).LoadLookupValuesMethod = LoadLookupValues;
             (dialog as ComboFieldDialog).UserID = userId;
             dialog.SetFieldsRow(field);
@@ -1803,35 +1820,33 @@ namespace SelraNia.Client.Logic.Controllers.Templates
             }
             if (dialog.IsCreatorField)
             {
-                field.Usage = dialog.CanRecipientToEdit ? (int)FieldUsageEnum.Both : (int)FieldUsageEnum.Creator;
-                // Turning the key flag on keeps an existing non-zero key rank and uses 1 when
-                // there is none; turning it off always stores 0. Receiver fields never change
-                // IsKey.
-                field.IsKey = dialog.IsKeyField ? (field.IsIsKeyNull() || field.IsKey == 0) ? 1 : field.IsKey : 0;
+                field.Usage = dialog.CanRecipientToEdit ? (int)FieldUsageEnum.CREATOR_AND_RECIPIENTS : (int)FieldUsageEnum.CREATOR_ONLY;
+                // Receiver fields never change IsKey.
+                field.IsKey = dialog.IsKeyField;
             }
             else
             {
-                field.Usage = (int)FieldUsageEnum.Receiver;
+                field.Usage = (int)FieldUsageEnum.RECIPIENTS_PUBLIC;
             }
         }
 
         private static void setLookupValues(FieldDialog dialog, CTemplateDataset.FieldsRow field)
         {
-            if ((field.DataType == (int)FieldDataTypeEnum.Textual) ||
-                (field.DataType == (int)FieldDataTypeEnum.Boolean) ||
-                (field.DataType == (int)FieldDataTypeEnum.Date) ||
-                (field.DataType == (int)FieldDataTypeEnum.Numeric) ||
-                (field.DataType == (int)FieldDataTypeEnum.User))
+            if ((field.DataType == (int)FieldDataTypeEnum.TEXT) ||
+                (field.DataType == (int)FieldDataTypeEnum.BOOL) ||
+                (field.DataType == (int)FieldDataTypeEnum.DATE) ||
+                (field.DataType == (int)FieldDataTypeEnum.FLOAT) ||
+                (field.DataType == (int)FieldDataTypeEnum.USER))
             {
                 setDefaultValueInField(dialog, field);
-                if (field.DataType == (int)FieldDataTypeEnum.Date)
+                if (field.DataType == (int)FieldDataTypeEnum.DATE)
                     setExtraInField(dialog, field);
             }
-            else if (field.DataType == (int)FieldDataTypeEnum.ComboValues ||
-                     field.DataType == (int)FieldDataTypeEnum.Chooser)
+            else if (field.DataType == (int)FieldDataTypeEnum.LOOKUP ||
+                     field.DataType == (int)FieldDataTypeEnum.MULTILOOKUP)
             {
                 copyLookupValuesToDataSet(dialog as ComboFieldDialog, field);
-                field.Template.LookupValues.RemoveRedundantLookupValues(field.FieldID);
+                field.Template.LookupValues.RemoveRedundantLookupValues();
             }
             else
             {
@@ -1969,7 +1984,7 @@ namespace SelraNia.Client.Logic.Controllers.Templates
 
             switch (field.DataType)
             {
-                case (int)FieldDataTypeEnum.Textual:
+                case (int)FieldDataTypeEnum.TEXT:
                     key = "AB_Text.AB_Text_DefaultValue";
                     value = (dialog as TextualFieldDialog).DefaultValue;
                     field.IsNumerator = (dialog as TextualFieldDialog).IsNumerator;
@@ -2009,7 +2024,7 @@ namespace SelraNia.Client.Logic.Controllers.Templates
                         }
                     }
                     break;
-                case (int)FieldDataTypeEnum.Date:
+                case (int)FieldDataTypeEnum.DATE:
                     key = "AB_Date.AB_Date_DefaultValue";
                     // int.MinValue is the dialog's "no default"; it is stored as an empty string.
                     if ((dialog as DateFieldDialog).DefaultValue == int.MinValue)
@@ -2030,18 +2045,18 @@ namespace SelraNia.Client.Logic.Controllers.Templates
                         }
                     }
                     break;
-                case (int)FieldDataTypeEnum.Numeric:
+                case (int)FieldDataTypeEnum.FLOAT:
                     key = "AB_Numeric.AB_Numeric_DefaultValue";
                     if (!(dialog as NumericFieldDialog).IsNull)
                         value = (dialog as NumericFieldDialog).DefaultValue.ToString();
                     else
                         value = "";
                     break;
-                case (int)FieldDataTypeEnum.Boolean:
+                case (int)FieldDataTypeEnum.BOOL:
                     key = "AB_Bool.AB_Bool_DefaultValue";
                     value = (dialog as BooleanFieldDialog).DefaultValue ? "1" : "0";
                     break;
-                case (int)FieldDataTypeEnum.User:
+                case (int)FieldDataTypeEnum.USER:
                     // User fields store their multi-select flag in the default-value slot, as "1"
                     // or "0".
                     key = "AB_User.IsMultiSelect";
@@ -2078,7 +2093,7 @@ namespace SelraNia.Client.Logic.Controllers.Templates
 
             switch (field.DataType)
             {
-                case (int)FieldDataTypeEnum.Date:
+                case (int)FieldDataTypeEnum.DATE:
                     key = "AB_Date.AB_Date_Locked";
                     // -1 is stored when no lookup locks the date; getExtraForField reads missing
                     // or unparsable values as -1 as well.
@@ -2168,7 +2183,7 @@ namespace SelraNia.Client.Logic.Controllers.Templates
             field.CanEdit = true;
             field.CanUse = true;
             field.OwnerID = UserID;
-            field.IsKey = 0;
+            field.IsKey = false;
             field.IsInfluencing = false;
             field.IsReadOnly = false;
             field.IsNumerator = false;
@@ -2239,8 +2254,8 @@ namespace SelraNia.Client.Logic.Controllers.Templates
                 copyDS.FieldProperties.AddFieldPropertiesRow(newRow);
             }
 
-            if (oldFieldRow.DataType == (int)FieldDataTypeEnum.ComboValues ||
-                oldFieldRow.DataType == (int)FieldDataTypeEnum.Chooser)
+            if (oldFieldRow.DataType == (int)FieldDataTypeEnum.LOOKUP ||
+                oldFieldRow.DataType == (int)FieldDataTypeEnum.MULTILOOKUP)
             {
                 // Copy parent relationship
                 if (!oldFieldRow.IsLookupParentIDNull())
@@ -2321,7 +2336,7 @@ namespace SelraNia.Client.Logic.Controllers.Templates
                         TemplateForm.SetGlobalFieldDirty(id);
                     }
 
-                    FieldUsageEnum usage = addExisting.IsCreatorField ? FieldUsageEnum.Creator : FieldUsageEnum.Receiver;
+                    FieldUsageEnum usage = addExisting.IsCreatorField ? FieldUsageEnum.CREATOR_ONLY : FieldUsageEnum.RECIPIENTS_PUBLIC;
 
                     // add fields
                     addSelectedFields(userID, selectedFields, myFieldDataset, dsTemplate, usage);
@@ -2424,10 +2439,10 @@ namespace SelraNia.Client.Logic.Controllers.Templates
 
                     if (fieldRightPubRow.Length != 0)
                     {
-                        // Use means any right other than Modify or None; Modify on the field here
-                        // means the Full right.
-                        isUse = (fieldRightPubRow[0].AccessRight != (int)AccessRightEnum.Modify && fieldRightPubRow[0].AccessRight != (int)AccessRightEnum.None);
-                        isModify = fieldRightPubRow[0].AccessRight == (int)AccessRightEnum.Full;
+                        // Use means any right other than SUPERVISOR or NONE; Modify on the field here
+                        // means the ADMINISTRATOR right.
+                        isUse = (fieldRightPubRow[0].AccessRight != (int)FieldAccessRightsEnum.SUPERVISOR && fieldRightPubRow[0].AccessRight != (int)FieldAccessRightsEnum.NONE);
+                        isModify = fieldRightPubRow[0].AccessRight == (int)FieldAccessRightsEnum.ADMINISTRATOR;
                     }
 
                     fieldsRow.OwnerID = timestamps.OwnerID;
@@ -2438,11 +2453,11 @@ namespace SelraNia.Client.Logic.Controllers.Templates
                     fieldsRow.SortIndex = getNextPositiveSortIndex(dsTemplate.Fields);
                     dsTemplate.Fields.AddFieldsRow(fieldsRow);
 
-                    if (timestamps.DataType == (int)FieldDataTypeEnum.Textual ||
-                        timestamps.DataType == (int)FieldDataTypeEnum.Date ||
-                        timestamps.DataType == (int)FieldDataTypeEnum.Boolean ||
-                        timestamps.DataType == (int)FieldDataTypeEnum.Numeric ||
-                        timestamps.DataType == (int)FieldDataTypeEnum.User)
+                    if (timestamps.DataType == (int)FieldDataTypeEnum.TEXT ||
+                        timestamps.DataType == (int)FieldDataTypeEnum.DATE ||
+                        timestamps.DataType == (int)FieldDataTypeEnum.BOOL ||
+                        timestamps.DataType == (int)FieldDataTypeEnum.FLOAT ||
+                        timestamps.DataType == (int)FieldDataTypeEnum.USER)
                     {
                         if (!timestamps.IsPropertiesNull())
                         {
@@ -2514,7 +2529,7 @@ namespace SelraNia.Client.Logic.Controllers.Templates
         private void templateForm_TemplateFieldRowLoad(object sender, DataRowEventArgs e)
         {
             string stringValue = this.getDefaultValueForFieldAsString(e.Row as CTemplateDataset.FieldsRow);
-            if ((e.Row as CTemplateDataset.FieldsRow).DataType == (int)FieldDataTypeEnum.Boolean)
+            if ((e.Row as CTemplateDataset.FieldsRow).DataType == (int)FieldDataTypeEnum.BOOL)
             {
                 // Booleans show Yes or No; any other stored value shows blank.
                 stringValue = stringValue == "1" ? Captions.Yes : (stringValue == "0" ? Captions.No : "");
@@ -2556,11 +2571,11 @@ namespace SelraNia.Client.Logic.Controllers.Templates
         {
             // Leaving Email clears the task-only option; leaving Word removes the meeting template
             // attachment.
-            if (docType != DocTypeEnum.Email)
+            if (docType != DocTypeEnum.Task)
             {
                 ClearTaskFeatures();
             }
-            if (docType != DocTypeEnum.Word)
+            if (docType != DocTypeEnum.Meeting)
             {
                 ClearMeetingFeatures();
             }
@@ -2611,10 +2626,10 @@ namespace SelraNia.Client.Logic.Controllers.Templates
         /// </summary>
         private object getDefaultValueForField(CTemplateDataset.FieldsRow field)
         {
-            if (field.DataType != (int)FieldDataTypeEnum.Textual &&
-                field.DataType != (int)FieldDataTypeEnum.Date &&
-                field.DataType != (int)FieldDataTypeEnum.Numeric &&
-                field.DataType != (int)FieldDataTypeEnum.Boolean)
+            if (field.DataType != (int)FieldDataTypeEnum.TEXT &&
+                field.DataType != (int)FieldDataTypeEnum.DATE &&
+                field.DataType != (int)FieldDataTypeEnum.FLOAT &&
+                field.DataType != (int)FieldDataTypeEnum.BOOL)
             {
                 throw new NotImplementedException("Can't get the Default Values from the string");
             }
@@ -2625,9 +2640,9 @@ namespace SelraNia.Client.Logic.Controllers.Templates
 
             switch (field.DataType)
             {
-                case (int)FieldDataTypeEnum.Textual:
+                case (int)FieldDataTypeEnum.TEXT:
                     return strValue;
-                case (int)FieldDataTypeEnum.Date:
+                case (int)FieldDataTypeEnum.DATE:
                     Int32 intRet;
                     if (strValue.Contains(Captions.Today))
                     {
@@ -2640,11 +2655,11 @@ namespace SelraNia.Client.Logic.Controllers.Templates
                         intRet = Int32.MinValue;
 
                     return intRet;
-                case (int)FieldDataTypeEnum.Numeric:
+                case (int)FieldDataTypeEnum.FLOAT:
                     Double doubleRet;
                     Double.TryParse(strValue, out doubleRet);
                     return doubleRet;
-                case (int)FieldDataTypeEnum.Boolean:
+                case (int)FieldDataTypeEnum.BOOL:
                     return strValue == "1";
                 default:
                     throw new Exception("I think some other thread changed this field...");
@@ -2653,7 +2668,7 @@ namespace SelraNia.Client.Logic.Controllers.Templates
 
         private long getExtraForField(CTemplateDataset.FieldsRow field)
         {
-            if (field.DataType != (int)FieldDataTypeEnum.Date)
+            if (field.DataType != (int)FieldDataTypeEnum.DATE)
             {
                 throw new NotImplementedException("Can't get the Default Values from the string");
             }
@@ -2683,10 +2698,10 @@ namespace SelraNia.Client.Logic.Controllers.Templates
             String key = "";
             String value = "";
 
-            if ((field.DataType == (int)FieldDataTypeEnum.Textual) ||
-            (field.DataType == (int)FieldDataTypeEnum.Date) ||
-            (field.DataType == (int)FieldDataTypeEnum.Boolean) ||
-            (field.DataType == (int)FieldDataTypeEnum.Numeric))
+            if ((field.DataType == (int)FieldDataTypeEnum.TEXT) ||
+            (field.DataType == (int)FieldDataTypeEnum.DATE) ||
+            (field.DataType == (int)FieldDataTypeEnum.BOOL) ||
+            (field.DataType == (int)FieldDataTypeEnum.FLOAT))
             {
                 key = GetFieldDefaultValueKey(field);
 
@@ -2699,7 +2714,7 @@ namespace SelraNia.Client.Logic.Controllers.Templates
                     value = fp.Value;
                 }
             }
-            else if ((field.DataType == (int)FieldDataTypeEnum.ComboValues) || (field.DataType == (int)FieldDataTypeEnum.Chooser))
+            else if ((field.DataType == (int)FieldDataTypeEnum.LOOKUP) || (field.DataType == (int)FieldDataTypeEnum.MULTILOOKUP))
             {
                 using (_templateLock.ReadLock())
                 {
@@ -2720,19 +2735,19 @@ namespace SelraNia.Client.Logic.Controllers.Templates
             string key = string.Empty;
             switch (field.DataType)
             {
-                case (int)FieldDataTypeEnum.Textual:
+                case (int)FieldDataTypeEnum.TEXT:
                     key = "AB_Text.AB_Text_DefaultValue";
                     break;
-                case (int)FieldDataTypeEnum.Date:
+                case (int)FieldDataTypeEnum.DATE:
                     key = "AB_Date.AB_Date_DefaultValue";
                     break;
-                case (int)FieldDataTypeEnum.Numeric:
+                case (int)FieldDataTypeEnum.FLOAT:
                     key = "AB_Numeric.AB_Numeric_DefaultValue";
                     break;
-                case (int)FieldDataTypeEnum.Boolean:
+                case (int)FieldDataTypeEnum.BOOL:
                     key = "AB_Bool.AB_Bool_DefaultValue";
                     break;
-                case (int)FieldDataTypeEnum.User:
+                case (int)FieldDataTypeEnum.USER:
                     key = "AB_User.IsMultiSelect";
                     break;
                 default:
@@ -2750,19 +2765,19 @@ namespace SelraNia.Client.Logic.Controllers.Templates
             string value = string.Empty;
             switch (fieldType)
             {
-                case (int)FieldDataTypeEnum.Textual:
+                case (int)FieldDataTypeEnum.TEXT:
                     value = settings["AB_Text"]["ab_text_defaultvalue"];
                     break;
-                case (int)FieldDataTypeEnum.Date:
+                case (int)FieldDataTypeEnum.DATE:
                     value = settings["AB_Date"]["ab_date_defaultvalue"];
                     break;
-                case (int)FieldDataTypeEnum.Numeric:
+                case (int)FieldDataTypeEnum.FLOAT:
                     value = settings["AB_Numeric"]["ab_numeric_defaultvalue"];
                     break;
-                case (int)FieldDataTypeEnum.Boolean:
+                case (int)FieldDataTypeEnum.BOOL:
                     value = settings["AB_Bool"]["ab_bool_defaultvalue"];
                     break;
-                case (int)FieldDataTypeEnum.User:
+                case (int)FieldDataTypeEnum.USER:
                     value = settings["AB_User"]["IsMultiSelect"];
                     break;
                 default:

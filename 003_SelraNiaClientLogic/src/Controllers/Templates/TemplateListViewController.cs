@@ -7,7 +7,6 @@ using SelraNia.Common.Types;
 using SelraNia.Client.UI;
 using SelraNia.Client.UI.Templates;
 using SelraNia.Client.Common;
-using SelraNia.Client.Common.GroupedLists;
 using SelraNia.Client.Logic.Managers;
 using SelraNia.Client.Process.Proxy;
 using SelraNia.Client.Logic.Helpers;
@@ -25,7 +24,7 @@ namespace SelraNia.Client.Logic.Controllers.Templates
         /// Starts at Draft and is replaced on every RefreshDataSource call, so later server
         /// downloads use the last requested type.
         /// </summary>
-        protected DocTypeEnum currDocType = DocTypeEnum.Draft;
+        protected DocTypeEnum currDocType = DocTypeEnum.None;
         public TemplateListViewController(long userID)
             :base(userID, new TemplateListView(), TemplateManager.Instance)
         { }
@@ -196,7 +195,7 @@ namespace SelraNia.Client.Logic.Controllers.Templates
         {
             try
             {
-                if ((e.Operation == DataSetEventArgs.DataSetOperation.NewItem)
+                if ((e.Operation == DataSetEventArgs.DataSetOperation.Created)
                     || (e.Operation == DataSetEventArgs.DataSetOperation.Modified))
                 {
                     CTemplateDataset ds = e.Data as CTemplateDataset;

@@ -6,14 +6,13 @@ using SelraNia.Client.Common;
 using SelraNia.Client.Logic.ExceptionManagement;
 using SelraNia.Client.Logic.Logic;
 using SelraNia.Client.Logic.Managers;
-using SelraNia.Client.Logic.ServiceAgents.Logic;
 using SelraNia.Client.Process.Proxy;
 using SelraNia.Common;
-using SelraNia.Common.Auth;
 using SelraNia.Common.ClientDataSets;
 using SelraNia.Common.DataSets;
 using SelraNia.Common.Logging;
 using SelraNia.Shared.Resources;
+using Messages = SelraNia.Shared.Resources.Messages;
 
 namespace SelraNia.Client.Logic.ServiceAgents.ClientCache
 {

@@ -1,8 +1,5 @@
 using SelraNia.Common.ClientDataSets;
 using SelraNia.Common.Entities;
-using SelraNia.Client.Common.Controllers;
-using SelraNia.Client.Login;
-using SelraNia.Client.ObjectModel;
 using SelraNia.Common;
 using SelraNia.Common.Types;
 using SelraNia.Client.Common.Utils;

@@ -6,6 +6,7 @@ using SelraNia.Common.DataSets;
 using SelraNia.Client.Process.Proxy;
 using SelraNia.Shared.Resources;
 using SelraNia.Client.Logic.ExceptionManagement;
+using Messages = SelraNia.Shared.Resources.Messages;
 
 namespace SelraNia.Client.Logic.ServiceAgents.ClientCache
 {

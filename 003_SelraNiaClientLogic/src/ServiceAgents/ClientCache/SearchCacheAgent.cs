@@ -4,6 +4,7 @@ using SelraNia.Client.Logic.ExceptionManagement;
 using SelraNia.Client.Logic.Logic;
 using SelraNia.Common.ClientDataSets;
 using SelraNia.Shared.Resources;
+using Messages = SelraNia.Shared.Resources.Messages;
 
 namespace SelraNia.Client.Logic.ServiceAgents.ClientCache
 {

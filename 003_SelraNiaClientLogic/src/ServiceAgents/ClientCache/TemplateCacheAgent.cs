@@ -8,6 +8,7 @@ using SelraNia.Common.DataSets;
 using SelraNia.Common.ClientDataSets;
 using SelraNia.Client.Logic.ServiceAgents.ClientCache.StorageManagers;
 using SelraNia.Common.Logging;
+using Messages = SelraNia.Shared.Resources.Messages;
 
 namespace SelraNia.Client.Logic.ServiceAgents.ClientCache
 {

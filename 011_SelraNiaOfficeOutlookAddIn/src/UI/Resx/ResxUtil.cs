@@ -1,6 +1,4 @@
 using System.Text;
-using SelraNia.Common.Interfaces;
-using SelraNia.CommonResource;
 
 namespace SelraNia.Office.OutlookAddIn.UI.Resx
 {

@@ -1,7 +1,7 @@
 using System;
 using System.Drawing;
 using System.Reflection;
-using SelraNia.Client.Resources.Graphics.ImagesByContext;
+using static SelraNia.Client.Resources.Graphics.ImagesByContext;
 
 namespace SelraNia.Office.OutlookAddIn.UI.Ribbon
 {

@@ -5,7 +5,6 @@ using System.Data;
 using System.Linq;
 using System.Reflection;
 using System.Text;
-using SelraNia.Common.Cryptography;
 using SelraNia.Common.Logging;
 using SelraNia.Common.Types;
 using SelraNia.Client.Common;
@@ -15,50 +14,33 @@ using SelraNia.Office.OutlookAddIn.Helpers;
 using SelraNia.Office.OutlookAddIn.Managers;
 using SelraNia.Office.OutlookAddIn.UI.Filters;
 using SelraNia.Office.OutlookAddIn.UI.Resx;
-using SelraNia.Office.OutlookAddIn.Permissions;
 using SelraNia.Client.Common.ABSettings;
-using SelraNia.Office.OutlookAddIn.Helpers.Extensions;
-using SelraNia.Office.OutlookAddIn.UI.Forms.Common;
-using SelraNia.Client.API.ABClientAPI.UIExplorerAPI.Filters;
-using SelraNia.Client.ClientDataSets.CEntityDS;
-using SelraNia.Client.Common.ClientSettings;
 using SelraNia.Client.Logic;
 using SelraNia.Client.Process.Proxy;
-using SelraNia.Client.UI.Common;
-using SelraNia.Client.UI.Common.Views;
-using SelraNia.Client.UI.Common.Factories;
-using SelraNia.Client.UI.Common.ABViewBase;
 using SelraNia.Client.View;
 using SelraNia.Common;
 using SelraNia.Common.ClientDataSets;
 using SelraNia.Common.Logging;
 using SelraNia.Common.Types;
-using SelraNia.Client.API.ABClientAPI;
-using SelraNia.Client.API.ABClientAPI.UIExplorerAPI;
+using static SelraNia.Client.API.ABClientAPI;
 using SelraNia.Client.Common.Interfaces.ClientProxy;
 using SelraNia.Client.Resources.Graphics;
-using SelraNia.Client.Resources.Graphics.ImagesByContext;
-using SelraNia.Client.API.RestAdapter.Dto;
-using SelraNia.Client.API.RestAdapter.Dto.DTO_ThinClients;
-using SelraNia.Client.ClientOptions;
+using static SelraNia.Client.Resources.Graphics.ImagesByContext;
 using SelraNia.Client.Common.Utils;
-using SelraNia.Client.ActionMailAPI;
 using SelraNia.Office.Common;
 using SelraNia.Office.OutlookAddIn.UICommands;
 using SelraNia.Office.OutlookAddIn.UI.Resx;
-using SelraNia.Office.OutlookAddIn.UI.Forms.Common;
 using Microsoft.Office.Core;
 
 using outlook = Microsoft.Office.Interop.Outlook;
 using ABResources = SelraNia.Client.Resources;
-using SelraNia.Office.OutlookAddIn.Helpers.Extensions;
 using System.IO;
 using SelraNia.Office.OutlookAddIn.UI.Filters;
 using SelraNia.Office.Common.Ribbon;
 using System.Drawing;
 using SelraNia.Office.Common.CommandBar;
 using SelraNia.Shared.Resources.Enums;
-using ABActionType=SelraNia.Common.Types.ActionType;
+using DocTypeEnum = SelraNia.Common.Types.DocTypeEnum;
 using System.Diagnostics;
 
 namespace SelraNia.Office.OutlookAddIn.UI.Ribbon
@@ -602,14 +584,14 @@ namespace SelraNia.Office.OutlookAddIn.UI.Ribbon
             switch (_selectedDocTypeOpt)
             {
                 case DocTypeOptions.ActionMail:
-                    abMailType = ABMailType.TASK_MEET;
+                    abMailType = ABMailType.Task;
                     break;
                 case DocTypeOptions.ActionDoc:
-                    abMailType = ABMailType.FLOW;
+                    abMailType = ABMailType.Meeting;
                     break;
-                // DocTypeOptions.All, and any option not listed above, maps to QuickDoc.
+                // DocTypeOptions.All, and any option not listed above, maps to MTD (all items).
                 default:
-                    abMailType = ABMailType.QuickDoc;
+                    abMailType = ABMailType.MTD;
                     break;
             }
             return abMailType;
@@ -991,8 +973,8 @@ namespace SelraNia.Office.OutlookAddIn.UI.Ribbon
 
         public override void PopulateTypeList(long userId, ref CEntityList itemTypeList, ref CEntityList docTypeList, long selectedItemType, long selectedDocType, bool allowNonTypeItems)
         {
-            PopulateTypeList(userId, ref itemTypeList, _btnCreateNewItem, _glrItemTypes, DocTypeEnum.ActionMail, selectedItemType, allowNonTypeItems);
-            PopulateTypeList(userId, ref docTypeList, _btnCreateNewDoc, _glrDocTypes, DocTypeEnum.QuickDoc, selectedDocType, allowNonTypeItems);
+            PopulateTypeList(userId, ref itemTypeList, _btnCreateNewItem, _glrItemTypes, DocTypeEnum.Task, selectedItemType, allowNonTypeItems);
+            PopulateTypeList(userId, ref docTypeList, _btnCreateNewDoc, _glrDocTypes, DocTypeEnum.Meeting, selectedDocType, allowNonTypeItems);
         }
 
         private void CreateTypeWindowGalleryButton(ref IButton btnVar, IGallery glr)
@@ -1023,11 +1005,11 @@ namespace SelraNia.Office.OutlookAddIn.UI.Ribbon
                 CreateListItem("RelToMeFilterAll", "All", RelationOptions.All,
                     SelraNia.Shared.Resources.Enums.StatusSummeryEnum.ResourceManager.GetString(SelraNia.Common.Types.StatusSummeryEnum.All.ToString()), "", ""),
                 CreateListItem("RelToMeFilterFrom", "From", RelationOptions.From,
-                    SelraNia.Shared.Resources.Enums.SearchWhereUserInEnum.ResourceManager.GetString(SelraNia.Common.Types.SearchWhereUserInEnum.ORIGINATOR.ToString())+" "+userName, "", ""),
+                    SelraNia.Shared.Resources.Enums.SearchWhereUserInEnum.ResourceManager.GetString(SelraNia.Common.Types.SearchWhereUserInEnum.Task_From.ToString())+" "+userName, "", ""),
                 CreateListItem("RelToMeFilterTo", "To", RelationOptions.To,
-                    SelraNia.Shared.Resources.Enums.SearchWhereUserInEnum.ResourceManager.GetString(SelraNia.Common.Types.SearchWhereUserInEnum.TO.ToString()) + " " + userName, "", ""),
+                    SelraNia.Shared.Resources.Enums.SearchWhereUserInEnum.ResourceManager.GetString(SelraNia.Common.Types.SearchWhereUserInEnum.Task_To.ToString()) + " " + userName, "", ""),
                 CreateListItem("RelToMeFilterCC", "CC", RelationOptions.CC,
-                    SelraNia.Shared.Resources.Enums.SearchWhereUserInEnum.ResourceManager.GetString(SelraNia.Common.Types.SearchWhereUserInEnum.CC.ToString()) + " " + userName, "", "")
+                    SelraNia.Shared.Resources.Enums.SearchWhereUserInEnum.ResourceManager.GetString(SelraNia.Common.Types.SearchWhereUserInEnum.Task_Cc.ToString()) + " " + userName, "", "")
             };
 
             foreach (ListItem item in items)
@@ -1335,8 +1317,8 @@ namespace SelraNia.Office.OutlookAddIn.UI.Ribbon
         {
             IGallery gallery = _glrItemTypes;
 
-            // Every type other than QuickDoc, ActionMail included, maps to the item gallery.
-            if (docType == DocTypeEnum.QuickDoc)
+            // Every type other than Meeting, Task included, maps to the item gallery.
+            if (docType == DocTypeEnum.Meeting)
             {
                 gallery = _glrDocTypes;
             }
@@ -1348,8 +1330,8 @@ namespace SelraNia.Office.OutlookAddIn.UI.Ribbon
         {
             IButton button = _btnCreateNewItem;
 
-            // Every type other than QuickDoc maps to the new-item button.
-            if (docType == DocTypeEnum.QuickDoc)
+            // Every type other than Meeting maps to the new-item button.
+            if (docType == DocTypeEnum.Meeting)
             {
                 button = _btnCreateNewDoc;
             }
@@ -1358,7 +1340,7 @@ namespace SelraNia.Office.OutlookAddIn.UI.Ribbon
 
         private Image GetTypeImage(DocTypeEnum docType)
         {
-            if (docType == DocTypeEnum.QuickDoc)
+            if (docType == DocTypeEnum.Meeting)
             {
                 return OutlookRibbon.QuickDoc16;
             }
@@ -1401,11 +1383,11 @@ namespace SelraNia.Office.OutlookAddIn.UI.Ribbon
             DocTypeEnum docType;
             if (galleryObjId == OBJ_ID_GLR_ITEM_TYPES)
             {
-                docType = DocTypeEnum.ActionMail;
+                docType = DocTypeEnum.Task;
             }
             else if (galleryObjId == OBJ_ID_GLR_DOC_TYPES)
             {
-                docType = DocTypeEnum.QuickDoc;
+                docType = DocTypeEnum.Meeting;
             }
             else
             {
@@ -1435,11 +1417,11 @@ namespace SelraNia.Office.OutlookAddIn.UI.Ribbon
 
             if (component.ObjectID == OBJ_ID_BTN_NEW_ITEM)
             {
-                docType = DocTypeEnum.ActionMail;
+                docType = DocTypeEnum.Task;
             }
             else if (component.ObjectID == OBJ_ID_BTN_NEW_DOC)
             {
-                docType = DocTypeEnum.QuickDoc;
+                docType = DocTypeEnum.Meeting;
             }
 
             long userId = GetExplorer(controlInfo).CurrentSelraNiaUserID;

@@ -1,5 +1,6 @@
 using SelraNia.Common;
 using SelraNia.Common.Types;
+using ClientDataSets = SelraNia.Common.ClientDataSets;
 using SelraNia.Office.OutlookAddIn.Managers;
 using SelraNia.Office.OutlookAddIn.UICommands;
 
@@ -170,7 +171,7 @@ namespace SelraNia.Office.OutlookAddIn.UI.Toolbar
 		/// </summary>
 		public override void AddTypeEntry(long userID, long templateID, string templateName, DocTypeEnum docType)
 		{
-            if (docType == DocTypeEnum.ActionItem)
+            if (docType == DocTypeEnum.Task)
             {
                 if (_shortcutBar.HasTemplatesSelectionPopupActionItem)
                 {
@@ -186,7 +187,7 @@ namespace SelraNia.Office.OutlookAddIn.UI.Toolbar
                                       docType, OutlookGUIControl.ShortCuts.SelraNiaMenu);
                 }
             }
-            else if (docType == DocTypeEnum.Document && _shortcutBar.HasTemplatesSelectionPopupDocument)
+            else if (docType == DocTypeEnum.Meeting && _shortcutBar.HasTemplatesSelectionPopupDocument)
             {
                 _shortcutBar.AddTemplate(userID,
                                          templateID,
@@ -206,12 +207,12 @@ namespace SelraNia.Office.OutlookAddIn.UI.Toolbar
         /// </summary>
         public override void UpdateTypeName(long userID, long templateID, string templateName, DocTypeEnum docType)
         {
-            if (docType == DocTypeEnum.ActionItem)
+            if (docType == DocTypeEnum.Task)
             {
                 _menu.UpdateTemplateName(userID, templateID, templateName, _menu.TemplateSelectionPopupActionItem);
                 _shortcutBar.UpdateTemplateName(userID, templateID, templateName, _shortcutBar.TemplateSelectionPopupActionItem);
             }
-            else if (docType == DocTypeEnum.Document)
+            else if (docType == DocTypeEnum.Meeting)
             {
                 _menu.UpdateTemplateName(userID, templateID, templateName, _menu.TemplateSelectionPopupDocument);
                 _shortcutBar.UpdateTemplateName(userID, templateID, templateName, _shortcutBar.TemplateSelectionPopupDocument);

@@ -10,7 +10,7 @@ namespace SelraNia.Client.Common.IPC.Updates
     /// object as sender.
     /// </summary>
     [Serializable]
-    public class UpdatesRemoteEventsHelper : MarshalByRefObject, IUpdateEventsHelper
+    public class UpdatesRemoteEventsHelper : MarshalByRefObject, IUpdateEventsHelper, SelraNia.Client.Common.Interfaces.IpcProcess.IRemoteEventsHelper
     {
         public UpdatesRemoteEventsHelper()
         {

@@ -23,8 +23,8 @@ using SelraNia.Client.Logic.Managers;
 using SelraNia.Client.Logic.Document;
 using SelraNia.Client.UI;
 using SelraNia.Client.UI.MessageBoxExLib;
-using SelraNia.Client.Presenters.QADE;
 using SelraNia.Shared.Resources;
+using Messages = SelraNia.Shared.Resources.Messages;
 using SelraNia.Client.Process.Proxy;
 
 namespace SelraNia.Client.Presenters.Controls.QADE
@@ -86,7 +86,7 @@ namespace SelraNia.Client.Presenters.Controls.QADE
             foreach (CDocDataSet subItem in subItems)
             {
                 DocumentItem docItem = new DocumentItem(subItem);
-                docItem.Status = DocumentItemStatus.Added;
+                docItem.Status = DocumentItemStatus.Dirty;
                 docItems[i] = docItem;
                 i++;
             }
@@ -116,7 +116,7 @@ namespace SelraNia.Client.Presenters.Controls.QADE
             //try to use get the default type if none was selected by the user
             if (typeId == null)
             {
-                subItemTypeID = ClientProxy.Instance.TypesAPI.GetDefaultType(_userId, DocTypeEnum.ActionItem);
+                subItemTypeID = ClientProxy.Instance.TypesAPI.GetDefaultType(_userId, DocTypeEnum.Task);
             }
             //otherwise take the selected type and make it default in the cache
             else
@@ -130,7 +130,7 @@ namespace SelraNia.Client.Presenters.Controls.QADE
             RefreshParent();
 
             CTemplateDataset subItemTemplate = ClientProxy.Instance.CacheAPI.GetObject<CTemplateDataset>(_userId, subItemTypeID);
-            CDocDataSet itemDs = DocFactory.Instance.CreateDraft(_userId, DocTypeEnum.ActionItem, subItemTemplate, _parent, _parent);
+            CDocDataSet itemDs = DocFactory.Instance.CreateDraft(_userId, DocTypeEnum.Task, subItemTemplate, _parent, _parent);
 
             // When a copy delegate is supplied, the template description is cleared so the form
             // can fill it from the delegate.
@@ -194,11 +194,11 @@ namespace SelraNia.Client.Presenters.Controls.QADE
                     // The caller reads the item back through its ref argument.
                     res = ext.Instance.Validate(ctx, ref item, ref parents);
                     ExitPointsAssistant.TraceExitPointResult(ext, res);
-                    if (res != null && res.Status == ExitPointStatus.Error)
+                    if (res != null && res.Status == ExitPointStatus.Canceled)
                     {
                         anyReject = true;
                     }
-                    if (res != null && res.Status == ExitPointStatus.Ignore)
+                    if (res != null && res.Status == ExitPointStatus.Unhandled)
                     {
                         continue;
                     }
@@ -268,18 +268,18 @@ namespace SelraNia.Client.Presenters.Controls.QADE
 
             switch (result)
             {
-                case EntityFormDialogResult.Created:
-                    item.Status = DocumentItemStatus.Added;
+                case EntityFormDialogResult.SaveAndClose:
+                    item.Status = DocumentItemStatus.Dirty;
                     saveChanges = true;
                     break;
                 // If validation or publishing throws, the item is still stored and marked Modified
                 // with whatever data set came back by ref. Only the success message is withheld.
-                case EntityFormDialogResult.Sent:
+                case EntityFormDialogResult.SendNow:
                     CDocDataSet ds = item.Datasource;
                     try
                     {
                         RunExternalValidations(ref ds);
-                        EntityFormActionsHelper.Instance.Publish(_userId, ref ds);
+                        EntityFormActionsHelper.Instance.Publish(_userId, ref ds, null);
                     }
                     catch (Exception ex)
                     {
@@ -287,19 +287,19 @@ namespace SelraNia.Client.Presenters.Controls.QADE
                         showMailNotification = false;
                     }
                     item.Datasource = ds;
-                    item.Status = DocumentItemStatus.Modified;
+                    item.Status = DocumentItemStatus.Dirty;
                     saveChanges = true;
                     break;
                 // Cancel restores the copy taken before the form opened, which discards in-place
                 // edits to an item already in the list. A new item that was never stored is simply
                 // dropped.
-                case EntityFormDialogResult.Cancel:
+                case EntityFormDialogResult.None:
                     if (GetDocumentItem(originalItem.Datasource.PrimaryDoc.Reference) != null)
                     {
                         StoreDocumentItem(originalItem);
                     }
                     break;
-                case EntityFormDialogResult.Remove:
+                case EntityFormDialogResult.Delete:
                     // Removal only touches the list when the item was stored before. A draft that
                     // was never added needs no cleanup.
                     if (GetDocumentItem(originalItem.Datasource.PrimaryDoc.Reference) != null)
@@ -315,7 +315,7 @@ namespace SelraNia.Client.Presenters.Controls.QADE
                 SaveChanges(item);
             }
 
-            if (result == EntityFormDialogResult.Sent && showMailNotification)
+            if (result == EntityFormDialogResult.SendNow && showMailNotification)
             {
                 LocalizedMessageBox.Show(Messages.Information.ActionMailSentSuccessfully, Captions.SelraNia);
             }
@@ -389,7 +389,7 @@ namespace SelraNia.Client.Presenters.Controls.QADE
             //if child type, map parentID and reference from original instance
             foreach (CDocDataSet.DocParentsRow oldParent in subItem.Datasource.DocParents)
             {
-                if (oldParent.DocType == (long)DocTypeEnum.ActionItem)
+                if (oldParent.DocType == (long)DocTypeEnum.Task)
                 {
                     dupDs.DocParents.AddDocParentsRow(oldParent.ParentID, oldParent.Subject, oldParent.CanView, DateTime.Now, oldParent.DocType, oldParent.Reference);
                 }
@@ -416,18 +416,18 @@ namespace SelraNia.Client.Presenters.Controls.QADE
 
                 ExitPointsAssistant.TraceExitPointResult(ext, res);
 
-                // Error or a null result rolls the duplicate back to its last accepted state.
-                // Success or Ignore commits the plug-in's changes. A plug-in that throws leaves
+                // Canceled or a null result rolls the duplicate back to its last accepted state.
+                // Accepted or Unhandled commits the plug-in's changes. A plug-in that throws leaves
                 // the pending changes for the next one to commit or roll back.
-                if (res != null && res.Status == ExitPointStatus.Error)
+                if (res != null && res.Status == ExitPointStatus.Canceled)
                 {
                     dupDs.RejectChanges();
                 }
-                if (res != null && res.Status == ExitPointStatus.Ignore)
+                if (res != null && res.Status == ExitPointStatus.Unhandled)
                 {
                     dupDs.AcceptChanges();
                 }
-                if (res != null && res.Status == ExitPointStatus.Success)
+                if (res != null && res.Status == ExitPointStatus.Accepted)
                 {
                     dupDs.AcceptChanges();
                 }

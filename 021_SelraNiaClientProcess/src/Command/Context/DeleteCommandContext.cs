@@ -10,7 +10,7 @@ namespace SelraNia.Client.Process.Command.Context
     private ABMailType entityType;
 
     public DeleteCommandContext(Int64 userID)
-      : this(userID, ABMailType.GenericDoc)
+      : this(userID, ABMailType.MTD)
     { }
 
     public DeleteCommandContext(Int64 userID, ABMailType entityType)

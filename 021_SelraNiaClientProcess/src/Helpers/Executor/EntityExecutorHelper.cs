@@ -10,11 +10,9 @@ using SelraNia.Client.Common.IPC;
 using SelraNia.Client.Common.Utils;
 using SelraNia.Client.Common.View;
 using SelraNia.Client.Process.Folders;
-using SelraNia.Client.Process.Helpers.Folders;
 using SelraNia.Client.Process.Helpers.Queue;
 using SelraNia.Client.Process.Managers.Offline;
 using SelraNia.Client.Process.Services;
-using SelraNia.Client.Exceptions;
 using SelraNia.Client.View.Dialogs;
 using SelraNia.Common;
 using SelraNia.Common.ClientDataSets;
@@ -23,7 +21,6 @@ using SelraNia.Common.Entities.Objects;
 using SelraNia.Common.Entities.Objects.Appointment;
 using SelraNia.Common.Excel;
 using SelraNia.Common.Logging;
-using SelraNia.Common.Logic;
 using SelraNia.Common.Meeting;
 using SelraNia.Common.SoapExtension;
 using SelraNia.Common.Types;
@@ -130,9 +127,9 @@ namespace SelraNia.Client.Process.Helpers.Executor
 		public static CDocDataSet PublishDocument(long accountID, CDocDataSet doc, List<string> currentDocumentItems, string fullFileName, bool isDocumentEmbeddedAttachment, byte[] bytes, DocSubTypeEnum docSubType)
 		{
 			CDocDataSet result = ConsumingService.PublishDocument(accountID, doc, currentDocumentItems, fullFileName, isDocumentEmbeddedAttachment, bytes, docSubType);
-			// For tasks, the folder name is taken from the request doc, not from the server
+			// For quick meetings, the folder name is taken from the request doc, not from the server
 			// result.
-			if (docSubType == DocSubTypeEnum.Task)
+			if (docSubType == DocSubTypeEnum.QuickMeeting)
 				result.PrimaryDoc.FolderName = doc.PrimaryDoc.FolderName;
 
 			// The result is cached first. Then each parent is dropped from the cache, so the next
@@ -154,7 +151,7 @@ namespace SelraNia.Client.Process.Helpers.Executor
 		public static CDocDataSet PublishDocument(CDocDataSet doc, DocumentPublishData additionalPublishData)
 		{
 			CDocDataSet result = ConsumingService.PublishDocument(doc, additionalPublishData);
-			if (additionalPublishData.DocSubType == DocSubTypeEnum.Task)
+			if (additionalPublishData.DocSubType == DocSubTypeEnum.QuickMeeting)
 				result.PrimaryDoc.FolderName = doc.PrimaryDoc.FolderName;
 
 			CacheHelper<CDocDataSet>.CacheEntities(additionalPublishData.UserID, new CDocDataSet[] { result });
@@ -602,7 +599,7 @@ namespace SelraNia.Client.Process.Helpers.Executor
 
 			// The local template list under the app data folder is sent to the server. The server
 			// replies only with templates that need updating.
-			DocumentTemplateWatcher watcher = new DocumentTemplateWatcher(new string[] { AddinHelper.GetSelraNiaAppDataFolder() }, DocumentTemplateInfoLevel.Minimum);
+			DocumentTemplateWatcher watcher = new DocumentTemplateWatcher(new string[] { AddinHelper.GetSelraNiaAppDataFolder() }, DocumentTemplateInfoLevel.Hash);
 			DocumentTemplateInfo[] updatedTemplates = ConsumingService.SynchronizeTemplates(accountID, watcher.List.ToArray());
 			// The result is true whenever the server returns any template, even if every one of
 			// them is later skipped.
@@ -653,7 +650,7 @@ namespace SelraNia.Client.Process.Helpers.Executor
                 // into a parent and child tasks, or use a full life cycle custom template whose
                 // first row marks it as a parent item. A null IsParentItem counts as false.
                 result = (childDocRows != null && childDocRows.Length > 0 &&
-                        ((doc.SplitToRecipients == SplitItem.CreateParentAndChildrenTasks) ||
+                        ((doc.SplitToRecipients == SplitItem.Recipients) ||
                          (customTemplate != null && customTemplate.FullLifeCycle && !customTemplate.Template[0].IsIsParentItemNull() && customTemplate.Template[0].IsParentItem)));
             }
             return result;
@@ -687,10 +684,10 @@ namespace SelraNia.Client.Process.Helpers.Executor
 			foreach (var ds in dss)
 			{
 				// A doc is queued for the inbox if the account did not create it, or sent it, or
-				// holds Get or View rights on it.
+				// holds Recipient or Viewer rights on it.
 				if (accountID != ds.PrimaryDoc.CreatedBy || 
 					accountID == ds.PrimaryDoc.FromUser ||
-					ds.Rights.FindByPrincipalIDRight(accountID, (int)ArrowRight.Get) != null || ds.Rights.FindByPrincipalIDRight(accountID, (int)ArrowRight.View) != null)
+					ds.Rights.FindByPrincipalIDRight(accountID, (int)DocRightsEnum.RECIPIENT) != null || ds.Rights.FindByPrincipalIDRight(accountID, (int)DocRightsEnum.VIEWER) != null)
 				InboxQueueHelper.EnqueueUpdateCommand(accountID, ds);
 			}
 		}

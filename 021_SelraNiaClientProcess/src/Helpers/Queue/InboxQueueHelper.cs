@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using SelraNia.Client.Common.Interfaces.ClientProxy;
 using SelraNia.Common.ClientDataSets;
-using SelraNia.Common.ClientEntities;
 using SelraNia.Common.Logging;
 using SelraNia.Common.Offline;
 using SelraNia.Client.API;

@@ -296,7 +296,7 @@ namespace SelraNia.Client.Process.Managers.Polling
                     case PollingTypeEnum.SilentSync:
                         ServerSilentSync(arg);
                         break;
-                    case PollingTypeEnum.GetUpdates:
+                    case PollingTypeEnum.Polling:
                         ServerPolling(arg);
                         break;
                     case PollingTypeEnum.DownloadItems:

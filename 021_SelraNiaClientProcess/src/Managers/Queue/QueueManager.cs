@@ -16,12 +16,12 @@ namespace SelraNia.Client.Process.Managers.Queue
         /// <summary>
         /// Polling Outbox queue
         /// </summary>
-        private static IPollingOutboxQueue pollingOutbox;
+        private static IPollingQueue pollingOutbox;
 
         /// <summary>
         /// Polling Inbox Queue
         /// </summary>
-        private static IPollingInboxQueue pollingInbox;
+        private static IPollingQueue pollingInbox;
 
         #endregion
 
@@ -43,7 +43,7 @@ namespace SelraNia.Client.Process.Managers.Queue
         /// <summary>
         /// Polling Outbox queue
         /// </summary>
-        public static IPollingOutboxQueue PollingOutbox
+        public static IPollingQueue PollingOutbox
         {
             [DebuggerNonUserCode]
             get { return QueueManager.pollingOutbox; }
@@ -52,7 +52,7 @@ namespace SelraNia.Client.Process.Managers.Queue
         /// <summary>
         /// Polling Inbox queue
         /// </summary>
-        public static IPollingInboxQueue PollingInbox
+        public static IPollingQueue PollingInbox
         {
             [DebuggerNonUserCode]
             get { return QueueManager.pollingInbox; }

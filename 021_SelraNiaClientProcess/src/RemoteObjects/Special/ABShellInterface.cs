@@ -14,6 +14,7 @@ using SelraNia.Common.ClientDataSets;
 using SelraNia.Common.Logging;
 using SelraNia.Client.Logic.Utils;
 using SelraNia.Shared.Resources;
+using Messages = SelraNia.Shared.Resources.Messages;
 using System.Windows.Forms;
 
 #endregion
@@ -103,7 +104,7 @@ namespace SelraNia.Client.Process.RemoteObjects.Special
                         try
                         {
                             Log.ClientLog.Debug("Opening document trying to open doc: " + docID + " for user: " + userID);
-                            cDoc = CacheAccessor.GetEntity<CDocDataSet>(userID, docID);
+                            cDoc = CacheAccessor.GetEntity<CDocDataSet>(userID, docID, false);
                             
                             if (!(cDoc.HasAnyRights(userID)))
                                 if (RemoteObjectsList.Instance.GetRemoteObject<Common.Interfaces.IDelegateAgent>().GetUserSetting().CanCreateAdminSearch)
@@ -197,7 +198,7 @@ namespace SelraNia.Client.Process.RemoteObjects.Special
 
                         try
                         {
-                            cDoc = CacheAccessor.GetEntity<CDocDataSet>(userID, docID);
+                            cDoc = CacheAccessor.GetEntity<CDocDataSet>(userID, docID, false);
                             if (!(cDoc.HasAnyRights(userID)))
                                 if (RemoteObjectsList.Instance.GetRemoteObject<Common.Interfaces.IDelegateAgent>().GetUserSetting().CanCreateAdminSearch)
                                     cDoc = null;
@@ -296,7 +297,7 @@ namespace SelraNia.Client.Process.RemoteObjects.Special
                     {
                         try
                         {
-                            cDoc = CacheAccessor.GetEntity<CDocDataSet>(origUserID, docID);  
+                            cDoc = CacheAccessor.GetEntity<CDocDataSet>(origUserID, docID, false);  
                             if (!(cDoc.HasAnyRights(origUserID)))
                                 if (RemoteObjectsList.Instance.GetRemoteObject<Common.Interfaces.IDelegateAgent>().GetUserSetting().CanCreateAdminSearch)
                                     cDoc = null;
@@ -338,7 +339,7 @@ namespace SelraNia.Client.Process.RemoteObjects.Special
                 {
                     try
                     {
-                        cDoc = CacheAccessor.GetEntity<CDocDataSet>(d.Key, docID);
+                        cDoc = CacheAccessor.GetEntity<CDocDataSet>(d.Key, docID, false);
                         if (!(cDoc.HasAnyRights(d.Key)))
                             if (RemoteObjectsList.Instance.GetRemoteObject<Common.Interfaces.IDelegateAgent>().GetUserSetting().CanCreateAdminSearch)
                                 cDoc = null;
@@ -435,7 +436,7 @@ namespace SelraNia.Client.Process.RemoteObjects.Special
                 userId = RemoteObjectsList.Instance.GetRemoteObject<Common.Interfaces.IDelegateAgent>().UserAccountId;
             }
 
-           return CacheAccessor.GetEntity<CTemplateDataset>(userId, templateID);
+           return CacheAccessor.GetEntity<CTemplateDataset>(userId, templateID, false);
         }
         public CDocDataSet GetDocument(long userID, long docID)
         {
@@ -444,7 +445,7 @@ namespace SelraNia.Client.Process.RemoteObjects.Special
                 userID = RemoteObjectsList.Instance.GetRemoteObject<Common.Interfaces.IDelegateAgent>().UserAccountId;
             }
 
-            CDocDataSet cDoc= CacheAccessor.GetEntity<CDocDataSet>(userID, docID);
+            CDocDataSet cDoc= CacheAccessor.GetEntity<CDocDataSet>(userID, docID, false);
          
             if (!(cDoc.HasAnyRights(userID)))
                 if (RemoteObjectsList.Instance.GetRemoteObject<Common.Interfaces.IDelegateAgent>().GetUserSetting().CanCreateAdminSearch)
@@ -480,6 +481,29 @@ namespace SelraNia.Client.Process.RemoteObjects.Special
         public void HideProgressDialog()
         {
             invoker.Invoke(new LoadingHelper.HideProgressDialogDelegate(LoadingHelper.CloseProgressDialog), null);
+        }
+
+        /// <summary>
+        /// Asynchronously opens the item a link names, as the item links carry it in their query
+        /// string: "DocID=812&amp;UserID=5" opens item 812 for user 5; without UserID the item
+        /// opens for the current account.
+        /// </summary>
+        /// <param name="queryString">The query string, with or without its leading '?'.</param>
+        public void ProcessShellRequest(string queryString)
+        {
+            var query = System.Web.HttpUtility.ParseQueryString((queryString ?? string.Empty).TrimStart('?'));
+            long docID, userID;
+            if (!long.TryParse(query["DocID"], out docID))
+            {
+                Log.ClientLog.Warn("Shell request without an item: " + queryString);
+                return;
+            }
+            if (!long.TryParse(query["UserID"], out userID))
+            {
+                userID = -1;
+            }
+
+            OpenDocument(userID, docID);
         }
 
         #endregion

@@ -4,6 +4,7 @@ using SelraNia.Client.Presenters;
 using SelraNia.Common;
 using System.ComponentModel;
 using SelraNia.Client.Common;
+using SelraNia.Client.UI.CommonControls.TinyMCEEditor;
 
 namespace SelraNia.Client.View.CommonControls.TinyMCEEditor
 {

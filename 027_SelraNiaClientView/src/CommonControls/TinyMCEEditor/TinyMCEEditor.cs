@@ -10,6 +10,7 @@ using System.Diagnostics;
 using SelraNia.Common.Utilities;
 using SelraNia.Common.Logging;
 using SelraNia.Client.Common;
+using SelraNia.Client.UI.CommonControls.TinyMCEEditor;
 using SelraNia.Client.Presenters;
 using SelraNia.Client.Process.Proxy;
 using System.Text.RegularExpressions;
@@ -347,7 +348,7 @@ namespace SelraNia.Client.View.CommonControls.TinyMCEEditor
                 }
                 // A selection counts as text only if it has visible characters once tags and
                 // entity codes are converted to text and whitespace is trimmed.
-                selectionHtml = HtmlTool.ConvertToText(selectionHtml, HtmlTool.Method.ConvertHtmlCodes).Trim();
+                selectionHtml = HtmlTool.ConvertToText(selectionHtml, HtmlTool.Method.Regex).Trim();
                 return !String.IsNullOrEmpty(selectionHtml);
             }
         }
@@ -404,7 +405,7 @@ namespace SelraNia.Client.View.CommonControls.TinyMCEEditor
                 SetEditorDefaultFontAndSize();
                 using (MemoryStream myContent = new MemoryStream(global::SelraNia.Client.View.Properties.Resources.Aspose_Total))
                 {
-                    License license = new License();
+                    Aspose.Words.License license = new Aspose.Words.License();
                     license.SetLicense(myContent);
                 }
             }
@@ -1177,7 +1178,7 @@ namespace SelraNia.Client.View.CommonControls.TinyMCEEditor
         public string GetWordHtml(Stream inputStream, int inputLength)
         {            
             string content = string.Empty;
-            Document doc = new Document(inputStream);
+            Aspose.Words.Document doc = new Aspose.Words.Document(inputStream);
             // Bookmarks are removed from last to first so that removal does not shift the indexes
             // still to be visited.
             for (int i = doc.Range.Bookmarks.Count - 1; i >= 0; i--)

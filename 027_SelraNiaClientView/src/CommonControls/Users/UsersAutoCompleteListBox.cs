@@ -5,9 +5,7 @@ using System.Threading;
 using System.Windows.Forms;
 using System.Drawing;
 
-using SelraNia.Client.UI.Common;
 using SelraNia.Client.Logic.ServiceAgents;
-using SelraNia.Client.View.Resources;
 using SelraNia.Common.Logging;
 
 namespace SelraNia.Client.View.CommonControls.Users

@@ -155,9 +155,8 @@ namespace SelraNia.Client.View.CommonControls.Users {
 		}
 
 		public bool isGroupsAllowed {
-			// Groups are offered only for multi-user modes, never when a custom field is bound,
-			// and never inside ChangeFromUserDialog.
-			get { return SelectionMode != UserSelectionMode.SingleUser && customFieldRow == null && !(ParentForm is ChangeFromUserDialog); }
+			// Groups are offered only for multi-user modes and never when a custom field is bound.
+			get { return SelectionMode != UserSelectionMode.SingleUser && customFieldRow == null; }
 		}
 
 		private CDocDataSet dataSource;
@@ -437,7 +436,7 @@ namespace SelraNia.Client.View.CommonControls.Users {
 				CDocDataSet.UsersRow user = rightsRow.UsersRow;
 
 				//if right is change from user then take only the from user
-				if (right == DocRightsEnum.ChangeFromUser && user.PrincipalID != docDS.PrimaryDoc.FromUser ) {
+				if (right == DocRightsEnum.ADMINISTRATOR && user.PrincipalID != docDS.PrimaryDoc.FromUser ) {
 					continue;
 				}
 

@@ -4,16 +4,11 @@ using System.ComponentModel;
 using System.Windows.Forms;
 using System.Drawing;
 using SelraNia.Common.ClientDataSets;
-using SelraNia.Common.Generic;
-using SelraNia.Common.Localization;
 using SelraNia.Common.Properties;
 using SelraNia.Common.Types;
 using SelraNia.Common;
-using SelraNia.Common.Interfaces;
 using SelraNia.Client.Logic.Controllers;
-using SelraNia.Client.Infrastructure.Adapters.Localization;
 using SelraNia.Client.Common.View;
-using SelraNia.Client.UI.Extensions;
 using Janus.Windows.Common;
 using Janus.Windows.GridEX;
 using SelraNia.Client.Process.Proxy;
@@ -29,7 +24,7 @@ namespace SelraNia.Client.View.CommonControls.Users
     {
         private bool showButtonText = true;
         private CDocDataSet.CustomFieldsRow customFieldRow;
-        private SelraNia.Common.Types.DocRightsEnum role = SelraNia.Common.Types.DocRightsEnum.View;
+        private SelraNia.Common.Types.DocRightsEnum role = SelraNia.Common.Types.DocRightsEnum.VIEWER;
         private CDocDataSet data;
         private long userID;
         private bool isReadonly = false;
@@ -121,7 +116,7 @@ namespace SelraNia.Client.View.CommonControls.Users
         /// document data set.
         /// </summary>
         [Browsable(true)]
-        [DefaultValue(SelraNia.Common.Types.DocRightsEnum.View)]
+        [DefaultValue(SelraNia.Common.Types.DocRightsEnum.VIEWER)]
         public SelraNia.Common.Types.DocRightsEnum Role
         {
             get { return this.role; }

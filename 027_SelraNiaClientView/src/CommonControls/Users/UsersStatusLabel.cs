@@ -19,7 +19,7 @@ namespace SelraNia.Client.View.CommonControls.Users {
 		/// <summary>
 		/// Tells the binder from which user table it should get its string
 		/// </summary>
-		[DefaultValue(DocRightsEnum.Recipient)]
+		[DefaultValue(DocRightsEnum.RECIPIENT)]
 		[DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
 		[Browsable(false)]
 		public DocRightsEnum Role {
@@ -38,13 +38,13 @@ namespace SelraNia.Client.View.CommonControls.Users {
 
 		private void SetText() {
             
-			// Only ChangeFromUser, Recipient and View are handled. Any other role blanks the text
+			// Only ADMINISTRATOR, RECIPIENT and VIEWER are handled. Any other role blanks the text
 			// and logs a warning.
 			switch (role) {
-				case DocRightsEnum.ChangeFromUser:
+				case DocRightsEnum.ADMINISTRATOR:
 					SetTextForAdmin();
 					break;
-				case DocRightsEnum.Recipient:
+				case DocRightsEnum.RECIPIENT:
 					// Both recipient columns must be non-null, otherwise the existing text is left
 					// unchanged. Document type 2 shows the plain list, and other types show it
 					// with statuses.
@@ -57,7 +57,7 @@ namespace SelraNia.Client.View.CommonControls.Users {
                         break;
 					}
 					break;
-				case DocRightsEnum.View:
+				case DocRightsEnum.VIEWER:
 					if (!data.PrimaryDoc.IsViewersNull()) {
 						Text = data.PrimaryDoc.Viewers;
 					} else {

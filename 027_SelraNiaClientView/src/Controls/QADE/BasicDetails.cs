@@ -357,7 +357,7 @@ namespace SelraNia.Client.View.Controls.QADE
             this.tbCC.Name = "tbCC";
             this.tbCC.Office2007ColorScheme = Janus.Windows.GridEX.Office2007ColorScheme.Blue;
             this.tbCC.Office2007CustomColor = System.Drawing.Color.Empty;
-            this.tbCC.Role = SelraNia.Common.Types.DocRightsEnum.CC;
+            this.tbCC.Role = SelraNia.Common.Types.DocRightsEnum.VIEWER;
             this.tbCC.SelectionMode = SelraNia.Client.View.CommonControls.Users.UserSelectionMode.MultipleUsers;
             this.tbCC.ShowButtonText = false;
             this.tbCC.VisualStyle = Janus.Windows.GridEX.VisualStyle.Office2007;

@@ -9,6 +9,7 @@ using SelraNia.Client.UI;
 using SelraNia.Client.UI.Documents.Dialogs.PendingMeetings;
 using SelraNia.Common.Types;
 using SelraNia.Shared.Resources;
+using Messages = SelraNia.Shared.Resources.Messages;
 
 namespace SelraNia.Client.Logic.Controllers.Documents.Dialogs
 {

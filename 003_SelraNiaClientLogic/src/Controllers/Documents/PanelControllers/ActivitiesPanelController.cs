@@ -2,7 +2,6 @@ using System;
 using System.Data;
 using System.Drawing;
 using System.Windows.Forms;
-using SelraNia.Client.BCL;
 using SelraNia.Client.Logic.Controllers.CommonControls;
 using SelraNia.Client.Logic.Utils;
 using SelraNia.Client.Process.Proxy;
@@ -11,11 +10,10 @@ using SelraNia.Client.UI.Documents.UserControls;
 using SelraNia.Client.UI.MessageBoxExLib;
 using SelraNia.Common;
 using SelraNia.Common.ClientDataSets;
-using SelraNia.Common.Data;
 using SelraNia.Common.Types;
 using SelraNia.Common.Utilities;
 using SelraNia.Client.UI.Documents.Dialogs;
-using SelraNia.Client.Resources.Graphics.ImagesByContext;
+using static SelraNia.Client.Resources.Graphics.ImagesByContext;
 using SelraNia.Shared.Resources;
 using SelraNia.Shared.Resources.Messages;
 
@@ -56,7 +54,7 @@ namespace SelraNia.Client.Logic.Controllers.Documents.PanelControllers
         {
             if (activityRow == null) return;
             ActivityDetailsDialog dlg = new ActivityDetailsDialog();
-            SetDelegateBar(dlg, UserID);
+            BaseController.SetDelegateBar(dlg, UserID);
             dlg.Comments = activityRow.Description;
             dlg.TimeOfAddition = activityRow.CreatedOn.ToString(ClientProxy.Instance.DelegateAgentAPI.DateFormat);
             dlg.AddedBy = CDocDataSetFormatter.GetUserName((CDocDataSet)DataSource, activityRow.CreatedBy);
@@ -69,65 +67,65 @@ namespace SelraNia.Client.Logic.Controllers.Documents.PanelControllers
             dlg.ActivityType = (ActivityTypeEnum)Enum.ToObject(typeof(ActivityTypeEnum), activityRow.ActivityType);
             switch (dlg.ActivityType)
             {
-                case ActivityTypeEnum.AddDocumentAttachment:
+                case ActivityTypeEnum.SystemAttachAdded:
                     dlg.Icon = (FormIcons.AttachmentAdd);
                     break;
-                case ActivityTypeEnum.MoveDocumentAttachmentToTrash:
+                case ActivityTypeEnum.SystemAttachDeleted:
                     dlg.Icon = (FormIcons.AttachmentDelete);
                     break;
-                case ActivityTypeEnum.ForwardDocument:
+                case ActivityTypeEnum.SystemForward:
                     dlg.Icon = (FormIcons.Forward);
                     break;
-                case ActivityTypeEnum.Publish:
-                case ActivityTypeEnum.PublishToGroup:
-                case ActivityTypeEnum.PublishToUser:
+                case ActivityTypeEnum.SystemMeetingPublish:
+                case ActivityTypeEnum.SystemDecisionPublish:
+                case ActivityTypeEnum.SystemTaskPublish:
                     dlg.Icon = (FormIcons.Publish);
                     break;
-                case ActivityTypeEnum.Reject:
+                case ActivityTypeEnum.SystemReject:
                     dlg.Icon = (FormIcons.Reject);
                     break;
-                case ActivityTypeEnum.ReopenDocument:
-                case ActivityTypeEnum.ReopenSubDocument:
+                case ActivityTypeEnum.SystemReopen:
+                case ActivityTypeEnum.SystemDecisionReopen:
                     dlg.Icon = (FormIcons.Reopen);
                     break;
-                case ActivityTypeEnum.SkipStep:
+                case ActivityTypeEnum.SystemSkipped:
                     dlg.Icon = (FormIcons.Skipped);
                     break;
-                case ActivityTypeEnum.CancelDocument:
-                case ActivityTypeEnum.SubDocumentCancel:
+                case ActivityTypeEnum.SystemStatusCancel:
+                case ActivityTypeEnum.SystemTaskCancel:
                     dlg.Icon = (FormIcons.Cancel);
                     break;
-                case ActivityTypeEnum.CompleteStep:
+                case ActivityTypeEnum.SystemStatusDone:
                     dlg.Icon = (FormIcons.Complete);
                     break;
-                case ActivityTypeEnum.CreateTask:
-                case ActivityTypeEnum.CreateTaskForGroup:
+                case ActivityTypeEnum.SystemTaskAddToParentForParent:
+                case ActivityTypeEnum.SystemTaskAddToParentForSub:
                     dlg.Icon = (FormIcons.TaskAdd);
                     break;
-                case ActivityTypeEnum.FreezeDocument:
-                case ActivityTypeEnum.FrozenByUngroupCabinet:
+                case ActivityTypeEnum.SystemTaskFrozen:
+                case ActivityTypeEnum.SystemDecisionFrozen:
                     dlg.Icon = (FormIcons.Freeze);
                     break;
-                case ActivityTypeEnum.SentByEmail:
+                case ActivityTypeEnum.SystemTaskMail:
                     dlg.Icon = (FormIcons.Mail);
                     break;
-                case ActivityTypeEnum.ThawDocument:
-                case ActivityTypeEnum.FrozenByUngroupCabinetWithoutPrivileges:
+                case ActivityTypeEnum.SystemTaskUnfrozen:
+                case ActivityTypeEnum.SystemDecisionUnfrozen:
                     dlg.Icon = (FormIcons.Reopen);
                     break;
-                case ActivityTypeEnum.DocDataChanged:
-                case ActivityTypeEnum.CreateLink:
-                case ActivityTypeEnum.RemoveLink:
-                case ActivityTypeEnum.SubDocumentComments:
-                case ActivityTypeEnum.DocDataChangedByDP:
-                case ActivityTypeEnum.MoveAttachmentToCabinet:
-                case ActivityTypeEnum.DocDataChangedBySubDoc:
-                case ActivityTypeEnum.DocDataChangedByAdmin:
-                case ActivityTypeEnum.DocDataChangedForLock:
-                case ActivityTypeEnum.DocWorkInProcess:
-                case ActivityTypeEnum.TemplateChanged:
-                case ActivityTypeEnum.EditDocument:
-                case ActivityTypeEnum.ManualUnlock:
+                case ActivityTypeEnum.SystemValuesChanged:
+                case ActivityTypeEnum.SystemDecisionAddToParentForParent:
+                case ActivityTypeEnum.SystemDecisionRemovedFromParentForParent:
+                case ActivityTypeEnum.SystemTextChanged:
+                case ActivityTypeEnum.SystemTextAddToMeeting:
+                case ActivityTypeEnum.SystemAttachUpdated:
+                case ActivityTypeEnum.SystemSubitemStatusChanged:
+                case ActivityTypeEnum.SystemTaskChangeCreator:
+                case ActivityTypeEnum.SystemInfluencingValueChanged:
+                case ActivityTypeEnum.SystemItemStarted:
+                case ActivityTypeEnum.SystemTaskChangeMeeting:
+                case ActivityTypeEnum.SystemTextDeleteFromMeeting:
+                case ActivityTypeEnum.SystemTransfer:
                     dlg.Icon = (FormIcons.Edit);
                     break;
                 default:
@@ -221,7 +219,7 @@ namespace SelraNia.Client.Logic.Controllers.Documents.PanelControllers
             // Deletion requires a row and an explicit Yes; Delete drops an added row outright and
             // marks a stored row as deleted.
             if (activityRow != null &&
-                Logic.ExceptionManagement.MessagesHandler.Instance.ConfirmDeletion(Confirmations.DeleteActivity) == DialogResultEx.Yes)
+                ExceptionManagement.MessagesHandler.Instance.ConfirmDeletion(Confirmations.DeleteActivity) == DialogResultEx.Yes)
             {
                 activityRow.Delete();
             }

@@ -13,14 +13,11 @@ using System.IO;
 using SelraNia.Common.Logging;
 using SelraNia.Client.Common;
 using SelraNia.Client.Common.Resolve;
-using SelraNia.Client.Logic.DataSources;
 using SelraNia.Client.Process.Proxy;
-using SelraNia.Client.Process;
 using System.Windows.Forms;
 using CDocDataSet = SelraNia.Common.ClientDataSets.CDocDataSet;
 using SelraNia.Client.Logic.Factories;
 using SelraNia.Client.Logic.ServiceAgents;
-using CompleteRData = SelraNia.Common.CompleteRecipientsData;
 using Messages = SelraNia.Shared.Resources.Messages;
 using AttachmentTypeEnum = SelraNia.Common.Types.AttachmentTypeEnum;
 using AttachmentImplementationEnum = SelraNia.Common.Types.AttachmentImplementationEnum;
@@ -140,7 +137,7 @@ namespace SelraNia.Client.Logic.Controllers.Documents.PanelControllers
         /// <returns></returns>
         private static bool ValidateAttachmentSize(CDocDataSet cdoc, CDocDataSet.AttachmentsRow selectedAttachment)
         {
-            if (selectedAttachment.Implementation == AttachmentImplementationEnum.BinaryData)
+            if (selectedAttachment.Implementation == AttachmentImplementationEnum.Embedded)
             {
                 FileInfo f = new FileInfo(selectedAttachment.Name);
                 if ((f.Length) > (ClientProxy.Instance.ABSettings.FilesAndFolders.MaximumAttachmentSize * 1024 * 1024))
@@ -176,7 +173,7 @@ namespace SelraNia.Client.Logic.Controllers.Documents.PanelControllers
         {
             if (selectedAttachment.RowState == DataRowState.Detached)
             {
-                if (selectedAttachment.Implementation == AttachmentImplementationEnum.BinaryData && !File.Exists(dlgAttachmentDetails.FileName)) return;
+                if (selectedAttachment.Implementation == AttachmentImplementationEnum.Embedded && !File.Exists(dlgAttachmentDetails.FileName)) return;
                 
                 selectedAttachment.Notes = dlgAttachmentDetails.FileDescription;
                 selectedAttachment.Name = dlgAttachmentDetails.FileName;
@@ -184,7 +181,7 @@ namespace SelraNia.Client.Logic.Controllers.Documents.PanelControllers
                
                 if (!ValidateAttachmentSize(DocDataSource, selectedAttachment)) return;
 
-                if (selectedAttachment.Implementation == AttachmentImplementationEnum.BinaryData)
+                if (selectedAttachment.Implementation == AttachmentImplementationEnum.Embedded)
                 {
                     try
                     {
@@ -204,7 +201,7 @@ namespace SelraNia.Client.Logic.Controllers.Documents.PanelControllers
             else
             {
                 selectedAttachment.Notes = dlgAttachmentDetails.FileDescription;
-                if (selectedAttachment.AttachType == (int)AttachmentTypeEnum.Url)
+                if (selectedAttachment.AttachType == (int)AttachmentTypeEnum.URL)
                 {
                     selectedAttachment.Name = dlgAttachmentDetails.FileName;
                 }
@@ -217,10 +214,10 @@ namespace SelraNia.Client.Logic.Controllers.Documents.PanelControllers
         /// <returns>Return value of the dialog.</returns>
         private DialogResult openDialog(AttachmentDialog dlgAttachmentDetails, CDocDataSet.AttachmentsRow selectedAttachment)
         {
-            SetDelegateBar(dlgAttachmentDetails, UserID);
+            BaseController.SetDelegateBar(dlgAttachmentDetails, UserID);
             dlgAttachmentDetails.FileDescription = selectedAttachment.Notes;
             dlgAttachmentDetails.FileName = selectedAttachment.Name;
-            dlgAttachmentDetails.EnableURLEdit = (selectedAttachment.AttachType == (int)AttachmentTypeEnum.Url);
+            dlgAttachmentDetails.EnableURLEdit = (selectedAttachment.AttachType == (int)AttachmentTypeEnum.URL);
             dlgAttachmentDetails.ShowDialog();
 
             return dlgAttachmentDetails.DialogResult;
@@ -243,14 +240,14 @@ namespace SelraNia.Client.Logic.Controllers.Documents.PanelControllers
 
                 result = fileDlg.ShowDialog();
 
-                fileName = implementation == AttachmentImplementationEnum.NetworkDrive ? fileDlg.FileName : Path.GetFileName(fileDlg.FileName);
-                if (implementation == AttachmentImplementationEnum.BinaryData && IsRunOnVista())
+                fileName = implementation == AttachmentImplementationEnum.Link ? fileDlg.FileName : Path.GetFileName(fileDlg.FileName);
+                if (implementation == AttachmentImplementationEnum.Embedded && IsRunOnVista())
                 {
                     ChangeCurrentDirectory(fileDlg.FileName);
                 }
             }
   
-            if (result == DialogResult.OK || attachmentType == AttachmentTypeEnum.Url)
+            if (result == DialogResult.OK || attachmentType == AttachmentTypeEnum.URL)
             {
                 CDocDataSet.AttachmentsRow newAttach = ((CDocDataSet)DataSource).Attachments.NewAttachmentsRow();
                 newAttach.Notes = string.Empty;
@@ -275,7 +272,7 @@ namespace SelraNia.Client.Logic.Controllers.Documents.PanelControllers
                 CDocDataSet.AttachmentsRow newAttach = cDocDataSet.Attachments.NewAttachmentsRow();
                 newAttach.Notes = string.Empty;
                 newAttach.AttachedBy = userID;
-                newAttach.AttachType = (int)AttachmentTypeEnum.Embedded;
+                newAttach.AttachType = (int)AttachmentTypeEnum.EMBEDDED;
                 newAttach.Name = Path.GetFullPath(file);
 
                 if (!ValidateAttachmentSize(cDocDataSet, newAttach)) return;
@@ -301,7 +298,7 @@ namespace SelraNia.Client.Logic.Controllers.Documents.PanelControllers
             try
             {
                 string fileName = row.Name;
-                if ((AttachmentInfo.GetImplementation((AttachmentTypeEnum)row.AttachType) == AttachmentImplementationEnum.BinaryData))
+                if ((AttachmentInfo.GetImplementation((AttachmentTypeEnum)row.AttachType) == AttachmentImplementationEnum.Embedded))
                 {
                     fileName = Path.GetFileName(fileName);
                     fileName = Path.Combine(Path.GetRandomFileName(), fileName);
@@ -351,7 +348,7 @@ namespace SelraNia.Client.Logic.Controllers.Documents.PanelControllers
             {
                 string fileName = row.Name;
 
-                if ((AttachmentInfo.GetImplementation((AttachmentTypeEnum)row.AttachType) != AttachmentImplementationEnum.BinaryData))
+                if ((AttachmentInfo.GetImplementation((AttachmentTypeEnum)row.AttachType) != AttachmentImplementationEnum.Embedded))
                 {
                     MessagesHandler.Instance.ShowInformation(Messages.Errors.SaveFailedFileNotEmbedded);
                     return;
@@ -412,7 +409,7 @@ namespace SelraNia.Client.Logic.Controllers.Documents.PanelControllers
             System.Threading.Thread.CurrentThread.CurrentCulture = args.CurrentCulture;
             System.Threading.Thread.CurrentThread.CurrentUICulture = args.CurrentUICulture;
             BaseForm baseForm = ((ContainerControl)AttachmentsPanel).ParentForm as BaseForm;
-            LockUI(baseForm);
+            BaseController.LockUI(baseForm);
             if (!args.row.IsBinaryDataNull())
             {
                 data = args.row.BinaryData;
@@ -425,15 +422,15 @@ namespace SelraNia.Client.Logic.Controllers.Documents.PanelControllers
                 }
                 catch(LogicException lx)
                 {
-                    ReleaseUI(baseForm);
-                    if (lx.ErrorCode == ServerErrorCodes.FileCheckSumInvalid)
+                    BaseController.ReleaseUI(baseForm);
+                    if (lx.ErrorCode == ServerErrorCodes.ATTACHMENT_HASH_MISMATCH)
                         ExceptionHandler.Instance.Publish(Messages.Errors.ErrorAttachmentHashMismatch);
                     else
                         throw;
                 }
                 catch (Exception ex)
                 {
-                    ReleaseUI(baseForm);
+                    BaseController.ReleaseUI(baseForm);
                     ExceptionHandler.Instance.Publish(ex, Messages.Errors.UnexpectedError);
                     return false;
                 }   
@@ -443,11 +440,11 @@ namespace SelraNia.Client.Logic.Controllers.Documents.PanelControllers
             // it might not actually be null if it is length 0, and we don't want this throwing errors
             if ( data == null )
             {
-                ReleaseUI(baseForm);
+                BaseController.ReleaseUI(baseForm);
                 return false;
             } 
 
-            ReleaseUI(baseForm);
+            BaseController.ReleaseUI(baseForm);
 
             try
             {
@@ -497,7 +494,7 @@ namespace SelraNia.Client.Logic.Controllers.Documents.PanelControllers
                                                       
             AttachmentsPanel.CanDelete = canDelete;
             AttachmentsPanel.CanEdit = canDelete;
-            AttachmentsPanel.CanSaveToDisk = attachmentsRow.AttachType == (int)AttachmentTypeEnum.Embedded;
+            AttachmentsPanel.CanSaveToDisk = attachmentsRow.AttachType == (int)AttachmentTypeEnum.EMBEDDED;
         }
 
         /// <summary>

@@ -75,7 +75,7 @@ namespace SelraNia.Client.Logic.Controllers.Documents.PanelControllers
             // least one row before binding.
             IsCreator = DocDataSource.Docs[0].CreatedBy == UserID;
 
-            bool docIsOpened = DocDataSource.Docs[0].Status == (short)DocStatus.Opened;
+            bool docIsOpened = DocDataSource.Docs[0].Status == (short)SelraNia.Common.Types.StatusEnum.Opened;
 
             BaseDocForm ParentDoc = TaskDetailsPanel.FindForm() as BaseDocForm;
 
@@ -161,7 +161,7 @@ namespace SelraNia.Client.Logic.Controllers.Documents.PanelControllers
                     {
                         // Template fields are passed a flag that is true when the document is
                         // completed.
-                        m_taskDetailsPanel.AddTemplateFields(templateFields, DocDataSource.Docs[0].Status == (int)DocStatus.Completed);
+                        m_taskDetailsPanel.AddTemplateFields(templateFields, DocDataSource.Docs[0].Status == (int)SelraNia.Common.Types.StatusEnum.Completed);
                         m_taskDetailsPanel.ShowTemplateFieldsPanelTitle = true;
                     }
                 }

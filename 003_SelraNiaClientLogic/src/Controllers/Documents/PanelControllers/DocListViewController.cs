@@ -6,7 +6,6 @@ using SelraNia.Client.UI.Documents.UserControls;
 using SelraNia.Client.UI.Documents;
 using SelraNia.Common.ClientDataSets;
 using SelraNia.Client.Process.Proxy;
-using SelraNia.Common.Extensions;
 
 namespace SelraNia.Client.Logic.Controllers.Documents.PanelControllers
 {
@@ -26,8 +25,8 @@ namespace SelraNia.Client.Logic.Controllers.Documents.PanelControllers
         {
             // Base registration comes first so the close handlers are already attached.
             base.RegisterEvents();
-            UserControl.Open += new EventHandler<DataRowEventArgs>(Doc_Open);
-            UserControl.SelectionChange += new EventHandler<DataRowEventArgs>(Doc_SelectionChange);
+            (m_userControl as DocListView).Open += new EventHandler<DataRowEventArgs>(Doc_Open);
+            (m_userControl as DocListView).SelectionChange += new EventHandler<DataRowEventArgs>(Doc_SelectionChange);
 
         }
 

@@ -57,7 +57,7 @@ namespace SelraNia.Client.Logic.Controllers.Documents.PanelControllers
                 CDocDataSet.DocsRow doc = this.DocDataSource.Docs[0];
 
                 // Recipient reminders are shown only while the document is opened.
-                this.RemindersPanel.RecipientsReminderVisible = doc.Status == (int)DocStatus.Opened;
+                this.RemindersPanel.RecipientsReminderVisible = doc.Status == (int)SelraNia.Common.Types.StatusEnum.Opened;
             }
         }
 

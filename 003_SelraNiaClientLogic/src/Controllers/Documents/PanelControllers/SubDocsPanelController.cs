@@ -8,15 +8,12 @@ using SelraNia.Client.Logic.ExceptionManagement;
 using SelraNia.Client.Logic.Helpers;
 using SelraNia.Client.Logic.Managers;
 using SelraNia.Client.Logic.Factories;
-using SelraNia.Client.Logic.Managers.Interfaces;
 using SelraNia.Client.Process.Proxy;
 using SelraNia.Client.UI;
 using SelraNia.Client.UI.Documents;
-using SelraNia.Client.UI.Documents.Dialogs.Search;
 using SelraNia.Client.UI.Documents.UserControls;
 using SelraNia.Common;
 using SelraNia.Common.ClientDataSets;
-using SelraNia.Common.Configuration.AB.UI;
 using SelraNia.Common.Types;
 
 

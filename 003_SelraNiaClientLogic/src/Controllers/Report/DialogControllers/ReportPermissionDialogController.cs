@@ -6,15 +6,13 @@ using SelraNia.Common.ClientDataSets;
 
 using SelraNia.Client.UI;
 using SelraNia.Client.Logic.Controllers.CommonControls;
-using SelraNia.Client.Shared.Common.Xml.Displayers;
 using SelraNia.Client.UI.CommonControls;
 using SelraNia.Shared.Resources;
-using SelraNia.Client.UI.GridValueProviders;
-using SelraNia.Client.UI.Forms;
 using SelraNia.Common.Validation;
 using SelraNia.Client.UI.MessageBoxExLib;
 using SelraNia.Common.Types;
 using SelraNia.Client.UI.Report.Forms;
+using Enums = SelraNia.Shared.Resources.Enums;
 
 namespace SelraNia.Client.Logic.Controllers.Report.DialogControllers
 {
@@ -80,7 +78,7 @@ namespace SelraNia.Client.Logic.Controllers.Report.DialogControllers
       ReportDataSet.RightsRow rr = ReportRights.NewRightsRow();
       rr.PrincipalID = principalID;
       // New principals start with Use rights only.
-      rr.Right = (int)ReportAccessRight.Use; // Default right  
+      rr.Right = (int)ReportAccessRight.RegularUser; // Default right  
       ReportRights.AddRightsRow(rr);
     }
 

@@ -4,7 +4,6 @@ namespace SelraNia.Client.Logic.Controllers.Search.DialogControllers
     using SelraNia.Client.UI;
     using SelraNia.Client.UI.CommonControls;
     using SelraNia.Common.ClientDataSets;
-    using SelraNia.Common.LogFile;
     using SelraNia.Common.Types;
     using SelraNia.Shared.Resources;
     using SelraNia.Shared.Resources.Enums;
@@ -20,7 +19,7 @@ namespace SelraNia.Client.Logic.Controllers.Search.DialogControllers
             {
                 Dictionary<SelraNia.Common.Types.SearchAccessRight, string> translations = ResourceHelper.GetEnumTranslations<SelraNia.Common.Types.SearchAccessRight>(SelraNia.Shared.Resources.Enums.SearchAccessRight.ResourceManager);
                 // Undefined is removed so it never shows up as a choice in the rights list.
-                translations.Remove(SelraNia.Common.Types.SearchAccessRight.Undefined);
+                translations.Remove(SelraNia.Common.Types.SearchAccessRight.None);
                 return ConvertToObjectStringDictionary<SelraNia.Common.Types.SearchAccessRight>(translations);
             }
         }
@@ -92,7 +91,7 @@ namespace SelraNia.Client.Logic.Controllers.Search.DialogControllers
             searchRow.PrincipalID = principalID;
             // Newly added people always start with Read access; other rights are set later in the
             // dialog.
-            searchRow.Right = (int) SelraNia.Common.Types.SearchAccessRight.Read;
+            searchRow.Right = (int) SelraNia.Common.Types.SearchAccessRight.RegularUser;
             SearchRights.AddRightsRow(searchRow);
         }
 

@@ -53,13 +53,13 @@ namespace SelraNia.Client.Logic.Controllers.Templates.DialogControllers
         {
             get
             {
-                // None, FilteredFromView and Owner are not offered as choices in the dialog.
+                // NONE, ALL and ADMINISTRATOR are not offered as choices in the dialog.
                 Dictionary<FieldAccessRightsEnum, string> rightsDescriptionList =
                     ResourceHelper.GetEnumTranslations<FieldAccessRightsEnum>(SelraNia.Shared.Resources.Enums.FieldAccessRightsEnum.ResourceManager);
 
-                rightsDescriptionList.Remove(FieldAccessRightsEnum.None);
-                rightsDescriptionList.Remove(FieldAccessRightsEnum.FilteredFromView);
-                rightsDescriptionList.Remove(FieldAccessRightsEnum.Owner);
+                rightsDescriptionList.Remove(FieldAccessRightsEnum.NONE);
+                rightsDescriptionList.Remove(FieldAccessRightsEnum.ALL);
+                rightsDescriptionList.Remove(FieldAccessRightsEnum.ADMINISTRATOR);
                 return ConvertToObjectStringDictionary<FieldAccessRightsEnum>(rightsDescriptionList);
             }
         }
@@ -143,7 +143,7 @@ namespace SelraNia.Client.Logic.Controllers.Templates.DialogControllers
             }
             else
             {
-                ((CTemplateDataset.FieldRightsRow)e.Row).Right = (int)FieldAccessRightsEnum.None; //remove the right
+                ((CTemplateDataset.FieldRightsRow)e.Row).Right = (int)FieldAccessRightsEnum.NONE; //remove the right
             }
         }
 

@@ -4,7 +4,6 @@ using System.Threading;
 using System.Windows.Forms;
 using SelraNia.Client.Common;
 using SelraNia.Client.Common.Interfaces.Managers;
-using SelraNia.Client.Common.Properties;
 using SelraNia.Client.Common.Utils;
 using SelraNia.Client.Process;
 using SelraNia.Client.Process.Helpers;
@@ -153,7 +152,7 @@ namespace SelraNia.Client.Logic.Managers
                 case UI.ServerAvailability.ConnectionAction.Connect:
                     Connect();
                     break;
-                case UI.ServerAvailability.ConnectionAction.ForceDisconnect:
+                case UI.ServerAvailability.ConnectionAction.Disconnect:
                     ForceDisconnect();
                     break;
                 case UI.ServerAvailability.ConnectionAction.Cancel:
@@ -186,7 +185,7 @@ namespace SelraNia.Client.Logic.Managers
                 // The error text is empty because a fresh attempt is starting, and any earlier
                 // error no longer applies.
                 ConnectionDialog.SafeShow(new ConnectionStatusAndError(ConnectionStatus.Connecting,
-                                                                       ClientConnectionMode.Normal,
+                                                                       ClientConnectionMode.Online,
                                                                        String.Empty));
             }
 

@@ -10,10 +10,10 @@ using System.Data.Common;
 using SelraNia.Client.UI.MessageBoxExLib;
 using SelraNia.Common.ClientDataSets;
 using SelraNia.Shared.Resources;
-using SelraNia.Shared.Resources.Delegates;
 using SelraNia.Client.UI;
 using System.Data;
 using SelraNia.Client.UI.CommonControls;
+using Enums = SelraNia.Shared.Resources.Enums;
 
 namespace SelraNia.Client.UI.Templates.Dialogs
 {

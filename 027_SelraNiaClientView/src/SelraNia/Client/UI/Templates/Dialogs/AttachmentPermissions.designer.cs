@@ -9,6 +9,7 @@ using SelraNia.Common.ClientDataSets;
 using SelraNia.Shared.Resources;
 using SelraNia.Client.UI.CommonControls;
 using SelraNia.Client.UI.MessageBoxExLib;
+using Enums = SelraNia.Shared.Resources.Enums;
 
 namespace SelraNia.Client.UI.Templates.Dialogs
 {

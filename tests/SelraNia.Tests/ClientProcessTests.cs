@@ -1,0 +1,247 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Runtime.Remoting.Channels;
+using System.Security;
+using System.Threading;
+using Kerr;
+using Microsoft.Win32;
+using SelraNia.Client.API;
+using SelraNia.Client.Common;
+using SelraNia.Client.Common.ABSettings;
+using SelraNia.Client.Common.IPC;
+using SelraNia.Client.Process.Proxy;
+using SelraNia.Common.Types;
+using Xunit;
+
+namespace SelraNia.Tests
+{
+    /// <summary>
+    /// 021 SelraNia.Client.Process, the program, started as the README starts it (its install
+    /// folder in the registry, ABSettings.xml there, Alice's login stored), with the server
+    /// stand-in; the add-in side (ClientProxy, 006 ABClientAPI) in an AppDomain of this process.
+    /// </summary>
+    public class ClientProcessFixture : IDisposable
+    {
+        public const long Alice = 1001;
+        private const string InstallKey = @"Software\SelraNia\SelraNia";
+
+        private readonly object m_previousInstallDir;
+        private readonly int m_port = FreePort();
+        private readonly AppDomain m_addInDomain;
+
+        public ClientProcessFixture()
+        {
+            System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(CommonTests).TypeHandle);
+            InstallDir = Path.Combine(Path.GetTempPath(), "selrania-process-tests-" + Process.GetCurrentProcess().Id);
+            ExePath = typeof(SelraNia.Client.Process.SelraNiaIpcProcess).Assembly.Location;
+            Directory.CreateDirectory(InstallDir);
+
+            ABSettings settings = new ABSettings();
+            foreach (string api in new[] { "GeneralAPI", "TaskAPI", "DecisionAPI", "TemplateAPI", "FieldAPI", "UserAPI", "MeetingAPI", "DocAPI",
+                "ReportAPI", "SearchAPI", "PollingAPI", "UpdateAPI", "LookupValueAPI", "SchedulerAPI", "FolderAPI" })
+            {
+                settings.Urls.GetType().GetProperty(api).SetValue(settings.Urls, "http://127.0.0.1:" + m_port + "/AB/" + api + ".asmx", null);
+            }
+            settings.Network.CustomAuth = true;
+            settings.Network.EnableStreaming = false;
+            settings.Network.WsSettings.ServerAvailability.Poll = 1;
+            settings.System.ABServerPort = FreePort();
+            string file = Path.Combine(InstallDir, ABSettings.SETTINGS_FILENAME);
+            ABSettingsUtil.SaveToFile(settings, file);
+            // The program's log, read by the tests.
+            File.WriteAllText(file, File.ReadAllText(file).Replace("</ABSettings>",
+                "<log4net><appender name='file' type='log4net.Appender.FileAppender'><file value='" + LogFile + "'/><layout type='log4net.Layout.PatternLayout'>" +
+                "<conversionPattern value='%level %message%newline'/></layout></appender><root><level value='DEBUG'/><appender-ref ref='file'/></root></log4net></ABSettings>"));
+            using (RegistryKey key = Registry.LocalMachine.CreateSubKey(InstallKey))
+            {
+                m_previousInstallDir = key.GetValue("InstallDir");
+                key.SetValue("InstallDir", InstallDir);
+            }
+            SecureString password = new SecureString();
+            foreach (char c in "selrania")
+            {
+                password.AppendChar(c);
+            }
+            new Credential("SelraNiaServerCredentials", CredentialType.Generic, "alice", password, CredentialPersistence.LocalMachine, null).Save();
+
+            StartServer();
+            Program = Start(ExePath);
+            WaitFor(() => File.Exists(Path.Combine(Path.GetTempPath(), IpcConstantsManager.ProcessPortName)));
+            m_addInDomain = AppDomain.CreateDomain("SelraNia add-in", null, AppDomain.CurrentDomain.SetupInformation);
+            AddIn = (AddInHost)m_addInDomain.CreateInstanceAndUnwrap(typeof(AddInHost).Assembly.FullName, typeof(AddInHost).FullName);
+            WaitFor(() => AddIn.Connect());
+        }
+
+        public string InstallDir { get; private set; }
+
+        public string LogFile { get { return Path.Combine(InstallDir, "process.log"); } }
+
+        public string ExePath { get; private set; }
+
+        public Process Program { get; private set; }
+
+        public Process Server { get; private set; }
+
+        public AddInHost AddIn { get; private set; }
+
+        /// <summary>
+        /// Starts the README's command, mono with MONO_IOMAP=all.
+        /// </summary>
+        public static Process Start(string exePath)
+        {
+            var start = new ProcessStartInfo("mono", "\"" + exePath + "\"") { UseShellExecute = false };
+            start.EnvironmentVariables["MONO_IOMAP"] = "all";
+            return Process.Start(start);
+        }
+
+        public void StartServer()
+        {
+            string root = AppDomain.CurrentDomain.BaseDirectory.TrimEnd(Path.DirectorySeparatorChar);
+            while (!File.Exists(Path.Combine(root, "SelraNia.sln")))
+            {
+                root = Path.GetDirectoryName(root);
+            }
+            Server = Process.Start(new ProcessStartInfo("mono", string.Format("\"{0}\" --port {1} --data \"{2}\"",
+                Path.Combine(root, "stubs/SelraNiaServer/bin/SelraNiaServer.exe"), m_port, Path.Combine(InstallDir, "server.xml"))) { UseShellExecute = false });
+            WaitFor(() =>
+            {
+                try
+                {
+                    WebRequest.Create("http://127.0.0.1:" + m_port + "/AB/UserAPI.asmx?disco").GetResponse().Close();
+                    return true;
+                }
+                catch (WebException)
+                {
+                    return false;
+                }
+            });
+        }
+
+        public static void WaitFor(Func<bool> condition)
+        {
+            for (int i = 0; !condition(); i++)
+            {
+                Assert.True(i < 120, "timed out");
+                Thread.Sleep(500);
+            }
+        }
+
+        private static int FreePort()
+        {
+            TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+            return port;
+        }
+
+        public void Dispose()
+        {
+            AddIn.ReleasePort();
+            AppDomain.Unload(m_addInDomain);
+            foreach (Process process in new[] { Program, Server })
+            {
+                if (!process.HasExited)
+                {
+                    process.Kill();
+                }
+            }
+            Credential.Delete("SelraNiaServerCredentials", CredentialType.Generic);
+            using (RegistryKey key = Registry.LocalMachine.CreateSubKey(InstallKey))
+            {
+                if (m_previousInstallDir != null)
+                    key.SetValue("InstallDir", m_previousInstallDir);
+                else
+                    key.DeleteValue("InstallDir", false);
+            }
+        }
+
+        /// <summary>
+        /// An add-in: the client proxy and ABClientAPI.
+        /// </summary>
+        public class AddInHost : MarshalByRefObject
+        {
+            public bool Connect()
+            {
+                return ClientProxy.Connect();
+            }
+
+            public string SettingsAndView(long userID, long docID)
+            {
+                return ClientProxy.Instance.ABSettings.Urls.GeneralAPI + " " + ClientProxy.Instance.EntityAPI.isViewExist(userID, docID);
+            }
+
+            public void CreateDraft(long userID, DocTypeEnum docType, long templateID)
+            {
+                ABClientAPI.Instance.CreateDraft(userID, docType, templateID, "Inbox");
+            }
+
+            public ConnectionStatus Status
+            {
+                get { return ClientProxy.Instance.ServerAvailabilityStatusAndError.Status; }
+            }
+
+            /// <summary>
+            /// Closes the proxy's channel, whose port another ClientProxy may use after this one.
+            /// </summary>
+            public void ReleasePort()
+            {
+                foreach (IChannel channel in ChannelServices.RegisteredChannels)
+                {
+                    ChannelServices.UnregisterChannel(channel);
+                }
+            }
+
+            public override object InitializeLifetimeService() { return null; }
+        }
+    }
+
+    public class ClientProcessTests : IClassFixture<ClientProcessFixture>
+    {
+        private readonly ClientProcessFixture m_process;
+
+        public ClientProcessTests(ClientProcessFixture process)
+        {
+            m_process = process;
+        }
+
+        [Fact]
+        public void AClientProxyReachesTheHandlersAndASecondStartReturnsAtOnce()
+        {
+            Assert.EndsWith("/AB/GeneralAPI.asmx False", m_process.AddIn.SettingsAndView(ClientProcessFixture.Alice, 42));
+
+            Process second = ClientProcessFixture.Start(m_process.ExePath);
+            Assert.True(second.WaitForExit(10000));
+            Assert.False(m_process.Program.HasExited);
+        }
+
+        [Fact]
+        public void CreateDraftOpensTheTaskInItsWindow()
+        {
+            ClientProcessFixture.WaitFor(() => m_process.AddIn.Status == ConnectionStatus.Connected);
+            m_process.AddIn.CreateDraft(ClientProcessFixture.Alice, DocTypeEnum.Task, 2001);
+            ClientProcessFixture.WaitFor(() => ReadLog().Contains("view.ShowNormal() finished"));
+        }
+
+        [Fact]
+        public void TheConnectionStatusFollowsTheServer()
+        {
+            ClientProcessFixture.WaitFor(() => m_process.AddIn.Status == ConnectionStatus.Connected);
+            m_process.Server.Kill();
+            ClientProcessFixture.WaitFor(() => m_process.AddIn.Status == ConnectionStatus.Disconnected);
+            m_process.StartServer();
+            ClientProcessFixture.WaitFor(() => m_process.AddIn.Status == ConnectionStatus.Connected);
+        }
+
+        private string ReadLog()
+        {
+            using (var reader = new StreamReader(new FileStream(m_process.LogFile, FileMode.Open, FileAccess.Read, FileShare.ReadWrite)))
+            {
+                return reader.ReadToEnd();
+            }
+        }
+    }
+}
