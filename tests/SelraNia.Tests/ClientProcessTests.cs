@@ -36,7 +36,7 @@ namespace SelraNia.Tests
         {
             System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(CommonTests).TypeHandle);
             InstallDir = Path.Combine(Path.GetTempPath(), "selrania-process-tests-" + Process.GetCurrentProcess().Id);
-            ExePath = typeof(SelraNia.Client.Process.SelraNiaIpcProcess).Assembly.Location;
+            ExePath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "SelraNia.Client.Process.exe");
             Directory.CreateDirectory(InstallDir);
 
             ABSettings settings = new ABSettings();

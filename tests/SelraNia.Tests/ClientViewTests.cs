@@ -66,8 +66,7 @@ namespace SelraNia.Tests
         private static T InDomain<T>(string name) where T : MarshalByRefObject
         {
             AppDomain domain = AppDomain.CreateDomain(name, null, AppDomain.CurrentDomain.SetupInformation);
-            T t = (T)domain.CreateInstanceAndUnwrap(typeof(T).Assembly.FullName, typeof(T).FullName);
-            return t;
+            return (T)domain.CreateInstanceAndUnwrap(typeof(T).Assembly.FullName, typeof(T).FullName);
         }
 
         [Theory]
@@ -91,7 +90,7 @@ namespace SelraNia.Tests
         [Fact]
         public void RecurrentTasksFormListsTheScheduledItems()
         {
-            Assert.Equal(new[] { "Weekly report|Omer, Noa|Dana|0|R-1", "Monthly audit||Dana|1|R-2" }, Client.ListRecurrentTasks());
+            Assert.Equal(new[] { "Weekly report|Omer, Noa|Dana|0|R-1", "Stock audit||Dana|1|R-2" }, Client.ListRecurrentTasks());
         }
 
         /// <summary>
@@ -136,9 +135,9 @@ namespace SelraNia.Tests
                 row.Status = (int)status;
                 row.CreatedOn = row.StartDate = DateTime.Today.AddDays(1).AddHours(9);
                 row.DueDate = Due;
-                // The server gives every column a value but the dates it has none for.
+                // The server gives every column a value but the dates and the delegate it has none for.
                 foreach (DataColumn column in doc.Docs.Columns)
-                    if (row.IsNull(column) && column.DataType != typeof(DateTime) && column.DataType != typeof(byte[]))
+                    if (row.IsNull(column) && column.DataType != typeof(DateTime) && column.DataType != typeof(byte[]) && column != doc.Docs.CreateByDelegateColumn)
                         row[column] = column.DataType == typeof(string) ? (object)string.Empty : Activator.CreateInstance(column.DataType);
                 doc.Docs.AddDocsRow(row);
                 doc.Rights.AddRightsRow(owner, (int)DocRightsEnum.ADMINISTRATOR, 0, 0, DateTime.Now, DateTime.Now);
@@ -296,9 +295,6 @@ namespace SelraNia.Tests
                     case "get_DateFormat":
                         answer = "dd/MM/yyyy HH:mm";
                         break;
-                    case "GetUserName":
-                        answer = "Dana";
-                        break;
                     case "GetUserSettings":
                     case "GetSettingsByUser":
                         answer = new CSettingsDataSet();
@@ -312,7 +308,6 @@ namespace SelraNia.Tests
                         else if (returns != typeof(object))
                             answer = Activator.CreateInstance(returns);
                         break;
-                    case "UpdateDocs":
                     case "UpdateDocsAsync":
                         var doc = ((CDocDataSet[])call.Args[1])[0];
                         ProcessHost.saved = doc.PrimaryDoc.Subject + " " + doc.PrimaryDoc.DueDate.ToString("g");
@@ -322,7 +317,7 @@ namespace SelraNia.Tests
                         answer = new[]
                         {
                             new ScheduledItem { ItemData = Both.Item(DocTypeEnum.Task, StatusEnum.Active, "R-1", "Weekly report", "Omer", "Noa"), Recurrence = new CWeeklyRecurrence { Enabled = true } },
-                            new ScheduledItem { ItemData = Both.Item(DocTypeEnum.Task, StatusEnum.Active, "R-2", "Monthly audit"), Recurrence = new CWeeklyRecurrence { Enabled = false } }
+                            new ScheduledItem { ItemData = Both.Item(DocTypeEnum.Task, StatusEnum.Active, "R-2", "Stock audit"), Recurrence = new CWeeklyRecurrence { Enabled = false } }
                         };
                         break;
                 }

@@ -106,6 +106,54 @@ namespace SelraNia.Tests
             string output = Host("--select", NewTask(subject), control);
             Assert.Contains(", " + status + "]", ItemLine(output, subject));
         }
+
+        [Theory]
+        [InlineData("Clear the desk", "Archive")]
+        [InlineData("Water the plants", "Delete")]
+        public void RemovingTakesTheMailItemAway(string subject, string control)
+        {
+            Assert.Null(ItemLine(Host("--select", NewTask(subject), control), subject));
+        }
+
+        [Theory]
+        [InlineData("Refresh")]
+        [InlineData("Server Sync")]
+        [InlineData("Refresh Schedules")]
+        public void RefreshingBringsTheServersItemsIn(string control)
+        {
+            string subject = NewTask("Read the report " + control);
+            Assert.NotNull(ItemLine(Host(control), subject));
+        }
+
+        [Theory]
+        [InlineData("Search")]
+        [InlineData("My Views")]
+        [InlineData("Reports")]
+        [InlineData("Types")]
+        [InlineData("Recurrent Tasks")]
+        [InlineData("Settings")]
+        [InlineData("Help")]
+        [InlineData("About")]
+        public void ManagerButtonsOpenTheirWindows(string control)
+        {
+            Assert.Contains("Window: ", Host(control));
+        }
+
+        [Theory]
+        [InlineData("Sign the contract", "Forward")]
+        [InlineData("Print the badges", "Print")]
+        [InlineData("Tag the photos", "Label")]
+        public void ItemDialogsOpenForTheSelectedItem(string subject, string control)
+        {
+            Assert.Contains("Window: ", Host("--select", NewTask(subject), control));
+        }
+
+        [Fact]
+        public void AStatusFilterNarrowsTheView()
+        {
+            NewTask("Sort the mail");
+            Assert.Matches(@"(?m)^ActionBox/ \(\d+ items shown of \d+\)", Host("Status=Completed"));
+        }
     }
 
     /// <summary>Runs the host example in this AppDomain and gives back what it printed.</summary>

@@ -6,6 +6,7 @@ namespace SelraNia.Common.SoapExtension
 	/// <summary>
 	/// Progress notifier details
 	/// </summary>
+	[Serializable]
 	public class ProgressNotifierDetails
 	{
 		private string guid;

@@ -73,6 +73,7 @@ namespace SelraNia.Common.Validation
             switch (validatorType)
             {
                 case ValidatorType.Auto:
+                case ValidatorType.Runtime:
                     return GetValidator(userId, validatedData, dataTemplate, partOfDocument);
                 case ValidatorType.CompleteActionMail:
                     validator = new ActionMailCompleteValidator();

@@ -27,6 +27,83 @@ namespace SelraNia.Client.Common.Utils
             return Call(() => NativeMethods.SetForegroundWindow(hWnd));
         }
 
+        /// <summary>Called by EnumWindows for each top-level window; false stops the enumeration.</summary>
+        public delegate bool CallBackPtr(IntPtr hWnd, IntPtr lParam);
+
+        [StructLayout(LayoutKind.Sequential)]
+        public struct RECT
+        {
+            public int Left;
+            public int Top;
+            public int Right;
+            public int Bottom;
+        }
+
+        /// <summary>GetWindowLong indexes.</summary>
+        public enum GWL
+        {
+            WNDPROC = -4,
+            STYLE = -16,
+            EXSTYLE = -20
+        }
+
+        /// <summary>Extended style of a dialog with a modal frame.</summary>
+        public const uint EX_DLGMODALFRAME = 0x00000001;
+
+        private const int WM_SETREDRAW = 0x000B;
+
+        public static IntPtr FindWindow(string className, string windowName)
+        {
+            IntPtr found = IntPtr.Zero;
+            Call(() => (found = NativeMethods.FindWindow(className, windowName)) != IntPtr.Zero);
+            return found;
+        }
+
+        public static bool EnumWindows(CallBackPtr callback, IntPtr lParam)
+        {
+            return Call(() => NativeMethods.EnumWindows(callback, lParam));
+        }
+
+        public static bool GetWindowRect(IntPtr hWnd, out RECT rect)
+        {
+            RECT found = new RECT();
+            bool result = Call(() => NativeMethods.GetWindowRect(hWnd, out found));
+            rect = found;
+            return result;
+        }
+
+        public static uint GetWindowLong(IntPtr hWnd, GWL index)
+        {
+            uint value = 0;
+            Call(() => { value = NativeMethods.GetWindowLong(hWnd, (int)index); return true; });
+            return value;
+        }
+
+        public static uint GetWindowThreadProcessId(IntPtr hWnd, out int processId)
+        {
+            uint thread = 0;
+            int process = 0;
+            Call(() => (thread = NativeMethods.GetWindowThreadProcessId(hWnd, out process)) != 0);
+            processId = process;
+            return thread;
+        }
+
+        /// <summary>Stops the window repainting until SendMessage_ResumeRedraw.</summary>
+        public static void SendMessage_SuspendRedraw(IntPtr hWnd)
+        {
+            Call(() => { NativeMethods.SendMessage(hWnd, WM_SETREDRAW, IntPtr.Zero, IntPtr.Zero); return true; });
+        }
+
+        public static void SendMessage_ResumeRedraw(IntPtr hWnd)
+        {
+            Call(() => { NativeMethods.SendMessage(hWnd, WM_SETREDRAW, new IntPtr(1), IntPtr.Zero); return true; });
+        }
+
+        public static bool RedrawWindow(IntPtr hWnd, IntPtr lprcUpdate, IntPtr hrgnUpdate, uint flags)
+        {
+            return Call(() => NativeMethods.RedrawWindow(hWnd, lprcUpdate, hrgnUpdate, flags));
+        }
+
         private static bool Call(Func<bool> call)
         {
             try
@@ -53,6 +130,27 @@ namespace SelraNia.Client.Common.Utils
 
             [DllImport("user32.dll", SetLastError = true)]
             public static extern bool SetForegroundWindow(IntPtr hWnd);
+
+            [DllImport("user32.dll", SetLastError = true, CharSet = CharSet.Unicode)]
+            public static extern IntPtr FindWindow(string lpClassName, string lpWindowName);
+
+            [DllImport("user32.dll", SetLastError = true)]
+            public static extern bool EnumWindows(CallBackPtr lpEnumFunc, IntPtr lParam);
+
+            [DllImport("user32.dll", SetLastError = true)]
+            public static extern bool GetWindowRect(IntPtr hWnd, out RECT lpRect);
+
+            [DllImport("user32.dll", SetLastError = true)]
+            public static extern uint GetWindowLong(IntPtr hWnd, int nIndex);
+
+            [DllImport("user32.dll", SetLastError = true)]
+            public static extern uint GetWindowThreadProcessId(IntPtr hWnd, out int lpdwProcessId);
+
+            [DllImport("user32.dll")]
+            public static extern IntPtr SendMessage(IntPtr hWnd, int msg, IntPtr wParam, IntPtr lParam);
+
+            [DllImport("user32.dll")]
+            public static extern bool RedrawWindow(IntPtr hWnd, IntPtr lprcUpdate, IntPtr hrgnUpdate, uint flags);
         }
     }
 }

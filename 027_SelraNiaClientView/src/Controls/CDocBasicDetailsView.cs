@@ -123,10 +123,12 @@ namespace SelraNia.Client.View.Controls
             this.layout.SuspendLayout();
             this.SuspendLayout();
             this.tbTo.Name = "tbTo";
+            this.tbTo.Height = 24;
             this.tbTo.Dock = DockStyle.Fill;
             this.tbTo.Role = DocRightsEnum.RECIPIENT;
             this.tbTo.SelectionMode = UserSelectionMode.MultipleUsers;
             this.tbCC.Name = "tbCC";
+            this.tbCC.Height = 24;
             this.tbCC.Dock = DockStyle.Fill;
             this.tbCC.Role = DocRightsEnum.VIEWER;
             this.tbCC.SelectionMode = UserSelectionMode.MultipleUsers;
@@ -135,23 +137,33 @@ namespace SelraNia.Client.View.Controls
             this.lblDueDate.Name = "lblDueDate";
             this.lblDueDate.AutoSize = true;
             this.lblDueDate.Anchor = AnchorStyles.Left;
-            this.layout.ColumnCount = 2;
+            // Three rows, to fit the form's 82-pixel head: To, Cc, then the subject with the due date
+            // at its right.
+            this.layout.ColumnCount = 4;
             this.layout.ColumnStyles.Add(new ColumnStyle(SizeType.AutoSize));
             this.layout.ColumnStyles.Add(new ColumnStyle(SizeType.Percent, 100F));
+            this.layout.ColumnStyles.Add(new ColumnStyle(SizeType.AutoSize));
+            this.layout.ColumnStyles.Add(new ColumnStyle(SizeType.AutoSize));
             this.layout.Dock = DockStyle.Fill;
             this.layout.Name = "layout";
             this.layout.Controls.Add(this.lblTo, 0, 0);
             this.layout.Controls.Add(this.tbTo, 1, 0);
+            this.layout.SetColumnSpan(this.tbTo, 3);
             this.layout.Controls.Add(this.lblCc, 0, 1);
             this.layout.Controls.Add(this.tbCC, 1, 1);
+            this.layout.SetColumnSpan(this.tbCC, 3);
             this.layout.Controls.Add(this.lblSubject, 0, 2);
             this.layout.Controls.Add(this.tbSubject, 1, 2);
-            this.layout.Controls.Add(this.lblDue, 0, 3);
-            this.layout.Controls.Add(this.lblDueDate, 1, 3);
-            this.layout.RowCount = 4;
+            this.layout.Controls.Add(this.lblDue, 2, 2);
+            this.layout.Controls.Add(this.lblDueDate, 3, 2);
+            this.layout.RowCount = 3;
+            for (int row = 0; row < 3; row++)
+            {
+                this.layout.RowStyles.Add(new RowStyle(SizeType.AutoSize));
+            }
             this.Controls.Add(this.layout);
             this.Name = "CDocBasicDetailsView";
-            this.Size = new System.Drawing.Size(446, 110);
+            this.Size = new System.Drawing.Size(446, 82);
             this.layout.ResumeLayout(false);
             this.layout.PerformLayout();
             this.ResumeLayout(false);

@@ -9,7 +9,7 @@ namespace SelraNia.Client.Common.IPC.Availability
     /// sender.
     /// </summary>
     [Serializable]
-    public class AvailabilityRemoteEventsHelper : MarshalByRefObject, IAvailabilityEventsHelper
+    public class AvailabilityRemoteEventsHelper : MarshalByRefObject, IAvailabilityEventsHelper, SelraNia.Client.Common.Interfaces.IpcProcess.IRemoteEventsHelper
     {
         #region Construction
 
