@@ -11,7 +11,6 @@ using Microsoft.Win32;
 using SelraNia.Client.API;
 using SelraNia.Client.Common;
 using SelraNia.Client.Common.ABSettings;
-using SelraNia.Client.Common.IPC;
 using SelraNia.Client.Process.Proxy;
 using SelraNia.Common.Types;
 using Xunit;
@@ -37,6 +36,10 @@ namespace SelraNia.Tests
             System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(CommonTests).TypeHandle);
             InstallDir = Path.Combine(Path.GetTempPath(), "selrania-process-tests-" + Process.GetCurrentProcess().Id);
             ExePath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "SelraNia.Client.Process.exe");
+            if (Directory.Exists(InstallDir))
+            {
+                Directory.Delete(InstallDir, true);
+            }
             Directory.CreateDirectory(InstallDir);
 
             ABSettings settings = new ABSettings();
@@ -60,24 +63,38 @@ namespace SelraNia.Tests
                 m_previousInstallDir = key.GetValue("InstallDir");
                 key.SetValue("InstallDir", InstallDir);
             }
+            // The program's application data (its local store, Alice's stored login) is its own.
+            string appData = Environment.GetEnvironmentVariable("XDG_CONFIG_HOME");
+            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", AppData);
             SecureString password = new SecureString();
             foreach (char c in "selrania")
             {
                 password.AppendChar(c);
             }
             new Credential("SelraNiaServerCredentials", CredentialType.Generic, "alice", password, CredentialPersistence.LocalMachine, null).Save();
+            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", appData);
 
-            StartServer();
-            Program = Start(ExePath);
-            WaitFor(() => File.Exists(Path.Combine(Path.GetTempPath(), IpcConstantsManager.ProcessPortName)));
             m_addInDomain = AppDomain.CreateDomain("SelraNia add-in", null, AppDomain.CurrentDomain.SetupInformation);
-            AddIn = (AddInHost)m_addInDomain.CreateInstanceAndUnwrap(typeof(AddInHost).Assembly.FullName, typeof(AddInHost).FullName);
-            WaitFor(() => AddIn.Connect());
+            try
+            {
+                StartServer();
+                Program = Start();
+                WaitFor(() => Program.HasExited || ReadLog().Contains("Invoker initialization complete"));
+                AddIn = (AddInHost)m_addInDomain.CreateInstanceAndUnwrap(typeof(AddInHost).Assembly.FullName, typeof(AddInHost).FullName);
+                WaitFor(() => AddIn.Connect());
+            }
+            catch
+            {
+                Dispose();
+                throw;
+            }
         }
 
         public string InstallDir { get; private set; }
 
         public string LogFile { get { return Path.Combine(InstallDir, "process.log"); } }
+
+        public string AppData { get { return Path.Combine(InstallDir, "appdata"); } }
 
         public string ExePath { get; private set; }
 
@@ -90,10 +107,11 @@ namespace SelraNia.Tests
         /// <summary>
         /// Starts the README's command, mono with MONO_IOMAP=all.
         /// </summary>
-        public static Process Start(string exePath)
+        public Process Start()
         {
-            var start = new ProcessStartInfo("mono", "\"" + exePath + "\"") { UseShellExecute = false };
+            var start = new ProcessStartInfo("mono", "\"" + ExePath + "\"") { UseShellExecute = false };
             start.EnvironmentVariables["MONO_IOMAP"] = "all";
+            start.EnvironmentVariables["XDG_CONFIG_HOME"] = AppData;
             return Process.Start(start);
         }
 
@@ -120,6 +138,21 @@ namespace SelraNia.Tests
             });
         }
 
+        /// <summary>
+        /// The program's log so far.
+        /// </summary>
+        public string ReadLog()
+        {
+            if (!File.Exists(LogFile))
+            {
+                return string.Empty;
+            }
+            using (var reader = new StreamReader(new FileStream(LogFile, FileMode.Open, FileAccess.Read, FileShare.ReadWrite)))
+            {
+                return reader.ReadToEnd();
+            }
+        }
+
         public static void WaitFor(Func<bool> condition)
         {
             for (int i = 0; !condition(); i++)
@@ -140,16 +173,18 @@ namespace SelraNia.Tests
 
         public void Dispose()
         {
-            AddIn.ReleasePort();
+            if (AddIn != null)
+            {
+                AddIn.ReleasePort();
+            }
             AppDomain.Unload(m_addInDomain);
             foreach (Process process in new[] { Program, Server })
             {
-                if (!process.HasExited)
+                if (process != null && !process.HasExited)
                 {
                     process.Kill();
                 }
             }
-            Credential.Delete("SelraNiaServerCredentials", CredentialType.Generic);
             using (RegistryKey key = Registry.LocalMachine.CreateSubKey(InstallKey))
             {
                 if (m_previousInstallDir != null)
@@ -213,7 +248,7 @@ namespace SelraNia.Tests
         {
             Assert.EndsWith("/AB/GeneralAPI.asmx False", m_process.AddIn.SettingsAndView(ClientProcessFixture.Alice, 42));
 
-            Process second = ClientProcessFixture.Start(m_process.ExePath);
+            Process second = m_process.Start();
             Assert.True(second.WaitForExit(10000));
             Assert.False(m_process.Program.HasExited);
         }
@@ -223,7 +258,7 @@ namespace SelraNia.Tests
         {
             ClientProcessFixture.WaitFor(() => m_process.AddIn.Status == ConnectionStatus.Connected);
             m_process.AddIn.CreateDraft(ClientProcessFixture.Alice, DocTypeEnum.Task, 2001);
-            ClientProcessFixture.WaitFor(() => ReadLog().Contains("view.ShowNormal() finished"));
+            ClientProcessFixture.WaitFor(() => m_process.ReadLog().Contains("view.ShowNormal() finished"));
         }
 
         [Fact]
@@ -234,14 +269,6 @@ namespace SelraNia.Tests
             ClientProcessFixture.WaitFor(() => m_process.AddIn.Status == ConnectionStatus.Disconnected);
             m_process.StartServer();
             ClientProcessFixture.WaitFor(() => m_process.AddIn.Status == ConnectionStatus.Connected);
-        }
-
-        private string ReadLog()
-        {
-            using (var reader = new StreamReader(new FileStream(m_process.LogFile, FileMode.Open, FileAccess.Read, FileShare.ReadWrite)))
-            {
-                return reader.ReadToEnd();
-            }
         }
     }
 }
