@@ -257,7 +257,7 @@ namespace SelraNia.Tests
         public void CreateDraftOpensTheTaskInItsWindow()
         {
             ClientProcessFixture.WaitFor(() => m_process.AddIn.Status == ConnectionStatus.Connected);
-            m_process.AddIn.CreateDraft(ClientProcessFixture.Alice, DocTypeEnum.Task, 2001);
+            m_process.AddIn.CreateDraft(ClientProcessFixture.Alice, DocTypeEnum.Task, 0);
             ClientProcessFixture.WaitFor(() => m_process.ReadLog().Contains("view.ShowNormal() finished"));
         }
 
