@@ -401,7 +401,10 @@ namespace SelraNia.Client.Process
       var delegateAgentHandler =
         (DelegateAgentHandler)RemoteObjectsList.Instance.GetRemoteObject<IDelegateAgent>();
 
-      s_cultureInfo = delegateAgentHandler.InitDelegateAgent();
+      CultureInfo culture = delegateAgentHandler.InitDelegateAgent();
+      // The culture crossed remoting, and Mono's deserialized CultureInfo has lost its culture
+      // data, so it is built again from its name and the user's date format.
+      s_cultureInfo = culture == null ? null : BuildCultureInfo(culture.Name, delegateAgentHandler.DateFormat);
 
       SetCultureInfo();
       ConnectionManager.Instance.UICultureChanged();

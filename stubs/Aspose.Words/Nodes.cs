@@ -22,7 +22,8 @@ namespace Aspose.Words
         Cell,
         BookmarkStart,
         BookmarkEnd,
-        Shape
+        Shape,
+        StructuredDocumentTag
     }
 
     public abstract class Node
@@ -183,6 +184,11 @@ namespace Aspose.Words
             }
 
             this._parent.AppendChild(node);
+        }
+
+        public void RemoveAt(int index)
+        {
+            this.Nodes().ElementAt(index).Remove();
         }
 
         public IEnumerator GetEnumerator()

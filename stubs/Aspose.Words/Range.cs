@@ -45,6 +45,12 @@ namespace Aspose.Words
             this._node = node;
         }
 
+        /// <summary>The bookmarks that start in the range, in document order.</summary>
+        public BookmarkCollection Bookmarks
+        {
+            get { return new BookmarkCollection(this._node); }
+        }
+
         public string Text
         {
             get { return this._node.GetText(); }
@@ -146,6 +152,54 @@ namespace Aspose.Words
             }
 
             return first;
+        }
+    }
+
+    public class BookmarkCollection
+    {
+        private readonly List<BookmarkStart> _starts;
+
+        internal BookmarkCollection(Node node)
+        {
+            CompositeNode composite = node as CompositeNode;
+            this._starts = composite == null ? new List<BookmarkStart>() : composite.Descendants().OfType<BookmarkStart>().ToList();
+        }
+
+        public int Count
+        {
+            get { return this._starts.Count; }
+        }
+
+        public Bookmark this[int index]
+        {
+            get { return new Bookmark(this._starts[index]); }
+        }
+    }
+
+    public class Bookmark
+    {
+        private readonly BookmarkStart _start;
+
+        internal Bookmark(BookmarkStart start)
+        {
+            this._start = start;
+        }
+
+        public string Name
+        {
+            get { return this._start.Name; }
+        }
+
+        /// <summary>Removes the bookmark's start and end marks; the text between them stays.</summary>
+        public void Remove()
+        {
+            CompositeNode root = this._start.Document;
+            BookmarkEnd end = root.Descendants().OfType<BookmarkEnd>().FirstOrDefault(e => e.Name == this._start.Name);
+            this._start.Remove();
+            if (end != null)
+            {
+                end.Remove();
+            }
         }
     }
 }

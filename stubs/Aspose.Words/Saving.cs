@@ -14,6 +14,11 @@ namespace Aspose.Words.Saving
 {
     public class HtmlSaveOptions
     {
+        public HtmlSaveOptions()
+            : this(SaveFormat.Html)
+        {
+        }
+
         public HtmlSaveOptions(SaveFormat saveFormat)
         {
             this.SaveFormat = saveFormat;
@@ -24,6 +29,9 @@ namespace Aspose.Words.Saving
         public string ImagesFolder { get; set; }
 
         public bool ExportImagesAsBase64 { get; set; }
+
+        /// <summary>The tree holds no language marks, so this changes nothing.</summary>
+        public bool ExportLanguageInformation { get; set; }
     }
 }
 

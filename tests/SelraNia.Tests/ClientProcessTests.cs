@@ -5,6 +5,7 @@ using System.Net;
 using System.Net.Sockets;
 using System.Runtime.Remoting.Channels;
 using System.Security;
+using System.Text.RegularExpressions;
 using System.Threading;
 using Kerr;
 using Microsoft.Win32;
@@ -28,6 +29,7 @@ namespace SelraNia.Tests
         private const string InstallKey = @"Software\SelraNia\SelraNia";
 
         private readonly object m_previousInstallDir;
+        private readonly string m_previousUser = Environment.GetEnvironmentVariable("USERNAME");
         private readonly int m_port = FreePort();
         private readonly AppDomain m_addInDomain;
 
@@ -48,6 +50,7 @@ namespace SelraNia.Tests
             {
                 settings.Urls.GetType().GetProperty(api).SetValue(settings.Urls, "http://127.0.0.1:" + m_port + "/AB/" + api + ".asmx", null);
             }
+            settings.Urls.SelraNiaToday = "http://127.0.0.1:" + m_port + "/Dashboard/";
             settings.Network.CustomAuth = true;
             settings.Network.EnableStreaming = false;
             settings.Network.WsSettings.ServerAvailability.Poll = 1;
@@ -73,6 +76,8 @@ namespace SelraNia.Tests
             }
             new Credential("SelraNiaServerCredentials", CredentialType.Generic, "alice", password, CredentialPersistence.LocalMachine, null).Save();
             Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", appData);
+            // The IPC port is named after the user: this user's, apart from other tests' ports.
+            Environment.SetEnvironmentVariable("USERNAME", "selrania-process-tests");
 
             m_addInDomain = AppDomain.CreateDomain("SelraNia add-in", null, AppDomain.CurrentDomain.SetupInformation);
             try
@@ -153,11 +158,15 @@ namespace SelraNia.Tests
             }
         }
 
+        /// <summary>
+        /// Waits up to two and a half minutes: the program's scheduler checks the server once a
+        /// minute.
+        /// </summary>
         public static void WaitFor(Func<bool> condition)
         {
             for (int i = 0; !condition(); i++)
             {
-                Assert.True(i < 120, "timed out");
+                Assert.True(i < 300, "timed out");
                 Thread.Sleep(500);
             }
         }
@@ -192,6 +201,7 @@ namespace SelraNia.Tests
                 else
                     key.DeleteValue("InstallDir", false);
             }
+            Environment.SetEnvironmentVariable("USERNAME", m_previousUser);
         }
 
         /// <summary>
@@ -199,6 +209,12 @@ namespace SelraNia.Tests
         /// </summary>
         public class AddInHost : MarshalByRefObject
         {
+            public AddInHost()
+            {
+                // As the add-in's configuration names it (appSettings APIManagerAssemblyName).
+                SelraNia.Common.Config.APIManager.AssemblyName = "SelraNia.Client.Logic";
+            }
+
             public bool Connect()
             {
                 return ClientProxy.Connect();
@@ -209,9 +225,12 @@ namespace SelraNia.Tests
                 return ClientProxy.Instance.ABSettings.Urls.GeneralAPI + " " + ClientProxy.Instance.EntityAPI.isViewExist(userID, docID);
             }
 
-            public void CreateDraft(long userID, DocTypeEnum docType, long templateID)
+            /// <summary>
+            /// A draft without a type for the proxy's account (known once the process logged in).
+            /// </summary>
+            public void CreateDraft(DocTypeEnum docType)
             {
-                ABClientAPI.Instance.CreateDraft(userID, docType, templateID, "Inbox");
+                ABClientAPI.Instance.CreateDraft(ClientProxy.Instance.DelegateAgentAPI.UserAccountId, docType, 0, "Inbox");
             }
 
             public ConnectionStatus Status
@@ -256,9 +275,12 @@ namespace SelraNia.Tests
         [Fact]
         public void CreateDraftOpensTheTaskInItsWindow()
         {
-            ClientProcessFixture.WaitFor(() => m_process.AddIn.Status == ConnectionStatus.Connected);
-            m_process.AddIn.CreateDraft(ClientProcessFixture.Alice, DocTypeEnum.Task, 0);
-            ClientProcessFixture.WaitFor(() => m_process.ReadLog().Contains("view.ShowNormal() finished"));
+            m_process.AddIn.CreateDraft(DocTypeEnum.Task);
+
+            // The program logs the item whose window it opens; its entity handler knows the window.
+            ClientProcessFixture.WaitFor(() => m_process.ReadLog().Contains("CDocManager.Open(long,CDoc) finished"));
+            Match view = Regex.Match(m_process.ReadLog(), @"Getting view user: (\d+) Doc ID: (-\d+)");
+            Assert.EndsWith(" True", m_process.AddIn.SettingsAndView(long.Parse(view.Groups[1].Value), long.Parse(view.Groups[2].Value)));
         }
 
         [Fact]

@@ -224,6 +224,61 @@ namespace SelraNia.Client.Logic.Logic
         #endregion Private Methods
 
         #region public
+
+        /// <summary>
+        /// Opens the Outlook appointment of the given global appointment id, or a new appointment
+        /// starting at the given time when the reference is empty. Saving the appointment raises
+        /// TimeSelectEvent with its id and start, closing it raises AfterCloseEvent. Returns false
+        /// when the referenced appointment is not in the calendar.
+        /// </summary>
+        public bool Open(string calendarReference, DateTime time)
+        {
+            Log.ClientLog.Debug(string.Format("CalendarLogic.Open has started, reference: {0}", calendarReference));
+            application = new ApplicationClass();
+            myAppointmentsFolder = (Folder)application.Session.GetDefaultFolder(OlDefaultFolders.olFolderCalendar);
+            myAppointmentItems = myAppointmentsFolder.Items;
+
+            if (string.IsNullOrEmpty(calendarReference))
+            {
+                appointmentItem = (AppointmentItem)myAppointmentItems.Add(OlItemType.olAppointmentItem);
+                appointmentItem.Start = time;
+            }
+            else
+            {
+                Items found = myAppointmentItems.Restrict(MAPI_FIND_ITEM_SQL + "'" + calendarReference.Replace("'", "''") + "'");
+                if (found.Count < 1)
+                {
+                    Log.ClientLog.Debug(string.Format("CalendarLogic.Open - appointment not found: {0}", calendarReference));
+                    return false;
+                }
+                appointmentItem = found[1] as AppointmentItem;
+            }
+
+            appointmentItem.Write += AppointmentItem_Write;
+            ((ItemEvents_10_Event)appointmentItem).Close += AppointmentItem_Close;
+            appointmentItem.Display(false);
+            return true;
+        }
+
+        private void AppointmentItem_Write(ref bool cancel)
+        {
+            if (TimeSelectEvent != null)
+            {
+                CDocDataSet cDocDataSet;
+                TimeSelectEvent(appointmentItem.GlobalAppointmentID, appointmentItem.Start, out cDocDataSet);
+            }
+        }
+
+        private void AppointmentItem_Close(ref bool cancel)
+        {
+            appointmentItem.Write -= AppointmentItem_Write;
+            ((ItemEvents_10_Event)appointmentItem).Close -= AppointmentItem_Close;
+            if (AfterCloseEvent != null)
+            {
+                AfterCloseEvent();
+            }
+        }
+
         #endregion public
     }
 

@@ -59,7 +59,9 @@ namespace SelraNia.Common.API
         /// Keep new keys after this one so existing numeric values stay stable.
         /// </summary>
         MaxUsersResolve,
-        DescriptionFieldId = 1
+        DescriptionFieldId = 1,
+        ReopenTaskByCreator = 1000,
+        DepartmentsFieldID
     }
 
     /// <summary>

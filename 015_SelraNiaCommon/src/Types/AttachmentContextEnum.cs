@@ -27,6 +27,7 @@ namespace SelraNia.Common.Types
         Hidden = 7,
         Recipient = 8,
         UnifiedFile = 9,
-        UnifiedFileHidden = 10
+        UnifiedFileHidden = 10,
+        Locale = 11
     }
 }

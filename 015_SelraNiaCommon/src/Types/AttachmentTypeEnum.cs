@@ -80,6 +80,9 @@ namespace SelraNia.Common.Types
         UnifiedHiddenFile = 26,
         UnifiedHiddenFileLink = 27,
         InternetLink = 28,
-        NoLongerUsed1 = 29
+        NoLongerUsed1 = 29,
+        MEETING = 30,
+        Bookmark = 31,
+        BookmarkInternal = 32
     }
 }

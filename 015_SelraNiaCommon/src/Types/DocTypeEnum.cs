@@ -22,6 +22,9 @@ namespace SelraNia.Common.Types
         MeetingHistory = 12,
         MeetingScheduleMaster = 13,
         Nomenclature = 14,
-        OfficeDoc = 15
+        OfficeDoc = 15,
+        Draft = 16,
+        FormDocType = 17,
+        CustomAction = 18
     }
 }

@@ -8,6 +8,8 @@ namespace SelraNia.Common.Types
         /// Stored in the DB; keep the values fixed.
         /// </summary>
         NoFlow = 0,
-        LinearProgress = 1
+        LinearProgress = 1,
+        Task = 2,
+        Push = 3
     }
 }

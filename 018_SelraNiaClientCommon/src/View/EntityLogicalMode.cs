@@ -14,6 +14,9 @@ namespace SelraNia.Client.Common.View
         BestPractice,
         Edit,
         Responses,
-        GraphicProcessExplorer 
+        GraphicProcessExplorer,
+        Print,
+        AddUsersView,
+        None = 0
     }
 }

@@ -179,7 +179,7 @@ namespace SelraNia.Client.View.Controls
             // a sub-item, or any CustomAction item. Here the template's date rules decide whether
             // the timeline stays open.
             if ((!data.IsDraft && !data.IsItemsOwner(userID) && !isOpenedAsDocumentSubItem)
-                || data.PrimaryDoc.DocType == (int)ActionDocTypes.CustomAction)
+                || data.PrimaryDoc.DocType == (int)DocTypeEnum.CustomAction)
             {
                 AllowModifyDates allowModifyDates = new AllowModifyDates();
                 // Without a template row or its date JSON, the default AllowModifyDates rules

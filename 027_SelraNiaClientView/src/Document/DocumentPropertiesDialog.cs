@@ -570,32 +570,32 @@ namespace SelraNia.Client.View.Document
                         {
                             switch (oldDataRow.FieldDataType)
                             {
-                                case (int)FieldTypeEnum.Numeric:
-                                case (int)FieldTypeEnum.Lookup:
+                                case (int)FieldDataTypeEnum.NUMBER:
+                                case (int)FieldDataTypeEnum.LOOKUP:
                                     if (!oldDataRow.IsIntValueNull() && !oldDataRow.IsFieldDisplayStringNull())
                                     {
                                         globalFields[oldDataRow.FieldID] = new FieldValue { FieldDisplayString = oldDataRow.FieldDisplayString, Value = oldDataRow.IntValue.ToString() };
                                     }
                                     break;
 
-                                case (int)FieldTypeEnum.DatePartDate:
+                                case (int)FieldDataTypeEnum.DATE:
                                     if (!oldDataRow.IsDateValueNull() && !oldDataRow.IsFieldDisplayStringNull())
                                     {
                                         globalFields[oldDataRow.FieldID] = new FieldValue { FieldDisplayString = oldDataRow.FieldDisplayString, Value = oldDataRow.DateValue.ToString() };
                                     }
                                     break;
 
-                                case (int)FieldTypeEnum.RealNumeric:
+                                case (int)FieldDataTypeEnum.FLOAT:
                                     if (!oldDataRow.IsFloatValueNull() && !oldDataRow.IsFieldDisplayStringNull())
                                     {
                                         globalFields[oldDataRow.FieldID] = new FieldValue { FieldDisplayString = oldDataRow.FieldDisplayString, Value = oldDataRow.FloatValue.ToString() };
                                     }
                                     break;
 
-                                case (int)FieldTypeEnum.FreeText:
-                                case (int)FieldTypeEnum.MultipleLine:
+                                case (int)FieldDataTypeEnum.TEXT:
+                                case (int)FieldDataTypeEnum.HYPERLINK:
 
-                                case (int)FieldTypeEnum.Restricted:
+                                case (int)FieldDataTypeEnum.PHONE:
                                     if (!oldDataRow.IsStringValueNull() && !oldDataRow.IsFieldDisplayStringNull())
                                     {
                                         globalFields[oldDataRow.FieldID] = new FieldValue { FieldDisplayString = oldDataRow.FieldDisplayString, Value = oldDataRow.StringValue };
@@ -976,7 +976,7 @@ namespace SelraNia.Client.View.Document
                 {
                     if (fieldsRow.IsInfluencing)
                     {
-                        if(fieldsRow.DataType == (int)FieldTypeEnum.RealNumeric)
+                        if(fieldsRow.DataType == (int)FieldDataTypeEnum.FLOAT)
                         {
                             DataRow[] rows = m_datasource.CustomFields.Select("FieldID = " + fieldsRow.FieldID);
                             long orderedResourceID = -1;

@@ -11,6 +11,7 @@ namespace SelraNia.Client.Common.ABSettings.ABSections
     public class SettingsDocument : GenericSingleton<SettingsDocument>, ISettingsSection
     {
         #region ISettingsSection Memebers
+        public bool IsQuarotro { get; set; }
         private string m_defaultActionMailFormat;
         private string m_defaultActionDocFormat;
 

@@ -12,5 +12,5 @@ namespace SelraNia.Client.Common.IPC.Updates
     /// None is the default value, so an unset polling type reads as no polling; the other values
     /// pick which kind of server sync runs.
     /// </summary>
-    public enum PollingTypeEnum { None, SilentSync, Polling, DownloadItems }
+    public enum PollingTypeEnum { None, SilentSync, Polling, DownloadItems, ExchangeCache }
 }

@@ -12,7 +12,7 @@ namespace SelraNia.Client.Common.Interfaces.Managers
     /// <summary>
     /// Who receives a mail: every participant or just the initiator.
     /// </summary>
-    public enum MailDistribution { Everyone, Initiator }
+    public enum MailDistribution { Everyone, Initiator, FromDatabase }
 
     /// <summary>
     /// Paging callback with a running count; the bool return lets the caller signal whether to

@@ -57,6 +57,15 @@ namespace SelraNia.Shared.Resources.Enums {
         }
         
         /// <summary>
+        ///   Looks up a localized string similar to Everyone.
+        /// </summary>
+        public static string Everyone {
+            get {
+                return ResourceManager.GetString("Everyone", resourceCulture);
+            }
+        }
+        
+        /// <summary>
         ///   Looks up a localized string similar to Custom fields.
         /// </summary>
         public static string CustomFields {
