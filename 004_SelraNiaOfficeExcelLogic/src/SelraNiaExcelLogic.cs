@@ -25,11 +25,11 @@ using NetOffice;
 using NetOffice.ExcelApi;
 using NetOffice.ExcelApi.Enums;
 using NetOffice.OfficeApi;
-using NetOffice.OfficeApi.Enums;
 using Application = NetOffice.ExcelApi.Application;
 using DataTable = System.Data.DataTable;
 using Enums = System.Enum;
 using Worksheet = NetOffice.ExcelApi.Worksheet;
+using LookupValue = SelraNia.Office.Excel.Logic.Entities.LookupValue;
 
 namespace SelraNia.Office.Excel.Logic
 {
@@ -283,7 +283,7 @@ namespace SelraNia.Office.Excel.Logic
                         if (!string.IsNullOrEmpty(date) && ExcelItemLineToSync.GetDateOrDateTime(date, ExcelFileInfo.ReportInfo.UseDateTime) == DateTime.MinValue)
                         {
                             showEditCell = false;
-                            LocalizedMessageBox.Show("Date is not valid", "", MessageBoxExButtons.Ok, System.Windows.Forms.MessageBoxIcon.Error);
+                            LocalizedMessageBox.Show("Date is not valid", "", MessageBoxExButtons.OK, System.Windows.Forms.MessageBoxIcon.Error);
                             
                             // The old text is restored only once; OldValue is cleared so a second
                             // invalid entry without reselecting leaves the cell as typed.
@@ -400,12 +400,12 @@ namespace SelraNia.Office.Excel.Logic
                 string msg = selraNiaLogic.RefreshExcel(excelReportID, additionalInfo, closeCurrentFileDelegate);
                 if (!string.IsNullOrEmpty(msg))
                 {
-                    LocalizedMessageBox.Show(msg, "", MessageBoxExButtons.Ok, System.Windows.Forms.MessageBoxIcon.Error);
+                    LocalizedMessageBox.Show(msg, "", MessageBoxExButtons.OK, System.Windows.Forms.MessageBoxIcon.Error);
                 }
             }
             else
             {
-                LocalizedMessageBox.Show(ExcelStrings.ResourceManager.GetString("CannotRefreshThisExcel", UserDefaultLanguageCulture), "", MessageBoxExButtons.Ok, System.Windows.Forms.MessageBoxIcon.Error);
+                LocalizedMessageBox.Show(ExcelStrings.ResourceManager.GetString("CannotRefreshThisExcel", UserDefaultLanguageCulture), "", MessageBoxExButtons.OK, System.Windows.Forms.MessageBoxIcon.Error);
             }
         }
         void _excelApplication_SheetChangeEvent(Object Sh, Range Target)
@@ -500,7 +500,7 @@ namespace SelraNia.Office.Excel.Logic
                                     long newDocId = ExcelFileInfo.ReportInfo.NumberOfNewLines * -1;
                                     excelItem = new ExcelItem();
                                     excelItem.DocID = newDocId;
-                                    excelItem.Status = (int)ItemStatus.OpenItem;
+                                    excelItem.Status = (int)SelraNia.Common.Types.StatusEnum.Draft;
                                     AddNameRanges(sheet, row.Row, newDocId);
                                 }
                                 excelItem.IsDirty = isDirty;
@@ -976,7 +976,7 @@ namespace SelraNia.Office.Excel.Logic
                 string itemJson = key.Value + "";
                 if (string.IsNullOrEmpty(itemJson) || itemJson == NOT_FOR_EDIT)
                 {
-                    LocalizedMessageBox.Show(ExcelStrings.ResourceManager.GetString("InvalidItem", UserDefaultLanguageCulture), "Error", MessageBoxExButtons.Ok, System.Windows.Forms.MessageBoxIcon.Error);
+                    LocalizedMessageBox.Show(ExcelStrings.ResourceManager.GetString("InvalidItem", UserDefaultLanguageCulture), "Error", MessageBoxExButtons.OK, System.Windows.Forms.MessageBoxIcon.Error);
                     return false;
                 }
                 try
@@ -993,7 +993,7 @@ namespace SelraNia.Office.Excel.Logic
                 }
                 catch (Exception ex)
                 {
-                    LocalizedMessageBox.Show(ExcelStrings.ResourceManager.GetString("InvalidItem", UserDefaultLanguageCulture), "Error", MessageBoxExButtons.Ok, System.Windows.Forms.MessageBoxIcon.Error);
+                    LocalizedMessageBox.Show(ExcelStrings.ResourceManager.GetString("InvalidItem", UserDefaultLanguageCulture), "Error", MessageBoxExButtons.OK, System.Windows.Forms.MessageBoxIcon.Error);
                     return false;
                 }
 
@@ -1042,13 +1042,13 @@ namespace SelraNia.Office.Excel.Logic
                 }
                 catch (Exception ex)
                 {
-                    LocalizedMessageBox.Show(ExcelStrings.ResourceManager.GetString("InvalidItem", UserDefaultLanguageCulture), "Error", MessageBoxExButtons.Ok, System.Windows.Forms.MessageBoxIcon.Error);
+                    LocalizedMessageBox.Show(ExcelStrings.ResourceManager.GetString("InvalidItem", UserDefaultLanguageCulture), "Error", MessageBoxExButtons.OK, System.Windows.Forms.MessageBoxIcon.Error);
                     returnStatus = false;
                 }
             }
             else
             {
-                LocalizedMessageBox.Show(ExcelStrings.ResourceManager.GetString("InvalidItem", UserDefaultLanguageCulture), "Error", MessageBoxExButtons.Ok, System.Windows.Forms.MessageBoxIcon.Error);
+                LocalizedMessageBox.Show(ExcelStrings.ResourceManager.GetString("InvalidItem", UserDefaultLanguageCulture), "Error", MessageBoxExButtons.OK, System.Windows.Forms.MessageBoxIcon.Error);
                 return false;
             }
             return returnStatus;
@@ -1151,7 +1151,7 @@ namespace SelraNia.Office.Excel.Logic
             }
             else
             {
-                LocalizedMessageBox.Show(ExcelStrings.ResourceManager.GetString("InvalidUserField", UserDefaultLanguageCulture), "Error", MessageBoxExButtons.Ok, System.Windows.Forms.MessageBoxIcon.Error);
+                LocalizedMessageBox.Show(ExcelStrings.ResourceManager.GetString("InvalidUserField", UserDefaultLanguageCulture), "Error", MessageBoxExButtons.OK, System.Windows.Forms.MessageBoxIcon.Error);
                 return false;
             }
             returnStatus = true;
@@ -1301,7 +1301,7 @@ namespace SelraNia.Office.Excel.Logic
             }
             else
             {
-                LocalizedMessageBox.Show(ExcelStrings.ResourceManager.GetString("InvalidMultiLookupFields", UserDefaultLanguageCulture), "Error", MessageBoxExButtons.Ok, System.Windows.Forms.MessageBoxIcon.Error);
+                LocalizedMessageBox.Show(ExcelStrings.ResourceManager.GetString("InvalidMultiLookupFields", UserDefaultLanguageCulture), "Error", MessageBoxExButtons.OK, System.Windows.Forms.MessageBoxIcon.Error);
                 return false;
             }
             return true;
@@ -1730,7 +1730,7 @@ namespace SelraNia.Office.Excel.Logic
                     {
                         if (!ClientProxy.Instance.DelegateAgentAPI.GetUserSettings(ExcelFileInfo.AsDelegateID, false).CanExcel)
                         {
-                            LocalizedMessageBox.Show(Strings.NoExcelLicense, "", MessageBoxExButtons.Ok, System.Windows.Forms.MessageBoxIcon.Error, System.Windows.Forms.MessageBoxDefaultButton.Button1, System.Windows.Forms.MessageBoxOptions.RightAlign | System.Windows.Forms.MessageBoxOptions.RtlReading);
+                            LocalizedMessageBox.Show(Strings.NoExcelLicense, "", MessageBoxExButtons.OK, System.Windows.Forms.MessageBoxIcon.Error, System.Windows.Forms.MessageBoxDefaultButton.Button1, System.Windows.Forms.MessageBoxOptions.RightAlign | System.Windows.Forms.MessageBoxOptions.RtlReading);
                             ExcelFileInfo.AsDelegateID = previousDelegate;
                         }
                         else {
@@ -1767,7 +1767,7 @@ namespace SelraNia.Office.Excel.Logic
                 if (!isExists)
                 {
                     string s = ExcelStrings.ResourceManager.GetString("NoLicense", UserDefaultLanguageCulture);
-                    LocalizedMessageBox.Show(s, "", MessageBoxExButtons.Ok, System.Windows.Forms.MessageBoxIcon.Error, System.Windows.Forms.MessageBoxDefaultButton.Button1, System.Windows.Forms.MessageBoxOptions.RightAlign | System.Windows.Forms.MessageBoxOptions.RtlReading);
+                    LocalizedMessageBox.Show(s, "", MessageBoxExButtons.OK, System.Windows.Forms.MessageBoxIcon.Error, System.Windows.Forms.MessageBoxDefaultButton.Button1, System.Windows.Forms.MessageBoxOptions.RightAlign | System.Windows.Forms.MessageBoxOptions.RtlReading);
                     _Log.Error(s);
                 }
             }
@@ -1848,7 +1848,7 @@ namespace SelraNia.Office.Excel.Logic
                         long fromId;
                         if (long.TryParse(ids[i], out fromId))
                         {
-                            newItem.Rights.Add(new IDNameItemWithAccessRight(fromId, froms[i], (int)SystemFieldLinkTypeEnum.Owner));
+                            newItem.Rights.Add(new IDNameItemWithAccessRight(fromId, froms[i], (int)SelraNia.Common.Types.DocRightsEnum.ADMINISTRATOR));
                         }
                     }
                 }
@@ -1867,7 +1867,7 @@ namespace SelraNia.Office.Excel.Logic
                         if (long.TryParse(ids[i], out ccId))
                         {
                             newItem.CC.Add(new IDNameItem(ccId, ccs[i]));
-                            newItem.Rights.Add(new IDNameItemWithAccessRight(ccId, ccs[i], (int)SystemFieldLinkTypeEnum.CC));
+                            newItem.Rights.Add(new IDNameItemWithAccessRight(ccId, ccs[i], (int)SelraNia.Common.Types.DocRightsEnum.VIEWER));
                         }
                     }
                 }
@@ -1885,7 +1885,7 @@ namespace SelraNia.Office.Excel.Logic
                         if (long.TryParse(ids[i], out toId))
                         {
                             newItem.TO.Add(new IDNameItemWithStatus() { ID = toId, Name = tos[i] });
-                            newItem.Rights.Add(new IDNameItemWithAccessRight(toId, tos[i], (int)SystemFieldLinkTypeEnum.TO));
+                            newItem.Rights.Add(new IDNameItemWithAccessRight(toId, tos[i], (int)SelraNia.Common.Types.DocRightsEnum.RECIPIENT));
                         }
                     }
                 }

@@ -10,26 +10,23 @@ using SelraNia.Client.Logic;
 using SelraNia.Client.Common.IPC.Offline;
 using SelraNia.Common.Excel;
 using SelraNia.Common.Entities;
-using SelraNia.Client.Process.SqlServer;
 
 
 using SelraNia.Client.Common.Interfaces.ClientProxy;
 using System.Globalization;
 using SelraNia.Client.Process.Proxy;
-using SelraNia.Client.Process.Interfaces.Managers;
 using SelraNia.Client.Common.Resolve;
 using SelraNia.Common.ClientDataSets;
 using SelraNia.Common.Validation;
 using SelraNia.Client.API;
 using System.Diagnostics;
 using SelraNia.Common.Logging;
-using SelraNia.Common.Interfaces.Logging;
 using ExcelApi = SelraNia.Common.Excel;
 using SelraNia.Common.Types;
 using SelraNia.Client.View.Dialogs;
+using SelraNia.Client.View;
 using SelraNia.Shared.Resources;
 using SelraNia.Shared.Resources.Enums;
-using SelraNia.Shared.Resources.Services;
 using SelraNia.Client.Common.IPC;
 using SelraNia.Common;
 using SelraNia.Common.Helpers;
@@ -37,7 +34,13 @@ using SelraNia.Client.UI.MessageBoxExLib;
 using System.Security.Permissions;
 using SelraNia.Client.Logic.ExceptionManagement;
 using System.Data;
-using SelraNia.Client.Process.Result;
+using LookupValue = SelraNia.Office.Excel.Logic.Entities.LookupValue;
+using StatusEnum = SelraNia.Common.Types.StatusEnum;
+using DocRightsEnum = SelraNia.Common.Types.DocRightsEnum;
+using DocTypeEnum = SelraNia.Common.Types.DocTypeEnum;
+using FieldDataTypeEnum = SelraNia.Common.Types.FieldDataTypeEnum;
+using ServerErrorCodes = SelraNia.Common.Logging.ServerErrorCodes;
+using ValidationError = SelraNia.Shared.Resources.Enums.ValidationError;
 
 
 namespace SelraNia.Office.Excel.Logic {
@@ -152,7 +155,7 @@ namespace SelraNia.Office.Excel.Logic {
                 {
                     // Access denied means the local agent has no account yet. The code waits for
                     // one and treats success as connected.
-                    proxy.CheckConnectivityStatus(IpcClientCommunicationTypeEnum.Online);
+                    proxy.CheckConnectivityStatus(IpcClientCommunicationTypeEnum.OneWayCommunication);
                     _isConnected = true;
                 }
                 catch (Client.Common.IPC.Exceptions.IpcAccessDeniedException)
@@ -211,7 +214,7 @@ namespace SelraNia.Office.Excel.Logic {
 
                     if (templateDS != null)
                     {
-                        useDateTime = templateDS.Template[0].Duration == (int)DurationTypeEnum.DayHour;
+                        useDateTime = templateDS.Template[0].Duration == (int)DurationType.HoursDuration;
                     }
                 }
                 catch (Exception ex)
@@ -411,14 +414,14 @@ namespace SelraNia.Office.Excel.Logic {
                                 }
                                 Log.Debug("Excel changing custom field " + fieldRow.CustomFieldID.ToString() + " due to influencing field " + fieldRow.Value);
 
-                                FieldDataTypeEnum datatType = FieldDataTypeEnum.Text;
+                                FieldDataTypeEnum datatType = FieldDataTypeEnum.TEXT;
                                 string extra = "0";
                                 if (ExcelLogic.ExcelFileInfo.ReportInfo.ColumnsDic.ContainsKey(fieldRow.CustomFieldID.ToString())) {
                                     datatType = (FieldDataTypeEnum)ExcelLogic.ExcelFileInfo.ReportInfo.ColumnsDic[fieldRow.CustomFieldID.ToString()].DataType;
                                     if (datatType == FieldDataTypeEnum.CheckBox)
                                         extra = ExcelLogic.ExcelFileInfo.ReportInfo.ColumnsDic[fieldRow.CustomFieldID.ToString()].Extra;
                                     Log.Debug("Checking DataType for custom field: " + fieldRow.CustomFieldID.ToString());
-                                    if ( datatType == FieldDataTypeEnum.YesNo && fieldRow.Value != null) {
+                                    if ( datatType == FieldDataTypeEnum.BOOL && fieldRow.Value != null) {
                                         Log.Debug("Excel custom field is bool");
                                         // A YesNo default of "1" becomes the localized Yes caption
                                         // and anything else becomes No. This matches the caption
@@ -438,7 +441,7 @@ namespace SelraNia.Office.Excel.Logic {
                                     // Multi-valued fields merge the default into the existing keys
                                     // without duplicates. Keys "2,5" plus default "5,7" give
                                     // "2,5,7". Single-valued fields are overwritten.
-                                    if ((datatType == FieldDataTypeEnum.CheckBox && extra == "1") || datatType ==  FieldDataTypeEnum.MultipleLookup)
+                                    if ((datatType == FieldDataTypeEnum.CheckBox && extra == "1") || datatType ==  FieldDataTypeEnum.MULTILOOKUP)
                                     {
                                         var values = field.Key.Split(',').ToList();
                                         foreach (var fValue in fieldRow.Value.Split(',').ToList())
@@ -564,7 +567,7 @@ namespace SelraNia.Office.Excel.Logic {
                 else {
                     if (typeDS != null) {
                         if (!typeDS.Template[0].CanUse) {
-                            throw new LogicException(Strings.TemplateNoPermission, ServerErrorCodes.NotAuthorizedException);
+                            throw new LogicException(Strings.TemplateNoPermission, ServerErrorCodes.UNAUTHORIZED_ACCESS);
                         }
                     }
 
@@ -612,7 +615,7 @@ namespace SelraNia.Office.Excel.Logic {
                         _Log.Debug("Update Doc - GetValidator started ");
 
 
-                        var validator = ValidatorFactory.GetValidator(UserAccountDelegateId, cDoc, typeDS);
+                        var validator = ValidatorFactory.GetValidator(UserAccountDelegateId, cDoc, typeDS, false);
                         validator.Validate();
 
                         _Log.Debug("Update Doc - GetValidator finished ");
@@ -677,8 +680,8 @@ namespace SelraNia.Office.Excel.Logic {
 
                     // A folder move happens only for existing items whose target folder is a real
                     // folder other than Deleted or Inbox and differs from the current one.
-                    if (excelItem.Item.Folder.ID != (Int64)FoldersEnum.Deleted &&       // if deleted
-                        excelItem.Item.Folder.ID != (Int64)FoldersEnum.Inbox &&         // if inbox
+                    if (excelItem.Item.Folder.ID != (Int64)SystemFolders.Recycle &&       // if deleted
+                        excelItem.Item.Folder.ID != (Int64)SystemFolders.Root &&         // if inbox
                         excelItem.Item.Folder.ID != cDoc.PrimaryDoc.FolderID &&      // and folder id changed
                         excelItem.Item.DocID > 0 &&                                 // and docID > 0
                         excelItem.Item.Folder.ID > 0)                               // and new folder id > 0
@@ -701,7 +704,7 @@ namespace SelraNia.Office.Excel.Logic {
                         excelItem.Item.From.ID = cDoc.PrimaryDoc.FromUser;
                         // Update Rights in case of update from opened and unsynced Create
                         if (excelItem.Item.Rights == null || excelItem.Item.Rights.Count == 0) {
-                            excelItem.Item.Rights = new List<IDNameItemWithAccessRight>() { new IDNameItemWithAccessRight(excelItem.Item.From.ID, "", (int)DocRightsEnum.Owner) };
+                            excelItem.Item.Rights = new List<IDNameItemWithAccessRight>() { new IDNameItemWithAccessRight(excelItem.Item.From.ID, "", (int)DocRightsEnum.ADMINISTRATOR) };
 
                         }
 
@@ -881,7 +884,7 @@ namespace SelraNia.Office.Excel.Logic {
                 if ((excelItem.Item.TO != null && recipients.Count > 0 && excelItem.ExcelLogic.ExcelFileInfo.ReportInfo.ColumnsDic.ContainsKey(ColumnNameEnum.TO)) ||
                     (isNew && recipients.Count > 0)) // new is in else because it changes rights
                 {
-                    cDoc.SetDocUsers(recipients, DocRightsEnum.Recipient);
+                    cDoc.SetDocUsers(recipients, DocRightsEnum.RECIPIENT);
                 }
             }
 
@@ -890,7 +893,7 @@ namespace SelraNia.Office.Excel.Logic {
             // column.
             if ((excelItem.Item.CC != null && excelItem.ExcelLogic.ExcelFileInfo.ReportInfo.ColumnsDic.ContainsKey(ColumnNameEnum.CC)) ||
                 (isNew && viewers.Count > 0)) {
-                cDoc.SetDocUsers(viewers, DocRightsEnum.Reader);
+                cDoc.SetDocUsers(viewers, DocRightsEnum.VIEWER);
             }
 
             // add comment
@@ -909,7 +912,7 @@ namespace SelraNia.Office.Excel.Logic {
 
             if (typeData != null && typeData.Template[0].TemplateID > 0)
             {
-                useDateTime = typeData.Template[0].Duration == (int)DurationTypeEnum.DayHour;
+                useDateTime = typeData.Template[0].Duration == (int)DurationType.HoursDuration;
             }
            
 
@@ -954,7 +957,7 @@ namespace SelraNia.Office.Excel.Logic {
                         if (!string.IsNullOrEmpty(value) || !isNew) {
 
                             // convert value from string depending on custom field data type
-                            if(templateField.FieldDataType == FieldDataTypeEnum.YesNo)
+                            if(templateField.FieldDataType == FieldDataTypeEnum.BOOL)
                             {
                                 string yes = Captions.ResourceManager.GetString("Yes", _userDefaultLanguageCulture);
                                 // Yes is matched against the caption in the user's language. Any
@@ -962,22 +965,22 @@ namespace SelraNia.Office.Excel.Logic {
                                 cDoc.CustomFields[index].IntValue = value == yes ? 1 : 0;
                             }
                                 
-                            if(templateField.FieldDataType == FieldDataTypeEnum.Date)
+                            if(templateField.FieldDataType == FieldDataTypeEnum.DATE)
                                 cDoc.CustomFields[index].DateValue = ExcelItemLineToSync.GetDateOrDateTime(value, useDateTime);
 
-                            if(templateField.FieldDataType == FieldDataTypeEnum.Int)
+                            if(templateField.FieldDataType == FieldDataTypeEnum.NUMBER)
                                 cDoc.CustomFields[index].FloatValue = excelItem.GetDouble(value);
 
-                            if(templateField.FieldDataType == FieldDataTypeEnum.Text)
+                            if(templateField.FieldDataType == FieldDataTypeEnum.TEXT)
                                 cDoc.CustomFields[index].StringValue = value;
 
-                            if(templateField.FieldDataType == FieldDataTypeEnum.Lookup)
+                            if(templateField.FieldDataType == FieldDataTypeEnum.LOOKUP)
                             {
                                 value = templateFieldValue.Key;
                                 cDoc.CustomFields[index].IntValue = excelItem.GetInt(value);
                             }
 
-                            if (templateField.FieldDataType == FieldDataTypeEnum.MultipleLookup) // multpi lookup
+                            if (templateField.FieldDataType == FieldDataTypeEnum.MULTILOOKUP) // multpi lookup
                             {
                                 value = templateFieldValue.Key; // key is sent as comma seperated list
                                 cDoc.CustomFields[index].StringValue = value;
@@ -1031,7 +1034,7 @@ namespace SelraNia.Office.Excel.Logic {
 
                     if (templateDS != null && templateDS.Template[0].TemplateID > 0)
                     {
-                        useDateTime = templateDS.Template[0].Duration == (int)DurationTypeEnum.DayHour;
+                        useDateTime = templateDS.Template[0].Duration == (int)DurationType.HoursDuration;
                     }
                     
                 }
@@ -1083,8 +1086,8 @@ namespace SelraNia.Office.Excel.Logic {
                         }
 
                         stage = "due date has changed";
-                        if (cDoc.Rights.GetRowsByRight(DocRightsEnum.Recipient).Count() != (excelItem.Item.TO != null ? excelItem.Item.TO.Count : 0)) {
-                            _Log.Info("DocID: " + excelItem.Item.DocID + " TO Count changed cDoc: |" + cDoc.Rights.GetRowsByRight(DocRightsEnum.Recipient).Count() + "|, Item: |" + (excelItem.Item.TO != null ? excelItem.Item.TO.Count : 0) + "|");
+                        if (cDoc.Rights.GetRowsByRight(DocRightsEnum.RECIPIENT).Count() != (excelItem.Item.TO != null ? excelItem.Item.TO.Count : 0)) {
+                            _Log.Info("DocID: " + excelItem.Item.DocID + " TO Count changed cDoc: |" + cDoc.Rights.GetRowsByRight(DocRightsEnum.RECIPIENT).Count() + "|, Item: |" + (excelItem.Item.TO != null ? excelItem.Item.TO.Count : 0) + "|");
                             invalidSystemField = true;
                         }
                     }
@@ -1226,7 +1229,7 @@ namespace SelraNia.Office.Excel.Logic {
 
                     foreach (CDocDataSet.CustomFieldsRow field in data.CustomFields)
                     {
-                        if ((FieldDataTypeEnum)field.FieldDataType == FieldDataTypeEnum.Lookup)
+                        if ((FieldDataTypeEnum)field.FieldDataType == FieldDataTypeEnum.LOOKUP)
                         {
                             if (!field.IsIntValueNull())
                             {
@@ -1251,7 +1254,7 @@ namespace SelraNia.Office.Excel.Logic {
                             }
 
                         }
-                        else if ((FieldDataTypeEnum)field.FieldDataType == FieldDataTypeEnum.MultipleLookup)
+                        else if ((FieldDataTypeEnum)field.FieldDataType == FieldDataTypeEnum.MULTILOOKUP)
                         {
                             if (!field.IsStringValueNull() && field.StringValue.Length > 0)
                             {

@@ -256,15 +256,14 @@ namespace SelraNia.Document.API
             {
             }
 
-            if (rows == null)
+            if (rows == null || rows.Length == 0)
             {
-                // -100 means the field could not be looked up at all, because the lookup threw or
-                // gave null. -1 means the field exists but its value could not be read.
+                // -100 means the item has no such field (or the lookup threw). -1 means the field
+                // exists but its value could not be read.
                 return -100;
             }
 
-            // Only the first matching row is read. An empty (not null) array would throw here,
-            // since only null is turned into -100.
+            // Only the first matching row is read.
             FieldDataTypeEnum fieldType = (FieldDataTypeEnum)rows[0].FieldDataType;
 
             switch (fieldType)
@@ -331,7 +330,7 @@ namespace SelraNia.Document.API
             {
             }
 
-            if (rows == null)
+            if (rows == null || rows.Length == 0)
             {
                 // Same codes as GetCustomFieldValue: -100 when the field is not found, -1 when the
                 // value is rejected, 0 on success.

@@ -893,8 +893,8 @@ namespace SelraNia.Office.OutlookAddIn
         /// </summary>
         protected override void ReleaseUnmanagedResources()
         {
-            FinalReleaseComObject(_explorers);
-            FinalReleaseComObject(OutlookApplication);
+            if (_explorers != null && Marshal.IsComObject(_explorers)) FinalReleaseComObject(_explorers);
+            if (OutlookApplication != null && Marshal.IsComObject(OutlookApplication)) FinalReleaseComObject(OutlookApplication);
         }
 
         #endregion

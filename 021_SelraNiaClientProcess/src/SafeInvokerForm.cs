@@ -221,6 +221,9 @@ namespace SelraNia.Client.Process
 
                 if (notifyIconSA != null)
                 {
+                    // Before the handle exists a status can come from two threads at once; the
+                    // icon's image must not be swapped by both together.
+                    lock (notifyIconSA)
                     notifyIconSA.Icon = (Icon)Properties.Resource.ResourceManager.GetObject(m_connectionStatusDetails[status]);
                 }
             }

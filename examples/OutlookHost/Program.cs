@@ -6,7 +6,7 @@
 // that are open.
 //
 // Usage: OutlookHost [--list] [--wait <seconds>] [--select <subject>] [<control>[=<item>] ...]
-//   <control>  a ribbon control, by id or by label ("Refresh", "__id12"); the controls are listed by --list
+//   <control>  a ribbon control, by id, label or screen tip ("Refresh", "__id12", "New Task"); --list lists them
 //   =<item>    for a drop-down or gallery: the item to choose, by id or by label ("Status=Open")
 //   --select   selects the item with this subject in the ActionBox folders before the controls are used
 //   --wait     seconds to let the add-in work after each step (default 5)
@@ -286,7 +286,8 @@ namespace OutlookHost
             internal bool Invoke(string name, string itemName)
             {
                 XElement element = Controls().FirstOrDefault(e => (string)e.Attribute("id") == name)
-                                   ?? Controls().FirstOrDefault(e => string.Equals(Label(e), name, StringComparison.OrdinalIgnoreCase));
+                                   ?? Controls().FirstOrDefault(e => string.Equals(Label(e), name, StringComparison.OrdinalIgnoreCase))
+                                   ?? Controls().FirstOrDefault(e => string.Equals(Get(e, "getScreentip") as string, name, StringComparison.OrdinalIgnoreCase));
                 if (element == null)
                 {
                     Console.WriteLine("No control '{0}'.", name);

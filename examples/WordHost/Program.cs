@@ -10,14 +10,19 @@
 //   =<item>    for a drop-down or gallery: the item to choose, by id or by label
 // The add-in needs an Aspose.Words licence to start its Word 2007 host extender, and that licence can't be
 // had: loading stops there (the add-in logs it), the add-in gives no ribbon, and this program says so.
+// Word finds the add-in installed: HKLM\Software\SelraNia\SelraNia\InstallDir names the install folder, whose
+// ABSettings.XML holds the add-in's log settings. This program makes one for its run, logging the add-in's
+// warnings and errors to the console, and puts the previous install folder back at the end.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
+using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using System.Xml.Linq;
 using Microsoft.Office.Core;
+using Microsoft.Win32;
 using SelraNia.Document.Office.WordAddin;
 using Word = Microsoft.Office.Interop.Word;
 
@@ -25,8 +30,45 @@ namespace WordHost
 {
     internal static class Program
     {
+        private const string InstallKey = @"Software\SelraNia\SelraNia";
+
+        private const string LogSettings =
+            "<ABSettings><log4net><appender name='console' type='log4net.Appender.ConsoleAppender'>" +
+            "<layout type='log4net.Layout.PatternLayout'><conversionPattern value='Add-in log: %level %message %exception{message}%newline'/></layout>" +
+            "</appender><root><level value='WARN'/><appender-ref ref='console'/></root></log4net></ABSettings>";
+
         [STAThread]
         private static int Main(string[] args)
+        {
+            string installDir = Path.Combine(Path.GetTempPath(), "WordHost-" + System.Diagnostics.Process.GetCurrentProcess().Id);
+            Directory.CreateDirectory(installDir);
+            File.WriteAllText(Path.Combine(installDir, "ABSettings.XML"), LogSettings);
+            object previousInstallDir;
+            using (RegistryKey key = Registry.LocalMachine.CreateSubKey(InstallKey))
+            {
+                previousInstallDir = key.GetValue("InstallDir");
+                key.SetValue("InstallDir", installDir);
+            }
+
+            try
+            {
+                return Run(args);
+            }
+            finally
+            {
+                using (RegistryKey key = Registry.LocalMachine.CreateSubKey(InstallKey))
+                {
+                    if (previousInstallDir != null)
+                        key.SetValue("InstallDir", previousInstallDir);
+                    else
+                        key.DeleteValue("InstallDir", false);
+                }
+
+                Directory.Delete(installDir, true);
+            }
+        }
+
+        private static int Run(string[] args)
         {
             bool list = args.Contains("--list");
 
@@ -43,7 +85,10 @@ namespace WordHost
             Array custom = new object[0];
             addIn.OnConnection(word, Extensibility.ext_ConnectMode.ext_cm_Startup, addInInstance, ref custom);
             addIn.OnStartupComplete(ref custom);
-            Console.WriteLine("Add-in utilities: {0}", addInInstance.Object == null ? "none" : addInInstance.Object.GetType().Name);
+            // The add-in hands Word its utility object only once its host extender and logic are made.
+            Console.WriteLine(addInInstance.Object == null
+                ? "The add-in did not start (its log above says why); it gave Word no utility object."
+                : "Add-in utilities: " + addInInstance.Object.GetType().Name);
 
             string xml = null;
             try

@@ -7,6 +7,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
+using System.IO.Compression;
 using System.Linq;
 using System.Runtime.InteropServices;
 using System.Text.RegularExpressions;
@@ -25,19 +26,41 @@ namespace NetOffice.ExcelApi
     public class Application : COMObject
     {
         private readonly List<Workbook> _workbooks = new List<Workbook>();
-        internal Workbook Active;
+        private readonly List<Application> _wrappers = new List<Application>();
+        private readonly Application _root;
+        private Workbook _active;
+        private bool _enableEvents;
 
         public Application()
         {
+            this._root = this;
+            this._wrappers.Add(this);
             this.Interactive = true;
             this.EnableEvents = true;
             this.EditDirectlyInCell = true;
         }
 
-        /// <summary>NetOffice's wrapping constructor; the stand-in starts with no workbook open.</summary>
+        /// <summary>
+        /// NetOffice's wrapping constructor. Wrapping the host's application (an add-in's
+        /// OnConnection) shares its workbooks, its active workbook and EnableEvents, and the host's
+        /// events reach this wrapper too; anything else starts a new application with no workbook open.
+        /// </summary>
         public Application(COMObject parentObject, object comProxy)
             : this()
         {
+            Application host = comProxy as Application;
+            if (host != null)
+            {
+                this._root = host._root;
+                this._workbooks = host._root._workbooks;
+                this._root._wrappers.Add(this);
+            }
+        }
+
+        internal Workbook Active
+        {
+            get { return this._root._active; }
+            set { this._root._active = value; }
         }
 
         public event Application_SheetChangeEventHandler SheetChangeEvent;
@@ -47,7 +70,12 @@ namespace NetOffice.ExcelApi
         public event Application_WindowActivateEventHandler WindowActivateEvent;
         public event Application_WorkbookAfterSaveEventHandler WorkbookAfterSaveEvent;
 
-        public bool EnableEvents { get; set; }
+        public bool EnableEvents
+        {
+            get { return this._root._enableEvents; }
+            set { this._root._enableEvents = value; }
+        }
+
         public bool Interactive { get; set; }
         public bool EditDirectlyInCell { get; set; }
 
@@ -76,17 +104,23 @@ namespace NetOffice.ExcelApi
 
         internal void OnChange(Range target)
         {
-            if (this.EnableEvents && this.SheetChangeEvent != null)
+            foreach (Application app in this.Listeners())
             {
-                this.SheetChangeEvent(target.Worksheet, target);
+                if (this.EnableEvents && app.SheetChangeEvent != null)
+                {
+                    app.SheetChangeEvent(target.Worksheet, target);
+                }
             }
         }
 
         internal void OnSelectionChange(Range target)
         {
-            if (this.EnableEvents && this.SheetSelectionChangeEvent != null)
+            foreach (Application app in this.Listeners())
             {
-                this.SheetSelectionChangeEvent(target.Worksheet, target);
+                if (this.EnableEvents && app.SheetSelectionChangeEvent != null)
+                {
+                    app.SheetSelectionChangeEvent(target.Worksheet, target);
+                }
             }
         }
 
@@ -94,9 +128,12 @@ namespace NetOffice.ExcelApi
         internal bool OnDoubleClick(Range target)
         {
             bool cancel = false;
-            if (this.EnableEvents && this.SheetBeforeDoubleClickEvent != null)
+            foreach (Application app in this.Listeners())
             {
-                this.SheetBeforeDoubleClickEvent(target.Worksheet, target, ref cancel);
+                if (this.EnableEvents && app.SheetBeforeDoubleClickEvent != null)
+                {
+                    app.SheetBeforeDoubleClickEvent(target.Worksheet, target, ref cancel);
+                }
             }
 
             return cancel;
@@ -104,27 +141,42 @@ namespace NetOffice.ExcelApi
 
         internal void OnFollow(Hyperlink link)
         {
-            if (this.EnableEvents && this.SheetFollowHyperlinkEvent != null)
+            foreach (Application app in this.Listeners())
             {
-                this.SheetFollowHyperlinkEvent(link.Range.Worksheet, link);
+                if (this.EnableEvents && app.SheetFollowHyperlinkEvent != null)
+                {
+                    app.SheetFollowHyperlinkEvent(link.Range.Worksheet, link);
+                }
             }
         }
 
         internal void OnActivate(Window window)
         {
             this.Active = window.Workbook;
-            if (this.EnableEvents && this.WindowActivateEvent != null)
+            foreach (Application app in this.Listeners())
             {
-                this.WindowActivateEvent(window.Workbook, window);
+                if (this.EnableEvents && app.WindowActivateEvent != null)
+                {
+                    app.WindowActivateEvent(window.Workbook, window);
+                }
             }
         }
 
         internal void OnSaved(Workbook workbook)
         {
-            if (this.EnableEvents && this.WorkbookAfterSaveEvent != null)
+            foreach (Application app in this.Listeners())
             {
-                this.WorkbookAfterSaveEvent(workbook, true);
+                if (this.EnableEvents && app.WorkbookAfterSaveEvent != null)
+                {
+                    app.WorkbookAfterSaveEvent(workbook, true);
+                }
             }
+        }
+
+        /// <summary>The host's application and every wrapper of it.</summary>
+        private List<Application> Listeners()
+        {
+            return this._root._wrappers.ToList();
         }
 
         internal void Closed(Workbook workbook)
@@ -176,7 +228,7 @@ namespace NetOffice.ExcelApi
         }
     }
 
-    public class Workbook : COMObject
+    public partial class Workbook : COMObject
     {
         internal readonly List<Worksheet> SheetList = new List<Worksheet>();
         internal Worksheet Active;
@@ -233,6 +285,13 @@ namespace NetOffice.ExcelApi
         internal static Workbook Load(Application application, string path)
         {
             Workbook workbook = new Workbook(application, Path.GetFileName(path)) { FullName = Path.GetFullPath(path) };
+            if (IsPackage(path))
+            {
+                LoadPackage(workbook, path);
+                workbook.Saved = true;
+                return workbook;
+            }
+
             foreach (XElement sheet in XElement.Load(path).Elements("sheet"))
             {
                 Worksheet worksheet = workbook.Worksheets.Add();
@@ -242,6 +301,87 @@ namespace NetOffice.ExcelApi
 
             workbook.Saved = true;
             return workbook;
+        }
+    }
+
+    /// <summary>Reads an Office Open XML workbook (.xlsx): its sheets' values and its defined names.</summary>
+    public partial class Workbook
+    {
+        private static readonly XNamespace Main = "http://schemas.openxmlformats.org/spreadsheetml/2006/main";
+        private static readonly XNamespace Rel = "http://schemas.openxmlformats.org/officeDocument/2006/relationships";
+        private static readonly XNamespace PackageRel = "http://schemas.openxmlformats.org/package/2006/relationships";
+
+        private static bool IsPackage(string path)
+        {
+            using (FileStream stream = File.OpenRead(path))
+            {
+                return stream.ReadByte() == 'P' && stream.ReadByte() == 'K';
+            }
+        }
+
+        private static void LoadPackage(Workbook workbook, string path)
+        {
+            using (ZipArchive zip = ZipFile.OpenRead(path))
+            {
+                Func<string, XElement> part = name =>
+                {
+                    ZipArchiveEntry entry = zip.GetEntry(name);
+                    using (Stream stream = entry == null ? null : entry.Open())
+                    {
+                        return stream == null ? null : XElement.Load(stream);
+                    }
+                };
+                XElement book = part("xl/workbook.xml");
+                XElement rels = part("xl/_rels/workbook.xml.rels");
+                XElement shared = part("xl/sharedStrings.xml");
+                List<string> strings = shared == null ? new List<string>() : shared.Elements(Main + "si").Select(si => string.Concat(si.Descendants(Main + "t").Select(t => t.Value))).ToList();
+                foreach (XElement sheet in book.Element(Main + "sheets").Elements(Main + "sheet"))
+                {
+                    string target = rels.Elements(PackageRel + "Relationship").First(r => (string)r.Attribute("Id") == (string)sheet.Attribute(Rel + "id")).Attribute("Target").Value;
+                    Worksheet worksheet = workbook.Worksheets.Add();
+                    worksheet.Name = (string)sheet.Attribute("name");
+                    XElement data = part("xl/" + target.TrimStart('/').Replace("xl/", string.Empty));
+                    int rowNumber = 0;
+                    foreach (XElement row in data.Descendants(Main + "row"))
+                    {
+                        rowNumber = row.Attribute("r") == null ? rowNumber + 1 : (int)row.Attribute("r");
+                        int column = 0;
+                        foreach (XElement cell in row.Elements(Main + "c"))
+                        {
+                            string reference = (string)cell.Attribute("r");
+                            column = reference == null ? column + 1 : Range.ColumnNumber(new string(reference.TakeWhile(char.IsLetter).ToArray()));
+                            string type = (string)cell.Attribute("t");
+                            string text = (string)cell.Element(Main + "v");
+                            object value = type == "inlineStr" ? string.Concat(cell.Descendants(Main + "t").Select(t => t.Value))
+                                : type == "s" ? strings[int.Parse(text, CultureInfo.InvariantCulture)]
+                                : type == "b" ? (object)(text == "1")
+                                : type == "str" || type == "e" || text == null ? text
+                                : (object)double.Parse(text, CultureInfo.InvariantCulture);
+                            if (value != null)
+                            {
+                                worksheet.Cell(rowNumber, column, true).Value = value;
+                            }
+                        }
+                    }
+                }
+
+                XElement names = book.Element(Main + "definedNames");
+                foreach (XElement name in names == null ? Enumerable.Empty<XElement>() : names.Elements(Main + "definedName"))
+                {
+                    // "Sheet!$A$1:$B$2" names a range; anything else is kept as the name's formula.
+                    Match match = Regex.Match(name.Value, @"^'?(.+?)'?!\$?([A-Z]+)\$?(\d+)(?::\$?([A-Z]+)\$?(\d+))?$");
+                    Worksheet sheet = match.Success ? workbook.SheetList.FirstOrDefault(w => w.Name == match.Groups[1].Value) : null;
+                    object refersTo = name.Value;
+                    if (sheet != null)
+                    {
+                        string last = match.Groups[4].Success ? match.Groups[4].Value + match.Groups[5].Value : match.Groups[2].Value + match.Groups[3].Value;
+                        refersTo = sheet.get_Range(match.Groups[2].Value + match.Groups[3].Value, last);
+                    }
+                    workbook.Names.Add((string)name.Attribute("name"), refersTo);
+                }
+            }
+
+            workbook.SheetList[0].Activate();
         }
     }
 

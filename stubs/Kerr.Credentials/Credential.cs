@@ -1,11 +1,14 @@
 // Stand-in for Kerr.Credentials (Kenny Kerr's wrapper of the Windows credential store and credential prompt):
-// credentials are kept in a store in memory for the life of the process, and the prompt has no window: the
+// credentials are kept in a store in memory for the life of the process, those persisted beyond the session
+// (LocalMachine, Enterprise) also in the user's application data (Kerr.Credentials/store, a line a credential:
+// type, target, user name, password, persistence, description, tab-separated), and the prompt has no window: the
 // stand-in's User, when a caller has set it, answers it (fills in the fields and picks the button); with no
 // one to answer, the prompt is cancelled.
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;
+using System.IO;
 using System.Security;
 using System.Windows.Forms;
 
@@ -58,7 +61,7 @@ namespace Kerr
         {
             lock (s_store)
             {
-                return s_store.ContainsKey(Key(targetName, type));
+                return s_store.ContainsKey(Key(targetName, type)) || ReadPersisted().ContainsKey(Key(targetName, type));
             }
         }
 
@@ -67,7 +70,13 @@ namespace Kerr
         {
             lock (s_store)
             {
-                if (!s_store.Remove(Key(targetName, type)))
+                Dictionary<string, Credential> persisted = ReadPersisted();
+                bool removed = persisted.Remove(Key(targetName, type));
+                if (removed)
+                {
+                    WritePersisted(persisted);
+                }
+                if (!s_store.Remove(Key(targetName, type)) && !removed)
                 {
                     throw new Win32Exception(1168, "Element not found.");
                 }
@@ -80,6 +89,12 @@ namespace Kerr
             lock (s_store)
             {
                 s_store[Key(this.TargetName, this.Type)] = this.Copy();
+                if (this.Persistence != CredentialPersistence.Session)
+                {
+                    Dictionary<string, Credential> persisted = ReadPersisted();
+                    persisted[Key(this.TargetName, this.Type)] = this.Copy();
+                    WritePersisted(persisted);
+                }
             }
         }
 
@@ -89,7 +104,8 @@ namespace Kerr
             Credential stored;
             lock (s_store)
             {
-                if (!s_store.TryGetValue(Key(this.TargetName, this.Type), out stored))
+                if (!s_store.TryGetValue(Key(this.TargetName, this.Type), out stored) &&
+                    !ReadPersisted().TryGetValue(Key(this.TargetName, this.Type), out stored))
                 {
                     throw new Win32Exception(1168, "Element not found.");
                 }
@@ -110,6 +126,63 @@ namespace Kerr
         private static string Key(string targetName, CredentialType type)
         {
             return (int)type + ":" + targetName;
+        }
+
+        private static string StoreFile
+        {
+            get { return Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "Kerr.Credentials", "store"); }
+        }
+
+        private static Dictionary<string, Credential> ReadPersisted()
+        {
+            var persisted = new Dictionary<string, Credential>(StringComparer.OrdinalIgnoreCase);
+            if (File.Exists(StoreFile))
+            {
+                foreach (string line in File.ReadAllLines(StoreFile))
+                {
+                    string[] f = line.Split('\t');
+                    if (f.Length == 6)
+                    {
+                        SecureString password = new SecureString();
+                        foreach (char c in f[3])
+                        {
+                            password.AppendChar(c);
+                        }
+                        persisted[Key(f[1], (CredentialType)int.Parse(f[0]))] = new Credential(f[1], (CredentialType)int.Parse(f[0]),
+                            f[2], password, (CredentialPersistence)int.Parse(f[4]), f[5]);
+                    }
+                }
+            }
+            return persisted;
+        }
+
+        private static void WritePersisted(Dictionary<string, Credential> persisted)
+        {
+            Directory.CreateDirectory(Path.GetDirectoryName(StoreFile));
+            var lines = new List<string>();
+            foreach (Credential c in persisted.Values)
+            {
+                lines.Add(string.Join("\t", new[] { ((int)c.Type).ToString(), c.TargetName, c.UserName, Plain(c.Password),
+                    ((int)c.Persistence).ToString(), c.Description }));
+            }
+            File.WriteAllLines(StoreFile, lines.ToArray());
+        }
+
+        private static string Plain(SecureString value)
+        {
+            if (value == null)
+            {
+                return string.Empty;
+            }
+            IntPtr text = System.Runtime.InteropServices.Marshal.SecureStringToGlobalAllocUnicode(value);
+            try
+            {
+                return System.Runtime.InteropServices.Marshal.PtrToStringUni(text);
+            }
+            finally
+            {
+                System.Runtime.InteropServices.Marshal.ZeroFreeGlobalAllocUnicode(text);
+            }
         }
     }
 

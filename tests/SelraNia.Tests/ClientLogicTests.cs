@@ -40,7 +40,7 @@ namespace SelraNia.Tests
     /// over IPC, stood for by one proxy in another AppDomain on this class's own port; the rules and
     /// the API manager need no process.
     /// </summary>
-    public class ClientLogicTests
+    public class ClientLogicTests : IClassFixture<ClientLogicTests.Channels>
     {
         private const string PortName = "SelraNiaClientLogicTests";
         private static AddIn client;
@@ -162,7 +162,9 @@ namespace SelraNia.Tests
         [Fact]
         public void APIManagerFindsTheClientLogicsSettingsByAssemblyName()
         {
+            string assemblyName = SelraNia.Common.Config.APIManager.AssemblyName, typeName = SelraNia.Common.Config.APIManager.FullTypeName;
             SelraNia.Common.Config.APIManager.AssemblyName = "SelraNia.Client.Logic";
+            SelraNia.Common.Config.APIManager.FullTypeName = null;
             try
             {
                 ISettingsLogic settings = new SelraNia.Common.Config.APIManager().SettingsLogic;
@@ -171,13 +173,32 @@ namespace SelraNia.Tests
             }
             finally
             {
-                SelraNia.Common.Config.APIManager.AssemblyName = null;
+                SelraNia.Common.Config.APIManager.AssemblyName = assemblyName;
+                SelraNia.Common.Config.APIManager.FullTypeName = typeName;
+            }
+        }
+
+        /// <summary>
+        /// Closes the add-in's ClientProxy once the class has run: it listens on one port name
+        /// (SelraNiaIpcClientPort), which Mono lets only one channel on the machine hold at a time.
+        /// </summary>
+        public class Channels : IDisposable
+        {
+            public void Dispose()
+            {
+                if (client != null)
+                    client.Close();
             }
         }
 
         public class AddIn : MarshalByRefObject
         {
             private ProcessHost process;
+
+            public void Close()
+            {
+                ClientProxy.Instance.Dispose();
+            }
 
             public AddIn()
             {

@@ -277,8 +277,10 @@ namespace SelraNia.Tests
         {
             m_process.AddIn.CreateDraft(DocTypeEnum.Task);
 
-            // The program logs the item whose window it opens; its entity handler knows the window.
+            // The program logs the item whose window it opens, at the first try (a failed try is logged
+            // and retried); its entity handler knows the window.
             ClientProcessFixture.WaitFor(() => m_process.ReadLog().Contains("CDocManager.Open(long,CDoc) finished"));
+            Assert.DoesNotContain("Problem invoking form", m_process.ReadLog());
             Match view = Regex.Match(m_process.ReadLog(), @"Getting view user: (\d+) Doc ID: (-\d+)");
             Assert.EndsWith(" True", m_process.AddIn.SettingsAndView(long.Parse(view.Groups[1].Value), long.Parse(view.Groups[2].Value)));
         }

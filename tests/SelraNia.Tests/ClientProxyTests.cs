@@ -24,7 +24,7 @@ namespace SelraNia.Tests
     /// serves them: on an IpcChannel under IpcConstantsManager's port and URIs, in another AppDomain.
     /// Each side has its own statics (the ClientProxy singleton, the log), apart from the other tests.
     /// </summary>
-    public class ClientProxyTests
+    public class ClientProxyTests : IClassFixture<ClientProxyTests.Channels>
     {
         private const string HandlersDomain = "SelraNia.Client.Process handlers";
         private static readonly IpcHost Host = InDomain<IpcHost>(HandlersDomain);
@@ -57,8 +57,25 @@ namespace SelraNia.Tests
             Assert.Equal("uncache CDocDataSet 7/42", Host.LastCall);
         }
 
+        /// <summary>
+        /// Closes the add-in's ClientProxy once the class has run: it listens on one port name
+        /// (SelraNiaIpcClientPort), which Mono lets only one channel on the machine hold at a time.
+        /// </summary>
+        public class Channels : IDisposable
+        {
+            public void Dispose()
+            {
+                Client.Close();
+            }
+        }
+
         public class AddIn : MarshalByRefObject
         {
+            public void Close()
+            {
+                ClientProxy.Instance.Dispose();
+            }
+
             public string ConnectAndGet(long userID, long entityID)
             {
                 return (ClientProxy.Connect() ? "connected, " : "") + ClientProxy.Instance.CacheAPI.GetObject<DataSet>(userID, entityID).DataSetName;

@@ -386,6 +386,7 @@ namespace SelraNia.Client.Logic.Factories
             // Install the new Doc Row as primary
             docRow.CanEdit = docRow.CanAddAttachment = docRow.UserDelegatePrivacy = docRow.CanAddActivity = docRow.CanPublish = docRow.CanAddSub = docRow.CanAddViewers = true;
             docRow.CanReject = docRow.CanReopen = docRow.CanRestore = docRow.CanFreeze = docRow.CanUnreject = docRow.CanForward = docRow.CanMoveToRecycle = docRow.CanComplete = docRow.CanDelete = false;
+            docRow.CanCancel = docRow.CanStart = false;
 
             // Mail
             docRow.MailOptionKey = (int)SendMailEnum.REQUESTED;
@@ -607,6 +608,7 @@ namespace SelraNia.Client.Logic.Factories
             // Install the new Doc Row as primary
             docRow.CanEdit = docRow.CanAddAttachment = docRow.UserDelegatePrivacy = docRow.CanAddActivity = docRow.CanPublish = docRow.CanAddSub = docRow.CanAddViewers = true;
             docRow.CanReject = docRow.CanReopen = docRow.CanRestore = docRow.CanFreeze = docRow.CanUnreject = docRow.CanForward = docRow.CanMoveToRecycle = docRow.CanComplete = docRow.CanDelete = false;
+            docRow.CanCancel = docRow.CanStart = false;
             if (template != null)
             {
                 docRow.CustomTemplateID = template.Template[0].TemplateID;

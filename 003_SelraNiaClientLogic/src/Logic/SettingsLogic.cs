@@ -175,6 +175,10 @@ namespace SelraNia.Client.Logic.Logic
                 case SettingsKey.MaxUsersResolve:
                     result = ClientProxy.Instance.ABSettings.Data.MaxUsersResolve;
                     break;
+                case SettingsKey.LogEntityCacheTypes:
+                    // The client settings name no cache types to log, so no client cache logs.
+                    result = new string[0];
+                    break;
                 default:
                     throw new NotImplementedException();
             }

@@ -1,19 +1,17 @@
 using SelraNia.Client.Logic;
 using SelraNia.Client.Process.Proxy;
-using SelraNia.Client.UI.Controls;
 using SelraNia.Common;
 using SelraNia.Common.ClientDataSets;
 using SelraNia.Common.Entities;
 using SelraNia.Common.Excel;
 using SelraNia.Common.Logging;
 using SelraNia.Common.Types;
+using SelraNia.Shared.Resources;
 using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Linq;
 using NetOffice.ExcelApi;
-using NetOffice.ExcelApi.Tools;
-using XLConstants = NetOffice.ExcelApi.Constants;
 
 namespace SelraNia.Office.Excel.Logic.Entities
 {
@@ -405,9 +403,9 @@ namespace SelraNia.Office.Excel.Logic.Entities
 
                         switch (type)
                         {
-                            case FieldDataTypeEnum.dtText:
-                            case FieldDataTypeEnum.dtInt:
-                            case FieldDataTypeEnum.dtFloat:
+                            case FieldDataTypeEnum.TEXT:
+                            case FieldDataTypeEnum.NUMBER:
+                            case FieldDataTypeEnum.FLOAT:
                                 curChangedField.Value = value;
 
                                 break;
@@ -416,7 +414,7 @@ namespace SelraNia.Office.Excel.Logic.Entities
                                 value = FixExcelString(value);
                                 curChangedField.Value = value;
                                 break;
-                            case FieldDataTypeEnum.dtLookup:
+                            case FieldDataTypeEnum.LOOKUP:
                                 {
                                     long parentLookupID = -1;
                                     long parentID = -1;
@@ -494,7 +492,7 @@ namespace SelraNia.Office.Excel.Logic.Entities
                                     }
                                 }
                                 break;
-                            case FieldDataTypeEnum.dtMultiLookup:
+                            case FieldDataTypeEnum.MULTILOOKUP:
                                 List<LookupValue> list3 = GetMultiLookup(fieldLookupValues, value, absIDStr);
                                 if (list3 != null && list3.Count > 0)
                                 {
@@ -526,7 +524,7 @@ namespace SelraNia.Office.Excel.Logic.Entities
                                     curChangedField.Value = curChangedField.Key = "";
                                 }
                                 break;
-                            case FieldDataTypeEnum.dtParticipant:
+                            case FieldDataTypeEnum.USER:
                                 if (value == null)
                                 {
                                     value = "";

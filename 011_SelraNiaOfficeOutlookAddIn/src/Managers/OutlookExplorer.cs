@@ -936,9 +936,9 @@ namespace SelraNia.Office.OutlookAddIn.Managers
             // repeats the detach.
             DetachExplorerEvents();
 
-            FinalReleaseComObject(_explorerEvents);
-            FinalReleaseComObject(_currentFolder);
-            FinalReleaseComObject(_olExplorer);
+            if (_explorerEvents != null && Marshal.IsComObject(_explorerEvents)) FinalReleaseComObject(_explorerEvents);
+            if (_currentFolder != null && Marshal.IsComObject(_currentFolder)) FinalReleaseComObject(_currentFolder);
+            if (_olExplorer != null && Marshal.IsComObject(_olExplorer)) FinalReleaseComObject(_olExplorer);
         }
 
         /// <summary>

@@ -45,7 +45,7 @@ namespace SelraNia.Office.OutlookAddIn.Managers
 			}
 
 			FinalReleaseComObject(m_CachedOutlookStandartCommandBar);
-			FinalReleaseComObject(m_explorers);
+			if (m_explorers != null && System.Runtime.InteropServices.Marshal.IsComObject(m_explorers)) FinalReleaseComObject(m_explorers);
 		}
 
 		#endregion

@@ -1102,7 +1102,7 @@ namespace SelraNia.Office.OutlookAddIn.Managers
 						subFolder = i as OutlookMAPIFolder;
 						registerSelraNiaFolderAndSubFoldersEvents(subFolder);
 
-						if (subFolder != null)
+						if (subFolder != null && Marshal.IsComObject(subFolder))
 						{
 							Marshal.ReleaseComObject(subFolder);
 							subFolder = null;
@@ -1261,7 +1261,7 @@ namespace SelraNia.Office.OutlookAddIn.Managers
 			}
 			finally
 			{
-				if (dummyItem != null)
+				if (dummyItem != null && Marshal.IsComObject(dummyItem))
 				{
 					Marshal.ReleaseComObject(dummyItem);
 					dummyItem = null;
@@ -1621,7 +1621,7 @@ namespace SelraNia.Office.OutlookAddIn.Managers
 						  Microsoft.Office.Interop.Outlook.OlViewType.olTableView,
 						  Microsoft.Office.Interop.Outlook.OlViewSaveOption.olViewSaveOptionThisFolderEveryone);
 					}
-					finally { Marshal.ReleaseComObject(views); }
+					finally { if (Marshal.IsComObject(views)) Marshal.ReleaseComObject(views); }
 
 					string viewXMLByABType = getViewXMLByABType(viewType);
 					newView.XML = viewXMLByABType;
@@ -1684,17 +1684,17 @@ namespace SelraNia.Office.OutlookAddIn.Managers
 			}
 			finally
 			{
-				if (newView != null)
+				if (newView != null && Marshal.IsComObject(newView))
 				{
 					Marshal.ReleaseComObject(newView);
 					newView = null;
 				}
-				if (originalView != null)
+				if (originalView != null && Marshal.IsComObject(originalView))
 				{
 					Marshal.ReleaseComObject(originalView);
 					originalView = null;
 				}
-				if (currentFolder != null)
+				if (currentFolder != null && Marshal.IsComObject(currentFolder))
 				{
 					Marshal.ReleaseComObject(currentFolder);
 					currentFolder = null;
@@ -2833,15 +2833,15 @@ namespace SelraNia.Office.OutlookAddIn.Managers
 		{
 			// Released with FinalReleaseComObject, so these references become unusable for any
 			// other holder in this AppDomain.
-			FinalReleaseComObject(m_mapiNamespace);
-			FinalReleaseComObject(_selraNiaMAPIFolder);
-			FinalReleaseComObject(m_synchronizingObject);
+			if (m_mapiNamespace != null && Marshal.IsComObject(m_mapiNamespace)) FinalReleaseComObject(m_mapiNamespace);
+			if (_selraNiaMAPIFolder != null && Marshal.IsComObject(_selraNiaMAPIFolder)) FinalReleaseComObject(_selraNiaMAPIFolder);
+			if (m_synchronizingObject != null && Marshal.IsComObject(m_synchronizingObject)) FinalReleaseComObject(m_synchronizingObject);
 
 			if (m_folderCollections != null)
 			{
 				foreach (Folders folderCollection in m_folderCollections)
 				{
-					FinalReleaseComObject(folderCollection);
+					if (folderCollection != null && Marshal.IsComObject(folderCollection)) FinalReleaseComObject(folderCollection);
 				}
 			}
 
@@ -2849,7 +2849,7 @@ namespace SelraNia.Office.OutlookAddIn.Managers
 			{
 				foreach (Items itemCollection in m_itemCollections)
 				{
-					FinalReleaseComObject(itemCollection);
+					if (itemCollection != null && Marshal.IsComObject(itemCollection)) FinalReleaseComObject(itemCollection);
 				}
 			}
 		}

@@ -81,7 +81,7 @@ namespace SelraNia.Office.OutlookAddIn.Managers
             FinalReleaseComObject(_createNewSelraNiaDocButton);
             FinalReleaseComObject(_appointmentOpenDocsButtonButton);
             FinalReleaseComObject(_toolBar);
-            FinalReleaseComObject(m_inspectors);
+            if (m_inspectors != null && System.Runtime.InteropServices.Marshal.IsComObject(m_inspectors)) FinalReleaseComObject(m_inspectors);
         }
 
         #endregion

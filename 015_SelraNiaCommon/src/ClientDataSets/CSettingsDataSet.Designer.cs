@@ -463,6 +463,8 @@ namespace SelraNia.Common.ClientDataSets {
             private global::System.Data.DataColumn columnClientType;
 
             private global::System.Data.DataColumn columnWorkOffline;
+            
+            private global::System.Data.DataColumn columnTStamp;
 
             [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
             public UserDetailsDataTable() {
@@ -535,6 +537,13 @@ namespace SelraNia.Common.ClientDataSets {
                     return this.columnWorkOffline;
                 }
             }
+            
+            [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+            public global::System.Data.DataColumn TStampColumn {
+                get {
+                    return this.columnTStamp;
+                }
+            }
 
             [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
             [global::System.ComponentModel.Browsable(false)]
@@ -577,6 +586,7 @@ namespace SelraNia.Common.ClientDataSets {
                 this.columnSignature = base.Columns["Signature"];
                 this.columnClientType = base.Columns["ClientType"];
                 this.columnWorkOffline = base.Columns["WorkOffline"];
+                this.columnTStamp = base.Columns["TStamp"];
             }
 
             [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
@@ -593,6 +603,8 @@ namespace SelraNia.Common.ClientDataSets {
                 base.Columns.Add(this.columnClientType);
                 this.columnWorkOffline = new global::System.Data.DataColumn("WorkOffline", typeof(bool), null, global::System.Data.MappingType.Element);
                 base.Columns.Add(this.columnWorkOffline);
+                this.columnTStamp = new global::System.Data.DataColumn("TStamp", typeof(int), null, global::System.Data.MappingType.Element);
+                base.Columns.Add(this.columnTStamp);
                 this.Constraints.Add(new global::System.Data.UniqueConstraint("Constraint1", new global::System.Data.DataColumn[] {
                                 this.columnPrincipalID}, true));
                 this.columnPrincipalID.AllowDBNull = false;

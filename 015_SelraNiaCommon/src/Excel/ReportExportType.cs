@@ -7,6 +7,9 @@ namespace SelraNia.Common.Excel
     {
         Client          = 0,
         Dashboard       = 1,
-        AdminConsole    = 2
+        AdminConsole    = 2,
+        Report          = 3,
+        Document        = 4,
+        WorkItem        = 5
     }
 }

@@ -1,6 +1,8 @@
 using System;
+using System.Collections.Generic;
 using SelraNia.Common.ClientDataSets;
 using SelraNia.Common.Entities;
+using SelraNia.Common.Meeting;
 using SelraNia.Common.Types;
 
 namespace SelraNia.Common.Helpers
@@ -35,6 +37,55 @@ namespace SelraNia.Common.Helpers
         public static void SetAsCcUser(CDocDataSet data, long userID)
         {
             SetUserRight(data, userID, CDocDataSet.CCRight);
+        }
+
+        /// <summary>
+        /// Makes the user of another item's row a CC recipient of this item, with its name and
+        /// e-mail.
+        /// </summary>
+        public static void SetAsCcUser(CDocDataSet data, CDocDataSet.UsersRow user)
+        {
+            if (data.Users.FindByPrincipalID(user.PrincipalID) == null)
+            {
+                data.Users.ImportRow(user);
+            }
+            SetUserRight(data, user.PrincipalID, CDocDataSet.CCRight);
+        }
+
+        /// <summary>
+        /// Makes the user an administrator (initiator) of the item.
+        /// </summary>
+        public static void SetAsAdmin(CDocDataSet data, long userID)
+        {
+            SetUserRight(data, userID, CDocDataSet.AdministratorRight);
+        }
+
+        /// <summary>
+        /// Makes the user the sender (from user) of the item.
+        /// </summary>
+        public static void SetFromUser(CDocDataSet data, long userID)
+        {
+            data.PrimaryDoc.FromUser = userID;
+        }
+
+        /// <summary>
+        /// Returns the senders of the document's new items (not yet stored, not deleted) by ID,
+        /// each with its name from the item's users (its ID where the item lacks the user).
+        /// </summary>
+        public static Dictionary<long, string> GetUserNamesFromDocItems(List<DocumentItem> items)
+        {
+            Dictionary<long, string> names = new Dictionary<long, string>();
+            foreach (DocumentItem item in items)
+            {
+                if (item.Status == DocumentItemStatus.Deleted || item.ItemID >= 0)
+                {
+                    continue;
+                }
+                long fromUser = item.Datasource.PrimaryDoc.FromUser;
+                CDocDataSet.UsersRow user = item.Datasource.Users.FindByPrincipalID(fromUser);
+                names[fromUser] = user != null ? user.PrincipalName : fromUser.ToString();
+            }
+            return names;
         }
 
         private static void SetUserRight(CDocDataSet data, long userID, DocRightsEnum right)

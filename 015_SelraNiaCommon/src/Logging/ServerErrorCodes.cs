@@ -75,6 +75,8 @@ namespace SelraNia.Common.Logging
         /// <summary>
         /// New codes take the next free number and need a matching message row.
         /// </summary>
-        USERS_DIFFERENT_SUB_DOMAIN = 61
+        USERS_DIFFERENT_SUB_DOMAIN = 61,
+        DefaultValuesParameterException = 62,
+        ServerIdleGeneralException = 63
     }
 }

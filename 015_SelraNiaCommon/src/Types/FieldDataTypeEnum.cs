@@ -25,6 +25,8 @@ namespace SelraNia.Common.Types
         HYPERLINK = 9,
         PHONE = 10,
         NUMBER = 11,
-        CURRENCY = 12
+        CURRENCY = 12,
+        dtHtml = 13,
+        CheckBox = 14
     }
 }

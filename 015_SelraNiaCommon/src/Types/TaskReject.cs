@@ -8,6 +8,7 @@ namespace SelraNia.Common.Types {
     [Serializable()]
     public struct TaskReject {
         public string Comment;
+        public string RichComment;
         public SendMailEnum MailOptionsKeys;
     }
 }

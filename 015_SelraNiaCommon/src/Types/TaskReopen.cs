@@ -11,6 +11,7 @@ namespace SelraNia.Common.Types {
         public long TaskID;
         public int Timestamp;
         public string Comment;
+        public string RichComment;
         public long[] ReopenForUsers;
         public SendMailEnum MailOptionsKeys;
     }

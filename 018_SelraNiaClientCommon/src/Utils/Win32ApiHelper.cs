@@ -47,6 +47,18 @@ namespace SelraNia.Client.Common.Utils
             EXSTYLE = -20
         }
 
+        /// <summary>The message that carries a COPYDATASTRUCT from another process.</summary>
+        public const int WM_COPYDATA = 0x004A;
+
+        /// <summary>The data of a WM_COPYDATA message; lpData is a Unicode string.</summary>
+        [StructLayout(LayoutKind.Sequential, CharSet = CharSet.Unicode)]
+        public struct COPYDATASTRUCT
+        {
+            public IntPtr dwData;
+            public int cbData;
+            public string lpData;
+        }
+
         /// <summary>Extended style of a dialog with a modal frame.</summary>
         public const uint EX_DLGMODALFRAME = 0x00000001;
 
@@ -104,6 +116,31 @@ namespace SelraNia.Client.Common.Utils
             return Call(() => NativeMethods.RedrawWindow(hWnd, lprcUpdate, hrgnUpdate, flags));
         }
 
+        /// <summary>A window procedure that a subclassed window's messages go to.</summary>
+        public delegate int Win32WndProc(IntPtr hWnd, int Msg, int wParam, int lParam);
+
+        /// <summary>SetWindowLong index of the window procedure.</summary>
+        public const int GWL_WNDPROC = -4;
+
+        /// <summary>
+        /// Sets the window procedure of the window; returns the previous one (IntPtr.Zero if none was set).
+        /// </summary>
+        public static IntPtr SetWindowLong(IntPtr hWnd, int nIndex, Win32WndProc newProc)
+        {
+            IntPtr previous = IntPtr.Zero;
+            Call(() => (previous = NativeMethods.SetWindowLong(hWnd, nIndex, newProc)) != IntPtr.Zero);
+            return previous;
+        }
+
+        /// <summary>Passes a message on to the previous window procedure (0 where there is none).</summary>
+        public static int CallWindowProc(IntPtr lpPrevWndFunc, IntPtr hWnd, int Msg, int wParam, int lParam)
+        {
+            int result = 0;
+            if (lpPrevWndFunc != IntPtr.Zero)
+                Call(() => { result = NativeMethods.CallWindowProc(lpPrevWndFunc, hWnd, Msg, wParam, lParam); return true; });
+            return result;
+        }
+
         private static bool Call(Func<bool> call)
         {
             try
@@ -151,6 +188,12 @@ namespace SelraNia.Client.Common.Utils
 
             [DllImport("user32.dll")]
             public static extern bool RedrawWindow(IntPtr hWnd, IntPtr lprcUpdate, IntPtr hrgnUpdate, uint flags);
+
+            [DllImport("user32.dll", SetLastError = true)]
+            public static extern IntPtr SetWindowLong(IntPtr hWnd, int nIndex, Win32WndProc newProc);
+
+            [DllImport("user32.dll")]
+            public static extern int CallWindowProc(IntPtr lpPrevWndFunc, IntPtr hWnd, int Msg, int wParam, int lParam);
         }
     }
 }

@@ -100,5 +100,14 @@ namespace SelraNia.Shared.Resources {
                 return ResourceManager.GetString("TemplateNoPermission", resourceCulture);
             }
         }
+
+        /// <summary>
+        ///   Looks up a localized string similar to The field {0} takes one user only..
+        /// </summary>
+        public static string UserFieldNotMultipleSelect {
+            get {
+                return ResourceManager.GetString("UserFieldNotMultipleSelect", resourceCulture);
+            }
+        }
     }
 }

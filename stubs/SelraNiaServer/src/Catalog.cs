@@ -51,6 +51,14 @@ namespace SelraNia.Server
                 documents["TaskOwnerCanClose"] = documents["TaskOwnerCanReject"] = documents["TaskOwnerCanForward"] = documents["TaskOwnerCanEditCC"] = true;
                 settings.Documents.Rows.Add(documents);
             }
+            if (settings.UI.Count == 0)
+            {
+                // The interface the client starts in: US English with its short date.
+                DataRow ui = settings.UI.NewRow();
+                ui["Language"] = "en-US";
+                ui["DateFormat"] = System.Globalization.CultureInfo.GetCultureInfo("en-US").DateTimeFormat.ShortDatePattern;
+                settings.UI.Rows.Add(ui);
+            }
             SetDefault(settings, accountID, "TaskTemplate", DocTypeEnum.Task);
             SetDefault(settings, accountID, "MeetingTemplate", DocTypeEnum.Meeting);
             SetDefault(settings, accountID, "DecisionTemplate", DocTypeEnum.Decision);

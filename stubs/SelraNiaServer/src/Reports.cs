@@ -1,6 +1,6 @@
 // Stands in for the SelraNia server's reports: reports kept as ReportDataSets whose criteria are a
 // search (CSearchDataSet XML); their data is read from the stored items, one row per item and one
-// cell per report field, and the Excel report is a workbook of those rows.
+// cell per report field, and the Excel report is the Excel add-in's workbook of those items.
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -11,7 +11,9 @@ using System.Linq;
 using System.Security;
 using System.Text;
 using SelraNia.Common.ClientDataSets;
+using Newtonsoft.Json;
 using SelraNia.Common.DataSets;
+using SelraNia.Common.Excel;
 using SelraNia.Common.Logging;
 using SelraNia.Common.ReportService;
 using SelraNia.Common.Types;
@@ -24,6 +26,7 @@ namespace SelraNia.Server
     internal static class Reports
     {
         private const int CellWidth = 20;
+        private const string ExcelDateFormat = "dd/MM/yyyy";
 
         private static Store S
         {
@@ -207,9 +210,7 @@ namespace SelraNia.Server
             if (!field.IsNull("IsCustom") && field.IsCustom)
             {
                 CDocDataSet.CustomFieldsRow[] values = view.CustomFields.Where(c => c.FieldID == field.FieldID).ToArray();
-                string text = string.Join("; ", values.Select(v => !v.IsNull("FieldDisplayString") ? v.FieldDisplayString :
-                    !v.IsNull("StringValue") ? v.StringValue : !v.IsNull("DateValue") ? v.DateValue.ToString("d", CultureInfo.InvariantCulture) :
-                    !v.IsNull("FloatValue") ? v.FloatValue.ToString(CultureInfo.InvariantCulture) : !v.IsNull("IntValue") ? v.IntValue.ToString(CultureInfo.InvariantCulture) : string.Empty));
+                string text = string.Join("; ", values.Select(ValueText));
                 return Cell(name, text, CellDataType.Text);
             }
             CDocDataSet.DocsRow doc = view.PrimaryDoc;
@@ -237,30 +238,86 @@ namespace SelraNia.Server
             return Cell(name, Convert.ToString(value, CultureInfo.InvariantCulture), CellDataType.Text);
         }
 
+        private static string ValueText(CDocDataSet.CustomFieldsRow v)
+        {
+            return !v.IsNull("FieldDisplayString") ? v.FieldDisplayString :
+                !v.IsNull("StringValue") ? v.StringValue : !v.IsNull("DateValue") ? v.DateValue.ToString("d", CultureInfo.InvariantCulture) :
+                !v.IsNull("FloatValue") ? v.FloatValue.ToString(CultureInfo.InvariantCulture) : !v.IsNull("IntValue") ? v.IntValue.ToString(CultureInfo.InvariantCulture) : string.Empty;
+        }
+
         private static ReportCell Cell(string name, string text, CellDataType type)
         {
             return new ReportCell(name, new object[] { text }, new[] { new[] { text } }, type, CellDataKind.None, CellWidth);
         }
 
         /// <summary>
-        /// The report's data as an Excel workbook (one sheet, a header row and a row per item),
-        /// Base64-encoded as the client saves it.
+        /// The report's items as the workbook the Excel add-in works on, Base64-encoded as the
+        /// client saves it. Sheet "Data": row 1 the column keys (ID, TO, Status, a Docs column's
+        /// name or a custom field's ID), row 2 the report's name, row 3 the captions, from row 4
+        /// one item per row with its ExcelItem JSON in column A. Sheet "Info": A1 the export's
+        /// ExcelInfo, A2 the ReportInfo JSON, below them each lookup list as JSON in a cell named
+        /// Field&lt;key&gt;JSON.
         /// </summary>
-        public static string Excel(ReportDataSet report, IEnumerable<long> entityIDs, long accountID)
+        public static string Excel(ReportDataSet report, IEnumerable<long> entityIDs, long accountID, long callerID)
         {
-            ReportCell[][] rows = Data(report, entityIDs, accountID, true);
-            StringBuilder sheet = new StringBuilder("<?xml version=\"1.0\" encoding=\"UTF-8\" standalone=\"yes\"?>" +
-                "<worksheet xmlns=\"http://schemas.openxmlformats.org/spreadsheetml/2006/main\"><sheetData>");
-            for (int r = 0; r < rows.Length; r++)
+            ReportDataSet.ABReportsRow reportRow = report.ABReports[0];
+            ReportDataSet.ReportFieldsRow[] fields = report.ReportFields.OrderBy(f => f.IsNull("SortIndex") ? 0 : f.SortIndex).ToArray();
+            List<ExcelField> columns = fields.Select(Column).ToList();
+            List<string> captions = fields.Select(f => f.IsCustom ? Text(S.Fields.ABFields.FindByFieldID(f.FieldID), "Name") : Text(f, "FieldName")).ToList();
+            if (!reportRow.IsNull("StatusColumn") && reportRow.StatusColumn)
             {
-                sheet.Append("<row r=\"").Append(r + 1).Append("\">");
-                foreach (ReportCell cell in rows[r])
-                {
-                    sheet.Append("<c t=\"inlineStr\"><is><t>").Append(SecurityElement.Escape(cell.DisplayValue ?? string.Empty)).Append("</t></is></c>");
-                }
-                sheet.Append("</row>");
+                columns.Add(new ExcelField { Key = "Status", Value = ((int)FieldDataTypeEnum.TEXT).ToString() });
+                captions.Add("Status");
             }
-            sheet.Append("</sheetData></worksheet>");
+            columns.Add(new ExcelField { Key = "UpdateStatus", Value = ((int)FieldDataTypeEnum.TEXT).ToString() });
+            captions.Add("Update status");
+
+            List<string[]> data = new List<string[]>
+            {
+                new[] { string.Empty }.Concat(columns.Select(c => c.Key)).ToArray(),
+                new[] { string.Empty, Text(reportRow, "Name") },
+                new[] { string.Empty }.Concat(captions).ToArray()
+            };
+            foreach (long id in entityIDs)
+            {
+                CDocDataSet item = Items.Find(id);
+                if (item == null || Items.RightOf(item, accountID) == DocRightsEnum.NONE)
+                {
+                    continue;
+                }
+                CDocDataSet view = Items.View(item, accountID);
+                ExcelItem excelItem = ToExcelItem(view);
+                List<string> cells = new List<string> { JsonConvert.SerializeObject(excelItem) };
+                for (int c = 0; c < columns.Count; c++)
+                {
+                    ReportCell cell = c < fields.Length ? FieldCell(view, fields[c]) : null;
+                    cells.Add(columns[c].Key == "TO" ? string.Join(", ", excelItem.TO.Select(t => t.Name).ToArray())
+                        : columns[c].Key == "Status" ? ((StatusEnum)excelItem.Status).ToString()
+                        : cell == null ? string.Empty
+                        : cell.DataType == CellDataType.Date ? ((DateTime)cell.RawValues[0]).ToString(ExcelDateFormat, CultureInfo.InvariantCulture)
+                        : cell.DisplayValue);
+                }
+                data.Add(cells.ToArray());
+            }
+
+            ExcelInfo info = new ExcelInfo();
+            info.Add("ABDoc", "true");
+            info.Add("UserID", callerID.ToString(CultureInfo.InvariantCulture));
+            info.Add("AsDelegateID", accountID.ToString(CultureInfo.InvariantCulture));
+            info.Add("ID", (-reportRow.ReportID).ToString(CultureInfo.InvariantCulture));
+            ReportInfo reportInfo = new ReportInfo { PrincipalID = callerID, DelegateID = accountID, ExportType = ReportExportType.Report, DateFormat = ExcelDateFormat,
+                Columns = columns, Rows = data.Count, Cols = columns.Count + 1 };
+            List<string[]> infoRows = new List<string[]> { new[] { info.Serialize() }, new[] { JsonConvert.SerializeObject(reportInfo) } };
+            List<string> names = new List<string>();
+            foreach (string key in new[] { "Status" }.Concat(columns.Select(c => c.Key)).Distinct())
+            {
+                object[] list = Lookup(key, columns.First(c => c.Key == key || key == "Status"), accountID);
+                if (list != null)
+                {
+                    infoRows.Add(new[] { JsonConvert.SerializeObject(list) });
+                    names.Add("<definedName name=\"Field" + key + "JSON\">Info!$A$" + infoRows.Count + "</definedName>");
+                }
+            }
 
             using (MemoryStream stream = new MemoryStream())
             {
@@ -271,20 +328,137 @@ namespace SelraNia.Server
                         "<Default Extension=\"rels\" ContentType=\"application/vnd.openxmlformats-package.relationships+xml\"/>" +
                         "<Default Extension=\"xml\" ContentType=\"application/xml\"/>" +
                         "<Override PartName=\"/xl/workbook.xml\" ContentType=\"application/vnd.openxmlformats-officedocument.spreadsheetml.sheet.main+xml\"/>" +
-                        "<Override PartName=\"/xl/worksheets/sheet1.xml\" ContentType=\"application/vnd.openxmlformats-officedocument.spreadsheetml.worksheet+xml\"/></Types>");
+                        "<Override PartName=\"/xl/worksheets/sheet1.xml\" ContentType=\"application/vnd.openxmlformats-officedocument.spreadsheetml.worksheet+xml\"/>" +
+                        "<Override PartName=\"/xl/worksheets/sheet2.xml\" ContentType=\"application/vnd.openxmlformats-officedocument.spreadsheetml.worksheet+xml\"/></Types>");
                     Part(zip, "_rels/.rels", "<?xml version=\"1.0\" encoding=\"UTF-8\" standalone=\"yes\"?>" +
                         "<Relationships xmlns=\"http://schemas.openxmlformats.org/package/2006/relationships\">" +
                         "<Relationship Id=\"rId1\" Type=\"http://schemas.openxmlformats.org/officeDocument/2006/relationships/officeDocument\" Target=\"xl/workbook.xml\"/></Relationships>");
                     Part(zip, "xl/workbook.xml", "<?xml version=\"1.0\" encoding=\"UTF-8\" standalone=\"yes\"?>" +
                         "<workbook xmlns=\"http://schemas.openxmlformats.org/spreadsheetml/2006/main\" xmlns:r=\"http://schemas.openxmlformats.org/officeDocument/2006/relationships\">" +
-                        "<sheets><sheet name=\"Report\" sheetId=\"1\" r:id=\"rId1\"/></sheets></workbook>");
+                        "<sheets><sheet name=\"Data\" sheetId=\"1\" r:id=\"rId1\"/><sheet name=\"Info\" sheetId=\"2\" state=\"hidden\" r:id=\"rId2\"/></sheets>" +
+                        "<definedNames>" + string.Concat(names) + "</definedNames></workbook>");
                     Part(zip, "xl/_rels/workbook.xml.rels", "<?xml version=\"1.0\" encoding=\"UTF-8\" standalone=\"yes\"?>" +
                         "<Relationships xmlns=\"http://schemas.openxmlformats.org/package/2006/relationships\">" +
-                        "<Relationship Id=\"rId1\" Type=\"http://schemas.openxmlformats.org/officeDocument/2006/relationships/worksheet\" Target=\"worksheets/sheet1.xml\"/></Relationships>");
-                    Part(zip, "xl/worksheets/sheet1.xml", sheet.ToString());
+                        "<Relationship Id=\"rId1\" Type=\"http://schemas.openxmlformats.org/officeDocument/2006/relationships/worksheet\" Target=\"worksheets/sheet1.xml\"/>" +
+                        "<Relationship Id=\"rId2\" Type=\"http://schemas.openxmlformats.org/officeDocument/2006/relationships/worksheet\" Target=\"worksheets/sheet2.xml\"/></Relationships>");
+                    Part(zip, "xl/worksheets/sheet1.xml", Sheet(data));
+                    Part(zip, "xl/worksheets/sheet2.xml", Sheet(infoRows));
                 }
                 return Convert.ToBase64String(stream.ToArray());
             }
+        }
+
+        /// <summary>
+        /// A report field as the add-in's column: its key and its data type (a custom field's
+        /// type; the item ID, dates and recipients by their own).
+        /// </summary>
+        private static ExcelField Column(ReportDataSet.ReportFieldsRow field)
+        {
+            string name = Text(field, "FieldName");
+            if (!field.IsNull("IsCustom") && field.IsCustom)
+            {
+                FieldDataSet.ABFieldsRow definition = S.Fields.ABFields.FindByFieldID(field.FieldID);
+                return new ExcelField { Key = field.FieldID.ToString(CultureInfo.InvariantCulture), Value = definition == null || definition.IsNull("DataType") ? "4" : definition.DataType.ToString(CultureInfo.InvariantCulture) };
+            }
+            DataColumn column = new CDocDataSet().Docs.Columns[name];
+            string key = name == "DocID" ? "ID" : name == "Recipients" ? "TO" : name == "CustomTemplateName" ? "TemplateName" : name;
+            int type = name == "DocID" ? 100 : name == "Recipients" ? (int)FieldDataTypeEnum.USER
+                : column != null && column.DataType == typeof(DateTime) ? (int)FieldDataTypeEnum.DATE : (int)FieldDataTypeEnum.TEXT;
+            return new ExcelField { Key = key, Value = type.ToString(CultureInfo.InvariantCulture) };
+        }
+
+        /// <summary>
+        /// The choices of a column, as the add-in's LookupValue list: statuses, priorities, the
+        /// templates, the account's folders, a lookup field's values; null for other columns.
+        /// </summary>
+        private static object[] Lookup(string key, ExcelField column, long accountID)
+        {
+            switch (key)
+            {
+                case "Status":
+                    return Enum.GetValues(typeof(StatusEnum)).Cast<StatusEnum>().Select(s => Choice((int)s, s.ToString(), 0, 0)).ToArray();
+                case "Priority":
+                    return Enum.GetValues(typeof(PriorityEnum)).Cast<PriorityEnum>().Select(p => Choice((int)p, p.ToString(), 0, 0)).ToArray();
+                case "TemplateName":
+                    return S.Templates.Where(t => !Templates.Disabled(t)).Select(t => Choice(t.Template[0].TemplateID, t.Template[0].Name, 0, 0)).ToArray();
+                case "FolderName":
+                    return Folders.Of(accountID).Select(f => Choice((long)f["FolderID"], Users.Text(f, "Name"), 0, 0)).ToArray();
+            }
+            if (column.FieldID > 0 && (column.DataType == (int)FieldDataTypeEnum.LOOKUP || column.DataType == (int)FieldDataTypeEnum.MULTILOOKUP))
+            {
+                return S.LookupValues.ABLookupValues.Where(v => v.FieldID == column.FieldID && (v.IsNull("Enabled") || v.Enabled))
+                    .Select(v => Choice(v.LookupID, v.LookupValue, v.IsNull("ParentLookupID") ? 0 : v.ParentLookupID, column.FieldID)).ToArray();
+            }
+            return null;
+        }
+
+        private static object Choice(long id, string value, long parentID, long fieldID)
+        {
+            return new { ID = id, Value = value, ParentID = parentID, IsDefault = false, FieldID = fieldID };
+        }
+
+        /// <summary>
+        /// The item as the add-in keeps it in its row (the account's view of it).
+        /// </summary>
+        private static ExcelItem ToExcelItem(CDocDataSet view)
+        {
+            CDocDataSet.DocsRow doc = view.PrimaryDoc;
+            long from = doc.IsNull("FromUser") ? 0 : doc.FromUser;
+            Func<string, DateTime?> date = column => doc.IsNull(column) ? (DateTime?)null : (DateTime)doc[column];
+            return new ExcelItem
+            {
+                DocID = doc.DocID,
+                Subject = Text(doc, "Subject"),
+                Description = Text(doc, "DescriptionText"),
+                From = new IDNameItem(from, Users.Name(from)),
+                TO = view.Rights.Where(r => r.Right == (int)DocRightsEnum.RECIPIENT)
+                    .Select(r => new IDNameItemWithStatus { ID = r.PrincipalID, Name = Users.Name(r.PrincipalID), Status = r.IsNull("UserStatus") ? 0 : r.UserStatus }).ToList(),
+                CreatedOn = date("CreatedOn"),
+                StartDate = date("StartDate"),
+                DueDate = date("DueDate"),
+                Priority = doc.IsNull("Priority") ? (int)PriorityEnum.Normal : doc.Priority,
+                Status = doc.IsNull("UserStatus") ? doc.Status : doc.UserStatus,
+                Template = new IDNameItem(doc.IsNull("CustomTemplateID") ? 0 : doc.CustomTemplateID, Text(doc, "CustomTemplateName")),
+                DocType = doc.DocType,
+                Reference = Text(doc, "Reference"),
+                Folder = new IDNameItem(doc.IsNull("FolderID") ? 0 : doc.FolderID, Text(doc, "FolderName")),
+                FieldsValues = view.CustomFields.Select(v => new FieldValue { DocID = doc.DocID, FieldID = v.FieldID, PrincipalID = v.IsNull("PrincipalID") ? 0 : v.PrincipalID,
+                    Key = !v.IsNull("IntValue") ? v.IntValue.ToString(CultureInfo.InvariantCulture) : Text(v, "StringValue"), Value = ValueText(v) }).ToList()
+            };
+        }
+
+        private static string Text(DataRow row, string column)
+        {
+            return row == null || row.IsNull(column) ? string.Empty : Convert.ToString(row[column], CultureInfo.InvariantCulture);
+        }
+
+        private static string Sheet(IEnumerable<string[]> rows)
+        {
+            StringBuilder sheet = new StringBuilder("<?xml version=\"1.0\" encoding=\"UTF-8\" standalone=\"yes\"?>" +
+                "<worksheet xmlns=\"http://schemas.openxmlformats.org/spreadsheetml/2006/main\"><sheetData>");
+            int r = 0;
+            foreach (string[] row in rows)
+            {
+                sheet.Append("<row r=\"").Append(++r).Append("\">");
+                for (int c = 0; c < row.Length; c++)
+                {
+                    if (!string.IsNullOrEmpty(row[c]))
+                    {
+                        sheet.Append("<c r=\"").Append(ColumnName(c)).Append(r).Append("\" t=\"inlineStr\"><is><t xml:space=\"preserve\">")
+                            .Append(SecurityElement.Escape(row[c])).Append("</t></is></c>");
+                    }
+                }
+                sheet.Append("</row>");
+            }
+            return sheet.Append("</sheetData></worksheet>").ToString();
+        }
+
+        /// <summary>
+        /// A zero-based column's letters: 0 is A, 26 is AA.
+        /// </summary>
+        private static string ColumnName(int index)
+        {
+            return (index >= 26 ? ColumnName(index / 26 - 1) : string.Empty) + (char)('A' + index % 26);
         }
 
         private static void Part(ZipArchive zip, string name, string content)

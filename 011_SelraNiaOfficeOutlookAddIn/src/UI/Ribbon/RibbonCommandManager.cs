@@ -658,7 +658,7 @@ namespace SelraNia.Office.OutlookAddIn.UI.Ribbon
 
         private IButtonGroup CreateButtonGroup(IGroup parent)
         {
-            return parent.Add<IButtonGroup>();
+            return parent.Add<IButtonGroup>(new ComponentProperties());
         }
 
         private IButton CreateButton(IContainerComponent parent, string objectId, SelraNia.Office.OutlookAddIn.UICommands.CmdType cmdType)

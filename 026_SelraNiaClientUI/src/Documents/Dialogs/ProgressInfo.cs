@@ -142,6 +142,14 @@ namespace SelraNia.Client.UI.Documents.Dialogs
             progressBar.Maximum = Math.Max(1, maximum);
         }
 
+        /// <summary>
+        /// The position at which the bar is full.
+        /// </summary>
+        public int ProgressMaximum
+        {
+            get { return progressBar.Maximum; }
+        }
+
         public void FillMaximum()
         {
             progressBar.Value = progressBar.Maximum;

@@ -114,14 +114,14 @@ namespace SelraNia.Server.Services
         }
 
         /// <summary>
-        /// The report's rows for the items as an Excel workbook, Base64-encoded (a new workbook: the
+        /// The report's items as the Excel add-in's workbook, Base64-encoded (a new workbook: the
         /// client's earlier file is not reused).
         /// </summary>
         [WebMethod]
         public string GetExcelReport(long accountID, long reportID, long[] entityIDs, string oldFileBase64)
         {
             long account = Account(accountID);
-            return Read(() => Reports.Excel(Reports.Get(reportID, account), entityIDs ?? new long[0], account));
+            return Read(() => Reports.Excel(Reports.Get(reportID, account), entityIDs ?? new long[0], account, CallerID));
         }
     }
 }

@@ -12,7 +12,6 @@ using System.Runtime.InteropServices;
 using System.Windows.Forms;
 using Extensibility;
 using SelraNia.Client.Resources.Binaries.Resx;
-using SelraNia.Office.Excel.Logic.Extensions;
 using SelraNia.Common.Excel;
 using System.ComponentModel;
 using IRibbonControl = NetOffice.OfficeApi.IRibbonControl;

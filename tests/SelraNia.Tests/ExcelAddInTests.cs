@@ -1,0 +1,307 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Security;
+using System.Text.RegularExpressions;
+using System.Threading;
+using System.Windows.Forms;
+using Extensibility;
+using Kerr;
+using NetOffice.ExcelApi;
+using SelraNia.Client.Common.ABSettings;
+using SelraNia.Client.Common.Utils;
+using SelraNia.Client.Process.Proxy;
+using SelraNia.Client.Web;
+using SelraNia.Common.ClientDataSets;
+using SelraNia.Common.Types;
+using SelraNia.Office.ExcelAddin;
+using Xunit;
+using COMAddIn = Microsoft.Office.Core.COMAddIn;
+
+namespace SelraNia.Tests
+{
+    /// <summary>
+    /// 007 the Excel add-in with 004 its logic, as Excel runs it (the NetOffice stand-in), in an
+    /// AppDomain of its own, with the client process and the server stand-in of ClientProcessFixture.
+    /// The workbook is a report's export: the server's GetExcelReport through the client process.
+    /// Alice's task to Bob is made on the server, as another client would make it.
+    /// </summary>
+    public class ExcelAddInTests : IClassFixture<ClientProcessFixture>
+    {
+        private readonly ClientProcessFixture m_process;
+
+        public ExcelAddInTests(ClientProcessFixture process)
+        {
+            m_process = process;
+            // The add-in's proxy takes the client port the fixture's proxy holds.
+            m_process.AddIn.ReleasePort();
+        }
+
+        private static string InDomain<T>(Func<T, string> run)
+        {
+            AppDomain domain = AppDomain.CreateDomain(typeof(T).Name, null, AppDomain.CurrentDomain.SetupInformation);
+            try
+            {
+                return run((T)domain.CreateInstanceAndUnwrap(typeof(T).Assembly.FullName, typeof(T).FullName));
+            }
+            finally
+            {
+                AppDomain.Unload(domain);
+            }
+        }
+
+        private string Port
+        {
+            get { return Regex.Match(m_process.Server.StartInfo.Arguments, @"--port (\d+)").Groups[1].Value; }
+        }
+
+        /// <summary>A task from Alice to Bob on the server, and a report that finds it; gives the report's ID.</summary>
+        private long NewReport(string subject, out long docID)
+        {
+            docID = long.Parse(InDomain<ExcelServerClient>(s => s.NewTask(Port, subject).ToString()));
+            return long.Parse(InDomain<ExcelRun>(r => r.NewReport(subject)));
+        }
+
+        private static string Run(long reportID, params string[] steps)
+        {
+            return InDomain<ExcelRun>(r => r.Run(reportID, steps));
+        }
+
+        [Fact]
+        public void StartOpensTheExportedReportButTheAddInHasNoExcelLicence()
+        {
+            long docID;
+            long reportID = NewReport("Count the chairs", out docID);
+
+            string output = Run(reportID, "StartSelraNia");
+
+            Assert.Contains("started: True", output);
+            Assert.Contains("row 4: " + docID + " | Count the chairs | Bob Brown | Pending | ", output);
+            Assert.Contains("message: " + SelraNia.Shared.Resources.Strings.CannotStartSelraNia, output);
+        }
+
+        [Fact]
+        public void RefreshExportsTheReportAgainWithTheServersValues()
+        {
+            long docID;
+            long reportID = NewReport("Book the room", out docID);
+            string file = Path.Combine(m_process.AppData, "SelraNia", "Reports", "ExcelReport_" + reportID + "_3.xlsx");
+            InDomain<ExcelServerClient>(s => s.Rename(Port, docID, "Book the hall"));
+
+            Run(reportID, "StartSelraNia", "RefreshExcel");
+
+            ClientProcessFixture.WaitFor(() => File.Exists(file));
+            Thread.Sleep(1000);
+            Assert.Contains("row 4: " + docID + " | Book the hall | Bob Brown | Pending | ", InDomain<ExcelRun>(r => r.Rows(file)));
+        }
+
+        [Theory]
+        [InlineData("SyncLine")]
+        [InlineData("SyncFile")]
+        public void SyncIsRefusedWithoutTheExcelLicenceAndTheItemStays(string button)
+        {
+            long docID;
+            long reportID = NewReport("Clean the board " + button, out docID);
+
+            string output = Run(reportID, "StartSelraNia", "C4", "C4=Paint the board", button);
+
+            Assert.Contains("message: " + SelraNia.Shared.Resources.ExcelStrings.NoLicense, output);
+            Assert.Equal("Clean the board " + button, InDomain<ExcelServerClient>(s => s.Subject(Port, docID)));
+        }
+    }
+
+    /// <summary>
+    /// Excel with the add-in: the report exported through the client process and opened, the add-in
+    /// connected, the steps run (a button id is clicked, "C4" selects a cell, "C4=text" types into it);
+    /// the add-in's messages are answered with their first button. Gives back the messages, whether the
+    /// add-in started, and the Data sheet's rows.
+    /// </summary>
+    public class ExcelRun : MarshalByRefObject
+    {
+        public string NewReport(string subject)
+        {
+            ClientProcessFixture.WaitFor(() => ClientProxy.Connect());
+            ReportDataSet report = new ReportDataSet();
+            ReportDataSet.ABReportsRow row = report.ABReports.NewABReportsRow();
+            row.ReportID = -1;
+            row.Name = subject;
+            row.Criterias = ExcelServerClient.TextSearch(subject).GetXml();
+            row.StatusColumn = true;
+            row.ResponseColumn = false;
+            report.ABReports.AddABReportsRow(row);
+            int sort = 0;
+            foreach (string field in new[] { "DocID", "Subject", "Recipients" })
+            {
+                report.ReportFields.Rows.Add(0L, field, false, false, false, 0, sort++);
+            }
+            return ClientProxy.Instance.ReportsAPI.UpdateReports(ClientProcessFixture.Alice, new[] { report })[0].ABReports[0].ReportID.ToString();
+        }
+
+        public string Run(long reportID, string[] steps)
+        {
+            string output = null;
+            Thread main = new Thread(() => output = RunHere(reportID, steps));
+            main.SetApartmentState(ApartmentState.STA);
+            main.Start();
+            main.Join();
+            return output;
+        }
+
+        private string RunHere(long reportID, string[] steps)
+        {
+            ClientProcessFixture.WaitFor(() => ClientProxy.Connect());
+            long[] ids = ClientProxy.Instance.ReportsAPI.GetEntityIDs(ClientProcessFixture.Alice, reportID).IDS.Select(r => r.EntityID).ToArray();
+            string path = Path.Combine(Path.GetTempPath(), "ExcelAddInTests-" + reportID + ".xlsx");
+            File.WriteAllBytes(path, Convert.FromBase64String(ClientProxy.Instance.ReportsAPI.GetExcelReport(ClientProcessFixture.Alice, reportID, ids, string.Empty)));
+
+            NetOffice.ExcelApi.Application excel = new NetOffice.ExcelApi.Application();
+            Workbook workbook = excel.Workbooks.Open(path);
+            Addin addin = new Addin();
+            Array custom = new object[0];
+            ((IDTExtensibility2)addin).OnConnection(excel, ext_ConnectMode.ext_cm_Startup, new COMAddIn("SelraNia.Office.Excel"), ref custom);
+            ((IDTExtensibility2)addin).OnStartupComplete(ref custom);
+
+            List<string> output = new List<string>();
+            System.Windows.Forms.Timer answer = new System.Windows.Forms.Timer { Interval = 100 };
+            answer.Tick += (s, e) =>
+            {
+                foreach (Form form in System.Windows.Forms.Application.OpenForms.Cast<Form>().Where(f => f.Visible).ToList())
+                {
+                    output.Add("message: " + string.Join(" ", Texts(form).Where(t => !string.IsNullOrEmpty(t)).ToArray()));
+                    Button first = Controls(form).OfType<Button>().FirstOrDefault(b => b.Visible);
+                    if (first != null)
+                        first.PerformClick();
+                    else
+                        form.Close();
+                }
+            };
+            answer.Start();
+            foreach (string step in steps)
+            {
+                Worksheet data = (Worksheet)workbook.Worksheets["Data"];
+                if (step.Contains("="))
+                    data.get_Range(step.Substring(0, step.IndexOf('='))).Value = step.Substring(step.IndexOf('=') + 1);
+                else if (Regex.IsMatch(step, "^[A-Z]+[0-9]+$"))
+                    data.get_Range(step).Select();
+                else
+                    addin.OnAction(new Control(step));
+            }
+            answer.Dispose();
+            output.Add("started: " + addin.IsStarted());
+            output.Add(Rows(workbook));
+            ((IDTExtensibility2)addin).OnDisconnection(ext_DisconnectMode.ext_dm_HostShutdown, ref custom);
+            return string.Join(Environment.NewLine, output.ToArray());
+        }
+
+        /// <summary>The item rows of a workbook file.</summary>
+        public string Rows(string path)
+        {
+            return Rows(new NetOffice.ExcelApi.Application().Workbooks.Open(path));
+        }
+
+        private static string Rows(Workbook workbook)
+        {
+            Worksheet data = (Worksheet)workbook.Worksheets["Data"];
+            List<string> rows = new List<string>();
+            for (int r = 4; data.Cells[r, 1].Text.ToString().Length > 0; r++)
+            {
+                rows.Add("row " + r + ": " + string.Join(" | ", Enumerable.Range(2, 5).Select(c => data.Cells[r, c].Text.ToString()).ToArray()));
+            }
+            return string.Join(Environment.NewLine, rows.ToArray());
+        }
+
+        private static IEnumerable<System.Windows.Forms.Control> Controls(System.Windows.Forms.Control parent)
+        {
+            return parent.Controls.Cast<System.Windows.Forms.Control>().SelectMany(c => new[] { c }.Concat(Controls(c)));
+        }
+
+        private static IEnumerable<string> Texts(Form form)
+        {
+            return Controls(form).Where(c => !(c is Button)).Select(c => c.Text);
+        }
+
+        private sealed class Control : NetOffice.OfficeApi.IRibbonControl
+        {
+            public Control(string id)
+            {
+                Id = id;
+            }
+
+            public string Id { get; private set; }
+
+            public object Context { get { return null; } }
+
+            public string Tag { get { return null; } }
+        }
+    }
+
+    /// <summary>A client of the server stand-in, logged on as Alice (005's services).</summary>
+    public class ExcelServerClient : MarshalByRefObject
+    {
+        private static void Connect(string port)
+        {
+            typeof(ClientWebTests).GetMethod("RegisterSettingsHandler", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null);
+            ABSettings settings = IpcProxyHelper.ClientSettings;
+            settings.Urls.GeneralAPI = "http://127.0.0.1:" + port + "/AB/GeneralAPI.asmx";
+            settings.Urls.DocAPI = "http://127.0.0.1:" + port + "/AB/DocAPI.asmx";
+            settings.Network.CustomAuth = true;
+            settings.Network.EnableStreaming = false;
+            SecureString password = new SecureString();
+            foreach (char c in "selrania")
+            {
+                password.AppendChar(c);
+            }
+            new Credential("SelraNiaServerCredentials", CredentialType.Generic, "alice", password, CredentialPersistence.LocalMachine, null).Save();
+        }
+
+        public long NewTask(string port, string subject)
+        {
+            Connect(port);
+            CDocDataSet ds = new CDocDataSet();
+            CDocDataSet.DocsRow doc = ds.Docs.NewDocsRow();
+            doc.DocID = -1;
+            doc.DocType = (int)DocTypeEnum.Task;
+            doc.Subject = subject;
+            doc.Status = (int)StatusEnum.Published;
+            doc.CustomTemplateID = 2001;
+            ds.Docs.AddDocsRow(doc);
+            ds.Rights.Rows.Add(ClientProcessFixture.Alice, (int)DocRightsEnum.ADMINISTRATOR);
+            ds.Rights.Rows.Add(1002L, (int)DocRightsEnum.RECIPIENT);
+            return DocumentAPI.Instance.CreateDoc(ClientProcessFixture.Alice, ds)[0].PrimaryDoc.DocID;
+        }
+
+        public string Rename(string port, long docID, string subject)
+        {
+            Connect(port);
+            CDocDataSet ds = DocumentAPI.Instance.GetClientDoc(ClientProcessFixture.Alice, docID)[0];
+            ds.PrimaryDoc.Subject = subject;
+            return DocumentAPI.Instance.UpdateDocs(ClientProcessFixture.Alice, new[] { ds })[0].PrimaryDoc.Subject;
+        }
+
+        public string Subject(string port, long docID)
+        {
+            Connect(port);
+            return DocumentAPI.Instance.GetClientDoc(ClientProcessFixture.Alice, docID)[0].PrimaryDoc.Subject;
+        }
+
+        /// <summary>Criteria finding the tasks whose subject holds the text.</summary>
+        public static CSearchDataSet TextSearch(string text)
+        {
+            CSearchCriteriasDataSet criterias = new CSearchCriteriasDataSet();
+            CSearchCriteriasDataSet.SearchesRow search = criterias.Searches.AddSearchesRow((int)DocTypeEnum.Task);
+            CSearchCriteriasDataSet.CriteriasRow criteria = criterias.Criterias.AddCriteriasRow(search, string.Empty,
+                typeof(SimpleSearchFieldsEnum).ToString(), false, false, false, false, -1, "=", false);
+            criterias.Values.AddValuesRow(criteria, text, false, string.Empty, false);
+            CSearchDataSet ds = new CSearchDataSet();
+            CSearchDataSet.SearchRow row = ds.Search.NewSearchRow();
+            row.SearchID = -1;
+            row.Name = text;
+            row.SearchType = (int)DocTypeEnum.Task;
+            row.Criterias = criterias.GetXml();
+            ds.Search.AddSearchRow(row);
+            return ds;
+        }
+    }
+}
