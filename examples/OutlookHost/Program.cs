@@ -286,8 +286,8 @@ namespace OutlookHost
             internal bool Invoke(string name, string itemName)
             {
                 XElement element = Controls().FirstOrDefault(e => (string)e.Attribute("id") == name)
-                                   ?? Controls().FirstOrDefault(e => string.Equals(Label(e), name, StringComparison.OrdinalIgnoreCase))
-                                   ?? Controls().FirstOrDefault(e => string.Equals(Get(e, "getScreentip") as string, name, StringComparison.OrdinalIgnoreCase));
+                                   ?? Actionable().FirstOrDefault(e => string.Equals(Label(e), name, StringComparison.OrdinalIgnoreCase))
+                                   ?? Actionable().FirstOrDefault(e => string.Equals(Get(e, "getScreentip") as string, name, StringComparison.OrdinalIgnoreCase));
                 if (element == null)
                 {
                     Console.WriteLine("No control '{0}'.", name);
@@ -326,6 +326,12 @@ namespace OutlookHost
             private IEnumerable<XElement> Controls()
             {
                 return _xml.Descendants().Where(e => Namespaces.Contains(e.Name.Namespace) && e.Attribute("id") != null);
+            }
+
+            /// <summary>The controls, those with an action first (a backstage group and its button share a label).</summary>
+            private IEnumerable<XElement> Actionable()
+            {
+                return Controls().OrderBy(e => e.Attribute("onAction") == null);
             }
 
             private string Label(XElement element)

@@ -88,13 +88,13 @@ namespace SelraNia.Tests
             long docID;
             long reportID = NewReport("Book the room", out docID);
             string file = Path.Combine(m_process.AppData, "SelraNia", "Reports", "ExcelReport_" + reportID + "_3.xlsx");
-            InDomain<ExcelServerClient>(s => s.Rename(Port, docID, "Book the hall"));
+            InDomain<ExcelServerClient>(s => s.Rename(Port, docID, "Book the room by noon"));
 
             Run(reportID, "StartSelraNia", "RefreshExcel");
 
             ClientProcessFixture.WaitFor(() => File.Exists(file));
             Thread.Sleep(1000);
-            Assert.Contains("row 4: " + docID + " | Book the hall | Bob Brown | Pending | ", InDomain<ExcelRun>(r => r.Rows(file)));
+            Assert.Contains("row 4: " + docID + " | Book the room by noon | Bob Brown | Pending | ", InDomain<ExcelRun>(r => r.Rows(file)));
         }
 
         [Theory]

@@ -32,6 +32,8 @@ namespace SelraNia.Tests
             {
                 string output = host.StandardOutput.ReadToEnd();
                 host.WaitForExit();
+                // The add-in releases Outlook's objects at shutdown without failing.
+                Assert.Equal(0, host.ExitCode);
                 return output;
             }
         }
@@ -39,7 +41,10 @@ namespace SelraNia.Tests
         [Fact]
         public void LoadShowsTheActionBoxFolders()
         {
-            Assert.Matches(@"(?m)^ActionBox/ \(\d+ items\)\s+AB Today/", Host("--list"));
+            string output = Host("--list");
+            Assert.Matches(@"(?m)^ActionBox/ \(\d+ items\)\s+AB Today/", output);
+            // The folder switch to ActionBox went through: the ribbon's buttons are enabled.
+            Assert.Contains("Control: button __id51 \"Refresh\"\n", output.Replace("\r", ""));
         }
 
         [Theory]
@@ -52,10 +57,14 @@ namespace SelraNia.Tests
             ClientProcessFixture.WaitFor(() => Regex.Matches(m_process.ReadLog(), @"view\.ShowNormal\(\) finished").Count > before);
         }
 
-        [Fact]
-        public void AboutOpensItsWindow()
+        [Theory]
+        [InlineData("About", "About (AboutDialog)")]
+        [InlineData("My Views", " (SearchView)")]
+        [InlineData("Reports", " (ReportListView)")]
+        [InlineData("Types", "Templates (EditTemplates)")]
+        public void ToolButtonsOpenTheirWindows(string control, string window)
         {
-            Assert.Contains("Window: About (AboutDialog)", Host("About"));
+            Assert.Contains("Window: " + window, Host(control));
         }
     }
 }

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
@@ -13,8 +14,10 @@ using SelraNia.Client.Common.ABSettings;
 using SelraNia.Client.Common.Utils;
 using SelraNia.Client.Process.Services;
 using SelraNia.Client.Web;
+using SelraNia.Client.Web.HttpHandlers;
 using SelraNia.Common.ClientDataSets;
 using SelraNia.Common.DataSets;
+using SelraNia.Common.Entities;
 using SelraNia.Common.Logging;
 using SelraNia.Common.ReportService;
 using SelraNia.Common.Types;
@@ -75,6 +78,7 @@ namespace SelraNia.Tests
             settings.Urls.PollingAPI = url + "PollingAPI.asmx";
             settings.Urls.SearchAPI = url + "SearchAPI.asmx";
             settings.Urls.ReportAPI = url + "ReportAPI.asmx";
+            settings.Urls.SelraNiaToday = "http://127.0.0.1:" + port + "/Dashboard/";
             settings.Network.CustomAuth = true;
             settings.Network.EnableStreaming = false;
             SecureString password = new SecureString();
@@ -231,6 +235,18 @@ namespace SelraNia.Tests
 
             Assert.Equal("Subject", rows[0][0].DisplayValue);
             Assert.Equal("Prepare the " + word, rows.Single(r => r != rows[0])[0].DisplayValue);
+        }
+
+        [Fact]
+        public void DashboardAnswersUserNamesAndEmails()
+        {
+            Func<string, string, string, string> ask = (key, name, value) => DashboardHandler.GetResponse(
+                new List<KeyValue> { new KeyValue { Key = "Key", Value = key }, new KeyValue { Key = name, Value = value } });
+
+            Assert.Equal("Bob Brown", ask("GetUserName", "UserID", Bob.ToString()));
+            Assert.Equal("bob@selrania.test", ask("GetUserEmail", "UserID", Bob.ToString()));
+            Assert.Equal("1002|Bob Brown|bob@selrania.test,1003|Carol Clark|carol@selrania.test",
+                ask("GetUsersString", "Emails", "bob@selrania.test; nobody@selrania.test;CAROL@selrania.test"));
         }
 
         [Fact]

@@ -173,10 +173,10 @@ namespace SelraNia.Office.OutlookAddIn.Managers
             if (folderItemsRestricted != null)
             {
               itemsCount = folderItemsRestricted.Count;
-              Marshal.ReleaseComObject(folderItemsRestricted);
+              if (Marshal.IsComObject(folderItemsRestricted)) Marshal.ReleaseComObject(folderItemsRestricted);
               folderItemsRestricted = null;
             }
-            Marshal.ReleaseComObject(folderItems);
+            if (Marshal.IsComObject(folderItems)) Marshal.ReleaseComObject(folderItems);
             folderItems = null;
           }
 
@@ -187,7 +187,7 @@ namespace SelraNia.Office.OutlookAddIn.Managers
           {
             itemsCount += CountAllItems(subDirs[i]);
           }
-          if (subDirs != null)
+          if (subDirs != null && Marshal.IsComObject(subDirs))
           {
             Marshal.ReleaseComObject(subDirs);
             subDirs = null;

@@ -452,7 +452,7 @@ namespace SelraNia.Office.OutlookAddIn.Managers
         protected override void ReleaseUnmanagedResources()
         {
             // Releases the COM reference to the Outlook folder that was kept for the last run.
-            base.FinalReleaseComObject(this._mapiFolder);
+            if (this._mapiFolder != null && System.Runtime.InteropServices.Marshal.IsComObject(this._mapiFolder)) base.FinalReleaseComObject(this._mapiFolder);
         }
 
         protected override void ReleaseManagedResources()

@@ -1,8 +1,13 @@
 // Stands in for the SelraNia dashboard's DataHandler.ashx as the viewer add-in (023 DashboardHandler)
 // calls it: Key=GetAttachment&AttachID=.. answers the file; Key=AddAttachment&DocID=..&DelegateID=..
 // &Name=.. and Key=ReplaceAttachment&..&AttachID=.. store the request's body as the item's attachment.
+// The client process (005 DashboardHandler) posts the user look-ups (GetUserName, GetUserEmail,
+// GetUsersString, ProcessManagerOf), its log (SendClientLogToSystem) and a view's workbook (GetExcelView).
 using System;
+using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
+using System.Linq;
 using System.Text;
 using System.Web;
 using SelraNia.Common.ClientDataSets;
@@ -17,6 +22,8 @@ namespace SelraNia.Server
     /// </summary>
     public class DataHandler : IHttpHandler
     {
+        private static readonly string[] ClientProcessKeys = { "GetUserName", "GetUserEmail", "GetUsersString", "ProcessManagerOf", "SendClientLogToSystem", "GetExcelView" };
+
         public bool IsReusable
         {
             get { return true; }
@@ -30,13 +37,44 @@ namespace SelraNia.Server
             {
                 long callerID = (long)context.Items[IdentityModule.CallerKey];
                 long delegateID = Number(request, "DelegateID", 0);
-                long account = delegateID > 0 ? delegateID : callerID;
-                if (!Users.MayActFor(callerID, account))
-                {
-                    throw new InvalidOperationException("User #" + callerID + " may not act for user #" + account + ".");
-                }
+                long account = Account(callerID, delegateID > 0 ? delegateID : callerID);
+                string text;
                 switch (key)
                 {
+                    case "GetUserName":
+                    case "GetUserEmail":
+                        long userID = Number(request, "UserID", 0);
+                        lock (Store.Sync)
+                        {
+                            text = key == "GetUserName" ? Users.Name(userID) : Users.Email(userID);
+                        }
+                        Send(context.Response, text);
+                        return;
+                    case "GetUsersString":
+                        lock (Store.Sync)
+                        {
+                            text = UsersByEmails(Param(request, "Emails"));
+                        }
+                        Send(context.Response, text);
+                        return;
+                    case "ProcessManagerOf":
+                        lock (Store.Sync)
+                        {
+                            text = ProcessManagerOf(Account(callerID, Number(request, "UserID", 0)));
+                        }
+                        Send(context.Response, text);
+                        return;
+                    case "SendClientLogToSystem":
+                        StoreClientLog(Account(callerID, Number(request, "PrincipalID", 0)), Param(request, "LogFile"));
+                        Answer(context.Response, string.Empty);
+                        return;
+                    case "GetExcelView":
+                        lock (Store.Sync)
+                        {
+                            text = ExcelView(callerID, Number(request, "UserID", 0), Number(request, "ViewID", 0));
+                        }
+                        Send(context.Response, text);
+                        return;
                     case "GetAttachment":
                         SendAttachment(context.Response, account, Number(request, "AttachID", 0));
                         return;
@@ -66,6 +104,11 @@ namespace SelraNia.Server
             }
             catch (Exception ex)
             {
+                if (Array.IndexOf(ClientProcessKeys, key) >= 0)
+                {
+                    // The client process reads these answers as the value itself: a failure must not read as one.
+                    context.Response.StatusCode = 500;
+                }
                 Answer(context.Response, ex.Message);
             }
         }
@@ -138,6 +181,100 @@ namespace SelraNia.Server
             }
             row.BinaryData = data;
             Items.Changed(item, DistributionEventTypeEnum.UPDATE);
+        }
+
+        /// <summary>
+        /// The account when the caller may act for it (itself or one it is a delegate of).
+        /// </summary>
+        private static long Account(long callerID, long accountID)
+        {
+            if (!Users.MayActFor(callerID, accountID))
+            {
+                throw new InvalidOperationException("User #" + callerID + " may not act for user #" + accountID + ".");
+            }
+            return accountID;
+        }
+
+        /// <summary>
+        /// The principals of the e-mails (separated by commas or semicolons) as the client parses
+        /// them: "id|name|email" entries separated by commas; unknown e-mails are left out.
+        /// </summary>
+        private static string UsersByEmails(string emails)
+        {
+            List<string> entries = new List<string>();
+            foreach (string email in (emails ?? string.Empty).Split(new[] { ',', ';' }, StringSplitOptions.RemoveEmptyEntries))
+            {
+                long id = Users.ByEmail(email.Trim());
+                if (id > 0)
+                {
+                    entries.Add(id + "|" + Users.Name(id) + "|" + Users.Email(id));
+                }
+            }
+            return string.Join(",", entries);
+        }
+
+        /// <summary>
+        /// The templates (their IDs separated by commas) whose process the account manages. The
+        /// store keeps no process-manager role, so these are the templates the account owns or
+        /// administers (an ADMINISTRATOR template right of its own or of one of its groups).
+        /// </summary>
+        private static string ProcessManagerOf(long accountID)
+        {
+            HashSet<long> principals = new HashSet<long>(Users.GroupsOf(accountID));
+            principals.Add(accountID);
+            return string.Join(",", Store.Instance.Templates
+                .Where(t => (!t.Template[0].IsNull("OwnerID") && t.Template[0].OwnerID == accountID) ||
+                    t.TemplateRights.Any(r => principals.Contains(r.PrincipalID) && r.Right == (int)TemplateAccessRightsEnum.ADMINISTRATOR))
+                .Select(t => t.Template[0].TemplateID.ToString(CultureInfo.InvariantCulture)));
+        }
+
+        /// <summary>
+        /// Keeps the client's log (Base64 of the log file) in App_Data/ClientLogs, one file per
+        /// user and time it was sent.
+        /// </summary>
+        private static void StoreClientLog(long principalID, string logFile)
+        {
+            string folder = Path.Combine(HttpRuntime.AppDomainAppPath, "App_Data", "ClientLogs");
+            Directory.CreateDirectory(folder);
+            File.WriteAllBytes(Path.Combine(folder, principalID + "_" + DateTime.Now.ToString("yyyyMMddHHmmssfff", CultureInfo.InvariantCulture) + ".log"),
+                Convert.FromBase64String(logFile ?? string.Empty));
+        }
+
+        /// <summary>
+        /// A view (a saved search) as the Excel add-in's workbook, written as GetExcelReport writes
+        /// a report's: its items with the columns ID, Subject, To, Due date and Status. The report
+        /// stands under the view's negated ID, so the workbook's ID is the view's (positive: a view).
+        /// "NoPermission" when the account may not use the view, empty when there is none.
+        /// </summary>
+        private static string ExcelView(long callerID, long accountID, long viewID)
+        {
+            CSearchDataSet view = Searches.Find(viewID);
+            if (view == null)
+            {
+                return string.Empty;
+            }
+            if (!Users.MayActFor(callerID, accountID) || Searches.RightOf(view, accountID) == SearchAccessRight.None)
+            {
+                return "NoPermission";
+            }
+            ReportDataSet report = new ReportDataSet();
+            ReportDataSet.ABReportsRow row = report.ABReports.NewABReportsRow();
+            row.ReportID = -viewID;
+            row.Name = Users.Text(view.Search[0], "Name");
+            row.StatusColumn = true;
+            report.ABReports.AddABReportsRow(row);
+            string[] columns = { "DocID", "Subject", "Recipients", "DueDate" };
+            for (int i = 0; i < columns.Length; i++)
+            {
+                report.ReportFields.AddReportFieldsRow(0, columns[i], false, false, false, 0, i);
+            }
+            return Reports.Excel(report, Searches.Run(view, accountID), accountID, callerID);
+        }
+
+        private static void Send(HttpResponse response, string text)
+        {
+            response.ContentType = "text/plain";
+            response.Write(text);
         }
 
         private static void Answer(HttpResponse response, string error)

@@ -810,6 +810,7 @@ namespace SelraNia.Client.UI.Search.Dialogs
                 // instance and would lose their binding otherwise.
                 m_SimpleSearchDataSource.Clear();
                 m_SimpleSearchDataSource.Merge((DataSet)(dataSource as SearchLookupDataSet));
+                cmbDocType.SelectedIndex = cmbDocType.BindingContext[cmbDocType.DataSource].Position;
                 BindSimpleSearch(m_SimpleSearchDataSource);
             }
         }
@@ -2274,12 +2275,12 @@ namespace SelraNia.Client.UI.Search.Dialogs
             // cmbDocType
             // 
             resources.ApplyResources(this.cmbDocType, "cmbDocType");
-            this.cmbDocType.DataSource = this.m_SimpleSearchDataSource;
-            this.cmbDocType.DisplayMember = "DocTypes.Value";
+            this.cmbDocType.DataSource = this.m_SimpleSearchDataSource.DocTypes;
+            this.cmbDocType.DisplayMember = "Value";
             this.cmbDocType.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
             this.cmbDocType.FormattingEnabled = true;
             this.cmbDocType.Name = "cmbDocType";
-            this.cmbDocType.ValueMember = "DocTypes.Key";
+            this.cmbDocType.ValueMember = "Key";
             this.cmbDocType.SelectedIndexChanged += new System.EventHandler(this.cmbDocType_SelectedIndexChanged);
             // 
             // m_SimpleSearchDataSource
@@ -2425,12 +2426,12 @@ namespace SelraNia.Client.UI.Search.Dialogs
             // cmbDateField
             // 
             resources.ApplyResources(this.cmbDateField, "cmbDateField");
-            this.cmbDateField.DataSource = this.m_SimpleSearchDataSource;
-            this.cmbDateField.DisplayMember = "DocTypes.DocTypes_DateFields.Value";
+            this.cmbDateField.DataSource = this.m_SimpleSearchDataSource.DocTypes;
+            this.cmbDateField.DisplayMember = "DocTypes_DateFields.Value";
             this.cmbDateField.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
             this.cmbDateField.FormattingEnabled = true;
             this.cmbDateField.Name = "cmbDateField";
-            this.cmbDateField.ValueMember = "DocTypes.DocTypes_DateFields.Key";
+            this.cmbDateField.ValueMember = "DocTypes_DateFields.Key";
             this.cmbDateField.SelectedIndexChanged += new System.EventHandler(this.cmbDateField_SelectedIndexChanged);
             // 
             // dpEndDate
