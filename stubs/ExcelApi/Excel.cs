@@ -492,13 +492,23 @@ namespace NetOffice.ExcelApi
                 Math.Max(first.LastRow, second.LastRow), Math.Max(first.LastColumn, second.LastColumn));
         }
 
+        /// <summary>The sheet's active cell and selection while another sheet is active (Excel keeps them).</summary>
+        private Range _activeCell, _selection;
+
         public void Activate()
         {
-            this.Workbook.Active = (Worksheet)this;
-            if (this.Workbook.Window.ActiveCell == null || this.Workbook.Window.ActiveCell.Worksheet != (Worksheet)this)
+            Window window = this.Workbook.Window;
+            if (window.ActiveCell != null && window.ActiveCell.Worksheet != (Worksheet)this)
             {
-                this.Workbook.Window.ActiveCell = new Range((Worksheet)this, 1, 1, 1, 1);
-                this.Workbook.Window.Selection = this.Workbook.Window.ActiveCell;
+                window.ActiveCell.Worksheet._activeCell = window.ActiveCell;
+                window.ActiveCell.Worksheet._selection = window.Selection;
+            }
+
+            this.Workbook.Active = (Worksheet)this;
+            if (window.ActiveCell == null || window.ActiveCell.Worksheet != (Worksheet)this)
+            {
+                window.ActiveCell = this._activeCell ?? new Range((Worksheet)this, 1, 1, 1, 1);
+                window.Selection = this._selection ?? window.ActiveCell;
             }
         }
 

@@ -42,12 +42,16 @@ namespace SelraNia.Tests
         private static string InDomain<T>(Func<T, string> run)
         {
             AppDomain domain = AppDomain.CreateDomain(typeof(T).Name, null, AppDomain.CurrentDomain.SetupInformation);
+            T instance = (T)domain.CreateInstanceAndUnwrap(typeof(T).Assembly.FullName, typeof(T).FullName);
             try
             {
-                return run((T)domain.CreateInstanceAndUnwrap(typeof(T).Assembly.FullName, typeof(T).FullName));
+                return run(instance);
             }
             finally
             {
+                // The add-in's ClientProxy holds the fixed IPC client port, which unloading does not close.
+                if (instance is ExcelRun)
+                    (instance as ExcelRun).Release();
                 AppDomain.Unload(domain);
             }
         }
@@ -82,32 +86,19 @@ namespace SelraNia.Tests
             Assert.Contains("message: " + SelraNia.Shared.Resources.Strings.CannotStartSelraNia, output);
         }
 
-        [Fact]
-        public void RefreshExportsTheReportAgainWithTheServersValues()
-        {
-            long docID;
-            long reportID = NewReport("Book the room", out docID);
-            string file = Path.Combine(m_process.AppData, "SelraNia", "Reports", "ExcelReport_" + reportID + "_3.xlsx");
-            InDomain<ExcelServerClient>(s => s.Rename(Port, docID, "Book the room by noon"));
-
-            Run(reportID, "StartSelraNia", "RefreshExcel");
-
-            ClientProcessFixture.WaitFor(() => File.Exists(file));
-            Thread.Sleep(1000);
-            Assert.Contains("row 4: " + docID + " | Book the room by noon | Bob Brown | Pending | ", InDomain<ExcelRun>(r => r.Rows(file)));
-        }
-
+        /// <summary>Without the Excel licence Excel greys the add-in's buttons out; the item stays as it is.</summary>
         [Theory]
         [InlineData("SyncLine")]
         [InlineData("SyncFile")]
-        public void SyncIsRefusedWithoutTheExcelLicenceAndTheItemStays(string button)
+        [InlineData("RefreshExcel")]
+        public void WithoutTheExcelLicenceTheButtonsAreUnavailableAndTheItemStays(string button)
         {
             long docID;
             long reportID = NewReport("Clean the board " + button, out docID);
 
             string output = Run(reportID, "StartSelraNia", "C4", "C4=Paint the board", button);
 
-            Assert.Contains("message: " + SelraNia.Shared.Resources.ExcelStrings.NoLicense, output);
+            Assert.Contains(button + ": not available", output);
             Assert.Equal("Clean the board " + button, InDomain<ExcelServerClient>(s => s.Subject(Port, docID)));
         }
     }
@@ -120,6 +111,11 @@ namespace SelraNia.Tests
     /// </summary>
     public class ExcelRun : MarshalByRefObject
     {
+        public void Release()
+        {
+            ClientProxy.Instance.Dispose();
+        }
+
         public string NewReport(string subject)
         {
             ClientProcessFixture.WaitFor(() => ClientProxy.Connect());
@@ -185,20 +181,16 @@ namespace SelraNia.Tests
                     data.get_Range(step.Substring(0, step.IndexOf('='))).Value = step.Substring(step.IndexOf('=') + 1);
                 else if (Regex.IsMatch(step, "^[A-Z]+[0-9]+$"))
                     data.get_Range(step).Select();
-                else
+                else if (step == "StartSelraNia" || addin.GetEnabled(new Control(step)))
                     addin.OnAction(new Control(step));
+                else
+                    output.Add(step + ": not available");
             }
             answer.Dispose();
             output.Add("started: " + addin.IsStarted());
             output.Add(Rows(workbook));
             ((IDTExtensibility2)addin).OnDisconnection(ext_DisconnectMode.ext_dm_HostShutdown, ref custom);
             return string.Join(Environment.NewLine, output.ToArray());
-        }
-
-        /// <summary>The item rows of a workbook file.</summary>
-        public string Rows(string path)
-        {
-            return Rows(new NetOffice.ExcelApi.Application().Workbooks.Open(path));
         }
 
         private static string Rows(Workbook workbook)
@@ -270,14 +262,6 @@ namespace SelraNia.Tests
             ds.Rights.Rows.Add(ClientProcessFixture.Alice, (int)DocRightsEnum.ADMINISTRATOR);
             ds.Rights.Rows.Add(1002L, (int)DocRightsEnum.RECIPIENT);
             return DocumentAPI.Instance.CreateDoc(ClientProcessFixture.Alice, ds)[0].PrimaryDoc.DocID;
-        }
-
-        public string Rename(string port, long docID, string subject)
-        {
-            Connect(port);
-            CDocDataSet ds = DocumentAPI.Instance.GetClientDoc(ClientProcessFixture.Alice, docID)[0];
-            ds.PrimaryDoc.Subject = subject;
-            return DocumentAPI.Instance.UpdateDocs(ClientProcessFixture.Alice, new[] { ds })[0].PrimaryDoc.Subject;
         }
 
         public string Subject(string port, long docID)

@@ -92,6 +92,10 @@ namespace SelraNia.Tests
 
         public void Dispose()
         {
+            // The tools reach the client process through ClientProxy (002), whose fixed IPC client port the other
+            // test classes need.
+            foreach (System.Runtime.Remoting.Channels.IChannel channel in System.Runtime.Remoting.Channels.ChannelServices.RegisteredChannels)
+                System.Runtime.Remoting.Channels.ChannelServices.UnregisterChannel(channel);
             using (RegistryKey key = Registry.LocalMachine.CreateSubKey(InstallKey))
             {
                 if (m_previousInstallDir != null)

@@ -291,7 +291,9 @@ namespace SelraNia.Client.Process.Services
       bool firstSuccess = result == ConnectionStatus.Connected && !this.isHandshakeSucceed;
       if (result == ConnectionStatus.Connected)
       {
+        // The chain holds the server handshake, so the server has let the user in.
         this.isHandshakeSucceed = true;
+        this.serverResponseStatus = ResponseStatus.Connected;
       }
 
       this.SetStatus(result);
