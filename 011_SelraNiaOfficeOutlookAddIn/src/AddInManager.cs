@@ -1875,6 +1875,11 @@ namespace SelraNia.Office.OutlookAddIn
                     {
                         Log.ClientLog.Debug("@#@#@# no  culture based on IPC Remoting.");
                     }
+                    else
+                    {
+                        // A culture that crossed remoting may lose its culture data (Mono): rebuild it from its name.
+                        lang = CultureHelper.BuildClientCultureInfo(lang.Name, currentDelegate.DateFormat);
+                    }
 
                 }
                 else

@@ -8,7 +8,7 @@
 // Usage: OutlookHost [--list] [--wait <seconds>] [--select <subject>] [<control>[=<item>] ...]
 //   <control>  a ribbon control, by id, label or screen tip ("Refresh", "__id12", "New Task"); --list lists them
 //   =<item>    for a drop-down or gallery: the item to choose, by id or by label ("Status=Open")
-//   --select   selects the item with this subject in the ActionBox folders before the controls are used
+//   --select   selects the item with this subject in the ActionBox folders, in order with the controls
 //   --wait     seconds to let the add-in work after each step (default 5)
 // A window the add-in opens is listed ("Window: <title> (<class>)"); a modal one is then closed. Each folder
 // lists the items its current view shows (a filter chosen on the ribbon narrows it).
@@ -40,14 +40,14 @@ namespace OutlookHost
         private static int Main(string[] args)
         {
             bool list = false;
-            string select = null;
             List<string> controls = new List<string>();
             for (int i = 0; i < args.Length; i++)
             {
                 switch (args[i])
                 {
                     case "--list": list = true; break;
-                    case "--select": select = args[++i]; break;
+                    // In order with the buttons: an item a button brings can be selected after it.
+                    case "--select": controls.Add("--select=" + args[++i]); break;
                     case "--wait": s_wait = TimeSpan.FromSeconds(double.Parse(args[++i], CultureInfo.InvariantCulture)); break;
                     default: controls.Add(args[i]); break;
                 }
@@ -91,19 +91,6 @@ namespace OutlookHost
                 ribbon.List();
             }
 
-            if (select != null)
-            {
-                object item = FindItem(actionBox, select);
-                if (item == null)
-                {
-                    Console.WriteLine("No item '{0}'.", select);
-                    return 1;
-                }
-                Outlook(() => explorer.SelectFolder((MAPIFolder)((_MailItem)item).Parent));
-                Outlook(() => explorer.AddToSelection(item));
-                Pump();
-            }
-
             // A window the add-in opens is listed; a modal one is closed, as the user would close it.
             System.Windows.Forms.Timer windows = new System.Windows.Forms.Timer { Interval = (int)s_wait.TotalMilliseconds };
             windows.Tick += (sender, e) => ListWindows(true);
@@ -111,7 +98,18 @@ namespace OutlookHost
             foreach (string control in controls)
             {
                 string[] parts = control.Split(new[] { '=' }, 2);
-                if (!ribbon.Invoke(parts[0], parts.Length > 1 ? parts[1] : null))
+                if (parts[0] == "--select")
+                {
+                    object item = FindItem(actionBox, parts[1]);
+                    if (item == null)
+                    {
+                        Console.WriteLine("No item '{0}'.", parts[1]);
+                        return 1;
+                    }
+                    Outlook(() => explorer.SelectFolder((MAPIFolder)((_MailItem)item).Parent));
+                    Outlook(() => explorer.AddToSelection(item));
+                }
+                else if (!ribbon.Invoke(parts[0], parts.Length > 1 ? parts[1] : null))
                 {
                     return 1;
                 }

@@ -60,6 +60,7 @@ namespace SelraNia.Tests
                 File.WriteAllText(Path.Combine(root, "SelraNia", "ABSettings.XML"), "<ABSettings/>");
                 Environment.SetEnvironmentVariable("ProgramFiles", root);
             }
+            ClientProcessFixture.FreeClientPort();
             ProcessHost process = InDomain<ProcessHost>("SelraNia.Client.Process, ClientLogicTests");
             process.Serve();
             AddIn addIn = InDomain<AddIn>("SelraNia add-in, ClientLogicTests");

@@ -36,6 +36,7 @@ namespace SelraNia.Tests
         public ClientProcessFixture()
         {
             System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(CommonTests).TypeHandle);
+            FreeClientPort();
             InstallDir = Path.Combine(Path.GetTempPath(), "selrania-process-tests-" + Process.GetCurrentProcess().Id);
             ExePath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "SelraNia.Client.Process.exe");
             if (Directory.Exists(InstallDir))
@@ -156,6 +157,16 @@ namespace SelraNia.Tests
             {
                 return reader.ReadToEnd();
             }
+        }
+
+        /// <summary>
+        /// Closes this AppDomain's channels: code that an earlier test class ran here (a form, a tool)
+        /// may have started ClientProxy (002), whose fixed IPC client port only one channel can hold.
+        /// </summary>
+        public static void FreeClientPort()
+        {
+            foreach (IChannel channel in ChannelServices.RegisteredChannels)
+                ChannelServices.UnregisterChannel(channel);
         }
 
         /// <summary>

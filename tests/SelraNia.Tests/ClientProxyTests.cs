@@ -40,6 +40,7 @@ namespace SelraNia.Tests
                 File.WriteAllText(Path.Combine(root, "SelraNia", "ABSettings.XML"), "<ABSettings/>");
                 Environment.SetEnvironmentVariable("ProgramFiles", root);
             }
+            ClientProcessFixture.FreeClientPort();
             AppDomain domain = AppDomain.CreateDomain(name, null, AppDomain.CurrentDomain.SetupInformation);
             return (T)domain.CreateInstanceAndUnwrap(typeof(T).Assembly.FullName, typeof(T).FullName);
         }

@@ -58,6 +58,7 @@ namespace SelraNia.Tests
                 if (!File.Exists(Path.Combine(preview, name + ".xslt")))
                     File.WriteAllText(Path.Combine(preview, name + ".xslt"), "<xsl:stylesheet version='1.0' xmlns:xsl='http://www.w3.org/1999/XSL/Transform'>" +
                         "<xsl:template match='/'><html><body><xsl:value-of select='//Docs/Subject'/></body></html></xsl:template></xsl:stylesheet>");
+            ClientProcessFixture.FreeClientPort();
             Process = InDomain<ProcessHost>("SelraNia.Client.Process");
             Process.Serve();
             return InDomain<AddIn>("SelraNia add-in, ClientViewTests");

@@ -38,7 +38,7 @@ namespace SelraNia.Tests
     public class CommonTests
     {
         private static readonly string Root = Path.Combine(Path.GetTempPath(), "selrania-common-tests");
-        private static readonly string LogFile = Path.Combine(Root, "client.log");
+        private static string LogFile;
 
         static CommonTests()
         {
@@ -55,12 +55,14 @@ namespace SelraNia.Tests
             string dir = Path.Combine(Root, "programs", "SelraNia");
             Directory.CreateDirectory(dir);
             Microsoft.Win32.Registry.LocalMachine.CreateSubKey(@"Software\SelraNia\SelraNia").SetValue("InstallDir", dir);
-            File.Delete(LogFile);
+            // One file per AppDomain: other tests' AppDomains and programs log through these settings too.
             File.WriteAllText(Path.Combine(dir, "ABSettings.XML"),
-                "<ABSettings><log4net><appender name='file' type='log4net.Appender.FileAppender'><file value='" + LogFile + "'/>" +
+                "<ABSettings><log4net><appender name='file' type='log4net.Appender.FileAppender'>" +
+                "<file type='log4net.Util.PatternString' value='" + Path.Combine(Root, "client-%appdomain-%processid.log") + "'/><appendToFile value='false'/>" +
                 "<layout type='log4net.Layout.PatternLayout'><conversionPattern value='%level %message%newline'/></layout></appender>" +
                 "<root><level value='INFO'/><appender-ref ref='file'/></root></log4net></ABSettings>");
             Log.ClientLog.Debug("tests started");
+            LogFile = Log.ClientLog.GetLogPath();
         }
 
         private static CDocDataSet Task(string subject, string recipient)
@@ -223,9 +225,9 @@ namespace SelraNia.Tests
 
             Log.ClientLog.Info("report sent & stored");
             Log.ClientLog.Debug("not written");
-            log4net.LogManager.Shutdown();
-
-            string text = File.ReadAllText(LogFile);
+            string text;
+            using (StreamReader reader = new StreamReader(new FileStream(LogFile, FileMode.Open, FileAccess.Read, FileShare.ReadWrite)))
+                text = reader.ReadToEnd();
             Assert.Contains("INFO report sent & stored", text);
             Assert.DoesNotContain("not written", text);
         }

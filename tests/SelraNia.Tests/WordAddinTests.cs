@@ -40,6 +40,7 @@ namespace SelraNia.Tests
         public void TheAddInDoesNotLoadWithoutTheAsposeWordsLicenceAndLoadsOncePerProcess()
         {
             string assemblyName = APIManager.AssemblyName;
+            ClientProcessFixture.FreeClientPort();
             Connect addIn = new Connect();
             COMAddIn instance = new COMAddIn("SelraNia.WordAddin.Connect");
             Array custom = new object[0];

@@ -1842,7 +1842,7 @@ namespace SelraNia.Office.OutlookAddIn.Managers
       finally
       {
         MailItemManipulator.Instance.AddOpenRpcConnection();
-        FinalReleaseComObject(newMailItem);
+        if (newMailItem != null && Marshal.IsComObject(newMailItem)) FinalReleaseComObject(newMailItem);
       }
     }
 
@@ -2125,13 +2125,13 @@ namespace SelraNia.Office.OutlookAddIn.Managers
       finally
       {
 
-        if (mappedItems != null)
+        if (mappedItems != null && Marshal.IsComObject(mappedItems))
         {
           Marshal.ReleaseComObject(mappedItems);
           mappedItems = null;
         }
 
-        if (unMappedItems != null)
+        if (unMappedItems != null && Marshal.IsComObject(unMappedItems))
         {
           Marshal.ReleaseComObject(unMappedItems);
           unMappedItems = null;
@@ -2223,7 +2223,7 @@ namespace SelraNia.Office.OutlookAddIn.Managers
           finally
           {
             // Parent returns a folder reference that this method owns and releases.
-            if (folder != null)
+            if (folder != null && Marshal.IsComObject(folder))
             {
               Marshal.ReleaseComObject(folder);
               folder = null;

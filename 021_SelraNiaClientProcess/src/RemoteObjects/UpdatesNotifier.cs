@@ -104,7 +104,7 @@ namespace SelraNia.Client.Process.RemoteObjects
         {
             if(ConnectionHelper.ClientConnectionModeStatus == Common.ClientConnectionMode.Online)
             {
-                PollingManager.Instance.TryPolling(new PollingArguments(itemsToUpdate.PrincipalID, PollingTypeEnum.Polling, itemsToUpdate));
+                PollingManager.Instance.TryPolling(new PollingArguments(itemsToUpdate.PrincipalID, PollingTypeEnum.DownloadItems, itemsToUpdate));
             }
         }
     

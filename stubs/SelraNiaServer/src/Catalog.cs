@@ -48,6 +48,10 @@ namespace SelraNia.Server
             if (settings.Documents.Count == 0)
             {
                 DataRow documents = settings.Documents.NewRow();
+                // Options the account never set are off.
+                foreach (DataColumn column in settings.Documents.Columns)
+                    if (column.DataType == typeof(bool))
+                        documents[column] = false;
                 documents["TaskOwnerCanClose"] = documents["TaskOwnerCanReject"] = documents["TaskOwnerCanForward"] = documents["TaskOwnerCanEditCC"] = true;
                 settings.Documents.Rows.Add(documents);
             }

@@ -652,6 +652,11 @@ namespace SelraNia.Server
                 doc.FolderID = (long)folder["FolderID"];
                 doc.FolderName = Folders.Name(doc.FolderID);
             }
+            else
+            {
+                doc.FolderID = FolderConstants.ROOT_FOLDER;
+                doc.FolderName = SelraNia.Common.DocFactory.Constants.SelraNiaDefaultFolder;
+            }
 
             EntityState state = new EntityState(Templates.Machine(doc), status, (StatusEnum)doc.UserStatus);
             DocRightsEnum actingRight = item.Rights.Any(r => r.PrincipalID == accountID && r.Right == (int)DocRightsEnum.RECIPIENT) ? DocRightsEnum.RECIPIENT : right;
@@ -669,6 +674,7 @@ namespace SelraNia.Server
             doc.CanMoveToRecycle = right != DocRightsEnum.NONE;
             doc.CanRestore = InRecycle(item, accountID);
             doc.Recipients = string.Join("; ", item.Rights.Where(r => r.Right == (int)DocRightsEnum.RECIPIENT).Select(r => Users.Name(r.PrincipalID)));
+            doc.Viewers = string.Join("; ", item.Rights.Where(r => r.Right == (int)DocRightsEnum.VIEWER).Select(r => Users.Name(r.PrincipalID)));
             doc.AttachmentCount = view.Attachments.Count;
 
             foreach (CDocDataSet.AttachmentsRow row in view.Attachments)

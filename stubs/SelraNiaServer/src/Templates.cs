@@ -98,6 +98,11 @@ namespace SelraNia.Server
             row.CanEdit = owner || row.IsNull("OwnerID") || row.OwnerID == 0;
             row.CanUse = !Disabled(template);
             row.IsFavorite = Favorites.Contains(accountID, "Template", row.TemplateID);
+            if (row.IsNull("RulesJSON"))
+            {
+                // A template without rules is sent with an empty rule list.
+                row.RulesJSON = "[]";
+            }
             view.LookupValues.Clear();
             foreach (CTemplateDataset.FieldsRow field in view.Fields)
             {
