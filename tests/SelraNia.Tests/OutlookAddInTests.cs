@@ -1,8 +1,16 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Reflection;
+using System.Security;
 using System.Text.RegularExpressions;
+using Kerr;
+using Microsoft.Win32;
 using SelraNia.Client.Common.ABSettings;
+using SelraNia.Client.Common.Utils;
+using SelraNia.Client.Web;
+using SelraNia.Common.ClientDataSets;
+using SelraNia.Common.Types;
 using Xunit;
 
 namespace SelraNia.Tests
@@ -62,6 +70,40 @@ namespace SelraNia.Tests
             ClientProcessFixture.WaitFor(() => Regex.Matches(m_process.ReadLog(), @"view\.ShowNormal\(\) finished").Count > before);
         }
 
+        [Fact]
+        public void ServerSyncBringsAlicesServerTaskIntoActionBox()
+        {
+            NewServerTask("Quarterly report");
+            Assert.Contains("  *Quarterly report [Task, Pending]\n", Host("--wait", "5", "Server Sync").Replace("\r", ""));
+        }
+
+        [Theory]
+        [InlineData("Complete", "Completed")]
+        [InlineData("Freeze", "Frozen")]
+        [InlineData("Cancel", "Canceled")]
+        public void ItemActionsMoveTheShadowItem(string action, string status)
+        {
+            NewServerTask(action + " me");
+            Assert.Contains("  *" + action + " me [Task, " + status + "]\n", Host("--wait", "5", "Server Sync", "--select", action + " me", action).Replace("\r", ""));
+        }
+
+        [Fact]
+        public void DeleteRemovesTheShadowItemFromActionBox()
+        {
+            NewServerTask("Delete me");
+            Assert.DoesNotContain("Delete me [", Host("--wait", "5", "Server Sync", "--select", "Delete me", "Delete"));
+        }
+
+        private void NewServerTask(string subject)
+        {
+            AppDomain domain = AppDomain.CreateDomain("Server client", null, AppDomain.CurrentDomain.SetupInformation);
+            ((ServerTaskMaker)domain.CreateInstanceAndUnwrap(typeof(ServerTaskMaker).Assembly.FullName, typeof(ServerTaskMaker).FullName))
+                .NewTask(Regex.Match(m_process.Server.StartInfo.Arguments, @"--port (\d+)").Groups[1].Value, subject);
+            AppDomain.Unload(domain);
+            // The settings handler of that domain wrote the web tests' install folder.
+            using (var key = Registry.LocalMachine.CreateSubKey(@"Software\SelraNia\SelraNia")) key.SetValue("InstallDir", m_process.InstallDir);
+        }
+
         [Theory]
         [InlineData("About", "About (AboutDialog)")]
         [InlineData("Search", " (SearchCriteriasDialog)")]
@@ -71,6 +113,31 @@ namespace SelraNia.Tests
         public void ToolButtonsOpenTheirWindows(string control, string window)
         {
             Assert.Contains("Window: " + window, Host(control));
+        }
+    }
+
+    /// <summary>Creates a task of Alice's on the server stand-in straight through the web API.</summary>
+    public class ServerTaskMaker : MarshalByRefObject
+    {
+        public void NewTask(string port, string subject)
+        {
+            typeof(ClientWebTests).GetMethod("RegisterSettingsHandler", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null);
+            ABSettings settings = IpcProxyHelper.ClientSettings;
+            settings.Urls.GeneralAPI = "http://127.0.0.1:" + port + "/AB/GeneralAPI.asmx";
+            settings.Urls.DocAPI = "http://127.0.0.1:" + port + "/AB/DocAPI.asmx";
+            settings.Network.CustomAuth = true;
+            settings.Network.EnableStreaming = false;
+            SecureString password = new SecureString();
+            foreach (char c in "selrania") password.AppendChar(c);
+            new Credential("SelraNiaServerCredentials", CredentialType.Generic, "alice", password, CredentialPersistence.LocalMachine, null).Save();
+            CDocDataSet ds = new CDocDataSet();
+            CDocDataSet.DocsRow doc = ds.Docs.NewDocsRow();
+            doc.DocID = -1; doc.DocType = (int)DocTypeEnum.Task; doc.Subject = subject;
+            doc.Status = (int)StatusEnum.Published; doc.CustomTemplateID = 2001;
+            ds.Docs.AddDocsRow(doc);
+            ds.Rights.Rows.Add(ClientProcessFixture.Alice, (int)DocRightsEnum.ADMINISTRATOR);
+            ds.Rights.Rows.Add(ClientProcessFixture.Alice, (int)DocRightsEnum.RECIPIENT);
+            DocumentAPI.Instance.CreateDoc(ClientProcessFixture.Alice, ds);
         }
     }
 

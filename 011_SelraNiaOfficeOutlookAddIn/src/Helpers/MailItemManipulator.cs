@@ -1318,7 +1318,7 @@ namespace SelraNia.Office.OutlookAddIn.Helpers
             Log.ClientLog.Debug("MailItem is deleted by MailItemDelete delete: " + mailItem.Subject);
             mailItem.Delete();
             // After Delete the COM reference is released.
-            if (mailItem != null)
+            if (mailItem != null && System.Runtime.InteropServices.Marshal.IsComObject(mailItem))
             {
                 System.Runtime.InteropServices.Marshal.ReleaseComObject(mailItem);
                 mailItem = null;

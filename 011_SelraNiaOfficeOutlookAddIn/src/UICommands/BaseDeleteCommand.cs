@@ -24,7 +24,7 @@ namespace SelraNia.Office.OutlookAddIn.UICommands
             }
             finally
             {
-                if (selection != null)
+                if (selection != null && Marshal.IsComObject(selection))
                 {
                     Marshal.ReleaseComObject(selection);
                     selection = null;
