@@ -123,7 +123,7 @@ namespace SelraNia.Tests
             ReportDataSet.ABReportsRow row = report.ABReports.NewABReportsRow();
             row.ReportID = -1;
             row.Name = subject;
-            row.Criterias = ExcelServerClient.TextSearch(subject).GetXml();
+            row.Criterias = ServerTests.TextSearch(subject).GetXml();
             row.StatusColumn = true;
             row.ResponseColumn = false;
             report.ABReports.AddABReportsRow(row);
@@ -268,24 +268,6 @@ namespace SelraNia.Tests
         {
             Connect(port);
             return DocumentAPI.Instance.GetClientDoc(ClientProcessFixture.Alice, docID)[0].PrimaryDoc.Subject;
-        }
-
-        /// <summary>Criteria finding the tasks whose subject holds the text.</summary>
-        public static CSearchDataSet TextSearch(string text)
-        {
-            CSearchCriteriasDataSet criterias = new CSearchCriteriasDataSet();
-            CSearchCriteriasDataSet.SearchesRow search = criterias.Searches.AddSearchesRow((int)DocTypeEnum.Task);
-            CSearchCriteriasDataSet.CriteriasRow criteria = criterias.Criterias.AddCriteriasRow(search, string.Empty,
-                typeof(SimpleSearchFieldsEnum).ToString(), false, false, false, false, -1, "=", false);
-            criterias.Values.AddValuesRow(criteria, text, false, string.Empty, false);
-            CSearchDataSet ds = new CSearchDataSet();
-            CSearchDataSet.SearchRow row = ds.Search.NewSearchRow();
-            row.SearchID = -1;
-            row.Name = text;
-            row.SearchType = (int)DocTypeEnum.Task;
-            row.Criterias = criterias.GetXml();
-            ds.Search.AddSearchRow(row);
-            return ds;
         }
     }
 }

@@ -148,7 +148,7 @@ namespace SelraNia.Tests
             return DocumentAPI.Instance.CreateDoc(Alice, ds)[0];
         }
 
-        private static CSearchDataSet TextSearch(string text)
+        internal static CSearchDataSet TextSearch(string text)
         {
             CSearchCriteriasDataSet criterias = new CSearchCriteriasDataSet();
             CSearchCriteriasDataSet.SearchesRow search = criterias.Searches.AddSearchesRow((int)DocTypeEnum.Task);
