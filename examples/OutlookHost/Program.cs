@@ -5,12 +5,13 @@
 // the add-in's IReflect). At the end it prints the SelraNia folders with their items, and the windows
 // that are open.
 //
-// Usage: OutlookHost [--list] [--wait <seconds>] [--select <subject>] [<control>[=<item>] ...]
+// Usage: OutlookHost [--list] [--ok] [--wait <seconds>] [--select <subject>] [<control>[=<item>] ...]
 //   <control>  a ribbon control, by id, label or screen tip ("Refresh", "__id12", "New Task"); --list lists them
 //   =<item>    for a drop-down or gallery: the item to choose, by id or by label ("Status=Open")
 //   --select   selects the item with this subject in the ActionBox folders, in order with the controls
 //   --wait     seconds to let the add-in work after each step (default 5)
-// A window the add-in opens is listed ("Window: <title> (<class>)"); a modal one is then closed. Each folder
+//   --ok       the user confirms a dialog with its OK button instead of closing it
+// A window the add-in opens is listed ("Window: <title> (<class>)"); a modal one is then closed (or confirmed). Each folder
 // lists the items its current view shows (a filter chosen on the ribbon narrows it).
 using System;
 using System.Collections.Generic;
@@ -34,6 +35,7 @@ namespace OutlookHost
         private const int PT_UNICODE = 0x1F;
 
         private static TimeSpan s_wait = TimeSpan.FromSeconds(5);
+        private static bool s_ok;
         private static readonly HashSet<Form> s_seenWindows = new HashSet<Form>();
 
         [STAThread]
@@ -46,6 +48,7 @@ namespace OutlookHost
                 switch (args[i])
                 {
                     case "--list": list = true; break;
+                    case "--ok": s_ok = true; break;
                     // In order with the buttons: an item a button brings can be selected after it.
                     case "--select": controls.Add("--select=" + args[++i]); break;
                     case "--wait": s_wait = TimeSpan.FromSeconds(double.Parse(args[++i], CultureInfo.InvariantCulture)); break;
@@ -152,7 +155,15 @@ namespace OutlookHost
                 }
                 if (closeDialogs && form.Modal)
                 {
-                    form.Close();
+                    Button ok = s_ok ? form.Controls.Find("btnOK", true).OfType<Button>().FirstOrDefault() : null;
+                    if (ok != null)
+                    {
+                        ok.PerformClick();
+                    }
+                    else
+                    {
+                        form.Close();
+                    }
                 }
             }
         }

@@ -1,8 +1,8 @@
 // Stand-in for Outlook's Items collection and its Find/Restrict filters. Items is a folder's live contents
 // (1-based); Restrict gives a snapshot of the matching items. Filters take Outlook's two syntaxes:
 // Jet ("[Subject] = 'x' AND [ID] = 5") and DASL ("@SQL=\"http://schemas.microsoft.com/mapi/string/{guid}/ID\" = 5",
-// IS NULL, NOT, AND, OR, parentheses). A [name] or mapi/string name that is no item property is a user
-// (named) property; mapi/proptag/0x... is a MAPI property tag.
+// IS NULL, LIKE with %, NOT, AND, OR, parentheses). A [name] or mapi/string name that is no item property is a user
+// (named) property; mapi/proptag/0x... is a MAPI property tag; urn:schemas:httpmail:read/displayto are the read state and To.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -10,6 +10,7 @@ using System.Globalization;
 using System.Reflection;
 using System.Runtime.InteropServices;
 using System.Text;
+using System.Text.RegularExpressions;
 
 namespace Microsoft.Office.Interop.Outlook
 {
@@ -334,6 +335,11 @@ namespace Microsoft.Office.Interop.Outlook
             string op = Next();
             string literal = Next();
             object right = literal.StartsWith("'") || literal.StartsWith("\"") ? literal.Substring(1) : literal;
+            if (string.Equals(op, "LIKE", StringComparison.OrdinalIgnoreCase))
+            {
+                return left != null && Regex.IsMatch(Convert.ToString(left, CultureInfo.InvariantCulture),
+                    "^" + Regex.Escape((string)right).Replace("%", ".*").Replace("_", ".") + "$", RegexOptions.IgnoreCase | RegexOptions.Singleline);
+            }
             if (left == null)
             {
                 return op == "<>" && !string.IsNullOrEmpty((string)right);
@@ -398,6 +404,14 @@ namespace Microsoft.Office.Interop.Outlook
                 if (name.StartsWith(TagPrefix, StringComparison.OrdinalIgnoreCase))
                 {
                     return ((IMapiProps)_item).GetProp(int.Parse(name.Substring(TagPrefix.Length), NumberStyles.HexNumber));
+                }
+                if (name.Equals("urn:schemas:httpmail:read", StringComparison.OrdinalIgnoreCase))
+                {
+                    return !_item.UnRead;
+                }
+                if (name.Equals("urn:schemas:httpmail:displayto", StringComparison.OrdinalIgnoreCase))
+                {
+                    return _item.To;
                 }
                 if (!name.StartsWith(NamedPrefix, StringComparison.OrdinalIgnoreCase))
                 {

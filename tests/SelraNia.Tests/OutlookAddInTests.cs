@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Security;
 using System.Text.RegularExpressions;
@@ -71,27 +72,111 @@ namespace SelraNia.Tests
         }
 
         [Fact]
+        public void RecurrentTasksOpensItsWindowInTheClientProcess()
+        {
+            int before = Regex.Matches(m_process.ReadLog(), "BaseForm_Paint called").Count;
+            Assert.Contains("Invoke: ", Host("Recurrent Tasks"));
+            ClientProcessFixture.WaitFor(() => Regex.Matches(m_process.ReadLog(), "BaseForm_Paint called").Count > before);
+        }
+
+        [Fact]
         public void ServerSyncBringsAlicesServerTaskIntoActionBox()
         {
             NewServerTask("Quarterly report");
-            Assert.Contains("  *Quarterly report [Task, Pending]\n", Host("--wait", "5", "Server Sync").Replace("\r", ""));
+            Assert.Contains("  *Quarterly report [Task, New]\n", Host("--wait", "5", "Server Sync").Replace("\r", ""));
+        }
+
+        [Theory]
+        [InlineData("Refresh")]
+        [InlineData("Refresh Schedules")]
+        public void RefreshButtonsBringANewServerTaskIntoActionBox(string control)
+        {
+            Host("--wait", "5", "Server Sync");
+            NewServerTask(control + " me");
+            string output = Host("--wait", "5", control).Replace("\r", "");
+            Assert.DoesNotContain("(ExceptionMessageBox)", output);
+            Assert.Contains(control + " me [Task, New]\n", output);
+        }
+
+        [Theory]
+        [InlineData("Type=ActionDoc")]
+        [InlineData("Related to me=CC")]
+        [InlineData("Status=Completed")]
+        public void FiltersHideAPendingTaskOfAlicesFromTheView(string filter)
+        {
+            NewServerTask(filter);
+            string output = Host("--wait", "5", "Server Sync", filter);
+            Assert.Matches(@"ActionBox/ \(\d+ items shown of \d+\)", output);
+            Assert.DoesNotContain(filter + " [", output);
         }
 
         [Theory]
         [InlineData("Complete", "Completed")]
         [InlineData("Freeze", "Frozen")]
         [InlineData("Cancel", "Canceled")]
-        public void ItemActionsMoveTheShadowItem(string action, string status)
+        [InlineData("I'm on it", "Accepted")]
+        [InlineData("Complete+Reopen", "New")]
+        public void ItemActionsMoveTheShadowItem(string actions, string status)
         {
-            NewServerTask(action + " me");
-            Assert.Contains("  *" + action + " me [Task, " + status + "]\n", Host("--wait", "5", "Server Sync", "--select", action + " me", action).Replace("\r", ""));
+            string subject = actions.Split('+').Last() + " me";
+            NewServerTask(subject);
+            // The user confirms the dialogs an action asks in.
+            Assert.Contains("  *" + subject + " [Task, " + status + "]\n", Host(new[] { "--ok", "--wait", "5", "Server Sync", "--select", subject }
+                .Concat(actions.Split('+')).ToArray()).Replace("\r", ""));
         }
 
         [Fact]
-        public void DeleteRemovesTheShadowItemFromActionBox()
+        public void RespondOpensTheSelectedItemsForm()
         {
-            NewServerTask("Delete me");
-            Assert.DoesNotContain("Delete me [", Host("--wait", "5", "Server Sync", "--select", "Delete me", "Delete"));
+            NewServerTask("Respond me");
+            int before = Regex.Matches(m_process.ReadLog(), @"EntityForm\.View\(\)==== create controls for view finished").Count;
+            Host("--wait", "5", "Server Sync", "--select", "Respond me", "Respond");
+            ClientProcessFixture.WaitFor(() => Regex.Matches(m_process.ReadLog(), @"EntityForm\.View\(\)==== create controls for view finished").Count > before);
+        }
+
+        [Theory]
+        [InlineData("Delete")]
+        [InlineData("Decline")]
+        public void DeleteAndDeclineTakeTheShadowItemOutOfActionBox(string action)
+        {
+            NewServerTask(action + " me");
+            Assert.DoesNotContain(action + " me [", Host("--ok", "--wait", "10", "Server Sync", "--select", action + " me", action));
+        }
+
+        [Theory]
+        [InlineData("Forward", "ForwardDialog")]
+        [InlineData("Label", "LabelsDialog")]
+        public void ItemButtonsOpenTheirDialogs(string control, string dialog)
+        {
+            NewServerTask(control + " me");
+            Assert.Contains(" (" + dialog + ")\n", Host("--wait", "5", "Server Sync", "--select", control + " me", control).Replace("\r", ""));
+        }
+
+        [Fact]
+        public void ArchiveTakesTheItemOutOfActionBoxForGood()
+        {
+            NewServerTask("Archive me");
+            Assert.DoesNotContain("Archive me [", Host("--wait", "5", "Server Sync", "--select", "Archive me", "Archive"));
+            // The server's notice of the archive does not bring the item back.
+            Assert.DoesNotContain("Archive me [", Host("--wait", "10"));
+        }
+
+        [Fact]
+        public void DuplicateOpensTheItemFormOfTheCopy()
+        {
+            NewServerTask("Duplicate me");
+            int before = Regex.Matches(m_process.ReadLog(), @"view\.ShowNormal\(\) finished").Count;
+            Host("--wait", "5", "Server Sync", "--select", "Duplicate me", "Duplicate");
+            ClientProcessFixture.WaitFor(() => Regex.Matches(m_process.ReadLog(), @"view\.ShowNormal\(\) finished").Count > before);
+        }
+
+        [Fact]
+        public void PrintWritesTheItemsPrintPage()
+        {
+            NewServerTask("Print me");
+            Host("--wait", "5", "Server Sync", "--select", "Print me", "Print");
+            // The page then goes to Windows' shell "print" verb, which Mono has not (an error box).
+            Assert.Contains(Directory.GetFiles(Path.GetTempPath(), "AB*.htm"), f => File.ReadAllText(f).Contains("<body>Print me</body>"));
         }
 
         private void NewServerTask(string subject)
@@ -110,6 +195,7 @@ namespace SelraNia.Tests
         [InlineData("My Views", " (SearchView)")]
         [InlineData("Reports", " (ReportListView)")]
         [InlineData("Types", "Templates (EditTemplates)")]
+        [InlineData("Settings", "Settings (SettingsForm)")]
         public void ToolButtonsOpenTheirWindows(string control, string window)
         {
             Assert.Contains("Window: " + window, Host(control));
@@ -133,6 +219,9 @@ namespace SelraNia.Tests
             CDocDataSet ds = new CDocDataSet();
             CDocDataSet.DocsRow doc = ds.Docs.NewDocsRow();
             doc.DocID = -1; doc.DocType = (int)DocTypeEnum.Task; doc.Subject = subject;
+            // As the client's DocFactory makes a task: a reference of its own, started and due now, normal priority.
+            doc.Reference = Guid.NewGuid().ToString("N"); doc.StartDate = doc.DueDate = DateTime.Now;
+            doc.Priority = (int)PriorityEnum.Normal; doc.DescriptionHTML = "";
             doc.Status = (int)StatusEnum.Published; doc.CustomTemplateID = 2001;
             ds.Docs.AddDocsRow(doc);
             ds.Rights.Rows.Add(ClientProcessFixture.Alice, (int)DocRightsEnum.ADMINISTRATOR);

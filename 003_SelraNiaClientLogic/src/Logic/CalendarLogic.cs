@@ -170,13 +170,13 @@ namespace SelraNia.Client.Logic.Logic
 
             // The COM objects are released in reverse order of acquisition after the try block, so
             // this runs whether or not the synchronisation succeeded.
-            if (localCalendarItems != null)
+            if (localCalendarItems != null && Marshal.IsComObject(localCalendarItems))
                 Marshal.ReleaseComObject(localCalendarItems);
 
-            if (folder != null)
+            if (folder != null && Marshal.IsComObject(folder))
                 Marshal.ReleaseComObject(folder);
 
-            if (application != null)
+            if (application != null && Marshal.IsComObject(application))
             {
                 Marshal.ReleaseComObject(application);
             }

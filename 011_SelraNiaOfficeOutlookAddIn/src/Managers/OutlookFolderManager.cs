@@ -1635,7 +1635,7 @@ namespace SelraNia.Office.OutlookAddIn.Managers
 					  DateTime.Now.Ticks.ToString(),
 					  Microsoft.Office.Interop.Outlook.OlViewSaveOption.olViewSaveOptionThisFolderEveryone);
 					currentFolder.Views.Remove(newView.Name);
-					Marshal.ReleaseComObject(newView);
+					if (Marshal.IsComObject(newView)) Marshal.ReleaseComObject(newView);
 					newView = originalView;
 					newView.Name = viewType.ToString();
 					newView.XML = newViewXML;

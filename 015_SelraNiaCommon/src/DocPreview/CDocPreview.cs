@@ -403,8 +403,8 @@ namespace SelraNia.Common.DocPreview
 								copy.Docs.Columns.Add("RichPlainDescription", typeof(string));
 								// Plain-text form of the description, with line breaks as <br/>,
 								// for templates that cannot render rich HTML; it falls back to
-								// DescriptionText when there is no HTML.
-								copy.PrimaryDoc["RichPlainDescription"] = string.IsNullOrEmpty(copy.PrimaryDoc.DescriptionHTML) ? copy.PrimaryDoc.DescriptionText : HtmlTool.ConvertToText(copy.PrimaryDoc.DescriptionHTML, HtmlTool.Method.Regex, HtmlTool.Options.FormatList).Replace(Environment.NewLine, "<br/>");
+								// DescriptionText when there is no HTML (cleared above for items that are not quick documents).
+								copy.PrimaryDoc["RichPlainDescription"] = string.IsNullOrEmpty(copy.PrimaryDoc.DescriptionHTML) ? copy.PrimaryDoc["DescriptionText"] as string : HtmlTool.ConvertToText(copy.PrimaryDoc.DescriptionHTML, HtmlTool.Method.Regex, HtmlTool.Options.FormatList).Replace(Environment.NewLine, "<br/>");
 
 								//Remove namespace
 								xml = XsltTools.NamespaceRegex.Replace(copy.GetXml(), "", 1);

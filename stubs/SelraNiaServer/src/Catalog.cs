@@ -48,18 +48,20 @@ namespace SelraNia.Server
             if (settings.Documents.Count == 0)
             {
                 DataRow documents = settings.Documents.NewRow();
-                // Options the account never set are off.
+                // Options the account never set are off, and so are its reminders (0 hours).
                 foreach (DataColumn column in settings.Documents.Columns)
                     if (column.DataType == typeof(bool))
                         documents[column] = false;
+                documents["ReminderRecipientHours"] = documents["ReminderSelfTasksFromMeHours"] = documents["ReminderSelfTasksToMeHours"] = 0;
                 documents["TaskOwnerCanClose"] = documents["TaskOwnerCanReject"] = documents["TaskOwnerCanForward"] = documents["TaskOwnerCanEditCC"] = true;
                 settings.Documents.Rows.Add(documents);
             }
             if (settings.UI.Count == 0)
             {
-                // The interface the client starts in: US English with its short date.
+                // The interface the client starts in: US English with its short date, plain-text editor.
                 DataRow ui = settings.UI.NewRow();
                 ui["Language"] = "en-US";
+                ui["UseHTMLEditor"] = false;
                 ui["DateFormat"] = System.Globalization.CultureInfo.GetCultureInfo("en-US").DateTimeFormat.ShortDatePattern;
                 settings.UI.Rows.Add(ui);
             }

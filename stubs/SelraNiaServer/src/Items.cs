@@ -542,7 +542,7 @@ namespace SelraNia.Server
         public static void Act(CDocDataSet item, long accountID, long callerID, ActionName action, ActivityTypeEnum activity, string comment, string richComment)
         {
             DocRightsEnum right = RightOf(item, accountID);
-            bool recipientAction = action == ActionName.Complete || action == ActionName.Reject || action == ActionName.Forward;
+            bool recipientAction = action == ActionName.Complete || action == ActionName.Reject || action == ActionName.Forward || action == ActionName.Start;
             if (recipientAction && item.Rights.Any(r => r.Right == (int)DocRightsEnum.RECIPIENT && r.PrincipalID == accountID))
             {
                 right = DocRightsEnum.RECIPIENT;
@@ -644,7 +644,8 @@ namespace SelraNia.Server
             bool active = right == DocRightsEnum.ADMINISTRATOR || right == DocRightsEnum.RECIPIENT;
             StatusEnum status = (StatusEnum)doc.Status;
 
-            CDocDataSet.RightsRow own = item.Rights.Where(r => r.PrincipalID == accountID).OrderBy(r => r.Right).FirstOrDefault();
+            // A recipient sees its own status as recipient, which its actions (Start, Complete, ...) move.
+            CDocDataSet.RightsRow own = item.Rights.Where(r => r.PrincipalID == accountID).OrderBy(r => r.Right == (int)DocRightsEnum.RECIPIENT ? 0 : r.Right).FirstOrDefault();
             doc.UserStatus = own != null && !own.IsNull("UserStatus") ? own.UserStatus : doc.Status;
             DataRow folder = S.ItemFolders.Select("DocID = " + doc.DocID + " AND PrincipalID = " + accountID).FirstOrDefault();
             if (folder != null)
@@ -666,7 +667,7 @@ namespace SelraNia.Server
             doc.CanCancel = Allowed(state, ActionName.Cancel, right);
             doc.CanFreeze = Allowed(state, ActionName.Freeze, right);
             doc.CanReopen = Allowed(state, ActionName.Reopen, right);
-            doc.CanStart = Allowed(state, ActionName.Start, right);
+            doc.CanStart = Allowed(state, ActionName.Start, actingRight);
             doc.CanPublish = Allowed(state, ActionName.Send, right);
             doc.CanUnreject = false;
             doc.CanEdit = doc.CanDelete = doc.CanAddViewers = administrator;

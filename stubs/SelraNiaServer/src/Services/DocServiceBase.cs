@@ -113,7 +113,8 @@ namespace SelraNia.Server.Services
                     {
                         S.Recycle.Rows.Add(id, account);
                     }
-                    Items.Queue(account, account, id, DistributionEventTypeEnum.FOLDER_CHANGE, item.PrimaryDoc.TStamp);
+                    // The item leaves the account's active items (as Newer answers it): a negative time stamp.
+                    Items.Queue(account, account, id, DistributionEventTypeEnum.FOLDER_CHANGE, -item.PrimaryDoc.TStamp);
                 }
             });
         }
