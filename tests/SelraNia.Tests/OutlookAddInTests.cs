@@ -239,10 +239,10 @@ namespace SelraNia.Tests
             System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(CommonTests).TypeHandle);
             string preview = Path.Combine(Environment.GetEnvironmentVariable("CommonProgramFiles"), "SelraNia", "Preview");
             Directory.CreateDirectory(preview);
+            // Written over the empty ones CommonTests may have left: the print page shows the subject.
             foreach (string name in new[] { "Email", "EditableEmail", "QADE" })
-                if (!File.Exists(Path.Combine(preview, name + ".xslt")))
-                    File.WriteAllText(Path.Combine(preview, name + ".xslt"), "<xsl:stylesheet version='1.0' xmlns:xsl='http://www.w3.org/1999/XSL/Transform'>" +
-                        "<xsl:template match='/'><html><body><xsl:value-of select='//Docs/Subject'/></body></html></xsl:template></xsl:stylesheet>");
+                File.WriteAllText(Path.Combine(preview, name + ".xslt"), "<xsl:stylesheet version='1.0' xmlns:xsl='http://www.w3.org/1999/XSL/Transform'>" +
+                    "<xsl:template match='/'><html><body><xsl:value-of select='//Docs/Subject'/></body></html></xsl:template></xsl:stylesheet>");
         }
     }
 }
