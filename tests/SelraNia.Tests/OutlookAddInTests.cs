@@ -125,15 +125,6 @@ namespace SelraNia.Tests
                 .Concat(actions.Split('+')).ToArray()).Replace("\r", ""));
         }
 
-        [Fact]
-        public void RespondOpensTheSelectedItemsForm()
-        {
-            NewServerTask("Respond me");
-            int before = Regex.Matches(m_process.ReadLog(), @"EntityForm\.View\(\)==== create controls for view finished").Count;
-            Host("--wait", "5", "Server Sync", "--select", "Respond me", "Respond");
-            ClientProcessFixture.WaitFor(() => Regex.Matches(m_process.ReadLog(), @"EntityForm\.View\(\)==== create controls for view finished").Count > before);
-        }
-
         [Theory]
         [InlineData("Delete")]
         [InlineData("Decline")]
@@ -161,13 +152,16 @@ namespace SelraNia.Tests
             Assert.DoesNotContain("Archive me [", Host("--wait", "10"));
         }
 
-        [Fact]
-        public void DuplicateOpensTheItemFormOfTheCopy()
+        /// <summary>Respond opens the selected item's form; Duplicate opens the form of a new copy.</summary>
+        [Theory]
+        [InlineData("Respond", @"EntityForm\.View\(\)==== create controls for view finished")]
+        [InlineData("Duplicate", @"view\.ShowNormal\(\) finished")]
+        public void ItemButtonsOpenTheItemForm(string control, string opened)
         {
-            NewServerTask("Duplicate me");
-            int before = Regex.Matches(m_process.ReadLog(), @"view\.ShowNormal\(\) finished").Count;
-            Host("--wait", "5", "Server Sync", "--select", "Duplicate me", "Duplicate");
-            ClientProcessFixture.WaitFor(() => Regex.Matches(m_process.ReadLog(), @"view\.ShowNormal\(\) finished").Count > before);
+            NewServerTask(control + " me");
+            int before = Regex.Matches(m_process.ReadLog(), opened).Count;
+            Host("--wait", "5", "Server Sync", "--select", control + " me", control);
+            ClientProcessFixture.WaitFor(() => Regex.Matches(m_process.ReadLog(), opened).Count > before);
         }
 
         [Fact]
