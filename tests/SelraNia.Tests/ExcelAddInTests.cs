@@ -232,7 +232,7 @@ namespace SelraNia.Tests
     /// <summary>A client of the server stand-in, logged on as Alice (005's services).</summary>
     public class ExcelServerClient : MarshalByRefObject
     {
-        private static void Connect(string port)
+        internal static void Connect(string port)
         {
             typeof(ClientWebTests).GetMethod("RegisterSettingsHandler", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null);
             ABSettings settings = IpcProxyHelper.ClientSettings;

@@ -2,13 +2,9 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
-using System.Reflection;
-using System.Security;
 using System.Text.RegularExpressions;
-using Kerr;
 using Microsoft.Win32;
 using SelraNia.Client.Common.ABSettings;
-using SelraNia.Client.Common.Utils;
 using SelraNia.Client.Web;
 using SelraNia.Common.ClientDataSets;
 using SelraNia.Common.Types;
@@ -201,15 +197,7 @@ namespace SelraNia.Tests
     {
         public void NewTask(string port, string subject)
         {
-            typeof(ClientWebTests).GetMethod("RegisterSettingsHandler", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null);
-            ABSettings settings = IpcProxyHelper.ClientSettings;
-            settings.Urls.GeneralAPI = "http://127.0.0.1:" + port + "/AB/GeneralAPI.asmx";
-            settings.Urls.DocAPI = "http://127.0.0.1:" + port + "/AB/DocAPI.asmx";
-            settings.Network.CustomAuth = true;
-            settings.Network.EnableStreaming = false;
-            SecureString password = new SecureString();
-            foreach (char c in "selrania") password.AppendChar(c);
-            new Credential("SelraNiaServerCredentials", CredentialType.Generic, "alice", password, CredentialPersistence.LocalMachine, null).Save();
+            ExcelServerClient.Connect(port);
             CDocDataSet ds = new CDocDataSet();
             CDocDataSet.DocsRow doc = ds.Docs.NewDocsRow();
             doc.DocID = -1; doc.DocType = (int)DocTypeEnum.Task; doc.Subject = subject;
