@@ -9,7 +9,7 @@
 //   <control>  a ribbon control, by id, label or screen tip ("Refresh", "__id12", "New Task"); --list lists them
 //   =<item>    for a drop-down or gallery: the item to choose, by id or by label ("Status=Open")
 //   --select   selects the item with this subject in the ActionBox folders, in order with the controls
-//   --wait     seconds to let the add-in work after each step (default 5)
+//   --wait     seconds to let the add-in work after each step (default 5), and on while a server sync is busy
 //   --ok       the user confirms a dialog with its OK button instead of closing it
 // A window the add-in opens is listed ("Window: <title> (<class>)"); a modal one is then closed (or confirmed). Each folder
 // lists the items its current view shows (a filter chosen on the ribbon narrows it).
@@ -24,6 +24,7 @@ using System.Xml.Linq;
 using Interop.Redemption;
 using Microsoft.Office.Core;
 using Microsoft.Office.Interop.Outlook;
+using SelraNia.Client.UI.Documents.Dialogs;
 using SelraNia.Office.OutlookAddIn;
 using OutlookApplication = Microsoft.Office.Interop.Outlook.Application;
 
@@ -168,11 +169,15 @@ namespace OutlookHost
             }
         }
 
-        /// <summary>Lets Outlook's message loop run while the add-in works.</summary>
+        /// <summary>
+        /// Lets Outlook's message loop run while the add-in works, and on while its progress dialog
+        /// (a server sync) is busy, for a minute at most.
+        /// </summary>
         private static void Pump()
         {
             DateTime end = DateTime.Now + s_wait;
-            while (DateTime.Now < end)
+            while (DateTime.Now < end || DateTime.Now < end.AddMinutes(1)
+                   && System.Windows.Forms.Application.OpenForms.OfType<MultiProgressDialog>().Any(d => d.IsBusy))
             {
                 System.Windows.Forms.Application.DoEvents();
                 Thread.Sleep(20);

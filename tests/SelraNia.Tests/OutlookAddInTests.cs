@@ -78,8 +78,13 @@ namespace SelraNia.Tests
         [Fact]
         public void ServerSyncBringsAlicesServerTaskIntoActionBox()
         {
+            string log = Path.Combine(m_process.InstallDir, "addin.log");
+            Func<int> syncs = () => File.Exists(log) ? Regex.Matches(File.ReadAllText(log), "Processes complete: 5 out of 5").Count : 0;
+            int before = syncs();
             NewServerTask("Quarterly report");
-            Assert.Contains("  *Quarterly report [Task, New]\n", Host("--wait", "5", "Server Sync").Replace("\r", ""));
+            // The add-in's own start-up poll may bring the task first (read: Alice made it); the sync then finds it there.
+            Assert.Contains("Quarterly report [Task, New]\n", Host("--wait", "5", "Server Sync").Replace("\r", ""));
+            Assert.True(syncs() > before);
         }
 
         [Theory]
@@ -117,7 +122,7 @@ namespace SelraNia.Tests
             string subject = actions.Split('+').Last() + " me";
             NewServerTask(subject);
             // The user confirms the dialogs an action asks in.
-            Assert.Contains("  *" + subject + " [Task, " + status + "]\n", Host(new[] { "--ok", "--wait", "5", "Server Sync", "--select", subject }
+            Assert.Contains(subject + " [Task, " + status + "]\n", Host(new[] { "--ok", "--wait", "5", "Server Sync", "--select", subject }
                 .Concat(actions.Split('+')).ToArray()).Replace("\r", ""));
         }
 
