@@ -56,12 +56,22 @@ namespace SelraNia.Tests
             Directory.CreateDirectory(dir);
             Microsoft.Win32.Registry.LocalMachine.CreateSubKey(@"Software\SelraNia\SelraNia").SetValue("InstallDir", dir);
             // One file per AppDomain: other tests' AppDomains and programs log through these settings too.
-            File.WriteAllText(Path.Combine(dir, "ABSettings.XML"),
+            string settings =
                 "<ABSettings><log4net><appender name='file' type='log4net.Appender.FileAppender'>" +
                 "<file type='log4net.Util.PatternString' value='" + Path.Combine(Root, "client-%appdomain-%processid.log") + "'/><appendToFile value='false'/>" +
                 "<layout type='log4net.Layout.PatternLayout'><conversionPattern value='%level %message%newline'/></layout></appender>" +
-                "<root><level value='INFO'/><appender-ref ref='file'/></root></log4net></ABSettings>");
+                "<root><level value='INFO'/><appender-ref ref='file'/></root></log4net></ABSettings>";
+            File.WriteAllText(Path.Combine(dir, "ABSettings.XML"), settings);
             Log.ClientLog.Debug("tests started");
+            // A class that ran first without these settings left the log set up from another or no file: it is set up again from this one.
+            var root = ((log4net.Repository.Hierarchy.Hierarchy)log4net.LogManager.GetRepository()).Root;
+            if (root.Appenders.Count == 0 || !(root.Appenders[0] is log4net.Appender.FileAppender))
+            {
+                var doc = new System.Xml.XmlDocument();
+                doc.LoadXml(settings);
+                log4net.LogManager.ResetConfiguration();
+                log4net.Config.XmlConfigurator.Configure((System.Xml.XmlElement)doc.DocumentElement.FirstChild);
+            }
             LogFile = Log.ClientLog.GetLogPath();
         }
 
