@@ -176,8 +176,8 @@ namespace OutlookHost
         private static void Pump()
         {
             DateTime end = DateTime.Now + s_wait;
-            while (DateTime.Now < end || DateTime.Now < end.AddMinutes(1)
-                   && System.Windows.Forms.Application.OpenForms.OfType<MultiProgressDialog>().Any(d => d.IsBusy))
+            while (DateTime.Now < end || (DateTime.Now < end.AddMinutes(1)
+                   && System.Windows.Forms.Application.OpenForms.OfType<MultiProgressDialog>().Any(d => d.IsBusy)))
             {
                 System.Windows.Forms.Application.DoEvents();
                 Thread.Sleep(20);

@@ -63,7 +63,8 @@ namespace SelraNia.Tests
                 "<root><level value='INFO'/><appender-ref ref='file'/></root></log4net></ABSettings>";
             File.WriteAllText(Path.Combine(dir, "ABSettings.XML"), settings);
             Log.ClientLog.Debug("tests started");
-            // A class that ran first without these settings left the log set up from another or no file: it is set up again from this one.
+            // A class that ran first without these settings left the log set up from another file or none:
+            // it is set up again from this one.
             var root = ((log4net.Repository.Hierarchy.Hierarchy)log4net.LogManager.GetRepository()).Root;
             if (root.Appenders.Count == 0 || !(root.Appenders[0] is log4net.Appender.FileAppender))
             {
