@@ -106,9 +106,10 @@ namespace SelraNia.Server
     /// </summary>
     public class Host : MarshalByRefObject
     {
-        public void Start(string dataFile, string seedFile)
+        public void Start(string dataFile, string seedFile, string integratedLogin)
         {
             Store.Open(dataFile, seedFile);
+            IdentityModule.IntegratedLogin = integratedLogin;
         }
 
         public void Process(ListenerBridge bridge)

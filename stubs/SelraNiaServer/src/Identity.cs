@@ -1,7 +1,10 @@
 // Stands in for the SelraNia server's login check: every request must name its user, by the custom
 // login headers the client sends (ABUID and ABPWD, the password's SHA-1 hash), by HTTP Basic
 // credentials (answering the 401 this module sends), or by the ABUID cookie; only the services'
-// descriptions (their pages, ?disco, ?wsdl) are read without one. No fixed user, no licence.
+// descriptions (their pages, ?disco, ?wsdl) are read without one. Windows' integrated sign-in, a host
+// service, is stood in for by the IntegratedLogin setting: the login a request from this machine
+// without credentials is taken as, as Windows names the desktop's user (off when empty). No fixed
+// user, no licence.
 using System;
 using System.Data;
 using System.Text;
@@ -19,6 +22,12 @@ namespace SelraNia.Server
     {
         /// <summary>Key of the caller's principal ID in HttpContext.Items.</summary>
         public const string CallerKey = "SelraNia.CallerID";
+
+        /// <summary>
+        /// The login a request from this machine carrying no credentials is taken as (the IntegratedLogin
+        /// setting); none when empty.
+        /// </summary>
+        public static string IntegratedLogin;
 
         public void Init(HttpApplication application)
         {
@@ -85,6 +94,10 @@ namespace SelraNia.Server
             if (cookie != null && !string.IsNullOrEmpty(cookie.Value))
             {
                 return Users.FindLogin(Uri.UnescapeDataString(cookie.Value));
+            }
+            if (!string.IsNullOrEmpty(IntegratedLogin) && request.IsLocal)
+            {
+                return Users.FindLogin(IntegratedLogin);
             }
             return 0;
         }

@@ -24,7 +24,7 @@ namespace SelraNia.Server
             string seedFile = Path.Combine(root, Option(args, "--seed", "SeedFile", "data/seed.xml"));
 
             Host host = (Host)ApplicationHost.CreateApplicationHost(typeof(Host), "/", root);
-            host.Start(dataFile, seedFile);
+            host.Start(dataFile, seedFile, Option(args, "--integrated-login", "IntegratedLogin", string.Empty));
 
             HttpListener listener = new HttpListener();
             listener.Prefixes.Add("http://" + address + ":" + port + "/");
