@@ -27,7 +27,8 @@ namespace SelraNia.Tests
 {
     /// <summary>
     /// The SelraNia server stand-in (stubs/SelraNiaServer) for the server tests: the one .ci/run
-    /// started on SELRANIA_SERVER_PORT, else one started here on a free port with a fresh data file.
+    /// started on SELRANIA_SERVER_PORT, else one started here on a free port with a fresh data file. It takes
+    /// a request from this machine without credentials as Alice's (--integrated-login alice, as the viewer's).
     /// The client side is set up as the client process has it: its settings (Urls.* at the server,
     /// custom login) and Alice's stored credentials.
     /// </summary>
@@ -56,7 +57,7 @@ namespace SelraNia.Tests
                 }
                 m_data = Path.Combine(Path.GetTempPath(), "selrania-server-" + port + ".xml");
                 m_server = Process.Start(new ProcessStartInfo("mono",
-                    string.Format("\"{0}\" --port {1} --data \"{2}\"", Path.Combine(root, "stubs/SelraNiaServer/bin/SelraNiaServer.exe"), port, m_data))
+                    string.Format("\"{0}\" --port {1} --data \"{2}\" --integrated-login alice", Path.Combine(root, "stubs/SelraNiaServer/bin/SelraNiaServer.exe"), port, m_data))
                     { UseShellExecute = false });
             }
 
@@ -130,7 +131,7 @@ namespace SelraNia.Tests
         /// A new task as the client builds it: negative ID, published status, Alice its
         /// administrator and the given recipients.
         /// </summary>
-        private static CDocDataSet NewTask(string subject, params long[] recipients)
+        internal static CDocDataSet NewTask(string subject, params long[] recipients)
         {
             CDocDataSet ds = new CDocDataSet();
             CDocDataSet.DocsRow doc = ds.Docs.NewDocsRow();

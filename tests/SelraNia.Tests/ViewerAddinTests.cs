@@ -2,14 +2,15 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using System.Text;
 using System.Threading;
-using System.Threading.Tasks;
 using System.Windows.Forms;
 using EO.WebBrowser;
 using EO.WinForm;
+using SelraNia.Client.Common.Utils;
+using SelraNia.Client.Web;
+using SelraNia.Common.ClientDataSets;
+using SelraNia.Common.Types;
 using SelraNia.Viewer.Logic;
 using SelraNia.Viewer.ViewerAddin;
 using Xunit;
@@ -17,8 +18,11 @@ using Outlook = Microsoft.Office.Interop.Outlook;
 
 namespace SelraNia.Tests
 {
-    /// <summary>Outlook with the viewer add-in loaded, as Add-in Express loads it; the dashboard is on 127.0.0.1.</summary>
-    public sealed class ViewerAddinHost : IDisposable
+    /// <summary>
+    /// Outlook with the viewer add-in loaded, as Add-in Express loads it; the dashboard is the server stand-in's
+    /// (SelraNiaServerFixture), which takes the viewer's requests, made with Windows' integrated sign-in, as Alice's.
+    /// </summary>
+    public sealed class ViewerAddinHost : SelraNiaServerFixture, IDisposable
     {
         // The viewer keeps the first dashboard URL it reads for the whole process, so the class has one.
         public readonly string Dashboard;
@@ -29,10 +33,7 @@ namespace SelraNia.Tests
 
         public ViewerAddinHost()
         {
-            var probe = new TcpListener(IPAddress.Loopback, 0);
-            probe.Start();
-            Dashboard = "http://127.0.0.1:" + ((IPEndPoint)probe.LocalEndpoint).Port + "/SelraNia/Dashboard";
-            probe.Stop();
+            Dashboard = IpcProxyHelper.ClientSettings.Urls.SelraNiaToday.TrimEnd('/');
             File.WriteAllText(UrlHelper.BaseDir + UrlHelper.ABViewerSettingsFileName, "<ABSettings><SelraNiaToday>" + Dashboard + "</SelraNiaToday></ABSettings>");
             UrlHelper.Url = null;
 
@@ -54,23 +55,25 @@ namespace SelraNia.Tests
             get { return Application.OpenForms.OfType<ADXOlForm1>().FirstOrDefault(f => f.Visible); }
         }
 
-        public void Dispose()
+        public new void Dispose()
         {
             m_module.OnDisconnection(Extensibility.ext_DisconnectMode.ext_dm_HostShutdown, ref m_custom);
             OutlookApp.Quit();
             File.Delete(UrlHelper.BaseDir + UrlHelper.ABViewerSettingsFileName);
             UrlHelper.Url = null;
+            base.Dispose();
         }
     }
 
     public class ViewerAddinTests : IClassFixture<ViewerAddinHost>
     {
+        private const long Alice = SelraNiaServerFixture.Alice;
         private readonly ViewerAddinHost m_host;
-        private readonly List<Tuple<string, byte[]>> m_received = new List<Tuple<string, byte[]>>();
 
         public ViewerAddinTests(ViewerAddinHost host)
         {
             m_host = host;
+            ServerAPI.ClearWSList();
         }
 
         [Fact]
@@ -85,49 +88,55 @@ namespace SelraNia.Tests
         [Fact]
         public void OpeningAnAttachmentSavesItUnderItsServerNameInTheTempFolder()
         {
-            using (Serve())
+            CDocDataSet item = NewItemWithAttachment();
+            string file = Download(m_host.OpenDashboard(), item.PrimaryDoc.DocID, item.Attachments[0].AttachID);
+            try
             {
-                string file = Download(m_host.OpenDashboard(), 12, 7);
-                try
-                {
-                    Assert.Equal(Path.Combine(Path.GetTempPath(), "attach7.txt"), file);
-                    Assert.Equal("attachment 7", File.ReadAllText(file));
-                    Assert.Equal("Key=GetAttachment&AttachID=7", Encoding.UTF8.GetString(m_received[0].Item2));
-                }
-                finally
-                {
-                    File.Delete(file);
-                }
+                Assert.Equal(Path.Combine(Path.GetTempPath(), "draft.txt"), file);
+                Assert.Equal("first draft", File.ReadAllText(file));
+            }
+            finally
+            {
+                File.Delete(file);
             }
         }
 
-        [Fact]
-        public void ChangedAttachmentReplacesTheServersOnSave()
+        /// <summary>The user edits an opened attachment, saves the item and replaces the attachment or adds the edited one.</summary>
+        [Theory]
+        [InlineData("Replace", "first draft, edited")]
+        [InlineData("Add", "first draft", "first draft, edited")]
+        public void ChangedAttachmentGoesToTheServerOnSave(string choice, params string[] attachments)
         {
-            using (Serve())
+            CDocDataSet item = NewItemWithAttachment();
+            long docID = item.PrimaryDoc.DocID;
+            WebView page = m_host.OpenDashboard();
+            string file = Download(page, docID, item.Attachments[0].AttachID);
+            try
             {
-                WebView page = m_host.OpenDashboard();
-                string file = Download(page, 12, 8);
-                try
+                Thread.Sleep(50);
+                File.AppendAllText(file, ", edited");
+                AnswerNextDialog(form =>
                 {
-                    // Saving the item with the attachment unchanged uploads nothing.
-                    page.ExtInvoke("OnAfterSaveItem", "12", "34", "en");
-                    Assert.Single(m_received);
+                    Controls(form).OfType<RadioButton>().First(r => r.Text.StartsWith(choice) && r.Visible).Checked = true;
+                    Click(form, "OK");
+                });
+                page.ExtInvoke("OnAfterSaveItem", docID.ToString(), "0", "en");
 
-                    Thread.Sleep(50);
-                    File.AppendAllText(file, ", edited");
-                    AnswerNextDialog(form => Click(form, "OK"));
-                    page.ExtInvoke("OnAfterSaveItem", "12", "34", "en");
-
-                    Assert.Equal(2, m_received.Count);
-                    Assert.StartsWith("?Key=ReplaceAttachment&DocID=12&DelegateID=34&AttachID=8&Name=", m_received[1].Item1);
-                    Assert.Equal("attachment 8, edited", Encoding.UTF8.GetString(m_received[1].Item2));
-                }
-                finally
-                {
-                    File.Delete(file);
-                }
+                CDocDataSet read = DocumentAPI.Instance.GetClientDocs(Alice, new[] { docID })[0];
+                Assert.Equal(attachments, read.Attachments.Select(a => Encoding.UTF8.GetString(DocumentAPI.Instance.GetAttachmentData(Alice, a.AttachID))));
             }
+            finally
+            {
+                File.Delete(file);
+            }
+        }
+
+        /// <summary>A task of Alice's on the server with the attachment draft.txt.</summary>
+        private static CDocDataSet NewItemWithAttachment()
+        {
+            CDocDataSet task = ServerTests.NewTask("Review the draft");
+            task.Attachments.AddAttachmentsRow("draft.txt", (int)AttachmentTypeEnum.EMBEDDED, null, DateTime.Now, null, null, Encoding.UTF8.GetBytes("first draft"), "draft.txt", true, true);
+            return DocumentAPI.Instance.UpdateDocs(Alice, new[] { task })[0];
         }
 
         /// <summary>The page opens an attachment; the user saves it under the suggested name in the temp folder.</summary>
@@ -143,36 +152,6 @@ namespace SelraNia.Tests
             });
             page.ExtInvoke("DownloadForViewer", "DataHandler/DataHandler.ashx?Key=GetAttachment&AttachID=" + attachID, docID.ToString(), attachID.ToString(), "");
             return saved;
-        }
-
-        /// <summary>The dashboard's DataHandler.ashx: an attachment's data is "attachment N"; an upload is answered with no error.</summary>
-        private HttpListener Serve()
-        {
-            var listener = new HttpListener();
-            listener.Prefixes.Add(m_host.Dashboard + "/DataHandler/");
-            listener.Start();
-            Task.Run(() =>
-            {
-                while (listener.IsListening)
-                {
-                    HttpListenerContext ctx;
-                    try { ctx = listener.GetContext(); }
-                    catch (Exception) { return; }
-                    var body = new MemoryStream();
-                    ctx.Request.InputStream.CopyTo(body);
-                    string attachID = ctx.Request.QueryString["AttachID"];
-                    bool get = ctx.Request.QueryString["Key"] == "GetAttachment";
-                    byte[] reply = Encoding.UTF8.GetBytes(get ? "attachment " + attachID : "{\"ErrorMsg\":\"\"}");
-                    if (get)
-                        ctx.Response.AddHeader("Content-Disposition", "attachment; filename=attach" + attachID + ".txt");
-                    lock (m_received)
-                        m_received.Add(Tuple.Create(ctx.Request.Url.Query, body.ToArray()));
-                    ctx.Response.ContentLength64 = reply.Length;
-                    ctx.Response.OutputStream.Write(reply, 0, reply.Length);
-                    ctx.Response.Close();
-                }
-            });
-            return listener;
         }
 
         private static void AnswerNextDialog(Action<Form> answer)
