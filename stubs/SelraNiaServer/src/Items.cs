@@ -179,6 +179,8 @@ namespace SelraNia.Server
         /// </summary>
         public static CDocDataSet Update(CDocDataSet incoming, long accountID, long callerID, bool publish)
         {
+            // The rows the client deleted (still in its changes, e.g. recipients set anew) are gone.
+            incoming.AcceptChanges();
             CDocDataSet.DocsRow source = incoming.PrimaryDoc;
             if (source == null)
             {

@@ -271,6 +271,8 @@ namespace SelraNia.Server
             }
             columns.Add(new ExcelField { Key = "UpdateStatus", Value = ((int)FieldDataTypeEnum.TEXT).ToString() });
             captions.Add("Update status");
+            columns.Add(new ExcelField { Key = "Comment", Value = ((int)FieldDataTypeEnum.TEXT).ToString() });
+            captions.Add("Comment");
 
             List<string[]> data = new List<string[]>
             {
