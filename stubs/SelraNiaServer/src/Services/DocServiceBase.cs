@@ -496,13 +496,36 @@ namespace SelraNia.Server.Services
         }
 
         /// <summary>
-        /// The stand-in has no influencing-field rules: the values come back as given.
+        /// The values as the items' templates' influencing fields set them: each chosen lookup value
+        /// of an influencing field gives the fields its template defaults name their default.
         /// </summary>
         [WebMethod]
         public InfluencingField GetInfluencingValues(long accountID, InfluencingField values)
         {
             Account(accountID);
-            return values;
+            return Read(() =>
+            {
+                foreach (ItemFields item in values.ItemsFields)
+                {
+                    CTemplateDataset template = Templates.Find(item.TemplateID);
+                    foreach (FieldValue field in template == null ? new FieldValue[0] : item.Fields.ToArray())
+                    {
+                        CTemplateDataset.FieldsRow definition = template.Fields.FindByFieldID(field.FieldID);
+                        string[] keys = (field.Key ?? string.Empty).Split(',');
+                        foreach (CTemplateDataset.FieldsDefaultsRow value in template.FieldsDefaults.Where(d => definition != null && !definition.IsNull("IsInfluencing") && definition.IsInfluencing &&
+                            d.FieldID == field.FieldID && d.CustomFieldID > 0 && !d.IsNull("LookupID") && keys.Contains(d.LookupID.ToString())))
+                        {
+                            FieldValue target = item.Fields.Find(f => f.FieldID == value.CustomFieldID);
+                            if (target == null)
+                            {
+                                item.Fields.Add(target = new FieldValue { DocID = item.DocID, FieldID = value.CustomFieldID });
+                            }
+                            target.Key = target.Value = value.Value;
+                        }
+                    }
+                }
+                return values;
+            });
         }
 
         #endregion
