@@ -8,6 +8,7 @@ using System.Text.RegularExpressions;
 using System.Threading;
 using System.Windows.Forms;
 using Extensibility;
+using Interop.Redemption;
 using Kerr;
 using NetOffice.ExcelApi;
 using SelraNia.Client.Common.ABSettings;
@@ -16,6 +17,7 @@ using SelraNia.Client.Process.Proxy;
 using SelraNia.Client.Web;
 using SelraNia.Common.ClientDataSets;
 using SelraNia.Common.Types;
+using SelraNia.Office.Excel.Logic;
 using SelraNia.Office.ExcelAddin;
 using Xunit;
 using COMAddIn = Microsoft.Office.Core.COMAddIn;
@@ -24,15 +26,16 @@ namespace SelraNia.Tests
 {
     /// <summary>
     /// 007 the Excel add-in with 004 its logic, as Excel runs it (the NetOffice stand-in), in an
-    /// AppDomain of its own, with the client process and the server stand-in of ClientProcessFixture.
+    /// AppDomain of its own, with the client process (with the item preview's stylesheet) and the
+    /// server stand-in of OutlookProcessFixture.
     /// The workbook is a report's export: the server's GetExcelReport through the client process.
     /// Alice's task to Bob is made on the server, as another client would make it.
     /// </summary>
-    public class ExcelAddInTests : IClassFixture<ClientProcessFixture>
+    public class ExcelAddInTests : IClassFixture<OutlookProcessFixture>
     {
         private readonly ClientProcessFixture m_process;
 
-        public ExcelAddInTests(ClientProcessFixture process)
+        public ExcelAddInTests(OutlookProcessFixture process)
         {
             m_process = process;
             // The add-in's proxy takes the client port the fixture's proxy holds.
@@ -62,10 +65,15 @@ namespace SelraNia.Tests
         }
 
         /// <summary>A task from Alice to Bob on the server, and a report that finds it; gives the report's ID.</summary>
-        private long NewReport(string subject, out long docID)
+        private long NewReport(string subject, out long docID, long templateID = 2001, string costCenter = null)
         {
-            docID = long.Parse(InDomain<ExcelServerClient>(s => s.NewTask(Port, subject).ToString()));
+            docID = long.Parse(InDomain<ExcelServerClient>(s => s.NewTask(Port, subject, templateID, costCenter).ToString()));
             return long.Parse(InDomain<ExcelRun>(r => r.NewReport(subject)));
+        }
+
+        private string Subject(long docID)
+        {
+            return InDomain<ExcelServerClient>(s => s.Subject(Port, docID));
         }
 
         private static string Run(long reportID, params string[] steps)
@@ -82,7 +90,7 @@ namespace SelraNia.Tests
             string output = Run(reportID, "StartSelraNia");
 
             Assert.Contains("started: True", output);
-            Assert.Contains("row 4: " + docID + " | Count the chairs | Bob Brown | Pending | ", output);
+            Assert.Contains("row 4: " + docID + " | Count the chairs | Bob Brown |  |  | Pending | ", output);
             Assert.Contains("message: " + SelraNia.Shared.Resources.Strings.CannotStartSelraNia, output);
         }
 
@@ -99,18 +107,103 @@ namespace SelraNia.Tests
             string output = Run(reportID, "StartSelraNia", "C4", "C4=Paint the board", button);
 
             Assert.Contains(button + ": not available", output);
-            Assert.Equal("Clean the board " + button, InDomain<ExcelServerClient>(s => s.Subject(Port, docID)));
+            Assert.Equal("Clean the board " + button, Subject(docID));
+        }
+
+        // Behind the Excel licence: the add-in has started and its check refused; the run then sets
+        // the state a granted check leaves (ExcelRun.Granted) and clicks the buttons.
+
+        [Fact]
+        public void SyncLineSendsTheRowsSubjectToTheServerItem()
+        {
+            long docID;
+            long reportID = NewReport("Sweep the hall", out docID);
+
+            Run(reportID, "StartSelraNia", ExcelRun.Granted, "C4", "C4=Sweep the stairs", "SyncLine");
+
+            Assert.Equal("Sweep the stairs", Subject(docID));
+        }
+
+        [Fact]
+        public void SyncFileSendsEveryChangedRowToTheServer()
+        {
+            long first, second = long.Parse(InDomain<ExcelServerClient>(s => s.NewTask(Port, "Wash the cups again", 2001, null).ToString()));
+            long reportID = NewReport("Wash the cups", out first);
+
+            Run(reportID, "StartSelraNia", ExcelRun.Granted, "C4=Wash the plates", "C5=Wash the glasses", "SyncFile");
+
+            Assert.Equal(new[] { "Wash the glasses", "Wash the plates" }, new[] { Subject(first), Subject(second) }.OrderBy(t => t));
+        }
+
+        [Fact]
+        public void RefreshBringsTheServersChangeIntoTheRow()
+        {
+            long docID;
+            long reportID = NewReport("Oil the door", out docID);
+            InDomain<ExcelServerClient>(s => { s.SetSubject(Port, docID, "Oil the door hinges"); return null; });
+
+            Run(reportID, "StartSelraNia", ExcelRun.Granted, "RefreshExcel");
+
+            // The client process writes the new export for Windows to open in Excel.
+            string folder = Path.Combine(m_process.AppData, "SelraNia", "Reports");
+            ClientProcessFixture.WaitFor(() => Directory.Exists(folder) && Directory.GetFiles(folder, "ExcelReport_" + reportID + "_*").Length > 0);
+            string file = Directory.GetFiles(folder, "ExcelReport_" + reportID + "_*")[0];
+            Assert.Contains("row 4: " + docID + " | Oil the door hinges | ", InDomain<ExcelRun>(r => r.Open(file)));
+        }
+
+        [Fact]
+        public void ResolveUsersMakesTheTypedNameTheServersUser()
+        {
+            long docID;
+            long reportID = NewReport("Water the plants", out docID);
+
+            // Typed before SelraNia starts: no change handler resolves it.
+            string output = Run(reportID, "D4=carol", "StartSelraNia", ExcelRun.Granted, "D4", "ResolveUsers", "SyncLine");
+
+            Assert.Contains("row 4: " + docID + " | Water the plants | Carol Clark | ", output);
+            Assert.Equal("Carol Clark", InDomain<ExcelServerClient>(s => s.Recipients(Port, docID)));
+        }
+
+        [Fact]
+        public void MultiLookupChoosesFromTheTemplatesList()
+        {
+            long templateID = long.Parse(InDomain<ExcelServerClient>(s => s.PurchaseTemplate(Port).ToString()));
+            long docID;
+            long reportID = NewReport("Order paper", out docID, templateID);
+
+            string output = Run(reportID, "StartSelraNia", ExcelRun.Granted, "E4", ExcelRun.Pick + "Engineering", "MultiLookup");
+
+            Assert.Contains("row 4: " + docID + " | Order paper | Bob Brown | Engineering | ", output);
+        }
+
+        [Fact]
+        public void InfluencingFieldSetsTheFieldsThatFollowIt()
+        {
+            long templateID = long.Parse(InDomain<ExcelServerClient>(s => s.PurchaseTemplate(Port).ToString()));
+            long docID;
+            long reportID = NewReport("Order pens", out docID, templateID, "Engineering");
+
+            string output = Run(reportID, "StartSelraNia", ExcelRun.Granted, "E4", "InfluencingField");
+
+            Assert.Contains("row 4: " + docID + " | Order pens | Bob Brown | Engineering | 8 | ", output);
         }
     }
 
     /// <summary>
     /// Excel with the add-in: the report exported through the client process and opened, the add-in
-    /// connected, the steps run (a button id is clicked, "C4" selects a cell, "C4=text" types into it);
-    /// the add-in's messages are answered with their first button. Gives back the messages, whether the
-    /// add-in started, and the Data sheet's rows.
+    /// connected, the steps run (a button id is clicked, "C4" selects a cell, "C4=text" types into it,
+    /// Granted and Pick as below); the add-in's messages are answered with their first button, after
+    /// choosing the picked entry in a picker's list. Gives back the messages, whether the add-in
+    /// started, and the Data sheet's rows.
     /// </summary>
     public class ExcelRun : MarshalByRefObject
     {
+        /// <summary>A step: the add-in's licence state is set as a granted check leaves it.</summary>
+        public const string Granted = "Granted";
+
+        /// <summary>A step "Pick:text": the next picker dialog gets the entry starting with text chosen.</summary>
+        public const string Pick = "Pick:";
+
         public void Release()
         {
             ClientProxy.Instance.Dispose();
@@ -132,6 +225,11 @@ namespace SelraNia.Tests
             {
                 report.ReportFields.Rows.Add(0L, field, false, false, false, 0, sort++);
             }
+            // The custom fields Cost center and Hours spent.
+            foreach (long field in new[] { 3001L, 3002L })
+            {
+                report.ReportFields.Rows.Add(field, field.ToString(), true, false, false, 0, sort++);
+            }
             return ClientProxy.Instance.ReportsAPI.UpdateReports(ClientProcessFixture.Alice, new[] { report })[0].ABReports[0].ReportID.ToString();
         }
 
@@ -152,6 +250,12 @@ namespace SelraNia.Tests
             string path = Path.Combine(Path.GetTempPath(), "ExcelAddInTests-" + reportID + ".xlsx");
             File.WriteAllBytes(path, Convert.FromBase64String(ClientProxy.Instance.ReportsAPI.GetExcelReport(ClientProcessFixture.Alice, reportID, ids, string.Empty)));
 
+            // The user's address book (Outlook's, read through Redemption) holds the server's users.
+            RDOSessionClass outlook = new RDOSessionClass();
+            outlook.Logon();
+            foreach (string name in new[] { "Alice Adams", "Bob Brown", "Carol Clark" })
+                outlook.AddressBook.GAL.AddressEntries.Add("EX", name, name.Split(' ')[0].ToLowerInvariant() + "@selrania.test");
+
             NetOffice.ExcelApi.Application excel = new NetOffice.ExcelApi.Application();
             Workbook workbook = excel.Workbooks.Open(path);
             Addin addin = new Addin();
@@ -160,12 +264,21 @@ namespace SelraNia.Tests
             ((IDTExtensibility2)addin).OnStartupComplete(ref custom);
 
             List<string> output = new List<string>();
+            string pick = null;
             System.Windows.Forms.Timer answer = new System.Windows.Forms.Timer { Interval = 100 };
             answer.Tick += (s, e) =>
             {
                 foreach (Form form in System.Windows.Forms.Application.OpenForms.Cast<Form>().Where(f => f.Visible).ToList())
                 {
                     output.Add("message: " + string.Join(" ", Texts(form).Where(t => !string.IsNullOrEmpty(t)).ToArray()));
+                    foreach (ListBox list in Controls(form).OfType<ListBox>())
+                    {
+                        int index = list.Items.Cast<object>().ToList().FindIndex(i => pick != null && list.GetItemText(i).StartsWith(pick));
+                        if (index >= 0 && list is CheckedListBox)
+                            ((CheckedListBox)list).SetItemChecked(index, true);
+                        else if (index >= 0)
+                            list.SelectedIndex = index;
+                    }
                     Button first = Controls(form).OfType<Button>().FirstOrDefault(b => b.Visible);
                     if (first != null)
                         first.PerformClick();
@@ -181,6 +294,10 @@ namespace SelraNia.Tests
                     data.get_Range(step.Substring(0, step.IndexOf('='))).Value = step.Substring(step.IndexOf('=') + 1);
                 else if (Regex.IsMatch(step, "^[A-Z]+[0-9]+$"))
                     data.get_Range(step).Select();
+                else if (step == Granted)
+                    Grant(addin);
+                else if (step.StartsWith(Pick))
+                    pick = step.Substring(Pick.Length);
                 else if (step == "StartSelraNia" || addin.GetEnabled(new Control(step)))
                     addin.OnAction(new Control(step));
                 else
@@ -193,13 +310,30 @@ namespace SelraNia.Tests
             return string.Join(Environment.NewLine, output.ToArray());
         }
 
+        /// <summary>
+        /// Behind the licence check: the state a granted check leaves, the user's CanExcel and the
+        /// cached licence answer (the server grants no Excel licence).
+        /// </summary>
+        private static void Grant(Addin addin)
+        {
+            SelraNiaLogic logic = ((SelraNiaExcelLogic)typeof(Addin).GetField("_SelraNiaExcelLogic", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(addin)).selraNiaLogic;
+            logic.CanExcel = true;
+            typeof(SelraNiaLogic).GetField("bIsExcelAddinLicenseExists", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(logic, true);
+        }
+
+        /// <summary>A workbook opened in Excel, its Data sheet's rows.</summary>
+        public string Open(string path)
+        {
+            return Rows(new NetOffice.ExcelApi.Application().Workbooks.Open(path));
+        }
+
         private static string Rows(Workbook workbook)
         {
             Worksheet data = (Worksheet)workbook.Worksheets["Data"];
             List<string> rows = new List<string>();
             for (int r = 4; data.Cells[r, 1].Text.ToString().Length > 0; r++)
             {
-                rows.Add("row " + r + ": " + string.Join(" | ", Enumerable.Range(2, 5).Select(c => data.Cells[r, c].Text.ToString()).ToArray()));
+                rows.Add("row " + r + ": " + string.Join(" | ", Enumerable.Range(2, 7).Select(c => data.Cells[r, c].Text.ToString()).ToArray()));
             }
             return string.Join(Environment.NewLine, rows.ToArray());
         }
@@ -238,6 +372,7 @@ namespace SelraNia.Tests
             ABSettings settings = IpcProxyHelper.ClientSettings;
             settings.Urls.GeneralAPI = "http://127.0.0.1:" + port + "/AB/GeneralAPI.asmx";
             settings.Urls.DocAPI = "http://127.0.0.1:" + port + "/AB/DocAPI.asmx";
+            settings.Urls.TemplateAPI = "http://127.0.0.1:" + port + "/AB/TemplateAPI.asmx";
             settings.Network.CustomAuth = true;
             settings.Network.EnableStreaming = false;
             SecureString password = new SecureString();
@@ -248,7 +383,7 @@ namespace SelraNia.Tests
             new Credential("SelraNiaServerCredentials", CredentialType.Generic, "alice", password, CredentialPersistence.LocalMachine, null).Save();
         }
 
-        public long NewTask(string port, string subject)
+        public long NewTask(string port, string subject, long templateID, string costCenter)
         {
             Connect(port);
             CDocDataSet ds = new CDocDataSet();
@@ -257,8 +392,21 @@ namespace SelraNia.Tests
             doc.DocType = (int)DocTypeEnum.Task;
             doc.Subject = subject;
             doc.Status = (int)StatusEnum.Published;
-            doc.CustomTemplateID = 2001;
+            doc.Reference = "T-1";
+            doc.StartDate = DateTime.Today;
+            doc.DueDate = DateTime.Today.AddDays(7);
+            doc.CustomTemplateID = templateID;
             ds.Docs.AddDocsRow(doc);
+            if (costCenter != null)
+            {
+                CDocDataSet.CustomFieldsRow field = ds.CustomFields.NewCustomFieldsRow();
+                field.DocID = -1;
+                field.FieldID = 3001;
+                field.PrincipalID = 0;
+                field.StringValue = TemplateAPI.Instance.GetClientTemplate(ClientProcessFixture.Alice, templateID)[0].LookupValues.First(v => v.Value == costCenter).LookupID.ToString();
+                field.FieldDisplayString = costCenter;
+                ds.CustomFields.AddCustomFieldsRow(field);
+            }
             ds.Rights.Rows.Add(ClientProcessFixture.Alice, (int)DocRightsEnum.ADMINISTRATOR);
             ds.Rights.Rows.Add(1002L, (int)DocRightsEnum.RECIPIENT);
             return DocumentAPI.Instance.CreateDoc(ClientProcessFixture.Alice, ds)[0].PrimaryDoc.DocID;
@@ -268,6 +416,38 @@ namespace SelraNia.Tests
         {
             Connect(port);
             return DocumentAPI.Instance.GetClientDoc(ClientProcessFixture.Alice, docID)[0].PrimaryDoc.Subject;
+        }
+
+        /// <summary>Another client changes the item's subject.</summary>
+        public void SetSubject(string port, long docID, string subject)
+        {
+            Connect(port);
+            CDocDataSet doc = DocumentAPI.Instance.GetClientDoc(ClientProcessFixture.Alice, docID)[0];
+            doc.PrimaryDoc.Subject = subject;
+            DocumentAPI.Instance.UpdateDocs(ClientProcessFixture.Alice, new[] { doc });
+        }
+
+        public string Recipients(string port, long docID)
+        {
+            Connect(port);
+            CDocDataSet doc = DocumentAPI.Instance.GetClientDoc(ClientProcessFixture.Alice, docID)[0];
+            return string.Join(", ", doc.Rights.Where(r => r.Right == (int)DocRightsEnum.RECIPIENT).Select(r => doc.Users.FindByPrincipalID(r.PrincipalID).PrincipalName).ToArray());
+        }
+
+        /// <summary>
+        /// A template as an administrator makes it from the seed's Task: Cost center a multi-lookup
+        /// field that sets Hours spent to 8 for Engineering.
+        /// </summary>
+        public long PurchaseTemplate(string port)
+        {
+            Connect(port);
+            CTemplateDataset template = TemplateAPI.Instance.GetClientTemplate(ClientProcessFixture.Alice, 2001)[0];
+            template.Template[0].TemplateID = -1;
+            template.Template[0].Name = "Purchase";
+            template.Fields.FindByFieldID(3001).DataType = (int)FieldDataTypeEnum.MULTILOOKUP;
+            template.Fields.FindByFieldID(3001).IsInfluencing = true;
+            template.FieldsDefaults.Rows.Add(-1L, 3001L, 3002L, "Hours spent", "8", 4002L, null);
+            return TemplateAPI.Instance.CreateTemplateAndFields(ClientProcessFixture.Alice, template)[0].Template[0].TemplateID;
         }
     }
 }
