@@ -43,21 +43,16 @@ namespace SelraNia.Tests
 
         private static AddIn Start()
         {
-            // The install folders: the log's settings (ProgramFiles) and the item preview's stylesheet (CommonProgramFiles).
-            string root = Path.Combine(Path.GetTempPath(), "selrania-clientview-tests");
-            foreach (string folder in new[] { "ProgramFiles", "CommonProgramFiles" })
-                if (Environment.GetEnvironmentVariable(folder) == null)
-                    Environment.SetEnvironmentVariable(folder, Path.Combine(root, folder));
+            // The install folders: the log's settings (ProgramFiles) and the item preview's stylesheet (CommonProgramFiles,
+            // the build's output).
+            if (Environment.GetEnvironmentVariable("ProgramFiles") == null)
+                Environment.SetEnvironmentVariable("ProgramFiles", Path.Combine(Path.GetTempPath(), "selrania-clientview-tests", "ProgramFiles"));
+            if (Environment.GetEnvironmentVariable("CommonProgramFiles") == null)
+                Environment.SetEnvironmentVariable("CommonProgramFiles", AppDomain.CurrentDomain.BaseDirectory);
             string install = Path.Combine(Environment.GetEnvironmentVariable("ProgramFiles"), "SelraNia");
-            string preview = Path.Combine(Environment.GetEnvironmentVariable("CommonProgramFiles"), "SelraNia", "Preview");
             Directory.CreateDirectory(install);
-            Directory.CreateDirectory(preview);
             if (!File.Exists(Path.Combine(install, "ABSettings.XML")))
                 File.WriteAllText(Path.Combine(install, "ABSettings.XML"), "<ABSettings/>");
-            foreach (string name in new[] { "Email", "EditableEmail", "QADE" })
-                if (!File.Exists(Path.Combine(preview, name + ".xslt")))
-                    File.WriteAllText(Path.Combine(preview, name + ".xslt"), "<xsl:stylesheet version='1.0' xmlns:xsl='http://www.w3.org/1999/XSL/Transform'>" +
-                        "<xsl:template match='/'><html><body><xsl:value-of select='//Docs/Subject'/></body></html></xsl:template></xsl:stylesheet>");
             ClientProcessFixture.FreeClientPort();
             Process = InDomain<ProcessHost>("SelraNia.Client.Process");
             Process.Serve();

@@ -33,7 +33,8 @@ namespace SelraNia.Tests
 
     /// <summary>
     /// SelraNia.Common: search queries, report HTML, the local store, validation, settings and log.
-    /// Files are kept under a temp folder (application data, CommonProgramFiles, ProgramFiles).
+    /// Files are kept under a temp folder (application data, ProgramFiles); CommonProgramFiles is the build's output,
+    /// where the install-time files (SelraNia/Preview, SelraNia/Report) are.
     /// </summary>
     public class CommonTests
     {
@@ -43,7 +44,7 @@ namespace SelraNia.Tests
         static CommonTests()
         {
             Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Path.Combine(Root, "appdata"));
-            Environment.SetEnvironmentVariable("CommonProgramFiles", Path.Combine(Root, "common"));
+            Environment.SetEnvironmentVariable("CommonProgramFiles", AppDomain.CurrentDomain.BaseDirectory);
             Environment.SetEnvironmentVariable("ProgramFiles", Path.Combine(Root, "programs"));
             APIManager.AssemblyName = typeof(TestApiManager).Assembly.FullName;
             APIManager.FullTypeName = typeof(TestApiManager).FullName;
@@ -128,47 +129,19 @@ namespace SelraNia.Tests
         }
 
         [Fact]
-        public void DocumentReportBuildsHtmlFromXPathAndXQueryFields()
+        public void DocumentReportBuildsHtmlFromTheInstalledFieldsAndLayout()
         {
-            // The installed report definitions and stylesheets the report reads (preview ones too,
-            // which turn each item into XML).
-            string common = Path.Combine(Root, "common", "SelraNia");
-            Directory.CreateDirectory(Path.Combine(common, "Report"));
-            Directory.CreateDirectory(Path.Combine(common, "Preview"));
-            foreach (string name in new[] { "Email", "EditableEmail", "QADE" })
-            {
-                File.WriteAllText(Path.Combine(common, "Preview", name + ".xslt"),
-                    "<xsl:stylesheet version='1.0' xmlns:xsl='http://www.w3.org/1999/XSL/Transform'><xsl:template match='/'/></xsl:stylesheet>");
-            }
-            File.WriteAllText(Path.Combine(common, "Report", "Fields.xml"),
-                "<Fields>" +
-                Field(1, "ReportSubject", "/CDocDataSet/Docs/Subject", "") +
-                Field(2, "ReportRecipients", "", "for $u in document(\"{0}\")//Users where $u/PrincipalID != 7 order by $u/PrincipalName return <Name>{{$u/PrincipalName/text()}}</Name>") +
-                "</Fields>");
-            File.WriteAllText(Path.Combine(common, "Report", "Document.xslt"),
-                "<xsl:stylesheet version='1.0' xmlns:xsl='http://www.w3.org/1999/XSL/Transform'>" +
-                "<xsl:param name='name'/><xsl:output method='html'/>" +
-                "<xsl:template match='/'><html><h1><xsl:value-of select='$name'/></h1>" +
-                "<xsl:for-each select='//Row'><p><xsl:value-of select='Head'/>: <xsl:value-of select='Cell'/></p></xsl:for-each></html></xsl:template>" +
-                "</xsl:stylesheet>");
             ReportDataSet report = new ReportDataSet();
             report.ABReports.AddABReportsRow(1, null, null, DateTime.Now, null, "Open tasks", null, 0, "", (int)LayoutType.Document, true, true, true, false, false);
-            report.ReportFields.AddReportFieldsRow(1, "ReportSubject", false, false, false, 0, 0);
-            report.ReportFields.AddReportFieldsRow(2, "ReportRecipients", false, false, false, 0, 1);
+            report.ReportFields.AddReportFieldsRow(3, "ReportSubject", false, false, true, 0, 0);
+            report.ReportFields.AddReportFieldsRow(6, "ReportTo", false, false, false, 0, 1);
 
             ReportDocument document = new ReportDocument(7, "Dana");
             Assert.True(document.Generate(report, new[] { Task("Budget", "Omer") }));
 
             Assert.Contains("<h1>Open tasks</h1>", document.Html);
-            Assert.Contains(": Budget</p>", document.Html);
-            Assert.Contains(": Omer</p>", document.Html);
-        }
-
-        private static string Field(int id, string name, string xpath, string xquery)
-        {
-            return string.Format("<Field ID='{0}'><DocTypes>Task</DocTypes><Name>{1}</Name><XPath>{2}</XPath><SortBy></SortBy>" +
-                "<DataType>Text</DataType><XQuery>{3}</XQuery><IsLink>false</IsLink><Width>100</Width></Field>",
-                id, name, xpath, System.Security.SecurityElement.Escape(xquery));
+            Assert.Contains(">Budget</a></td>", document.Html);
+            Assert.Contains("<td>Omer</td>", document.Html);
         }
 
         [Fact]

@@ -16,11 +16,11 @@ namespace SelraNia.Tests
     /// 011 the Outlook add-in, run through the host example (examples/OutlookHost) as the README starts
     /// it, with the client process and the server stand-in of ClientProcessFixture. The user is Alice.
     /// </summary>
-    public class OutlookAddInTests : IClassFixture<OutlookProcessFixture>
+    public class OutlookAddInTests : IClassFixture<ClientProcessFixture>
     {
         private readonly ClientProcessFixture m_process;
 
-        public OutlookAddInTests(OutlookProcessFixture process)
+        public OutlookAddInTests(ClientProcessFixture process)
         {
             m_process = process;
             // The add-in's proxy takes the client port the fixture's proxy holds.
@@ -171,7 +171,7 @@ namespace SelraNia.Tests
             NewServerTask("Print me");
             Host("--wait", "5", "Server Sync", "--select", "Print me", "Print");
             // The page then goes to Windows' shell "print" verb, which Mono has not (an error box).
-            Assert.Contains(Directory.GetFiles(Path.GetTempPath(), "AB*.htm"), f => File.ReadAllText(f).Contains("<body>Print me</body>"));
+            Assert.Contains(Directory.GetFiles(Path.GetTempPath(), "AB*.htm"), f => File.ReadAllText(f).Contains("<h2>Print me</h2>"));
         }
 
         private void NewServerTask(string subject)
@@ -214,22 +214,6 @@ namespace SelraNia.Tests
             ds.Rights.Rows.Add(ClientProcessFixture.Alice, (int)DocRightsEnum.ADMINISTRATOR);
             ds.Rights.Rows.Add(ClientProcessFixture.Alice, (int)DocRightsEnum.RECIPIENT);
             DocumentAPI.Instance.CreateDoc(ClientProcessFixture.Alice, ds);
-        }
-    }
-
-    /// <summary>The client process with the item preview's stylesheet, which its item downloads read.</summary>
-    public class OutlookProcessFixture : ClientProcessFixture
-    {
-        static OutlookProcessFixture()
-        {
-            // CommonTests sets the install folders the client process reads.
-            System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(CommonTests).TypeHandle);
-            string preview = Path.Combine(Environment.GetEnvironmentVariable("CommonProgramFiles"), "SelraNia", "Preview");
-            Directory.CreateDirectory(preview);
-            // Written over the empty ones CommonTests may have left: the print page shows the subject.
-            foreach (string name in new[] { "Email", "EditableEmail", "QADE" })
-                File.WriteAllText(Path.Combine(preview, name + ".xslt"), "<xsl:stylesheet version='1.0' xmlns:xsl='http://www.w3.org/1999/XSL/Transform'>" +
-                    "<xsl:template match='/'><html><body><xsl:value-of select='//Docs/Subject'/></body></html></xsl:template></xsl:stylesheet>");
         }
     }
 }
