@@ -1,5 +1,7 @@
 // Stand-in for Redemption's address book (RDOAddressBook, RDOAddressList(s), RDOAddressEntry/Entries): one
-// in-memory book per Outlook session with a Global Address List holding the session's user and a personal
+// in-memory book per Outlook session with a Global Address List holding the session's user and the company
+// directory, the same for every program of the machine (<AppData>/Interop.Redemption/AddressBook beside the
+// credential stand-in's store, a line a user: display name and e-mail address, tab-separated), and a personal
 // address book (PAB). A host fills them with AddressEntries.Add(type, name, address); a "MAPIPDL" entry is a
 // distribution list whose Members are added the same way. ResolveName matches a name or address exactly, or
 // the one name that starts with the text; an e-mail address no list holds resolves to a one-off SMTP entry.
@@ -7,6 +9,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.IO;
 using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
 using System.Text.RegularExpressions;
@@ -25,6 +28,15 @@ namespace Interop.Redemption
             GAL = new RDOAddressList(this, "Global Address List");
             PAB = new RDOAddressList(this, "Contacts");
             GAL.AddressEntries.Add("EX", session.CurrentUser.Name, session.CurrentUser.Address);
+            string directory = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "Interop.Redemption", "AddressBook");
+            foreach (string line in File.Exists(directory) ? File.ReadAllLines(directory) : new string[0])
+            {
+                string[] fields = line.Split('\t');
+                if (fields.Length == 2)
+                {
+                    GAL.AddressEntries.Add("EX", fields[0], fields[1]);
+                }
+            }
         }
 
         internal static RDOAddressBook Of(OutlookSession session)

@@ -294,8 +294,8 @@ namespace SelraNia.Client.Logic.Resolve {
 
 						// The COM entries are released here only on the success path. If an
 						// exception is thrown before this, they are not released here.
-						if(GALEntry != null) Marshal.ReleaseComObject(GALEntry);
-						if(PABEntry != null) Marshal.ReleaseComObject(PABEntry);
+						if(GALEntry != null && Marshal.IsComObject(GALEntry)) Marshal.ReleaseComObject(GALEntry);
+						if(PABEntry != null && Marshal.IsComObject(PABEntry)) Marshal.ReleaseComObject(PABEntry);
 					}
 				}
 				catch(UserCanceledException) {
@@ -349,8 +349,8 @@ namespace SelraNia.Client.Logic.Resolve {
 						retVal = new List<IResolvable>() { getResolvedGALUserFromRDOAddressEntry(GALEntry, PABEntry) };
 					}
 
-					if(GALEntry != null) Marshal.ReleaseComObject(GALEntry);
-					if(PABEntry != null) Marshal.ReleaseComObject(PABEntry);
+					if(GALEntry != null && Marshal.IsComObject(GALEntry)) Marshal.ReleaseComObject(GALEntry);
+					if(PABEntry != null && Marshal.IsComObject(PABEntry)) Marshal.ReleaseComObject(PABEntry);
 				}
 			}
 			catch(UserCanceledException) {
@@ -632,8 +632,8 @@ namespace SelraNia.Client.Logic.Resolve {
 				}
 			}
 			finally {
-				if(GALEntry != null) Marshal.ReleaseComObject(GALEntry);
-				if(PABEntry != null) Marshal.ReleaseComObject(PABEntry);
+				if(GALEntry != null && Marshal.IsComObject(GALEntry)) Marshal.ReleaseComObject(GALEntry);
+				if(PABEntry != null && Marshal.IsComObject(PABEntry)) Marshal.ReleaseComObject(PABEntry);
 			}
 
 			return retVal;
