@@ -111,6 +111,7 @@ namespace SelraNia.Server
         {
             CDocDataSet item = (CDocDataSet)incoming.Copy();
             item.EnforceConstraints = false;
+            JoinNewUsers(item);
             CDocDataSet.DocsRow doc = item.PrimaryDoc;
             if (doc == null)
             {
@@ -203,6 +204,7 @@ namespace SelraNia.Server
                         doc[column] = source[column.ColumnName];
                     }
                 }
+                JoinNewUsers(incoming);
                 UpdateRights(item, incoming, accountID);
                 ReplaceFields(item, incoming, r => r.PrincipalID == 0 || !Users.Exists(r.PrincipalID));
                 doc.DetailsTStamp = doc.DetailsTStamp + 1;
@@ -238,6 +240,26 @@ namespace SelraNia.Server
             foreach (CDocDataSet.ActivitiesRow row in item.Activities)
             {
                 row.DocID = newID;
+            }
+        }
+
+        /// <summary>
+        /// A user the client took from the address book comes as a Users row with a negative PrincipalID and the
+        /// user's e-mail address: its rights are those of the server's user of that address.
+        /// </summary>
+        private static void JoinNewUsers(CDocDataSet item)
+        {
+            foreach (CDocDataSet.UsersRow user in item.Users.Where(u => u.PrincipalID < 0 && !u.IsEmailNull()).ToArray())
+            {
+                long id = Users.ByEmail(user.Email);
+                if (id != 0)
+                {
+                    foreach (CDocDataSet.RightsRow row in item.Rights.Where(r => r.PrincipalID == user.PrincipalID))
+                    {
+                        row.PrincipalID = id;
+                    }
+                    item.Users.Rows.Remove(user);
+                }
             }
         }
 
