@@ -111,6 +111,7 @@ namespace SelraNia.Client.Common.Utils
         public static void WriteIPCFileVersionToAppDataFolder(System.Diagnostics.Process p)
         {
             string appDataDestinationPath = System.IO.Path.Combine(GetSelraNiaAppDataFolder(), AddinHelper.IPC_FILE_VERSION_FILE);
+            Directory.CreateDirectory(GetSelraNiaAppDataFolder());
 
             WriteFileVersionToFile(p, appDataDestinationPath);
         }

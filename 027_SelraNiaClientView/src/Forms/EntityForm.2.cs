@@ -380,9 +380,8 @@ namespace SelraNia.Client.View.Forms
             this.SetRibbonTitle(); 
 			BindPriorityButtons();
 
-            // The refresh must finish before the controls are bound so they show server state. It
-            // calls the presenter, which on a first bind may not exist yet because CreatePresenter
-            // runs later. That failure is caught and logged inside setData.
+            // The refresh must finish before the controls are bound so they show server state. On a
+            // first bind there is no presenter yet: CreatePresenter runs later, with the refreshed data.
             data = this.setData();//does an auto refresh
 
             LoggingTimer bindControlsTimer = new LoggingTimer();
@@ -416,7 +415,8 @@ namespace SelraNia.Client.View.Forms
             try
             {
                 EntityFormActionsHelper.Instance.Refresh(userID, ref data);
-                presenter.UpdateData(data);
+                if (presenter != null)
+                    presenter.UpdateData(data);
 
                 Log.ClientLog.Info("refreshing item on init! item number " + data.PrimaryDoc.DocID);
             }
