@@ -1,12 +1,14 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Runtime.Remoting.Channels;
 using System.Security;
 using System.Text.RegularExpressions;
 using System.Threading;
+using System.Xml.Linq;
 using Kerr;
 using Microsoft.Win32;
 using SelraNia.Client.API;
@@ -20,8 +22,9 @@ namespace SelraNia.Tests
 {
     /// <summary>
     /// 021 SelraNia.Client.Process, the program, started as the README starts it (its install
-    /// folder in the registry, ABSettings.xml there, Alice's login stored), with the server
-    /// stand-in; the add-in side (ClientProxy, 006 ABClientAPI) in an AppDomain of this process.
+    /// folder in the registry, ABSettings.xml there, Alice's login stored, the company directory in the
+    /// address book), with the server stand-in; the add-in side (ClientProxy, 006 ABClientAPI) in an
+    /// AppDomain of this process.
     /// </summary>
     public class ClientProcessFixture : IDisposable
     {
@@ -76,6 +79,10 @@ namespace SelraNia.Tests
                 password.AppendChar(c);
             }
             new Credential("SelraNiaServerCredentials", CredentialType.Generic, "alice", password, CredentialPersistence.LocalMachine, null).Save();
+            // The company directory, which the Outlook stand-ins' address book holds: the server's users.
+            Directory.CreateDirectory(Path.Combine(AppData, "Interop.Redemption"));
+            File.WriteAllText(Path.Combine(AppData, "Interop.Redemption", "AddressBook"),
+                "Alice Adams\talice@selrania.test\nBob Brown\tbob@selrania.test\nCarol Clark\tcarol@selrania.test\n");
             Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", appData);
             // The IPC port is named after the user: this user's, apart from other tests' ports.
             Environment.SetEnvironmentVariable("USERNAME", "selrania-process-tests");
@@ -304,6 +311,70 @@ namespace SelraNia.Tests
             ClientProcessFixture.WaitFor(() => m_process.AddIn.Status == ConnectionStatus.Disconnected);
             m_process.StartServer();
             ClientProcessFixture.WaitFor(() => m_process.AddIn.Status == ConnectionStatus.Connected);
+        }
+    }
+
+    /// <summary>
+    /// 027's EntityForm in the client process of ClientProcessFixture, filled in as the user does it: xdotool
+    /// clicks and types into the form under Xvfb.
+    /// </summary>
+    public class TaskFormTests : IClassFixture<ClientProcessFixture>
+    {
+        private readonly ClientProcessFixture m_process;
+
+        public TaskFormTests(ClientProcessFixture process)
+        {
+            m_process = process;
+        }
+
+        [Fact]
+        public void PublishSendsTheTaskToTheRecipientTypedByName()
+        {
+            m_process.AddIn.CreateDraft(DocTypeEnum.Task);
+            ClientProcessFixture.WaitFor(() => m_process.ReadLog().Contains("view.ShowNormal() finished"));
+            // The form finishes its start (its commands are enabled a moment after it shows) before the user types.
+            Thread.Sleep(5000);
+
+            // The user clicks into To, right of its label, types a name and resolves it (Enter), goes on past Cc
+            // to the subject and publishes (Ctrl+Enter).
+            int[] label = Xdotool("search", "--onlyvisible", "--name", "^To:$", "getwindowgeometry", "--shell")
+                .Split('\n').Skip(1).Take(4).Select(l => int.Parse(l.Split('=')[1])).ToArray();
+            Xdotool("mousemove", (label[0] + label[2] + 40).ToString(), (label[1] + label[3] / 2).ToString(), "click", "1");
+            Xdotool("type", "bob");
+            Xdotool("key", "Return");
+            ClientProcessFixture.WaitFor(() => m_process.ReadLog().Contains("DisplayName: Bob Brown"));
+            Xdotool("key", "Tab", "Tab");
+            Xdotool("type", "Plan the demo");
+            Xdotool("key", "ctrl+Return");
+
+            // The server keeps the task, with Bob (1002) as its recipient.
+            XNamespace ns = "http://tempuri.org/CDocDataSet.xsd";
+            ClientProcessFixture.WaitFor(() =>
+            {
+                try
+                {
+                    return XDocument.Load(Path.Combine(m_process.InstallDir, "server.xml")).Descendants(ns + "Docs")
+                        .Where(d => (string)d.Element(ns + "Subject") == "Plan the demo")
+                        .Any(d => d.Parent.Elements(ns + "Rights").Any(r => (long)r.Element(ns + "PrincipalID") == 1002 && (int)r.Element(ns + "Right") == 2));
+                }
+                catch (Exception)
+                {
+                    // The server has not written its data file yet, or is writing it.
+                    return false;
+                }
+            });
+        }
+
+        private static string Xdotool(params string[] args)
+        {
+            var start = new ProcessStartInfo("xdotool", "\"" + string.Join("\" \"", args) + "\"") { UseShellExecute = false, RedirectStandardOutput = true };
+            using (Process xdotool = Process.Start(start))
+            {
+                string output = xdotool.StandardOutput.ReadToEnd();
+                xdotool.WaitForExit();
+                Assert.Equal(0, xdotool.ExitCode);
+                return output;
+            }
         }
     }
 }
