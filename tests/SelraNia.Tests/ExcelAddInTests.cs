@@ -26,16 +26,15 @@ namespace SelraNia.Tests
 {
     /// <summary>
     /// 007 the Excel add-in with 004 its logic, as Excel runs it (the NetOffice stand-in), in an
-    /// AppDomain of its own, with the client process (with the item preview's stylesheet) and the
-    /// server stand-in of OutlookProcessFixture.
+    /// AppDomain of its own, with the client process and the server stand-in of ClientProcessFixture.
     /// The workbook is a report's export: the server's GetExcelReport through the client process.
     /// Alice's task to Bob is made on the server, as another client would make it.
     /// </summary>
-    public class ExcelAddInTests : IClassFixture<OutlookProcessFixture>
+    public class ExcelAddInTests : IClassFixture<ClientProcessFixture>
     {
         private readonly ClientProcessFixture m_process;
 
-        public ExcelAddInTests(OutlookProcessFixture process)
+        public ExcelAddInTests(ClientProcessFixture process)
         {
             m_process = process;
             // The add-in's proxy takes the client port the fixture's proxy holds.
