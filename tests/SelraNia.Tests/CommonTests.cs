@@ -140,6 +140,8 @@ namespace SelraNia.Tests
             Assert.True(document.Generate(report, new[] { Task("Budget", "Omer") }));
 
             Assert.Contains("<h1>Open tasks</h1>", document.Html);
+            // Each field's head is its caption, looked up by the field's name.
+            Assert.Contains("<th>Subject</th>", document.Html);
             Assert.Contains(">Budget</a></td>", document.Html);
             Assert.Contains("<td>Omer</td>", document.Html);
         }

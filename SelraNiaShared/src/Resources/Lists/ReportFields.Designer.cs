@@ -50,297 +50,297 @@ namespace SelraNia.Shared.Resources.Lists {
         /// <summary>
         ///   Looks up a localized string similar to Activities.
         /// </summary>
-        public static string Activities {
+        public static string ReportActivities {
             get {
-                return ResourceManager.GetString("Activities", resourceCulture);
+                return ResourceManager.GetString("ReportActivities", resourceCulture);
             }
         }
         
         /// <summary>
         ///   Looks up a localized string similar to Appears In.
         /// </summary>
-        public static string AppearsIn {
+        public static string ReportAppearsIn {
             get {
-                return ResourceManager.GetString("AppearsIn", resourceCulture);
+                return ResourceManager.GetString("ReportAppearsIn", resourceCulture);
             }
         }
         
         /// <summary>
         ///   Looks up a localized string similar to Attachments.
         /// </summary>
-        public static string Attachments {
+        public static string ReportAttachments {
             get {
-                return ResourceManager.GetString("Attachments", resourceCulture);
+                return ResourceManager.GetString("ReportAttachments", resourceCulture);
             }
         }
         
         /// <summary>
         ///   Looks up a localized string similar to CC.
         /// </summary>
-        public static string CC {
+        public static string ReportCC {
             get {
-                return ResourceManager.GetString("CC", resourceCulture);
+                return ResourceManager.GetString("ReportCC", resourceCulture);
             }
         }
         
         /// <summary>
         ///   Looks up a localized string similar to Completion Date.
         /// </summary>
-        public static string CompletionDate {
+        public static string ReportCompletionDate {
             get {
-                return ResourceManager.GetString("CompletionDate", resourceCulture);
+                return ResourceManager.GetString("ReportCompletionDate", resourceCulture);
             }
         }
         
         /// <summary>
         ///   Looks up a localized string similar to Creation Date.
         /// </summary>
-        public static string CreationDate {
+        public static string ReportCreationDate {
             get {
-                return ResourceManager.GetString("CreationDate", resourceCulture);
+                return ResourceManager.GetString("ReportCreationDate", resourceCulture);
             }
         }
         
         /// <summary>
         ///   Looks up a localized string similar to Decided On.
         /// </summary>
-        public static string DecidedOn {
+        public static string ReportDecidedOn {
             get {
-                return ResourceManager.GetString("DecidedOn", resourceCulture);
+                return ResourceManager.GetString("ReportDecidedOn", resourceCulture);
             }
         }
         
         /// <summary>
         ///   Looks up a localized string similar to Description.
         /// </summary>
-        public static string Description {
+        public static string ReportDescription {
             get {
-                return ResourceManager.GetString("Description", resourceCulture);
+                return ResourceManager.GetString("ReportDescription", resourceCulture);
             }
         }
         
         /// <summary>
         ///   Looks up a localized string similar to Distribution.
         /// </summary>
-        public static string Distribution {
+        public static string ReportDistribution {
             get {
-                return ResourceManager.GetString("Distribution", resourceCulture);
+                return ResourceManager.GetString("ReportDistribution", resourceCulture);
             }
         }
         
         /// <summary>
         ///   Looks up a localized string similar to Due Date.
         /// </summary>
-        public static string DueDate {
+        public static string ReportDueDate {
             get {
-                return ResourceManager.GetString("DueDate", resourceCulture);
+                return ResourceManager.GetString("ReportDueDate", resourceCulture);
             }
         }
         
         /// <summary>
         ///   Looks up a localized string similar to Folder.
         /// </summary>
-        public static string FolderName {
+        public static string ReportFolder {
             get {
-                return ResourceManager.GetString("FolderName", resourceCulture);
+                return ResourceManager.GetString("ReportFolder", resourceCulture);
             }
         }
         
         /// <summary>
         ///   Looks up a localized string similar to From.
         /// </summary>
-        public static string From {
+        public static string ReportFrom {
             get {
-                return ResourceManager.GetString("From", resourceCulture);
+                return ResourceManager.GetString("ReportFrom", resourceCulture);
             }
         }
         
         /// <summary>
         ///   Looks up a localized string similar to ID.
         /// </summary>
-        public static string ID {
+        public static string ReportID {
             get {
-                return ResourceManager.GetString("ID", resourceCulture);
+                return ResourceManager.GetString("ReportID", resourceCulture);
             }
         }
         
         /// <summary>
         ///   Looks up a localized string similar to Last Parent Item.
         /// </summary>
-        public static string LastParentDocument {
+        public static string ReportLastParentDocument {
             get {
-                return ResourceManager.GetString("LastParentDocument", resourceCulture);
+                return ResourceManager.GetString("ReportLastParentDocument", resourceCulture);
             }
         }
         
         /// <summary>
         ///   Looks up a localized string similar to Meeting Date.
         /// </summary>
-        public static string MeetingDate {
+        public static string ReportMeetingDate {
             get {
-                return ResourceManager.GetString("MeetingDate", resourceCulture);
+                return ResourceManager.GetString("ReportMeetingDate", resourceCulture);
             }
         }
         
         /// <summary>
         ///   Looks up a localized string similar to Minuted By.
         /// </summary>
-        public static string MinutedBy {
+        public static string ReportMinutedBy {
             get {
-                return ResourceManager.GetString("MinutedBy", resourceCulture);
+                return ResourceManager.GetString("ReportMinutedBy", resourceCulture);
             }
         }
         
         /// <summary>
         ///   Looks up a localized string similar to Modified.
         /// </summary>
-        public static string Modified {
+        public static string ReportModified {
             get {
-                return ResourceManager.GetString("Modified", resourceCulture);
+                return ResourceManager.GetString("ReportModified", resourceCulture);
             }
         }
         
         /// <summary>
         ///   Looks up a localized string similar to Original Due Date.
         /// </summary>
-        public static string OriginalDueDate {
+        public static string ReportOriginalDueDate {
             get {
-                return ResourceManager.GetString("OriginalDueDate", resourceCulture);
+                return ResourceManager.GetString("ReportOriginalDueDate", resourceCulture);
             }
         }
         
         /// <summary>
         ///   Looks up a localized string similar to Parent Items.
         /// </summary>
-        public static string ParentItems {
+        public static string ReportParentItems {
             get {
-                return ResourceManager.GetString("ParentItems", resourceCulture);
+                return ResourceManager.GetString("ReportParentItems", resourceCulture);
             }
         }
         
         /// <summary>
         ///   Looks up a localized string similar to Participants.
         /// </summary>
-        public static string Participants {
+        public static string ReportParticipants {
             get {
-                return ResourceManager.GetString("Participants", resourceCulture);
+                return ResourceManager.GetString("ReportParticipants", resourceCulture);
             }
         }
         
         /// <summary>
         ///   Looks up a localized string similar to Priority.
         /// </summary>
-        public static string Priority {
+        public static string ReportPriority {
             get {
-                return ResourceManager.GetString("Priority", resourceCulture);
+                return ResourceManager.GetString("ReportPriority", resourceCulture);
             }
         }
         
         /// <summary>
         ///   Looks up a localized string similar to Published Date.
         /// </summary>
-        public static string PublishedDate {
+        public static string ReportPublishedDate {
             get {
-                return ResourceManager.GetString("PublishedDate", resourceCulture);
+                return ResourceManager.GetString("ReportPublishedDate", resourceCulture);
             }
         }
         
         /// <summary>
         ///   Looks up a localized string similar to Reference.
         /// </summary>
-        public static string Reference {
+        public static string ReportReference {
             get {
-                return ResourceManager.GetString("Reference", resourceCulture);
+                return ResourceManager.GetString("ReportReference", resourceCulture);
             }
         }
         
         /// <summary>
         ///   Looks up a localized string similar to Scheduled To.
         /// </summary>
-        public static string ScheduledTo {
+        public static string ReportScheduledTo {
             get {
-                return ResourceManager.GetString("ScheduledTo", resourceCulture);
+                return ResourceManager.GetString("ReportScheduledTo", resourceCulture);
             }
         }
         
         /// <summary>
         ///   Looks up a localized string similar to Start Date.
         /// </summary>
-        public static string StartDate {
+        public static string ReportStartDate {
             get {
-                return ResourceManager.GetString("StartDate", resourceCulture);
+                return ResourceManager.GetString("ReportStartDate", resourceCulture);
             }
         }
         
         /// <summary>
         ///   Looks up a localized string similar to Status.
         /// </summary>
-        public static string Status {
+        public static string ReportStatus {
             get {
-                return ResourceManager.GetString("Status", resourceCulture);
+                return ResourceManager.GetString("ReportStatus", resourceCulture);
             }
         }
         
         /// <summary>
         ///   Looks up a localized string similar to Status Date.
         /// </summary>
-        public static string StatusDate {
+        public static string ReportStatusDate {
             get {
-                return ResourceManager.GetString("StatusDate", resourceCulture);
+                return ResourceManager.GetString("ReportStatusDate", resourceCulture);
             }
         }
         
         /// <summary>
         ///   Looks up a localized string similar to Sub Items.
         /// </summary>
-        public static string SubItems {
+        public static string ReportSubItems {
             get {
-                return ResourceManager.GetString("SubItems", resourceCulture);
+                return ResourceManager.GetString("ReportSubItems", resourceCulture);
             }
         }
         
         /// <summary>
         ///   Looks up a localized string similar to Subject.
         /// </summary>
-        public static string Subject {
+        public static string ReportSubject {
             get {
-                return ResourceManager.GetString("Subject", resourceCulture);
+                return ResourceManager.GetString("ReportSubject", resourceCulture);
             }
         }
         
         /// <summary>
         ///   Looks up a localized string similar to To.
         /// </summary>
-        public static string To {
+        public static string ReportTo {
             get {
-                return ResourceManager.GetString("To", resourceCulture);
+                return ResourceManager.GetString("ReportTo", resourceCulture);
             }
         }
         
         /// <summary>
         ///   Looks up a localized string similar to Type.
         /// </summary>
-        public static string Type {
+        public static string ReportType {
             get {
-                return ResourceManager.GetString("Type", resourceCulture);
+                return ResourceManager.GetString("ReportType", resourceCulture);
             }
         }
         
         /// <summary>
         ///   Looks up a localized string similar to User Activities.
         /// </summary>
-        public static string UserActivities {
+        public static string ReportUserActivities {
             get {
-                return ResourceManager.GetString("UserActivities", resourceCulture);
+                return ResourceManager.GetString("ReportUserActivities", resourceCulture);
             }
         }
         
         /// <summary>
         ///   Looks up a localized string similar to User Status.
         /// </summary>
-        public static string UserStatus {
+        public static string ReportUserStatus {
             get {
-                return ResourceManager.GetString("UserStatus", resourceCulture);
+                return ResourceManager.GetString("ReportUserStatus", resourceCulture);
             }
         }
     }
