@@ -43,31 +43,11 @@ namespace SelraNia.Tests
 
         private static AddIn Start()
         {
-            // The install folders: the log's settings (ProgramFiles) and the item preview's stylesheet (CommonProgramFiles).
-            string root = Path.Combine(Path.GetTempPath(), "selrania-clientview-tests");
-            foreach (string folder in new[] { "ProgramFiles", "CommonProgramFiles" })
-                if (Environment.GetEnvironmentVariable(folder) == null)
-                    Environment.SetEnvironmentVariable(folder, Path.Combine(root, folder));
-            string install = Path.Combine(Environment.GetEnvironmentVariable("ProgramFiles"), "SelraNia");
-            string preview = Path.Combine(Environment.GetEnvironmentVariable("CommonProgramFiles"), "SelraNia", "Preview");
-            Directory.CreateDirectory(install);
-            Directory.CreateDirectory(preview);
-            if (!File.Exists(Path.Combine(install, "ABSettings.XML")))
-                File.WriteAllText(Path.Combine(install, "ABSettings.XML"), "<ABSettings/>");
-            foreach (string name in new[] { "Email", "EditableEmail", "QADE" })
-                if (!File.Exists(Path.Combine(preview, name + ".xslt")))
-                    File.WriteAllText(Path.Combine(preview, name + ".xslt"), "<xsl:stylesheet version='1.0' xmlns:xsl='http://www.w3.org/1999/XSL/Transform'>" +
-                        "<xsl:template match='/'><html><body><xsl:value-of select='//Docs/Subject'/></body></html></xsl:template></xsl:stylesheet>");
+            Both.Install();
             ClientProcessFixture.FreeClientPort();
-            Process = InDomain<ProcessHost>("SelraNia.Client.Process");
+            Process = Both.InDomain<ProcessHost>("SelraNia.Client.Process");
             Process.Serve();
-            return InDomain<AddIn>("SelraNia add-in, ClientViewTests");
-        }
-
-        private static T InDomain<T>(string name) where T : MarshalByRefObject
-        {
-            AppDomain domain = AppDomain.CreateDomain(name, null, AppDomain.CurrentDomain.SetupInformation);
-            return (T)domain.CreateInstanceAndUnwrap(typeof(T).Assembly.FullName, typeof(T).FullName);
+            return Both.InDomain<AddIn>("SelraNia add-in, ClientViewTests");
         }
 
         [Theory]
@@ -107,10 +87,35 @@ namespace SelraNia.Tests
             }
         }
 
-        /// <summary>What both AppDomains use; apart from the test class, whose static fields start the domains.</summary>
+        /// <summary>What both AppDomains and the test classes use; apart from the test class, whose static fields start the domains.</summary>
         internal static class Both
         {
             internal static readonly DateTime Due = DateTime.Today.AddDays(8).AddHours(17);
+
+            /// <summary>The install folders: the log's settings (ProgramFiles) and the item preview's stylesheet (CommonProgramFiles).</summary>
+            internal static void Install()
+            {
+                string root = Path.Combine(Path.GetTempPath(), "selrania-clientview-tests");
+                foreach (string folder in new[] { "ProgramFiles", "CommonProgramFiles" })
+                    if (Environment.GetEnvironmentVariable(folder) == null)
+                        Environment.SetEnvironmentVariable(folder, Path.Combine(root, folder));
+                string install = Path.Combine(Environment.GetEnvironmentVariable("ProgramFiles"), "SelraNia");
+                string preview = Path.Combine(Environment.GetEnvironmentVariable("CommonProgramFiles"), "SelraNia", "Preview");
+                Directory.CreateDirectory(install);
+                Directory.CreateDirectory(preview);
+                if (!File.Exists(Path.Combine(install, "ABSettings.XML")))
+                    File.WriteAllText(Path.Combine(install, "ABSettings.XML"), "<ABSettings/>");
+                foreach (string name in new[] { "Email", "EditableEmail", "QADE" })
+                    if (!File.Exists(Path.Combine(preview, name + ".xslt")))
+                        File.WriteAllText(Path.Combine(preview, name + ".xslt"), "<xsl:stylesheet version='1.0' xmlns:xsl='http://www.w3.org/1999/XSL/Transform'>" +
+                            "<xsl:template match='/'><html><body><xsl:value-of select='//Docs/Subject'/></body></html></xsl:template></xsl:stylesheet>");
+            }
+
+            internal static T InDomain<T>(string name) where T : MarshalByRefObject
+            {
+                AppDomain domain = AppDomain.CreateDomain(name, null, AppDomain.CurrentDomain.SetupInformation);
+                return (T)domain.CreateInstanceAndUnwrap(typeof(T).Assembly.FullName, typeof(T).FullName);
+            }
 
             /// <summary>This test class's own IPC port, apart from the one ClientProxyTests serves.</summary>
             internal static void UseOwnPort()
@@ -296,9 +301,13 @@ namespace SelraNia.Tests
                     case "get_DateFormat":
                         answer = "dd/MM/yyyy HH:mm";
                         break;
+                    case "GetUserSetting":
                     case "GetUserSettings":
                     case "GetSettingsByUser":
                         answer = new CSettingsDataSet();
+                        break;
+                    case "GetUserFolders":
+                        answer = new List<SelraNia.Common.Entities.FolderItem> { new SelraNia.Common.Entities.FolderItem { FolderID = 101, Name = "Budget", ParentFolderID = 100, PrincipalID = 7 } };
                         break;
                     case "GetFavoriteTemplatesTableFromSettings":
                         answer = new CSettingsDataSet().FavoriteTemplates;
