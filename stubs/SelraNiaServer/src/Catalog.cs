@@ -29,8 +29,8 @@ namespace SelraNia.Server
         }
 
         /// <summary>
-        /// The account's settings: those it saved (else the defaults), with its details, its
-        /// favourites, its delegates and whom it is a delegate of.
+        /// The account's settings: those it saved (else the defaults), with its details, its role's
+        /// permissions, its favourites, its delegates and whom it is a delegate of.
         /// </summary>
         public static CSettingsDataSet Get(long accountID)
         {
@@ -64,6 +64,15 @@ namespace SelraNia.Server
                 ui["UseHTMLEditor"] = false;
                 ui["DateFormat"] = System.Globalization.CultureInfo.GetCultureInfo("en-US").DateTimeFormat.ShortDatePattern;
                 settings.UI.Rows.Add(ui);
+            }
+            // The permissions of the account's role, set on every answer as the server sets them.
+            DataRow member = S.UserRoles.Select("PrincipalID = " + accountID).FirstOrDefault();
+            DataRow role = member == null ? null : S.Roles.Rows.Cast<DataRow>().FirstOrDefault(r => Equals(r["Role"], member["Role"]));
+            if (role != null)
+            {
+                foreach (DataColumn column in S.Roles.Columns)
+                    if (column.DataType == typeof(bool) && !role.IsNull(column))
+                        settings.ExtendedProperties[column.ColumnName] = role[column];
             }
             SetDefault(settings, accountID, "TaskTemplate", DocTypeEnum.Task);
             SetDefault(settings, accountID, "MeetingTemplate", DocTypeEnum.Meeting);

@@ -75,6 +75,8 @@ namespace SelraNia.Server
         /// Favorites: a user's favourite templates, searches and reports. ItemFolders: the folder
         /// each user keeps an item in. Recycle: items a user moved to the recycle bin. Counters: the
         /// last ID given per kind. Jobs: recurrent items. DocProperties: properties of items.
+        /// Roles: the permissions each role grants (the user settings' Can* flags). UserRoles: each
+        /// user's role.
         /// </summary>
         private static DataSet CreateServerTables()
         {
@@ -88,6 +90,9 @@ namespace SelraNia.Server
             Table(ds, "Recycle", "DocID", typeof(long), "PrincipalID", typeof(long));
             Table(ds, "Counters", "Name", typeof(string), "Value", typeof(long));
             Table(ds, "Jobs", "UserID", typeof(long), "JobName", typeof(string), "Enabled", typeof(bool), "Item", typeof(string), "Recurrence", typeof(string));
+            Table(ds, "Roles", "Role", typeof(string), "CanCreateQuickDoc", typeof(bool), "CanCreateActionDoc", typeof(bool), "CanCreateActionMail", typeof(bool),
+                "CanCreateSearch", typeof(bool), "CanCreateAdminSearch", typeof(bool), "CanCreateReport", typeof(bool), "CanCreateType", typeof(bool), "CanUpdateType", typeof(bool));
+            Table(ds, "UserRoles", "PrincipalID", typeof(long), "Role", typeof(string));
             return ds;
         }
 
@@ -108,6 +113,8 @@ namespace SelraNia.Server
         public DataTable ItemFolders { get { return Server.Tables["ItemFolders"]; } }
         public DataTable Recycle { get { return Server.Tables["Recycle"]; } }
         public DataTable Jobs { get { return Server.Tables["Jobs"]; } }
+        public DataTable Roles { get { return Server.Tables["Roles"]; } }
+        public DataTable UserRoles { get { return Server.Tables["UserRoles"]; } }
 
         /// <summary>
         /// The next ID of a kind (Doc, Attachment, Activity, Template, Field, Lookup, Search,
