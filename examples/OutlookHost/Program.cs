@@ -6,9 +6,10 @@
 // that are open.
 //
 // Usage: OutlookHost [--list] [--ok] [--wait <seconds>] [--select <subject>] [<control>[=<item>] ...]
-//   <control>  a ribbon control, by id, label or screen tip ("Refresh", "__id12", "New Task"); --list lists them
+//   <control>  a ribbon control, by id, label or screen tip ("Refresh", "__id12", "New Task"); --list lists them;
+//              a disabled one is not invoked, as in Outlook ("Disabled: <id> <label>")
 //   =<item>    for a drop-down or gallery: the item to choose, by id or by label ("Status=Open")
-//   --select   selects the item with this subject in the ActionBox folders, in order with the controls
+//   --select   selects the item with this subject in the ActionBox folders (alone, as a click does), in order with the controls
 //   --wait     seconds to let the add-in work after each step (default 5), and on while a server sync is busy
 //   --ok       the user confirms a dialog with its OK button instead of closing it
 // A window the add-in opens is listed ("Window: <title> (<class>)"); a modal one is then closed (or confirmed). Each folder
@@ -111,6 +112,8 @@ namespace OutlookHost
                         return 1;
                     }
                     Outlook(() => explorer.SelectFolder((MAPIFolder)((_MailItem)item).Parent));
+                    // A click selects the item alone.
+                    Outlook(() => explorer.ClearSelection());
                     Outlook(() => explorer.AddToSelection(item));
                 }
                 else if (!ribbon.Invoke(parts[0], parts.Length > 1 ? parts[1] : null))
@@ -315,6 +318,12 @@ namespace OutlookHost
                 }
 
                 Control control = new Control((string)element.Attribute("id"), _explorer);
+                // Outlook makes no callback for a disabled control: the user's click does nothing.
+                if (Equals(Get(element, "getEnabled"), false))
+                {
+                    Console.WriteLine("Disabled: {0} \"{1}\"", control.Id, Label(element));
+                    return true;
+                }
                 Console.WriteLine("Invoke: {0} \"{1}\"", control.Id, Label(element));
                 if (element.Name.LocalName == "button" || element.Name.LocalName == "toggleButton")
                 {
