@@ -32,6 +32,7 @@ namespace SelraNia.Tests
         private readonly string m_previousUser = Environment.GetEnvironmentVariable("USERNAME");
         private readonly int m_port = FreePort();
         private readonly AppDomain m_addInDomain;
+        private string m_user = "alice";
 
         public ClientProcessFixture()
         {
@@ -67,16 +68,7 @@ namespace SelraNia.Tests
                 m_previousInstallDir = key.GetValue("InstallDir");
                 key.SetValue("InstallDir", InstallDir);
             }
-            // The program's application data (its local store, Alice's stored login) is its own.
-            string appData = Environment.GetEnvironmentVariable("XDG_CONFIG_HOME");
-            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", AppData);
-            SecureString password = new SecureString();
-            foreach (char c in "selrania")
-            {
-                password.AppendChar(c);
-            }
-            new Credential("SelraNiaServerCredentials", CredentialType.Generic, "alice", password, CredentialPersistence.LocalMachine, null).Save();
-            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", appData);
+            StoreLogin();
             // The IPC port is named after the user: this user's, apart from other tests' ports.
             Environment.SetEnvironmentVariable("USERNAME", "selrania-process-tests");
 
@@ -100,7 +92,10 @@ namespace SelraNia.Tests
 
         public string LogFile { get { return Path.Combine(InstallDir, "process.log"); } }
 
-        public string AppData { get { return Path.Combine(InstallDir, "appdata"); } }
+        /// <summary>
+        /// The signed-in user's application data (the local store, the user's stored login).
+        /// </summary>
+        public string AppData { get { return Path.Combine(InstallDir, "appdata-" + m_user); } }
 
         public string ExePath { get; private set; }
 
@@ -109,6 +104,35 @@ namespace SelraNia.Tests
         public Process Server { get; private set; }
 
         public AddInHost AddIn { get; private set; }
+
+        /// <summary>
+        /// Starts the program again as another user of this machine signs in, with the user's own
+        /// application data, where the user's login is stored.
+        /// </summary>
+        public void SignIn(string user)
+        {
+            Program.Kill();
+            Program.WaitForExit();
+            m_user = user;
+            StoreLogin();
+            int before = Regex.Matches(ReadLog(), "Invoker initialization complete").Count;
+            Program = Start();
+            WaitFor(() => Program.HasExited || Regex.Matches(ReadLog(), "Invoker initialization complete").Count > before);
+        }
+
+        private void StoreLogin()
+        {
+            // The program's application data (its local store, the user's stored login) is its own.
+            string appData = Environment.GetEnvironmentVariable("XDG_CONFIG_HOME");
+            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", AppData);
+            SecureString password = new SecureString();
+            foreach (char c in "selrania")
+            {
+                password.AppendChar(c);
+            }
+            new Credential("SelraNiaServerCredentials", CredentialType.Generic, m_user, password, CredentialPersistence.LocalMachine, null).Save();
+            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", appData);
+        }
 
         /// <summary>
         /// Starts the README's command, mono with MONO_IOMAP=all.

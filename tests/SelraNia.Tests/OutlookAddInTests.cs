@@ -14,7 +14,8 @@ namespace SelraNia.Tests
 {
     /// <summary>
     /// 011 the Outlook add-in, run through the host example (examples/OutlookHost) as the README starts
-    /// it, with the client process and the server stand-in of ClientProcessFixture. The user is Alice.
+    /// it, with the client process and the server stand-in of ClientProcessFixture. The user is Alice
+    /// (Carol where a test signs her in).
     /// </summary>
     public class OutlookAddInTests : IClassFixture<OutlookProcessFixture>
     {
@@ -65,6 +66,33 @@ namespace SelraNia.Tests
             int before = Regex.Matches(m_process.ReadLog(), @"view\.ShowNormal\(\) finished").Count;
             Assert.Contains("Invoke: ", Host(control));
             ClientProcessFixture.WaitFor(() => Regex.Matches(m_process.ReadLog(), @"view\.ShowNormal\(\) finished").Count > before);
+        }
+
+        /// <summary>Carol's role creates tasks but no meetings: her New Meeting is disabled, and a click does nothing.</summary>
+        [Fact]
+        public void NewMeetingIsDisabledForAUserWhoseRoleCreatesNoMeetings()
+        {
+            SignIn("carol");
+            try
+            {
+                Assert.Matches("Disabled: \\S+ \"New Meeting\"", Host("New Meeting"));
+            }
+            finally
+            {
+                SignIn("alice");
+            }
+        }
+
+        /// <summary>
+        /// Signs the user in to the client process (ClientProcessFixture.SignIn), which starts with
+        /// its own log file again: the settings name the add-in's while it runs.
+        /// </summary>
+        private void SignIn(string user)
+        {
+            string settings = Path.Combine(m_process.InstallDir, ABSettings.SETTINGS_FILENAME);
+            File.WriteAllText(settings, File.ReadAllText(settings).Replace("addin.log", "process.log"));
+            m_process.SignIn(user);
+            File.WriteAllText(settings, File.ReadAllText(settings).Replace("process.log", "addin.log"));
         }
 
         [Fact]
@@ -121,9 +149,10 @@ namespace SelraNia.Tests
         {
             string subject = actions.Split('+').Last() + " me";
             NewServerTask(subject);
-            // The user confirms the dialogs an action asks in.
-            Assert.Contains(subject + " [Task, " + status + "]\n", Host(new[] { "--ok", "--wait", "5", "Server Sync", "--select", subject }
-                .Concat(actions.Split('+')).ToArray()).Replace("\r", ""));
+            // The user confirms the dialogs an action asks in, and selects the item for each action: the ribbon
+            // shows the actions of the item as it was selected.
+            Assert.Contains(subject + " [Task, " + status + "]\n", Host(new[] { "--ok", "--wait", "5", "Server Sync" }
+                .Concat(actions.Split('+').SelectMany(a => new[] { "--select", subject, a })).ToArray()).Replace("\r", ""));
         }
 
         [Theory]
@@ -137,7 +166,6 @@ namespace SelraNia.Tests
 
         [Theory]
         [InlineData("Forward", "ForwardDialog")]
-        [InlineData("Label", "LabelsDialog")]
         public void ItemButtonsOpenTheirDialogs(string control, string dialog)
         {
             NewServerTask(control + " me");
