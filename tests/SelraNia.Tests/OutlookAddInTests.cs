@@ -186,9 +186,9 @@ namespace SelraNia.Tests
 
         [Theory]
         [InlineData("About", "About (AboutDialog)")]
-        [InlineData("Search", " (SearchCriteriasDialog)")]
-        [InlineData("My Views", " (SearchView)")]
-        [InlineData("Reports", " (ReportListView)")]
+        [InlineData("Search", "Search (SearchCriteriasDialog)")]
+        [InlineData("My Views", "Searches (SearchView)")]
+        [InlineData("Reports", "Reports (ReportListView)")]
         [InlineData("Types", "Templates (EditTemplates)")]
         [InlineData("Settings", "Settings (SettingsForm)")]
         public void ToolButtonsOpenTheirWindows(string control, string window)
