@@ -19,6 +19,9 @@ namespace Microsoft.Office.Interop.Word
         private readonly Dictionary<Document, Selection> _selections = new Dictionary<Document, Selection>();
         private Document _active;
 
+        /// <summary>How many documents this Word made; it names each new one after the count, as Document1.</summary>
+        internal int Made;
+
         internal _Application()
         {
             this.Visible = true;
@@ -141,7 +144,7 @@ namespace Microsoft.Office.Interop.Word
             get
             {
                 string name = Index as string;
-                return name == null ? this[Convert.ToInt32(Index)]
+                return name == null ? base[Convert.ToInt32(Index)]
                     : this.Items.FirstOrDefault(d => string.Equals(d.Name, name, StringComparison.OrdinalIgnoreCase) || string.Equals(d.FullName, name, StringComparison.OrdinalIgnoreCase))
                       ?? throw new COMException("The requested member of the collection does not exist.");
             }

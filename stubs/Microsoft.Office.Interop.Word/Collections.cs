@@ -109,7 +109,7 @@ namespace Microsoft.Office.Interop.Word
                 string name = Index as string;
                 if (name == null)
                 {
-                    return this[Convert.ToInt32(Index)];
+                    return base[Convert.ToInt32(Index)];
                 }
 
                 Bookmark found = this._doc.BookmarkList.FirstOrDefault(b => string.Equals(b.Name, name, StringComparison.OrdinalIgnoreCase));

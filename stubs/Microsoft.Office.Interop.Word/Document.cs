@@ -54,7 +54,8 @@ namespace Microsoft.Office.Interop.Word
         {
             this.Application = application;
             this.Saved = true;
-            this.Name = "Document";
+            // A new document's full name is its name until it is saved, as Document1.
+            this.FullName = this.Name = "Document" + ++application.Made;
             this.ProtectionType = WdProtectionType.wdNoProtection;
             this.Kind = WdDocumentKind.wdDocumentNotSpecified;
             this.CustomDocumentProperties = new DocumentProperties();
@@ -125,7 +126,7 @@ namespace Microsoft.Office.Interop.Word
                 return;
             }
 
-            if (SaveChanges != null && SaveChanges != Type.Missing && Convert.ToInt32(SaveChanges) == (int)WdSaveOptions.wdSaveChanges && this.FullName != null)
+            if (SaveChanges != null && SaveChanges != Type.Missing && Convert.ToInt32(SaveChanges) == (int)WdSaveOptions.wdSaveChanges && this.Path.Length > 0)
             {
                 this.Save();
             }
@@ -141,7 +142,7 @@ namespace Microsoft.Office.Interop.Word
 
         public void Save()
         {
-            if (this.FullName == null)
+            if (this.Path.Length == 0)
             {
                 throw new COMException("The document has never been saved; use SaveAs.");
             }

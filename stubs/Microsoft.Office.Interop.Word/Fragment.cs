@@ -1,7 +1,8 @@
 // Stand-in for Word's file formats (Microsoft.Office.Interop.Word): the stand-in's own XML holds a stretch of a
 // document (its text and what is anchored in it) and, for a whole document, its variables and protection. It is
 // what Save/Open, get_XML/InsertXML and Copy/Paste use. Other files are read as text (HTML and RTF with their
-// markup taken out, WordML by its w:t/w:p); documents are written as HTML, RTF, plain text or a one-page PDF.
+// markup taken out, WordML by its w:t/w:p, keeping its bookmarks); documents are written as HTML, RTF, plain text
+// or a one-page PDF.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -112,7 +113,7 @@ namespace Microsoft.Office.Interop.Word
             XmlElement root = x.DocumentElement;
             if (root.LocalName != Root)
             {
-                doc.InsertRaw(at, ForeignText(root));
+                doc.InsertRaw(at, ForeignText(root, null));
                 return;
             }
 
@@ -216,6 +217,7 @@ namespace Microsoft.Office.Interop.Word
             }
 
             string text;
+            Dictionary<string, int[]> bookmarks = new Dictionary<string, int[]>();
             if (head.StartsWith("{\\rtf", StringComparison.Ordinal))
             {
                 text = Regex.Replace(content.Replace("\\par", "\r"), @"\\[a-z]+-?\d* ?|[{}]|\\'[0-9a-f]{2}", string.Empty);
@@ -232,7 +234,7 @@ namespace Microsoft.Office.Interop.Word
             {
                 XmlDocument x = new XmlDocument();
                 x.LoadXml(content);
-                text = ForeignText(x.DocumentElement);
+                text = ForeignText(x.DocumentElement, bookmarks);
             }
             else
             {
@@ -249,16 +251,39 @@ namespace Microsoft.Office.Interop.Word
             {
                 doc.InsertRaw(at, text);
             }
+
+            foreach (KeyValuePair<string, int[]> bookmark in bookmarks)
+            {
+                doc.BookmarkList.RemoveAll(b => string.Equals(b.Name, bookmark.Key, StringComparison.OrdinalIgnoreCase));
+                doc.BookmarkList.Add(new Bookmark(doc, bookmark.Key, at + bookmark.Value[0], at + bookmark.Value[1]));
+            }
         }
 
-        /// <summary>The text of WordML or other XML: paragraphs end with a mark.</summary>
-        private static string ForeignText(XmlElement root)
+        /// <summary>The text of WordML or other XML: paragraphs end with a mark. WordML's bookmarks (aml:annotation)
+        /// are given, when asked for, by name with their start and end in the text.</summary>
+        private static string ForeignText(XmlElement root, Dictionary<string, int[]> bookmarks)
         {
             StringBuilder sb = new StringBuilder();
-            foreach (XmlNode node in root.SelectNodes("//*[local-name()='t' or local-name()='p' or local-name()='tab' or local-name()='br']"))
+            Dictionary<string, string> open = new Dictionary<string, string>();
+            Func<XmlNode, string, string> attribute = (n, name) =>
+                n.Attributes.Cast<XmlAttribute>().Where(a => a.LocalName == name).Select(a => a.Value).FirstOrDefault();
+            foreach (XmlNode node in root.SelectNodes(
+                "//*[local-name()='t' or local-name()='p' or local-name()='tab' or local-name()='br' or local-name()='annotation']"))
             {
                 switch (node.LocalName)
                 {
+                    case "annotation":
+                        if (bookmarks != null && attribute(node, "type") == "Word.Bookmark.Start")
+                        {
+                            open[attribute(node, "id")] = attribute(node, "name");
+                            bookmarks[attribute(node, "name")] = new[] { sb.Length, sb.Length };
+                        }
+                        else if (bookmarks != null && attribute(node, "type") == "Word.Bookmark.End" && open.ContainsKey(attribute(node, "id")))
+                        {
+                            bookmarks[open[attribute(node, "id")]][1] = sb.Length;
+                        }
+
+                        break;
                     case "t": sb.Append(node.InnerText); break;
                     case "tab": sb.Append('\t'); break;
                     case "br": sb.Append('\r'); break;

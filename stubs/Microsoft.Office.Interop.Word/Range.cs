@@ -73,7 +73,12 @@ namespace Microsoft.Office.Interop.Word
 
         public Characters Characters
         {
-            get { return new Characters(Enumerable.Range(this.Start, this.End - this.Start).Select(i => new Range(this.Doc, i, i + 1)).ToList()); }
+            get
+            {
+                // A collapsed range has the character after it, as in Word.
+                int end = Math.Max(this.End, Math.Min(this.Start + 1, this.Doc.Story.Length));
+                return new Characters(Enumerable.Range(this.Start, end - this.Start).Select(i => new Range(this.Doc, i, i + 1)).ToList());
+            }
         }
 
         /// <summary>The cells of the tables in the range; outside a table Word refuses.</summary>
@@ -292,11 +297,16 @@ namespace Microsoft.Office.Interop.Word
             }
         }
 
+        /// <summary>Word reports the selection moving, not a selection set where it already is.</summary>
         public void SetRange(int Start, int End)
         {
+            int start = this.Span.Start, end = this.Span.End;
             this.Span.Start = Math.Max(0, Math.Min(Start, this.Doc.Story.Length));
             this.Span.End = Math.Max(this.Span.Start, Math.Min(End, this.Doc.Story.Length));
-            this.Doc.Application.SelectionChanged(this);
+            if (this.Span.Start != start || this.Span.End != end)
+            {
+                this.Doc.Application.SelectionChanged(this);
+            }
         }
 
         public void TypeText(string Text)

@@ -218,6 +218,8 @@ namespace Janus.Windows.EditControls
             }
             set
             {
+                // A bound combo without a value member selects the list's item itself.
+                if (DataSource != null && string.IsNullOrEmpty(ValueMember)) { base.SelectedItem = value; return; }
                 if (DataSource != null) { base.SelectedValue = value; return; }
                 SelectedItem = m_items.Cast<UIComboBoxItem>().FirstOrDefault(i => Equals(i.Value, value)
                     || i.Value != null && value != null && i.Value.ToString() == value.ToString());
