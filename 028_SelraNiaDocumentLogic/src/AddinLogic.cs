@@ -194,6 +194,9 @@ namespace SelraNia.Document.Logic
                 if (_cultureInfo == null)
                 {
                     _cultureInfo = ClientProxy.Instance.DelegateAgentAPI.GetCurrentCulture;
+                    // A culture that crossed remoting may lose its culture data (Mono): rebuild it from its name.
+                    _cultureInfo = SelraNia.Common.Utilities.CultureHelper.BuildClientCultureInfo(_cultureInfo.Name,
+                        ClientProxy.Instance.DelegateAgentAPI.DateFormat);
                 }
 
                 return _cultureInfo;

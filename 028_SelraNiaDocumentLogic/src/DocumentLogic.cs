@@ -528,6 +528,7 @@ namespace SelraNia.Document.Logic
             if (IsSelraNiaDocument)
             {
                 Globals.ToolbarLogic.CloneClick += new EventHandler<SelraNia.Office.Common.CommandBar.ClickEventArgs>(ToolbarLogic_CloneClick);
+                Globals.ToolbarLogic.AnalyzeAndRepairClick += new EventHandler<SelraNia.Office.Common.CommandBar.ClickEventArgs>(ToolbarLogic_AnalyzeAndRepairClick);
                 Globals.ToolbarLogic.ProgressReportClick += new EventHandler<SelraNia.Office.Common.CommandBar.ClickEventArgs>(ToolbarLogic_ProgressReportClick);
                 Globals.ToolbarLogic.ProcessExplorerClick += new EventHandler<SelraNia.Office.Common.CommandBar.ClickEventArgs>(ToolbarLogic_ProcessExplorerClick);
                 Globals.ToolbarLogic.GraphicalProcessExplorerClick += new EventHandler<SelraNia.Office.Common.CommandBar.ClickEventArgs>(ToolbarLogic_GraphicalProcessExplorerClick);
@@ -550,6 +551,7 @@ namespace SelraNia.Document.Logic
             Globals.ToolbarLogic.ReparentClick -= new EventHandler<SelraNia.Office.Common.CommandBar.ClickEventArgs>(ToolbarLogic_ReparentClick);
             Globals.ToolbarLogic.DocumentPropertiesClick -= new EventHandler<SelraNia.Office.Common.CommandBar.ClickEventArgs>(ToolbarLogic_DocumentPropertiesClick);
             Globals.ToolbarLogic.CloneClick -= new EventHandler<SelraNia.Office.Common.CommandBar.ClickEventArgs>(ToolbarLogic_CloneClick);
+            Globals.ToolbarLogic.AnalyzeAndRepairClick -= new EventHandler<SelraNia.Office.Common.CommandBar.ClickEventArgs>(ToolbarLogic_AnalyzeAndRepairClick);
             Globals.ToolbarLogic.DelegateClick -= new EventHandler<SelraNia.Office.Common.CommandBar.ClickEventArgs>(ToolbarLogic_DelegateClick);
             Globals.ToolbarLogic.PublishClick -= new EventHandler<SelraNia.Office.Common.CommandBar.ClickEventArgs>(ToolbarLogic_Publish);
             Globals.ToolbarLogic.SaveClick -= new EventHandler<SelraNia.Office.Common.CommandBar.ClickEventArgs>(ToolbarLogic_Save);
@@ -4167,6 +4169,15 @@ namespace SelraNia.Document.Logic
                 return;
             }
             CloneDocument();
+        }
+
+        private void ToolbarLogic_AnalyzeAndRepairClick(object sender, EventArgs e)
+        {
+            if (!DocumentIsActive)
+            {
+                return;
+            }
+            AnalyzeAndRepairHelper.AnalyzeAndRepair(this);
         }
 
         private void ToolbarLogic_ProgressReportClick(object sender, EventArgs e)

@@ -69,6 +69,7 @@ namespace SelraNia.Document.Logic
 
         private IGroup _groupOptions;
         private IButton _btnClone;
+        private IButton _btnAnalyzeAndRepair;
         private IButton _btnOptions;
         private IButton _btnSyncTemplates;
 
@@ -134,6 +135,11 @@ namespace SelraNia.Document.Logic
         /// Event that raised when user click Clone button on toolbar.
         /// </summary>
         public event EventHandler<ClickEventArgs> CloneClick;
+
+        /// <summary>
+        /// Event that raised when user click Repair Document button on toolbar.
+        /// </summary>
+        public event EventHandler<ClickEventArgs> AnalyzeAndRepairClick;
 
         /// <summary>
         /// Event that raised when user click Progress Report button on toolbar.
@@ -742,6 +748,19 @@ namespace SelraNia.Document.Logic
 
             _btnClone.Click += btnClone_Click;
 
+            _btnAnalyzeAndRepair = _groupOptions.Add<IButton>(new ComponentProperties
+            {
+                Label = Toolbar.AnalyzeAndRepairCaption,
+                Image = ImagesByContext.WordPublish48x48.WordAnalyzeRepair,
+                MaskImage = null,
+                Description = Toolbar.AnalyzeAndRepairDescription,
+                ScreenTip = Toolbar.AnalyzeAndRepairScreenTip,
+                SuperTip = Toolbar.AnalyzeAndRepairSuperTip,
+                TB_ShowLabel = false
+            });
+
+            _btnAnalyzeAndRepair.Click += btnAnalyzeAndRepair_Click;
+
             if (!_backstageSupport)
             {
                 _btnSaveAsPlainWordDocument = _groupOptions.Add<IButton>(new ComponentProperties
@@ -1218,6 +1237,11 @@ namespace SelraNia.Document.Logic
             RaiseCancellableEvent(CloneClick, e);
         }
 
+        private void btnAnalyzeAndRepair_Click(object sender, ClickEventArgs e)
+        {
+            RaiseCancellableEvent(AnalyzeAndRepairClick, e);
+        }
+
         private void btnSaveAsPlainWordDocument_Click(object sender, ClickEventArgs e)
         {
             RaiseCancellableEvent(SaveAsPlainWordDocumentClick, e);
@@ -1595,7 +1619,7 @@ namespace SelraNia.Document.Logic
                 // enabled.
                 _btnDocumentProperties.Enabled = NoTypesDefinedAndDraftDoc();
                 EnableActionTableInsertButton(true);
-                _btnClone.Enabled = _btnOptions.Enabled = _btnProgressReport.Enabled = _btnSyncTemplates.Enabled = true;
+                _btnClone.Enabled = _btnAnalyzeAndRepair.Enabled = _btnOptions.Enabled = _btnProgressReport.Enabled = _btnSyncTemplates.Enabled = true;
                 _btnRefreshAllItems.Enabled = _btnSaveAsPlainWordDocument.Enabled = true;
                 // Carry forward needs a non-draft main item owned by the document user that is not
                 // in an approval flow.
@@ -1872,6 +1896,7 @@ namespace SelraNia.Document.Logic
             _btnParent.Enabled =
                 _btnRefreshAllItems.Enabled =
                 _btnClone.Enabled =
+                _btnAnalyzeAndRepair.Enabled =
                 _btnProgressReport.Enabled =
                 _btnGraphicalProcessExplorer.Enabled =
                 _btnProcessExplorer.Enabled =

@@ -34,7 +34,7 @@ namespace SelraNia.Document.Logic.Helpers
                 // build a separate instance.
                 if (_taskTypesInstance == null)
                 {
-                    _taskTypesInstance = new TypeListHelper(DocTypeEnum.Action);
+                    _taskTypesInstance = new TypeListHelper(DocTypeEnum.Task);
                 }
                 return _taskTypesInstance;
             }
@@ -50,7 +50,7 @@ namespace SelraNia.Document.Logic.Helpers
             {
                 if (_documentTypesInstance == null)
                 {
-                    _documentTypesInstance = new TypeListHelper(DocTypeEnum.Document);
+                    _documentTypesInstance = new TypeListHelper(DocTypeEnum.Meeting);
                 }
                 return _documentTypesInstance;
             }
