@@ -39,7 +39,7 @@ namespace SelraNia.Tests
             m_process.AddIn.ReleasePort();
         }
 
-        private static string InDomain<T>(Func<T, string> run)
+        internal static string InDomain<T>(Func<T, string> run)
         {
             AppDomain domain = AppDomain.CreateDomain(typeof(T).Name, null, AppDomain.CurrentDomain.SetupInformation);
             T instance = (T)domain.CreateInstanceAndUnwrap(typeof(T).Assembly.FullName, typeof(T).FullName);
