@@ -188,7 +188,7 @@ namespace SelraNia.Tests
         /// <summary>Alice's task to Bob, with the reference and texts a client gives an item it makes. Gives its ID.</summary>
         public long NewTask(string port, string subject)
         {
-            long docID = new ExcelServerClient().NewTask(port, subject);
+            long docID = new ExcelServerClient().NewTask(port, subject, 2001, null);
             CDocDataSet doc = DocumentAPI.Instance.GetClientDoc(ClientProcessFixture.Alice, docID)[0];
             foreach (System.Data.DataColumn column in doc.Docs.Columns)
                 if (doc.PrimaryDoc.IsNull(column) && (column.DataType == typeof(string) || column.DataType.IsValueType && column.DataType != typeof(DateTime)))
