@@ -98,9 +98,10 @@ namespace SelraNia.Tests
         [Fact]
         public void RecurrentTasksOpensItsWindowInTheClientProcess()
         {
-            int before = Regex.Matches(m_process.ReadLog(), "BaseForm_Paint called").Count;
+            // The window lays itself out as it loads; its controls cover it whole, so the form itself paints nothing.
+            int before = Regex.Matches(m_process.ReadLog(), "Form size was restored").Count;
             Assert.Contains("Invoke: ", Host("Recurrent Tasks"));
-            ClientProcessFixture.WaitFor(() => Regex.Matches(m_process.ReadLog(), "BaseForm_Paint called").Count > before);
+            ClientProcessFixture.WaitFor(() => Regex.Matches(m_process.ReadLog(), "Form size was restored").Count > before);
         }
 
         [Fact]
