@@ -11,6 +11,11 @@ namespace SelraNia.Client.View.CommonControls
 	/// </summary>
 	public class AutoSizeListBox : ListView
 	{
+		/// <summary>
+		/// The width the columns left free when the last column was last stretched.
+		/// </summary>
+		private int m_freeWidth = int.MinValue;
+
 		#region Constructor
 		/// <summary>
 		/// Default AutoSizeListBox constructor
@@ -20,6 +25,20 @@ namespace SelraNia.Client.View.CommonControls
 			DoubleBuffered = true;
 		}
 		#endregion
+
+		/// <summary>
+		/// The list's width less its columns' widths.
+		/// </summary>
+		private int FreeWidth
+		{
+			get
+			{
+				int free = ClientSize.Width;
+				foreach (ColumnHeader column in Columns)
+					free -= column.Width;
+				return free;
+			}
+		}
 
 		#region Overwrite Method
 		/// <summary>
@@ -33,12 +52,15 @@ namespace SelraNia.Client.View.CommonControls
 				{
 					//WM_PAINT
 					case 15:
-						if (View == System.Windows.Forms.View.Details && (Columns.Count > 0))
+						if (View == System.Windows.Forms.View.Details && (Columns.Count > 0) && FreeWidth != m_freeWidth)
 						{
 							// A width of -2 sizes the column to its header, and on the last column
-							// it takes up the remaining width. Doing this on every paint (message
-							// 15) keeps the column filled after resizes.
+							// it takes up the remaining width. Doing this on a paint (message 15)
+							// after the list or its columns changed width keeps the column filled
+							// after resizes; on every paint it would redraw the list for ever, as
+							// setting a width redraws it and reading it gives the width taken.
 							Columns[Columns.Count - 1].Width = -2;
+							m_freeWidth = FreeWidth;
 						}
 						break;
 				}
