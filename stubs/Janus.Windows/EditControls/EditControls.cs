@@ -22,6 +22,8 @@ namespace Janus.Windows.EditControls
             ButtonStyle = ButtonStyle.Button;
             HighlightActiveButton = true;
             ShowFocusRectangle = true;
+            // Its visual style draws the caption in the control text colour, not in its parent's.
+            ForeColor = SystemColors.ControlText;
         }
 
         public ButtonStyle ButtonStyle { get; set; }
