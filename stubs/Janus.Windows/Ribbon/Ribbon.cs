@@ -130,8 +130,9 @@ namespace Janus.Windows.Ribbon
                 if (MergedInto != null) return;
                 foreach (KeyValuePair<RibbonTab, List<RibbonGroup>> t in DisplayTabs())
                 {
-                    if (!t.Key.Visible) continue;
-                    TabPage page = new TabPage(t.Key.Text) { Tag = t.Key };
+                    // A hidden tab loses its caption; a ribbon's first tab, selected from the start, still shows its groups.
+                    if (!t.Key.Visible && t.Key.Owner.Tabs[0] != t.Key) continue;
+                    TabPage page = new TabPage(t.Key.Visible ? t.Key.Text : " ") { Tag = t.Key };
                     ToolStrip strip = new ToolStrip { Dock = DockStyle.Fill, GripStyle = ToolStripGripStyle.Hidden, Enabled = t.Key.Enabled, ImageScalingSize = new Size(16, 16) };
                     foreach (RibbonGroup g in t.Value.Where(g => g.Visible))
                     {
