@@ -20,6 +20,7 @@ using SelraNia.Client.Common.View;
 using SelraNia.Client.Common.View.QADE;
 using SelraNia.Client.Logic.Managers;
 using SelraNia.Client.Process.Proxy;
+using SelraNia.Client.View.CustomFieldsControls;
 using SelraNia.Client.View.Forms;
 using SelraNia.Common.ClientDataSets;
 using SelraNia.Common.Config;
@@ -69,6 +70,12 @@ namespace SelraNia.Tests
         }
 
         [Fact]
+        public void ListFieldOfTheItemsTypeListsItsLookupValues()
+        {
+            Assert.Equal(new[] { "", "North", "South" }, Client.ListFieldValues());
+        }
+
+        [Fact]
         public void RecurrentTasksFormListsTheScheduledItems()
         {
             Assert.Equal(new[] { "Weekly report|Omer, Noa|Dana|0|R-1", "Stock audit||Dana|1|R-2" }, Client.ListRecurrentTasks());
@@ -91,6 +98,9 @@ namespace SelraNia.Tests
         internal static class Both
         {
             internal static readonly DateTime Due = DateTime.Today.AddDays(8).AddHours(17);
+
+            /// <summary>The type (template) whose creator picks the task's region from a list.</summary>
+            internal const long TypeID = 3001;
 
             /// <summary>The install folders: the log's settings (ProgramFiles) and the item preview's stylesheet (CommonProgramFiles).</summary>
             internal static void Install()
@@ -137,10 +147,7 @@ namespace SelraNia.Tests
                 row.Status = (int)status;
                 row.CreatedOn = row.StartDate = DateTime.Today.AddDays(1).AddHours(9);
                 row.DueDate = Due;
-                // The server gives every column a value but the dates and the delegate it has none for.
-                foreach (DataColumn column in doc.Docs.Columns)
-                    if (row.IsNull(column) && column.DataType != typeof(DateTime) && column.DataType != typeof(byte[]) && column != doc.Docs.CreateByDelegateColumn)
-                        row[column] = column.DataType == typeof(string) ? (object)string.Empty : Activator.CreateInstance(column.DataType);
+                Defaults(row, doc.Docs.CreateByDelegateColumn);
                 doc.Docs.AddDocsRow(row);
                 doc.Rights.AddRightsRow(owner, (int)DocRightsEnum.ADMINISTRATOR, 0, 0, DateTime.Now, DateTime.Now);
                 for (int i = 0; i < recipients.Length; i++)
@@ -148,6 +155,56 @@ namespace SelraNia.Tests
                         (int)DocRightsEnum.RECIPIENT, 1, 0, DateTime.Now, DateTime.Now);
                 doc.AcceptChanges();
                 return doc;
+            }
+
+            /// <summary>A draft task of type <see cref="TypeID"/> (DocID 61) whose creator has not picked its region yet.</summary>
+            internal static CDocDataSet TypedItem()
+            {
+                CDocDataSet doc = Item(DocTypeEnum.Task, StatusEnum.Draft, "T-2", "Budget review", "Omer", "Noa");
+                doc.PrimaryDoc.DocID = 61;
+                doc.PrimaryDoc.CustomTemplateID = TypeID;
+                doc.CustomFields.AddCustomFieldsRow(doc.PrimaryDoc, 11, doc.Users[0], string.Empty, 0, 0, DateTime.Now, "Region", string.Empty,
+                    (int)FieldUsageEnum.CREATOR_ONLY, (int)FieldDataTypeEnum.LOOKUP);
+                doc.AcceptChanges();
+                return doc;
+            }
+
+            /// <summary>Type <see cref="TypeID"/> as the server sends it: its list field Region (11) has the values North and South.</summary>
+            internal static CTemplateDataset Type()
+            {
+                CTemplateDataset type = new CTemplateDataset();
+                CTemplateDataset.TemplateRow row = type.Template.NewTemplateRow();
+                row.TemplateID = TypeID;
+                row.DocType = (int)DocTypeEnum.Task;
+                Defaults(row);
+                type.Template.AddTemplateRow(row);
+                CTemplateDataset.FieldsRow field = type.Fields.NewFieldsRow();
+                field.FieldID = 11;
+                field.Name = "Region";
+                field.DataType = (int)FieldDataTypeEnum.LOOKUP;
+                field.Usage = (int)FieldUsageEnum.CREATOR_ONLY;
+                field.Enabled = true;
+                Defaults(field, type.Fields.LookupParentIDColumn);
+                type.Fields.AddFieldsRow(field);
+                string[] regions = { "North", "South" };
+                for (int i = 0; i < regions.Length; i++)
+                {
+                    CTemplateDataset.LookupValuesRow value = type.LookupValues.NewLookupValuesRow();
+                    value.LookupID = 21 + i;
+                    value.FieldID = 11;
+                    value.Value = regions[i];
+                    value.SortOrder = i;
+                    type.LookupValues.AddLookupValuesRow(value);
+                }
+                return type;
+            }
+
+            /// <summary>The server gives every column a value but the dates and those it has none for.</summary>
+            private static void Defaults(DataRow row, params DataColumn[] none)
+            {
+                foreach (DataColumn column in row.Table.Columns)
+                    if (row.IsNull(column) && column.DataType != typeof(DateTime) && column.DataType != typeof(byte[]) && !none.Contains(column))
+                        row[column] = column.DataType == typeof(string) ? (object)string.Empty : Activator.CreateInstance(column.DataType);
             }
         }
 
@@ -168,9 +225,14 @@ namespace SelraNia.Tests
 
             private static Form OpenForm(DocTypeEnum type, StatusEnum status)
             {
+                return OpenForm(Both.Item(type, status, "T-1", "Budget review", "Omer", "Noa"));
+            }
+
+            private static Form OpenForm(CDocDataSet item)
+            {
                 IEntityView view;
                 IQADEView qade;
-                CDocManager.Instance.Open(7, Both.Item(type, status, "T-1", "Budget review", "Omer", "Noa"), false, out view, out qade);
+                CDocManager.Instance.Open(7, item, false, out view, out qade);
                 return (Form)view;
             }
 
@@ -196,6 +258,21 @@ namespace SelraNia.Tests
                     Find(form, "tbSubject").Text = "Budget review, moved";
                     All(Find(form, "dueDateField")).OfType<DateTimePicker>().First().Value = Both.Due.AddDays(3);
                     All(form).OfType<ToolStrip>().SelectMany(t => t.Items.OfType<ToolStripButton>()).First(b => b.Text == "Save" && b.Available).PerformClick();
+                }
+                finally
+                {
+                    form.Close();
+                }
+            }
+
+            /// <summary>The values offered by the list field of a draft of type <see cref="Both.TypeID"/>, which its creator fills.</summary>
+            public string[] ListFieldValues()
+            {
+                Form form = OpenForm(Both.TypedItem());
+                try
+                {
+                    ComboBox list = (ComboBox)Find(All(form).OfType<ListTypeFieldControl>().Single(), "uiComboBox1");
+                    return list.Items.Cast<object>().Select(list.GetItemText).ToArray();
                 }
                 finally
                 {
@@ -299,6 +376,7 @@ namespace SelraNia.Tests
                         break;
                     case "GetUserSetting":
                     case "GetUserSettings":
+                    case "GetUserSettingsByDlegateID":
                     case "GetSettingsByUser":
                         answer = new CSettingsDataSet();
                         break;
@@ -309,8 +387,12 @@ namespace SelraNia.Tests
                         answer = new CSettingsDataSet().FavoriteTemplates;
                         break;
                     case "GetObject":
-                        if (returns == typeof(CDocDataSet))
+                        if (returns == typeof(CDocDataSet) && (long)call.Args[1] == 61)
+                            answer = Both.TypedItem();
+                        else if (returns == typeof(CDocDataSet))
                             answer = Both.Item((DocTypeEnum)((long)call.Args[1] % 10), (long)call.Args[1] >= 50 ? StatusEnum.Draft : StatusEnum.Active, "T-1", "Budget review", "Omer", "Noa");
+                        else if (returns == typeof(CTemplateDataset) && (long)call.Args[1] == Both.TypeID)
+                            answer = Both.Type();
                         else if (returns != typeof(object))
                             answer = Activator.CreateInstance(returns);
                         break;
