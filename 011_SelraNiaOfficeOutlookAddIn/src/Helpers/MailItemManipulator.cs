@@ -1107,7 +1107,7 @@ namespace SelraNia.Office.OutlookAddIn.Helpers
                         }
                         finally
                         {
-                            if (RDO != null)
+                            if (RDO != null && System.Runtime.InteropServices.Marshal.IsComObject(RDO))
                             {
                                 System.Runtime.InteropServices.Marshal.ReleaseComObject(RDO);
                                 RDO = null;

@@ -427,7 +427,7 @@ namespace SelraNia.Office.OutlookAddIn.Managers
             }
             finally
             {
-                if (oMail != null)
+                if (oMail != null && Marshal.IsComObject(oMail))
                 {
                     Marshal.ReleaseComObject(oMail);
                     oMail = null;

@@ -937,7 +937,7 @@ namespace SelraNia.Office.OutlookAddIn.Managers
 							folderIdFound = true;
 						}
 
-						if (targetFolder != null)
+						if (targetFolder != null && Marshal.IsComObject(targetFolder))
 						{
 							Marshal.ReleaseComObject(targetFolder);
 							targetFolder = null;
@@ -946,14 +946,14 @@ namespace SelraNia.Office.OutlookAddIn.Managers
 					}
 
 
-					if (folder != null)
+					if (folder != null && Marshal.IsComObject(folder))
 					{
 						Marshal.ReleaseComObject(folder);
 						folder = null;
 					}
 				}
 
-				if (folders != null)
+				if (folders != null && Marshal.IsComObject(folders))
 				{
 					Marshal.ReleaseComObject(folders);
 					folders = null;
@@ -2330,7 +2330,7 @@ namespace SelraNia.Office.OutlookAddIn.Managers
 			}
 			finally
 			{
-				if (mailItem != null)
+				if (mailItem != null && Marshal.IsComObject(mailItem))
 				{
 					Marshal.ReleaseComObject(mailItem);
 					mailItem = null;

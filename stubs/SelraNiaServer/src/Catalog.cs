@@ -234,10 +234,13 @@ namespace SelraNia.Server
             get { return S.Folders.ABFolders; }
         }
 
+        /// <summary>
+        /// The folder's path as the client keeps it in Outlook, under ActionBox ("ActionBox\Projects\Alpha").
+        /// </summary>
         public static string Name(long folderID)
         {
             DataRow row = Table.Rows.Find(folderID);
-            return row == null ? string.Empty : Users.Text(row, "Name");
+            return row == null ? SelraNia.Common.DocFactory.Constants.SelraNiaDefaultFolder : Name((long)row["ParentFolderID"]) + "\\" + Users.Text(row, "Name");
         }
 
         public static IEnumerable<DataRow> Of(long accountID)
@@ -260,7 +263,7 @@ namespace SelraNia.Server
         /// </summary>
         public static long Save(long accountID, long folderID, long parentFolderID, string name)
         {
-            if (parentFolderID > 0)
+            if (parentFolderID > 0 && parentFolderID != FolderConstants.ROOT_FOLDER)
             {
                 Get(accountID, parentFolderID);
             }
@@ -295,7 +298,7 @@ namespace SelraNia.Server
         }
 
         /// <summary>
-        /// Puts the account's item in the folder (0: in none).
+        /// Puts the account's item in the folder (0 or the root: in none).
         /// </summary>
         public static void Put(long accountID, long docID, long folderID)
         {
@@ -303,7 +306,7 @@ namespace SelraNia.Server
             {
                 S.ItemFolders.Rows.Remove(row);
             }
-            if (folderID > 0)
+            if (folderID > 0 && folderID != FolderConstants.ROOT_FOLDER)
             {
                 S.ItemFolders.Rows.Add(docID, accountID, folderID);
             }

@@ -84,7 +84,7 @@ namespace SelraNia.Server.Services
         }
 
         /// <summary>
-        /// Moves the user's items to the folder (0: out of every folder).
+        /// Moves the user's items to the folder (0 or the root, 100: out of every folder).
         /// </summary>
         [WebMethod]
         public bool MoveToFolder(long userID, List<long> docIDs, long folderID, long oldFolderID)
@@ -92,7 +92,7 @@ namespace SelraNia.Server.Services
             long account = Account(userID);
             return Change(() =>
             {
-                if (folderID > 0)
+                if (folderID > 0 && folderID != FolderConstants.ROOT_FOLDER)
                 {
                     Folders.Get(account, folderID);
                 }
