@@ -5,13 +5,14 @@
 // the add-in's IReflect). At the end it prints the SelraNia folders with their items, and the windows
 // that are open.
 //
-// Usage: OutlookHost [--list] [--ok] [--wait <seconds>] [--select <subject>] [<control>[=<item>] ...]
+// Usage: OutlookHost [--list] [--ok] [--choose <entry>] [--wait <seconds>] [--select <subject>] [<control>[=<item>] ...]
 //   <control>  a ribbon control, by id, label or screen tip ("Refresh", "__id12", "New Task"); --list lists them;
 //              a disabled one is not invoked, as in Outlook ("Disabled: <id> <label>")
 //   =<item>    for a drop-down or gallery: the item to choose, by id or by label ("Status=Open")
 //   --select   selects the item with this subject in the ActionBox folders (alone, as a click does), in order with the controls
 //   --wait     seconds to let the add-in work after each step (default 5), and on while a server sync is busy
 //   --ok       the user confirms a dialog with its OK button instead of closing it
+//   --choose   the user first chooses this entry in the dialog's list that holds it
 // A window the add-in opens is listed ("Window: <title> (<class>)"); a modal one is then closed (or confirmed). Each folder
 // lists the items its current view shows (a filter chosen on the ribbon narrows it).
 using System;
@@ -38,6 +39,7 @@ namespace OutlookHost
 
         private static TimeSpan s_wait = TimeSpan.FromSeconds(5);
         private static bool s_ok;
+        private static string s_choice;
         private static readonly HashSet<Form> s_seenWindows = new HashSet<Form>();
 
         [STAThread]
@@ -51,6 +53,7 @@ namespace OutlookHost
                 {
                     case "--list": list = true; break;
                     case "--ok": s_ok = true; break;
+                    case "--choose": s_choice = args[++i]; break;
                     // In order with the buttons: an item a button brings can be selected after it.
                     case "--select": controls.Add("--select=" + args[++i]); break;
                     case "--wait": s_wait = TimeSpan.FromSeconds(double.Parse(args[++i], CultureInfo.InvariantCulture)); break;
@@ -159,6 +162,11 @@ namespace OutlookHost
                 }
                 if (closeDialogs && form.Modal)
                 {
+                    ListBox list = Descendants(form).OfType<ListBox>().FirstOrDefault(l => s_choice != null && l.Items.Contains(s_choice));
+                    if (list != null)
+                    {
+                        list.SelectedItem = s_choice;
+                    }
                     Button ok = s_ok ? form.Controls.Find("btnOK", true).OfType<Button>().FirstOrDefault() : null;
                     if (ok != null)
                     {
@@ -170,6 +178,11 @@ namespace OutlookHost
                     }
                 }
             }
+        }
+
+        private static IEnumerable<System.Windows.Forms.Control> Descendants(System.Windows.Forms.Control parent)
+        {
+            return parent.Controls.Cast<System.Windows.Forms.Control>().SelectMany(c => new[] { c }.Concat(Descendants(c)));
         }
 
         /// <summary>

@@ -62,9 +62,10 @@ namespace SelraNia.Tests
             settings.System.ABServerPort = FreePort();
             string file = Path.Combine(InstallDir, ABSettings.SETTINGS_FILENAME);
             ABSettingsUtil.SaveToFile(settings, file);
-            // The program's log, read by the tests.
+            // The program's log, read by the tests. Each line is appended at the file's end (MinimalLock): the add-in
+            // domain here and each start of the program write it, and one writing at its own place overwrote another's lines.
             File.WriteAllText(file, File.ReadAllText(file).Replace("</ABSettings>",
-                "<log4net><appender name='file' type='log4net.Appender.FileAppender'><file value='" + LogFile + "'/><layout type='log4net.Layout.PatternLayout'>" +
+                "<log4net><appender name='file' type='log4net.Appender.FileAppender'><file value='" + LogFile + "'/><lockingModel type='log4net.Appender.FileAppender+MinimalLock'/><layout type='log4net.Layout.PatternLayout'>" +
                 "<conversionPattern value='%level %message%newline'/></layout></appender><root><level value='DEBUG'/><appender-ref ref='file'/></root></log4net></ABSettings>"));
             using (RegistryKey key = Registry.LocalMachine.CreateSubKey(InstallKey))
             {
@@ -110,13 +111,18 @@ namespace SelraNia.Tests
 
         /// <summary>
         /// Starts the program again as another user of this machine signs in, with the user's own
-        /// application data, where the user's login is stored.
+        /// application data, where the user's login is stored; after a change of the settings file
+        /// without the settings the user's local store keeps, which win over the file.
         /// </summary>
-        public void SignIn(string user)
+        public void SignIn(string user, bool settingsChanged = false)
         {
             Program.Kill();
             Program.WaitForExit();
             m_user = user;
+            if (settingsChanged)
+            {
+                File.Delete(Path.Combine(AppData, "SelraNia", "SelraNia.db"));
+            }
             StoreLogin();
             int before = Regex.Matches(ReadLog(), "Invoker initialization complete").Count;
             Program = Start();

@@ -5,6 +5,7 @@ using System.Linq;
 using System.Text.RegularExpressions;
 using Microsoft.Win32;
 using SelraNia.Client.Common.ABSettings;
+using SelraNia.Client.Common.Utils;
 using SelraNia.Client.Web;
 using SelraNia.Common.ClientDataSets;
 using SelraNia.Common.Types;
@@ -87,12 +88,41 @@ namespace SelraNia.Tests
         /// Signs the user in to the client process (ClientProcessFixture.SignIn), which starts with
         /// its own log file again: the settings name the add-in's while it runs.
         /// </summary>
-        private void SignIn(string user)
+        private void SignIn(string user, bool settingsChanged = false)
         {
             string settings = Path.Combine(m_process.InstallDir, ABSettings.SETTINGS_FILENAME);
             File.WriteAllText(settings, File.ReadAllText(settings).Replace("addin.log", "process.log"));
-            m_process.SignIn(user);
+            m_process.SignIn(user, settingsChanged);
             File.WriteAllText(settings, File.ReadAllText(settings).Replace("process.log", "addin.log"));
+        }
+
+        /// <summary>
+        /// With folders support on (an administrator's setting in ABSettings.xml), Label opens LabelsDialog, and the
+        /// label the user chooses there files the item: ActionBox shows it in that label's folder.
+        /// </summary>
+        [Fact]
+        public void LabelFilesTheItemInTheChosenLabelsFolder()
+        {
+            FoldersSupport("true");
+            try
+            {
+                NewServerTask("Label me");
+                NewServerTask("Invoices", true);
+                string output = Host("--ok", "--choose", "Invoices", "--wait", "10", "Server Sync", "--select", "Label me", "Label").Replace("\r", "");
+                Assert.Contains(" (LabelsDialog)\n", output);
+                Assert.Matches(@"\n  Invoices/ \(1 items\)\n    \*?Label me \[Task, New\]\n", output);
+            }
+            finally
+            {
+                FoldersSupport("false");
+            }
+        }
+
+        private void FoldersSupport(string enabled)
+        {
+            string settings = Path.Combine(m_process.InstallDir, ABSettings.SETTINGS_FILENAME);
+            File.WriteAllText(settings, Regex.Replace(File.ReadAllText(settings), "<EnableFoldersSupport>\\w+<", "<EnableFoldersSupport>" + enabled + "<"));
+            SignIn("alice", true);
         }
 
         [Fact]
@@ -202,11 +232,16 @@ namespace SelraNia.Tests
             Assert.Contains(Directory.GetFiles(Path.GetTempPath(), "AB*.htm"), f => File.ReadAllText(f).Contains("<h2>Print me</h2>"));
         }
 
-        private void NewServerTask(string subject)
+        /// <summary>Makes a task of Alice's on the server stand-in, or with <paramref name="label"/> a label of hers.</summary>
+        private void NewServerTask(string subject, bool label = false)
         {
             AppDomain domain = AppDomain.CreateDomain("Server client", null, AppDomain.CurrentDomain.SetupInformation);
-            ((ServerTaskMaker)domain.CreateInstanceAndUnwrap(typeof(ServerTaskMaker).Assembly.FullName, typeof(ServerTaskMaker).FullName))
-                .NewTask(Regex.Match(m_process.Server.StartInfo.Arguments, @"--port (\d+)").Groups[1].Value, subject);
+            ServerTaskMaker maker = (ServerTaskMaker)domain.CreateInstanceAndUnwrap(typeof(ServerTaskMaker).Assembly.FullName, typeof(ServerTaskMaker).FullName);
+            string port = Regex.Match(m_process.Server.StartInfo.Arguments, @"--port (\d+)").Groups[1].Value;
+            if (label)
+                maker.NewLabel(port, subject);
+            else
+                maker.NewTask(port, subject);
             AppDomain.Unload(domain);
             // The settings handler of that domain wrote the web tests' install folder.
             using (var key = Registry.LocalMachine.CreateSubKey(@"Software\SelraNia\SelraNia")) key.SetValue("InstallDir", m_process.InstallDir);
@@ -225,7 +260,7 @@ namespace SelraNia.Tests
         }
     }
 
-    /// <summary>Creates a task of Alice's on the server stand-in straight through the web API.</summary>
+    /// <summary>Creates a task (or label) of Alice's on the server stand-in straight through the web API.</summary>
     public class ServerTaskMaker : MarshalByRefObject
     {
         public void NewTask(string port, string subject)
@@ -242,6 +277,14 @@ namespace SelraNia.Tests
             ds.Rights.Rows.Add(ClientProcessFixture.Alice, (int)DocRightsEnum.ADMINISTRATOR);
             ds.Rights.Rows.Add(ClientProcessFixture.Alice, (int)DocRightsEnum.RECIPIENT);
             DocumentAPI.Instance.CreateDoc(ClientProcessFixture.Alice, ds);
+        }
+
+        /// <summary>A label (a top folder) of Alice's, as LabelsDialog's Create makes it.</summary>
+        public void NewLabel(string port, string name)
+        {
+            ExcelServerClient.Connect(port);
+            IpcProxyHelper.ClientSettings.Urls.FolderAPI = "http://127.0.0.1:" + port + "/AB/FolderAPI.asmx";
+            FolderAPI.Instance.CreateFolder(0, ClientProcessFixture.Alice, FolderConstants.ROOT_FOLDER, name);
         }
     }
 }
