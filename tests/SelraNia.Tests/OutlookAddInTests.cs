@@ -45,7 +45,7 @@ namespace SelraNia.Tests
                 string output = host.StandardOutput.ReadToEnd();
                 host.WaitForExit();
                 // The add-in releases Outlook's objects at shutdown without failing.
-                Assert.Equal(0, host.ExitCode);
+                Assert.True(host.ExitCode == 0, output);
                 return output;
             }
         }
