@@ -300,10 +300,21 @@ namespace SelraNia.Tests
                     case "GetUserSetting":
                     case "GetUserSettings":
                     case "GetSettingsByUser":
+                    case "GetUserSettingsByDlegateID":
                         answer = new CSettingsDataSet();
                         break;
                     case "GetUserFolders":
                         answer = new List<SelraNia.Common.Entities.FolderItem> { new SelraNia.Common.Entities.FolderItem { FolderID = 101, Name = "Budget", ParentFolderID = 100, PrincipalID = 7 } };
+                        break;
+                    case "GetAllAvailableReports":
+                    case "GetAllAvailableTemplates":
+                        answer = new CEntityList();
+                        break;
+                    case "GetReportsByIDs":
+                        ReportDataSet report = new ReportDataSet();
+                        ReportDataSet.PrincipalsRow dana = report.Principals.AddPrincipalsRow(7, 0, "Dana", 1, "", "", "dana@example.com");
+                        report.ABReports.AddABReportsRow(5001, dana, dana, DateTime.Now, dana, "Open tasks", "", 0, new CSearchDataSet().GetXml(), 0, true, true, true, false, false);
+                        answer = new[] { report };
                         break;
                     case "GetFavoriteTemplatesTableFromSettings":
                         answer = new CSettingsDataSet().FavoriteTemplates;

@@ -1,7 +1,19 @@
 using System;
 using System.Collections.Generic;
+using System.Data;
 using System.Linq;
 using System.Windows.Forms;
+using SelraNia.Client.API;
+using SelraNia.Client.Logic;
+using SelraNia.Client.Logic.Controllers;
+using SelraNia.Client.Logic.Controllers.CommonControls;
+using SelraNia.Client.Logic.Controllers.Templates;
+using SelraNia.Client.Logic.Managers;
+using SelraNia.Client.UI;
+using SelraNia.Client.UI.Report.Forms;
+using SelraNia.Client.UI.Search.Dialogs;
+using SelraNia.Client.UI.Templates.Dialogs;
+using SelraNia.Client.UI.Templates.Forms;
 using SelraNia.Client.Common.Interfaces.Managers;
 using SelraNia.Client.View.Dialogs;
 using SelraNia.Client.View.Forms;
@@ -10,6 +22,8 @@ using SelraNia.Common.Config;
 using SelraNia.Common.Meeting;
 using SelraNia.Common.Types;
 using Xunit;
+using ForwardDialog = SelraNia.Client.UI.Documents.Dialogs.ForwardDialog;
+using RejectDialog = SelraNia.Client.UI.Documents.Dialogs.RejectDialog;
 
 namespace SelraNia.Tests
 {
@@ -39,6 +53,14 @@ namespace SelraNia.Tests
         [InlineData("Print options")]
         [InlineData("Recurrent Tasks")]
         [InlineData("E-mail")]
+        [InlineData("Search")]
+        [InlineData("Reports")]
+        [InlineData("Report definition")]
+        [InlineData("Forward")]
+        [InlineData("Decline")]
+        [InlineData("Template designer")]
+        [InlineData("New type")]
+        [InlineData("Type options")]
         public void ScreenShowsEveryControlInItsOwnPlaceWithACaption(string screen)
         {
             Assert.Equal(new string[0], Client.Faults(screen));
@@ -88,8 +110,83 @@ namespace SelraNia.Tests
                         EmailForm email = new EmailForm();
                         email.DataBind(7, item, new CTemplateDataset(), MailDistribution.Everyone);
                         return email;
+                    case "Search":
+                        ABClientAPI.SearchManager.OpenQuickSearch(7);
+                        return Opened<SearchCriteriasDialog>();
+                    case "Reports":
+                        ABClientAPI.ReportManager.OpenManager(7);
+                        return Opened<ReportListView>();
+                    case "Report definition":
+                        return Modal<ReportDefinition>(() => ((BaseManager)ABClientAPI.ReportManager).Open(7, 5001));
+                    case "Forward":
+                        ForwardDialog forward = new ForwardDialog();
+                        new ForwardDialogController(7, forward);
+                        return forward;
+                    case "Decline":
+                        RejectDialog reject = new RejectDialog();
+                        BaseController.SetDelegateBar(reject, 7);
+                        return reject;
+                    case "Template designer":
+                        ABClient.Open(7, Type(DocTypeEnum.Task));
+                        return Opened<TemplateForm>();
+                    case "New type":
+                        ABClientAPI.TemplateManager.OpenManager(7);
+                        New(Opened<BaseListViewer>());
+                        return Opened<TemplateForm>();
+                    case "Type options":
+                        return Modal<TemplateOptions>(() => TemplateController.OpenDefaultUsersDialog(Type(DocTypeEnum.Task), DocTypeEnum.Task, 7));
                 }
                 throw new ArgumentException(screen);
+            }
+
+            private static T Opened<T>() where T : Form
+            {
+                return Application.OpenForms.OfType<T>().Last();
+            }
+
+            /// <summary>The modal dialog the job opens, taken once it shows and closed, to be looked at on its own.</summary>
+            private static T Modal<T>(Action open) where T : Form
+            {
+                T dialog = null;
+                using (Timer shown = new Timer { Interval = 50 })
+                {
+                    shown.Tick += (s, e) =>
+                    {
+                        dialog = Application.OpenForms.OfType<T>().FirstOrDefault(f => f.Visible) ?? dialog;
+                        dialog?.Hide();
+                    };
+                    shown.Start();
+                    open();
+                }
+                return dialog;
+            }
+
+            /// <summary>Clicks a list window's New button.</summary>
+            private static void New(Form list)
+            {
+                All(list).OfType<ToolStrip>().SelectMany(t => t.Items.Cast<ToolStripItem>()).First(i => i.Name == "btnNew").PerformClick();
+            }
+
+            /// <summary>A type as the server sends it, every column with a value but the dates, with the field Cost center.</summary>
+            private static CTemplateDataset Type(DocTypeEnum docType)
+            {
+                CTemplateDataset type = new CTemplateDataset();
+                foreach (DataTable table in new DataTable[] { type.Template, type.Fields })
+                {
+                    DataRow row = table.NewRow();
+                    foreach (DataColumn column in table.Columns)
+                        if (column.DataType != typeof(DateTime) && column.DataType != typeof(byte[]))
+                            row[column] = column.DataType == typeof(string) ? (object)"Cost center" : Activator.CreateInstance(column.DataType);
+                    table.Rows.Add(row);
+                }
+                type.Template[0].TemplateID = 2001;
+                type.Template[0].DocType = (int)docType;
+                type.Template[0].CanEdit = type.Template[0].CanUse = true;
+                type.Fields[0].FieldID = 3001;
+                type.Fields[0].DataType = (int)FieldDataTypeEnum.TEXT;
+                type.Fields[0].Usage = (int)FieldUsageEnum.CREATOR_ONLY;
+                type.AcceptChanges();
+                return type;
             }
 
             public string[] Faults(string screen)

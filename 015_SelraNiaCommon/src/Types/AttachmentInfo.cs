@@ -17,15 +17,19 @@ namespace SelraNia.Common.Types
                 case AttachmentTypeEnum.DOT_TEMPLATE_EMBEDDED:
                 case AttachmentTypeEnum.DOT_PREVIEW_EMBEDDED:
                 case AttachmentTypeEnum.DOT_NOTIFICATION_EMBEDDED:
+                case AttachmentTypeEnum.Document:
+                case AttachmentTypeEnum.Notification:
                     return AttachmentImplementationEnum.Embedded;
                 
                 case AttachmentTypeEnum.LINK: 
                 case AttachmentTypeEnum.DOCUMENT_LINK : 
                 case AttachmentTypeEnum.DOT_TEMPLATE_LINK:
+                case AttachmentTypeEnum.FileTemplate:
                     return AttachmentImplementationEnum.Link;
 
                 case AttachmentTypeEnum.URL: 
                 case AttachmentTypeEnum.DOT_TEMPLATE_URL: 
+                case AttachmentTypeEnum.UrlTemplate:
                     return AttachmentImplementationEnum.Url;
 
                 default: 
@@ -50,12 +54,16 @@ namespace SelraNia.Common.Types
                 case AttachmentTypeEnum.DOT_TEMPLATE_EMBEDDED: 
                 case AttachmentTypeEnum.DOT_TEMPLATE_LINK: 
                 case AttachmentTypeEnum.DOT_TEMPLATE_URL:
+                case AttachmentTypeEnum.Document:
+                case AttachmentTypeEnum.FileTemplate:
+                case AttachmentTypeEnum.UrlTemplate:
                     return AttachmentContextEnum.DotTemplate;
 
                 case AttachmentTypeEnum.DOT_PREVIEW_EMBEDDED:
                     return AttachmentContextEnum.printPreview;
 
                 case AttachmentTypeEnum.DOT_NOTIFICATION_EMBEDDED:
+                case AttachmentTypeEnum.Notification:
                     return AttachmentContextEnum.notification;
 
                 default: 

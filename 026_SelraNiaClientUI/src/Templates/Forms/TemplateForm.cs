@@ -432,8 +432,8 @@ namespace SelraNia.Client.UI.Templates.Forms
         {
             get
             {
-                // radioButton1 stands for Email; every other state is reported as Document.
-                return radioButton1.Checked ? DocTypeEnum.Email : DocTypeEnum.Document;
+                // radioButton1 stands for Task; every other state is reported as Meeting.
+                return radioButton1.Checked ? DocTypeEnum.Task : DocTypeEnum.Meeting;
             }
         }
         #endregion
@@ -485,7 +485,7 @@ namespace SelraNia.Client.UI.Templates.Forms
 
             txtTemplateName.Text = templateDataset.Template[0].Name;
             richTextBox1.Text = templateDataset.Template[0].Description;
-            if (templateDataset.Template[0].DocType == (int)DocTypeEnum.Email)
+            if (templateDataset.Template[0].DocType == (int)DocTypeEnum.Task)
             {
                 radioButton1.Checked = true;
             }
