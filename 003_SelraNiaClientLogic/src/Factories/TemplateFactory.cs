@@ -217,6 +217,7 @@ namespace SelraNia.Client.Logic.Factories
                 newTemplate.Disabled = false;
                 newTemplate.IsRightToLeft = false;
                 newTemplate.RecipientForm = string.Empty;
+                newTemplate.Description = string.Empty;
                 newTemplate.TStamp = 0;
 
                 newTemplate.IsFavorite = true;
