@@ -378,7 +378,6 @@ namespace SelraNia.Tests
                     case "GetUserSettings":
                     case "GetUserSettingsByDlegateID":
                     case "GetSettingsByUser":
-                    case "GetUserSettingsByDlegateID":
                         answer = new CSettingsDataSet();
                         break;
                     case "GetUserFolders":
