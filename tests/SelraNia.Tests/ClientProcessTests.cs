@@ -366,8 +366,11 @@ namespace SelraNia.Tests
             Thread.Sleep(5000);
 
             // The user clicks into To, right of its label, types a name and resolves it (Enter), goes on past Cc
-            // to the subject and publishes (Ctrl+Enter).
-            int[] label = Xdotool("search", "--onlyvisible", "--name", "^To:$", "getwindowgeometry", "--shell")
+            // to the subject and publishes (Ctrl+Enter). The label is the client process's (forms of earlier test
+            // classes may still show one): X gives each connection its own range of window ids, as its invoker form's.
+            int client = int.Parse(Xdotool("search", "--onlyvisible", "--name", "^SelraNia Invoker Form$").Split('\n')[0]) >> 21;
+            string to = Xdotool("search", "--onlyvisible", "--name", "^To:$").Split('\n').First(w => int.Parse(w) >> 21 == client);
+            int[] label = Xdotool("getwindowgeometry", "--shell", to)
                 .Split('\n').Skip(1).Take(4).Select(l => int.Parse(l.Split('=')[1])).ToArray();
             Xdotool("mousemove", (label[0] + label[2] + 40).ToString(), (label[1] + label[3] / 2).ToString(), "click", "1");
             Xdotool("type", "bob");
