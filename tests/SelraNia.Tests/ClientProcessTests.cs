@@ -287,14 +287,12 @@ namespace SelraNia.Tests
             }
 
             /// <summary>
-            /// Closes the proxy's channel, whose port another ClientProxy may use after this one.
+            /// Closes the proxy: its channel, whose port another ClientProxy may use after this one, and its watch on
+            /// the program, which kills a program started again that does not answer yet.
             /// </summary>
             public void ReleasePort()
             {
-                foreach (IChannel channel in ChannelServices.RegisteredChannels)
-                {
-                    ChannelServices.UnregisterChannel(channel);
-                }
+                ClientProxy.Instance.Dispose();
             }
 
             public override object InitializeLifetimeService() { return null; }
