@@ -167,7 +167,7 @@ namespace SelraNia.Server
             {
                 criterias.ReadXml(new StringReader(row.Criterias), XmlReadMode.IgnoreSchema);
             }
-            long[] folders = search.FolderFilter.Select(f => f.FolderID).Where(f => f != DeletedFolder).ToArray();
+            long[] folders = search.FolderFilter.Select(f => f.FolderID).Where(f => f != DeletedFolder && f != FolderConstants.ROOT_FOLDER).ToArray();
             bool withDeleted = search.FolderFilter.Any(f => f.FolderID == DeletedFolder);
 
             List<long> result = new List<long>();
