@@ -28,14 +28,13 @@ using SelraNia.Client.Process.Proxy;
 using SelraNia.Common.API;
 using SelraNia.Common.ClientDataSets;
 using SelraNia.Common.DataSets;
-using SelraNia.Common.Search;
 using SelraNia.Common.Types;
 using Xunit;
 
 namespace SelraNia.Tests
 {
     /// <summary>
-    /// 003's logic as an add-in runs it: DocFactory, SearchFactory/SearchLogic, ReportExporter and
+    /// 003's logic as an add-in runs it: DocFactory, ReportExporter and
     /// PublishStatusChecker in an add-in AppDomain whose ClientProxy (002) calls the client process
     /// over IPC, stood for by one proxy in another AppDomain on this class's own port; the rules and
     /// the API manager need no process.
@@ -97,12 +96,6 @@ namespace SelraNia.Tests
         public void AUsersRememberedValueBeatsTheTemplateDefault()
         {
             Assert.Equal("Cost center 9", Client.DraftTask("Cost center 9")[5]);
-        }
-
-        [Fact]
-        public void SearchCriteriaReachTheServerAsTheSearchQuery()
-        {
-            Assert.Equal("PerformSearch by 7 (Dana, dana@example.com) in folder 100: 'budget' in 18,15", Client.Search("budget", "18,15"));
         }
 
         [Fact]
@@ -254,14 +247,6 @@ namespace SelraNia.Tests
                 };
             }
 
-            public string Search(string text, string fields)
-            {
-                CSearchCriteriasDataSet criteria = new CSearchCriteriasDataSet();
-                new SearchInformation.SimpleSearchInformation(criteria).SetSearchInCriteria(text, fields, false, false, false);
-                new SearchLogic().PerformSearch(7, SearchFactory.CreateSearch(7, criteria));
-                return process.Snapshot().Last(c => c.StartsWith("PerformSearch"));
-            }
-
             public string[] ExportReport()
             {
                 string[] calls = new string[3];
@@ -406,16 +391,6 @@ namespace SelraNia.Tests
                         break;
                     case "Read":
                         answer = ProcessHost.remembered ?? args[1];
-                        break;
-                    case "PerformSearch":
-                        CSearchDataSet search = (CSearchDataSet)args[1];
-                        CSearchCriteriasDataSet criteria = new CSearchCriteriasDataSet();
-                        criteria.ReadXml(new StringReader(search.Search[0].Criterias));
-                        var simple = new SearchInformation.SimpleSearchInformation(criteria);
-                        CSearchDataSet.PrincipalsRow by = search.Principals[0];
-                        Note("PerformSearch by " + by.PrincipalID + " (" + by.PrincipalName + ", " + by.Email + ") in folder " + search.FolderFilter[0].FolderID +
-                            ": '" + simple.SearchString + "' in " + simple.SearchInFields);
-                        answer = new EntityIDDataSet();
                         break;
                     case "GetEntityIDs":
                         EntityIDDataSet ids = new EntityIDDataSet();

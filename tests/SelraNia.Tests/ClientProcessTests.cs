@@ -14,7 +14,12 @@ using Microsoft.Win32;
 using SelraNia.Client.API;
 using SelraNia.Client.Common;
 using SelraNia.Client.Common.ABSettings;
+using SelraNia.Client.Logic.Factories;
+using SelraNia.Client.Logic.Logic;
 using SelraNia.Client.Process.Proxy;
+using SelraNia.Common.ClientDataSets;
+using SelraNia.Common.DataSets;
+using SelraNia.Common.Search;
 using SelraNia.Common.Types;
 using Xunit;
 
@@ -181,6 +186,21 @@ namespace SelraNia.Tests
             });
         }
 
+        /// <summary>Makes a task of Alice's on the server stand-in, or with <paramref name="label"/> a label of hers.</summary>
+        public void NewServerTask(string subject, bool label = false)
+        {
+            AppDomain domain = AppDomain.CreateDomain("Server client", null, AppDomain.CurrentDomain.SetupInformation);
+            ServerTaskMaker maker = (ServerTaskMaker)domain.CreateInstanceAndUnwrap(typeof(ServerTaskMaker).Assembly.FullName, typeof(ServerTaskMaker).FullName);
+            string port = Regex.Match(Server.StartInfo.Arguments, @"--port (\d+)").Groups[1].Value;
+            if (label)
+                maker.NewLabel(port, subject);
+            else
+                maker.NewTask(port, subject);
+            AppDomain.Unload(domain);
+            // The settings handler of that domain wrote the web tests' install folder.
+            using (var key = Registry.LocalMachine.CreateSubKey(@"Software\SelraNia\SelraNia")) key.SetValue("InstallDir", InstallDir);
+        }
+
         /// <summary>
         /// The program's log so far.
         /// </summary>
@@ -281,6 +301,20 @@ namespace SelraNia.Tests
                 ABClientAPI.Instance.CreateDraft(ClientProxy.Instance.DelegateAgentAPI.UserAccountId, docType, 0, "Inbox");
             }
 
+            /// <summary>
+            /// The subjects of the items Alice's search for the text finds, asked as the Search window's Find Now asks it
+            /// (003's SearchFactory and SearchLogic, then the program's 005 proxy).
+            /// </summary>
+            public string[] Search(string text)
+            {
+                long userID = Alice;
+                CSearchCriteriasDataSet criteria = new CSearchCriteriasDataSet();
+                new SearchInformation.SimpleSearchInformation(criteria).SetSearchInCriteria(text, "18,15", false, false, false);
+                CDocDataSet found;
+                new SearchLogic().PerformSearch(userID, SearchFactory.CreateSearch(userID, criteria), out found);
+                return found.Docs.Select(d => d.Subject).ToArray();
+            }
+
             public ConnectionStatus Status
             {
                 get { return ClientProxy.Instance.ServerAvailabilityStatusAndError.Status; }
@@ -329,6 +363,16 @@ namespace SelraNia.Tests
             Assert.DoesNotContain("Problem invoking form", m_process.ReadLog());
             Match view = Regex.Match(m_process.ReadLog(), @"Getting view user: (\d+) Doc ID: (-\d+)");
             Assert.EndsWith(" True", m_process.AddIn.SettingsAndView(long.Parse(view.Groups[1].Value), long.Parse(view.Groups[2].Value)));
+        }
+
+        [Fact]
+        public void SearchFindsTheMatchingItemAndNotTheOther()
+        {
+            string word = "budget" + Guid.NewGuid().ToString("N");
+            m_process.NewServerTask("Prepare the " + word);
+            m_process.NewServerTask("Book the venue");
+
+            Assert.Equal(new[] { "Prepare the " + word }, m_process.AddIn.Search(word));
         }
 
         [Fact]

@@ -3,7 +3,6 @@ using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
-using Microsoft.Win32;
 using SelraNia.Client.Common.ABSettings;
 using SelraNia.Client.Common.Utils;
 using SelraNia.Client.Web;
@@ -236,16 +235,7 @@ namespace SelraNia.Tests
         /// <summary>Makes a task of Alice's on the server stand-in, or with <paramref name="label"/> a label of hers.</summary>
         private void NewServerTask(string subject, bool label = false)
         {
-            AppDomain domain = AppDomain.CreateDomain("Server client", null, AppDomain.CurrentDomain.SetupInformation);
-            ServerTaskMaker maker = (ServerTaskMaker)domain.CreateInstanceAndUnwrap(typeof(ServerTaskMaker).Assembly.FullName, typeof(ServerTaskMaker).FullName);
-            string port = Regex.Match(m_process.Server.StartInfo.Arguments, @"--port (\d+)").Groups[1].Value;
-            if (label)
-                maker.NewLabel(port, subject);
-            else
-                maker.NewTask(port, subject);
-            AppDomain.Unload(domain);
-            // The settings handler of that domain wrote the web tests' install folder.
-            using (var key = Registry.LocalMachine.CreateSubKey(@"Software\SelraNia\SelraNia")) key.SetValue("InstallDir", m_process.InstallDir);
+            m_process.NewServerTask(subject, label);
         }
 
         [Theory]

@@ -204,20 +204,6 @@ namespace SelraNia.Tests
         }
 
         [Fact]
-        public void SavedSearchFindsTheMatchingItems()
-        {
-            string word = "budget" + Guid.NewGuid().ToString("N");
-            long match = NewTask("Review the " + word).PrimaryDoc.DocID;
-            long other = NewTask("Order lunch").PrimaryDoc.DocID;
-
-            CSearchDataSet saved = SearchAPI.Instance.CreateSearch(Alice, TextSearch(word), false);
-            EntityIDDataSet found = SearchAPI.Instance.PerformExistingSearch(Alice, saved.Search[0].SearchID);
-
-            Assert.Equal(new[] { match }, found.IDS.Select(r => r.EntityID).ToArray());
-            Assert.DoesNotContain(other, found.IDS.Select(r => r.EntityID));
-        }
-
-        [Fact]
         public void ReportDataReadsTheItems()
         {
             string word = "agenda" + Guid.NewGuid().ToString("N");
