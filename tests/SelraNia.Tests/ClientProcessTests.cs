@@ -8,6 +8,7 @@ using System.Runtime.Remoting.Channels;
 using System.Security;
 using System.Text.RegularExpressions;
 using System.Threading;
+using System.Windows.Forms;
 using System.Xml.Linq;
 using Kerr;
 using Microsoft.Win32;
@@ -15,6 +16,8 @@ using SelraNia.Client.API;
 using SelraNia.Client.Common;
 using SelraNia.Client.Common.ABSettings;
 using SelraNia.Client.Process.Proxy;
+using SelraNia.Client.UI;
+using SelraNia.Common.ClientDataSets;
 using SelraNia.Common.Types;
 using Xunit;
 
@@ -281,6 +284,40 @@ namespace SelraNia.Tests
                 ABClientAPI.Instance.CreateDraft(ClientProxy.Instance.DelegateAgentAPI.UserAccountId, docType, 0, "Inbox");
             }
 
+            /// <summary>
+            /// Opens Settings as the Outlook add-in's Settings button does, unticks "Task recipients may forward the
+            /// task" and clicks OK (any other dialog, as an error box, is put away); then the user's settings as the
+            /// server gives them again.
+            /// </summary>
+            public bool ForwardAfterSettingsOK()
+            {
+                long user = ClientProxy.Instance.DelegateAgentAPI.UserAccountId;
+                bool clicked = false;
+                using (var timer = new System.Windows.Forms.Timer { Interval = 100 })
+                {
+                    timer.Tick += (s, e) =>
+                    {
+                        foreach (Form form in Application.OpenForms.Cast<Form>().Where(f => f.Visible && f.Modal).ToList())
+                        {
+                            SettingsForm settings = form as SettingsForm;
+                            if (settings != null && !clicked)
+                            {
+                                clicked = true;
+                                settings.AllowTaskRecipientsForward = false;
+                                // After this tick: the timer does not tick in its own handler, and must put an error box away.
+                                settings.BeginInvoke(new Action(((Button)settings.Controls.Find("btnOK", true)[0]).PerformClick));
+                            }
+                            else
+                                form.Hide();
+                        }
+                    };
+                    timer.Start();
+                    CSettingsDataSet before;
+                    ABClientAPI.Instance.OpenSettings(out before, user);
+                }
+                return ClientProxy.Instance.DelegateAgentAPI.GetUserSettings(user, true).Documents[0].TaskOwnerCanForward;
+            }
+
             public ConnectionStatus Status
             {
                 get { return ClientProxy.Instance.ServerAvailabilityStatusAndError.Status; }
@@ -329,6 +366,12 @@ namespace SelraNia.Tests
             Assert.DoesNotContain("Problem invoking form", m_process.ReadLog());
             Match view = Regex.Match(m_process.ReadLog(), @"Getting view user: (\d+) Doc ID: (-\d+)");
             Assert.EndsWith(" True", m_process.AddIn.SettingsAndView(long.Parse(view.Groups[1].Value), long.Parse(view.Groups[2].Value)));
+        }
+
+        [Fact]
+        public void SettingsOKSavesTheUsersSettingsToTheServer()
+        {
+            Assert.False(m_process.AddIn.ForwardAfterSettingsOK());
         }
 
         [Fact]

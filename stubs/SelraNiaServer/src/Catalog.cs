@@ -65,6 +65,11 @@ namespace SelraNia.Server
                 ui["DateFormat"] = System.Globalization.CultureInfo.GetCultureInfo("en-US").DateTimeFormat.ShortDatePattern;
                 settings.UI.Rows.Add(ui);
             }
+            if (settings.EmailNotification.Count == 0)
+            {
+                // No e-mail notifications until the account chooses some, and no address of its own.
+                settings.EmailNotification.Rows.Add((int)EmailNotificationOptionsEnum.None, string.Empty);
+            }
             // The permissions of the account's role, set on every answer as the server sets them.
             DataRow member = S.UserRoles.Select("PrincipalID = " + accountID).FirstOrDefault();
             DataRow role = member == null ? null : S.Roles.Rows.Cast<DataRow>().FirstOrDefault(r => Equals(r["Role"], member["Role"]));
