@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
@@ -8,13 +9,19 @@ using System.Runtime.Remoting.Channels;
 using System.Security;
 using System.Text.RegularExpressions;
 using System.Threading;
+using System.Windows.Forms;
 using System.Xml.Linq;
 using Kerr;
 using Microsoft.Win32;
 using SelraNia.Client.API;
 using SelraNia.Client.Common;
 using SelraNia.Client.Common.ABSettings;
+using SelraNia.Client.Logic.Controllers.Report;
+using SelraNia.Client.Logic.Factories;
 using SelraNia.Client.Process.Proxy;
+using SelraNia.Client.UI.Report.Dialogs;
+using SelraNia.Client.UI.Report.Forms;
+using SelraNia.Common.ClientDataSets;
 using SelraNia.Common.Types;
 using Xunit;
 
@@ -281,6 +288,71 @@ namespace SelraNia.Tests
                 ABClientAPI.Instance.CreateDraft(ClientProxy.Instance.DelegateAgentAPI.UserAccountId, docType, 0, "Inbox");
             }
 
+            /// <summary>
+            /// Alice defines a report of the tasks the text finds (Reports > New, the criteria as the criteria dialog
+            /// leaves them): Add... checks Subject and Status, Save stores it on the server. Then Produce writes its .htm
+            /// and Excel its workbook (ReportsHandler.OpenReport's steps); gives the .htm's text and the workbook's path.
+            /// </summary>
+            public string[] Report(string text)
+            {
+                string[] result = null;
+                Thread user = new Thread(() =>
+                {
+                    try
+                    {
+                        result = ReportHere(text);
+                    }
+                    catch (Exception e)
+                    {
+                        result = new[] { e.ToString(), null };
+                    }
+                });
+                user.SetApartmentState(ApartmentState.STA);
+                user.Start();
+                return user.Join(TimeSpan.FromMinutes(3)) ? result : new[] { "The report definition stayed open.", null };
+            }
+
+            private static string[] ReportHere(string text)
+            {
+                // The add-in's API (ABClient.API), as the add-in starts it.
+                System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(ABClientAPI).TypeHandle);
+                long alice = ClientProxy.Instance.DelegateAgentAPI.UserAccountId;
+                ReportDataSet report = ReportFactory.CreateReport(alice, ServerTests.TextSearch(text));
+                report.ABReports[0].Name = "Open items";
+                ReportDefinitionController definition = new ReportDefinitionController(alice, report);
+                using (var clicks = new System.Windows.Forms.Timer { Interval = 200 })
+                {
+                    clicks.Tick += (s, e) =>
+                    {
+                        Form form = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Visible && (f is ReportDefinition || f is ReportFieldsDialog));
+                        if (form == null)
+                            return;
+                        var fields = Controls(form).OfType<CheckedListBox>().FirstOrDefault(l => l.Name == "lstFields");
+                        for (int i = 0; fields != null && i < fields.Items.Count; i++)
+                            fields.SetItemChecked(i, new[] { "Subject", "Status" }.Contains(fields.Items[i].ToString()));
+                        string button = fields != null ? "btnOK" : ((ReportDefinition)form).GetReportFields().Count > 0 ? "btnSave" : "btnAddFields";
+                        // Clicked once the tick is over: Mono's timer does not tick again while a tick's handler runs (a dialog it opens).
+                        form.BeginInvoke(new MethodInvoker(Controls(form).OfType<Button>().First(b => b.Name == button).PerformClick));
+                    };
+                    clicks.Start();
+                    definition.Open();
+                }
+                ReportDataSet saved = (ReportDataSet)definition.DataSource;
+                string[] before = Directory.GetFiles(Path.GetTempPath(), "*.htm");
+                ReportDefinitionController.OpenReportView(alice, saved, null);
+                ClientProcessFixture.WaitFor(() => Directory.GetFiles(Path.GetTempPath(), "*.htm").Except(before).Any(f => File.ReadAllText(f).Contains("</html>")));
+                string workbook, data;
+                using (ReportExporter exporter = new ReportExporter(alice, saved))
+                    data = exporter.GetReportString(exporter.GetEntityIDs(), out workbook);
+                File.WriteAllBytes(workbook, Convert.FromBase64String(data));
+                return new[] { File.ReadAllText(Directory.GetFiles(Path.GetTempPath(), "*.htm").Except(before).First()), workbook };
+            }
+
+            private static IEnumerable<Control> Controls(Control parent)
+            {
+                return parent.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(Controls(c)));
+            }
+
             public ConnectionStatus Status
             {
                 get { return ClientProxy.Instance.ServerAvailabilityStatusAndError.Status; }
@@ -329,6 +401,23 @@ namespace SelraNia.Tests
             Assert.DoesNotContain("Problem invoking form", m_process.ReadLog());
             Match view = Regex.Match(m_process.ReadLog(), @"Getting view user: (\d+) Doc ID: (-\d+)");
             Assert.EndsWith(" True", m_process.AddIn.SettingsAndView(long.Parse(view.Groups[1].Value), long.Parse(view.Groups[2].Value)));
+        }
+
+        [Fact]
+        public void AReportOfSubjectAndStatusIsSavedProducedAndExportedWithTheItems()
+        {
+            string port = Regex.Match(m_process.Server.StartInfo.Arguments, @"--port (\d+)").Groups[1].Value;
+            string[] subjects = { "Book the venue", "Prepare the budget" };
+            foreach (string subject in subjects)
+                ExcelAddInTests.InDomain<ExcelServerClient>(s => s.NewTask(port, subject, 2001, null).ToString());
+
+            string[] report = m_process.AddIn.Report("the");
+
+            Assert.True(report[1] != null, report[0]);
+            Assert.All(subjects, subject => Assert.Contains(subject, report[0]));
+            NetOffice.ExcelApi.Worksheet data = (NetOffice.ExcelApi.Worksheet)new NetOffice.ExcelApi.Application().Workbooks.Open(report[1]).Worksheets["Data"];
+            int column = Enumerable.Range(2, 8).First(c => data.Cells[3, c].Text.ToString() == "Subject");
+            Assert.Equal(subjects, Enumerable.Range(4, 2).Select(r => data.Cells[r, column].Text.ToString()).OrderBy(t => t));
         }
 
         [Fact]

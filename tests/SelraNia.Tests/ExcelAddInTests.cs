@@ -390,6 +390,8 @@ namespace SelraNia.Tests
             doc.DocID = -1;
             doc.DocType = (int)DocTypeEnum.Task;
             doc.Subject = subject;
+            // As the client's drafts start (DocFactory): an empty description, which the report's item XML reads.
+            doc.DescriptionHTML = string.Empty;
             doc.Status = (int)StatusEnum.Published;
             doc.Reference = "T-1";
             doc.StartDate = DateTime.Today;

@@ -144,7 +144,7 @@ namespace SelraNia
                     // Adding the types selects index 0 while oldSelectedIndex is still 0. The
                     // guard therefore returns and no DocumentTypeChanged is raised during
                     // construction.
-                    InitializeDocTypes(DocTypeEnum.Keyword, DocTypeEnum.Nomenclature);
+                    InitializeDocTypes(DocTypeEnum.Task, DocTypeEnum.Meeting);
 
                     resourceManager = new ResourceManager(
                       "SelraNia.Client.UI.Report.Forms.ReportDefinition",

@@ -42,6 +42,8 @@ namespace SelraNia.Server
                 settings.UserDetails.Rows.Add(settings.UserDetails.NewRow());
                 settings.UserDetails[0].PrincipalID = accountID;
                 settings.UserDetails[0].WorkOffline = false;
+                // The account works from Outlook (reports link their items for it).
+                settings.UserDetails[0].ClientType = (int)ClientType.Outlook;
             }
             settings.UserDetails[0].Name = Users.Name(accountID);
             settings.UserDetails[0].PrimaryEmail = Users.Email(accountID);

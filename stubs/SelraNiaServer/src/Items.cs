@@ -464,6 +464,7 @@ namespace SelraNia.Server
                 row.CreatedByDelegate = callerID;
             }
             row.CreatedOn = DateTime.Now;
+            row.TransactionID = 0;
             row.ActivityType = (int)type;
             row.Description = description ?? string.Empty;
             row.RichDescription = richDescription ?? string.Empty;

@@ -10,6 +10,8 @@ using System.IO.Compression;
 using System.Linq;
 using System.Security;
 using System.Text;
+using System.Xml;
+using System.Xml.XPath;
 using SelraNia.Common.ClientDataSets;
 using Newtonsoft.Json;
 using SelraNia.Common.DataSets;
@@ -27,6 +29,7 @@ namespace SelraNia.Server
     {
         private const int CellWidth = 20;
         private const string ExcelDateFormat = "dd/MM/yyyy";
+        private const string DocsXPath = "//Docs[1]/";
 
         private static Store S
         {
@@ -204,14 +207,48 @@ namespace SelraNia.Server
             return rows.ToArray();
         }
 
+        /// <summary>
+        /// The XPath of a field of Fields.xml (015 CommonFiles/Report, in SelraNia/ beside the program) by the ID
+        /// the client stores it under; null for a custom field and for a Docs column the server's own exports name (ID 0).
+        /// </summary>
+        private static string FieldXPath(ReportDataSet.ReportFieldsRow field)
+        {
+            if (field.FieldID <= 0 || (!field.IsNull("IsCustom") && field.IsCustom))
+            {
+                return null;
+            }
+            XmlDocument fields = new XmlDocument();
+            fields.Load(Path.Combine(System.Web.HttpRuntime.BinDirectory, "SelraNia", "Report", "Fields.xml"));
+            XmlNode xpath = fields.SelectSingleNode("/Fields/Field[@ID='" + field.FieldID + "']/XPath");
+            return xpath == null ? null : xpath.InnerText;
+        }
+
+        /// <summary>
+        /// The Docs column a field reads: the one its Fields.xml XPath names (//Docs[1]/Subject), else its name.
+        /// </summary>
+        private static string DocsColumn(ReportDataSet.ReportFieldsRow field)
+        {
+            string xpath = FieldXPath(field);
+            return xpath != null && xpath.StartsWith(DocsXPath) ? xpath.Substring(DocsXPath.Length) : Text(field, "FieldName");
+        }
+
         private static ReportCell FieldCell(CDocDataSet view, ReportDataSet.ReportFieldsRow field)
         {
-            string name = field.IsNull("FieldName") ? string.Empty : field.FieldName;
+            string name = DocsColumn(field);
             if (!field.IsNull("IsCustom") && field.IsCustom)
             {
                 CDocDataSet.CustomFieldsRow[] values = view.CustomFields.Where(c => c.FieldID == field.FieldID).ToArray();
                 string text = string.Join("; ", values.Select(ValueText));
                 return Cell(name, text, CellDataType.Text);
+            }
+            string path = FieldXPath(field);
+            if (path != null && !path.StartsWith(DocsXPath))
+            {
+                // Another part of the item (its users, rights, activities): the XPath's nodes over the item's XML.
+                CDocDataSet plain = (CDocDataSet)view.Copy();
+                plain.Namespace = string.Empty;
+                XPathNavigator item = new XPathDocument(new StringReader(plain.GetXml())).CreateNavigator();
+                return Cell(name, string.Join("; ", item.Select(path).Cast<XPathNavigator>().Select(n => n.Value)), CellDataType.Text);
             }
             CDocDataSet.DocsRow doc = view.PrimaryDoc;
             if (!doc.Table.Columns.Contains(name) || doc.IsNull(name))
@@ -263,7 +300,8 @@ namespace SelraNia.Server
             ReportDataSet.ABReportsRow reportRow = report.ABReports[0];
             ReportDataSet.ReportFieldsRow[] fields = report.ReportFields.OrderBy(f => f.IsNull("SortIndex") ? 0 : f.SortIndex).ToArray();
             List<ExcelField> columns = fields.Select(Column).ToList();
-            List<string> captions = fields.Select(f => f.IsCustom ? Text(S.Fields.ABFields.FindByFieldID(f.FieldID), "Name") : Text(f, "FieldName")).ToList();
+            List<string> captions = fields.Select(f => f.IsCustom ? Text(S.Fields.ABFields.FindByFieldID(f.FieldID), "Name")
+                : SelraNia.Shared.Resources.Lists.ReportFields.ResourceManager.GetString(Text(f, "FieldName")) ?? Text(f, "FieldName")).ToList();
             if (!reportRow.IsNull("StatusColumn") && reportRow.StatusColumn)
             {
                 columns.Add(new ExcelField { Key = "Status", Value = ((int)FieldDataTypeEnum.TEXT).ToString() });
@@ -356,7 +394,7 @@ namespace SelraNia.Server
         /// </summary>
         private static ExcelField Column(ReportDataSet.ReportFieldsRow field)
         {
-            string name = Text(field, "FieldName");
+            string name = DocsColumn(field);
             if (!field.IsNull("IsCustom") && field.IsCustom)
             {
                 FieldDataSet.ABFieldsRow definition = S.Fields.ABFields.FindByFieldID(field.FieldID);

@@ -819,7 +819,8 @@ namespace SelraNia.Client.Logic.Controllers.Report
             }
             finally
             {
-                if (myForm != null && !myForm.IsProgressBarDisposed)
+                // The most recent definition form may have closed since (its handle gone): it is left alone.
+                if (myForm != null && !myForm.IsProgressBarDisposed && myForm.IsHandleCreated)
                 {
                     if (myForm.InvokeRequired)
                     {
