@@ -409,7 +409,10 @@ namespace SelraNia.Tests
             string port = Regex.Match(m_process.Server.StartInfo.Arguments, @"--port (\d+)").Groups[1].Value;
             string[] subjects = { "Book the venue", "Prepare the budget" };
             foreach (string subject in subjects)
-                ExcelAddInTests.InDomain<ExcelServerClient>(s => s.NewTask(port, subject, 2001, null).ToString());
+            {
+                long docID = long.Parse(ExcelAddInTests.InDomain<ExcelServerClient>(s => s.NewTask(port, subject, 2001, null).ToString()));
+                ExcelAddInTests.InDomain<ExcelServerClient>(s => { s.Comment(port, docID, "Checked"); return null; });
+            }
 
             string[] report = m_process.AddIn.Report("the");
 

@@ -413,6 +413,13 @@ namespace SelraNia.Tests
             return DocumentAPI.Instance.CreateDoc(ClientProcessFixture.Alice, ds)[0].PrimaryDoc.DocID;
         }
 
+        /// <summary>Alice's comment on the item, as the program sends it: the server writes the activity.</summary>
+        public void Comment(string port, long docID, string text)
+        {
+            Connect(port);
+            DocumentAPI.Instance.AddDocActivity(ClientProcessFixture.Alice, docID, ActivityTypeEnum.User, text, null, null);
+        }
+
         public string Subject(string port, long docID)
         {
             Connect(port);

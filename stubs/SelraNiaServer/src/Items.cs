@@ -464,7 +464,9 @@ namespace SelraNia.Server
                 row.CreatedByDelegate = callerID;
             }
             row.CreatedOn = DateTime.Now;
+            // As the client's own activities: transaction 0, the creator's name as the system text.
             row.TransactionID = 0;
+            row.SysText = Users.Name(accountID);
             row.ActivityType = (int)type;
             row.Description = description ?? string.Empty;
             row.RichDescription = richDescription ?? string.Empty;
