@@ -390,6 +390,8 @@ namespace SelraNia.Tests
             doc.DocID = -1;
             doc.DocType = (int)DocTypeEnum.Task;
             doc.Subject = subject;
+            // As the client's drafts start (DocFactory): an empty description, which the report's item XML reads.
+            doc.DescriptionHTML = string.Empty;
             doc.Status = (int)StatusEnum.Published;
             doc.Reference = "T-1";
             doc.StartDate = DateTime.Today;
@@ -409,6 +411,13 @@ namespace SelraNia.Tests
             ds.Rights.Rows.Add(ClientProcessFixture.Alice, (int)DocRightsEnum.ADMINISTRATOR);
             ds.Rights.Rows.Add(1002L, (int)DocRightsEnum.RECIPIENT);
             return DocumentAPI.Instance.CreateDoc(ClientProcessFixture.Alice, ds)[0].PrimaryDoc.DocID;
+        }
+
+        /// <summary>Alice's comment on the item, as the program sends it: the server writes the activity.</summary>
+        public void Comment(string port, long docID, string text)
+        {
+            Connect(port);
+            DocumentAPI.Instance.AddDocActivity(ClientProcessFixture.Alice, docID, ActivityTypeEnum.User, text, null, null);
         }
 
         public string Subject(string port, long docID)
