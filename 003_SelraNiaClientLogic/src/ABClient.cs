@@ -126,6 +126,7 @@ namespace SelraNia.Client.Logic
         public static void OpenTypeWindow(long userID, Func<long, bool> func)
         {
             EditTemplates frm = new EditTemplates(userID);
+            new Controllers.Templates.TemplateListViewController(userID, frm);
             string delegateUser = null;
             if (ClientProxy.Instance.DelegateAgentAPI.IsDelegate(userID))
             {

@@ -21,12 +21,20 @@ namespace SelraNia.Client.Logic.Controllers.Templates
     internal class TemplateListViewController : BaseListViewController
     {
         /// <summary>
-        /// Starts at Draft and is replaced on every RefreshDataSource call, so later server
-        /// downloads use the last requested type.
+        /// Starts at Multi (the templates of every type, as the list dialog asks for them) and is
+        /// replaced on every RefreshDataSource call, so later server downloads use the last
+        /// requested type.
         /// </summary>
-        protected DocTypeEnum currDocType = DocTypeEnum.None;
+        protected DocTypeEnum currDocType = DocTypeEnum.Multi;
         public TemplateListViewController(long userID)
-            :base(userID, new TemplateListView(), TemplateManager.Instance)
+            :this(userID, new TemplateListView())
+        { }
+
+        /// <summary>
+        /// Drives the given templates list, such as the type window (EditTemplates).
+        /// </summary>
+        public TemplateListViewController(long userID, TemplateListView view)
+            :base(userID, view, TemplateManager.Instance)
         { }
 
         #region overrides
