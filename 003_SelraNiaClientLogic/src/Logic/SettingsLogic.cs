@@ -132,6 +132,10 @@ namespace SelraNia.Client.Logic.Logic
                     accountID = ClientProxy.Instance.DelegateAgentAPI.UserAccountId;
                     result = ClientProxy.Instance.DelegateAgentAPI.GetUserSettings(accountID, false).GroupFieldID;
                     break;
+                case SettingsKey.DescriptionFieldId:
+                    accountID = ClientProxy.Instance.DelegateAgentAPI.UserAccountId;
+                    result = ClientProxy.Instance.DelegateAgentAPI.GetUserSettings(accountID, false).DescriptionFieldId;
+                    break;
                 case SettingsKey.DepartmentsFieldID:
                     accountID = ClientProxy.Instance.DelegateAgentAPI.UserAccountId;
                     result = ClientProxy.Instance.DelegateAgentAPI.GetUserSettings(accountID, false).DepartmentsFieldID;

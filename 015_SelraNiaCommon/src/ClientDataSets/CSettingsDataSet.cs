@@ -167,6 +167,23 @@ namespace SelraNia.Common.ClientDataSets
         }
 
         [XmlIgnoreAttribute()]
+        public long DescriptionFieldId
+        {
+            get
+            {
+                if (!this.ExtendedProperties.Contains(SettingsConstants.SERVER_DESCRIPTION_FIELD_ID))
+                {
+                    return 0;
+                }
+                return Convert.ToInt64(this.ExtendedProperties[SettingsConstants.SERVER_DESCRIPTION_FIELD_ID], CultureInfo.InvariantCulture);
+            }
+            set
+            {
+                this.ExtendedProperties[SettingsConstants.SERVER_DESCRIPTION_FIELD_ID] = value;
+            }
+        }
+
+        [XmlIgnoreAttribute()]
         public long DepartmentsFieldID
         {
             get

@@ -1498,6 +1498,9 @@ namespace SelraNia.Common.ClientDataSets {
                                 this.columnFieldID}, true));
                 this.columnFieldID.AllowDBNull = false;
                 this.columnFieldID.Unique = true;
+                this.columnName.DefaultValue = ((string)(""));
+                this.columnDescription.DefaultValue = ((string)(""));
+                this.columnListID.DefaultValue = ((long)(0));
             }
 
             [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]

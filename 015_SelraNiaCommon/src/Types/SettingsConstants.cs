@@ -84,6 +84,7 @@ namespace SelraNia.Common.Types {
         public const string SERVER_MEETING_DATE_FIELD_ID = "MeetingDateFieldID";
         public const string SERVER_THIN_CLIENT = "ThinClient";
         public const string SERVER_GROUP_FIELD_ID = "GroupFieldID";
+        public const string SERVER_DESCRIPTION_FIELD_ID = "DescriptionFieldId";
         public const string SERVER_DEPARTMENTS_FIELD_ID = "DepartmentsFieldID";
         public const string SERVER_RECURRENCE_FIELD_ID = "RecurrenceFieldID";
         public const string SERVER_RECURRENCE_INTERVAL_FIELD_ID = "RecurrenceIntervalFieldID";
