@@ -148,9 +148,17 @@ namespace SelraNia.Client.UI.Progress
             });
         }
 
+        /// <summary>
+        /// Closes the window before disposing it: Mono enables the windows a modal one disabled
+        /// only when it closes.
+        /// </summary>
         public void Dispose()
         {
-            OnWindowThread(() => m_form.Dispose());
+            OnWindowThread(() =>
+            {
+                m_form.Close();
+                m_form.Dispose();
+            });
         }
 
         private void ShowCount()
