@@ -117,7 +117,13 @@ namespace SelraNia.Server.Services
             return Change(() =>
             {
                 dsTemplate.Template[0].TemplateID = 0;
-                return new[] { Templates.View(Templates.Save(dsTemplate, account), account) };
+                CTemplateDataset template = Templates.Save(dsTemplate, account);
+                // A new template the client marks as a favourite (as its template factory does) is one of the creator's.
+                if (!dsTemplate.Template[0].IsNull("IsFavorite") && dsTemplate.Template[0].IsFavorite)
+                {
+                    Favorites.Add(account, "Template", new[] { template.Template[0].TemplateID });
+                }
+                return new[] { Templates.View(template, account) };
             });
         }
 
