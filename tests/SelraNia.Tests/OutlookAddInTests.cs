@@ -1,11 +1,19 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
+using System.Windows.Forms;
+using System.Xml.Linq;
 using Microsoft.Win32;
+using SelraNia.Client.API;
 using SelraNia.Client.Common.ABSettings;
 using SelraNia.Client.Common.Utils;
+using SelraNia.Client.Process.Proxy;
+using SelraNia.Client.UI.Templates;
+using SelraNia.Client.UI.Templates.Dialogs;
+using SelraNia.Client.UI.Templates.Forms;
 using SelraNia.Client.Web;
 using SelraNia.Common.ClientDataSets;
 using SelraNia.Common.Types;
@@ -259,6 +267,80 @@ namespace SelraNia.Tests
         {
             Assert.Contains("Window: " + window, Host(control));
         }
+
+        /// <summary>
+        /// Types (OpenTypeWindowCommand -> ABClientAPI.OpenTypeWindow, in an add-in AppDomain): in the type window Alice makes
+        /// a new type with a Number field and saves it. The window's callback gets her ID, the list is usable after the save,
+        /// the server keeps the type with its field, and New Task's type list offers it.
+        /// </summary>
+        [Fact]
+        public void TypesMakesANewTypeWithAFieldThatNewTaskOffers()
+        {
+            AppDomain domain = AppDomain.CreateDomain("SelraNia add-in, Types", null, AppDomain.CurrentDomain.SetupInformation);
+            TypeWindowUser user = (TypeWindowUser)domain.CreateInstanceAndUnwrap(typeof(TypeWindowUser).Assembly.FullName, typeof(TypeWindowUser).FullName);
+            Assert.Equal("1001 enabled", user.MakeType("Purchase request", "Amount"));
+            AppDomain.Unload(domain);
+
+            XNamespace ns = "http://tempuri.org/CTemplateDataset.xsd";
+            ClientProcessFixture.WaitFor(() => XDocument.Parse(File.ReadAllText(Path.Combine(m_process.InstallDir, "server.xml"))).Descendants(ns + "Template")
+                .Where(t => (string)t.Element(ns + "Name") == "Purchase request").SelectMany(t => t.Parent.Elements(ns + "Fields"))
+                .Any(f => (string)f.Element(ns + "Name") == "Amount" && (int)f.Element(ns + "DataType") == (int)FieldDataTypeEnum.FLOAT));
+            Assert.Contains("Invoke: ", Host("Task Types=Purchase request"));
+        }
+    }
+
+    /// <summary>
+    /// Alice in the type window: New, the type's name, Add Field > Number with the field's name and OK, Save and Close, then
+    /// she closes the list. Error boxes are closed; after two minutes every window is.
+    /// </summary>
+    public class TypeWindowUser : MarshalByRefObject
+    {
+        public string MakeType(string name, string field)
+        {
+            SelraNia.Common.Config.APIManager.AssemblyName = "SelraNia.Client.Logic";
+            ClientProcessFixture.WaitFor(() => ClientProxy.Connect());
+            string done = "", list = "";
+            int step = 0, ticks = 0;
+            using (Timer timer = new Timer { Interval = 500 })
+            {
+                timer.Tick += (s, e) =>
+                {
+                    List<Form> shown = Application.OpenForms.Cast<Form>().Where(f => f.Visible).ToList();
+                    FieldDialog dialog = shown.OfType<FieldDialog>().FirstOrDefault();
+                    TemplateForm type = shown.OfType<TemplateForm>().FirstOrDefault();
+                    EditTemplates types = shown.OfType<EditTemplates>().FirstOrDefault();
+                    Form box = shown.FirstOrDefault(f => f.Modal && f.GetType() != typeof(Form) && f != dialog && f != types);
+                    if (box != null || ++ticks > 240)
+                        foreach (Form f in box != null ? new[] { box } : shown.ToArray())
+                            f.BeginInvoke((Action)f.Close);
+                    else if (dialog != null && step == 2)
+                        dialog.BeginInvoke((Action)(() => { dialog.FieldName = field; ((Button)dialog.Controls.Find("btnOK", true)[0]).PerformClick(); step = 3; }));
+                    else if (type != null && step == 1)
+                        type.BeginInvoke((Action)(() => { type.Controls.Find("txtTemplateName", true)[0].Text = name; step = 2; Click(type, "btnAddNumeric"); }));
+                    else if (type != null && dialog == null && step == 3)
+                        type.BeginInvoke((Action)(() => { step = 4; Click(type, "cSaveClose"); }));
+                    else if (types != null && type == null && step == 0)
+                        types.BeginInvoke((Action)(() => { step = 1; Click(types, "btnNew"); }));
+                    else if (types != null && type == null && step == 4)
+                        types.BeginInvoke((Action)(() => { list = types.Enabled ? "enabled" : "disabled"; types.Close(); }));
+                };
+                timer.Start();
+                ABClientAPI.Instance.OpenTypeWindow(ClientProcessFixture.Alice, id => { done = id.ToString(); return true; });
+            }
+            ClientProxy.Instance.Dispose();
+            return done + " " + list;
+        }
+
+        private static void Click(Control form, string item)
+        {
+            Func<ToolStripItemCollection, IEnumerable<ToolStripItem>> items = null;
+            items = c => c.Cast<ToolStripItem>().SelectMany(i => new[] { i }.Concat(i is ToolStripDropDownItem d ? items(d.DropDownItems) : new ToolStripItem[0]));
+            Func<Control, IEnumerable<Control>> all = null;
+            all = c => c.Controls.Cast<Control>().SelectMany(x => new[] { x }.Concat(all(x)));
+            all(form).OfType<ToolStrip>().SelectMany(t => items(t.Items)).First(i => i.Name == item).PerformClick();
+        }
+
+        public override object InitializeLifetimeService() { return null; }
     }
 
     /// <summary>Creates a task (or label) of Alice's on the server stand-in straight through the web API.</summary>
