@@ -4,6 +4,7 @@ using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
+using System.Threading;
 using System.Windows.Forms;
 using System.Xml.Linq;
 using Microsoft.Win32;
@@ -278,7 +279,13 @@ namespace SelraNia.Tests
         {
             AppDomain domain = AppDomain.CreateDomain("SelraNia add-in, Types", null, AppDomain.CurrentDomain.SetupInformation);
             TypeWindowUser user = (TypeWindowUser)domain.CreateInstanceAndUnwrap(typeof(TypeWindowUser).Assembly.FullName, typeof(TypeWindowUser).FullName);
-            Assert.Equal("1001 enabled", user.MakeType("Purchase request", "Amount"));
+            string made = null;
+            Thread worker = new Thread(() => made = user.MakeType("Purchase request", "Amount"));
+            worker.SetApartmentState(ApartmentState.STA);
+            worker.Start();
+            // Windows left disabled after the save keep the user from finishing.
+            Assert.True(worker.Join(TimeSpan.FromMinutes(4)), "The type window was not finished.");
+            Assert.Equal("1001 enabled", made);
             AppDomain.Unload(domain);
 
             XNamespace ns = "http://tempuri.org/CTemplateDataset.xsd";
@@ -301,7 +308,7 @@ namespace SelraNia.Tests
             ClientProcessFixture.WaitFor(() => ClientProxy.Connect());
             string done = "", list = "";
             int step = 0, ticks = 0;
-            using (Timer timer = new Timer { Interval = 500 })
+            using (System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 500 })
             {
                 timer.Tick += (s, e) =>
                 {
