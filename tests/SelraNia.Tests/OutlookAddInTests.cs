@@ -283,7 +283,10 @@ namespace SelraNia.Tests
             ClientProcessFixture.WaitFor(() => XDocument.Parse(File.ReadAllText(Path.Combine(m_process.InstallDir, "server.xml"))).Descendants(ns + "Template")
                 .Where(t => (string)t.Element(ns + "Name") == "Purchase request").SelectMany(t => t.Parent.Elements(ns + "Fields"))
                 .Any(f => (string)f.Element(ns + "Name") == "Amount" && (int)f.Element(ns + "DataType") == (int)FieldDataTypeEnum.FLOAT));
-            Assert.Contains("Invoke: ", Host("Task Types=Purchase request"));
+            // Choosing it makes a task of the type: no error box.
+            string chosen = Host("Task Types=Purchase request");
+            Assert.Contains("Invoke: ", chosen);
+            Assert.DoesNotContain("ExceptionMessageBox", chosen);
         }
     }
 

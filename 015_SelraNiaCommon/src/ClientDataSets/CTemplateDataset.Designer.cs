@@ -1108,6 +1108,10 @@ namespace SelraNia.Common.ClientDataSets {
                                 this.columnTemplateID}, true));
                 this.columnTemplateID.AllowDBNull = false;
                 this.columnTemplateID.Unique = true;
+                this.columnDefaultSubject.DefaultValue = ((string)(""));
+                this.columnDefaultDescription.DefaultValue = ((string)(""));
+                this.columnTaskTo.DefaultValue = ((string)(""));
+                this.columnTaskCC.DefaultValue = ((string)(""));
             }
 
             [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
