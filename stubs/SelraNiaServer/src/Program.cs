@@ -23,6 +23,11 @@ namespace SelraNia.Server
             string dataFile = Path.Combine(root, Option(args, "--data", "DataFile", "App_Data/SelraNiaServer.xml"));
             string seedFile = Path.Combine(root, Option(args, "--seed", "SeedFile", "data/seed.xml"));
 
+            // The report fields (ReportHelper: %CommonProgramFiles%\SelraNia\Report\Fields.xml) that the build puts beside the program.
+            if (Environment.GetEnvironmentVariable("CommonProgramFiles") == null)
+            {
+                Environment.SetEnvironmentVariable("CommonProgramFiles", Path.GetDirectoryName(typeof(Program).Assembly.Location));
+            }
             Host host = (Host)ApplicationHost.CreateApplicationHost(typeof(Host), "/", root);
             host.Start(dataFile, seedFile, Option(args, "--integrated-login", "IntegratedLogin", string.Empty));
 

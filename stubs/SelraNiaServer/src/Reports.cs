@@ -10,7 +10,6 @@ using System.IO.Compression;
 using System.Linq;
 using System.Security;
 using System.Text;
-using System.Xml;
 using System.Xml.XPath;
 using SelraNia.Common.ClientDataSets;
 using Newtonsoft.Json;
@@ -208,8 +207,8 @@ namespace SelraNia.Server
         }
 
         /// <summary>
-        /// The XPath of a field of Fields.xml (015 CommonFiles/Report, in SelraNia/ beside the program) by the ID
-        /// the client stores it under; null for a custom field and for a Docs column the server's own exports name (ID 0).
+        /// The XPath of a field of Fields.xml (ReportHelper's basic fields) by the ID the client stores it under; null
+        /// for a custom field and for a Docs column the server's own exports name (ID 0).
         /// </summary>
         private static string FieldXPath(ReportDataSet.ReportFieldsRow field)
         {
@@ -217,10 +216,8 @@ namespace SelraNia.Server
             {
                 return null;
             }
-            XmlDocument fields = new XmlDocument();
-            fields.Load(Path.Combine(System.Web.HttpRuntime.BinDirectory, "SelraNia", "Report", "Fields.xml"));
-            XmlNode xpath = fields.SelectSingleNode("/Fields/Field[@ID='" + field.FieldID + "']/XPath");
-            return xpath == null ? null : xpath.InnerText;
+            ReportField basic = ReportHelper.GetBasicField(field.FieldID, false);
+            return basic == null ? null : basic.XPath;
         }
 
         /// <summary>
