@@ -357,8 +357,9 @@ namespace SelraNia.Tests
 
             /// <summary>
             /// Alice defines a report of the tasks the text finds (Reports > New, the criteria as the criteria dialog
-            /// leaves them): Add... checks Subject and Status, Save stores it on the server. Then Produce writes its .htm
-            /// and Excel its workbook (ReportsHandler.OpenReport's steps); gives the .htm's text and the workbook's path.
+            /// leaves them): Add... checks Subject and Status, the name is typed, Save (enabled only then) stores it on the
+            /// server. Then Produce writes its .htm and Excel its workbook (ReportsHandler.OpenReport's steps); gives the
+            /// .htm's text and the workbook's path.
             /// </summary>
             public string[] Report(string text)
             {
@@ -385,8 +386,8 @@ namespace SelraNia.Tests
                 System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(ABClientAPI).TypeHandle);
                 long alice = ClientProxy.Instance.DelegateAgentAPI.UserAccountId;
                 ReportDataSet report = ReportFactory.CreateReport(alice, ServerTests.TextSearch(text));
-                report.ABReports[0].Name = "Open items";
                 ReportDefinitionController definition = new ReportDefinitionController(alice, report);
+                var saves = new List<string>();
                 using (var clicks = new System.Windows.Forms.Timer { Interval = 200 })
                 {
                     clicks.Tick += (s, e) =>
@@ -397,13 +398,20 @@ namespace SelraNia.Tests
                         var fields = Controls(form).OfType<CheckedListBox>().FirstOrDefault(l => l.Name == "lstFields");
                         for (int i = 0; fields != null && i < fields.Items.Count; i++)
                             fields.SetItemChecked(i, new[] { "Subject", "Status" }.Contains(fields.Items[i].ToString()));
-                        string button = fields != null ? "btnOK" : ((ReportDefinition)form).GetReportFields().Count > 0 ? "btnSave" : "btnAddFields";
-                        // Clicked once the tick is over: Mono's timer does not tick again while a tick's handler runs (a dialog it opens).
-                        form.BeginInvoke(new MethodInvoker(Controls(form).OfType<Button>().First(b => b.Name == button).PerformClick));
+                        var screen = form as ReportDefinition;
+                        if (screen != null)
+                            saves.Add(screen.GetName() + "," + screen.GetReportFields().Count + "," + Controls(form).First(c => c.Name == "btnSave").Enabled);
+                        string button = fields != null ? "btnOK" : screen.GetReportFields().Count > 0 ? "btnSave" : "btnAddFields";
+                        if (button == "btnSave" && screen.GetName() == "")
+                            screen.SetName("Open items");
+                        else // Clicked once the tick is over: Mono's timer does not tick again while a tick's handler runs (a dialog it opens).
+                            form.BeginInvoke(new MethodInvoker(Controls(form).OfType<Button>().First(b => b.Name == button).PerformClick));
                     };
                     clicks.Start();
                     definition.Open();
                 }
+                // Save waits for the name and the fields (the criteria are the search's).
+                Assert.Equal(new[] { ",0,False", ",2,False", "Open items,2,True" }, saves.Distinct());
                 ReportDataSet saved = (ReportDataSet)definition.DataSource;
                 string[] before = Directory.GetFiles(Path.GetTempPath(), "*.htm");
                 ReportDefinitionController.OpenReportView(alice, saved, null);
