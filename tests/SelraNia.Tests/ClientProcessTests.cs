@@ -538,38 +538,55 @@ namespace SelraNia.Tests
             ClientProcessFixture.WaitFor(() => m_process.ReadLog().Contains("view.ShowNormal() finished"));
             // The form finishes its start (its commands are enabled a moment after it shows) before the user types.
             Thread.Sleep(5000);
-
-            // The user clicks into To, right of its label, types a name and resolves it (Enter), goes on past Cc
-            // to the subject and publishes (Ctrl+Enter). The label is the client process's (forms of earlier test
-            // classes may still show one): X gives each connection its own range of window ids, as its invoker form's.
-            int client = int.Parse(Xdotool("search", "--onlyvisible", "--name", "^SelraNia Invoker Form$").Split('\n')[0]) >> 21;
-            string to = Xdotool("search", "--onlyvisible", "--name", "^To:$").Split('\n').First(w => int.Parse(w) >> 21 == client);
-            int[] label = Xdotool("getwindowgeometry", "--shell", to)
-                .Split('\n').Skip(1).Take(4).Select(l => int.Parse(l.Split('=')[1])).ToArray();
-            Xdotool("mousemove", (label[0] + label[2] + 40).ToString(), (label[1] + label[3] / 2).ToString(), "click", "1");
-            Xdotool("type", "bob");
-            Xdotool("key", "Return");
-            ClientProcessFixture.WaitFor(() => m_process.ReadLog().Contains("DisplayName: Bob Brown"));
-            Xdotool("key", "Tab", "Tab");
-            Xdotool("type", "Plan the demo");
-            Xdotool("key", "ctrl+Return");
+            PublishToBob(m_process, "Plan the demo");
 
             // The server keeps the task, with Bob (1002) as its recipient.
             XNamespace ns = "http://tempuri.org/CDocDataSet.xsd";
-            ClientProcessFixture.WaitFor(() =>
+            ClientProcessFixture.WaitFor(() => ServerTasks(m_process, "Plan the demo")
+                .Any(d => d.Parent.Elements(ns + "Rights").Any(r => (long)r.Element(ns + "PrincipalID") == 1002 && (int)r.Element(ns + "Right") == 2)));
+        }
+
+        /// <summary>
+        /// The user clicks into the box right of (or <paramref name="below"/>) the client process's newest label
+        /// <paramref name="label"/> and types over its text. The label is the client process's (forms of earlier tests may
+        /// still show one): X gives each connection its own range of window ids, as its invoker form's, and ids in it grow.
+        /// </summary>
+        internal static void TypeBeside(string label, string text, bool below = false)
+        {
+            int client = int.Parse(Xdotool("search", "--onlyvisible", "--name", "^SelraNia Invoker Form$").Split('\n')[0]) >> 21;
+            string window = Xdotool("search", "--onlyvisible", "--name", "^" + label + "$").Split(new[] { '\n' }, StringSplitOptions.RemoveEmptyEntries)
+                .Where(w => int.Parse(w) >> 21 == client).OrderBy(int.Parse).Last();
+            int[] place = Xdotool("getwindowgeometry", "--shell", window)
+                .Split('\n').Skip(1).Take(4).Select(l => int.Parse(l.Split('=')[1])).ToArray();
+            Xdotool("mousemove", (place[0] + (below ? place[2] / 2 : place[2] + 40)).ToString(), (place[1] + (below ? place[3] + 10 : place[3] / 2)).ToString(), "click", "1");
+            Xdotool("key", "ctrl+a");
+            Xdotool("type", text);
+        }
+
+        /// <summary>In the open task form: To "bob", resolved (Enter), on past Cc to the subject, and Publish (Ctrl+Enter).</summary>
+        internal static void PublishToBob(ClientProcessFixture process, string subject)
+        {
+            int resolved = Regex.Matches(process.ReadLog(), "DisplayName: Bob Brown").Count;
+            TypeBeside("To:", "bob");
+            Xdotool("key", "Return");
+            ClientProcessFixture.WaitFor(() => Regex.Matches(process.ReadLog(), "DisplayName: Bob Brown").Count > resolved);
+            Xdotool("key", "Tab", "Tab");
+            Xdotool("type", subject);
+            Xdotool("key", "ctrl+Return");
+        }
+
+        /// <summary>The server's items of that subject (none while it has not written its data file yet, or is writing it).</summary>
+        internal static IEnumerable<XElement> ServerTasks(ClientProcessFixture process, string subject)
+        {
+            XNamespace ns = "http://tempuri.org/CDocDataSet.xsd";
+            try
             {
-                try
-                {
-                    return XDocument.Load(Path.Combine(m_process.InstallDir, "server.xml")).Descendants(ns + "Docs")
-                        .Where(d => (string)d.Element(ns + "Subject") == "Plan the demo")
-                        .Any(d => d.Parent.Elements(ns + "Rights").Any(r => (long)r.Element(ns + "PrincipalID") == 1002 && (int)r.Element(ns + "Right") == 2));
-                }
-                catch (Exception)
-                {
-                    // The server has not written its data file yet, or is writing it.
-                    return false;
-                }
-            });
+                return XDocument.Load(Path.Combine(process.InstallDir, "server.xml")).Descendants(ns + "Docs").Where(d => (string)d.Element(ns + "Subject") == subject).ToList();
+            }
+            catch (Exception)
+            {
+                return new XElement[0];
+            }
         }
 
         private static string Xdotool(params string[] args)

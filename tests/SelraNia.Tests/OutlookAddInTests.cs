@@ -283,10 +283,22 @@ namespace SelraNia.Tests
             ClientProcessFixture.WaitFor(() => XDocument.Parse(File.ReadAllText(Path.Combine(m_process.InstallDir, "server.xml"))).Descendants(ns + "Template")
                 .Where(t => (string)t.Element(ns + "Name") == "Purchase request").SelectMany(t => t.Parent.Elements(ns + "Fields"))
                 .Any(f => (string)f.Element(ns + "Name") == "Amount" && (int)f.Element(ns + "DataType") == (int)FieldDataTypeEnum.FLOAT));
-            // Choosing it makes a task of the type: no error box.
+            // Choosing it makes a task of the type: no error box, and its form opens with no error logged.
+            int opened = Regex.Matches(m_process.ReadLog(), @"CDocManager\.Open\(long,CDoc\) finished").Count, logged = m_process.ReadLog().Length;
             string chosen = Host("Task Types=Purchase request");
             Assert.Contains("Invoke: ", chosen);
             Assert.DoesNotContain("ExceptionMessageBox", chosen);
+            ClientProcessFixture.WaitFor(() => Regex.Matches(m_process.ReadLog(), @"CDocManager\.Open\(long,CDoc\) finished").Count > opened);
+            Thread.Sleep(5000);
+            Assert.DoesNotMatch("Problem invoking form|Failed to bind control", m_process.ReadLog().Substring(logged));
+            // Alice fills its Amount and publishes it to Bob: the server holds the task of the type with the Amount.
+            TaskFormTests.TypeBeside("Amount :", "250", true);
+            TaskFormTests.PublishToBob(m_process, "Buy chairs");
+            long type = XDocument.Parse(File.ReadAllText(Path.Combine(m_process.InstallDir, "server.xml"))).Descendants(ns + "Template")
+                .Where(t => (string)t.Element(ns + "Name") == "Purchase request").Select(t => (long)t.Element(ns + "TemplateID")).Single();
+            XNamespace doc = "http://tempuri.org/CDocDataSet.xsd";
+            ClientProcessFixture.WaitFor(() => TaskFormTests.ServerTasks(m_process, "Buy chairs").Any(d => (long)d.Element(doc + "CustomTemplateID") == type
+                && d.Parent.Elements(doc + "CustomFields").Any(f => (double?)f.Element(doc + "FloatValue") == 250)));
         }
     }
 

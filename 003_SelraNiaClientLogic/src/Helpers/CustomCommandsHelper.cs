@@ -218,9 +218,9 @@ namespace SelraNia.Client.Logic.Helpers
         /// <param name="customFieldRow">Custom field row</param>
         public static void RestoreDefaultNumeric(string typeDefault, string personalDefaultValueKey, SelraNia.Common.ClientDataSets.CDocDataSet.CustomFieldsRow customFieldRow)
         {
-            // The field is cleared first so that it ends up empty when neither a personal nor a
-            // type default exists.
-            customFieldRow.SetFloatValueNull();
+            // The field starts at its type's empty value (0, with no display string), which it keeps
+            // when neither a personal nor a type default exists.
+            customFieldRow.FloatValue = 0;
             customFieldRow.FieldDisplayString = "";
             string personalDefaultValue = SelraNia.Client.Process.Proxy.ClientProxy.Instance.LocalStorageAPI.Read<string>(personalDefaultValueKey, string.Empty);
             if (string.IsNullOrEmpty(personalDefaultValue))

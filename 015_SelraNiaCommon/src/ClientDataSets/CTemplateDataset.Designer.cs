@@ -1112,6 +1112,8 @@ namespace SelraNia.Common.ClientDataSets {
                 this.columnDefaultDescription.DefaultValue = ((string)(""));
                 this.columnTaskTo.DefaultValue = ((string)(""));
                 this.columnTaskCC.DefaultValue = ((string)(""));
+                this.columnDuration.DefaultValue = ((int)(1));
+                this.columnSelfTask.DefaultValue = ((bool)(false));
             }
 
             [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]

@@ -96,7 +96,6 @@ namespace SelraNia.Client.View.CustomFieldsControls
                     if (control != null)
                     {
                         control.Width = fieldsLayout.ClientSize.Width - control.Margin.Horizontal;
-                        control.Anchor = AnchorStyles.Left | AnchorStyles.Right | AnchorStyles.Top;
                         fieldsLayout.Controls.Add(control);
                     }
                 }
