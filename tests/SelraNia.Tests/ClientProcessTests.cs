@@ -322,37 +322,50 @@ namespace SelraNia.Tests
             }
 
             /// <summary>
-            /// Opens Settings as the Outlook add-in's Settings button does, unticks "Task recipients may forward the
-            /// task" and clicks OK (any other dialog, as an error box, is put away); then the user's settings as the
-            /// server gives them again.
+            /// Opens Settings as the Outlook add-in's Settings button does; Browse... for the default task template, where
+            /// Meeting is chosen in the type list and OK clicked; unticks "Task recipients may forward the task" and clicks
+            /// OK (any other dialog is put away, an error box counted); then the user's settings as the server gives them again.
             /// </summary>
-            public bool ForwardAfterSettingsOK()
+            public string SettingsAfterOK()
             {
                 long user = ClientProxy.Instance.DelegateAgentAPI.UserAccountId;
-                bool clicked = false;
+                int step = 0, errors = 0;
                 using (var timer = new System.Windows.Forms.Timer { Interval = 100 })
                 {
                     timer.Tick += (s, e) =>
                     {
-                        foreach (Form form in Application.OpenForms.Cast<Form>().Where(f => f.Visible && f.Modal).ToList())
-                        {
-                            SettingsForm settings = form as SettingsForm;
-                            if (settings != null && !clicked)
+                        Form form = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Visible && f.Modal);
+                        SettingsForm settings = form as SettingsForm;
+                        DataGridView types = form is BaseListViewer ? (DataGridView)form.Controls.Find("gridItemsView", true)[0] : null;
+                        DataGridViewRow meeting = types == null ? null : types.Rows.Cast<DataGridViewRow>().FirstOrDefault(r => (string)r.Cells["Name"].Value == "Meeting");
+                        // Steps: 0 Browse..., 1 Meeting and OK in the type list, then Settings' OK. Clicked after this tick: the
+                        // timer does not tick in its own handler, and must put the dialogs away.
+                        string button = step == 0 ? "Browse..." : "OK";
+                        if (settings != null && step != 1)
+                            settings.BeginInvoke(new Action(() =>
                             {
-                                clicked = true;
                                 settings.AllowTaskRecipientsForward = false;
-                                // After this tick: the timer does not tick in its own handler, and must put an error box away.
-                                settings.BeginInvoke(new Action(((Button)settings.Controls.Find("btnOK", true)[0]).PerformClick));
-                            }
-                            else
-                                form.Hide();
+                                Controls(settings).OfType<Button>().First(b => b.Text == button).PerformClick();
+                            }));
+                        else if (meeting != null && step == 1)
+                            form.BeginInvoke(new Action(() =>
+                            {
+                                types.CurrentCell = meeting.Cells.Cast<DataGridViewCell>().First(c => c.Visible);
+                                ((Button)form.Controls.Find("btnOK", true)[0]).PerformClick();
+                            }));
+                        else if (form != null && settings == null && types == null)
+                        {
+                            errors += form.Text == SelraNia.Shared.Resources.Captions.Error ? 1 : 0;
+                            form.Close();
                         }
+                        step += settings != null && step != 1 || meeting != null && step == 1 ? 1 : 0;
                     };
                     timer.Start();
                     CSettingsDataSet before;
                     ABClientAPI.Instance.OpenSettings(out before, user);
                 }
-                return ClientProxy.Instance.DelegateAgentAPI.GetUserSettings(user, true).Documents[0].TaskOwnerCanForward;
+                CSettingsDataSet.DocumentsRow saved = ClientProxy.Instance.DelegateAgentAPI.GetUserSettings(user, true).Documents[0];
+                return saved.TaskOwnerCanForward + " " + saved.TaskTemplate + " " + errors;
             }
 
             /// <summary>
@@ -483,7 +496,8 @@ namespace SelraNia.Tests
         [Fact]
         public void SettingsOKSavesTheUsersSettingsToTheServer()
         {
-            Assert.False(m_process.AddIn.ForwardAfterSettingsOK());
+            // Forward unticked, Meeting (2002) the default task template, no error box.
+            Assert.Equal("False 2002 0", m_process.AddIn.SettingsAfterOK());
         }
 
         [Fact]

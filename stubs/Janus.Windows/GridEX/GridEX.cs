@@ -395,6 +395,15 @@ namespace Janus.Windows.GridEX
 
         public GridEXSelectedItemCollection SelectedItems { get { return m_selectedItems; } }
 
+        /// <summary>
+        /// Raised for a grid with a window only: one not shown yet gets its selection when it shows (it binds again then),
+        /// so a hidden list sharing its table with a shown one, or bound from a worker thread, hands on no rows.
+        /// </summary>
+        protected override void OnSelectionChanged(EventArgs e)
+        {
+            if (IsHandleCreated) base.OnSelectionChanged(e);
+        }
+
         /// <summary>The current row, or null.</summary>
         public GridEXRow GetRow()
         {

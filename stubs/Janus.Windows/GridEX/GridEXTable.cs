@@ -119,7 +119,7 @@ namespace Janus.Windows.GridEX
         public string FormatString { get { return m_formatString; } set { if (m_formatString != (value ?? string.Empty)) { m_formatString = value ?? string.Empty; ApplyInner(); } } }
         public bool AllowSize { get { return m_allowSize; } set { if (m_allowSize != value) { m_allowSize = value; ApplyInner(); } } }
         public bool Selectable { get { return m_selectable; } set { if (m_selectable != value) { m_selectable = value; ApplyInner(); } } }
-        public EditType EditType { get { return m_editType; } set { if (m_editType == value) return; bool check = value == EditType.CheckBox != (m_editType == EditType.CheckBox); m_editType = value; Changed(check); } }
+        public EditType EditType { get { return m_editType; } set { if (m_editType == value) return; bool check = IsCheckBox; m_editType = value; Changed(check != IsCheckBox); } }
         public ColumnType ColumnType { get { return m_columnType; } set { if (m_columnType == value) return; m_columnType = value; Changed(true); } }
 
         /// <summary>The value list; created on first use.</summary>
