@@ -92,7 +92,8 @@ namespace SelraNia.Tests
             {
                 StartServer();
                 Program = Start();
-                WaitFor(() => Program.HasExited || ReadLog().Contains("Invoker initialization complete"));
+                // And until the program has its user's settings: an add-in's call while it loads them clashes with the load.
+                WaitFor(() => Program.HasExited || ReadLog().Contains("Invoker initialization complete") && ReadLog().Contains("to _userSettings 3"));
                 AddIn = (AddInHost)m_addInDomain.CreateInstanceAndUnwrap(typeof(AddInHost).Assembly.FullName, typeof(AddInHost).FullName);
                 WaitFor(() => AddIn.Connect());
             }
