@@ -20,6 +20,9 @@ namespace SelraNia.Client.Utilities.Library
         [DllImport("msi.dll", EntryPoint = "MsiLocateComponent", CharSet = CharSet.Auto, SetLastError = true)]
         private static extern MsiInstallState MsiLocateComponent(string component, string path, ref uint pathSize);
 
+        [DllImport("kernel32.dll")]
+        private static extern void SetLastError(uint errorCode);
+
         #endregion Imports
 
         #region Virtuals
@@ -135,9 +138,10 @@ namespace SelraNia.Client.Utilities.Library
             // used afterwards.
             uint pathSize = uint.MaxValue;
 
+            SetLastError(0);
             MsiInstallState msiState = MsiLocateComponent(component, null, ref pathSize);
 
-            // Any nonzero last error throws, even when a state was returned.
+            // The last error is cleared before the call, so a nonzero value here came from it.
             int win32LastError = Marshal.GetLastWin32Error();
             if (0 != win32LastError)
             {

@@ -12,6 +12,9 @@ namespace SelraNia.Client.Utilities.SupportTool.Prerequisites
 		[DllImport(msiLibrary, CharSet = CharSet.Auto, SetLastError = true)]
 		private static extern MsiInstallState MsiLocateComponent(string component, string path, ref uint pathSize);
 
+		[DllImport("kernel32.dll")]
+		private static extern void SetLastError(uint errorCode);
+
 		public static bool LocateComponent(string component, MsiInstallState state)
 		{
 			try
@@ -19,6 +22,7 @@ namespace SelraNia.Client.Utilities.SupportTool.Prerequisites
 				// The path is not requested, so the buffer size is set to the largest value and no
 				// path is written.
 				UInt32 pathSize = UInt32.MaxValue;
+				SetLastError(0);
 				MsiInstallState actualState = MsiLocateComponent(component, null, ref pathSize);
 
 				// Any error recorded by the call counts as not found, and exceptions are
