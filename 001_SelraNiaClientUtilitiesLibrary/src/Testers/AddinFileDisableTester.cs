@@ -30,8 +30,8 @@ namespace SelraNia.Client.Utilities.Library.Testers
         {
             try
             {
-                // The path is used unformatted here, while Fix formats it with AppEnum first.
-                if (ExternalAccess.FileExists(Settings.Default.FileDisable))
+                // The path is formatted with AppEnum here, the same way Fix formats it.
+                if (ExternalAccess.FileExists(string.Format(Settings.Default.FileDisable, AppEnum.ToString())))
                 {
                     // Thrown inside the try so the catch wraps it with the user-facing message.
                     ThrowHelper.Throw("Addin disable file exists.");
