@@ -119,7 +119,8 @@ namespace SelraNia.Client.Process.Proxy
                     // Remembered so Dispose can abort whichever pool thread is running the current
                     // tick.
                     m_connectivityThread = Thread.CurrentThread;
-                    Thread.CurrentThread.Name = "IPC_CONNECTIVITY";
+                    if (Thread.CurrentThread.Name == null)
+                        Thread.CurrentThread.Name = "IPC_CONNECTIVITY";
                     fixThreadLanguege();
                     PingIpcProcess(m_checkForUpdates);
                 }
@@ -127,7 +128,7 @@ namespace SelraNia.Client.Process.Proxy
                 {
                     Log.ClientLog.Debug("Thread aborted");
                 }
-                finally { pingInProccess = false; }
+                finally { m_connectivityThread = null; pingInProccess = false; }
                 
             }
         }
@@ -569,8 +570,8 @@ namespace SelraNia.Client.Process.Proxy
             if (m_disposeStarted||m_sessionEnding || System.Environment.HasShutdownStarted)
             {
                 Log.ClientLog.Debug(String.Format("Shutdown detected. disposeStarted = {0}, sessionEnding = {1}, Environment.HasShutdownStarted = {2}", m_disposeStarted, m_sessionEnding,System.Environment.HasShutdownStarted));
-                // Dispose aborts the connectivity thread, so on that thread this call may not
-                // return to the caller.
+                // Dispose aborts the connectivity thread only when called from another thread,
+                // so on that thread this call returns to the caller.
                 Dispose();
                 return true;
             }
@@ -595,7 +596,7 @@ namespace SelraNia.Client.Process.Proxy
                 {
                     Log.ClientLog.Debug("Disposing client connector");
 
-                    if (m_connectivityThread != null)
+                    if (m_connectivityThread != null && m_connectivityThread != Thread.CurrentThread)
                     {
                         try
                         {
