@@ -187,6 +187,9 @@ namespace SelraNia.Client.Logic
                     case (int) DocTypeEnum.Meeting:
                         OpenCDocDataset(userID, (CDocDataSet) ds, editMode);
                         break;
+                    case (int) DocTypeEnum.Decision:
+                        OpenCDocDataset(userID, (CDocDataSet) ds, editMode);
+                        break;
                 }
             }
             else if (ds is CTemplateDataset)

@@ -493,6 +493,15 @@ namespace SelraNia.Tests
         }
 
         [Fact]
+        public void CreateDraftOpensTheDecisionInItsWindow()
+        {
+            int opened = Regex.Matches(m_process.ReadLog(), @"CDocManager\.Open\(long,CDoc\) finished").Count;
+            m_process.AddIn.CreateDraft(DocTypeEnum.Decision);
+
+            ClientProcessFixture.WaitFor(() => Regex.Matches(m_process.ReadLog(), @"CDocManager\.Open\(long,CDoc\) finished").Count > opened);
+        }
+
+        [Fact]
         public void SearchFindsTheMatchingItemAndNotTheOther()
         {
             string word = "budget" + Guid.NewGuid().ToString("N");
