@@ -66,7 +66,7 @@ namespace SelraNia.Client.Logic.Controllers.Documents
             bool canEditDetails = (currentDoc.CanEdit && docDataSet.Docs[0].Status == (int)StatusEnum.DecisionPublished);
 
             DecisionFormView.CanEditDetails = canEditDetails;
-            DecisionFormView.CanAddActivity = currentDoc.CanAddAttachment;
+            DecisionFormView.CanAddActivity = currentDoc.CanAddActivity;
             DecisionFormView.CanAddAttachments = currentDoc.CanAddAttachment;
             // Publish is offered when any of three rights holds: publish, editing details, or
             // adding an activity.
@@ -115,7 +115,7 @@ namespace SelraNia.Client.Logic.Controllers.Documents
         #region Overridden methods
         protected override bool EndCurrentEditAndValidateDoc(CDocDataSet docDs)
         {
-            if (base.EndCurrentEditAndValidateDoc(DocDataSet))
+            if (base.EndCurrentEditAndValidateDoc(docDs))
             {
                 if (!CDocDataSetFormatter.HasName(docDs))
                 {
@@ -127,9 +127,10 @@ namespace SelraNia.Client.Logic.Controllers.Documents
                     ExceptionHandler.Instance.Publish(Messages.Validations.DecisionMissingRecipients);
                     return false;
                 }
+                return true;
             }
 
-            return true;
+            return false;
         }
 
         /// <summary>
