@@ -49,7 +49,7 @@ namespace SelraNia.Client.Logic.Controllers.Documents
         #region Overridden methods
         protected override bool EndCurrentEditAndValidateDoc(CDocDataSet dsDoc)
         {
-            if (base.EndCurrentEditAndValidateDoc(DocDataSet))
+            if (base.EndCurrentEditAndValidateDoc(dsDoc))
             {
                 if (!CDocDataSetFormatter.HasName(dsDoc))
                 {
@@ -62,9 +62,11 @@ namespace SelraNia.Client.Logic.Controllers.Documents
                     ExceptionHandler.Instance.Publish(Messages.Validations.MeetingMissingRecipients);
                     return false;
                 }
+
+                return true;
             }
 
-            return true;
+            return false;
         }
         internal override void OpenOptionsDialog(CDocDataSet docDS)
         {
