@@ -165,7 +165,8 @@ namespace SelraNia.Client.Logic.Controllers.CommonControls
 		/// </summary>
 		public void ForwardAsync(object call)
 		{
-			Thread.CurrentThread.Name = "ForwardAsync";
+			if (Thread.CurrentThread.Name == null)
+				Thread.CurrentThread.Name = "ForwardAsync";
 
 			ForwardCall fc = call as ForwardCall;
 

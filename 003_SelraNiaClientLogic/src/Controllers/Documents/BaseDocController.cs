@@ -941,7 +941,8 @@ namespace SelraNia.Client.Logic.Controllers.Documents
 
         private void UpdateDocumentAsync(object args)
         {
-            Thread.CurrentThread.Name = "UpdateDocumentAsync";
+            if (Thread.CurrentThread.Name == null)
+                Thread.CurrentThread.Name = "UpdateDocumentAsync";
             UpdateDocumentArgs updateDocumentArgs = args as UpdateDocumentArgs;
             try
             {

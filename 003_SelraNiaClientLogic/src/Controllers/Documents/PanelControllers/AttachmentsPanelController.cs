@@ -381,7 +381,7 @@ namespace SelraNia.Client.Logic.Controllers.Documents.PanelControllers
 
         private void saveEmbeddedFileAs(object saveEmbeddedFileAsArgs)
         {
-            System.Threading.Thread.CurrentThread.Name = "saveEmbeddedFileAs";
+            if (System.Threading.Thread.CurrentThread.Name == null) System.Threading.Thread.CurrentThread.Name = "saveEmbeddedFileAs";
             SaveEmbeddedFileAsArgs args = saveEmbeddedFileAsArgs as SaveEmbeddedFileAsArgs;
             if (args == null) return;
             try
