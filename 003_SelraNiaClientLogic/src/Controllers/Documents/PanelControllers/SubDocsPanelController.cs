@@ -425,6 +425,19 @@ namespace SelraNia.Client.Logic.Controllers.Documents.PanelControllers
                 return;
             }
 
+            switch (((CDocDataSet)this.DataSource).Docs[0].DocType)
+            {
+                case (int)DocTypeEnum.Task:
+                    TaskManager.Instance.SetParentChildRelation((CDocDataSet)this.DataSource, droppedDocDs, true);
+                    break;
+                case (int)DocTypeEnum.Meeting:
+                    MeetingManager.Instance.SetParentChildRelation((CDocDataSet)this.DataSource, droppedDocDs, true);
+                    break;
+                case (int)DocTypeEnum.Decision:
+                    DecisionManager.Instance.SetParentChildRelation((CDocDataSet)this.DataSource, droppedDocDs, true);
+                    break;
+            }
+
             // Add dropped doc to sub-docs list
             this.DocDataSource.Docs.LoadDataRow(droppedDocDs.Docs[0].ItemArray, false);
 
