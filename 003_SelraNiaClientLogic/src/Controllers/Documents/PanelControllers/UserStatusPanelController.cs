@@ -44,7 +44,7 @@ namespace SelraNia.Client.Logic.Controllers.Documents.PanelControllers
 
             // Documents without a custom template (ID zero) skip the status table and keep
             // whatever the panel showed before.
-            if (cDoc.Docs[0].CustomTemplateID == 0)
+            if (cDoc == null || cDoc.Docs[0].CustomTemplateID == 0)
             {
                 return;
             }
