@@ -217,7 +217,7 @@ namespace SelraNia.Client.Logic.Controllers.Documents
         {
             // The name is checked before the recipients, so only the first missing item is
             // reported.
-            if (base.EndCurrentEditAndValidateDoc(this.DocDataSet))
+            if (base.EndCurrentEditAndValidateDoc(dsDoc))
             {
                 if (!CDocDataSetFormatter.HasName(dsDoc))
                 {
@@ -230,6 +230,10 @@ namespace SelraNia.Client.Logic.Controllers.Documents
                     ExceptionHandler.Instance.Publish(Messages.Validations.TaskMissingRecipients);
                     return false;
                 }
+            }
+            else
+            {
+                return false;
             }
 
             return true;
@@ -788,7 +792,10 @@ namespace SelraNia.Client.Logic.Controllers.Documents
         {
             try
             {
-                Thread.CurrentThread.Name = "TASK_CLOSE";
+                if (Thread.CurrentThread.Name == null)
+                {
+                    Thread.CurrentThread.Name = "TASK_CLOSE";
+                }
                 var closeArgs = args as TaskCloseArgs;
                 if (closeArgs == null)
                 {
