@@ -301,10 +301,10 @@ namespace SelraNia.Client.Logic.Controllers.Report
         {
             Excel._Worksheet result;
 
-            // In a new workbook, sheets are taken by position and renamed. An existing file is
-            // searched by name and falls back to the position, except for Info, which is then
-            // added at the end.
-            if (_isNewReport)
+            // In a new workbook that has a sheet at that position, it is taken and renamed.
+            // Otherwise the sheet is searched by name and falls back to the position, except for
+            // Info, which is then added at the end.
+            if (_isNewReport && _mainWorksheets.Count >= defaultWorksheetIndex)
             {
                 result = (Excel._Worksheet)_mainWorksheets[defaultWorksheetIndex];
                 result.Name = worksheetName;
@@ -1025,7 +1025,7 @@ namespace SelraNia.Client.Logic.Controllers.Report
 		}
 
 		/// <summary>
-		/// Puts an apostrophe before text starting with '=' or an apostrophe, so Excel stores it as
+		/// Puts an apostrophe before text starting with '=', '@', a non-numeric '+' or '-', or an apostrophe, so Excel stores it as
 		/// text instead of reading a formula or eating the leading quote. Text longer than 2000
 		/// characters is cut to 1997 plus "...".
 		/// </summary>
@@ -1035,7 +1035,9 @@ namespace SelraNia.Client.Logic.Controllers.Report
 			{
 				return null;
 			}
-			else if (text.StartsWith("="))
+			double number;
+			if (text.StartsWith("=") || text.StartsWith("@") ||
+				((text.StartsWith("+") || text.StartsWith("-")) && !double.TryParse(text, NumberStyles.Float, CultureInfo.CurrentCulture, out number)))
 			{
 				text = "'" + text;
 			}
