@@ -68,8 +68,8 @@ namespace SelraNia.Client.Logic.Controllers.Report
         { }
 
         /// <summary>
-        /// The dataSet must contain at least one ABReports row, because ABReports[0] is read here
-        /// without a check and the one-argument constructor passes null.
+        /// The dataSet may be null or have no ABReports row, as the one-argument constructor passes
+        /// null. The report is then treated as new.
         /// </summary>
         public ReportDefinitionController(long userID, ReportDataSet dataSet)
             : base(userID, new ReportDefinition())
@@ -91,10 +91,11 @@ namespace SelraNia.Client.Logic.Controllers.Report
                 Log.ClientLog.Error("Failed to  set user role's permission for create/ edit report", ex);
             }
 
-            MyForm.CanEdit = dataSet.ABReports[0].CanEdit && canCreate;
+            bool hasReport = dataSet != null && dataSet.ABReports.Count > 0;
+            MyForm.CanEdit = (!hasReport || dataSet.ABReports[0].CanEdit) && canCreate;
             // A ReportID of zero or less marks a report that has not been saved yet. Only such a
             // report may change document type.
-            bool isNew = dataSet.ABReports[0].ReportID <= 0;
+            bool isNew = !hasReport || dataSet.ABReports[0].ReportID <= 0;
             MyForm.CanChangeDocType = isNew;
             this.isModified = false;
         }
@@ -768,7 +769,10 @@ namespace SelraNia.Client.Logic.Controllers.Report
             GenerateReportArgs args = null;
             try
             {
-                System.Threading.Thread.CurrentThread.Name = "GenerateReport";
+                if (System.Threading.Thread.CurrentThread.Name == null)
+                {
+                    System.Threading.Thread.CurrentThread.Name = "GenerateReport";
+                }
                 args = obj as GenerateReportArgs;
                 if (args == null)
                     return;
