@@ -40,8 +40,7 @@ namespace SelraNia.Client.Logic.Controllers.Report
 		private const int MAX_BATCH_SIZE = 100;
 		private const int OPTIMAL_BATCH_TIME = 1000;
 		/// <summary>
-		/// Used both as the queue depth that triggers a batch and as the count of finished threads
-		/// that ends the export; with 1, the first thread to finish triggers WorkDone.
+		/// Used as the queue depth that triggers a batch.
 		/// </summary>
 		private const int BACKGROUND_THREAD_COUNT = 1;
 
@@ -67,6 +66,8 @@ namespace SelraNia.Client.Logic.Controllers.Report
 		private Object _interruptLock;
 		private List<String> _threadsCompleted;
 		private Object _threadsCompletedLock;
+		private Int32 _threadsStarted;
+		private Boolean _workDone;
 		private Int32 _errorCount;
 		private Int32 _formatterErrorCount;
 		private ManualResetEvent _progressHandlerReadyWaitHandle;
@@ -225,6 +226,7 @@ namespace SelraNia.Client.Logic.Controllers.Report
 
 		private void StartThreads(Boolean onlyData)
 		{
+			_threadsStarted = onlyData ? 1 : 2;
 			try
 			{
 				StartDataThread();
@@ -313,8 +315,8 @@ namespace SelraNia.Client.Logic.Controllers.Report
 			{
 				try
 				{
-					// Runs on success, failure and early return alike, so Completed always fires
-					// once this thread ends.
+					// Runs on success, failure and early return alike, so this thread is always
+					// counted as finished.
 					ThreadExecutionComplete(Thread.CurrentThread.Name);
 				}
 				catch (Exception ex)
@@ -362,6 +364,7 @@ namespace SelraNia.Client.Logic.Controllers.Report
 			// Set even when interrupted so a waiting formatter loop can see that no more batches
 			// will come.
 			_gettingReportDataComplete = true;
+			_dataQueueWaitHandle.Set();
 			Debug("Finished getting report data");
 		}
 
@@ -634,6 +637,7 @@ namespace SelraNia.Client.Logic.Controllers.Report
 				if (!_cancelled)
 				{
 					_cancelled = true;
+					_dataQueueWaitHandle.Set();
 					if (_workingDialog != null)
 					{
 						_workingDialog.Dispose();
@@ -653,6 +657,7 @@ namespace SelraNia.Client.Logic.Controllers.Report
 				if (!_stopped && !_cancelled)
 				{
 					_stopped = true;
+					_dataQueueWaitHandle.Set();
 					Debug("Report export stopped");
 					WorkDone();
 				}
@@ -668,9 +673,9 @@ namespace SelraNia.Client.Logic.Controllers.Report
 			{
 				_threadsCompleted.Add(threadName);
 
-				// Because interruption and thread completion both call WorkDone, Completed can be
-				// raised more than once per export.
-				if (_threadsCompleted.Count >= BACKGROUND_THREAD_COUNT)
+				// Interruption and thread completion both call WorkDone; WorkDone acts only once
+				// per export.
+				if (_threadsCompleted.Count >= _threadsStarted)
 				{
 					WorkDone();
 				}
@@ -679,6 +684,11 @@ namespace SelraNia.Client.Logic.Controllers.Report
 
 		private void WorkDone()
 		{
+			lock (_interruptLock)
+			{
+				if (_workDone) { return; }
+				_workDone = true;
+			}
 			try
 			{
 				CloseProgressForm();
