@@ -43,9 +43,9 @@ namespace SelraNia.Client.Logic.Controllers.Report
 		public ReportFieldsController(Int64 userID, DocTypeEnum templatesType)
 			: base(userID, new ReportFieldsDialog())
 		{
-			// Goes through the property so the template list is filled when the controller is
-			// built.
-			this.SelectedTemplateType = templatesType;
+			// Sets the type and fills the template list when the controller is built.
+			this.selectedTemplateType = templatesType;
+			this.PopulateTemplates();
 		}
 
 		public List<ReportFieldListItem> GetReportFields()
