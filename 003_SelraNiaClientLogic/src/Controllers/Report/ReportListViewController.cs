@@ -99,13 +99,22 @@ namespace SelraNia.Client.Logic.Controllers.Report
       ConnectionHelper.EnsureClientConnected();
       long reportID = ((CEntityList.ListRow)e.Row).EntityID;
 
-      // Excel export stays disabled until ExportToExcelFinished fires, which also happens when the
-      // export throws on start, so the button is re-enabled on failure too.
+      // Excel export stays disabled until ExportToExcelFinished fires; if fetching the definition
+      // or starting the export throws, the handler is detached and the button re-enabled here.
       MyForm.EnableExcel = false;
 
-      ReportDataSet reportDS = (Manager as ReportManager).GetReportDefinition(UserID, reportID);
-      ReportPreviewController.ExportToExcelFinished += ReportPreviewController_ExportToExcelFinished;
-      ReportPreviewController.ExportToExcel(reportDS, UserID);
+      try
+      {
+        ReportDataSet reportDS = (Manager as ReportManager).GetReportDefinition(UserID, reportID);
+        ReportPreviewController.ExportToExcelFinished += ReportPreviewController_ExportToExcelFinished;
+        ReportPreviewController.ExportToExcel(reportDS, UserID);
+      }
+      catch
+      {
+        ReportPreviewController.ExportToExcelFinished -= ReportPreviewController_ExportToExcelFinished;
+        MyForm.EnableExcel = true;
+        throw;
+      }
     }
 
     private void ReportPreviewController_ExportToExcelFinished(object sender, EventArgs<bool> e)
