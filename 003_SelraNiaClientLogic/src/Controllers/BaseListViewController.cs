@@ -711,7 +711,8 @@ namespace SelraNia.Client.Logic.Controllers
                 h = (IProgressHandler)handler;
 
                 // Set thread name and culture info
-                Thread.CurrentThread.Name = "RebindDataFromServer";
+                if (Thread.CurrentThread.Name == null)
+                    Thread.CurrentThread.Name = "RebindDataFromServer";
                 Thread.CurrentThread.CurrentCulture = h.CurrentCulture;
                 Thread.CurrentThread.CurrentUICulture = h.CurrentUICulture;
 

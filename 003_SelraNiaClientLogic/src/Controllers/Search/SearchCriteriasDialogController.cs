@@ -1821,7 +1821,8 @@ namespace SelraNia.Client.Logic.Controllers.Search
             bool searchSucceeded = true;
             try
             {
-                System.Threading.Thread.CurrentThread.Name = "PerformSearch";
+                if (System.Threading.Thread.CurrentThread.Name == null)
+                    System.Threading.Thread.CurrentThread.Name = "PerformSearch";
                 PerformSearchArgs args = obj as PerformSearchArgs;
                 if (args == null)
                     return;

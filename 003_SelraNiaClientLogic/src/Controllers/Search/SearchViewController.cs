@@ -484,7 +484,8 @@ namespace SelraNia.Client.Logic.Controllers.Search
         {
             try
             {
-                Thread.CurrentThread.Name = "PerformSearch";
+                if (Thread.CurrentThread.Name == null)
+                    Thread.CurrentThread.Name = "PerformSearch";
                 var args = obj as PerformSearchArgs;
 
                 if (args == null)
