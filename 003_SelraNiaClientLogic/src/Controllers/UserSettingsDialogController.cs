@@ -139,9 +139,9 @@ namespace SelraNia.Client.Logic.Controllers
             {
                 // Delegates are matched by display name here but by principal ID when inserting
                 // above.
-                if (!newDelegates.ContainsKey(SettingsDataSet.MyDelegates[i].Name))
+                if (SettingsDataSet.MyDelegates[i].RowState != DataRowState.Deleted && !newDelegates.ContainsKey(SettingsDataSet.MyDelegates[i].Name))
                 {
-                    SettingsDataSet.MyDelegates.RemoveMyDelegatesRow(SettingsDataSet.MyDelegates[i]);
+                    SettingsDataSet.MyDelegates[i].Delete();
                 }
             }
             #endregion
@@ -166,7 +166,7 @@ namespace SelraNia.Client.Logic.Controllers
             // WorkOffline is set to true on every save, whatever the form shows in OfflineReady.
             SettingsDataSet.UserDetails[0].WorkOffline = true;
 
-            if (SettingsDataSet.EmailNotification != null)
+            if (SettingsDataSet.EmailNotification != null && SettingsDataSet.EmailNotification.Count > 0)
             {
                 EmailNotificationOptionsEnum notification = SettingFormInstance.NotificationOptions;
                 SettingsDataSet.EmailNotification[0].NotificationOptions = (int)notification;
@@ -569,6 +569,7 @@ namespace SelraNia.Client.Logic.Controllers
             delegateInfo = isDelegate ? dsSettings.UserDetails[0] : null;
             controller.DataSource = dsSettings;
             controller.Open();
+            delegateInfo = null;
         }
 
         //BEGIN added nonmodal
