@@ -99,6 +99,12 @@ namespace SelraNia.Tests
         }
 
         [Fact]
+        public void ATaskDraftsRemindersMoveByItsTypesDurationInHours()
+        {
+            Assert.Equal(48, Client.DraftTaskReminderHours());
+        }
+
+        [Fact]
         public void ReportExportAsksForTheRowsNewestFirstAndSendsTheEarlierFileBack()
         {
             string[] calls = Client.ExportReport();
@@ -204,6 +210,15 @@ namespace SelraNia.Tests
 
             public void Attach(ProcessHost host) { process = host; }
 
+            private CDocDataSet lastDraft;
+
+            /// <summary>The hours the draft's reminder lies past the user's default reminder, which the process gives.</summary>
+            public double DraftTaskReminderHours()
+            {
+                DraftTask(null);
+                return (lastDraft.PrimaryDoc.UserReminder - Handlers.DefaultReminder).TotalHours;
+            }
+
             public string[] DraftTask(string remembered)
             {
                 process.Remember(remembered);
@@ -237,7 +252,7 @@ namespace SelraNia.Tests
                 value.Value = "Cost center 7";
                 template.FieldsDefaults.AddFieldsDefaultsRow(value);
 
-                CDocDataSet draft = DocFactory.Instance.CreateDraft(7, DocTypeEnum.Task, template);
+                CDocDataSet draft = lastDraft = DocFactory.Instance.CreateDraft(7, DocTypeEnum.Task, template);
                 return new[]
                 {
                     ((DocTypeEnum)draft.PrimaryDoc.DocType).ToString(), ((StatusEnum)draft.PrimaryDoc.Status).ToString(),
@@ -358,6 +373,7 @@ namespace SelraNia.Tests
         public class Handlers : RealProxy, IRemotingTypeInfo
         {
             private static int polls;
+            internal static readonly DateTime DefaultReminder = new DateTime(2030, 1, 7, 9, 0, 0);
 
             public Handlers() : base(typeof(MarshalByRefObject)) { }
 
@@ -388,6 +404,9 @@ namespace SelraNia.Tests
                         break;
                     case "GetUserEmail":
                         answer = "dana@example.com";
+                        break;
+                    case "GetDefaultReminderDate":
+                        answer = DefaultReminder;
                         break;
                     case "Read":
                         answer = ProcessHost.remembered ?? args[1];

@@ -1488,13 +1488,13 @@ namespace SelraNia.Client.Logic.Factories
 
             if (!docDS.PrimaryDoc.IsInitiatorReminderNull())
             {
-                // Reminders are moved forward by the duration in days here, whatever the
+                // Reminders are moved forward by the duration in hours here, whatever the
                 // template's duration type.
-                docDS.PrimaryDoc.InitiatorReminder = docDS.PrimaryDoc.InitiatorReminder.AddDays(duration);
+                docDS.PrimaryDoc.InitiatorReminder = docDS.PrimaryDoc.InitiatorReminder.AddHours(duration);
             }
             if (!docDS.PrimaryDoc.IsUserReminderNull())
             {
-                docDS.PrimaryDoc.UserReminder = docDS.PrimaryDoc.UserReminder.AddDays(duration);
+                docDS.PrimaryDoc.UserReminder = docDS.PrimaryDoc.UserReminder.AddHours(duration);
             }
             if (!hasDueDate)
             {
@@ -2022,7 +2022,7 @@ namespace SelraNia.Client.Logic.Factories
 
             if (rows != null && rows.Length > 0)
             {
-                return rows[0].LookupID.ToString();
+                return rows[0].Value;
             }
 
             return "";
