@@ -137,7 +137,7 @@ namespace GovCertificateHelper
             NameValueCollection certAttributes = new NameValueCollection();
             var cert = new X509Certificate2(certificat); 
             string extensions = cert.Extensions.Cast<X509Extension>().Aggregate(string.Empty, (current, extenions) => current + (@"###" + extenions.Oid.FriendlyName + "=" + extenions.Format(false)));
-            var subject = cert.Extensions["Subject Alternative Name"] ?? cert.Extensions["שם חלופי של נושא"];
+            var subject = cert.Extensions["2.5.29.17"];
             if (subject != null)
                 result.Add("SubjectAlternativeName", subject.Format(false));
             else
@@ -158,7 +158,7 @@ namespace GovCertificateHelper
             NameValueCollection result = new NameValueCollection();
             NameValueCollection certAttributes = new NameValueCollection();
             var cert = new X509Certificate2(certificat); 
-            var subject = cert.Extensions["Subject Alternative Name"];
+            var subject = cert.Extensions["2.5.29.17"];
             if (subject != null)
                 result.Add("SubjectAlternativeName", subject.Format(false));
             else
@@ -178,7 +178,7 @@ namespace GovCertificateHelper
             if (cert == null)
                 return id;
 
-            MatchCollection cheMatches = Regex.Matches(cert.Subject, "(SERIALNUMBER=[0-9]+,) ", RegexOptions.IgnoreCase);
+            MatchCollection cheMatches = Regex.Matches(cert.Subject, "SERIALNUMBER=[0-9]+", RegexOptions.IgnoreCase);
             if (cheMatches.Count > 0)
             {
                 string[] strKeyPair = cheMatches[0].Value.Split('=');
