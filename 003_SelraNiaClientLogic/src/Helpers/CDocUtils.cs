@@ -628,10 +628,10 @@ namespace SelraNia.Client.Logic.Helpers
             return DateTime.Parse(text, currentCulture);
         }
 
-        //convert user id's to usr comma seperated text
+        //convert user id's to usr semicolon seperated text
         private static string ParseUsers(string text)
         {
-            // Turns "12,0,x,7" into the names of users 12 and 7 joined by commas. IDs that fail to
+            // Turns "12,0,x,7" into the names of users 12 and 7 joined by semicolons. IDs that fail to
             // parse, are zero or less, or have no name are left out. Lookup failures are logged.
             if (string.IsNullOrEmpty(text))
             {
@@ -663,7 +663,7 @@ namespace SelraNia.Client.Logic.Helpers
                         }
                         else
                         {
-                            users += users.Trim().Length > 0 ? "," + currentUser : currentUser;
+                            users += users.Trim().Length > 0 ? ";" + currentUser : currentUser;
                         }
                     }
                 }
