@@ -56,7 +56,7 @@ namespace SelraNia.Client.Logic.Helpers
             // original had one.
             if (newData != null && newData.PrimaryDoc != null && !newData.PrimaryDoc.IsCustomTemplateIDNull())
             {
-                if (origData.PrimaryDoc.CustomTemplateID != newData.PrimaryDoc.CustomTemplateID)
+                if ((origData.PrimaryDoc.IsCustomTemplateIDNull() ? 0 : origData.PrimaryDoc.CustomTemplateID) != newData.PrimaryDoc.CustomTemplateID)
                     typeConverted = true;
             }
 
