@@ -572,9 +572,9 @@ namespace SelraNia.Client.Logic.Helpers
         return;
       }
 
-      // Bookmarks are replaced in the item's current description. The descriptionHTML and
-      // customFieldsValuesDS arguments are not read here.
-      docDS.PrimaryDoc.DescriptionHTML = BookmarkHelper.Instance.ReplaceBookmarkValues(docDS.PrimaryDoc.DescriptionHTML, docDS, parentDS, true);
+      // Bookmarks are replaced in the given description, which then becomes the item's
+      // description. The customFieldsValuesDS argument is not read here.
+      docDS.PrimaryDoc.DescriptionHTML = BookmarkHelper.Instance.ReplaceBookmarkValues(descriptionHTML, docDS, parentDS, true);
   	}
 
   	private string UpdateDescriptionByBookmarks(string descriptionHTML, CDocDataSet docDS, List<String> itemSystemFields, List<Int64> itemCustomFields, List<String> parentSystemFields, List<Int64> parentCustomFields, bool includeSignuture, CDocDataSet parentDS)
