@@ -126,6 +126,12 @@ namespace SelraNia.Tests
         }
 
         [Fact]
+        public void TheWebAddressKeepsTheServersFolderName()
+        {
+            Assert.Equal("http://server.example.com/SelraNia", Client.WebUrl("http://server.example.com/SelraNia/GeneralAPI.asmx"));
+        }
+
+        [Fact]
         public void RulesRefuseAttachmentsOnATaskWithNoRecipientAndAcceptACompleteOne()
         {
             CTemplateDataset template = new CTemplateDataset();
@@ -324,6 +330,20 @@ namespace SelraNia.Tests
                     checker.StartCheckingStatus();
                     done.WaitOne(10000);
                     return result;
+                }
+            }
+
+            public string WebUrl(string generalAPI)
+            {
+                string old = ClientProxy.Instance.ABSettings.Urls.GeneralAPI;
+                ClientProxy.Instance.ABSettings.Urls.GeneralAPI = generalAPI;
+                try
+                {
+                    return new SettingsLogic().Read<string>(SettingsKey.WebURL);
+                }
+                finally
+                {
+                    ClientProxy.Instance.ABSettings.Urls.GeneralAPI = old;
                 }
             }
 

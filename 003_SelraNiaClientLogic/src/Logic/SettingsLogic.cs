@@ -98,7 +98,11 @@ namespace SelraNia.Client.Logic.Logic
                     string generalAPI = ClientProxy.Instance.ABSettings.Urls.GeneralAPI;
 
                     if (!string.IsNullOrEmpty(generalAPI))
-                        generalAPI = generalAPI.TrimEnd(("/GeneralAPI.asmx").ToCharArray());
+                    {
+                        if (generalAPI.EndsWith("/GeneralAPI.asmx", StringComparison.OrdinalIgnoreCase))
+                            generalAPI = generalAPI.Substring(0, generalAPI.Length - "/GeneralAPI.asmx".Length);
+                        generalAPI = generalAPI.TrimEnd('/');
+                    }
 
                     result = generalAPI;
                     break;
