@@ -149,9 +149,10 @@ namespace SelraNia.Client.Logic.Managers
 
 		public void SelectAndCreateSubDocument(long userID, long templateId, CDocDataSet parentDoc)
 		{
+			CTemplateDataset dsTemplate = null;
 			if (templateId > 0)
 			{
-				var dsTemplate = ClientProxy.Instance.CacheAPI.GetObject<CTemplateDataset>(userID, templateId);
+				dsTemplate = ClientProxy.Instance.CacheAPI.GetObject<CTemplateDataset>(userID, templateId);
 				// A template missing from the cache stops creation only when the server is not
 				// online; when online, the dialog still opens.
 				if (dsTemplate == null)
@@ -161,7 +162,8 @@ namespace SelraNia.Client.Logic.Managers
 				}
 			}
 
-			SelectDocumentTemplate(userID);
+			if (SelectDocumentTemplate(userID))
+				Open(userID, Create(userID, dsTemplate, parentDoc));
 		}
 
 		public CDocDataSet SelectAndCreateDocument(long userID, long templateId)
@@ -380,16 +382,15 @@ namespace SelraNia.Client.Logic.Managers
 					// which is discarded.
 					File.Delete(fileName);
 
-					if (cDocDataSet.Attachments.Count == 0)
+					DataRow[] existingRows = cDocDataSet.Attachments.Select("AttachType = " + attachmentRow.AttachType);
+					if (existingRows.Length == 0)
 					{
 						cDocDataSet.Attachments.AddAttachmentsRow(attachmentRow);
 					}
 					else
 					{
-						// Only reached when at least one attachment row exists; Select returns
-						// rows matching AttachType -1, and indexing [0] throws if none match,
-						// which the catch below rewraps as a publish failure.
-						CDocDataSet.AttachmentsRow existingAttachmentRow = cDocDataSet.Attachments.Select("AttachType = " + attachmentRow.AttachType)[0] as CDocDataSet.AttachmentsRow;
+						// Only reached when a row with AttachType -1 exists; it is updated in place.
+						CDocDataSet.AttachmentsRow existingAttachmentRow = existingRows[0] as CDocDataSet.AttachmentsRow;
 						existingAttachmentRow.BinaryData = attachmentRow.BinaryData;
 						existingAttachmentRow.AttachType = attachmentRow.AttachType;
 						existingAttachmentRow.AttachedBy = attachmentRow.AttachedBy;
@@ -555,9 +556,9 @@ namespace SelraNia.Client.Logic.Managers
 		public bool IsPendingMeetingExists(long docID, Int32 timeStamp)
 		{
 			List<PendingMeetingDetails> pendingMeetings = GetPendingMeetings();
-			// Matches on timestamp alone, regardless of docID.
+			// Matches on both docID and timestamp.
 			foreach (PendingMeetingDetails pmd in pendingMeetings)
-				if (pmd.DocumentTimeStamp == timeStamp)
+				if (pmd.DocID == docID && pmd.DocumentTimeStamp == timeStamp)
 					return true;
 			return false;
 		}
