@@ -42,16 +42,18 @@ namespace SelraNia.Client.Logic.Outbox
     {
       add
       {
+        bool hadNoSubscribers = m_outboxItemAdded == null;
         m_outboxItemAdded += value;
-        // Each subscriber attaches the forwarder again, so with two subscribers one file raises
-        // the event twice.
-        m_fileSystemAccessor.FileAdded += HandleFileAdded;
+        // The forwarder is attached only when the first subscriber arrives.
+        if (hadNoSubscribers && m_outboxItemAdded != null)
+        {
+          m_fileSystemAccessor.FileAdded += HandleFileAdded;
+        }
       }
       remove
       {
         m_outboxItemAdded -= value;
-        // The forwarder is detached only once the last subscriber is gone, and then only one of
-        // its copies.
+        // The forwarder is detached only once the last subscriber is gone.
         if (m_outboxItemAdded == null)
         {
           m_fileSystemAccessor.FileAdded -= HandleFileAdded;
