@@ -185,6 +185,13 @@ namespace SelraNia.Client.Logic.Outbox
       var fullFileName = Path.Combine(s_OutboxFolderPath, fileName);
 
       File.Delete(fullFileName);
+      lock (this)
+      {
+        if (string.Compare(s_lastHandledFileName, fullFileName, true) == 0)
+        {
+          s_lastHandledFileName = string.Empty;
+        }
+      }
     }
 
     private void ScanForExistingOutboxItems()
