@@ -24,6 +24,7 @@ using SelraNia.Client.Logic.Controllers.Report;
 using SelraNia.Client.Logic.Document;
 using SelraNia.Client.Logic.Factories;
 using SelraNia.Client.Logic.Logic;
+using SelraNia.Client.Logic.Patterns;
 using SelraNia.Client.Process.Proxy;
 using SelraNia.Common.API;
 using SelraNia.Common.ClientDataSets;
@@ -129,6 +130,15 @@ namespace SelraNia.Tests
         public void TheWebAddressKeepsTheServersFolderName()
         {
             Assert.Equal("http://server.example.com/SelraNia", Client.WebUrl("http://server.example.com/SelraNia/GeneralAPI.asmx"));
+        }
+
+        [Fact]
+        public void AnInstantRequestGrowsTheBatchToItsLargestSize()
+        {
+            var pattern = new DataRetrieverProcessorPattern<int>();
+            pattern.Initialize(new DataRetrieverProcessorPattern<int>.PatternParams { DataRetrieverDelegate = delegate { }, ProcessBatchDelegate = delegate { } });
+            Assert.True(pattern.OptimizeBatchSize(TimeSpan.Zero));
+            Assert.Equal(100, pattern.CurrentBatchSize);
         }
 
         [Fact]

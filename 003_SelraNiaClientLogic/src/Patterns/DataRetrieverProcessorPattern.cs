@@ -178,7 +178,7 @@ namespace SelraNia.Client.Logic.Patterns
         public bool OptimizeBatchSize(TimeSpan lastRequestTime)
         {
             double sizeModificator = Convert.ToDouble(_params.OptimalBatchTime) / lastRequestTime.TotalMilliseconds;
-            int newBatchSize = Convert.ToInt32(Math.Round(_currentBatchSize * sizeModificator));
+            int newBatchSize = Convert.ToInt32(Math.Max(_params.MinBatchSize, Math.Min(_params.MaxBatchSize, Math.Round(_currentBatchSize * sizeModificator))));
 
             if (newBatchSize < _params.MinBatchSize)
             {
@@ -261,7 +261,10 @@ namespace SelraNia.Client.Logic.Patterns
                 }
                 else if (_dataRetrievingCompleted)
                 {
-                    break;
+                    if (!IsDataAvailable())
+                    {
+                        break;
+                    }
                 }
                 else
                 {
