@@ -493,8 +493,13 @@ namespace SelraNia.Client.Logic.Resolve {
 					RemoveThreadRdoSessionObject(Thread.CurrentThread.ManagedThreadId);
 				}
 				catch(COMException comexcp) {
-					if(!comexcp.Message.Contains("Error in AddrBook.ResolveName: MAPI_E_USER_CANCEL") | cancelable) {
-						throw new UserCanceledException(comexcp);
+					if(comexcp.Message.Contains("Error in AddrBook.ResolveName: MAPI_E_USER_CANCEL")) {
+						if(cancelable) {
+							throw new UserCanceledException(comexcp);
+						}
+					}
+					else {
+						throw;
 					}
 				}
 				catch(Exception caught) {
@@ -682,12 +687,14 @@ namespace SelraNia.Client.Logic.Resolve {
 				if(breakListRecursively && member.Members != null) {
 					//member is a group. Resolve group recursively and call self.
 					Log.ClientLog.Debug("Entry " + member.Address + " has members");
-					// The visited set is keyed by the nested group's SMTP address, so a group
+					// The visited set is keyed by the nested group's SMTP address, or its entry ID
+					// when it has none, so a group
 					// already expanded earlier in this walk is skipped. This stops cycles from
 					// recursing forever and keeps a shared subgroup's members from being added
 					// twice.
-					if(!groupsDic.ContainsKey(member.SMTPAddress)) {
-						groupsDic.Add(member.SMTPAddress, member);
+					string groupKey = string.IsNullOrEmpty(member.SMTPAddress) ? member.EntryID : member.SMTPAddress;
+					if(!groupsDic.ContainsKey(groupKey)) {
+						groupsDic.Add(groupKey, member);
 						breakupDistribution(member, addresses, true, groupsDic); //breaking the list
 					}
 				}
