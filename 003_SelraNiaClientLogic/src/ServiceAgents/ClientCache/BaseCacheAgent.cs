@@ -248,8 +248,7 @@ namespace SelraNia.Client.Logic.ServiceAgents.ClientCache
         /// <returns></returns>
         public TVALUE GetObject(TKEY objID, bool forceDownload)
         {
-            // A forced read skips every source and returns default(TVALUE); it never calls
-            // DownloadObject.
+            // A forced read skips memory and alternate storage and downloads from the source.
             if (!forceDownload)
             {
                 // is cached in local memory?
@@ -290,9 +289,10 @@ namespace SelraNia.Client.Logic.ServiceAgents.ClientCache
                     }
                 }
             }
-            // No branch downloads from the source, so a miss in memory and alternate storage
-            // always yields default(TVALUE).
-            return default(TVALUE);
+            // A miss in memory and alternate storage, or a forced read, downloads from the source.
+            var downloaded = DownloadObject(objID);
+            CacheObject(objID, downloaded);
+            return downloaded;
         }
 
         /// <summary>
@@ -412,9 +412,12 @@ namespace SelraNia.Client.Logic.ServiceAgents.ClientCache
 
             try
             {
-                // This call does not take the lock CacheObject holds, so a tick can enumerate the
-                // dictionary while CacheObject changes it.
-                CleanExpiredItems();
+                // Takes the lock CacheObject holds, so a tick cannot enumerate the dictionary
+                // while CacheObject changes it.
+                lock (this)
+                {
+                    CleanExpiredItems();
+                }
             }
             catch (Exception ex)
             {
@@ -554,14 +557,14 @@ namespace SelraNia.Client.Logic.ServiceAgents.ClientCache
         }
 
         /// <summary>
-        /// The moved item gets a fresh validity window. GetObject may return default here if the
+        /// The moved item gets a fresh validity window. The cached value is moved even if the
         /// item is expired, and Add throws if newID already exists.
         /// </summary>
         public virtual void IDChange(TKEY oldID, TKEY newID)
         {
             if (Contains(oldID))
             {
-                TVALUE data = GetObject(oldID);
+                TVALUE data = m_cachedObjects[oldID].Value;
                 m_cachedObjects.Remove(oldID);
                 m_cachedObjects.Add(newID, new CachedValue(data, m_validMinutes));
             }
