@@ -37,7 +37,7 @@ namespace SelraNia.Client.Logic.ServiceAgents.ClientCache
                 if (m_userSettingsCollection.ContainsKey(userId))
                 {
                     // ds is still null at this point, so the stored entry for this user becomes
-                    // null and null is returned; GetObject never calls this method.
+                    // null and null is returned.
                     m_userSettingsCollection[userId] = ds;
                 }
                 else
@@ -61,9 +61,9 @@ namespace SelraNia.Client.Logic.ServiceAgents.ClientCache
 
         protected override bool ValidateObject(CSettingsDataSet cachedObject)
         {
-           // Throws on a null dataset, which GetItemFromAlternateStorage returns for an unknown
-           // user or a stored null entry.
-           return cachedObject.UserDetails.Rows.Count>0;
+           // A null dataset, which GetItemFromAlternateStorage returns for an unknown
+           // user or a stored null entry, is not valid.
+           return cachedObject != null && cachedObject.UserDetails.Rows.Count>0;
         }
 
         protected override bool ExistsInAlternateStorage(Int64 key)
