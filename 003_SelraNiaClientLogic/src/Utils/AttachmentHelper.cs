@@ -143,12 +143,12 @@ namespace SelraNia.Client.Logic.Utils
                 throw new ArgumentNullException("path");
             }
 
-            path = path.Trim().ToLower();
+            path = path.Trim();
 
             var isDotTemplate = false;
             foreach (var ext in _wordTemplateExtensions)
             {
-                if (path.EndsWith(ext))
+                if (path.ToLower().EndsWith(ext))
                 {
                     isDotTemplate = true;
                     break;
