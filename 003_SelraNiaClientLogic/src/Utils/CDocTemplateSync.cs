@@ -233,9 +233,13 @@ namespace SelraNia.Client.Logic.Utils
 				long principalID;
 				if (long.TryParse(ids[i], out principalID))
 				{
-					// FindByPrincipalID returns null for an ID missing from the template, and that
-					// null is still added to the list.
-					principalRows.Add(template.Principals.FindByPrincipalID(principalID));
+					// FindByPrincipalID returns null for an ID missing from the template, and such
+					// IDs are skipped.
+					CTemplateDataset.PrincipalsRow principalRow = template.Principals.FindByPrincipalID(principalID);
+					if (principalRow != null)
+					{
+						principalRows.Add(principalRow);
+					}
 				}					
 			}
 
