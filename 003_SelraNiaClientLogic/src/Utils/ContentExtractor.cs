@@ -22,8 +22,8 @@ namespace SelraNia.Client.Logic.Utils
 
 		private static object syncRoot = new object();
 		/// <summary>
-		/// Shared across calls: Extract splits only when empty and clears after use, so a call with
-		/// leftover tokens reuses them.
+		/// Shared across calls: Extract splits only when empty and clears after use, also when
+		/// extraction fails.
 		/// </summary>
 		private static Dictionary<string, string> tokens = new Dictionary<string, string>();
 		private static RegexOptions options = RegexOptions.Singleline;
@@ -110,7 +110,7 @@ namespace SelraNia.Client.Logic.Utils
 					tokens.Clear();
 				}
 			}
-			catch (Exception ex) { }
+			catch (Exception ex) { lock (syncRoot) { tokens.Clear(); } }
 			return result;
 		}
 
