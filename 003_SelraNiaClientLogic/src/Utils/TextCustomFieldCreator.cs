@@ -13,7 +13,7 @@ namespace SelraNia.Client.Logic.Utils
 		protected override void SetDefaultValue(CDocDataSet.CustomFieldsRow newRow)
 		{
 			// With no default property row, the text default is an empty string.
-			string defaultText = null != FieldDefaultValueRow ? FieldDefaultValueRow.Value : string.Empty;
+			string defaultText = null != FieldDefaultValueRow && !FieldDefaultValueRow.IsValueNull() ? FieldDefaultValueRow.Value : string.Empty;
 			// A stored personal default, keyed by field, template and user, may replace the
 			// template default inside RestoreDefaultText.
 			string textKey = CustomCommandsHelper.GetPersonalDefaultValueKey(newRow.FieldID, TemplateID, UserID);
