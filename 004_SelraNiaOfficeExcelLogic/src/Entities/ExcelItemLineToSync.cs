@@ -221,7 +221,7 @@ namespace SelraNia.Office.Excel.Logic.Entities
                         }
 
                         // html
-                        value = itemRange.Value.ToString();
+                        value = Convert.ToString(itemRange.Value);
                         value = FixExcelString(value);
                         Item.Description = value;
                         DescriptionRange = (itemRange);
@@ -250,9 +250,9 @@ namespace SelraNia.Office.Excel.Logic.Entities
                                 item.Template = new IDNameItem(template.ID, template.Value);
                                 if (item.Template.ID > 0)
                                 {
-                                    // The dataset is fetched again here only if the first fetch
-                                    // with the old template ID returned nothing.
-                                    if (ds == null)
+                                    // The dataset is fetched again here if the first fetch
+                                    // returned nothing or was for a different template.
+                                    if (ds == null || ds.Template[0].TemplateID != item.Template.ID)
                                     {
                                         ds = SelraNia.Client.Process.Proxy.ClientProxy.Instance.CacheAPI.GetObject<CTemplateDataset>(userID, item.Template.ID);
                                         if (ds != null && ds.Template[0].TemplateID > 0)
@@ -410,7 +410,7 @@ namespace SelraNia.Office.Excel.Logic.Entities
 
                                 break;
                             case FieldDataTypeEnum.dtHtml:
-                                value = itemRange.Value.ToString();
+                                value = Convert.ToString(itemRange.Value);
                                 value = FixExcelString(value);
                                 curChangedField.Value = value;
                                 break;
