@@ -264,10 +264,10 @@ namespace SelraNia.Office.Excel.Logic
                     }
                     if (DataType == (int)ExcelFieldType.DataTypeSingleLookup)
                     {
-                        string text = selectedRange.Value2 == null ? "" : selectedRange.Value2.ToString();
+                        string text = Target.Value2 == null ? "" : Target.Value2.ToString();
                         if (ExcelFileInfo.ReportInfo.ColumnsDic[columnName].FieldID > 0)
                         {
-                            InfluencingFieldLookup(ExcelFileInfo.ReportInfo.ColumnsDic[columnName].FieldID, text, selectedRange.Row, DataType);
+                            InfluencingFieldLookup(ExcelFileInfo.ReportInfo.ColumnsDic[columnName].FieldID, text, Target.Row, DataType);
                         }
                     }
                     // Float fields drive template defaults only after a committed change with a
@@ -501,7 +501,7 @@ namespace SelraNia.Office.Excel.Logic
                                     excelItem = new ExcelItem();
                                     excelItem.DocID = newDocId;
                                     excelItem.Status = (int)SelraNia.Common.Types.StatusEnum.Draft;
-                                    AddNameRanges(sheet, row.Row, newDocId);
+                                    AddNameRanges(sheet, row.Row + 1, newDocId);
                                 }
                                 excelItem.IsDirty = isDirty;
                                 _Log.Debug("SetIsDirty IsDirty: " + isDirty);
