@@ -102,9 +102,12 @@ namespace SelraNia.Client.Web.Availability
           if (((eventState & STATE_PRESENT) == STATE_PRESENT)
               && ((eventState & STATE_PRESENT) != (currentState & STATE_PRESENT)))
           {
+            SCardReleaseContext(context);
             return true;
           }
         }
+
+        SCardReleaseContext(context);
       }
 
       return false;
