@@ -179,7 +179,7 @@ namespace SelraNia.Client.Web.Availability
 
       string ext = (certificateProps.Extensions as X509ExtensionCollection).Cast<X509Extension>()
          .Aggregate<X509Extension, string>("", (current, extensions) => { return current + "###" + extensions.Oid.FriendlyName + "=" + extensions.Format(false); });
-      X509Extension SubjectAlternativeNameX509ExtensionCollection = certificateProps.Extensions["Subject Alternative Name"] ?? certificateProps.Extensions["שם חלופי של נושא"];
+      X509Extension SubjectAlternativeNameX509ExtensionCollection = certificateProps.Extensions["2.5.29.17"];
 
       if (SubjectAlternativeNameX509ExtensionCollection != null)
       {
@@ -214,7 +214,7 @@ namespace SelraNia.Client.Web.Availability
       NameValueCollection Result = new NameValueCollection();
       X509Certificate2 certificateProps = new X509Certificate2(certificat);
 
-      X509Extension SubjectAlternativeNameX509ExtensionCollection = certificateProps.Extensions["Subject Alternative Name"];
+      X509Extension SubjectAlternativeNameX509ExtensionCollection = certificateProps.Extensions["2.5.29.17"];
       if (SubjectAlternativeNameX509ExtensionCollection != null)
       {
         SubjectAlternativeName.Add("SubjectAlternativeName", SubjectAlternativeNameX509ExtensionCollection.Format(false));
@@ -246,7 +246,7 @@ namespace SelraNia.Client.Web.Availability
         return strId;
       }
       
-      MatchCollection matches = Regex.Matches(cert.Subject, "(SERIALNUMBER=[0-9]+,) ", RegexOptions.IgnoreCase);
+      MatchCollection matches = Regex.Matches(cert.Subject, "SERIALNUMBER=[0-9]+", RegexOptions.IgnoreCase);
 
       if (matches.Count > 0)
       {
