@@ -102,7 +102,10 @@ namespace SelraNia.Client.Web.Availability
     /// </summary>
     public void Logout()
     {
-      this.F5_Cookies.Clear();
+      if (this._F5_Cookies != null)
+      {
+        this._F5_Cookies.Clear();
+      }
     }
 
     /// <summary>
@@ -142,6 +145,7 @@ namespace SelraNia.Client.Web.Availability
           request.CookieContainer.Add(c);
         }
 
+        response.Close();
         response = (HttpWebResponse)request.GetResponse();
         isLoggedToF5 = newUri.AbsoluteUri.Equals(u, StringComparison.InvariantCultureIgnoreCase);
         if (isLoggedToF5)
@@ -157,6 +161,7 @@ namespace SelraNia.Client.Web.Availability
         }
       }
 
+      response.Close();
       _F5_Cookies = allCookies;
     }
 
