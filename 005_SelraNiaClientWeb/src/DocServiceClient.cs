@@ -216,7 +216,8 @@ namespace SelraNia.Client.Web {
         public static DocServiceClient Instance {
             [System.Diagnostics.DebuggerNonUserCode()]
             get {
-                if ((instance == null)) {
+                if ((instance == null) || (instance.State == CommunicationState.Faulted)) {
+                    if ((instance != null)) { instance.Abort(); }
                     CreateInstance();
                 }
                 return instance;
