@@ -424,9 +424,11 @@ namespace SelraNia.Client.Web
                 System.Net.IPAddress[] hostAddress = System.Net.Dns.GetHostAddresses(host);
                 if (hostAddress != null && hostAddress.Length != 0)
                 {
-                    // Only the first address DNS returns is used, which can be IPv6 and would then
-                    // need brackets in a URL.
-                    hostAddresses = hostAddress[0].ToString();
+                    // Only the first address DNS returns is used, which can be IPv6 and is then
+                    // bracketed for use in a URL.
+                    hostAddresses = hostAddress[0].AddressFamily == System.Net.Sockets.AddressFamily.InterNetworkV6
+                        ? "[" + hostAddress[0].ToString() + "]"
+                        : hostAddress[0].ToString();
                 }
             }
             catch (Exception)
