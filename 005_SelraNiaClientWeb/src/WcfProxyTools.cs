@@ -71,10 +71,10 @@ namespace SelraNia.Client.Web
             // The limit is twice the configured attachment size in MB, to leave room for message
             // overhead. Example: 10 gives 20,971,520 bytes, and the buffer pool is eight times
             // that.
-            int maxBytes = ClientProxy.Instance.ABSettings.FilesAndFolders.MaximumAttachmentSize * 1024 * 1024 * 2;
+            long maxBytes = Math.Min((long)ClientProxy.Instance.ABSettings.FilesAndFolders.MaximumAttachmentSize * 1024 * 1024 * 2, int.MaxValue);
 
 
-            binding.MaxBufferSize = maxBytes;
+            binding.MaxBufferSize = (int)maxBytes;
             binding.MaxBufferPoolSize = maxBytes * 8;
             binding.MaxReceivedMessageSize = maxBytes;
             binding.HostNameComparisonMode = HostNameComparisonMode.StrongWildcard;
