@@ -86,7 +86,7 @@ namespace SelraNia.Document.Office.Word.V2007
             object start = _cell.Range.Start;
             // End minus one leaves out the end-of-cell marker from the exported range.
             object end = _cell.Range.End - 1;
-            return ABDocHelpers.DocumentOperationsHelper.GetRangeContentAsHtml(_cell.Application.ActiveDocument.Range(ref start, ref end));
+            return ABDocHelpers.DocumentOperationsHelper.GetRangeContentAsHtml(_cell.Range.Document.Range(ref start, ref end));
         }
 
         public void SetHtml(string html, ABDoc.TableDirection direction)
