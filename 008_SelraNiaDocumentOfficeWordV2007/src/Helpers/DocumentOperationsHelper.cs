@@ -289,15 +289,17 @@ namespace SelraNia.Document.Office.Word.V2007.Helpers
             // The bookmark start is moved one character to the right so that the paragraph typed
             // just before it falls outside the bookmark. Its start is then moved back by one, so
             // it ends up one paragraph lower with the same content.
-            if (RepositionBookmark(document, bm, 1, 0))
+            string bookmarkGuid;
+            if (RepositionBookmark(document, bm, 1, 0, out bookmarkGuid))
             {
                 // Typing at the cursor moves the selection, so the cursor is put back to where it
                 // was on entry. That position was taken before the insert and is not shifted, so
                 // it keeps the same index.
-                PositionOperations.SetCursorPosition(bm.Start - 1);
+                Bookmark movedBookmark = BookmarkHelper.FindBookmarkByGuid(document.WordDocument, bookmarkGuid);
+                PositionOperations.SetCursorPosition(movedBookmark.Start - 1);
                 Globals.WordApplication.Selection.TypeParagraph();
                 //do not forget to correct the position.
-                RepositionBookmark(document, bm, -1, 0);
+                RepositionBookmark(document, bookmarkGuid, -1, 0);
                 PositionOperations.SetCursorPosition(originalCursorPosition);
             }
         }
