@@ -28,7 +28,7 @@ namespace SelraNia.Document.Office.Word.V2007.Helpers
                 // Let everyone edit the ranges between the edit areas
                 List<IEditArea> allEditAreas = document.GetAllEditAreas();
                 int finalAreaEndIndex;
-                int currRegionStart = 1;
+                int currRegionStart = 0;
                 // Areas are consumed from the front, so the list must be ordered by position; an
                 // area that starts before the previous one ended collapses its gap to an empty
                 // range instead of a reversed one.
@@ -56,7 +56,7 @@ namespace SelraNia.Document.Office.Word.V2007.Helpers
                 if (currRegionStart < document.WordDocument.Content.End)
                 {
                     // Covers text after the last area; with no edit areas at all this opens the
-                    // whole document from position 1.
+                    // whole document from position 0.
                     finalAreaEndIndex = document.WordDocument.Content.End;
                     RemoveProtectionFromArea(document, currRegionStart, finalAreaEndIndex);
                 }
