@@ -100,11 +100,11 @@ namespace SelraNia.Document.Office.Word.V2007.Helpers
                 return;
             }
 
-            // Partial overlap with range1 ending inside range2, e.g. 0..10 and 5..20 gives 5..10.
+            // Any other overlap, e.g. 0..10 and 5..20 gives 5..10.
             if (range1End >= range2Start)
             {
-                overlapStart = range2Start;
-                overlapEnd = range1End;
+                overlapStart = Math.Max(range1Start, range2Start);
+                overlapEnd = Math.Min(range1End, range2End);
                 return;
             }
 
