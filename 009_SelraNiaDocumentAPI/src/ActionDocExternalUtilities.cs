@@ -200,6 +200,13 @@ namespace SelraNia.Document.API
 
         public static DateTime getDateTime(string wordDateTime)
         {
+            // A value in the current culture's short date form, as written by
+            // GetCustomFieldValue, is read with that form first.
+            DateTime shortDate;
+            if (DateTime.TryParseExact(wordDateTime, CultureInfo.CurrentCulture.DateTimeFormat.ShortDatePattern, CultureInfo.CurrentCulture, DateTimeStyles.None, out shortDate))
+            {
+                return shortDate;
+            }
 
             // Month-first formats come before day-first ones. Day-first only applies when the
             // month-first parse fails, as with "25/12/2020".
@@ -210,8 +217,8 @@ namespace SelraNia.Document.API
 
             // With the current UI culture as provider, "/" and "." in the formats stand for that
             // culture's date separator. When a date matches both a month-first and a day-first
-            // format, the first format in the list that matches wins. So "03/04/2020" is read as
-            // March 4.
+            // format, the first format in the list that matches wins. So, outside the short date
+            // form checked above, "03/04/2020" is read as March 4.
             DateTime date = System.DateTime.ParseExact(wordDateTime, formats, Thread.CurrentThread.CurrentUICulture, DateTimeStyles.None);
 
             return date;

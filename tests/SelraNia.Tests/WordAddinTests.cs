@@ -105,5 +105,32 @@ namespace SelraNia.Tests
                 Thread.CurrentThread.CurrentUICulture = culture;
             }
         }
+
+        [Fact]
+        public void ADayFirstDateFieldKeepsItsDateWhenItsValueIsSetBack()
+        {
+            CultureInfo culture = Thread.CurrentThread.CurrentCulture, uiCulture = Thread.CurrentThread.CurrentUICulture;
+            Thread.CurrentThread.CurrentCulture = Thread.CurrentThread.CurrentUICulture = new CultureInfo("en-GB");
+            try
+            {
+                CDocDataSet doc = new CDocDataSet();
+                CDocDataSet.DocsRow row = doc.Docs.NewDocsRow();
+                row.DocID = -1;
+                doc.Docs.AddDocsRow(row);
+                CDocDataSet.UsersRow none = doc.Users.AddUsersRow(0, 0, "", 1, null, null, null);
+                CDocDataSet.CustomFieldsRow field = doc.CustomFields.AddCustomFieldsRow(row, 6, none, "", 0, 0, new DateTime(2020, 4, 3), "Deadline", "", 0, (int)FieldDataTypeEnum.DATE);
+
+                // The value is read in the culture's short form, 03/04/2020, and set again as it was read.
+                string value;
+                Assert.Equal(0, ActionDocExternalUtilities.GetCustomFieldValue("Deadline", out value, doc));
+                Assert.Equal(0, ActionDocExternalUtilities.SetCustomFieldValue("Deadline", value, doc));
+                Assert.Equal(new DateTime(2020, 4, 3), field.DateValue);
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = culture;
+                Thread.CurrentThread.CurrentUICulture = uiCulture;
+            }
+        }
     }
 }
