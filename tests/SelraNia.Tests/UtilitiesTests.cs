@@ -394,5 +394,26 @@ namespace SelraNia.Tests
             Assert.Equal(new object[] { 3, 3, 0 }, new[] { LoadBehavior(OutlookAddinKey), LoadBehavior(WordStarterAddinKey), LoadBehavior(WordAddinKey) });
             Assert.Equal(1, manager.AddinEnabled);
         }
+
+        [Fact]
+        public void SupportToolTakesTheSettingsItSavedWhenItStartsAgain()
+        {
+            // The tools keep their settings in Config beside the working folder.
+            string folder = Environment.CurrentDirectory;
+            Environment.CurrentDirectory = m_installDir;
+            try
+            {
+                Directory.CreateDirectory("Config");
+                ServerTool saved = new ServerTool();
+                ((ServerSettings)saved.Settings).ServerAddress = "server.selrania.test";
+                saved.SaveSettings();
+
+                Assert.Equal("server.selrania.test", ((ServerSettings)new ServerTool().Settings).ServerAddress);
+            }
+            finally
+            {
+                Environment.CurrentDirectory = folder;
+            }
+        }
     }
 }

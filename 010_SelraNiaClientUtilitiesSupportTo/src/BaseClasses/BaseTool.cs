@@ -58,9 +58,9 @@ namespace SelraNia.Client.Utilities.SupportTool.BaseClasses {
 
       public void LoadSettings() {
          if (File.Exists(this.SettingsFilePath)) {
-            FileStream fs = File.OpenWrite(this.SettingsFilePath);
-            XmlSerializer xmlSerializer = new XmlSerializer(m_settings.GetType());
-            xmlSerializer.Deserialize(fs);
+            FileStream fs = File.OpenRead(this.SettingsFilePath);
+            XmlSerializer xmlSerializer = new XmlSerializer((m_settings ?? this.InitNewSettings()).GetType());
+            m_settings = (BaseToolSettings)xmlSerializer.Deserialize(fs);
             fs.Close();
          } //if
          else {
