@@ -338,6 +338,8 @@ namespace SelraNia.Client.Utilities.SupportTool.BaseClasses
                                 break;
                             case "System.Int32":
                                 ctrl = new NumericUpDown();
+                                ((NumericUpDown)ctrl).Minimum = int.MinValue;
+                                ((NumericUpDown)ctrl).Maximum = int.MaxValue;
                                 ((NumericUpDown)ctrl).Value = Convert.ToDecimal(prop.GetValue(Tool.Settings, null));
                                 break;
                             case "System.Boolean":
@@ -398,10 +400,17 @@ namespace SelraNia.Client.Utilities.SupportTool.BaseClasses
         /// </summary>
         protected void RunTool(object sender, DoWorkEventArgs e)
         {
-            SaveSettings();
+            if (InvokeRequired)
+            {
+                Invoke(new MethodInvoker(SaveSettings));
+            }
+            else
+            {
+                SaveSettings();
+            }
 
             // The handler is attached for each run and detached at the end. If ExecuteTool throws,
-            // the detach and the re-enable of the button are skipped.
+            // its message is written and the run still finishes normally.
             m_tool.OnMessage += new BaseTool.ToolMessage(m_tool_OnMessage);
 
             WriteMessageWithDate("-- Tool started  --");
@@ -415,7 +424,14 @@ namespace SelraNia.Client.Utilities.SupportTool.BaseClasses
                 SetButtonDisabled();
             }
             
-            m_tool.ExecuteTool();
+            try
+            {
+                m_tool.ExecuteTool();
+            }
+            catch (Exception ex)
+            {
+                WriteMessageWithDate("Error: " + ex.Message);
+            }
 
             if (btnStart.InvokeRequired)
             {
