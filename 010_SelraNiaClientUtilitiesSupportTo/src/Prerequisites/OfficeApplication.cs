@@ -6,11 +6,7 @@ namespace SelraNia.Client.Utilities.SupportTool.Prerequisites
     internal sealed class OfficeApplication
     {
         public const string Access = "Access.Application";
-        /// <summary>
-        /// The spelling is used as it stands; renaming the string changes which registry key is
-        /// looked up.
-        /// </summary>
-        public const string Excell = "Excell.Application";
+        public const string Excell = "Excel.Application";
         public const string InfoPath = "InfoPath.Application";
         public const string Outlook = "Outlook.Application";
         public const string PowerPoint = "PowerPoint.Application";
