@@ -42,8 +42,19 @@ namespace SelraNia.Client.Utilities.Launcher
                 {
                     foreach (Process process in running)
                     {
-                        process.Kill();
-                        process.WaitForExit(1000);
+                        try
+                        {
+                            process.Kill();
+                            process.WaitForExit(1000);
+                        }
+                        catch (System.InvalidOperationException)
+                        {
+                            // The process already exited.
+                        }
+                        catch (System.ComponentModel.Win32Exception)
+                        {
+                            // The process could not be accessed or is already exiting.
+                        }
                     }
                 }
             }

@@ -102,10 +102,21 @@ namespace SelraNia.Client.Utilities.SupportTool.Reseter
                     {
                         foreach (Process proc in Process.GetProcessesByName(procName))
                         {
-                            proc.Kill();
-                            // Waits at most one second for each process to exit; the form closes
-                            // even if one is still running.
-                            proc.WaitForExit(1000);
+                            try
+                            {
+                                proc.Kill();
+                                // Waits at most one second for each process to exit; the form closes
+                                // even if one is still running.
+                                proc.WaitForExit(1000);
+                            }
+                            catch (InvalidOperationException)
+                            {
+                                // The process already exited.
+                            }
+                            catch (System.ComponentModel.Win32Exception)
+                            {
+                                // The process could not be accessed or is already exiting.
+                            }
                         }
                     }
                     this.DialogResult = DialogResult.Yes;
