@@ -9,8 +9,8 @@ namespace SelraNia.Client.Utilities.SupportTool.Tools
     {
         /// <summary>
         /// Restarts the service, stopping it first if it is not stopped, then waiting until it
-        /// runs. The wait loops poll every 20 ms without a timeout, so a service that never reaches
-        /// the target state blocks the tool.
+        /// runs. The wait loops poll every 20 ms without a timeout, so a service that hangs in a
+        /// pending state blocks the tool; a service that stops again while starting is reported.
         /// </summary>
         public override void ExecuteTool()
         {
@@ -48,6 +48,8 @@ namespace SelraNia.Client.Utilities.SupportTool.Tools
                 {
                     Thread.Sleep(20);
                     controller.Refresh();
+                    if (controller.Status == ServiceControllerStatus.Stopped)
+                        throw new InvalidOperationException("Service stopped during startup.");
                 }
 
                 SendMessage("Done.");
