@@ -513,7 +513,8 @@ namespace SelraNia.Office.OutlookAddIn
                 MainThreadContext = SynchronizationContext.Current;
                 // IPC connects in the background while the managers are created. Anything touching
                 // Proxy before it finishes blocks in BlockDuringIPCStartup.
-                _ipcInitializer.BeginInit(IPCInitCompletedCallback);
+                if(!IPCStartupComplete)
+                    _ipcInitializer.BeginInit(IPCInitCompletedCallback);
 
                 // Shutdown can begin during DoEvents or a slow step, so each stage checks before
                 // going on.
@@ -823,7 +824,7 @@ namespace SelraNia.Office.OutlookAddIn
 
                 // ClientAPI blocks until IPC startup, so it is only touched once startup has
                 // completed.
-                if(IPCStartupComplete)
+                if(IPCStartupComplete && _clientApi != null)
                     ClientAPI.ReleaseAll();
 
                 if(SubClassesCreated)
@@ -852,7 +853,7 @@ namespace SelraNia.Office.OutlookAddIn
             if(!SystemSessionEnding)
             {
                 ShutdownDebug("Disposing ABClientAPI.IpcProxy...");
-                if(IPCStartupComplete)
+                if(IPCStartupComplete && _proxy != null)
                     ((IDisposable)Proxy).Dispose();
             }
 
@@ -1505,6 +1506,11 @@ namespace SelraNia.Office.OutlookAddIn
 
         public void BlockDuringAddInStartup(TimeSpan timeout)
         {
+            // The handle is signalled by Start_Main on the main thread, so that thread cannot wait
+            // for it.
+            if(IsMainThread())
+                return;
+
             PerformStartupBlock(
                 ref _whAddinStartLock, 
                ref _addingStartTimedOut, 
@@ -1541,10 +1547,9 @@ namespace SelraNia.Office.OutlookAddIn
         }
 
         /// <summary>
-        /// Waits on a startup handle until it is signalled, closed or the timeout passes. Both the
-        /// IPC and the add-in variants read _whIPCStart here, not a handle picked by the
-        /// waitHandleLock argument, so the add-in variant returns at once once IPC startup has
-        /// closed its handle.
+        /// Waits on a startup handle until it is signalled, closed or the timeout passes. The
+        /// handle is picked by the waitHandleLock argument, so each variant waits on its own
+        /// handle.
         /// </summary>
         private void PerformStartupBlock(ref ReadWriteLock waitHandleLock, ref bool timedOut, TimeSpan timeout, string startMessage, string endMessage)
         {
@@ -1553,7 +1558,7 @@ namespace SelraNia.Office.OutlookAddIn
             {
                 // A null handle means startup already finished and the handle was closed under the
                 // write lock, so there is nothing to wait for.
-                if(_whIPCStart == null)
+                if(GetStartupWaitHandle(waitHandleLock) == null)
                     return;
             }
 
@@ -1586,13 +1591,13 @@ namespace SelraNia.Office.OutlookAddIn
                 {
                     // Checked again under the lock, because the handle may have been closed
                     // between the first check and showing the splash.
-                    if(_whIPCStart == null)
+                    if(GetStartupWaitHandle(waitHandleLock) == null)
                         return;
 
                     Log.ClientLog.Debug(startMessage);
                     try
                     {
-                        startedInTime = _whIPCStart.WaitOne(timeout, false);
+                        startedInTime = GetStartupWaitHandle(waitHandleLock).WaitOne(timeout, false);
                     }
                     catch(ObjectDisposedException ex)
                     {
@@ -1619,6 +1624,11 @@ namespace SelraNia.Office.OutlookAddIn
             }
 
             Log.ClientLog.Debug(logMine.End(endMessage));
+        }
+
+        private ManualResetEvent GetStartupWaitHandle(ReadWriteLock waitHandleLock)
+        {
+            return ReferenceEquals(waitHandleLock, _whAddinStartLock) ? _whAddinStart : _whIPCStart;
         }
 
         #endregion
