@@ -156,8 +156,11 @@ namespace SelraNia.Office.OutlookAddIn.Helpers
             catch (Exception e)
             {
                 Log.ClientLog.Error("Failed getting html body from outlook item, transfering to a safe method...", e);
-                safeMailItem.Item = mailItem;
-                return safeMailItem.HTMLBody;
+                lock (safeMailItem)
+                {
+                    safeMailItem.Item = mailItem;
+                    return safeMailItem.HTMLBody;
+                }
             }
         }
 
@@ -563,6 +566,10 @@ namespace SelraNia.Office.OutlookAddIn.Helpers
                 if (!DateTime.TryParse(objValue.ToString(), out dVal))
                 {
                     return nullValue;
+                }
+                if (propType == MAPIPropertyType.NamedProperty)
+                {
+                    return DateTime.SpecifyKind(dVal, DateTimeKind.Utc).ToLocalTime();
                 }
                 return dVal;
             }
@@ -1435,8 +1442,11 @@ namespace SelraNia.Office.OutlookAddIn.Helpers
         /// </summary>
         internal string MailItemGetBody(MailItem mailItem)
         {
-            safeMailItem.Item = mailItem;
-            return safeMailItem.Body;
+            lock (safeMailItem)
+            {
+                safeMailItem.Item = mailItem;
+                return safeMailItem.Body;
+            }
         }
         internal string MailItemGetSubject(MailItem mailItem)
         {
