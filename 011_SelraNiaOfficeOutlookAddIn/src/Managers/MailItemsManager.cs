@@ -1952,7 +1952,7 @@ namespace SelraNia.Office.OutlookAddIn.Managers
       if (abMailItem == null || abMailItem.MailItem == null || docExisted) //mail item has no been added yet?
       {
         Log.ClientLog.DebugFormat("MoveEntity: Entity #{0} not found and will be created.", entityID);
-        CreateNewMailItemFromDS(userID, data, entityID, markAsUnread, data.PrimaryDoc.FolderName, false);
+        EnqueueCreateMailItemFromDS(userID, data, entityID, markAsUnread, data.PrimaryDoc.FolderName, false);
         return;
       }
 
