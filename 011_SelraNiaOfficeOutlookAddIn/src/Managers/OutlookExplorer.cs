@@ -32,6 +32,7 @@ namespace SelraNia.Office.OutlookAddIn.Managers
     {
         #region Fields
         static bool _isSelraNiaFirstClickOccured;
+        bool _isConnectionStatusAttached;
 
         readonly Explorer _olExplorer;
         ExplorerEvents_10_Event _explorerEvents;
@@ -207,6 +208,11 @@ namespace SelraNia.Office.OutlookAddIn.Managers
 
             try
             {
+                if (_isConnectionStatusAttached)
+                {
+                    AddInManager.Instance.Proxy.ConnectionStatusChanged -= Instance_ConnectionStatusChanged;
+                    _isConnectionStatusAttached = false;
+                }
                 DetachExplorerEvents();
                 Dispose();
             }
@@ -680,6 +686,13 @@ namespace SelraNia.Office.OutlookAddIn.Managers
 
         void HandleFirstClick()
         {
+            // Each explorer attaches its own status handler once, and removes it when it closes.
+            if (!_isConnectionStatusAttached)
+            {
+                AddInManager.Instance.Proxy.ConnectionStatusChanged += Instance_ConnectionStatusChanged;
+                _isConnectionStatusAttached = true;
+            }
+
             // The flag is static, so this setup runs once per process and not once per explorer.
             // It is set before the work, so a failure is not retried on the next click.
             if (!_isSelraNiaFirstClickOccured)
@@ -696,9 +709,6 @@ namespace SelraNia.Office.OutlookAddIn.Managers
                     ToggleCommandsVsUserRole();
                     RepopulateTemplateSelectionListForCurrentMailBox(CurrentSelraNiaUserID);
 
-                    // The handler is attached from a static first-click path, so it is subscribed
-                    // once per process, on whichever explorer is clicked first.
-                    AddInManager.Instance.Proxy.ConnectionStatusChanged += Instance_ConnectionStatusChanged;
                     RefreshConnectionStatus();
 
                     _am.MailItemsManager.RegisterFavoriteTypesUpdated();
