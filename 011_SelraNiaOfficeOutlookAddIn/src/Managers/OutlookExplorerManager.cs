@@ -236,9 +236,10 @@ namespace SelraNia.Office.OutlookAddIn.Managers
 			{
 				foreach (var template in m_templates[userID])
 				{
-					// Names become the keys of a SortedList, so the result is ordered by name; two
-					// templates with the same name for one user make Add throw ArgumentException.
-					retVal.Add(template.Value, template.Key);
+					// Names become the keys of a SortedList, so the result is ordered by name; when two
+					// templates share a name for one user, only the first one met is listed.
+					if (!retVal.ContainsKey(template.Value))
+						retVal.Add(template.Value, template.Key);
 				}
 			}
 			return retVal;
