@@ -173,12 +173,18 @@ namespace SelraNia.Office.OutlookAddIn.Managers
 
                     try
                     {
-                        // The completion handler runs only if the handler did not throw; a failure
-                        // in either one is logged and swallowed.
-                        entry.Handler(entry.Args);
-
-                        if (entry.OnCompleteHandler != null)
-                            entry.OnCompleteHandler(entry.OnCompletedArgs);
+                        // The completion handler runs even if the handler threw, so a counter or
+                        // flag set for the request is still reset; a failure in either one is
+                        // logged and swallowed.
+                        try
+                        {
+                            entry.Handler(entry.Args);
+                        }
+                        finally
+                        {
+                            if (entry.OnCompleteHandler != null)
+                                entry.OnCompleteHandler(entry.OnCompletedArgs);
+                        }
                     }
                     catch (Exception exp)
                     {

@@ -1689,6 +1689,7 @@ namespace SelraNia.Office.OutlookAddIn.Managers
                     tmr.Elapsed += (sender, e) =>
                     {
                       Log.ClientLog.Debug("Resetting IsSelraNiaEvent Flag (CreateNewMailItemFromDS)");
+                      lock (OutlookFolderManager.ActivatedSelraNiaEvent)
                       if (OutlookFolderManager.ActivatedSelraNiaEvent.ContainsKey("CreateNewMailItemFromDS"))
                       {
                         OutlookFolderManager.ActivatedSelraNiaEvent["CreateNewMailItemFromDS"]--;
@@ -1747,6 +1748,7 @@ namespace SelraNia.Office.OutlookAddIn.Managers
         // The counter is raised before the item is created and moved, so the resulting folder
         // events see an active add-in operation. It is lowered by the timer set in
         // EnqueueCreateMailItemFromDS.
+        lock (OutlookFolderManager.ActivatedSelraNiaEvent)
         if (!OutlookFolderManager.ActivatedSelraNiaEvent.ContainsKey("CreateNewMailItemFromDS"))
         {
           OutlookFolderManager.ActivatedSelraNiaEvent.Add("CreateNewMailItemFromDS", 1);
@@ -1901,6 +1903,7 @@ namespace SelraNia.Office.OutlookAddIn.Managers
           tmr.Elapsed += (sender, e) =>
           {
             Log.ClientLog.Debug("Resetting IsSelraNiaEvent Flag (MoveEntity)");
+            lock (OutlookFolderManager.ActivatedSelraNiaEvent)
             if (OutlookFolderManager.ActivatedSelraNiaEvent.ContainsKey("MoveEntity"))
             {
               OutlookFolderManager.ActivatedSelraNiaEvent["MoveEntity"]--;
@@ -1972,6 +1975,7 @@ namespace SelraNia.Office.OutlookAddIn.Managers
 
         // Raised before the move so that folder event handlers treat it as an add-in move. The
         // enqueue callback lowers it after 20 s.
+        lock (OutlookFolderManager.ActivatedSelraNiaEvent)
         if (!OutlookFolderManager.ActivatedSelraNiaEvent.ContainsKey("MoveEntity"))
         {
           OutlookFolderManager.ActivatedSelraNiaEvent.Add("MoveEntity", 1);

@@ -199,6 +199,7 @@ namespace SelraNia.Office.OutlookAddIn.Managers
 			// present, folder and item events are treated as coming from this add-in, not from the
 			// user. Each increment here is paired with a timer that decrements it 20 seconds
 			// later.
+			lock (ActivatedSelraNiaEvent)
 			if (!ActivatedSelraNiaEvent.ContainsKey("RefreshUserSettingsPolling"))
 				ActivatedSelraNiaEvent.Add("RefreshUserSettingsPolling", 1);
 			else
@@ -213,10 +214,11 @@ namespace SelraNia.Office.OutlookAddIn.Managers
 			System.Timers.Timer tmr = new System.Timers.Timer();
 			tmr.Interval = 20 * 1000;
 			// The timer handler runs on a thread-pool thread, so ActivatedSelraNiaEvent is changed
-			// off the UI thread without a lock.
+			// off the UI thread, under a lock on the map.
 			tmr.Elapsed += new System.Timers.ElapsedEventHandler((sender, e) =>
 			{
 				Log.ClientLog.Debug("Resetting IsSelraNiaEvent Flag (RefreshUserSettingsPolling)");
+				lock (ActivatedSelraNiaEvent)
 				if (ActivatedSelraNiaEvent.ContainsKey("RefreshUserSettingsPolling"))
 				{
 					ActivatedSelraNiaEvent["RefreshUserSettingsPolling"]--;
@@ -447,66 +449,73 @@ namespace SelraNia.Office.OutlookAddIn.Managers
 		{
 			Log.ClientLog.Debug("Setting IsSelraNiaEvent Flag (AddNewDelegatorFolder)");
 
+			lock (ActivatedSelraNiaEvent)
 			if (!ActivatedSelraNiaEvent.ContainsKey("AddNewDelegatorFolder"))
 				ActivatedSelraNiaEvent.Add("AddNewDelegatorFolder", 1);
 			else
 				ActivatedSelraNiaEvent["AddNewDelegatorFolder"]++;
 
-			// Get (or Create).
-			OutlookMAPIFolder delegatorsFolder = GetSelraNiaDelegatorsRootFolder();
-			if (delegatorsFolder == null)
+			try
 			{
-				// The delegated-accounts root is created on demand the first time a delegator is
-				// added.
-				delegatorsFolder =
-					GetSelraNiaFolder(AddInManager.Instance.UserAccountID).Folders.Add(
-						UI.Resx.MiscResx.DelegatedAccounts,
-						OlDefaultFolders.olFolderInbox);
-			}
-
-			Log.ClientLog.Debug("Adding delegator Folder: " + fullUserName);
-			OutlookMAPIFolder newDelegatorFolder =
-				delegatorsFolder.Folders.Add(fullUserName, OlDefaultFolders.olFolderInbox);
-
-			string entryID = newDelegatorFolder.EntryID;
-			string storeID = newDelegatorFolder.StoreID;
-
-			// Remove followed by Add replaces an existing entry for the user without a
-			// duplicate-key exception.
-			m_mailFoldersByUsersID.Remove(userID);
-			m_mailFoldersByUsersID.Add(userID, new MailFolderDetails(userID, fullUserName, entryID, storeID));
-
-			// AddHiddenItem throws if the folder already holds this config message, so a folder
-			// name reused for a delegator fails here.
-			RDOMail configItem = AddHiddenItem(entryID, storeID, "Delegator Config Message");
-			if (configItem != null)
-			{
-				// The user ID and full name are stored as MAPI named string properties.
-				// LoadAllDelegators reads these same two properties back on the next start.
-				SetItemField(configItem, string.Format(PROP_STRING, "DELEGATOR_USERID"), userID.ToString());
-				SetItemField(configItem, string.Format(PROP_STRING, "DELEGATOR_FULLNAME"), fullUserName);
-				configItem.Save();
-			}
-
-			// The folder ID map is rebuilt so the new delegator folder is included.
-			var selraNiaFolder = GetSelraNiaFolder(AddInManager.Instance.UserAccountID);
-			CreateAllUsersFolders(selraNiaFolder, AddInManager.Instance.UserAccountID);
-
-			System.Timers.Timer tmr = new System.Timers.Timer();
-			tmr.Interval = 20 * 1000;
-			tmr.Elapsed += new System.Timers.ElapsedEventHandler((sender, e) =>
-			{
-				Log.ClientLog.Debug("Resetting IsSelraNiaEvent Flag (AddNewDelegatorFolder)");
-				if (ActivatedSelraNiaEvent.ContainsKey("AddNewDelegatorFolder"))
+				// Get (or Create).
+				OutlookMAPIFolder delegatorsFolder = GetSelraNiaDelegatorsRootFolder();
+				if (delegatorsFolder == null)
 				{
-					ActivatedSelraNiaEvent["AddNewDelegatorFolder"]--;
-					if (ActivatedSelraNiaEvent["AddNewDelegatorFolder"] <= 0)
-						ActivatedSelraNiaEvent.Remove("AddNewDelegatorFolder");
+					// The delegated-accounts root is created on demand the first time a delegator is
+					// added.
+					delegatorsFolder =
+						GetSelraNiaFolder(AddInManager.Instance.UserAccountID).Folders.Add(
+							UI.Resx.MiscResx.DelegatedAccounts,
+							OlDefaultFolders.olFolderInbox);
 				}
 
-				tmr.Stop();
-			});
-			tmr.Start();
+				Log.ClientLog.Debug("Adding delegator Folder: " + fullUserName);
+				OutlookMAPIFolder newDelegatorFolder =
+					delegatorsFolder.Folders.Add(fullUserName, OlDefaultFolders.olFolderInbox);
+
+				string entryID = newDelegatorFolder.EntryID;
+				string storeID = newDelegatorFolder.StoreID;
+
+				// Remove followed by Add replaces an existing entry for the user without a
+				// duplicate-key exception.
+				m_mailFoldersByUsersID.Remove(userID);
+				m_mailFoldersByUsersID.Add(userID, new MailFolderDetails(userID, fullUserName, entryID, storeID));
+
+				// AddHiddenItem throws if the folder already holds this config message, so a folder
+				// name reused for a delegator fails here.
+				RDOMail configItem = AddHiddenItem(entryID, storeID, "Delegator Config Message");
+				if (configItem != null)
+				{
+					// The user ID and full name are stored as MAPI named string properties.
+					// LoadAllDelegators reads these same two properties back on the next start.
+					SetItemField(configItem, string.Format(PROP_STRING, "DELEGATOR_USERID"), userID.ToString());
+					SetItemField(configItem, string.Format(PROP_STRING, "DELEGATOR_FULLNAME"), fullUserName);
+					configItem.Save();
+				}
+
+				// The folder ID map is rebuilt so the new delegator folder is included.
+				var selraNiaFolder = GetSelraNiaFolder(AddInManager.Instance.UserAccountID);
+				CreateAllUsersFolders(selraNiaFolder, AddInManager.Instance.UserAccountID);
+			}
+			finally
+			{
+				System.Timers.Timer tmr = new System.Timers.Timer();
+				tmr.Interval = 20 * 1000;
+				tmr.Elapsed += new System.Timers.ElapsedEventHandler((sender, e) =>
+				{
+					Log.ClientLog.Debug("Resetting IsSelraNiaEvent Flag (AddNewDelegatorFolder)");
+					lock (ActivatedSelraNiaEvent)
+					if (ActivatedSelraNiaEvent.ContainsKey("AddNewDelegatorFolder"))
+					{
+						ActivatedSelraNiaEvent["AddNewDelegatorFolder"]--;
+						if (ActivatedSelraNiaEvent["AddNewDelegatorFolder"] <= 0)
+							ActivatedSelraNiaEvent.Remove("AddNewDelegatorFolder");
+					}
+
+					tmr.Stop();
+				});
+				tmr.Start();
+			}
 		}
 		#endregion
 
@@ -622,9 +631,8 @@ namespace SelraNia.Office.OutlookAddIn.Managers
 							string fullUserName = (string)GetItemField(delegatorItem,
 								string.Format(PROP_STRING, "DELEGATOR_FULLNAME")) ?? string.Empty;
 
-							// Add throws on a duplicate user ID. The outer catch then logs the
-							// error and stops loading the remaining folders.
-							m_mailFoldersByUsersID.Add(userId, new MailFolderDetails(userId, fullUserName, entryID, storeID));
+							// An existing entry for the same user ID is replaced.
+							m_mailFoldersByUsersID[userId] = new MailFolderDetails(userId, fullUserName, entryID, storeID);
 						}
 						else
 						{
@@ -997,20 +1005,21 @@ namespace SelraNia.Office.OutlookAddIn.Managers
 			{
 				var foldersStructure = folderPath.Split(new[] { @"\" }, StringSplitOptions.RemoveEmptyEntries).ToList();
 				var delIndex = foldersStructure.IndexOf(UI.Resx.MiscResx.DelegatedAccounts);
-				if (delIndex > 0)
+				if (delIndex > 0 && delIndex + 1 < foldersStructure.Count)
 				{
 					string newFolderPath = "";
 					string sepPath = "";
 
-					// This returns on the first pass, so only the first path segment is passed to
-					// CreateFolderRecursive.
-					for (int i = 0; i <= delIndex; i++)
+					// The delegated-accounts root and the delegator's folder below it are joined, and
+					// that folder is found (or created) under ActionBox.
+					for (int i = delIndex; i <= delIndex + 1; i++)
 					{
 						newFolderPath += sepPath + foldersStructure[i];
-						targetFolder = CreateFolderRecursive(GetSelraNiaFolder(), newFolderPath, -1);
-
-						return targetFolder;
+						sepPath = @"\";
 					}
+					targetFolder = CreateFolderRecursive(GetSelraNiaFolder(), newFolderPath, -1);
+
+					return targetFolder;
 				}
 			}
 
@@ -1163,6 +1172,7 @@ namespace SelraNia.Office.OutlookAddIn.Managers
 
 				Log.ClientLog.Debug("Setting IsSelraNiaEvent Flag (addSelraNiaMailBox)");
 
+				lock (ActivatedSelraNiaEvent)
 				if (!ActivatedSelraNiaEvent.ContainsKey("addSelraNiaMailBox"))
 					ActivatedSelraNiaEvent.Add("addSelraNiaMailBox", 1);
 				else
@@ -1176,6 +1186,7 @@ namespace SelraNia.Office.OutlookAddIn.Managers
 				tmr.Elapsed += new System.Timers.ElapsedEventHandler((sender, e) =>
 				{
 					Log.ClientLog.Debug("Resetting IsSelraNiaEvent Flag (addSelraNiaMailBox)");
+					lock (ActivatedSelraNiaEvent)
 					if (ActivatedSelraNiaEvent.ContainsKey("addSelraNiaMailBox"))
 					{
 						ActivatedSelraNiaEvent["addSelraNiaMailBox"]--;
@@ -2166,13 +2177,12 @@ namespace SelraNia.Office.OutlookAddIn.Managers
 					}
 
 					// Only IDs are queued, not COM objects, so the handler fetches the item again
-					// on the processing thread. The destination is the folder currently selected,
-					// not the folder that raised the event.
+					// on the processing thread. The destination is the folder holding the item.
 					_am.ProcessingQueueManager.ProcessQueue.Enqueue(
 					  new MailItemProcessQueueManager.ProcessRequestEntry(
 						this,
 						new object[] {
-						  mailItem.EntryID, _am.OutlookFolderManager.CurrentFolder.EntryID,
+						  mailItem.EntryID, ((OutlookMAPIFolder)mailItem.Parent).EntryID,
 						  ((OutlookMAPIFolder)mailItem.Parent).StoreID },
 						null,
 						HandleMailItem_ItemAdd));
@@ -2572,11 +2582,11 @@ namespace SelraNia.Office.OutlookAddIn.Managers
 
 		private static MailItem GetFirstSystemItemFound(OutlookMAPIFolder folder)
 		{
-			// The loop casts every item to MailItem, so a folder holding other item types throws
-			// here.
-			foreach (MailItem item in folder.Items)
+			// Items that are not MailItems are skipped.
+			foreach (object folderItem in folder.Items)
 			{
-				if (MailItemManipulator.Instance.IsSelraNiaItemAccordingToUserProperties(item))
+				MailItem item = folderItem as MailItem;
+				if (item != null && MailItemManipulator.Instance.IsSelraNiaItemAccordingToUserProperties(item))
 					return item;
 			}
 
@@ -2599,7 +2609,9 @@ namespace SelraNia.Office.OutlookAddIn.Managers
 		public Dictionary<long, int> SelectFoldersAndGetEntityIDs()
 		{
 			List<OutlookMAPIFolder> newDiscoveringFolders = new List<OutlookMAPIFolder>();
-			newDiscoveringFolders.Add(m_mapiNamespace.PickFolder());
+			OutlookMAPIFolder pickedFolder = m_mapiNamespace.PickFolder();
+			if (pickedFolder != null)
+				newDiscoveringFolders.Add(pickedFolder);
 			return GetEntityIDsForFolders(newDiscoveringFolders);
 		}
 
@@ -2675,11 +2687,11 @@ namespace SelraNia.Office.OutlookAddIn.Managers
 			{
 				return null;
 			}
-			object parentFolder = m_mapiNamespace;
+			object parentFolder = GetSelraNiaFolder();
 			foreach (string folder in folders)
 			{
-				// The walk starts from the namespace, not from ActionBox, so the first remaining
-				// segment must be a top-level folder name.
+				// The walk starts from the ActionBox folder, so the first remaining segment is a
+				// direct subfolder of it.
 				parentFolder = OutlookFolderHelper.FindFolder(folder, parentFolder, false);
 			}
 			return parentFolder as OutlookMAPIFolder;

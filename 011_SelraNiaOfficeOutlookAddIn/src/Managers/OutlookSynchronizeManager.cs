@@ -186,6 +186,7 @@ namespace SelraNia.Office.OutlookAddIn.Managers
                     tmr.Elapsed += delegate(object sender1, System.Timers.ElapsedEventArgs e1)
                     {
                         Log.ClientLog.Debug("Resetting IsSelraNiaEvent flag (Synchronize)");
+                        lock (OutlookFolderManager.ActivatedSelraNiaEvent)
                         if (OutlookFolderManager.ActivatedSelraNiaEvent.ContainsKey("Synchronize"))
                         {
                             OutlookFolderManager.ActivatedSelraNiaEvent["Synchronize"]--;
@@ -200,6 +201,7 @@ namespace SelraNia.Office.OutlookAddIn.Managers
             Log.ClientLog.Debug("Setting IsSelraNiaEvent = true (Synchronize)");
             // This is a reference count rather than a flag, so overlapping runs keep the marker
             // active until the last one's timer has fired.
+            lock (OutlookFolderManager.ActivatedSelraNiaEvent)
             if (!OutlookFolderManager.ActivatedSelraNiaEvent.ContainsKey("Synchronize"))
             {
                 OutlookFolderManager.ActivatedSelraNiaEvent.Add("Synchronize", 1);
@@ -390,6 +392,7 @@ namespace SelraNia.Office.OutlookAddIn.Managers
                 tmr.Elapsed += delegate(object sender1, System.Timers.ElapsedEventArgs e1)
                 {
                     Log.ClientLog.Debug("Resetting IsSelraNiaEvent flag (Synchronize)");
+                    lock (OutlookFolderManager.ActivatedSelraNiaEvent)
                     if (OutlookFolderManager.ActivatedSelraNiaEvent.ContainsKey("Synchronize"))
                     {
                         OutlookFolderManager.ActivatedSelraNiaEvent["Synchronize"]--;
