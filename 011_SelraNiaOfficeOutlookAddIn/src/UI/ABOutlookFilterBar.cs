@@ -97,7 +97,7 @@ namespace SelraNia.Office.OutlookAddIn.UI {
 
 			string userName = AddInManager.Instance.OutlookFolderManager.GetUserName(_explorer.CurrentSelraNiaUserID);
 
-			m_selectDocumentRelatedToMeComboBox.Enabled = m_selectDocumentStatusComboBox.Enabled = true;
+			m_selectDocumentTypeComboBox.Enabled = m_selectDocumentRelatedToMeComboBox.Enabled = m_selectDocumentStatusComboBox.Enabled = m_canUserFilters;
 
 			int i = INDEX_START;
 			int j = INDEX_START;
@@ -135,15 +135,15 @@ namespace SelraNia.Office.OutlookAddIn.UI {
 			m_selectDocumentStatusComboBox.DropDownLines = i - 1;
 			m_selectDocumentRelatedToMeComboBox.DropDownLines = j - 1;
 
-			// Cleared before ListIndex is set, so the assignments below and the default lookup do
-			// apply the filter.
-			m_initializingComboBoxes = false;
-
+			// Cleared after ListIndex and the default lookup are set, so they neither apply the
+			// filter nor save a default; the explorer applies the filter once the bar exists.
 			m_selectDocumentRelatedToMeComboBox.ListIndex = 1;
 			m_selectDocumentStatusComboBox.ListIndex = 1;
 			// Only the status combo gets a saved default here; the related-to-me default is
 			// applied in PopulateRelatedToMeList.
 			GetDefaultFilter(FilterEnum.Status, m_selectDocumentStatusComboBox);
+
+			m_initializingComboBoxes = false;
 		}
 
 		#endregion CreateFilterBar
@@ -219,10 +219,14 @@ namespace SelraNia.Office.OutlookAddIn.UI {
 
 		/// <summary>
 		/// The filter is applied before the index is saved, so a view change that throws leaves the
-		/// previous default stored.
+		/// previous default stored. Nothing is saved while the combos are being initialized.
 		/// </summary>
 		private void FilterChanged(FilterEnum filterKey, int value)
 		{
+			if (m_initializingComboBoxes)
+			{
+				return;
+			}
 			FilterChanged();
 			ClientProxy.Instance.LocalStorageAPI.Write(CommandManager.GetFiterKey(filterKey), value);
 		}
