@@ -101,9 +101,8 @@ namespace SelraNia.Office.OutlookAddIn.UI
 		{
 			set
 			{
-				// This sets the base CanTypesDropDown flag rather than a document-type flag, so it
-				// shares one stored value with CanTypesDropDown.
-				base.CanTypesDropDown = value;
+				// This sets the base document-type flag, kept separate from CanTypesDropDown.
+				base.CanDocTypesDropDown = value;
 
 				if (_popDocTypeMenu != null)
 				{
