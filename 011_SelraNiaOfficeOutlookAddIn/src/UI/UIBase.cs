@@ -685,8 +685,8 @@ namespace SelraNia.Office.OutlookAddIn.UI
 
             if (_typeButtonList[templateSelectionPopup].ContainsKey(templateID))
             {
-                _typeButtonList[templateSelectionPopup][templateID].Caption = templateName + "44";
-                _typeButtonList[templateSelectionPopup][templateID].TooltipText = "aaa";
+                _typeButtonList[templateSelectionPopup][templateID].Caption = templateName;
+                _typeButtonList[templateSelectionPopup][templateID].TooltipText = templateName;
             }
         }
 
