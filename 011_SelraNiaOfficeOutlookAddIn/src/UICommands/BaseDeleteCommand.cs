@@ -20,7 +20,10 @@ namespace SelraNia.Office.OutlookAddIn.UICommands
             Selection selection = GetCurrentSelection();
             try
             {
-                DeleteItems(selection);
+                if (selection != null)
+                {
+                    DeleteItems(selection);
+                }
             }
             finally
             {
