@@ -91,7 +91,7 @@ namespace SelraNia.Client.Utilities.Launcher
 		/// <summary>
 		/// Lets external applications know if there were any errors in the diagnostics.
 		/// </summary>
-        public bool HasErrors { get { return fixErrors.Count > 0; } }
+        public bool HasErrors { get { return fixErrors.Count > 0 || (diagOnly && errors.Count > 0); } }
 
         public string ApplicationName { [DebuggerNonUserCode] get { return applicationName; } [DebuggerNonUserCode] set { applicationName = value; } }
 
@@ -605,7 +605,9 @@ namespace SelraNia.Client.Utilities.Launcher
         /// </summary>
         protected override void OnClosed(EventArgs e)
 		{
-			this.tester.Abort();
+			if (this.tester != null)
+				this.tester.Abort();
+			base.OnClosed(e);
 		}
 
         /// <summary>
