@@ -240,6 +240,12 @@ namespace SelraNia.Office.Common.Toolbar
                 {
                     _commandBar.Visible = true;
                 }
+
+                // Menu items disabled by Hide are enabled again so their accelerators work.
+                foreach (Microsoft.Office.Core.CommandBarControl control in _menu.Popup.Controls)
+                {
+                    control.Enabled = true;
+                }
             }
             catch {} // Ignore, can't figure out how to check for this error.
         }
