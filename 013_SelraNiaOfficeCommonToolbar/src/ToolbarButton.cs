@@ -394,7 +394,7 @@ namespace SelraNia.Office.Common.Toolbar
             // subscribers handle both alike.
             ClickEventArgs _clickEventArgs = new ClickEventArgs();
             RaiseClickEvent(_clickEventArgs);
-            _clickEventArgs.Cancel = true;
+            e.Cancel = true;
         }
 
         protected virtual void RaiseClickEvent()

@@ -379,6 +379,7 @@ namespace SelraNia.Office.Common.Toolbar
         protected override void HandleShortcutKeyPress(object sender, KeyboardHookCancelledEventArgs e)
         {
             RaiseClickEvent();
+            e.Cancel = true;
         }
 
         protected override void SetButtonVisibility(bool showInCommandBar, bool showInMenu)
