@@ -91,34 +91,29 @@ namespace SelraNia.Common.ABQL
 				string[] objNames = Enum.GetNames(typeof(ReservedWords.Objects));
 				string lowerName = name.ToLower();
 				bool found = false;
-				for (int i = 0; i < objNames.Length && !found; i ++)
+				int matchLength = -1;
+				for (int i = 0; i < objNames.Length; i ++)
 				{
-					// The name is matched as a prefix of a type name, which is the reverse of what
-					// it might seem: "doc" matches "Doc", and the match is tested with the type
-					// name as the longer string. The first type in enum order whose name starts
-					// with the text wins, so declaration order decides between type names that
-					// share a prefix.
-					if (objNames[i].ToLower().StartsWith(lowerName))
+					// A type name is matched as a prefix of the name: "doc" matches "Doc", and
+					// "f12" matches "F". The longest type name that prefixes the text wins, so
+					// type names that share a prefix are told apart.
+					if (lowerName.StartsWith(objNames[i].ToLower()) && objNames[i].Length > matchLength)
 					{
 						found = true;
-						// Only the local objType is set on this branch, never this.objType or
-						// this.suffix, so both fields keep their defaults. setMainTable and
-						// getFieldIdValue read those fields.
+						matchLength = objNames[i].Length;
+						// The locals are copied to this.objType and this.suffix after this
+						// branch. setMainTable and getFieldIdValue read those fields.
 						objType = (ReservedWords.Objects)Enum.Parse(typeof(ReservedWords.Objects), objNames[i], false);
 						// The suffix is whatever follows the type name's length; it is empty when
-						// the name equals the type name exactly. Because of the prefix test above,
-						// a name longer than the type name never matches here.
+						// the name equals the type name exactly.
 						suffix = name.Length == objNames[i].Length ? string.Empty : name.Substring(objNames[i].Length);
 					}
 				}
 				if (!found) 
 					throw new ABQLException(ABQLErrors.AbqlSyntaxError, new string[] {name});
 			}
-			else
-			{
-				this.objType = objType;
-				this.suffix = suffix;
-			}
+			this.objType = objType;
+			this.suffix = suffix;
 
 			// This order is required: appendObjectJoin reads the main table and alias that
 			// setMainTable sets, and it also reads the parent's main table alias. The parent must
