@@ -129,6 +129,14 @@ namespace SelraNia.Tests
         }
 
         [Fact]
+        public void CrossOrganizationSearchWithoutConditionsStillHidesOthersDrafts()
+        {
+            string sql = new QueryParser("", CrossDataSearch.CrossOrganization, new QueryParserOptions()).Parse();
+
+            Assert.Contains("T0.DocID NOT IN (SELECT DocID FROM ABDocs WHERE FromUser <> ", sql);
+        }
+
+        [Fact]
         public void DocumentReportBuildsHtmlFromTheInstalledFieldsAndLayout()
         {
             ReportDataSet report = new ReportDataSet();

@@ -377,6 +377,10 @@ namespace SelraNia.Common.ABQL
 			if (joins.Length > 0)
 				sb.Append(joins);
 
+			if (whereClause.ToString().Trim().Length == 0 && (crossData == CrossDataSearch.CrossOrganization
+				|| crossData == CrossDataSearch.MyDirectEmployees || crossData == CrossDataSearch.SpecificEmployees))
+				whereClause.Append("1 = 1");
+
 			if (whereClause.Length > 0 && whereClause.ToString().Trim().Length > 0)
 			{
 				if (Relational && !string.IsNullOrEmpty(folderFilter))
@@ -837,7 +841,7 @@ namespace SelraNia.Common.ABQL
 				Log.GetLog().Info("handleNumbers recieved word " + word);
 			}
 			catch (Exception){}
-			if(word.StartsWith(SearchIdPrefix))
+			if(word.StartsWith(SearchIdPrefix) && long.TryParse(word.Substring(SearchIdPrefix.Length), out num))
 			{
 				curSB.Append(word);
 			}
@@ -1102,6 +1106,9 @@ namespace SelraNia.Common.ABQL
 					break;
 			}
 
+			if (oprIndex == SQLOprIndex.And && (lastOperator == SQLOprIndex.Between || lastOperator == SQLOprIndex.NotBetween))
+				oprIndex = SQLOprIndex.BetweenAnd;
+
 			// if found a new operator, save it
 			if (oprIndex != SQLOprIndex.None)
 				lastOperator = oprIndex;
@@ -1205,6 +1212,8 @@ namespace SelraNia.Common.ABQL
 					return "Not Between";
 				case SQLOprIndex.NotIn :
 					return "Not In";
+				case SQLOprIndex.BetweenAnd :
+					return "And";
 				case SQLOprIndex.None :
 					return string.Empty;
 				default :
@@ -1443,7 +1452,7 @@ namespace SelraNia.Common.ABQL
 			if (quote)
 				curSB.Append('\'');
 			if (value is DateTime)
-				curSB.Append(getSQLDate((DateTime)value));
+				curSB.Append(quote ? ((DateTime)value).ToString(SQL_DATE_FORMAT) : getSQLDate((DateTime)value));
 			else if (quote && value is string)
 				curSB.Append(((string)value).Replace("'", "''"));
 			else
@@ -1772,7 +1781,7 @@ namespace SelraNia.Common.ABQL
 		{
 			set
 			{
-				placeholders.SetRange(0, value);
+				placeholders = new ArrayList(value);
 			}
 			get
 			{
