@@ -1,5 +1,6 @@
 using System;
 using System.Xml;
+using System.Globalization;
 using SelraNia.Common.Logging;
 
 namespace SelraNia.Common.ABQL.SimpleSearch
@@ -129,7 +130,7 @@ namespace SelraNia.Common.ABQL.SimpleSearch
 					node.AppendChild(doc.CreateTextNode(this.dateConstant.ToString()));
 					break;
 				case DateType.Exact: 
-					node.AppendChild(doc.CreateTextNode(this.exactDate.ToShortDateString()));
+					node.AppendChild(doc.CreateTextNode(this.exactDate.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture)));
 					break;
 				case DateType.Relative:
 					// add the Unit attribute
@@ -165,9 +166,14 @@ namespace SelraNia.Common.ABQL.SimpleSearch
 					this.dateConstant = (ReservedWords.DateConstants) Enum.Parse(typeof(ReservedWords.DateConstants), node.InnerText);
 					break;
 				case DateType.Exact: 
-					// DateTime.Parse also uses the current culture, matching the short date
-					// written in AddToXML.
-					this.exactDate = DateTime.Parse(node.InnerText);
+					// AddToXML writes a culture-independent date; older text written as a
+					// current-culture short date is still read with DateTime.Parse.
+					DateTime parsedDate;
+					if(!DateTime.TryParseExact(node.InnerText, "yyyy-MM-dd", CultureInfo.InvariantCulture, DateTimeStyles.None, out parsedDate))
+					{
+						parsedDate = DateTime.Parse(node.InnerText);
+					}
+					this.exactDate = parsedDate;
 					break;
 				case DateType.Relative:
 					// get the relative offset
