@@ -707,6 +707,7 @@ namespace SelraNia.Common.ABQL.SimpleSearch
 			get
 			{
 				StringBuilder builder = new StringBuilder();
+				this.appendAccountIDClause = false;
 
 				if(this.searchText)
 				{
