@@ -48,6 +48,7 @@ namespace SelraNia.Common.Config.Configuration
 
             // Null when the appSettings key is missing.
             _APIManagerAssemblyName = ConfigurationManager.AppSettings[ApplicationSettingsAPIManagerAssemblyNameKey];
+            Configuration = ConfigurationManager.GetSection(CommonConfigurationSection.ConfigurationSectionName) as CommonConfigurationSection;
 
         }
     }
