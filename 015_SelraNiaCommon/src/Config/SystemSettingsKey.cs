@@ -50,11 +50,11 @@ namespace SelraNia.Common.Config
                 }
 
                 // The first assignment never marks the setting dirty. Later assignments compare
-                // only with the previous value, case-insensitively: after "A", setting "B" makes
-                // it dirty, then setting "b" clears the dirty flag.
+                // with the previous value, case-insensitively, and the flag then stays set: after
+                // "A", setting "B" makes it dirty, and setting "b" keeps it dirty.
                 if (isSet)
                 {
-                    isDirty = string.Compare(value, this.value, true) != 0;
+                    isDirty = isDirty || string.Compare(value, this.value, true) != 0;
                 }
                 else
                 {
