@@ -133,7 +133,7 @@ namespace SelraNia.Common.DocFactory
 
         private void InheritDates(CDocDataSet parentDoc, CDocDataSet dsDoc)
         {
-            parentDoc.PrimaryDoc.DueDate = dsDoc.PrimaryDoc.DueDate;
+            dsDoc.PrimaryDoc.DueDate = parentDoc.PrimaryDoc.DueDate;
         }
 
         private void InheritTaskProperties(CDocDataSet parentDoc, CDocDataSet dsDoc, CTemplateDataset template)
