@@ -287,10 +287,9 @@ namespace SelraNia.Common.DocFactory
             TimeSpan tsDurationPeriod;
             // The source span is kept. Example: start on day 1 at 09:00 and due on day 4 at 17:00
             // gives 3 days, or 3 days and 8 hours when time is used, and the copy becomes due that
-            // long after now. If only one of the two dates is set, the span is taken against the
-            // other stored value.
+            // long after now. If either of the two dates is not set, the span is zero.
             if ((!dsSourceDoc.PrimaryDoc.IsDueDateNull() && !dsSourceDoc.PrimaryDoc.DueDate.IsNullDate())
-                || (!dsSourceDoc.PrimaryDoc.IsStartDateNull() && !dsSourceDoc.PrimaryDoc.StartDate.IsNullDate()))
+                && (!dsSourceDoc.PrimaryDoc.IsStartDateNull() && !dsSourceDoc.PrimaryDoc.StartDate.IsNullDate()))
             {
                 if (!SelraNia.Common.DocPreview.CDocPreview.useDateTime)
                 {
