@@ -14,7 +14,7 @@ namespace SelraNia.Common.DocFactory
         protected override void SetDefaultValue(CDocDataSet.CustomFieldsRow newRow)
         {
             // A missing default property gives an empty string rather than a null value.
-            newRow.StringValue = FieldDefaultValueRow == null ? string.Empty : FieldDefaultValueRow.Value;
+            newRow.StringValue = FieldDefaultValueRow == null || FieldDefaultValueRow.IsValueNull() ? string.Empty : FieldDefaultValueRow.Value;
         }
 
         protected override string GetDisplayString(CDocDataSet.CustomFieldsRow newRow)
