@@ -527,7 +527,7 @@ namespace SelraNia.Common.DocPreview
 								return null;
 						}
 
-						return this.GetHtml(doc, GetCompiledTransform(defaultEditableEmailTransform, defaultEditableEmailTransformPath), true, true);
+						return this.GetHtml(doc, GetCompiledTransform(defaultEditableEmailTransform, defaultEditableEmailTransformPath), limitQuickDocDescription, true);
 				}
 
 				public string GetHtml(CDocDataSet doc, bool limitQuickDocDescription)
