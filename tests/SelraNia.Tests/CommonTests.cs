@@ -137,6 +137,18 @@ namespace SelraNia.Tests
         }
 
         [Fact]
+        public void WebPreviewKeepsEveryAttachmentLinkOnALine()
+        {
+            string html = "<p><a href=\"http://srv/ab/Attachment.aspx?accountID=1&documentID=2&attachmentID=3\">a.txt</a> and " +
+                "<a href=\"http://srv/ab/Attachment.aspx?accountID=1&documentID=2&attachmentID=4\">b.txt</a></p>";
+
+            string web = SelraNia.Common.DocPreview.CDocPreviewManipulator.ConvertToWebPreview(html, "https://web/", null, null);
+
+            Assert.Contains("https://web/Attachment.aspx?accountID=1&documentID=2&attachmentID=3&attachmentName=a.txt\" target=\"_blank\">a.txt</a>", web);
+            Assert.Contains("https://web/Attachment.aspx?accountID=1&documentID=2&attachmentID=4&attachmentName=b.txt\" target=\"_blank\">b.txt</a>", web);
+        }
+
+        [Fact]
         public void DocumentReportBuildsHtmlFromTheInstalledFieldsAndLayout()
         {
             ReportDataSet report = new ReportDataSet();

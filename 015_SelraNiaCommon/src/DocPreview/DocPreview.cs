@@ -31,19 +31,19 @@ namespace SelraNia.Common.DocPreview
         private const string TARGET_REGEX_PATTERN = @"\s*target=""_self""";
 
         /// <summary>
-        /// Greedy ".*" parts make one match run from the first attachment URL on a line to the last
-        /// "&lt;/a&gt;" on it, so several links on one line are handled as one match.
+        /// Lazy parts make each match stop at the nearest "&lt;/a&gt;", so several links on one
+        /// line are handled as separate matches.
         /// </summary>
         private static readonly Regex attachmentRegex =
-            new Regex("http:\\/\\/.*\\/+Attachment\\.aspx\\?accountID=(?<AccountID>\\d+)\\&.*" +
-                      "documentID=(?<DocID>\\d+)\\&.*attachmentID=(?<AttachmentID>\\d+).*?>(?<Name>.+)<\\/a>", RegexOptions.IgnoreCase | RegexOptions.Multiline);
+            new Regex("http:\\/\\/[^<]*?\\/+Attachment\\.aspx\\?accountID=(?<AccountID>\\d+)\\&.*?" +
+                      "documentID=(?<DocID>\\d+)\\&.*?attachmentID=(?<AttachmentID>\\d+).*?>(?<Name>.+?)<\\/a>", RegexOptions.IgnoreCase | RegexOptions.Multiline);
 
         private const string ATTACHMENT_LINK_FORMAT =
             "Attachment.aspx?accountID={0}&documentID={1}&attachmentID={2}&attachmentName={3}\" target=\"_blank\">{4}</a>";
 
         private const string ATTACHMENT_REGEX_PATTERN =
-                "http:\\/\\/.*\\/+Attachment\\.aspx\\?accountID=(?<AccountID>\\d+)\\&.*" +
-                "documentID=(?<DocID>\\d+)\\&.*attachmentID=(?<AttachmentID>\\d+).*?>(?<Name>.+)<\\/a>";
+                "http:\\/\\/[^<]*?\\/+Attachment\\.aspx\\?accountID=(?<AccountID>\\d+)\\&.*?" +
+                "documentID=(?<DocID>\\d+)\\&.*?attachmentID=(?<AttachmentID>\\d+).*?>(?<Name>.+?)<\\/a>";
 
         /// <summary>
         /// Activity counts and ids may be negative, hence the optional minus sign; the name stops
@@ -84,9 +84,10 @@ namespace SelraNia.Common.DocPreview
             for (selraNiaLinkIndex = htmlPreview.IndexOf("selrania://"); selraNiaLinkIndex > -1;
                  selraNiaLinkIndex = htmlPreview.IndexOf("selrania://", selraNiaLinkIndex + 1))
             {
-                // Assumes each link is closed by a double quote; with no closing quote IndexOf
-                // returns -1 and Substring throws.
+                // Assumes each link is closed by a double quote; a link with no closing quote is
+                // skipped.
                 int protocolEnd = htmlPreview.IndexOf("\"", selraNiaLinkIndex);
+                if (protocolEnd == -1) continue;
                 string abLink = htmlPreview.Substring(selraNiaLinkIndex, protocolEnd - selraNiaLinkIndex);
            
                 int domainBegin = protocolBegin;
