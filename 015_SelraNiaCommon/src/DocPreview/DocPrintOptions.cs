@@ -69,7 +69,8 @@ namespace SelraNia.Common.DocPreview
             T options;
             // DTDs are prohibited and external resolution is off while reading stored XML.
             var readerSettings = new XmlReaderSettings { DtdProcessing = DtdProcessing.Prohibit, XmlResolver = null };
-            using (TextReader textReader = new StringReader(optionsXml))
+            // Options saved by earlier versions begin with a byte order mark, which the reader rejects.
+            using (TextReader textReader = new StringReader(optionsXml.TrimStart('\uFEFF')))
             using (XmlReader xmlReader = XmlReader.Create(textReader, readerSettings))
             {
                 options = (T)serializer.Deserialize(xmlReader);
@@ -86,10 +87,12 @@ namespace SelraNia.Common.DocPreview
             var serializer = new XmlSerializer(optionsType);
             using (var ms = new MemoryStream())
             {
-                serializer.Serialize(ms, printOptions);
+                var writer = new StreamWriter(ms, new System.Text.UTF8Encoding(false));
+                serializer.Serialize(writer, printOptions);
+                writer.Flush();
                 byte[] buffer = ms.ToArray();
-                // Bytes are decoded as UTF-8 to match the serializer's default encoding; a byte
-                // order mark, if written, stays in the string.
+                // Bytes are decoded as UTF-8 to match the writer's encoding; no byte
+                // order mark is written, so none is in the string.
                 string optionsXml = System.Text.Encoding.UTF8.GetString(buffer);
                 ClientDatabase.Config.Write(optionsType.Name, optionsXml);
                 ms.Close();
