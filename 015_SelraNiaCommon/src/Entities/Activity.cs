@@ -657,8 +657,8 @@ namespace SelraNia.Common.Entities
                     toValue = HttpUtility.HtmlEncode(toValue);
                 }
 
-                // Only the old value is checked for the date prefix. The new value is then assumed
-                // to carry the same "D#" prefix, and that prefix is stripped before parsing.
+                // Each value is checked for the date prefix on its own, and that prefix is
+                // stripped before parsing.
                 if (fromValue.StartsWith(Prefixes.Date))
                 {
                     string dateString = fromValue.Substring(Prefixes.Date.Length);
@@ -674,18 +674,18 @@ namespace SelraNia.Common.Entities
                         // keeps the time and "05/03/2024" is shown as a date only.
                         fromValue = FormatDateTime(fromDateTime, dateString);
                     }
-                    if (toValue != null)
+                }
+                if (toValue.StartsWith(Prefixes.Date))
+                {
+                    string dateString = toValue.Substring(Prefixes.Date.Length);
+                    DateTime toDateTime = StringToDate(dateString);
+                    if (toDateTime.Equals(NULL_DATE))
                     {
-                        dateString = toValue.Substring(Prefixes.Date.Length);
-                        DateTime toDateTime = StringToDate(dateString);
-                        if (toDateTime.Equals(NULL_DATE))
-                        {
-                            toValue = ServerStrings.EmptyValue;
-                        }
-                        else
-                        {
-                            toValue = FormatDateTime(toDateTime, dateString);
-                        }
+                        toValue = ServerStrings.EmptyValue;
+                    }
+                    else
+                    {
+                        toValue = FormatDateTime(toDateTime, dateString);
                     }
                 }
 
@@ -1128,6 +1128,7 @@ namespace SelraNia.Common.Entities
                 string result = activity[section][key];
 				if (key.Equals(Words.Attachment))
                 {
+                    result = EncodeText(result);
                     AttachmentTypeEnum attachType = AttachmentTypeEnum.NONE;
                     // Older entries have no stored attachment type. On the server, the type is
                     // then taken from the current attachment record.
@@ -1498,13 +1499,15 @@ namespace SelraNia.Common.Entities
 
         /// <summary>
         /// Reorders the field keys in place to follow the SortIndex of the fields in the item's
-        /// custom template. Fields that have no template field are not added to the sorted set.
+        /// custom template. Fields that have no template field follow the sorted ones, in their
+        /// own order.
         /// </summary>
         protected virtual void SortCustomFields(string[] fields)
         {
             Doc doc = DocCache.GetDoc(this.DocID);
             Template template = TemplateCache.GetTemplate(doc.CustomTemplateID);
             SortedDictionary<float, string> sortedByIndex = new SortedDictionary<float, string>();
+            List<string> unsortedFields = new List<string>();
             for (int idxField = 0; idxField < fields.Length; idxField++)
             {
                 long fieldID = ExtractFieldID(fields[idxField]);
@@ -1515,8 +1518,13 @@ namespace SelraNia.Common.Entities
                     while (sortedByIndex.ContainsKey(index)) index += 1f / sortedByIndex.Count;
                     sortedByIndex.Add(index, fields[idxField]);
                 }
+                else
+                {
+                    unsortedFields.Add(fields[idxField]);
+                }
             }
             sortedByIndex.Values.CopyTo(fields, 0);
+            unsortedFields.CopyTo(fields, sortedByIndex.Count);
         }
 
         #endregion
