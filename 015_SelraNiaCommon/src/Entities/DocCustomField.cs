@@ -123,14 +123,15 @@ namespace SelraNia.Common.Entities
         {
             get
             {
-                // LOOKUP values are returned as a bool from IntValue, the same as BOOL. Types
+                // LOOKUP values are returned as the stored ID from IntValue. Types
                 // without a case throw.
                 Field field = FieldCache.GetField(FieldID);
                 switch (field.DataType)
                 {
                     case FieldDataTypeEnum.BOOL:
-                    case FieldDataTypeEnum.LOOKUP:
                             return (this.IntValue == 0) ? false : true;
+                    case FieldDataTypeEnum.LOOKUP:
+                            return this.IntValue;
                     case FieldDataTypeEnum.FLOAT:
                             return this.FloatValue;
                     case FieldDataTypeEnum.TEXT:
