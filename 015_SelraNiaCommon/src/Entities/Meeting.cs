@@ -205,7 +205,10 @@ namespace SelraNia.Common.Entities
                 cols = meetingRow.Table.Columns;
             }
             else
+            {
+                meetingRow = row;
                 cols = row.Table.Columns;
+            }
 
             colEndDate = cols["EndDate"];
             colMinutedBy = cols["MinutedBy"];
