@@ -22,6 +22,7 @@ namespace SelraNia.Common.Entities.Objects
         public EmailNotificationOptionsEnum NotificationOptionsEnum
         {
             get{ return (EmailNotificationOptionsEnum)EmailNotificationOptions;}
+            private set{ EmailNotificationOptions = (int)value;}
         }
 
         [DataMember]
