@@ -109,7 +109,7 @@ namespace SelraNia.Common.Entities
 		public SearchAccessRight DirectRight(long accountID)
 		{
 			SearchPrincipal sp = this[accountID];
-			return sp != null ? sp.AccessRight : SearchAccessRight.None;
+			return sp != null && sp.PrincipalID == accountID ? sp.AccessRight : SearchAccessRight.None;
 		}
 
 		public SearchAccessRight IndirectRight(long accountID)
