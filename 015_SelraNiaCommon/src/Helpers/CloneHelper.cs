@@ -58,7 +58,7 @@ namespace SelraNia.Common.Helpers
 			for (int i = 0; i < oldItems.Count; i++)
 			{
 				// remember that old items includes deleted items
-				if (oldItems[i].Status != DocumentItemStatus.Deleted)
+				if (oldItems[i].ItemType == DocTypeEnum.Meeting || oldItems[i].Status != DocumentItemStatus.Deleted)
 				{
 					UpdateSubItemsByMapping(clonedItems, clonedItems[idx].Datasource, oldItems[i].Datasource, idMapping);
 					UpdateParentItemsByMapping(clonedItems, clonedItems[idx].Datasource, oldItems[i].Datasource, idMapping);
