@@ -249,8 +249,8 @@ namespace SelraNia.Common.Helpers
 
             try
             {
-                // This sets EnforceConstraints to false, not true.
-                ds.EnforceConstraints = false;
+                // This sets EnforceConstraints to true, which validates the constraints.
+                ds.EnforceConstraints = true;
                 return;
             }
             catch(Exception ex)
