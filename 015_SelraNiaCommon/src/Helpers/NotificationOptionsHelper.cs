@@ -67,17 +67,29 @@ namespace SelraNia.Common.Helpers
 				{
 					row.TaskCreation = true;
 				}
+				else
+				{
+					row.TaskCreation = false;
+				}
 
 				if ((newNotificationValues & EmailNotificationOptionsEnum.InitiatorItemUpdate) ==
 					EmailNotificationOptionsEnum.InitiatorItemUpdate)
 				{
 					row.TaskUpdate = true;
 				}
+				else
+				{
+					row.TaskUpdate = false;
+				}
 
 				if ((newNotificationValues & EmailNotificationOptionsEnum.InitiatorItemComplete) ==
 					EmailNotificationOptionsEnum.InitiatorItemComplete)
 				{
 					row.TaskCompletion = true;
+				}
+				else
+				{
+					row.TaskCompletion = false;
 				}
 			}
 
