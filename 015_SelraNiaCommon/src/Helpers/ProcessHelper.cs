@@ -54,7 +54,7 @@ namespace SelraNia.Common.Helpers
       public static bool TerminateProcesses(string[] processNames, int exitWaitTimeout)
       {
          // A processNames array that is null throws NullReferenceException at the loop below;
-         // exitWaitTimeout is passed to WaitForExit, which takes milliseconds.
+         // exitWaitTimeout is in seconds and is converted to milliseconds for WaitForExit.
          if (exitWaitTimeout <= 0)
          {
             throw new ArgumentOutOfRangeException("exitWaitTimeout", "exitWaitTimeout must be positive.");
@@ -91,7 +91,7 @@ namespace SelraNia.Common.Helpers
                   }
 
                   // If unable to close from above then kill the process
-                  if (!runningProcess.HasExited && !runningProcess.WaitForExit(exitWaitTimeout))
+                  if (!runningProcess.HasExited && !runningProcess.WaitForExit(exitWaitTimeout * 1000))
                   {
                      runningProcess.Kill();
                   }
@@ -103,8 +103,10 @@ namespace SelraNia.Common.Helpers
                finally
                {
                   // A process that refused to die, or threw on access, turns the overall result to
-                  // false; HasExited can itself throw here, for example on access denied.
-                  success &= runningProcess.HasExited;
+                  // false; HasExited can itself throw here, for example on access denied, which counts as not exited.
+                  bool exited = false;
+                  try { exited = runningProcess.HasExited; } catch (Exception) { }
+                  success &= exited;
 
                   runningProcess.Close();
                   runningProcess.Dispose();
