@@ -236,9 +236,14 @@ namespace SelraNia.Common.Helpers
              Path.Combine(allClassIdKeyPath, details.ClassId);
          RegistryKey classIDKey =
             OpenOrCreateSubkey(Registry.CurrentUser, allClassIdKeyPath);
-         // Deletes the whole CLSID subtree; DeleteSubKeyTree throws if it is not there. The ProgID
+         // Deletes the whole CLSID subtree when it is there. The ProgID
          // key under Software\Classes is left in place.
-         classIDKey.DeleteSubKeyTree(details.ClassId);
+         RegistryKey existingKey = classIDKey.OpenSubKey(details.ClassId);
+         if(existingKey != null)
+         {
+            existingKey.Close();
+            classIDKey.DeleteSubKeyTree(details.ClassId);
+         }
          classIDKey.Close();
       }
 
