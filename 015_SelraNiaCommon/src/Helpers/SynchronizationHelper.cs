@@ -89,12 +89,13 @@ namespace SelraNia.Common.Helpers
             throw new ArgumentOutOfRangeException("timeout", "Timeout must be positive.");
 
          MutexWaitResult result = new MutexWaitResult();
+         Mutex mutex = null;
 
          try
          {
             // Opens the mutex only with the Synchronize right, which is enough to wait on it; the
             // mutex must already exist because this method never creates one.
-            Mutex mutex = Mutex.OpenExisting(mutexName, System.Security.AccessControl.MutexRights.Synchronize);
+            mutex = Mutex.OpenExisting(mutexName, System.Security.AccessControl.MutexRights.Synchronize);
             Stopwatch sw = new Stopwatch();
             sw.Start();
             // waitTimeout is taken as seconds, so 30 means a wait of up to 30 seconds.
@@ -125,6 +126,8 @@ namespace SelraNia.Common.Helpers
          {
             // A mutex left behind by an owner that exited without releasing it is reported as
             // MutexAbandoned. The stopwatch time is not recorded on this path.
+            if (mutex != null)
+               mutex.ReleaseMutex();
             result.Status = MutexWaitStatus.MutexAbandoned;
          }
          catch (ObjectDisposedException)
