@@ -90,9 +90,8 @@ namespace SelraNia.Common.LocalDatabase
             T retVal;
 
             IDatabaseAdapter adapter = AdapterFactory.GetAdapter(typeof(T));
-            IDataReader reader = LocalSelraNiaDB.Instance.ExecuteReader(adapter.SelectCommandText,
-                userID, entityID);
-
+            using (IDataReader reader = LocalSelraNiaDB.Instance.ExecuteReader(adapter.SelectCommandText,
+                userID, entityID))
             if (reader.Read())
             {
                 retVal = new T();
@@ -134,9 +133,8 @@ namespace SelraNia.Common.LocalDatabase
             T document;
             List<T> documents = new List<T>();
             IDatabaseAdapter adapter = AdapterFactory.GetAdapter(typeof(T));
-            IDataReader reader = LocalSelraNiaDB.Instance.ExecuteReader(adapter.SelectAllCommandText,
-                userID);
-
+            using (IDataReader reader = LocalSelraNiaDB.Instance.ExecuteReader(adapter.SelectAllCommandText,
+                userID))
             while (reader.Read())
             {
                 document = new T();
@@ -177,8 +175,7 @@ namespace SelraNia.Common.LocalDatabase
             List<long> entityIDs = new List<long>();
             IDatabaseAdapter adapter = AdapterFactory.GetAdapter(typeof(T));
             // userID is checked but not passed to the query.
-            IDataReader reader = LocalSelraNiaDB.Instance.ExecuteReader(adapter.SelectAllIdsCommandText);
-
+            using (IDataReader reader = LocalSelraNiaDB.Instance.ExecuteReader(adapter.SelectAllIdsCommandText))
             while (reader.Read())
             {
                 entityIDs.Add(reader.GetInt64(0));
