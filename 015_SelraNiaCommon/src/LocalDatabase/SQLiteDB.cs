@@ -376,7 +376,7 @@ namespace SelraNia.Common.LocalDatabase
                 // if the server specified an alternate location then that is the most important place to look for the database
                 // but if we don't find it there then we want to look in the other places too (maybe the user already exists there)
                 string path1 = System.IO.Path.Combine(alternateLocation, FILE_NAME);
-                paths = new string[2] { path1, defaultPath };
+                paths = File.Exists(path1) || !File.Exists(defaultPath) ? new string[2] { path1, defaultPath } : new string[] { defaultPath };
             }
             else
             {
