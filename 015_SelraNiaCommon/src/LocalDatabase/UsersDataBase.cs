@@ -76,9 +76,9 @@ namespace SelraNia.Common.LocalDatabase
                 commandText += " AND (Type <> 'NotifyOnly' )";
             }
             Log.GetLog().Debug("SQL command from local db: " + commandText);
-            IDataReader sqlReader = LocalUserDB.Instance.ExecuteReader(commandText);
-            // Reading stops once the limit is reached, but the remaining rows are still in the
-            // reader.
+            // Reading stops once the limit is reached; disposing the reader drops the remaining
+            // rows.
+            using (IDataReader sqlReader = LocalUserDB.Instance.ExecuteReader(commandText))
             while (sqlReader.Read() && (maxResolve <= 0 || users.Count < maxResolve))
             {
                 string name = sqlReader.GetString(0);
@@ -131,7 +131,7 @@ namespace SelraNia.Common.LocalDatabase
             string commandText = string.Format(comanndText, string.Join(",", ids));
 
             Log.GetLog().Debug("SQL command from local db: " + commandText);
-            IDataReader sqlReader = LocalUserDB.Instance.ExecuteReader(commandText);
+            using (IDataReader sqlReader = LocalUserDB.Instance.ExecuteReader(commandText))
             while (sqlReader.Read() && (maxResolve <= 0 || users.Count < maxResolve))
             {
                 string name = sqlReader.GetString(0);
@@ -215,11 +215,10 @@ namespace SelraNia.Common.LocalDatabase
             T retVal = null;
 
             IDatabaseAdapter adapter = AdapterFactory.GetAdapter(typeof(T));
-            IDataReader reader = LocalUserDB.Instance.ExecuteReader(adapter.SelectCommandText,
-                email);
-
             // Only UserName is filled in; the other properties of the returned entity keep their
             // defaults.
+            using (IDataReader reader = LocalUserDB.Instance.ExecuteReader(adapter.SelectCommandText,
+                email))
             if (reader.Read())
             {
                 retVal = new T();
@@ -239,8 +238,7 @@ namespace SelraNia.Common.LocalDatabase
             List<T> users = new List<T>();
 
             IDatabaseAdapter adapter = AdapterFactory.GetAdapter(typeof(T));
-            IDataReader reader = LocalUserDB.Instance.ExecuteReader(adapter.SelectAllCommandText);
-
+            using (IDataReader reader = LocalUserDB.Instance.ExecuteReader(adapter.SelectAllCommandText))
             while (reader.Read())
             {
                 user = new T();
