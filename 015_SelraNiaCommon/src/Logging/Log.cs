@@ -71,7 +71,7 @@ namespace SelraNia.Common.Logging
                         if (singleton == null)
                         {
                             // get app directory (after install and setup):
-                            string installDir = Registry.LocalMachine.OpenSubKey("Software").OpenSubKey("SelraNia").OpenSubKey("SelraNia").GetValue("InstallDir").ToString();
+                            string installDir = GetSelraNiaSettingsDir();
 
                             // GetCallingAssembly names the logger after the assembly that called
                             // this getter, so the first caller's name is used for the whole
@@ -107,7 +107,17 @@ namespace SelraNia.Common.Logging
                             // Failures are written to the Windows event log instead, because the
                             // logger itself is not available.
                             string message = @"SelraNia could not open log file." + "\r\n" + ex.ToString();
-                            new EventLog().WriteEntry(message);
+                            try
+                            {
+                                EventLog.WriteEntry("SelraNia", message);
+                            }
+                            catch (Exception)
+                            {
+                            }
+                            if (singleton == null)
+                            {
+                                singleton = new Log(Assembly.GetCallingAssembly().GetName().Name);
+                            }
                         }
                     }
                 }
@@ -265,7 +275,13 @@ namespace SelraNia.Common.Logging
                 catch (Exception ex)
                 {
                     string message = @"SelraNia could not open log file by " + configFilePath + " as xml file." + "\r\n" + ex.ToString();
-                    new EventLog().WriteEntry(message);
+                    try
+                    {
+                        EventLog.WriteEntry("SelraNia", message);
+                    }
+                    catch (Exception)
+                    {
+                    }
                 }
                 // Falls back when the path is not .XML, when the file has no log4net section, or
                 // when parsing threw.
