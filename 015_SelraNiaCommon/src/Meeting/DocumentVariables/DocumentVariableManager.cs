@@ -157,8 +157,8 @@ namespace SelraNia.Common.Meeting.DocumentVariables
 				throw new ArgumentNullException("item");
 
 			// In compatibility mode the whole-blob format is used, so single items are never
-			// written here.
-			if (Version6_1Compatibility)
+			// written here. Serializers without item-level support never write single items either.
+			if (Version6_1Compatibility || !_serializer.SupportsSeperateItemSerialization)
 				return false;
 
 			try
@@ -174,13 +174,13 @@ namespace SelraNia.Common.Meeting.DocumentVariables
 						string itemID = string.Format("{0} {1}{2}", itemText, item.ItemID, GetShortSubject(item.Datasource.PrimaryDoc.Subject, 20));
 						Debug("Serializing " + itemID);
 					}
-					// The flag is cleared before the write. If SerializeItem throws, the item
-					// stays marked clean even though it was not saved.
-					item.SerializationRequired = false;
+					// The flag is cleared after the write. If SerializeItem throws, the item
+					// stays marked as needing serialization.
 					using (_lock.WriteLock())
 					{
 						_serializer.SerializeItem(item);
 					}
+					item.SerializationRequired = false;
 					return true;
 				}
 				else
