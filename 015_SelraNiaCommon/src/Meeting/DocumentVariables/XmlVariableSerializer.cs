@@ -108,14 +108,17 @@ namespace SelraNia.Common.Meeting.DocumentVariables
 			{
 				SerializeItemToStream(item, st);
 
+				Decoder decoder = this._encoding.GetDecoder();
 				StreamReadingHandler bh = delegate(byte[] buffer, int bytesRead, ref bool cancel)
 				{
 					// Names look like ABMD_{guid}_0, ABMD_{guid}_1, and so on. A guid that
 					// contains '_' breaks ParseItemVariableName.
 					string varName = string.Format("{0}{1}_{2}", this.ItemVariableNamePrefix, item.ItemGuid, varIndex);
-					// Each chunk is decoded from UTF-8 on its own, so a multi-byte character split
-					// at a chunk boundary would become replacement characters.
-					string varValue = this._encoding.GetString(buffer, 0, bytesRead);
+					// One decoder is shared by all chunks, so a multi-byte character split at a
+					// chunk boundary is carried over to the next chunk.
+					char[] chars = new char[decoder.GetCharCount(buffer, 0, bytesRead)];
+					decoder.GetChars(buffer, 0, bytesRead, chars, 0);
+					string varValue = new string(chars);
 
 					this._variableReaderWriter.AddVariable(varName, varValue);
 
