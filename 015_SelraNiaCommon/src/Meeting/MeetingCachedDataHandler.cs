@@ -59,7 +59,7 @@ namespace SelraNia.Common.Meeting
                 // FileMode.Open fails if the file is missing. The single Read call assumes the
                 // whole file is returned at once and casts Length to int, so files over 2 GB do
                 // not fit.
-                using ( FileStream fileStream = new FileStream( path, FileMode.Open ) )
+                using ( FileStream fileStream = new FileStream( path, FileMode.Open, FileAccess.Read, FileShare.ReadWrite ) )
                 {
                     DataFile = new byte[fileStream.Length];
                     fileStream.Read( DataFile, 0, (int)fileStream.Length );

@@ -78,7 +78,7 @@ namespace SelraNia.Common.Meeting
 
 			try
 			{
-				using (FileStream fileStream = new FileStream(path, FileMode.Open))
+				using (FileStream fileStream = new FileStream(path, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
 				{
 					fileData = new byte[fileStream.Length];
 					// A single Read call is assumed to fill the buffer; the int cast limits files
