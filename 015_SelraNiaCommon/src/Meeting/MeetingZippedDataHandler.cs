@@ -158,9 +158,8 @@ namespace SelraNia.Common.Meeting
 			MemoryStream dataStream = new MemoryStream();
 			s_meetingDataSerializer.Serialize(dataStream, meetingData);
 
-			// GetBuffer returns the whole internal buffer, which can be longer than the written
-			// length, so trailing zero bytes may be compressed along with the data.
-			return ABMeetingCompressor.Instance.Compress(dataStream.GetBuffer());
+			// ToArray returns only the written bytes, so no trailing buffer space is compressed.
+			return ABMeetingCompressor.Instance.Compress(dataStream.ToArray());
 		}
 
 		/// <summary>
@@ -221,8 +220,8 @@ namespace SelraNia.Common.Meeting
 		{
 			MeetingData data = Load(path);
 			
-			// The metadata is cleared in the loaded object before saving it again.
-			data.MeetingMetaData = null;
+			// The cached meeting file is cleared in the loaded object before saving it again.
+			data.MeetingFile = new byte[0];
 
 			Save(path, data);
 		}
@@ -235,7 +234,7 @@ namespace SelraNia.Common.Meeting
 		{
 			MeetingData data = Load(dataFile);
 
-			data.MeetingMetaData = null;
+			data.MeetingFile = new byte[0];
 
 			dataFile = Save(data);
 		}
