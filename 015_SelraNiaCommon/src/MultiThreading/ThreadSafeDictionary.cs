@@ -75,8 +75,8 @@ namespace SelraNia.Common.MultiThreading
         }
 
         /// <summary>
-        /// Returns the inner key collection itself, so reading it happens after the read lock has
-        /// been released.
+        /// Returns a read-only copy of the keys taken under the read lock, so later changes are
+        /// not reflected in it.
         /// </summary>
         public ICollection<TKey> Keys
         {
@@ -85,7 +85,7 @@ namespace SelraNia.Common.MultiThreading
             {
                 using (_lock.ReadLock())
                 {
-                    return _dictionary.Keys;
+                    return new List<TKey>(_dictionary.Keys).AsReadOnly();
                 }
             }
         }
@@ -107,7 +107,7 @@ namespace SelraNia.Common.MultiThreading
         }
 
         /// <summary>
-        /// As with Keys, the returned collection is live and is read outside the lock.
+        /// As with Keys, the returned collection is a read-only copy taken under the lock.
         /// </summary>
         public ICollection<TValue> Values
         {
@@ -116,7 +116,7 @@ namespace SelraNia.Common.MultiThreading
             {
                 using (_lock.ReadLock())
                 {
-                    return _dictionary.Values;
+                    return new List<TValue>(_dictionary.Values).AsReadOnly();
                 }
             }
         }
