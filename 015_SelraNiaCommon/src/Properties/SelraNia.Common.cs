@@ -858,6 +858,10 @@ namespace SelraNia.Common.Utilities {
                                     serverAuthenticated = server.IsAuthenticated;
                                 }
                             }
+                            catch (System.Exception) {
+                                // A failed server handshake leaves serverAuthenticated false.
+                                serverAuthenticated = false;
+                            }
                             finally {
                                 // This is set in finally so WaitOne below returns even if the
                                 // server handshake throws; otherwise the calling thread would
