@@ -13,6 +13,7 @@ namespace SelraNia.Common.QueryBuilder.Customized
     [Serializable]
     public class QueryLookupField : QueryField, ICollection<QueryLookupField.LookupValue>
     {
+        [Serializable]
         public class LookupValue
         {
             public string ID { get; set; }
