@@ -53,6 +53,7 @@ namespace SelraNia.Common.QueryBuilder
         /// Only Field to Item and Folder to Folder are mapped, so a new entry type must be added
         /// here too.
         /// </summary>
+        [System.Serializable]
         private class EntryTypeConverter
         {
             private readonly Dictionary<QueryEntryType, MenuEntryType> _mappings;

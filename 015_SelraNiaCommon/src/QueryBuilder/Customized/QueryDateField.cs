@@ -5,6 +5,7 @@ namespace SelraNia.Common.QueryBuilder.Customized
     /// <summary>
     /// Date field that offers absolute, relative and ranged date comparisons.
     /// </summary>
+    [System.Serializable]
     public class QueryDateField : QueryField
     {
         public QueryDateField(string label)

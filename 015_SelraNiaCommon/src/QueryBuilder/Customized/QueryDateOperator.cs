@@ -6,6 +6,7 @@ namespace SelraNia.Common.QueryBuilder.Customized
     /// Operator tied to a SearchDateOperatorsEnum value; the enum name is the ID and the resource
     /// key for the label.
     /// </summary>
+    [System.Serializable]
     public class QueryDateOperator : QueryOperator
     {
         #region Constructors and Destructors

@@ -4,6 +4,7 @@ namespace SelraNia.Common.QueryBuilder.Customized
     /// Copies the given options but forces the data type to MultiLookup and defaults the ID to the
     /// label.
     /// </summary>
+    [System.Serializable]
     public class QueryMultiLookupField : QueryLookupField
     {
         public QueryMultiLookupField(QueryFieldOptions queryFieldOptions)

@@ -5,6 +5,7 @@ namespace SelraNia.Common.QueryBuilder.Customized
     /// <summary>
     /// Number field offering six single-input comparisons.
     /// </summary>
+    [System.Serializable]
     public class QueryNumericField : QueryField
     {
         public QueryNumericField(string label)

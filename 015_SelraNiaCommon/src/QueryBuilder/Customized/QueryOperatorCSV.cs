@@ -5,6 +5,7 @@ namespace SelraNia.Common.QueryBuilder.Customized
     /// <summary>
     /// Many-input operator with the CSV ID; it reuses the label of the In operator.
     /// </summary>
+    [System.Serializable]
     public class QueryOperatorCSV : QueryOperator
     {
         public QueryOperatorCSV() : this(null) { }

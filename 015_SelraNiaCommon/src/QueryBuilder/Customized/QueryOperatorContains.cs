@@ -5,6 +5,7 @@ namespace SelraNia.Common.QueryBuilder.Customized
     /// <summary>
     /// Single-input substring match; a null type means the field's own type.
     /// </summary>
+    [System.Serializable]
     public class QueryOperatorContains : QueryOperator
     {
         public QueryOperatorContains() : this(null) { }

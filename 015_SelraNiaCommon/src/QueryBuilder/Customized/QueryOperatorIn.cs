@@ -5,6 +5,7 @@ namespace SelraNia.Common.QueryBuilder.Customized
     /// <summary>
     /// Many-input membership operator; a null type means the field's own type.
     /// </summary>
+    [System.Serializable]
     public class QueryOperatorIn : QueryOperator
     {
         public QueryOperatorIn() : this(null) { }
