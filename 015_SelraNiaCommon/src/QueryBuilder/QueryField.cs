@@ -95,6 +95,7 @@ namespace SelraNia.Common.QueryBuilder
             }
         }
 
+        [System.Serializable]
         public class QueryFieldOptions
         {
             // properties
