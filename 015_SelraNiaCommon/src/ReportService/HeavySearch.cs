@@ -66,7 +66,7 @@ namespace SelraNia.Common.ReportService
             searchDS.FeatureDetails = reportID;
 
             // Search ID must not be 0 or positive (it must be negative).
-            if (searchDS.Search[0].SearchID <= 0)
+            if (searchDS.Search[0].SearchID >= 0)
                 searchDS.Search[0].SearchID = -reportID;
 
             CDocDataSet[] results =  GetCDocDataSets(searchDS, handler, ref searchCanceled);
