@@ -19,8 +19,8 @@ namespace SelraNia.Common.ReportService
 	public class QuickReport
 	{
 		/// <summary>
-		/// Always writes a zero offset and a literal ".00" fraction, even though the time comes
-		/// from local DateTime.Now.
+		/// Always writes a zero offset and a literal ".00" fraction, so the time passed in must
+		/// be UTC.
 		/// </summary>
 		private const string timeFormat = "yyyy-MM-ddTHH:mm:ss.00+00:00";
 
@@ -63,7 +63,7 @@ namespace SelraNia.Common.ReportService
 
 			args.AddParam("UserID", "", userID);
 			args.AddParam("ReportURL", "", url);
-			args.AddParam("Now", "", System.DateTime.Now.ToString(timeFormat));
+			args.AddParam("Now", "", System.DateTime.UtcNow.ToString(timeFormat, System.Globalization.CultureInfo.InvariantCulture));
 
 			XslCompiledTransform trans = ReportHelper.GetTransform(LayoutType.Progress);
 			if(trans == null)
