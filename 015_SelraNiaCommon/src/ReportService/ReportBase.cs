@@ -455,26 +455,26 @@ namespace SelraNia.Common.ReportService
 
 				if (!names.Contains("ReportDescription"))
 				{
-					documents[0].PrimaryDoc.DescriptionHTML = string.Empty;
-					documents[0].PrimaryDoc.DescriptionText = string.Empty;
+					documents[i].PrimaryDoc.DescriptionHTML = string.Empty;
+					documents[i].PrimaryDoc.DescriptionText = string.Empty;
 				}
 
-				if (!names.Contains("ReportSubItems") && documents[0].Docs.Count > 1)
+				if (!names.Contains("ReportSubItems") && documents[i].Docs.Count > 1)
 				{
-					object[] values = new object[documents[0].Docs.Columns.Count];
-					documents[0].PrimaryDoc.ItemArray.CopyTo(values, 0);
-					documents[0].Docs.Clear();
-					documents[0].Docs.Rows.Add(values);
+					object[] values = new object[documents[i].Docs.Columns.Count];
+					documents[i].PrimaryDoc.ItemArray.CopyTo(values, 0);
+					documents[i].Docs.Clear();
+					documents[i].Docs.Rows.Add(values);
 				}
 
 				if (!names.Contains("ReportLastParentDocument") && !names.Contains("ReportParentItems"))
 				{
-					documents[0].DocParents.Clear();
+					documents[i].DocParents.Clear();
 				}
 
 				if (!names.Contains("ReportActivities") && !names.Contains("ReportUserActivities"))
 				{
-					documents[0].Activities.Clear();
+					documents[i].Activities.Clear();
 				}
 				else
 				{
@@ -493,7 +493,7 @@ namespace SelraNia.Common.ReportService
 
 				if (!names.Contains("ReportAttachments"))
 				{
-					documents[0].Attachments.Clear();
+					documents[i].Attachments.Clear();
 				}
 			}
 		}
