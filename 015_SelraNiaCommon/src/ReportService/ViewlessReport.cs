@@ -89,8 +89,9 @@ namespace SelraNia.Common.ReportService
                     // Initialize headers.
                     ReportDataSet.ReportFieldsRow row = (ReportDataSet.ReportFieldsRow)fields[i];
                     ReportField field = ReadField(row);
-                    // A fresh inner array is made for each header cell because every ReportCell
-                    // receives the same headers reference.
+                    // A fresh array is made for each header cell so that no two ReportCells
+                    // receive the same headers reference.
+                    headers = new string[1][];
                     headers[0] = new string[1];
                     // Exclude similar logic from LocalReport, DO NOT REPLACE 'row.IsCustom' with 'IsCustom(field.Setting)'!
                     headers[0][0] = row.IsCustom ? row.FieldName : Lists.ReportFields.ResourceManager.GetString(field.Name, CultureHelper.CurrentCulture);
@@ -245,8 +246,9 @@ namespace SelraNia.Common.ReportService
                 dataTypes[i] = dataType;
                 if (includeHeaderCells)
                 {
-                    // A fresh inner array is created for every header cell, because ReportCell
+                    // Fresh arrays are created for every header cell, because ReportCell
                     // receives the displayValues reference and would otherwise see later changes.
+                    displayValues = new string[1][];
                     displayValues[0] = new string[1];
                     // Exclude similar logic from LocalReport, DO NOT REPLACE 'rfr.IsCustom' with 'IsCustom(field.Setting)'!
                     displayValues[0][0] = rfr.IsCustom ? rfr.FieldName : Lists.ReportFields.ResourceManager.GetString(field.Name, CultureHelper.CurrentCulture);
@@ -621,9 +623,9 @@ namespace SelraNia.Common.ReportService
                     break;
                 case ReportFieldID.StartDate:
                     // When the item has no due date, the start date is reported as NULL_DATE as
-                    // well. Neither this case nor DueDate checks for decisions, so such a doc gets
-                    // past both t and m being null.
-                    DateTime dueDate = t != null ? t.DueDate : m.DueDate;
+                    // well. Docs that are neither tasks nor meetings, such as decisions, have no
+                    // due date.
+                    DateTime dueDate = t != null ? t.DueDate : m != null ? m.DueDate : Entity.NULL_DATE;
                     value = dueDate == Entity.NULL_DATE ? Entity.NULL_DATE : doc.StartDate;
                     break;
                 case ReportFieldID.CompletionDate:
@@ -635,6 +637,10 @@ namespace SelraNia.Common.ReportService
                     value = t.OriginalDueDate;
                     break;
                 case ReportFieldID.DueDate:
+                    if (t == null && m == null)
+                    {
+                        break;
+                    }
                     value = t != null ? t.DueDate : m.DueDate;
                     DateTime dt = (DateTime)value;
                     // If time is enabled and doc due date is on time < now (specific) OR if time is disabled and doc due date is on day < today (nonspecific)
