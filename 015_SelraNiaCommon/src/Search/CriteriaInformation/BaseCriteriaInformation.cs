@@ -119,7 +119,7 @@ namespace SelraNia.Common.Search.CriteriaInformation
                 var fd = new FieldDescription();
 
                 fd.CriteriaID = this.CriteriaID;
-                fd.Field = "Search & destroy";
+                fd.Field = this.CriteriaField;
                 fd.Operator = this.OperatorInformation.CurrentOperatorDisplay;
                 fd.Value = this.CriteriaValue;
 
