@@ -42,9 +42,12 @@ namespace SelraNia.Common.StateMachines
 			}
 
 			IStateMachine machine;
-			// This first lookup runs without the lock, reading the dictionary while another thread
-			// may be adding to it under the lock.
-			_machines.TryGetValue(typeID, out machine);
+			// This first lookup takes the lock, since another thread may be adding to the
+			// dictionary under the lock.
+			lock (_machines)
+			{
+				_machines.TryGetValue(typeID, out machine);
+			}
 			if (machine == null)
 			{
 				lock (_machines)
