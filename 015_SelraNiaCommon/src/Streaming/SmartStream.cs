@@ -137,11 +137,15 @@ namespace SelraNia.Common.Streaming
 			Log log = Log.GetLog();
 			log.Debug("Copying memory stream to file stream. Memory stream size: " + m_memoryStream.Length.ToString());
 
+			long position = m_memoryStream.Position;
+
 			// Both streams are rewound so the whole memory content is copied from the start.
 			m_memoryStream.Position = 0;
 			m_fileStream.Position = 0;
 			
 			StreamingHelper.CopyStream(m_memoryStream, m_fileStream, 4096);
+
+			m_fileStream.Position = position;
 
 			log.Debug("Done copying. File size: " + m_fileStream.Length.ToString());
 		}
