@@ -31,16 +31,15 @@ namespace SelraNia.Common.Streaming
 			if(readingHandler == null)
 				throw new ArgumentNullException("readingHandler");
 		
-			int numberOfBytesRead = 0;
+			long numberOfBytesRead = 0;
 			int numberOfBytesToRead = bufferSize;
 			byte[] buffer = new byte[bufferSize];
 			bool handlerRequestsToStop = false;
 
 			while(true)
 			{
-				// The length is converted to int, so streams over Int32.MaxValue throw
-				// OverflowException.
-				int bytesLeftToRead = Convert.ToInt32(streamLength) - numberOfBytesRead;
+				// The remaining length is kept as long, so streams over Int32.MaxValue are supported.
+				long bytesLeftToRead = streamLength - numberOfBytesRead;
 
 				if(bytesLeftToRead < bufferSize)
 				{
@@ -48,7 +47,7 @@ namespace SelraNia.Common.Streaming
 						// Finished reading the stream:
 						break;
 
-					numberOfBytesToRead = bytesLeftToRead;
+					numberOfBytesToRead = (int)bytesLeftToRead;
 				}
 
 				// Read may return fewer bytes than asked; the handler gets the real count.
@@ -59,8 +58,12 @@ namespace SelraNia.Common.Streaming
 					// Caller requested to stop:
 						break;
 
-				// The counter advances by the bytes requested, not by those returned.
-				numberOfBytesRead += numberOfBytesToRead;
+				if(bytesReadCount == 0)
+					// End of stream reached:
+					break;
+
+				// The counter advances by the bytes actually returned.
+				numberOfBytesRead += bytesReadCount;
 			}
 		}
 
@@ -84,7 +87,7 @@ namespace SelraNia.Common.Streaming
 			if (dst == null)
 				throw new ArgumentNullException("dst");
 
-			int bytesRead = 0;
+			long bytesRead = 0;
 			// Writes each chunk to dst and reports the running total through the optional progress
 			// delegate.
 			StreamReadingHandler readingHandler = delegate(byte[] buffer, int currentBytesRead, ref bool cancel)
