@@ -283,8 +283,8 @@ namespace SelraNia.Common.Types
                 {
                     var affectedUsersJSON = json.Substring(json.IndexOf("\"AffectedUsers\":") + "\"AffectedUsers\":".Length);
                     var affectedUsersValue = affectedUsersJSON.Substring(0, affectedUsersJSON.IndexOf(",\""));
-                    // A null array becomes an empty list rather than null.
-                    if (affectedUsersValue == "null")
+                    // A null or empty array becomes an empty list rather than null.
+                    if (affectedUsersValue == "null" || affectedUsersValue == "[]")
                     {
                         //set the list to empty
                         this.AffectedUsers = new List<string>();
@@ -302,7 +302,7 @@ namespace SelraNia.Common.Types
                 {
                     var whenJSON = json.Substring(json.IndexOf("\"When\":") + "\"When\":".Length);
                     var whenValue = whenJSON.Substring(0, whenJSON.IndexOf(",\""));
-                    if (whenValue == "null")
+                    if (whenValue == "null" || whenValue == "[]")
                     {
                         //set the list to empty
                         this.When = new List<string>();
