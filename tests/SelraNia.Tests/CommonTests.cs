@@ -205,6 +205,18 @@ namespace SelraNia.Tests
         }
 
         [Fact]
+        public void KnownNotifyTypesPassValidation()
+        {
+            PrincipalDetails details = new PrincipalDetails();
+            details.Set(PrincipalDetailsValidFields.NOTIFY_TYPES, "SMTP");
+            details.Validate(EmailToValidate.Primary);
+
+            details.Set(PrincipalDetailsValidFields.NOTIFY_TYPES, "SMTP, SMS");
+            details.Validate(EmailToValidate.Primary);
+            Assert.Equal("SMTP,SMS", details.NotifyTypes);
+        }
+
+        [Fact]
         public void NewTaskWithoutSubjectFailsValidation()
         {
             CTemplateDataset template = new CTemplateDataset();

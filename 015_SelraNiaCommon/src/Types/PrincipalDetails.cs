@@ -156,7 +156,7 @@ namespace SelraNia.Common.Types {
       // A single SMS or SMTP value is accepted as is. Anything else must be a comma list of those
       // values, at most 50 characters trimmed, and each accepted item is rewritten trimmed.
       if ((DetailsMask & PrincipalDetailsValidFields.NOTIFY_TYPES) != 0) {
-        if (!NotifyTypes.Trim().Equals(NotificationTypeEnum.SMS) && !NotifyTypes.Trim().Equals(NotificationTypeEnum.SMTP)) {
+        if (!NotifyTypes.Trim().Equals(NotificationTypeEnum.SMS.ToString()) && !NotifyTypes.Trim().Equals(NotificationTypeEnum.SMTP.ToString())) {
           // A single value other than SMS or SMTP has no comma and is rejected here.
           if (NotifyTypes.IndexOf(",") == -1)
             throw new LogicException(Messages.Validations.ErrorPrincipalNotValidNotifyTypes, ServerErrorCodes.INVALID_DATA);
@@ -170,10 +170,13 @@ namespace SelraNia.Common.Types {
             if (sb.Length > 0)
               sb += ",";
 
-            if (s.Substring(0, s.IndexOf(",") - 1).Trim().Equals(NotificationTypeEnum.SMS) ||
-                s.Substring(0, s.IndexOf(",") - 1).Trim().Equals(NotificationTypeEnum.SMTP)) {
-              sb += s.Substring(0, s.IndexOf(",") - 1).Trim();
-              s = s.Substring(s.IndexOf(",") + 1);
+            int comma = s.IndexOf(",");
+            string item = (comma == -1 ? s : s.Substring(0, comma)).Trim();
+
+            if (item.Equals(NotificationTypeEnum.SMS.ToString()) ||
+                item.Equals(NotificationTypeEnum.SMTP.ToString())) {
+              sb += item;
+              s = comma == -1 ? String.Empty : s.Substring(comma + 1);
             }
             else
               throw new LogicException(Messages.Validations.ErrorPrincipalNotValidNotifyTypes, ServerErrorCodes.INVALID_DATA);
