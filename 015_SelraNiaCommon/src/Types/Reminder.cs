@@ -11,7 +11,11 @@ namespace SelraNia.Common.Types
         /// one of those differs; AccountID, date and Active are not part of it.
         /// </summary>
         [DataMember]
-        public string ReminderId => $"{DocID}_{UserID}_{CustomFieldId}";
+        public string ReminderId
+        {
+            get => $"{DocID}_{UserID}_{CustomFieldId}";
+            private set { }
+        }
 
         [DataMember]
         public long DocID { get; set; }
