@@ -91,7 +91,8 @@ namespace SelraNia.Common.Types
 		/// </summary>
 		public static void SetThreadSession(CommonSessionInfo info)
 		{
-			threadSessions[Thread.CurrentThread] = info;
+			lock (threadSessions.SyncRoot)
+				threadSessions[Thread.CurrentThread] = info;
 		}
 
 		public static CommonSessionInfo GetThreadSession()
