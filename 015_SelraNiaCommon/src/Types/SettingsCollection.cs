@@ -113,6 +113,7 @@ namespace SelraNia.Common.Types {
       XmlDocument doc = new XmlDocument();
       XmlReaderSettings readerSettings = new XmlReaderSettings();
       readerSettings.Schemas.Add(collection);
+      readerSettings.ValidationType = ValidationType.Schema;
       readerSettings.CheckCharacters = false;
 
       TextReader reader = new StringReader(xml);
