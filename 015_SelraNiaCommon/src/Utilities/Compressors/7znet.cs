@@ -180,9 +180,9 @@ namespace SelraNia.Common.Utilities.Compressors
             string output = null;
             psi.UseShellExecute = false;                  // redirecting requires this to be false
             psi.RedirectStandardOutput = true;      // we need the output so we can parse any errors
-            // The archive's folder becomes the working directory; a bare file name gives an empty
-            // directory, which means the current one.
-            psi.WorkingDirectory = Path.GetDirectoryName(archive);
+            // The current directory stays the working directory, so relative archive and file
+            // paths resolve as the caller gave them.
+            psi.WorkingDirectory = Environment.CurrentDirectory;
             psi.WindowStyle = ProcessWindowStyle.Hidden;
 
             using (Process process = Process.Start(psi))
