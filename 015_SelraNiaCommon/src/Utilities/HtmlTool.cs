@@ -136,7 +136,7 @@ namespace SelraNia.Common.Utilities
                 // Non-breaking spaces must become spaces before Entity runs, because Entity
                 // removes every "&" + 2-6 chars + ";" sequence, and that would include "&nbsp;".
                 result = RegexTool.Nbsp.Replace(result, " ");
-                result = RegexTool.Entity.Replace(result, string.Empty);
+                result = RegexTool.Entity.Replace(result, m => m.Value == "&lt;" || m.Value == "&gt;" ? m.Value : string.Empty);
                 result = RegexTool.Space.Replace(result, " ");
 
                 // remove all unnecessary tags with body
