@@ -89,7 +89,7 @@ namespace SelraNia.Common.Utilities
                     uri = null;
                 }
 
-                if (!enableFileScheme && uri.Scheme == Uri.UriSchemeFile)
+                if (uri != null && !enableFileScheme && uri.Scheme == Uri.UriSchemeFile)
                 {
                     uri = null;
                 }
