@@ -163,10 +163,13 @@ namespace SelraNia.Common.Utilities {
 		}
 
 		private string DecodeValue(string value) {
-			byte[] protectedBytes = Convert.FromBase64String(value);
+			byte[] protectedBytes;
 			byte[] ba;
 			try {
+				protectedBytes = Convert.FromBase64String(value);
 				ba = MachineKey.Unprotect(protectedBytes, COOKIE_NAME);
+			} catch (FormatException) {
+				throw new InvalidLogonCookieException();
 			} catch (CryptographicException) {
 				throw new InvalidLogonCookieException();
 			}
