@@ -232,6 +232,20 @@ namespace SelraNia.Tests
         }
 
         [Fact]
+        public void NewTaskWithoutDueDatePassesValidation()
+        {
+            CTemplateDataset template = new CTemplateDataset();
+            CTemplateDataset.TemplateRow templateRow = template.Template.NewTemplateRow();
+            templateRow.TemplateID = 5;
+            templateRow.Name = "Task";
+            template.Template.AddTemplateRow(templateRow);
+            CDocDataSet task = Task("Budget", "Omer");
+            task.PrimaryDoc.SetDueDateNull();
+
+            ValidatorFactory.GetValidator(7, task, template, false).Validate();
+        }
+
+        [Fact]
         public void SettingsComeFromTheLogicAndTheLogFromTheSettingsFile()
         {
             TestApiManager.Values[SettingsKey.MaxUsersResolve] = 3;

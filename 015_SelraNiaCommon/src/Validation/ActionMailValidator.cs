@@ -67,7 +67,7 @@ namespace SelraNia.Common.Validation
             }
 
             // Check Child's Due Date - make sure its not after Parent Due Date
-            DateTime parentDueDate = ValidatedData.PrimaryDoc.DueDate;
+            DateTime parentDueDate = ValidatedData.PrimaryDoc.IsDueDateNull() ? DateTime.MaxValue : ValidatedData.PrimaryDoc.DueDate;
             // Only added child rows are compared with the primary due date, and the first child
             // whose due date is later adds the warning and ends the checks.
             if (ValidatedData.Docs.Count > 1)
