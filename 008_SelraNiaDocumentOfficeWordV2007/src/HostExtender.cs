@@ -242,13 +242,13 @@ namespace SelraNia.Document.Office.Word.V2007
                     IExitPointResult<bool> retResult;
                     SelraNia.Common.ClientDataSets.CDocDataSet[] dataSets = null;
 
-                    // If _activeDocument is null this throws inside the try block, and each
-                    // module's error is then handled per module.
-                    if (this._activeDocument.IsSelraNiaDocument)
+                    // If _activeDocument is null the module is notified with a null document and
+                    // no data sets.
+                    if (this._activeDocument != null && this._activeDocument.IsSelraNiaDocument)
                     {
                         dataSets = this._activeDocument.DocVariableFacade.DocData.getUnderlyingDataSets();
                     }
-                    retResult = extension.Instance.onDocumentChange(this._activeDocument.getDocumentCOMObject(), dataSets);
+                    retResult = extension.Instance.onDocumentChange(this._activeDocument != null ? this._activeDocument.getDocumentCOMObject() : null, dataSets);
                     ExitPointsAssistant.TraceExitPointResult(extension, retResult);
                 }
                 catch (Exception e)
@@ -288,20 +288,26 @@ namespace SelraNia.Document.Office.Word.V2007
         public override IDocumentExtender CreateDocumentExtender(string templatePath)
         {
             ApplicationControlFlags.IgnoreNewDocument = true;
-            // A null templatePath leaves the template as Missing, so Word uses its default
-            // template.
-            object template = SelraNia.Document.Office.Word.V2007.Globals.Missing;
-            if (templatePath != null)
+            try
             {
-                template = templatePath;
+                // A null templatePath leaves the template as Missing, so Word uses its default
+                // template.
+                object template = SelraNia.Document.Office.Word.V2007.Globals.Missing;
+                if (templatePath != null)
+                {
+                    template = templatePath;
+                }
+                DocumentExtender doc = new DocumentExtender(Globals.WordApplication.Documents.Add(
+                    ref template,
+                    ref SelraNia.Document.Office.Word.V2007.Globals.Missing,
+                    ref SelraNia.Document.Office.Word.V2007.Globals.Missing,
+                    ref SelraNia.Document.Office.Word.V2007.Globals.Missing));
+                return doc;
             }
-            DocumentExtender doc = new DocumentExtender(Globals.WordApplication.Documents.Add(
-                ref template,
-                ref SelraNia.Document.Office.Word.V2007.Globals.Missing,
-                ref SelraNia.Document.Office.Word.V2007.Globals.Missing,
-                ref SelraNia.Document.Office.Word.V2007.Globals.Missing));
-            ApplicationControlFlags.IgnoreNewDocument = false;
-            return doc;
+            finally
+            {
+                ApplicationControlFlags.IgnoreNewDocument = false;
+            }
         }
 
         public override SelraNia.Document.Common.Interfaces.Host.IDocumentExtender GetDocumentExtenderOfCurrentDocument()

@@ -193,11 +193,11 @@ namespace SelraNia.Document.Office.Word.V2003
                     IExitPointResult<Boolean> result;
 
                     SelraNia.Common.ClientDataSets.CDocDataSet[] underlyingDataSets = null;
-                    // When _activeDocument is null this throws, and the catch below logs it as an
-                    // error for each module.
-                    if (_activeDocument.IsSelraNiaDocument)
+                    // When _activeDocument is null the module is notified with a null document and
+                    // no data sets.
+                    if (_activeDocument != null && _activeDocument.IsSelraNiaDocument)
                         underlyingDataSets = _activeDocument.DocVariableFacade.DocData.getUnderlyingDataSets();
-                    result = module.Instance.onDocumentChange(_activeDocument.getDocumentCOMObject(), underlyingDataSets);
+                    result = module.Instance.onDocumentChange(_activeDocument != null ? _activeDocument.getDocumentCOMObject() : null, underlyingDataSets);
                     ExitPointsAssistant.TraceExitPointResult(module, result);
                     // A successful result and a failed one both go on to the next module; every
                     // module is called.
@@ -242,17 +242,23 @@ namespace SelraNia.Document.Office.Word.V2003
         /// </summary>
         public override IDocumentExtender CreateDocumentExtender(string templatePath)
         {
-            // Suppresses ChangeDocument while the new document is added. If Add throws, the flag
-            // stays true.
+            // Suppresses ChangeDocument while the new document is added. The flag is reset even
+            // if Add throws.
             ApplicationControlFlags.IgnoreNewDocument = true;
-            object opath = Globals.Missing;
-            // A null path leaves the argument as Missing, so Word uses its default template.
-            if (templatePath != null)
-                opath = templatePath;
-            DocumentExtender document = new DocumentExtender(Globals.WordApplication.Documents.Add(ref opath, ref Globals.Missing, ref Globals.Missing, ref Globals.Missing));
+            try
+            {
+                object opath = Globals.Missing;
+                // A null path leaves the argument as Missing, so Word uses its default template.
+                if (templatePath != null)
+                    opath = templatePath;
+                DocumentExtender document = new DocumentExtender(Globals.WordApplication.Documents.Add(ref opath, ref Globals.Missing, ref Globals.Missing, ref Globals.Missing));
 
-            ApplicationControlFlags.IgnoreNewDocument = false;
-            return document;
+                return document;
+            }
+            finally
+            {
+                ApplicationControlFlags.IgnoreNewDocument = false;
+            }
         }
 
         /// <summary>
