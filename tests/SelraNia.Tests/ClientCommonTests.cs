@@ -6,6 +6,7 @@ using System.Runtime.Remoting;
 using System.Runtime.Remoting.Channels;
 using System.Runtime.Remoting.Channels.Ipc;
 using System.Text;
+using System.Xml;
 using Microsoft.Win32;
 using SelraNia.Client.Common.ABSettings;
 using SelraNia.Client.Common.Interfaces.IpcProcess.ClientSettings;
@@ -81,6 +82,22 @@ namespace SelraNia.Tests
             string path = Path.Combine(InstallDir, "missing", ABSettings.SETTINGS_FILENAME);
             Exception ex = Assert.Throws<Exception>(() => ABSettingsUtil.SaveToFile(new ABSettings(false), path));
             Assert.Contains(path, ex.Message);
+        }
+
+        /// <summary>
+        /// The settings file read again in the same process, as a changed file is: the log4net
+        /// section kept for the next save is the one read last.
+        /// </summary>
+        [Fact]
+        public void SettingsFileIsReadAgainInTheSameProcess()
+        {
+            ABSettings settings = new ABSettings(false);
+            XmlDocument first = new XmlDocument(), second = new XmlDocument();
+            first.LoadXml("<ABSettings><log4net><root><level value=\"INFO\" /></root></log4net></ABSettings>");
+            second.LoadXml("<ABSettings><log4net><root><level value=\"DEBUG\" /></root></log4net></ABSettings>");
+            settings.SetNonDeserializedSettings(first);
+            settings.SetNonDeserializedSettings(second);
+            Assert.Contains("DEBUG", settings.GetNonDeserializedSettings(new XmlDocument())[0].InnerXml);
         }
 
         /// <summary>

@@ -135,9 +135,9 @@ namespace SelraNia.Client.Common.ABSettings
 
         private void initNonDeserializedSections()
         {
-            // Dictionary.Add throws ArgumentException when the key is already there, so
-            // SetNonDeserializedSettings can only succeed once per process.
-            nonDeserializedSections.Add(LOG4NET_XML_NODE, "");
+            // The indexer adds the key or resets its value to empty, so
+            // SetNonDeserializedSettings can run more than once per process.
+            nonDeserializedSections[LOG4NET_XML_NODE] = "";
         }
 
         public void SetNonDeserializedSettings(XmlDocument doc)
