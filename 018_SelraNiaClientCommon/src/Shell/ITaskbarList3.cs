@@ -71,6 +71,7 @@ namespace SelraNia.Client.Common.Shell
 
         void SetActiveAlt(IntPtr hWnd);
 
+        [PreserveSig]
         int MarkFullscreenWindow(IntPtr hWnd, [MarshalAs(UnmanagedType.Bool)] bool fFullscreen);
 
         /// <summary>
@@ -122,7 +123,7 @@ namespace SelraNia.Client.Common.Shell
     /// <summary>
     /// Native layout; the tip is an inline 260-character buffer, so longer strings are cut.
     /// </summary>
-    [StructLayout(LayoutKind.Sequential)]
+    [StructLayout(LayoutKind.Sequential, CharSet = CharSet.Unicode)]
     public struct ThumbButton{
         public ThumbButtonMask dwMask;
         public uint iID;
