@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
@@ -13,6 +14,9 @@ using SelraNia.Client.Common.Interfaces.IpcProcess.ClientSettings;
 using SelraNia.Client.Common.IPC;
 using SelraNia.Client.Common.IPC.Attributes;
 using SelraNia.Client.Common.IPC.Updates;
+using SelraNia.Client.Common.Utils.Attachments;
+using SelraNia.Common.Types;
+using SelraNia.Common.Utilities.Attachments;
 using Xunit;
 
 namespace SelraNia.Tests
@@ -98,6 +102,31 @@ namespace SelraNia.Tests
             settings.SetNonDeserializedSettings(first);
             settings.SetNonDeserializedSettings(second);
             Assert.Contains("DEBUG", settings.GetNonDeserializedSettings(new XmlDocument())[0].InnerXml);
+        }
+
+        private class AttachmentRows : IAttachmentAppender
+        {
+            public readonly List<string> DisplayTexts = new List<string>();
+
+            public string GetUniqueEmbeddedAttachmentName(string fileName) { return fileName; }
+
+            public long GetExistingAttachmentSize() { return 0; }
+
+            public void AddAttachmentRow(string fileName, AttachmentTypeEnum attachmentType, byte[] binaryData, string displayText)
+            {
+                DisplayTexts.Add(displayText);
+            }
+        }
+
+        [Fact]
+        public void EachLinkAttachedGetsItsOwnDisplayText()
+        {
+            AttachmentRows rows = new AttachmentRows();
+            string error, warning;
+            bool overDocSoftLimit;
+            Assert.True(AttachmentHelper.Attach(new[] { @"\\server\share\budget.xlsx", @"\\server\share\plan.docx" }, new[] { "Budget", "Plan" },
+                AttachmentTypeEnum.LINK, rows, 0, out error, out warning, out overDocSoftLimit), error);
+            Assert.Equal(new[] { "Budget", "Plan" }, rows.DisplayTexts);
         }
 
         /// <summary>

@@ -55,10 +55,11 @@ namespace SelraNia.Client.Common.Utils.Attachments {
             totalAttachmentSize += appender.GetExistingAttachmentSize();
 
             // for links
-            var index = 0; 
+            var index = -1; 
 
             // Iterate over attachments.
             foreach(string file in fileNames) {
+                index++;
                 // Messages show only the file name. The full path is still used to open the file
                 // and to add link and URL rows.
                 string filename = Path.GetFileName(file);
