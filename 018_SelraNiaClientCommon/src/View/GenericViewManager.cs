@@ -75,7 +75,6 @@ namespace SelraNia.Client.Common.View
 
             string message = "Removing view, for itemID: " + docId + " userId: " + userId + " viewType : " + viewType;
             Log.ClientLog.Debug(message);
-            _ = views[userId][docId][viewType];
             RemoveView(userId, docId, viewType);
         }
 
@@ -150,10 +149,14 @@ namespace SelraNia.Client.Common.View
                 views[userID].Add(newDocID, new Dictionary<ViewType, T>());
             }
             views[userID][newDocID][viewType] = viewItem;
-            // This drops the whole old item entry, including any other view types stored under it.
+            // This drops only this view type from the old item entry, and the entry once it is empty.
             // view_ViewClosed looks up the EntityID the view reports, so from now on the view is
             // found only under newDocID.
-            views[userID].Remove(oldDocID);
+            views[userID][oldDocID].Remove(viewType);
+            if (views[userID][oldDocID].Count == 0)
+            {
+                views[userID].Remove(oldDocID);
+            }
         }
     }
 }
