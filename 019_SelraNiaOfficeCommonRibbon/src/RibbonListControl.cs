@@ -69,7 +69,7 @@ namespace SelraNia.Office.Common.Ribbon
                         continue;
 
                     var t = (T) item.Tag;
-                    if (!tag.Equals(t))
+                    if (tag == null || !tag.Equals(t))
                         continue;
 
                     return item;
