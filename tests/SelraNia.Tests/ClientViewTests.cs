@@ -20,6 +20,7 @@ using SelraNia.Client.Common.View;
 using SelraNia.Client.Common.View.QADE;
 using SelraNia.Client.Logic.Managers;
 using SelraNia.Client.Process.Proxy;
+using SelraNia.Client.View.Controls;
 using SelraNia.Client.View.CustomFieldsControls;
 using SelraNia.Client.View.Forms;
 using SelraNia.Common.ClientDataSets;
@@ -73,6 +74,13 @@ namespace SelraNia.Tests
         public void ListFieldOfTheItemsTypeListsItsLookupValues()
         {
             Assert.Equal(new[] { "", "North", "South" }, Client.ListFieldValues());
+        }
+
+        [Fact]
+        public void RemoveIsOfferedOnlyForAnAttachmentTheServerLetsTheUserDelete()
+        {
+            // Dana, a recipient of Omer's task, may delete her attachment and not his.
+            Assert.Equal(new[] { "notes.txt False", "plan.txt True" }, Client.CanRemoveAttachments());
         }
 
         [Fact]
@@ -277,6 +285,44 @@ namespace SelraNia.Tests
                 finally
                 {
                     form.Close();
+                }
+            }
+
+            /// <summary>
+            /// Omer's task with an attachment of Omer's and one of Dana's, which the server marks as hers to delete, in the
+            /// attachments view of Dana (user 7), a recipient; each attachment selected alone: whether Remove is offered.
+            /// </summary>
+            public string[] CanRemoveAttachments()
+            {
+                CDocDataSet item = Both.Item(DocTypeEnum.Task, StatusEnum.Active, "T-3", "Budget review", "Omer", "Noa");
+                item.PrimaryDoc.CreatedBy = item.PrimaryDoc.FromUser = 8;
+                item.Rights.FindByPrincipalIDRight(7, (int)DocRightsEnum.ADMINISTRATOR).Right = (int)DocRightsEnum.RECIPIENT;
+                item.Rights.FindByPrincipalIDRight(8, (int)DocRightsEnum.RECIPIENT).Right = (int)DocRightsEnum.ADMINISTRATOR;
+                item.Attachments.AddAttachmentsRow("notes.txt", (int)AttachmentTypeEnum.EMBEDDED, "", DateTime.Now, item.Users.FindByPrincipalID(8), null, null, "", false, false);
+                item.Attachments.AddAttachmentsRow("plan.txt", (int)AttachmentTypeEnum.EMBEDDED, "", DateTime.Now, item.Users.FindByPrincipalID(7), null, null, "", true, true);
+                item.AcceptChanges();
+                using (SelectingAttachmentsView view = new SelectingAttachmentsView())
+                {
+                    view.DataBind(7, item, null);
+                    return item.Attachments.Select(row =>
+                    {
+                        view.Selected = row;
+                        view.RefreshData();
+                        return row.Name + " " + view.CanRemove;
+                    }).ToArray();
+                }
+            }
+
+            /// <summary>
+            /// The attachments view with the attachment that the user selected in its list.
+            /// </summary>
+            private class SelectingAttachmentsView : AttachmentsView
+            {
+                public CDocDataSet.AttachmentsRow Selected;
+
+                public override List<CDocDataSet.AttachmentsRow> SelectedAttachments
+                {
+                    get { return new List<CDocDataSet.AttachmentsRow> { Selected }; }
                 }
             }
 

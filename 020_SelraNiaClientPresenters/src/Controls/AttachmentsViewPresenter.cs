@@ -779,7 +779,7 @@ namespace SelraNia.Client.Presenters.Controls
                 // EndGetFileBinaryData, which reports it through the error handler instead of
                 // letting it escape this background thread.
                 EndGetFileBinaryData(ex, bytes, args.OrigFileName, args.FileName, attachType, args.Open, args.IsTempFile,
-                    new SOAP.AttachmentRequestFailed(args.DownloadRequestErrorHandler.Invoke), row.AttachID);
+                    args.DownloadRequestErrorHandler, row.AttachID);
             }
         }
 
@@ -802,9 +802,9 @@ namespace SelraNia.Client.Presenters.Controls
                 List<ClientDataSets.CDocDataSet.AttachmentsRow> selectedRows = this.view.SelectedAttachments;
                 this.view.CanAttach = (this.Data != null
               && this.Data.PrimaryDoc != null && this.Data.PrimaryDoc.CanAddAttachment) && isAllowAttachments;
-                // Only the creator of the primary document may change permissions. Unlike
-                // CanAttach, this line reads data.PrimaryDoc without checking it for null.
-                this.view.CanPermission = this.data.PrimaryDoc.CreatedBy == this.userID;
+                // Only the creator of the primary document may change permissions. Like
+                // CanAttach, this line checks data.PrimaryDoc for null.
+                this.view.CanPermission = this.data.PrimaryDoc != null && this.data.PrimaryDoc.CreatedBy == this.userID;
 
                 bool selectionIsEmpty = (selectedRows == null || selectedRows.Count == 0);
                 bool selectionHasSingleRow = selectedRows != null && selectedRows.Count == 1;
@@ -833,9 +833,12 @@ namespace SelraNia.Client.Presenters.Controls
                     !selectionIsEmpty && selectedRows.TrueForAll(
                   delegate(ClientDataSets.CDocDataSet.AttachmentsRow row)
                   {
-                      // Rows with an unknown delete flag or type cannot be removed. DOCTAL, URL
-                      // and MEETING rows can be removed only in the email context.
+                      // Rows whose delete flag is unknown or false, or whose type is unknown, cannot
+                      // be removed. DOCTAL, URL and MEETING rows can be removed only in the email context.
                       if (row == null || row.IsCanDeleteNull() || row.IsAttachTypeNull())
+                          return false;
+
+                      if (!row.CanDelete)
                           return false;
 
                       if (row.AttachType == (int)AttachmentTypeEnum.DOCUMENT_EMBEDDED ||
@@ -1022,9 +1025,9 @@ namespace SelraNia.Client.Presenters.Controls
 
             originalRow.BinaryData = File.ReadAllBytes(oa.Path);
 
-            // A row added in this session keeps the id -1; an existing row keeps its id. The id is
+            // A row added in this session and an existing row both keep their id. The id is
             // assigned again after the binary data is replaced.
-            originalRow.AttachID = originalRow.RowState == DataRowState.Added ? -1 : oa.AttachID;
+            originalRow.AttachID = oa.AttachID;
         }
 
         private void AddOpenAttachment(string fileName, string origFileName, long attachId)
