@@ -47,10 +47,10 @@ namespace SelraNia.Client.Presenters.Controls.QADE
             set { _hasChanges = value; }
         }
         /// <summary>
-        /// This field is static, so every presenter instance reads and writes the same flag, and
-        /// each new presenter resets it to false for all of them.
+        /// This field belongs to each presenter instance, and a new presenter starts with it set
+        /// to false.
         /// </summary>
-        static bool _hasChanges = false;
+        bool _hasChanges = false;
 
         public SubItemGridPresenter(ISubItemGrid view, DocumentData data, CDocDataSet parent, long userId)
         {
