@@ -502,6 +502,7 @@ namespace SelraNia.Client.Presenters.Dialogs
             // are therefore counted, and the wait handle is released only when the last of them
             // leaves.
             Interlocked.Increment(ref info.ErrorThreadCount);
+            bool counterReleased = false;
 
             try
             {
@@ -550,6 +551,7 @@ namespace SelraNia.Client.Presenters.Dialogs
                         // The counter is decremented in finally because the early return above
                         // still has to release waiting workers when this is the last error
                         // handler.
+                        counterReleased = true;
                         Interlocked.Decrement(ref info.ErrorThreadCount);
                         if (info.ErrorThreadCount == 0)
                         {
@@ -562,7 +564,10 @@ namespace SelraNia.Client.Presenters.Dialogs
             {
                 // The counter was raised at entry, so it must also drop when logging or message
                 // creation throws before the inner finally runs.
-                Interlocked.Decrement(ref info.ErrorThreadCount);
+                if (!counterReleased)
+                {
+                    Interlocked.Decrement(ref info.ErrorThreadCount);
+                }
                 throw;
             }
         }
