@@ -116,8 +116,8 @@ namespace SelraNia.Client.Presenters.Forms
             // The helper may replace _data through the ref argument, so later commands use the
             // refreshed dataset.
             EntityFormActionsHelper.Instance.Refresh(UserID, ref _data);
-            // Callers of the refresh handler always receive null here, not the refreshed data.
-            return null;
+            // Callers of the refresh handler receive the refreshed data.
+            return _data;
         }
 
         private void OnEditUpdates(object sender, EventArgs e)
