@@ -74,9 +74,12 @@ namespace SelraNia.Client.Presenters.Forms
                 if (activity_row.RowState == DataRowState.Modified)
                 {
                     // A modified row with no match in updateData leaves this lookup null, and
-                    // RemoveActivitiesRow is then called with null.
+                    // there is then nothing to remove.
                     CDocDataSet.ActivitiesRow UpdateActivityRow = updateData.Activities.FindByActivityID(activity_row.ActivityID);
-                    updateData.Activities.RemoveActivitiesRow(UpdateActivityRow);
+                    if (UpdateActivityRow != null)
+                    {
+                        updateData.Activities.RemoveActivitiesRow(UpdateActivityRow);
+                    }
                     updateData.Activities.ImportRow(activity_row);
                 }
             }
