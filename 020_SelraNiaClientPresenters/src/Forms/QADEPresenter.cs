@@ -572,7 +572,7 @@ namespace SelraNia.Client.Presenters.Forms
     {
       CDocDataSet updatedDoc = _data.GetMainItem().Datasource;
       EntityFormActionsHelper.Instance.Refresh(UserID, ref updatedDoc);
-      return _data.GetMainItem().Datasource;
+      return updatedDoc;
     }
 
     public virtual ExitPointStatus RunExternalValidations()
