@@ -97,6 +97,12 @@ namespace SelraNia.Client.Process.Folders
         {
           if (!_jobThread.IsAlive)
           {
+            if ((_jobThread.ThreadState & System.Threading.ThreadState.Unstarted) == 0)
+            {
+              _jobThread = new Thread(new ParameterizedThreadStart(StartAllJobs));
+              _jobThread.Name = "FolderJobsThread";
+            }
+
             _jobThread.Start();
           }
 
@@ -316,6 +322,12 @@ namespace SelraNia.Client.Process.Folders
       catch (Exception ex)
       {
         WriteLog(Level.Error, ex, "Failed to move item(s).");
+        // A server out of reach leaves the job in the list to be tried again; a move the
+        // server refuses is not retried.
+        if (ex is System.Net.WebException)
+        {
+          throw;
+        }
       }
     }
 
@@ -331,6 +343,12 @@ namespace SelraNia.Client.Process.Folders
       catch (Exception ex)
       {
         WriteLog(Level.Error, ex, "Failed to move folder.");
+        // A server out of reach leaves the job in the list to be tried again; a move the
+        // server refuses is not retried.
+        if (ex is System.Net.WebException)
+        {
+          throw;
+        }
       }
     }
 
