@@ -282,7 +282,8 @@ namespace SelraNia.Client.Process.Helpers.Executor
 			ConsumingService.MoveToRecycle(accountID, docIDs);
 			// The server call comes first, so the cache is changed only if it did not throw.
 			CacheHelper<CDocDataSet>.UnCacheEntities(accountID, docIDs);
-			InboxQueueHelper.EnqueueDeleteCommand(accountID, docIDs[0]);
+			foreach (long docID in docIDs)
+				InboxQueueHelper.EnqueueDeleteCommand(accountID, docID);
 		}
 
 		public static void RestoreFromRecycle(long accountID, long[] docIDs)
@@ -658,8 +659,10 @@ namespace SelraNia.Client.Process.Helpers.Executor
 
 		private static void publish(object state)
 		{
-			// The name is set on the pool thread that runs this publish.
-			System.Threading.Thread.CurrentThread.Name = "PublishDoc_THREAD";
+			// The pool thread that runs this publish is named unless it already has a name, which
+			// can be set only once.
+			if (System.Threading.Thread.CurrentThread.Name == null)
+				System.Threading.Thread.CurrentThread.Name = "PublishDoc_THREAD";
 			
 			// The culture is set on this worker thread before the dialog does its work.
 			SelraNiaIpcProcess.SetCultureInfo();
