@@ -173,7 +173,10 @@ namespace SelraNia.Client.Process.Managers.Offline
             
             try
             {
-                Thread.CurrentThread.Name = "Offline_THREAD";
+                if (Thread.CurrentThread.Name == null)
+                {
+                    Thread.CurrentThread.Name = "Offline_THREAD";
+                }
                 SelraNiaIpcProcess.SetCultureInfo();
 
                 OfflineOperations();
