@@ -124,10 +124,14 @@ namespace SelraNia.Client.Process.Managers.Polling
             catch (Exception ex)
             {
                 SelraNia.Common.Logging.Log.ClientLog.Debug("Error in Polling data merge ",ex);
+                // The stored entry goes back as it was, beside the new data enqueued below.
+                if (entry != null)
+                {
+                    QueueManager.PollingInbox.Enqueue(entry);
+                }
             }
-            // This runs even when the merge failed, so the new polling data is re-enqueued under
-            // the -2 key either way. If a merge failed, the previously stored data that was
-            // dequeued is lost.
+            // The new polling data is enqueued under the -2 key. If a merge with a stored entry
+            // failed, the stored entry was put back above, so neither is lost.
             var datas = new PollingCommandContext(userID, pollingData).ToByteArray();
             qEntry.Array = datas;
             QueueManager.PollingInbox.Enqueue(qEntry);
@@ -286,9 +290,11 @@ namespace SelraNia.Client.Process.Managers.Polling
             try
             {
                 // The thread is named per polling type so that log lines can be told apart. A
-                // pooled thread that already has a name throws here, and the catch below logs that
-                // instead of running the poll.
-                Thread.CurrentThread.Name = arg.PollingType.ToString() + "_THREAD";
+                // pooled thread that already has a name keeps it, as a name can be set only once.
+                if (Thread.CurrentThread.Name == null)
+                {
+                    Thread.CurrentThread.Name = arg.PollingType.ToString() + "_THREAD";
+                }
                 SelraNiaIpcProcess.SetCultureInfo();
 
                 switch (arg.PollingType)
