@@ -27,6 +27,12 @@ namespace SelraNia.Client.Process.ProcessScheduler
         /// </summary>
         private static int taskTimerExecuting;
 
+        /// <summary>
+        /// True on the thread that runs a tick, while it runs.
+        /// </summary>
+        [ThreadStatic]
+        private static bool tickRunningHere;
+
         private Timer m_tasksTimer;
 
         private List<ScheduleDetails> taskList = new List<ScheduleDetails>();
@@ -72,6 +78,7 @@ namespace SelraNia.Client.Process.ProcessScheduler
             {
                 return;
             }
+            tickRunningHere = true;
 
             var cDate = DateTime.Now;
             var taskName = "Not available";
@@ -81,7 +88,11 @@ namespace SelraNia.Client.Process.ProcessScheduler
             {
                 // Tasks run one after another on this timer thread; a slow handler delays every
                 // later task.
-                var taskArray = taskList;
+                ScheduleDetails[] taskArray;
+                lock (taskList)
+                {
+                    taskArray = taskList.ToArray();
+                }
                 foreach (var task in taskArray)
                 {
                     taskName = task.ToString();
@@ -116,6 +127,7 @@ namespace SelraNia.Client.Process.ProcessScheduler
             }
             finally
             {
+                tickRunningHere = false;
                 Interlocked.Exchange(ref taskTimerExecuting, 0);
             }
         }
@@ -145,6 +157,7 @@ namespace SelraNia.Client.Process.ProcessScheduler
                 {
                     m_tasksTimer.Change(timerStartTick, timerInterval);
                 }
+                m_tasksTimer.Change(timerStartTick, timerInterval);
             }
             catch (Exception e)
             {
@@ -176,11 +189,12 @@ namespace SelraNia.Client.Process.ProcessScheduler
             {
                 try
                 {
-                    // Sets the timer's due time and period to zero until no tick holds the flag.
-                    while (Interlocked.Exchange(ref taskTimerExecuting, 1) != TimeOut)
+                    // Stops the timer, then waits until no tick holds the flag. A task that stops the
+                    // scheduler from its own tick (a settings change) does not wait for itself.
+                    m_tasksTimer.Change(Timeout.Infinite, Timeout.Infinite);
+                    while (!tickRunningHere && Interlocked.Exchange(ref taskTimerExecuting, 1) != TimeOut)
                     {
-                        m_tasksTimer.Change(0, 0);
-                        Interlocked.Exchange(ref taskTimerExecuting, 0);
+                        Thread.Yield();
                     }
                 }
                 catch (Exception e)
