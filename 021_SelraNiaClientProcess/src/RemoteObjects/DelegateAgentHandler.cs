@@ -1158,9 +1158,10 @@ namespace SelraNia.Client.Process.RemoteObjects
             BoolDelegate entityValidMethod, StringDelegate entityValueMethod, string threadName,
 			int timeout, bool returnIfServerConnected)
 		{
-			// This renames the calling thread, so every caller's thread keeps the "ACCOUNT_BLOCK"
-			// or "CULTURE_BLOCK" name after the call.
-			Thread.CurrentThread.Name = threadName;
+			// This names an unnamed calling thread, which keeps the "ACCOUNT_BLOCK"
+			// or "CULTURE_BLOCK" name after the call. A thread's name can be set only once.
+			if (Thread.CurrentThread.Name == null)
+				Thread.CurrentThread.Name = threadName;
 
 			if (entityValidMethod())
 			{
