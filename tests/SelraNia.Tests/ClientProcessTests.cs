@@ -442,6 +442,17 @@ namespace SelraNia.Tests
                 return parent.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(Controls(c)));
             }
 
+            /// <summary>
+            /// The values of the field Cost center (3001) that contain "eng", and how many values it has, as the add-in asks
+            /// the program for them.
+            /// </summary>
+            public string LookupValues()
+            {
+                long alice = ClientProxy.Instance.DelegateAgentAPI.UserAccountId;
+                LookupValueDataSet found = ClientProxy.Instance.LookupValueAPI.GetLookupValuesByString(alice, 3001, 0, "eng", LookupValueSearchEnum.CONTAINS);
+                return string.Join(",", found.ABLookupValues.Select(v => v.LookupValue)) + " of " + ClientProxy.Instance.LookupValueAPI.CountLookupValues(alice, 3001, 0);
+            }
+
             public ConnectionStatus Status
             {
                 get { return ClientProxy.Instance.ServerAvailabilityStatusAndError.Status; }
@@ -537,6 +548,13 @@ namespace SelraNia.Tests
             NetOffice.ExcelApi.Worksheet data = (NetOffice.ExcelApi.Worksheet)new NetOffice.ExcelApi.Application().Workbooks.Open(report[1]).Worksheets["Data"];
             int column = Enumerable.Range(2, 8).First(c => data.Cells[3, c].Text.ToString() == "Subject");
             Assert.Equal(subjects, Enumerable.Range(4, 2).Select(r => data.Cells[r, column].Text.ToString()).OrderBy(t => t));
+        }
+
+        [Fact]
+        public void AFieldsLookupValuesAreFoundAndCountedOnTheServer()
+        {
+            // Cost center has the values Sales and Engineering on the server.
+            Assert.Equal("Engineering of 2", m_process.AddIn.LookupValues());
         }
 
         [Fact]

@@ -17,7 +17,7 @@ using SelraNia.Client.Common.Interfaces.IpcProcess.LookupValue;
 namespace SelraNia.Client.Process.RemoteObjects
 {
   /// <summary>
-  /// Forwards lookup-value requests to LookupValueAPI. Only GetLookupValuesByParent returns what
+  /// Forwards lookup-value requests to LookupValueAPI and returns what
   /// the server sends back.
   /// </summary>
   public class LookupValueHandler : BaseHandler, ILookupValueHandler
@@ -28,7 +28,7 @@ namespace SelraNia.Client.Process.RemoteObjects
     {
       try
       {
-        // This is the only method in this class that returns the API result directly. After a
+        // Returns the API result directly. After a
         // handled failure it returns null.
         return LookupValueAPI.Instance.GetLookupValuesByParent(accountID, fieldID, parentLookupID);
       }
@@ -48,9 +48,8 @@ namespace SelraNia.Client.Process.RemoteObjects
     {
       try
       {
-        // The server's result is not kept, so this method always returns null, even when the call
-        // succeeds.
-        LookupValueAPI.Instance.GetLookupValuesByString(accountID, fieldID, parentLookupID, like, searchType);
+        // Returns the server's result. After a handled failure it returns null.
+        return LookupValueAPI.Instance.GetLookupValuesByString(accountID, fieldID, parentLookupID, like, searchType);
       }
       catch (System.Web.Services.Protocols.SoapException ex)
       {
@@ -68,8 +67,8 @@ namespace SelraNia.Client.Process.RemoteObjects
     {
       try
       {
-        // The server's count is discarded, so this method always returns 0.
-        LookupValueAPI.Instance.CountLookupValues(accountID, fieldID, parentLookupID);
+        // Returns the server's count. After a handled failure it returns 0.
+        return LookupValueAPI.Instance.CountLookupValues(accountID, fieldID, parentLookupID);
       }
       catch (System.Web.Services.Protocols.SoapException ex)
       {
@@ -87,8 +86,8 @@ namespace SelraNia.Client.Process.RemoteObjects
     {
       try
       {
-        // The server's result is discarded, so this method always returns null.
-        LookupValueAPI.Instance.AddLookupValue(accountID, fieldID, parentLookupID, lookupValue);
+        // Returns the server's result. After a handled failure it returns null.
+        return LookupValueAPI.Instance.AddLookupValue(accountID, fieldID, parentLookupID, lookupValue);
       }
       catch (System.Web.Services.Protocols.SoapException ex)
       {
@@ -106,9 +105,8 @@ namespace SelraNia.Client.Process.RemoteObjects
     {
       try
       {
-        // The server's result is discarded, so this method always returns null, whether or not the
-        // call succeeds.
-        LookupValueAPI.Instance.AddLookupValueMulti(accountID, fieldID, parentLookupID, lookupValues);
+        // Returns the server's result. After a handled failure it returns null.
+        return LookupValueAPI.Instance.AddLookupValueMulti(accountID, fieldID, parentLookupID, lookupValues);
       }
       catch (System.Web.Services.Protocols.SoapException ex)
       {
@@ -126,8 +124,8 @@ namespace SelraNia.Client.Process.RemoteObjects
     {
       try
       {
-        // The server's result is discarded, so this method always returns null.
-        LookupValueAPI.Instance.SetEnabledState(accountID, lookupID, on);
+        // Returns the server's result. After a handled failure it returns null.
+        return LookupValueAPI.Instance.SetEnabledState(accountID, lookupID, on);
       }
       catch (System.Web.Services.Protocols.SoapException ex)
       {
@@ -145,8 +143,8 @@ namespace SelraNia.Client.Process.RemoteObjects
     {
       try
       {
-        // The server's result is discarded, so this method always returns null.
-        LookupValueAPI.Instance.SetEnabledStateMulti(accountID, lookupIDs, on);
+        // Returns the server's result. After a handled failure it returns null.
+        return LookupValueAPI.Instance.SetEnabledStateMulti(accountID, lookupIDs, on);
       }
       catch (System.Web.Services.Protocols.SoapException ex)
       {
@@ -164,8 +162,8 @@ namespace SelraNia.Client.Process.RemoteObjects
     {
       try
       {
-        // The server's result is discarded, so this method always returns null.
-        LookupValueAPI.Instance.GetLookupValue(accountID, lookupID);
+        // Returns the server's result. After a handled failure it returns null.
+        return LookupValueAPI.Instance.GetLookupValue(accountID, lookupID);
       }
       catch (System.Web.Services.Protocols.SoapException ex)
       {
@@ -183,8 +181,8 @@ namespace SelraNia.Client.Process.RemoteObjects
     {
       try
       {
-        // The server's result is discarded, so this method always returns null.
-        LookupValueAPI.Instance.GetLookupValuesByIDs(accountID, lookupIDs);
+        // Returns the server's result. After a handled failure it returns null.
+        return LookupValueAPI.Instance.GetLookupValuesByIDs(accountID, lookupIDs);
       }
       catch (System.Web.Services.Protocols.SoapException ex)
       {
@@ -202,8 +200,8 @@ namespace SelraNia.Client.Process.RemoteObjects
     {
       try
       {
-        // The server's result is discarded, so this method always returns null.
-        LookupValueAPI.Instance.GetLookupValues(accountID, idDS);
+        // Returns the server's result. After a handled failure it returns null.
+        return LookupValueAPI.Instance.GetLookupValues(accountID, idDS);
       }
       catch (System.Web.Services.Protocols.SoapException ex)
       {
