@@ -55,7 +55,7 @@ namespace SelraNia.Client.Process.RemoteObjects.Special
       
         private void newDocWithAttachments(object attachmentFilesFullPath)
         {
-            string[] attachments = attachmentFilesFullPath.ToString().Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
+            string[] attachments = attachmentFilesFullPath.ToString().Split(new[] { '|' }, StringSplitOptions.RemoveEmptyEntries);
 
             
             // If ANY attachment remained after attachment preprocessing - create new task with them
@@ -466,7 +466,7 @@ namespace SelraNia.Client.Process.RemoteObjects.Special
             {
                 foreach (var attachment in attachmentFiles)
                 {
-                    attachmentFilesForString = attachmentFilesForString + attachment + ",";
+                    attachmentFilesForString = attachmentFilesForString + attachment + "|";
                 }
                 ThreadPool.QueueUserWorkItem(newDocWithAttachments, attachmentFilesForString);
             }
