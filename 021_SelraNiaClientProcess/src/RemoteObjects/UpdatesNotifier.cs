@@ -23,7 +23,8 @@ namespace SelraNia.Client.Process.RemoteObjects
         {
             System.Threading.ThreadPool.QueueUserWorkItem(state =>
                 {
-                    System.Threading.Thread.CurrentThread.Name = "SilentSync_THREAD";
+                    if (System.Threading.Thread.CurrentThread.Name == null)
+                        System.Threading.Thread.CurrentThread.Name = "SilentSync_THREAD";
                     SelraNiaIpcProcess.SetCultureInfo();
                     try
                     {
