@@ -116,7 +116,7 @@ namespace SelraNia.Client.Process
                          {
                            { "name", IpcProcessChannelName },
                            { "portName", IpcConstantsManager.ProcessPortName },
-                           { "authorizedGroup", NtAccountHelper.GetEveryoneGroupName() },
+                           { "authorizedGroup", System.Security.Principal.WindowsIdentity.GetCurrent().Name },
                            { "exclusiveAddressUse", false }
                          };
 
