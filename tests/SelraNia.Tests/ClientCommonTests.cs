@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
@@ -6,12 +7,16 @@ using System.Runtime.Remoting;
 using System.Runtime.Remoting.Channels;
 using System.Runtime.Remoting.Channels.Ipc;
 using System.Text;
+using System.Xml;
 using Microsoft.Win32;
 using SelraNia.Client.Common.ABSettings;
 using SelraNia.Client.Common.Interfaces.IpcProcess.ClientSettings;
 using SelraNia.Client.Common.IPC;
 using SelraNia.Client.Common.IPC.Attributes;
 using SelraNia.Client.Common.IPC.Updates;
+using SelraNia.Client.Common.Utils.Attachments;
+using SelraNia.Common.Types;
+using SelraNia.Common.Utilities.Attachments;
 using Xunit;
 
 namespace SelraNia.Tests
@@ -81,6 +86,47 @@ namespace SelraNia.Tests
             string path = Path.Combine(InstallDir, "missing", ABSettings.SETTINGS_FILENAME);
             Exception ex = Assert.Throws<Exception>(() => ABSettingsUtil.SaveToFile(new ABSettings(false), path));
             Assert.Contains(path, ex.Message);
+        }
+
+        /// <summary>
+        /// The settings file read again in the same process, as a changed file is: the log4net
+        /// section kept for the next save is the one read last.
+        /// </summary>
+        [Fact]
+        public void SettingsFileIsReadAgainInTheSameProcess()
+        {
+            ABSettings settings = new ABSettings(false);
+            XmlDocument first = new XmlDocument(), second = new XmlDocument();
+            first.LoadXml("<ABSettings><log4net><root><level value=\"INFO\" /></root></log4net></ABSettings>");
+            second.LoadXml("<ABSettings><log4net><root><level value=\"DEBUG\" /></root></log4net></ABSettings>");
+            settings.SetNonDeserializedSettings(first);
+            settings.SetNonDeserializedSettings(second);
+            Assert.Contains("DEBUG", settings.GetNonDeserializedSettings(new XmlDocument())[0].InnerXml);
+        }
+
+        private class AttachmentRows : IAttachmentAppender
+        {
+            public readonly List<string> DisplayTexts = new List<string>();
+
+            public string GetUniqueEmbeddedAttachmentName(string fileName) { return fileName; }
+
+            public long GetExistingAttachmentSize() { return 0; }
+
+            public void AddAttachmentRow(string fileName, AttachmentTypeEnum attachmentType, byte[] binaryData, string displayText)
+            {
+                DisplayTexts.Add(displayText);
+            }
+        }
+
+        [Fact]
+        public void EachLinkAttachedGetsItsOwnDisplayText()
+        {
+            AttachmentRows rows = new AttachmentRows();
+            string error, warning;
+            bool overDocSoftLimit;
+            Assert.True(AttachmentHelper.Attach(new[] { @"\\server\share\budget.xlsx", @"\\server\share\plan.docx" }, new[] { "Budget", "Plan" },
+                AttachmentTypeEnum.LINK, rows, 0, out error, out warning, out overDocSoftLimit), error);
+            Assert.Equal(new[] { "Budget", "Plan" }, rows.DisplayTexts);
         }
 
         /// <summary>

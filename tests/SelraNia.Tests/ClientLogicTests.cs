@@ -24,6 +24,7 @@ using SelraNia.Client.Logic.Controllers.Report;
 using SelraNia.Client.Logic.Document;
 using SelraNia.Client.Logic.Factories;
 using SelraNia.Client.Logic.Logic;
+using SelraNia.Client.Logic.Patterns;
 using SelraNia.Client.Process.Proxy;
 using SelraNia.Common.API;
 using SelraNia.Common.ClientDataSets;
@@ -99,6 +100,12 @@ namespace SelraNia.Tests
         }
 
         [Fact]
+        public void ATaskDraftsRemindersMoveByItsTypesDurationInHours()
+        {
+            Assert.Equal(48, Client.DraftTaskReminderHours());
+        }
+
+        [Fact]
         public void ReportExportAsksForTheRowsNewestFirstAndSendsTheEarlierFileBack()
         {
             string[] calls = Client.ExportReport();
@@ -117,6 +124,21 @@ namespace SelraNia.Tests
         public void PublishStatusIsReportedOnceTheOperationHasFinished()
         {
             Assert.Equal("op-1: finished after 3 polls, errors True", Client.WatchPublish("op-1"));
+        }
+
+        [Fact]
+        public void TheWebAddressKeepsTheServersFolderName()
+        {
+            Assert.Equal("http://server.example.com/SelraNia", Client.WebUrl("http://server.example.com/SelraNia/GeneralAPI.asmx"));
+        }
+
+        [Fact]
+        public void AnInstantRequestGrowsTheBatchToItsLargestSize()
+        {
+            var pattern = new DataRetrieverProcessorPattern<int>();
+            pattern.Initialize(new DataRetrieverProcessorPattern<int>.PatternParams { DataRetrieverDelegate = delegate { }, ProcessBatchDelegate = delegate { } });
+            Assert.True(pattern.OptimizeBatchSize(TimeSpan.Zero));
+            Assert.Equal(100, pattern.CurrentBatchSize);
         }
 
         [Fact]
@@ -204,6 +226,15 @@ namespace SelraNia.Tests
 
             public void Attach(ProcessHost host) { process = host; }
 
+            private CDocDataSet lastDraft;
+
+            /// <summary>The hours the draft's reminder lies past the user's default reminder, which the process gives.</summary>
+            public double DraftTaskReminderHours()
+            {
+                DraftTask(null);
+                return (lastDraft.PrimaryDoc.UserReminder - Handlers.DefaultReminder).TotalHours;
+            }
+
             public string[] DraftTask(string remembered)
             {
                 process.Remember(remembered);
@@ -237,7 +268,7 @@ namespace SelraNia.Tests
                 value.Value = "Cost center 7";
                 template.FieldsDefaults.AddFieldsDefaultsRow(value);
 
-                CDocDataSet draft = DocFactory.Instance.CreateDraft(7, DocTypeEnum.Task, template);
+                CDocDataSet draft = lastDraft = DocFactory.Instance.CreateDraft(7, DocTypeEnum.Task, template);
                 return new[]
                 {
                     ((DocTypeEnum)draft.PrimaryDoc.DocType).ToString(), ((StatusEnum)draft.PrimaryDoc.Status).ToString(),
@@ -312,6 +343,20 @@ namespace SelraNia.Tests
                 }
             }
 
+            public string WebUrl(string generalAPI)
+            {
+                string old = ClientProxy.Instance.ABSettings.Urls.GeneralAPI;
+                ClientProxy.Instance.ABSettings.Urls.GeneralAPI = generalAPI;
+                try
+                {
+                    return new SettingsLogic().Read<string>(SettingsKey.WebURL);
+                }
+                finally
+                {
+                    ClientProxy.Instance.ABSettings.Urls.GeneralAPI = old;
+                }
+            }
+
             public override object InitializeLifetimeService() { return null; }
         }
 
@@ -358,6 +403,7 @@ namespace SelraNia.Tests
         public class Handlers : RealProxy, IRemotingTypeInfo
         {
             private static int polls;
+            internal static readonly DateTime DefaultReminder = new DateTime(2030, 1, 7, 9, 0, 0);
 
             public Handlers() : base(typeof(MarshalByRefObject)) { }
 
@@ -388,6 +434,9 @@ namespace SelraNia.Tests
                         break;
                     case "GetUserEmail":
                         answer = "dana@example.com";
+                        break;
+                    case "GetDefaultReminderDate":
+                        answer = DefaultReminder;
                         break;
                     case "Read":
                         answer = ProcessHost.remembered ?? args[1];

@@ -129,6 +129,26 @@ namespace SelraNia.Tests
         }
 
         [Fact]
+        public void CrossOrganizationSearchWithoutConditionsStillHidesOthersDrafts()
+        {
+            string sql = new QueryParser("", CrossDataSearch.CrossOrganization, new QueryParserOptions()).Parse();
+
+            Assert.Contains("T0.DocID NOT IN (SELECT DocID FROM ABDocs WHERE FromUser <> ", sql);
+        }
+
+        [Fact]
+        public void WebPreviewKeepsEveryAttachmentLinkOnALine()
+        {
+            string html = "<p><a href=\"http://srv/ab/Attachment.aspx?accountID=1&documentID=2&attachmentID=3\">a.txt</a> and " +
+                "<a href=\"http://srv/ab/Attachment.aspx?accountID=1&documentID=2&attachmentID=4\">b.txt</a></p>";
+
+            string web = SelraNia.Common.DocPreview.CDocPreviewManipulator.ConvertToWebPreview(html, "https://web/", null, null);
+
+            Assert.Contains("https://web/Attachment.aspx?accountID=1&documentID=2&attachmentID=3&attachmentName=a.txt\" target=\"_blank\">a.txt</a>", web);
+            Assert.Contains("https://web/Attachment.aspx?accountID=1&documentID=2&attachmentID=4&attachmentName=b.txt\" target=\"_blank\">b.txt</a>", web);
+        }
+
+        [Fact]
         public void DocumentReportBuildsHtmlFromTheInstalledFieldsAndLayout()
         {
             ReportDataSet report = new ReportDataSet();
@@ -185,6 +205,18 @@ namespace SelraNia.Tests
         }
 
         [Fact]
+        public void KnownNotifyTypesPassValidation()
+        {
+            PrincipalDetails details = new PrincipalDetails();
+            details.Set(PrincipalDetailsValidFields.NOTIFY_TYPES, "SMTP");
+            details.Validate(EmailToValidate.Primary);
+
+            details.Set(PrincipalDetailsValidFields.NOTIFY_TYPES, "SMTP, SMS");
+            details.Validate(EmailToValidate.Primary);
+            Assert.Equal("SMTP,SMS", details.NotifyTypes);
+        }
+
+        [Fact]
         public void NewTaskWithoutSubjectFailsValidation()
         {
             CTemplateDataset template = new CTemplateDataset();
@@ -197,6 +229,20 @@ namespace SelraNia.Tests
             ValidationException error = Assert.Throws<ValidationException>(() => validator.Validate());
 
             Assert.Equal(new[] { ValidationError.SubjectEmpty }, error.ValidationErrors.ToArray());
+        }
+
+        [Fact]
+        public void NewTaskWithoutDueDatePassesValidation()
+        {
+            CTemplateDataset template = new CTemplateDataset();
+            CTemplateDataset.TemplateRow templateRow = template.Template.NewTemplateRow();
+            templateRow.TemplateID = 5;
+            templateRow.Name = "Task";
+            template.Template.AddTemplateRow(templateRow);
+            CDocDataSet task = Task("Budget", "Omer");
+            task.PrimaryDoc.SetDueDateNull();
+
+            ValidatorFactory.GetValidator(7, task, template, false).Validate();
         }
 
         [Fact]
