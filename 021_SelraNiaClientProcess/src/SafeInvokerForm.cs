@@ -195,6 +195,8 @@ namespace SelraNia.Client.Process
                     text = text.Substring(0, 62).Trim() + "…";
                 }
 
+                // The text redraws the tray image, as the icon does in SetIconStatus: both are set under its lock.
+                lock (notifyIconSA)
                 notifyIconSA.Text = text;
             }
             catch (Exception exp)
