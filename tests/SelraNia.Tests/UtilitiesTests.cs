@@ -39,11 +39,12 @@ namespace SelraNia.Tests
         /// </summary>
         public class UtilitiesSettingsHandler : MarshalByRefObject, IClientSettingsHandler
         {
-            private static readonly ABSettings Settings = new ABSettings();
+            // Read when first asked, after the test class has set InstallDir, which ABSettings reads.
+            private static ABSettings Settings;
 
             public ABSettings ClientSettings
             {
-                get { return Settings; }
+                get { return Settings ?? (Settings = new ABSettings()); }
             }
         }
 
