@@ -380,6 +380,7 @@ namespace SelraNia.Client.Process.Services
     {
       List<CDocDataSet> result = new List<CDocDataSet>(items.Length);
       var overalItems = new List<CDocDataSet>(items);
+      var streamed = new bool[items.Length];
 
       // Each streamable item is streamed on its own. On success it is taken out of overalItems so
       // it is not sent a second time. If streaming fails with a non-business error, the item stays
@@ -396,6 +397,7 @@ namespace SelraNia.Client.Process.Services
               CDocDataSet[] received = StreamingServices.SendItemByEmail(accountID, items[i], options[i], callback);
               result.AddRange(received);
               overalItems.Remove(items[i]);
+              streamed[i] = true;
             }
             catch (Exception error)
             {
@@ -408,11 +410,13 @@ namespace SelraNia.Client.Process.Services
       if (overalItems.Count > 0)
       {
         DocumentApiProgressStart(callback);
-        // Every entry of options is passed here, not only the entries for items that are still
-        // left, so the options no longer line up one-to-one with the reduced item array. Results
-        // are appended after any streamed results, so the output order can differ from the input
-        // order.
-        CDocDataSet[] received = DocumentAPI.Instance.SendItemByEmail(accountID, overalItems.ToArray(), options);
+        // Only the entries of options for items that are still left are passed here, so they line
+        // up one-to-one with the reduced item array. Results are appended after any streamed
+        // results, so the output order can differ from the input order.
+        SendEmailOptions[] overalOptions = overalItems.Count == items.Length
+          ? options
+          : options.Where((o, index) => !streamed[index]).ToArray();
+        CDocDataSet[] received = DocumentAPI.Instance.SendItemByEmail(accountID, overalItems.ToArray(), overalOptions);
         result.AddRange(received);
       }
       
