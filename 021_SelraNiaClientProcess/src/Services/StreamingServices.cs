@@ -297,7 +297,7 @@ namespace SelraNia.Client.Process.Services
                     }
                 }
 
-                string strds = DataSetHelper.GetXmlWithExtendedProperties(data, XmlWriteMode.DiffGram);
+                string strds = DataSetHelper.GetXmlWithExtendedProperties(ds, XmlWriteMode.DiffGram);
 
                 byte[] arr = Encoding.UTF8.GetBytes(strds);
                 SmartStream dsStm = new SmartStream(new
