@@ -204,12 +204,10 @@ namespace SelraNia.Client.Process.UserResolver
 
         private void Process_BeforeExecute(object sender, EventArgs e)
         {
-            // The check and the set are two separate steps, so two instances that start together
-            // can both pass the check.
-            if (_executing == 0)
+            // The check and the set are one atomic step, so only one of two instances that start
+            // together can pass the check.
+            if (System.Threading.Interlocked.CompareExchange(ref _executing, 1, 0) == 0)
             {
-                System.Threading.Interlocked.Exchange(ref _executing, 1);
-
                 if (SelraNia.Client.API.ABClientAPI.IpcProxy.ServerAvailabilityStatusAndError.Status != SelraNia.Client.Common.ConnectionStatus.Connected)
                 {
                     Log.GetLog().Info("UserResolverDataSync: Client is currently offline. User database cannot be synchronized.");
