@@ -148,7 +148,11 @@ namespace SelraNia.Viewer.Logic
 
         public bool IsSelraNiaUrl(string url)
         {
-            return url.ToLower().Contains("dashboard") || url.ToLower().Contains("adminconsole");
+            Uri target, home;
+            return Uri.TryCreate(url, UriKind.Absolute, out target)
+                && Uri.TryCreate(Url, UriKind.Absolute, out home)
+                && string.Equals(target.Host, home.Host, StringComparison.OrdinalIgnoreCase)
+                && (url.ToLower().Contains("dashboard") || url.ToLower().Contains("adminconsole"));
         }
 
         private void Load()

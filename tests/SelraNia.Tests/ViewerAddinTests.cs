@@ -182,5 +182,14 @@ namespace SelraNia.Tests
                     yield return child;
             }
         }
+
+        /// <summary>A link on the dashboard to another site's page opens outside the pane, even when its address names a dashboard.</summary>
+        [Fact]
+        public void AnotherSitesDashboardPageIsNotOpenedInThePane()
+        {
+            WebView page = m_host.OpenDashboard();
+            page.Url = "http://www.example.com/dashboard-tips";
+            Assert.Equal(m_host.Dashboard + "/", page.Url);
+        }
     }
 }
