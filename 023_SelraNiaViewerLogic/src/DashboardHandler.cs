@@ -39,7 +39,19 @@ namespace SelraNia.Viewer.Logic
 				Stream stream = response.GetResponseStream();
 				BinaryReader binReader = new BinaryReader(stream);
 				StreamReader sr = new StreamReader(stream);
-				byte[] rawBytes = binReader.ReadBytes((int)response.ContentLength);
+				byte[] rawBytes;
+				if (response.ContentLength >= 0)
+				{
+					rawBytes = binReader.ReadBytes((int)response.ContentLength);
+				}
+				else
+				{
+					using (MemoryStream ms = new MemoryStream())
+					{
+						stream.CopyTo(ms);
+						rawBytes = ms.ToArray();
+					}
+				}
 				result["Data"] = System.Convert.ToBase64String(rawBytes);
 				result["ContentDisposition"] = response.Headers["Content-Disposition"];
 				result["ContentSize"] = response.Headers["Content-Size"];

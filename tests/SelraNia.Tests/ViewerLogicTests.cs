@@ -84,5 +84,35 @@ namespace SelraNia.Tests
                 File.Delete(file);
             }
         }
+
+        [Fact]
+        public async Task DashboardHandler_DownloadsAnAttachmentSentInChunks()
+        {
+            var probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            string handlerUrl = "http://127.0.0.1:" + ((IPEndPoint)probe.LocalEndpoint).Port + "/Dashboard/DataHandler/DataHandler.ashx";
+            probe.Stop();
+            byte[] content = Encoding.UTF8.GetBytes("minutes, version 2");
+            var listener = new HttpListener();
+            listener.Prefixes.Add(handlerUrl.Substring(0, handlerUrl.LastIndexOf('/') + 1));
+            listener.Start();
+            var server = Task.Run(() =>
+            {
+                // No Content-Length: the reply comes in chunks.
+                var ctx = listener.GetContext();
+                ctx.Response.SendChunked = true;
+                ctx.Response.OutputStream.Write(content, 0, content.Length);
+                ctx.Response.Close();
+            });
+            try
+            {
+                Assert.Equal(Convert.ToBase64String(content), DashboardHandler.GetAttachment(handlerUrl + "?Key=GetAttachment&AttachID=7")["Data"]);
+                await server;
+            }
+            finally
+            {
+                listener.Close();
+            }
+        }
     }
 }
