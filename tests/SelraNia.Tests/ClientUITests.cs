@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using System.Windows.Forms;
+using SelraNia.Client.UI.CommonControls;
 using SelraNia.Client.UI.Documents.Dialogs;
 using SelraNia.Client.UI.Documents.TemplateFields;
 using SelraNia.Client.UI.MessageBoxExLib;
@@ -139,6 +140,16 @@ namespace SelraNia.Tests
             row.SortOrder = sortOrder;
             row.Enabled = enabled;
             template.LookupValues.AddLookupValuesRow(row);
+        }
+
+        [Fact]
+        public void DateBoxWithoutADateGivesNoValueToItsBinding()
+        {
+            using (ABDateTimeCalendarCombo box = new ABDateTimeCalendarCombo())
+            {
+                box.BindableValue = DBNull.Value;
+                Assert.Equal(DBNull.Value, box.BindableValue);
+            }
         }
     }
 }

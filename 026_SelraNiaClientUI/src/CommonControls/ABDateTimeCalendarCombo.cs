@@ -127,10 +127,10 @@ namespace SelraNia.Client.UI.CommonControls
                 {
                     if (!Entity.IsNullDate(base.Value))
                         return  ((DateTime)base.BindableValue).Date.AddHours(12);
-                    else return (DateTime)base.BindableValue;
+                    else return base.BindableValue;
                 }
                 
-                return (DateTime)base.BindableValue;
+                return base.BindableValue;
             }
             set
             {
