@@ -24,12 +24,12 @@ namespace SelraNia.Client.UI.CommonControls
         #region Ctor
 
         /// <summary>
-        /// This constructor skips init(), so backColor and m_BorderStyle keep their defaults until
-        /// the other constructor is used.
+        /// This constructor also runs init(), so backColor and m_BorderStyle capture the original values.
         /// </summary>
         public ABJanusNumericEditBox()
         {
             InitializeComponent();
+            init();
         }
 
         public ABJanusNumericEditBox(System.ComponentModel.IContainer container)
