@@ -50,6 +50,12 @@ namespace SelraNia.Client.UI.CommonControls
                 tmpEndColor = this.startColor;
             }
 
+            //Nothing to paint on an empty client area.
+            if (this.ClientRectangle.Width <= 0 || this.ClientRectangle.Height <= 0)
+            {
+                return;
+            }
+
             //Create the gradient brush.
             LinearGradientBrush linear = new LinearGradientBrush(this.ClientRectangle,
                 tmpStartColor,
