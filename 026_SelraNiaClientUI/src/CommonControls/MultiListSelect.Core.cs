@@ -48,7 +48,10 @@ namespace SelraNia.Client.UI.CommonControls
 				DataRow[] rows = m_tableAvailable.Select(colAvailableKey.ColumnName + "=" + key.ToString());
 
 				if (rows.Length > 0)
+				{
 					value = (string)rows[0][colAvailableValue];
+					m_tableAvailable.Rows.Remove(rows[0]);
+				}
 
 				m_tableSelected.Rows.Add(new object[] { key, value });
 			}
