@@ -139,8 +139,10 @@ namespace SelraNia.Client.UI.CommonControls
 
 		private void cRemove_Click(object sender, EventArgs e)
 		{
-			// Assumes a row is selected; with no selection, indexing SelectedItems throws.
+			// Does nothing when no row is selected.
 			// Removing the row is left to RemoveUser handlers.
+			if (gridPrincipals.SelectedItems.Count == 0)
+				return;
 			DataRow removeUser = ((gridPrincipals.SelectedItems[0].GetRow().DataRow) as DataRowView).Row;
 			this.OnRemoveUser(new DataRowEventArgs(removeUser));
 		}
