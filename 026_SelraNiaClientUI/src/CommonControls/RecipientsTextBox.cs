@@ -159,8 +159,8 @@ namespace SelraNia.Client.UI.CommonControls
                 {
                     removedProtected = true;
                     SelectionProtected = false;
-                    // Removes the entry's ID from the dictionary so a deleted recipient is no
-                    // longer reported by QuickResolvedNames.
+                    // Removes the entry's ID from the dictionary, unless another entry still
+                    // shows it, so a deleted recipient is no longer reported by QuickResolvedNames.
                     RemoveFromItemManager(SelectedRtf);
                 }
             }
@@ -391,7 +391,9 @@ namespace SelraNia.Client.UI.CommonControls
         private void RemoveFromItemManager(string rtfText)
         {
             string id = extractIDfromRTFText(rtfText);
-            if (ResolvedItemsDictionary.ContainsKey(id))
+            string marker = tagStartID + id + tagEndID;
+            if (ResolvedItemsDictionary.ContainsKey(id)
+                && Text.IndexOf(marker) == Text.LastIndexOf(marker))
             {
                 ResolvedItemsDictionary.Remove(id);
                 OnNamesChanged(this, EventArgs.Empty);
