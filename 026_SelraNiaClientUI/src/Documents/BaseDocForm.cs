@@ -1072,8 +1072,8 @@ namespace SelraNia.Client.UI.Documents
                                     }
                                 }
 
-                                enabled = mTDButtonExtension.ButtonEnabledVisibleSettings.EnabledOnlyForExistingDocument ? templateFound : true;
-                                visible = mTDButtonExtension.ButtonEnabledVisibleSettings.VisibleOnlyForExistingDocument ? templateFound : true;
+                                enabled = mTDButtonExtension.ButtonEnabledVisibleSettings.EnabledOnlyForSpecifiedTemplates ? templateFound : true;
+                                visible = mTDButtonExtension.ButtonEnabledVisibleSettings.VisibleOnlyForSpecifiedTemplates ? templateFound : true;
                             }
                         }
 
