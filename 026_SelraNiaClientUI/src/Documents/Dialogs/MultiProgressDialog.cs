@@ -210,7 +210,7 @@ namespace SelraNia.Client.UI.Documents.Dialogs
             }
 
             if (worker.Info.InvokeRequired)
-                worker.Info.Invoke(new ProgressInfo.ProgressInfoReportInvoker(worker.Info.Report), reportInfo);
+                worker.Info.Invoke(new ProgressInfo.ProgressInfoReportInvoker(worker.Report), reportInfo);
             else
                 worker.Report(reportInfo);
         }
