@@ -112,10 +112,8 @@ namespace SelraNia.Client.UI.Documents.Dialogs
                 foreach(Janus.Windows.GridEX.GridEXRow row in abJanusGrid1.GetRows())
                     row.IsChecked =value;
 
-                // Setting false unchecks every row but leaves OK as it was until the next
-                // countSelected.
-                if (value)
-                    OKButtonEnabled = true;  //if true the reopen for all users was selected and OK button should be enabled
+                // Setting false unchecks every row, so OK is disabled along with them.
+                OKButtonEnabled = value;  //if true the reopen for all users was selected and OK button should be enabled
                 abJanusGrid1.UpdateData();
 
                 // The grid is locked in all-users mode so single checks cannot drift from the
