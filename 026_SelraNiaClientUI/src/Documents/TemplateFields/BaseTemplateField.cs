@@ -102,12 +102,12 @@ namespace SelraNia.Client.UI.Documents.TemplateFields
         }
 
         /// <summary>
-        /// True when the DataMember column of the bound row is DBNull. DataSource must be a
+        /// True when the DataMember column of the bound row is not DBNull. DataSource must be a
         /// DataRow: any other type throws on the cast, and null throws as well.
         /// </summary>
         public bool HasValue
         {
-            get { return ((DataRow)this.m_dataSource).IsNull(DataMember); }
+            get { return !((DataRow)this.m_dataSource).IsNull(DataMember); }
         }
 
         public string DataMember
