@@ -111,8 +111,8 @@ namespace SelraNia.Client.UI.Documents.TemplateFields
         [System.ComponentModel.Browsable(false)]
         public override string ValueDisplayString
         {
-            // Returns the raw text with nothing escaped.
-            get { return this.txtFieldValue.Text; }
+            // Returns the text with HTML special characters escaped.
+            get { return System.Net.WebUtility.HtmlEncode(this.txtFieldValue.Text); }
         }
 
         /// <summary>
@@ -123,8 +123,8 @@ namespace SelraNia.Client.UI.Documents.TemplateFields
         [System.ComponentModel.Browsable(false)]
         public override string ValueAsString
         {
-            // The stored form and the display form are the same text.
-            get { return this.ValueDisplayString; }
+            // The stored form is the raw text, without display escaping.
+            get { return this.txtFieldValue.Text; }
         }
 
         #endregion
