@@ -111,9 +111,9 @@ namespace SelraNia.Client.UI.Documents.UserControls
 
 		public string ShowSaveFileDialog()
 		{
-			saveFileDialog1.ShowDialog();
-			// Returns FileName whatever the dialog result, so after a cancel the caller gets the
-			// preset or previous name.
+			if (saveFileDialog1.ShowDialog() != DialogResult.OK)
+				return null;
+			// Returns the chosen FileName only when the dialog is confirmed; a cancel gives null.
 			return saveFileDialog1.FileName;
 		}
 		#endregion

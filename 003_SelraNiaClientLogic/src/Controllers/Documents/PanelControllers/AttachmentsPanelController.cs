@@ -355,6 +355,8 @@ namespace SelraNia.Client.Logic.Controllers.Documents.PanelControllers
                 }
 
                 fileName = AttachmentsPanel.ShowSaveFileDialog(fileName);
+                if (fileName == null)
+                    return;
 
                 SaveEmbeddedFileAsArgs args = new SaveEmbeddedFileAsArgs();
                 args.row = row;
