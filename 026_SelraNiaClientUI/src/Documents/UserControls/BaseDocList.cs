@@ -206,11 +206,13 @@ namespace SelraNia.Client.UI.Documents.UserControls
             {
                 if (gridDocList.RootTable.Columns.Contains("FromUser"))
                 {
-                    // The user lookup expects exactly one match: a FromUser missing from Users
-                    // makes the [0] index throw, and a null cell Value throws on ToString.
-                    e.Row.Cells["FromUser"].Text =
-                        DataSource.Users.Select(
-                        "PrincipalID = " + e.Row.Cells["FromUser"].Value.ToString())[0]["PrincipalName"].ToString();
+                    // The user lookup uses the first match; an empty FromUser or one missing from
+                    // Users leaves the cell text as it is.
+                    object fromUser = e.Row.Cells["FromUser"].Value;
+                    DataRow[] userRows = fromUser == null || fromUser == DBNull.Value ? new DataRow[0]
+                        : DataSource.Users.Select("PrincipalID = " + fromUser.ToString());
+                    if (userRows.Length > 0)
+                        e.Row.Cells["FromUser"].Text = userRows[0]["PrincipalName"].ToString();
                     e.Row.Cells["FromUser"].ToolTipText = e.Row.Cells["FromUser"].Text;
                 }
 
