@@ -183,7 +183,9 @@ namespace SelraNia.Client.UI.Documents.UserControls
         private static void RemoveTemplateFields(TableLayoutPanel layoutPanel)
         {
             layoutPanel.SuspendLayout();
-            foreach (Control c in layoutPanel.Controls)
+            Control[] controls = new Control[layoutPanel.Controls.Count];
+            layoutPanel.Controls.CopyTo(controls, 0);
+            foreach (Control c in controls)
             {
                 if (c is BaseTemplateField)
                 {
