@@ -80,6 +80,7 @@ namespace SelraNia.Client.UI.Documents.UserControls
 
         private void gridDocList_RowDoubleClick(object sender, RowActionEventArgs e)
         {
+            if (e.Row == null || e.Row.RowType != RowType.Record) return;
             OnOpen(new DataRowEventArgs(((System.Data.DataRowView)e.Row.DataRow).Row));
         }
 
@@ -500,6 +501,7 @@ namespace SelraNia.Client.UI.Documents.UserControls
             this.tsiTaskGroupBy,
             this.tsiTaskFilter,
             this.toolStripSeparator1,
+            this.contextTaskDelete,
             this.contextTaskFreeze,
             this.contextTaskForward,
             this.contextTaskComplete,
