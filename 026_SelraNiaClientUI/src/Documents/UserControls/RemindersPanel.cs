@@ -93,8 +93,8 @@ namespace SelraNia.Client.UI.Documents.UserControls
                 this.lblRemindersError.Visible = value;
                 this.chkRemindMe.Visible = !value;
                 this.datePickerRemindMe.Visible = !value;
-                this.chkRemindRecipients.Visible = true;
-                this.datePickerRemindRecipients.Visible = true;
+                this.chkRemindRecipients.Visible = !value;
+                this.datePickerRemindRecipients.Visible = !value;
             }
         }
 
@@ -113,7 +113,7 @@ namespace SelraNia.Client.UI.Documents.UserControls
             set
             {
                 this.chkRemindRecipients.Enabled = value;
-                this.datePickerRemindRecipients.Enabled = false; 
+                this.datePickerRemindRecipients.Enabled = value; 
             }
         }
 
