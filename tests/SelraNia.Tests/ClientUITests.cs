@@ -4,6 +4,7 @@ using System.Windows.Forms;
 using SelraNia.Client.UI.CommonControls;
 using SelraNia.Client.UI.Documents.Dialogs;
 using SelraNia.Client.UI.Documents.TemplateFields;
+using SelraNia.Client.UI.Documents.UserControls;
 using SelraNia.Client.UI.MessageBoxExLib;
 using SelraNia.Common.ClientDataSets;
 using Xunit;
@@ -149,6 +150,17 @@ namespace SelraNia.Tests
             {
                 box.BindableValue = DBNull.Value;
                 Assert.Equal(DBNull.Value, box.BindableValue);
+            }
+        }
+
+        [Fact]
+        public void TaskDurationPastTheLastDateGivesTheLastDueDate()
+        {
+            using (TaskDetailsInfoPane pane = new TaskDetailsInfoPane())
+            {
+                pane.RegisterDateEvents();
+                pane.Duration = int.MaxValue;
+                Assert.Equal(DateTimePicker.MaximumDateTime.Date, pane.DateTo.Date);
             }
         }
     }

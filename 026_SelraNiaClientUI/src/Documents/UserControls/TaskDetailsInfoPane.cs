@@ -426,7 +426,14 @@ namespace SelraNia.Client.UI.Documents.UserControls
         {
             // The due date is always start plus duration, so a change of duration moves only the
             // due date.
-            datePickerTo.Value = datePickerFrom.Value.Date.AddDays(upDownDuration.Value);
+            try
+            {
+                datePickerTo.Value = datePickerFrom.Value.Date.AddDays(upDownDuration.Value);
+            }
+            catch (ArgumentOutOfRangeException)
+            {
+                datePickerTo.Value = datePickerTo.MaxDate;
+            }
             if (datePickerTo.DataBindings.Count > 0)
                 datePickerTo.DataBindings[0].WriteValue();
 
