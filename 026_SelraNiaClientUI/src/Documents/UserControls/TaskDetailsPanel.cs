@@ -10,6 +10,7 @@ namespace SelraNia.Client.UI.Documents.UserControls
     {
         private System.ComponentModel.IContainer components = null;
         private TaskDetailsInfoPane infoPane;
+        private bool dateEventsRegistered;
 
         public TaskDetailsPanel(EditorType editingType)
 			: base(editingType)
@@ -113,8 +114,12 @@ namespace SelraNia.Client.UI.Documents.UserControls
                 infoPane.UpdateDuration();
                
                 // Handlers are attached only now, so loading the values raises no DueDateChanged.
-                // Each Bind adds the handlers again.
-                infoPane.RegisterDateEvents();
+                // The handlers are added on the first Bind only.
+                if (!dateEventsRegistered)
+                {
+                    infoPane.RegisterDateEvents();
+                    dateEventsRegistered = true;
+                }
             }
         }
 
