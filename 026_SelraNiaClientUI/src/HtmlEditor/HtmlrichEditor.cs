@@ -403,6 +403,12 @@ namespace SelraNia.Client.UI.HtmlEditor
         }
 
         //==========================================================================================
+        private void spellCheckToolStripButton_Click(object sender, EventArgs e)
+        {
+            CheckSpelling();
+        }
+
+        //==========================================================================================
         private void leftToRightToolStripButton_Click(object sender, EventArgs e)
 		{
             // Sets the direction on the body style, so it affects the whole document rather than
@@ -725,6 +731,7 @@ namespace SelraNia.Client.UI.HtmlEditor
             this.spellCheckToolStripButton.DisplayStyle = System.Windows.Forms.ToolStripItemDisplayStyle.Image;
             resources.ApplyResources(this.spellCheckToolStripButton, "spellCheckToolStripButton");
             this.spellCheckToolStripButton.Name = "spellCheckToolStripButton";
+            this.spellCheckToolStripButton.Click += new System.EventHandler(this.spellCheckToolStripButton_Click);
             // 
             // toolbarImages
             // 
