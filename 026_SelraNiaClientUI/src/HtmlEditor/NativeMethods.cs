@@ -53,6 +53,8 @@ namespace SelraNia.Client.UI.HtmlEditor
 	{
 		/// <summary>HWND_TOPMOST = -1</summary>
 		public const int HWND_TOPMOST = -1;
+		/// <summary>HWND_BROADCAST = 0xFFFF</summary>
+		public const int HWND_BROADCAST = 0xFFFF;
 		/// <summary>SPI_GETICONTITLELOGFONT = 31</summary>
 		public const int SPI_GETICONTITLELOGFONT = 31;
 		/// <summary>SPI_SETICONTITLELOGFONT = 34</summary>
@@ -176,9 +178,9 @@ namespace SelraNia.Client.UI.HtmlEditor
 					// wParam names the changed setting so receivers can tell which system
 					// parameter to reread.
 					if(post)
-						NativeDeclarations.PostMessage(NativeConstants.HWND_TOPMOST,NativeConstants.WM_SETTINGCHANGE,NativeConstants.SPI_GETICONTITLELOGFONT,ptr);
+						NativeDeclarations.PostMessage(NativeConstants.HWND_BROADCAST,NativeConstants.WM_SETTINGCHANGE,NativeConstants.SPI_SETICONTITLELOGFONT,ptr);
 					else
-						NativeDeclarations.SendMessage(NativeConstants.HWND_TOPMOST,NativeConstants.WM_SETTINGCHANGE,NativeConstants.SPI_GETICONTITLELOGFONT,ptr);
+						NativeDeclarations.SendMessage(NativeConstants.HWND_BROADCAST,NativeConstants.WM_SETTINGCHANGE,NativeConstants.SPI_SETICONTITLELOGFONT,ptr);
 				}
 				else
 					returnValue=NativeDeclarations.SystemParametersInfo(NativeConstants.SPI_SETICONTITLELOGFONT,(int)size,ptr,NativeConstants.SPIF_SENDCHANGE);
