@@ -6,6 +6,7 @@ using SelraNia.Client.UI.Documents.Dialogs;
 using SelraNia.Client.UI.Documents.TemplateFields;
 using SelraNia.Client.UI.Documents.UserControls;
 using SelraNia.Client.UI.MessageBoxExLib;
+using SelraNia.Client.UI.Print;
 using SelraNia.Common.ClientDataSets;
 using Xunit;
 
@@ -161,6 +162,18 @@ namespace SelraNia.Tests
                 pane.RegisterDateEvents();
                 pane.Duration = int.MaxValue;
                 Assert.Equal(DateTimePicker.MaximumDateTime.Date, pane.DateTo.Date);
+            }
+        }
+
+        [Fact]
+        public void PrinterDialogKeepsTheActivityCountItWasGiven()
+        {
+            using (PrinterDialog dialog = new PrinterDialog())
+            {
+                dialog.TopLatestActivities = 5;
+                dialog.Show();
+                FindButton(dialog, "OK").PerformClick();
+                Assert.Equal((ushort)5, dialog.TopLatestActivities);
             }
         }
     }

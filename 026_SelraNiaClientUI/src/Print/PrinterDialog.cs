@@ -156,6 +156,11 @@ namespace SelraNia.Client.UI.Print
             chkAdditionalDetails.Checked = topAdditionalDetails > 0;
             chkDescription.Checked = topDescription > 0;
             chkLatestActivities.Checked = topLatestActivities > 0;
+            if (topLatestActivities > 0)
+            {
+                numLatestActivitiesCount.Value = Math.Min(Math.Max(topLatestActivities, numLatestActivitiesCount.Minimum),
+                                                          numLatestActivitiesCount.Maximum);
+            }
             chkAttachments.Checked = topAttachments > 0;
             chkRelatedDocuments.Checked = topRelatedDocuments > 0;
             chkUserStatus.Checked = topUserStatus > 0;
