@@ -84,14 +84,14 @@ namespace SelraNia.Client.UI.Report.Dialogs
         {
             this.SetFieldList(lstFields, allFields, checkedFields, docType);
 
-            // Index 0 is skipped, so the first template in the sorted combo is never reloaded
+            // Any selected template, including the first in the sorted combo, is reloaded
             // here.
-            if (cmbTemplates.Items.Count != 0 && cmbTemplates.SelectedIndex > 0)
+            if (cmbTemplates.Items.Count != 0 && cmbTemplates.SelectedIndex >= 0)
             {
                 string templateToLoad = cmbTemplates.Items[cmbTemplates.SelectedIndex].Text.ToString();
                 if (templateToLoad.Equals("")) return;
-                // Raised without a null check; with no TemplateChanged subscriber this throws.
-                this.templateChanged(templateToLoad);
+                // Raised only when there is a TemplateChanged subscriber.
+                if (this.templateChanged != null) this.templateChanged(templateToLoad);
             }
         }
 
