@@ -58,6 +58,8 @@ namespace SelraNia.Client.UI.Search.UserControls.CriteriaControls
                 {
                     valueFound = true;
                     cmbValues.Text = m_criteriaInformation.Description.Value;
+                    m_displayValue = entityRow.Name;
+                    m_displayValueID = entityRow.EntityID;
                 }
                 cmbValues.Items.Add(entityRow.Name, entityRow.EntityID);
             }
@@ -67,9 +69,9 @@ namespace SelraNia.Client.UI.Search.UserControls.CriteriaControls
                 if (!valueFound)
                 {
                     cmbValues.Text = cmbValues.Items[0].Text;
+                    m_displayValue = cmbValues.Items[0].Text;
+                    m_displayValueID = (long) cmbValues.Items[0].Value;
                 }
-                m_displayValue = cmbValues.Items[0].Text;
-                m_displayValueID = (long) cmbValues.Items[0].Value;
             }
             else
             {
