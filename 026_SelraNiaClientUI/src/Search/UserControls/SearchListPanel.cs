@@ -388,10 +388,12 @@ namespace SelraNia.Client.UI.Search.UserControls
         {
             try
             {
-                manageToggleFavoriteSearch();
                 // The context menu item flipped its own check on click, so the toolbar button is
-                // copied from it to keep the two in step.
+                // copied from it first, and the item is copied back after the toggle to keep the
+                // two in step, including a state reverted by a cancelled toggle.
                 btnFavorite.Checked = contextFavorite.Checked;
+                manageToggleFavoriteSearch();
+                contextFavorite.Checked = btnFavorite.Checked;
             }
             catch (Exception exc) { UIExceptionHandler.HandleException(exc); }
         }
