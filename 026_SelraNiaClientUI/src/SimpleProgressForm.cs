@@ -45,7 +45,7 @@ namespace SelraNia.Client.UI
 			try
 			{
 				if (LockedForm == null || LockedForm.Disposing || LockedForm.IsDisposed)
-					Close();
+					CloseWithoutCancel();
 			}
 			catch (Exception ex)
 			{

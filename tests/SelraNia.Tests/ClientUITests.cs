@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using System.Windows.Forms;
+using SelraNia.Client.UI;
 using SelraNia.Client.UI.CommonControls;
 using SelraNia.Client.UI.Documents.Dialogs;
 using SelraNia.Client.UI.Documents.TemplateFields;
@@ -174,6 +175,22 @@ namespace SelraNia.Tests
                 dialog.Show();
                 FindButton(dialog, "OK").PerformClick();
                 Assert.Equal((ushort)5, dialog.TopLatestActivities);
+            }
+        }
+
+        [Fact]
+        public void ProgressFormClosesItselfOnceTheFormItGuardsIsGone()
+        {
+            using (SimpleProgressForm progress = new SimpleProgressForm { LockedForm = new Form() })
+            {
+                progress.Show();
+                progress.LockedForm.Dispose();
+                for (int i = 0; i < 60 && progress.Visible; i++)
+                {
+                    Application.DoEvents();
+                    System.Threading.Thread.Sleep(50);
+                }
+                Assert.False(progress.Visible);
             }
         }
     }
