@@ -332,7 +332,7 @@ namespace SelraNia.Client.UI.Templates.Attachments
 			if (displayDialog.ShowDialog() != DialogResult.OK)
 				return;
 
-			if (!this.SelectedAttachment.IsDisplayTextNull() && !this.SelectedAttachment.DisplayText.Equals(displayDialog.DisplayText)) {
+			if (!(this.SelectedAttachment.IsDisplayTextNull() ? string.Empty : this.SelectedAttachment.DisplayText).Equals(displayDialog.DisplayText)) {
 				this.SelectedAttachment.DisplayText = displayDialog.DisplayText;
 				this.RefreshData();
 			}
