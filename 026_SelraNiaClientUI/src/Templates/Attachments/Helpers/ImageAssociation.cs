@@ -37,6 +37,9 @@ namespace SelraNia.Client.UI.Templates.Attachments.Helpers
 				ref SHFILEINFO psfi,
 				uint cbSizeFileInfo,
 				uint uFlags);
+
+			[DllImport("user32.dll", SetLastError = true)]
+			public static extern bool DestroyIcon(IntPtr hIcon);
 		};
 
 		/// <summary>
@@ -77,8 +80,11 @@ namespace SelraNia.Client.UI.Templates.Attachments.Helpers
 		private static Icon GetSmallIconForFileExtension(String extension)
 		{
 			IntPtr hIcon = GetIconIntPtr(extension, Win32.SHGFI_ICON | Win32.SHGFI_SMALLICON);
-			// The returned Icon wraps the shell's handle without owning it.
-			Icon myIcon = Icon.FromHandle(hIcon);
+			// The returned Icon is an owned copy; the shell's handle is destroyed here.
+			Icon myIcon;
+			using (Icon shellIcon = Icon.FromHandle(hIcon))
+				myIcon = (Icon)shellIcon.Clone();
+			Win32.DestroyIcon(hIcon);
 
 			return myIcon;
 		}
@@ -86,7 +92,10 @@ namespace SelraNia.Client.UI.Templates.Attachments.Helpers
 		private static Icon GetLargeIconForFileExtension(String extension)
 		{
 			IntPtr hIcon = GetIconIntPtr(extension, Win32.SHGFI_ICON | Win32.SHGFI_LARGEICON);
-			Icon myIcon = Icon.FromHandle(hIcon);
+			Icon myIcon;
+			using (Icon shellIcon = Icon.FromHandle(hIcon))
+				myIcon = (Icon)shellIcon.Clone();
+			Win32.DestroyIcon(hIcon);
 
 			return myIcon;
 		}
