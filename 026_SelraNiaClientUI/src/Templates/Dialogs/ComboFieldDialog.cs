@@ -456,7 +456,7 @@ namespace SelraNia.Client.UI.Templates.Dialogs
                             /// if this is not the last part of the row
                             /// display error that the cell cannot be empty
 
-                            if (m_lastSelectedPos < m_storedRowsCount - 1)
+                            if (m_sortIndex == 0 || m_lastSelectedPos < m_storedRowsCount)
                             {
                                 LocalizedMessageBox.Show(SharedResources.Messages.Errors.ErrorTemplateLookupValueEmpty);
                                 fieldLookup1.Grid.Row = m_lastSelectedPos;
