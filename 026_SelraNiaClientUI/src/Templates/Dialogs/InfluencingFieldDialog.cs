@@ -670,6 +670,7 @@ namespace SelraNia.Client.UI.Templates.Dialogs
             this.txtDescription.LoadDocument("<html></html>");
 
 			this.DefDuration = 0;
+			this.chkDuration.Checked = false;
 			this.rcpTo.ResolvedNames = this.rcpCC.ResolvedNames = this.rcpCustom.ResolvedNames = new List<IResolvable>();
 			this.dc_startDate.Text = string.Empty;
             foreach (DataRow dr in (this.gridCustomFields.DataSource as DataTable).Rows)
@@ -973,9 +974,9 @@ namespace SelraNia.Client.UI.Templates.Dialogs
                             switch ((SelraNia.Common.Types.FieldDataTypeEnum)dr["DataType"])
                             {
                                 case (SelraNia.Common.Types.FieldDataTypeEnum.LOOKUP):
-                                    // Takes the ID after ", " in "text, id". For "Red, 17", start
-                                    // is 5 and the result is "17".
-                                    int start = this.customFieldValues[fieldID].ToString().IndexOf(",") + 2;
+                                    // Takes the ID after the last ", " in "text, id". For "Red, 17",
+                                    // start is 5 and the result is "17".
+                                    int start = this.customFieldValues[fieldID].ToString().LastIndexOf(",") + 2;
                                     retVal = this.customFieldValues[fieldID].ToString().Substring(start, this.customFieldValues[fieldID].ToString().Length - start).Trim();
                                     break;
                                 case (SelraNia.Common.Types.FieldDataTypeEnum.MULTILOOKUP):
@@ -1266,7 +1267,7 @@ namespace SelraNia.Client.UI.Templates.Dialogs
 					{
 						// Puts back the text part of "text, id", because the grid cell may hold
 						// the selected DataRow instead of the text.
-						grid.SetValue("Value", customFieldValues[fieldID].ToString().Substring(0, customFieldValues[fieldID].ToString().IndexOf(",")));
+						grid.SetValue("Value", customFieldValues[fieldID].ToString().Substring(0, customFieldValues[fieldID].ToString().LastIndexOf(",")));
 					}
 					break;
                 case (SelraNia.Common.Types.FieldDataTypeEnum.USER):
