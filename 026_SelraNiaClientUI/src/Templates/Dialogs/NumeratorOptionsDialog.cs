@@ -88,7 +88,9 @@ namespace SelraNia.Client.UI.Templates.Dialogs {
                         break;
                     }
                 }
-                comboBox2.SelectedIndex = pos;
+                if (comboBox2.Items.Count > 0) {
+                    comboBox2.SelectedIndex = pos;
+                }
             }
             return base.ShowDialog();
         }
@@ -138,7 +140,11 @@ namespace SelraNia.Client.UI.Templates.Dialogs {
         }
 
         private void button1_Click(object sender, EventArgs e) {
-            // Both combo boxes need a selection. SelectedIndex -1 throws KeyNotFoundException.
+            // Both combo boxes need a selection; without one the dialog stays open.
+            if (comboBox1.SelectedIndex < 0 || comboBox2.SelectedIndex < 0) {
+                this.DialogResult = DialogResult.None;
+                return;
+            }
             this.NumeratorOptions = new NumeratorOptions() {
                 FieldID = this.FieldID,
                 CharNum = textBox1.Text,
