@@ -354,7 +354,7 @@ namespace SelraNia.Client.UI.Templates.Dialogs
             htmlEditor.LoadComplete += HtmlEDitorReady;
             // This fills the Word attachment list once at startup. Selecting the first item there
             // sets up dotAttach through cBAttachmentsWord_SelectedIndexChanged.
-            CBAttachmentsWord_Items();
+            CBAttachmentsWord_Items(ChkCorrespondence.Checked);
         }
 
         void SubTypeIDOnKeyPress(object sender, KeyPressEventArgs keyPressEventArgs)
