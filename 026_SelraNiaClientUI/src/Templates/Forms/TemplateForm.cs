@@ -1282,7 +1282,15 @@ namespace SelraNia.Client.UI.Templates.Forms
                         // share a name and type. A match is rejected only when its FieldID differs
                         // from the edited row, so a row never collides with itself.
                         DataRow[] rows = dataView.Table.Select(filter + "AND(" + dataView.RowFilter + ")");
-                        if (rows.Length > 0 && rows[0]["FieldID"].ToString() != currentGridRow.Cells["FieldID"].Value.ToString())
+                        bool repeated = false;
+                        foreach (DataRow row in rows)
+                        {
+                            if (row["FieldID"].ToString() != currentGridRow.Cells["FieldID"].Value.ToString())
+                            {
+                                repeated = true;
+                            }
+                        }
+                        if (repeated)
                         {
                             LocalizedMessageBox.Show(
                                 string.Format(Messages.Validations.TemplateFieldRepeatedField,
