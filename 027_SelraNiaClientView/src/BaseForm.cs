@@ -562,7 +562,7 @@ namespace SelraNia.Client.View
 		protected virtual void CancelEdit()
 		{
 			foreach (DataTable table in data.Tables)
-				for (int i = 0; i < table.Rows.Count; i++)
+				for (int i = table.Rows.Count - 1; i >= 0; i--)
 				{
 					DataRow r = table.Rows[i];
 					switch (r.RowState)
@@ -866,7 +866,7 @@ namespace SelraNia.Client.View
 			lockingField = -1;
 			// Only template-based items (custom template ID above 0) can be locked. When no
 			// template is passed, it is read from the cache; if that fails, the error is logged
-			// and the checks below continue with a null template.
+			// and the item is reported as not locked.
 			if (data != null && data.PrimaryDoc.CustomTemplateID > 0)
 			{
 				if (template == null)
@@ -886,6 +886,7 @@ namespace SelraNia.Client.View
 					catch (Exception ex)
 					{
 						Log.ClientLog.Error("Failed getting template in order to check if item is locked - continuing anyway...", ex);
+						return ret;
 					}
 				}
 
