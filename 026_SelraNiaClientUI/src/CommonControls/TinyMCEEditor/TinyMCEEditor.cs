@@ -860,9 +860,9 @@ namespace SelraNia.Client.UI.CommonControls.TinyMCEEditor
 
             try
             {
-                // Each header value is replaced with a new character index into the rewritten
-                // string. The new value is zero-padded to the old value's width, so the header
-                // length never changes and earlier offsets stay valid.
+                // Each header value is replaced with the UTF-8 byte offset of a position in the
+                // rewritten string. The new value is zero-padded to the old value's width, so the
+                // header length never changes and earlier offsets stay valid.
                 string dataToReplace = GetDataForReplacement(html, "StartFragment:", Environment.NewLine);
                 int indexOfStartFragment = html.LastIndexOf(START_FRAGMENT_ELEMENT);
                 if (indexOfStartFragment != -1)
@@ -945,7 +945,7 @@ namespace SelraNia.Client.UI.CommonControls.TinyMCEEditor
             {
                 html = html.Replace(dataToReplace,
                                     string.Format("{0:" + new string('0', dataToReplace.Length) + "}",
-                                                  newIndexForReplacement));
+                                                  Encoding.UTF8.GetByteCount(html.Substring(0, newIndexForReplacement))));
             }
                 
             return html;

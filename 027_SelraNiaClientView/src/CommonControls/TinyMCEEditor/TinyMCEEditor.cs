@@ -793,7 +793,7 @@ namespace SelraNia.Client.View.CommonControls.TinyMCEEditor
                 if (startFragmentIndex != -1)
                 {
                     startFragmentIndex = startFragmentIndex + StartFragmentElement.Length;
-                    html = ReplaceValues(html, dataToReplace, startFragmentIndex);
+                    html = ReplaceValues(html, dataToReplace, ToByteOffset(html, startFragmentIndex));
                 }
                 else
                 {
@@ -805,7 +805,7 @@ namespace SelraNia.Client.View.CommonControls.TinyMCEEditor
                 var endFragmentIndex = html.LastIndexOf(EndFragmentElement);
                 if (endFragmentIndex != -1)
                 {
-                    html = ReplaceValues(html, dataToReplace, endFragmentIndex);
+                    html = ReplaceValues(html, dataToReplace, ToByteOffset(html, endFragmentIndex));
                 }
                 else
                 {
@@ -823,7 +823,7 @@ namespace SelraNia.Client.View.CommonControls.TinyMCEEditor
 
                 if (startHtmlIndex != -1)
                 {
-                    html = ReplaceValues(html, dataToReplace, startHtmlIndex);
+                    html = ReplaceValues(html, dataToReplace, ToByteOffset(html, startHtmlIndex));
                 }
                 else
                 {
@@ -836,7 +836,7 @@ namespace SelraNia.Client.View.CommonControls.TinyMCEEditor
 
                 if (endHtmlIndex != -1)
                 {
-                    html = ReplaceValues(html, dataToReplace, endHtmlIndex);
+                    html = ReplaceValues(html, dataToReplace, ToByteOffset(html, endHtmlIndex));
                 }
                 else
                 {
@@ -848,14 +848,14 @@ namespace SelraNia.Client.View.CommonControls.TinyMCEEditor
                 // missing, the selection header is left untouched.
                 if (startFragmentIndex != -1)
                 {
-                    html = ReplaceValues(html, dataToReplace, startFragmentIndex);
+                    html = ReplaceValues(html, dataToReplace, ToByteOffset(html, startFragmentIndex));
                 }
 
 
                 dataToReplace = GetDataForReplacement(html, "EndSelection:", Environment.NewLine);
                 if (endFragmentIndex != -1)
                 {
-                    html = ReplaceValues(html, dataToReplace, endFragmentIndex);
+                    html = ReplaceValues(html, dataToReplace, ToByteOffset(html, endFragmentIndex));
                 }
             }
             catch (Exception ex)
@@ -865,6 +865,11 @@ namespace SelraNia.Client.View.CommonControls.TinyMCEEditor
 
 
             return html;
+        }
+
+        private static int ToByteOffset(string html, int charIndex)
+        {
+            return Encoding.UTF8.GetByteCount(html.Substring(0, charIndex));
         }
 
         private static string ReplaceValues(string html, string dataToReplace, int newIndexForReplacement)
