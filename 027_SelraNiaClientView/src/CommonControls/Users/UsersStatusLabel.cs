@@ -74,10 +74,12 @@ namespace SelraNia.Client.View.CommonControls.Users {
 		private void SetTextForAdmin() {
 			long userid = data.PrimaryDoc.FromUser;
 			string sqlFilter = string.Format("{0}={1}", data.Users.PrincipalIDColumn.ColumnName, userid);
-			// Assumes the sender exists in Users. If no row matches, rows[0] throws.
+			// If the sender has no row in Users, the label is left blank.
 			CDocDataSet.UsersRow[] rows = (CDocDataSet.UsersRow[])data.Users.Select(sqlFilter);
 
-			if (!rows[0].IsPrincipalNameNull()) {
+			if (rows.Length == 0) {
+				Text = string.Empty;
+			} else if (!rows[0].IsPrincipalNameNull()) {
 				Text = rows[0].PrincipalName;
 			}
 		}
