@@ -89,6 +89,13 @@ namespace SelraNia.Tests
             Assert.Equal(new[] { "Weekly report|Omer, Noa|Dana|0|R-1", "Stock audit||Dana|1|R-2" }, Client.ListRecurrentTasks());
         }
 
+        [Fact]
+        public void AttachmentWithoutAnIconIsListed()
+        {
+            // Mono has no shell icons, so the lookup of every file's icon fails.
+            Assert.Equal(new[] { "notes.txt" }, Client.ListAttachments());
+        }
+
         /// <summary>
         /// Closes both sides' channels once the class has run: an add-in's ClientProxy listens on one port name
         /// (SelraNiaIpcClientPort), which Mono lets only one channel of the process hold at a time.
@@ -335,6 +342,18 @@ namespace SelraNia.Tests
                     return ((DataGridView)Find(form, "grid")).Rows.Cast<DataGridViewRow>().Where(r => !r.IsNewRow)
                         .Select(r => string.Join("|", new[] { "Name", "To", "From", "Active", "Ref" }.Select(c => Convert.ToString(r.Cells[c].Value))))
                         .ToArray();
+                }
+            }
+
+            /// <summary>The names listed by the attachments view of Dana's task with one attachment of hers.</summary>
+            public string[] ListAttachments()
+            {
+                CDocDataSet item = Both.Item(DocTypeEnum.Task, StatusEnum.Active, "T-4", "Budget review");
+                item.Attachments.AddAttachmentsRow("notes.txt", (int)AttachmentTypeEnum.EMBEDDED, "", DateTime.Now, item.Users[0], null, null, "", true, true);
+                using (AttachmentsView view = new AttachmentsView())
+                {
+                    view.DataBind(7, item, null);
+                    return ((ListView)Find(view, "listView1")).Items.Cast<ListViewItem>().Select(i => i.SubItems[1].Text).ToArray();
                 }
             }
 

@@ -791,9 +791,16 @@ namespace SelraNia.Client.View.Controls
                     {
                         lvitem.Font = new Font( lvitem.Font, FontStyle.Bold );
                     }
-                    // An image is added for every listed item, null icon included, so the running
-                    // index stays equal to the image's position in listImages.
-                    listImages.Images.Add( icon );
+                    // An image is added for every listed item, a blank one standing in for a null
+                    // icon, so the running index stays equal to the image's position in listImages.
+                    if( icon != null )
+                    {
+                        listImages.Images.Add( icon );
+                    }
+                    else
+                    {
+                        listImages.Images.Add( new Bitmap( _listImageSize.Width, _listImageSize.Height ) );
+                    }
 					lvitem.ImageIndex = index++;
                     listView1.Items.Add(lvitem);
 				}
