@@ -59,6 +59,9 @@ namespace SelraNia.Client.View.Controls
         private bool _canRemove;
 
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        private bool _canPermission;
+
+        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         private bool _canSave;
 
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
@@ -174,8 +177,8 @@ namespace SelraNia.Client.View.Controls
 
         public virtual bool CanPermission
         {
-            get { return _canRemove; }
-            set { _canRemove = value; }
+            get { return _canPermission; }
+            set { _canPermission = value; }
         }
 
         public virtual bool CanSave
@@ -643,7 +646,7 @@ namespace SelraNia.Client.View.Controls
             OnDownload(args);
 
             // Handlers can cancel the download by setting args.Cancel. In that case no progress
-            // dialog is shown, but the wait handle created above stays in place.
+            // dialog is shown, and the wait handle created above is cleared.
             if (!args.Cancel)
             {
                 if (sendProgressNotifications)
@@ -652,6 +655,10 @@ namespace SelraNia.Client.View.Controls
                     _progressDialog.Load += new EventHandler(ProgressDialog_Load);
                     _progressDialog.Show(this);
                 }
+            }
+            else if (sendProgressNotifications)
+            {
+                _dialogLoadWaitHandle = null;
             }
         }
 
