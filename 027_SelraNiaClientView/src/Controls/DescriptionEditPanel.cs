@@ -214,11 +214,11 @@ namespace SelraNia.Client.View.Controls
         {
             if (m_dataSource != null)
             {
-                // An empty description never overwrites the editor. The loaded content becomes the
+                // An empty description clears the editor. The loaded content becomes the
                 // baseline for change tracking.
-                if (ediorIsReady && !string.IsNullOrEmpty(m_dataSource.PrimaryDoc.DescriptionHTML))
+                if (ediorIsReady)
                 {
-                    ribbonHtmlEditor1.HtmlContent = m_dataSource.PrimaryDoc.DescriptionHTML;
+                    ribbonHtmlEditor1.HtmlContent = m_dataSource.PrimaryDoc.DescriptionHTML ?? string.Empty;
                     ribbonHtmlEditor1.SetContentAsInitial();
                 }
             }
