@@ -103,10 +103,10 @@ namespace SelraNia.Client.View
 		#endregion Events
 
 		/// <summary>
-		/// Built once from the GeneralAPI URL's host, port and first path segment, then cached. An
-		/// empty URL path would make Segments[1] throw.
+		/// Built once from the GeneralAPI URL's scheme, host, port and first path segment, then
+		/// cached. An empty URL path would make Segments[1] throw.
 		/// </summary>
-		protected string WebSitePath { get { if (string.IsNullOrEmpty(webSitePath)) { Uri serviceUri = new Uri(ClientProxy.Instance.ABSettings.Urls.GeneralAPI); webSitePath = "http://" + serviceUri.Host + ":" + serviceUri.Port + "/" + serviceUri.Segments[1]; } return webSitePath; } }
+		protected string WebSitePath { get { if (string.IsNullOrEmpty(webSitePath)) { Uri serviceUri = new Uri(ClientProxy.Instance.ABSettings.Urls.GeneralAPI); webSitePath = serviceUri.Scheme + "://" + serviceUri.Host + ":" + serviceUri.Port + "/" + serviceUri.Segments[1]; } return webSitePath; } }
 
 		/// <summary>
 		/// Null is replaced with new default options, and listeners are always notified.

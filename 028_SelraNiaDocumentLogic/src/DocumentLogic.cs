@@ -316,7 +316,7 @@ namespace SelraNia.Document.Logic
                 if (String.IsNullOrEmpty(_webSitePath))
                 {
                     Uri generalVDir = new Uri(ClientProxy.Instance.ABSettings.Urls.GeneralAPI);
-                    _webSitePath = "http://" + generalVDir.Host + ":" + generalVDir.Port + "/" + generalVDir.Segments[1];
+                    _webSitePath = generalVDir.Scheme + "://" + generalVDir.Host + ":" + generalVDir.Port + "/" + generalVDir.Segments[1];
                 }
 
                 return _webSitePath;

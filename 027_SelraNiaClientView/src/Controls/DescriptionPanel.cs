@@ -82,7 +82,7 @@ namespace SelraNia.Client.View.Controls
                 if (string.IsNullOrEmpty(webSitePath))
                 {
                     Uri url = new Uri(ClientProxy.Instance.ABSettings.Urls.GeneralAPI);
-                    webSitePath = String.Concat("http://", url.Host, ":", url.Port, "/", url.Segments[1]);
+                    webSitePath = String.Concat(url.Scheme, "://", url.Host, ":", url.Port, "/", url.Segments[1]);
                 }
 
                 return webSitePath;
@@ -301,7 +301,8 @@ namespace SelraNia.Client.View.Controls
                         }
 
                         EntityFormActionsHelper.Instance.RefreshDescription(m_data.PrimaryDoc.DescriptionHTML, m_data, null, parent);
-                        descriptionEditPanel1.RefreshData();
+                        if (descriptionEditPanel1 != null)
+                            descriptionEditPanel1.RefreshData();
 
                         break;
                     }
