@@ -170,11 +170,13 @@ namespace SelraNia.Client.View.Controls
 
         /// <summary>
         /// The browser goes to about:blank before the real URL so the previous page is gone when
-        /// the new one starts loading. The PreviewKeyDown and DocumentCompleted handlers are added
-        /// again on every call. Only webBrowser1_DocumentCompleted removes itself afterwards.
+        /// the new one starts loading. The PreviewKeyDown handler is removed before it is added, so
+        /// it is attached once. The DocumentCompleted handlers are added again on every call. Only
+        /// webBrowser1_DocumentCompleted removes itself afterwards.
         /// </summary>
         private void SetWebBrowserUrl(string url, bool description)
         {
+            webBrowser1.PreviewKeyDown -= new PreviewKeyDownEventHandler(webBrowser1_PreviewKeyDown);
             webBrowser1.PreviewKeyDown += new PreviewKeyDownEventHandler(webBrowser1_PreviewKeyDown);
             // The progress picture stays visible until ClearTimerAndProgress runs, either from the
             // completion timer or from an activity link.
@@ -357,6 +359,7 @@ namespace SelraNia.Client.View.Controls
 
             Log.ClientLog.Debug("Registering:  webBrowser1_DocumentDescriptionCompleted event in DisplayDescriptionHtml()");
             webBrowser1.DocumentCompleted += new WebBrowserDocumentCompletedEventHandler(webBrowser1_DocumentDescriptionCompleted);
+            webBrowser1.PreviewKeyDown -= new PreviewKeyDownEventHandler(webBrowser1_PreviewKeyDown);
             webBrowser1.PreviewKeyDown += new PreviewKeyDownEventHandler(webBrowser1_PreviewKeyDown);
             webBrowser1.DocumentText = html;
         }
