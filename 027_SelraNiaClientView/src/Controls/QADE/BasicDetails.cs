@@ -135,7 +135,7 @@ namespace SelraNia.Client.View.Controls.QADE
                         }
                         this.tbSubject.Text= (keyValuePair.Value);
                     }
-                    else if (keyValuePair.Key.ToLower() == "to" || keyValuePair.Key.ToLower() == "cc")
+                    else if (_data != null && (keyValuePair.Key.ToLower() == "to" || keyValuePair.Key.ToLower() == "cc"))
                     {
                         CommonControls.Users.UsersSelectBox userSelectBox = (keyValuePair.Key.ToLower() == "to") ? this.tbTo : this.tbCC;
                         List<IResolvable> toUsers = new List<IResolvable>();
