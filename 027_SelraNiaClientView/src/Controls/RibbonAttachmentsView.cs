@@ -59,9 +59,6 @@ namespace SelraNia.Client.View.Controls
 		public override void DataBind(long userID, CDocDataSet data, CTemplateDataset template)
 		{
 			base.DataBind(userID, data, template);
-			// Each bind turns ribbon merging back on, overriding any value set earlier through
-			// AllowMergeRibbon.
-			allowMergeRibbon = true;
 
 			// Reevaluated on every bind and when going offline, since CanAttach depends on the
 			// bound data and the mode.
