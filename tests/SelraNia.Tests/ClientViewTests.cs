@@ -96,6 +96,12 @@ namespace SelraNia.Tests
             Assert.Equal(new[] { "notes.txt" }, Client.ListAttachments());
         }
 
+        [Fact]
+        public void CheckedListFieldWithoutAValueBoundAgainListsItsLookupValuesOnce()
+        {
+            Assert.Equal(new[] { "North", "South" }, Client.CheckedListFieldValues());
+        }
+
         /// <summary>
         /// Closes both sides' channels once the class has run: an add-in's ClientProxy listens on one port name
         /// (SelraNiaIpcClientPort), which Mono lets only one channel of the process hold at a time.
@@ -354,6 +360,22 @@ namespace SelraNia.Tests
                 {
                     view.DataBind(7, item, null);
                     return ((ListView)Find(view, "listView1")).Items.Cast<ListViewItem>().Select(i => i.SubItems[1].Text).ToArray();
+                }
+            }
+
+            /// <summary>
+            /// The values offered by a multi-choice field of type <see cref="Both.TypeID"/> given no custom field row, once
+            /// it is unbound and bound again.
+            /// </summary>
+            public string[] CheckedListFieldValues()
+            {
+                using (CheckedListTypeFieldControl field = new CheckedListTypeFieldControl { FieldId = 11 })
+                {
+                    field.DataBind(7, Both.TypedItem(), Both.Type());
+                    field.UndoDataBind();
+                    field.DataBind(7, Both.TypedItem(), Both.Type());
+                    return ((Janus.Windows.GridEX.EditControls.CheckedComboBox)Find(field, "checkedComboBox")).DropDownList.GetRows()
+                        .Select(r => ((KeyValuePair<long, string>)r.DataRow).Value).ToArray();
                 }
             }
 

@@ -97,7 +97,7 @@ namespace SelraNia.Client.View.CustomFieldsControls
         /// </summary>
         private void SetCurrentDataSetValues()
         {
-            if (!string.IsNullOrEmpty(this.CustomFieldRow.StringValue))
+            if (this.CustomFieldRow != null && !string.IsNullOrEmpty(this.CustomFieldRow.StringValue))
             {
                 string[] fieldValues = this.CustomFieldRow.StringValue.Split(',');
                 object[] objs = new object[fieldValues.Length];
@@ -153,6 +153,7 @@ namespace SelraNia.Client.View.CustomFieldsControls
             List<KeyValuePair<long, string>> currentValues = TemplateDataSet.GetLookupValuesListByFieldId(
                 this.FieldId);
 
+            this.values.Clear();
             this.values.AddRange(currentValues);
         }
         #endregion
