@@ -114,9 +114,9 @@ namespace SelraNia.Client.View.CustomFieldsControls
             if (fieldsValues.ContainsKey(FieldId) && fieldsValues[FieldId] != null && fieldsValues[FieldId].Count > 0)
             {
                 DateTime res;
-                // When parsing fails, res is DateTime.MinValue, and that value is still written to
-                // the row and the combo.
-                DateTime.TryParse(fieldsValues[FieldId][0].Value, out res);
+                // When parsing fails, nothing is written to the row or the combo.
+                if (!DateTime.TryParse(fieldsValues[FieldId][0].Value, out res))
+                    return;
                 this.CustomFieldRow.DateValue = res;
                 CustomFieldRow.FieldDisplayString = res.ToString();
                 this.calendarCombo1.Value = res;
