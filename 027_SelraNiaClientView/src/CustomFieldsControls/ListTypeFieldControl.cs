@@ -130,8 +130,7 @@ namespace SelraNia.Client.View.CustomFieldsControls
             }
             if (CanCreateValues)
             {
-                // CreateValues appends to values rather than replacing it, so each rebinding adds
-                // another blank entry and another copy of the lookup list.
+                // CreateValues rebuilds values from scratch: a blank entry first, then the lookup list.
                 CreateValues();
                 this.uiComboBox1.DisplayMember = "Value";
                 this.uiComboBox1.DataSource = values;
@@ -176,6 +175,7 @@ namespace SelraNia.Client.View.CustomFieldsControls
         {
             List<KeyValuePair<long, string>> read = new List<KeyValuePair<long, string>>();
             this.ValidateTemplate();
+            this.values = new List<KeyValuePair<long, string>>();
             this.values.Add(new KeyValuePair<long, string>(0, string.Empty));
             // The departments field reads its values from the lookup service with parent -1, while
             // every other field reads them from the template dataset.
