@@ -114,9 +114,14 @@ namespace SelraNia.Client.View.CustomFieldsControls
             DialogResult dr = dialog.ShowDialog();
             if (dr != DialogResult.OK)
                 return;
-            // Text from the dialog goes only to the edit box. The row is updated through the Text
-            // binding, since KeyUp does not fire here.
+            // Text from the dialog goes to the edit box and directly to the row, since KeyUp does
+            // not fire here.
             editBox.Text = dialog.EditedText;
+            if (CustomFieldRow != null)
+            {
+                CustomFieldRow.StringValue = this.editBox.Text;
+                this.CustomFieldRow.FieldDisplayString = this.editBox.Text;
+            }
 
         }
         private void editBox_KeyUpEvent(object sender, EventArgs e)
