@@ -287,6 +287,7 @@ namespace SelraNia.Client.View.CustomFieldsControls
             this.Font = null;
             this.MaximumSize = new System.Drawing.Size(1000, 60);
             this.Name = "UserSelectTypeFieldControl";
+            this.Load += new System.EventHandler(this.UserSelectTemplateFieldControl_Load);
             this.ResumeLayout(false);
         }
 
