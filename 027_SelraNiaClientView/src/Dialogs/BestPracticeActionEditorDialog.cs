@@ -130,7 +130,7 @@ namespace SelraNia.Client.View.Dialogs
                     {
                         if (actionValues[i].Key.Equals(actionType))
                         {
-                            actionsCombo.SelectedValue = actionValues[i];
+                            actionsCombo.SelectedIndex = i;
                             break;
                         }
                     }
@@ -144,7 +144,7 @@ namespace SelraNia.Client.View.Dialogs
             {
                 // This assumes the list is not empty; if CreateActionTypesList failed and logged
                 // its error, indexing here throws.
-                actionsCombo.SelectedValue = actionValues[0];
+                actionsCombo.SelectedIndex = 0;
                 m_actionType = BestPracticeActionType.None;
                 uiTab1.SelectedIndex = 0;
             }
