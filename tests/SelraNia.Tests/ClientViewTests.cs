@@ -21,6 +21,7 @@ using SelraNia.Client.Common.View.QADE;
 using SelraNia.Client.Logic.Managers;
 using SelraNia.Client.Process.Proxy;
 using SelraNia.Client.View.Controls;
+using SelraNia.Client.View.Dialogs;
 using SelraNia.Client.View.CustomFieldsControls;
 using SelraNia.Client.View.Forms;
 using SelraNia.Common.ClientDataSets;
@@ -100,6 +101,13 @@ namespace SelraNia.Tests
         public void CheckedListFieldWithoutAValueBoundAgainListsItsLookupValuesOnce()
         {
             Assert.Equal(new[] { "North", "South" }, Client.CheckedListFieldValues());
+        }
+
+        [Fact]
+        public void LabelsOkWithNoLabelPickedLeavesTheItemInItsFolder()
+        {
+            // The item is in the top folder (100), which is not one of the user's labels.
+            Assert.Equal(100, Client.LabelAfterOk(100));
         }
 
         /// <summary>
@@ -376,6 +384,17 @@ namespace SelraNia.Tests
                     field.DataBind(7, Both.TypedItem(), Both.Type());
                     return ((Janus.Windows.GridEX.EditControls.CheckedComboBox)Find(field, "checkedComboBox")).DropDownList.GetRows()
                         .Select(r => ((KeyValuePair<long, string>)r.DataRow).Value).ToArray();
+                }
+            }
+
+            /// <summary>The label LabelsDialog gives the item after OK, when the user picked none.</summary>
+            public long LabelAfterOk(long folderID)
+            {
+                using (LabelsDialog dialog = new LabelsDialog(7, folderID, new List<long> { 41 }, true))
+                {
+                    dialog.Show();
+                    ((Button)Find(dialog, "btnOK")).PerformClick();
+                    return dialog.GetLabel();
                 }
             }
 

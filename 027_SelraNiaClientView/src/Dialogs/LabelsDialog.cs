@@ -62,6 +62,7 @@ namespace SelraNia.Client.View.Dialogs
             InitializeComponent();
             _userID = userID;
             _folderID = folderID;
+            SelectedFolder = _folderID;
             _docIDs = docIDs;
             _isIPC = isIPC;
 
@@ -121,9 +122,11 @@ namespace SelraNia.Client.View.Dialogs
             Log.GetLog().Debug("Building Folders Hierarchy");
             // Repeats full passes until every folder has a path, so a child listed before its
             // parent is picked up on a later pass. If a folder's parent is neither 100 nor in the
-            // list, the count never catches up and the loop does not end.
+            // list, the count never catches up, so a pass that adds nothing ends the loop and such
+            // folders are left out.
             while (folderList.Count < folders.Count)
             {
+                int countBeforePass = folderList.Count;
                 foreach (var folder in folders)
                 {
                     if (!folderIDVsPath.ContainsKey(folder.FolderID))
@@ -143,6 +146,10 @@ namespace SelraNia.Client.View.Dialogs
                             folderList.Add(new IDValue(folder.FolderID, currentFolderPath));
                         }
                     }
+                }
+                if (folderList.Count == countBeforePass)
+                {
+                    break;
                 }
             }
             return folderList;
@@ -323,6 +330,7 @@ namespace SelraNia.Client.View.Dialogs
                     {
                         // Remove the label from the list in view
                         visibleLabelsList.RemoveAt(selectedFolderIndex);
+                        _userLabels.RemoveAll(l => l.FolderID == selectedFolder.ID);
                         // Remove the labels from the general label list
                         labelsList = labelsList.Where(label => label.ID != selectedFolder.ID).OrderBy(l => l.Value).ToList();
 
