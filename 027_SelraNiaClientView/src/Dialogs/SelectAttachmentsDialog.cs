@@ -61,7 +61,8 @@ namespace SelraNia.Client.View.Dialogs
                 // maps to row 1.
                 attachmentsIDByPos.Add(pos++, rw.AttachID);
             }
-            AttachmentGrid.CurrentCell = AttachmentGrid.Rows[1].Cells[1]; 
+            if (AttachmentGrid.Rows.Count > 1)
+                AttachmentGrid.CurrentCell = AttachmentGrid.Rows[1].Cells[1]; 
 
             // The check column is added after the rows, so it becomes column index 2, which the
             // change handler tests. Every cell starts as false so the (bool) cast on OK always has
