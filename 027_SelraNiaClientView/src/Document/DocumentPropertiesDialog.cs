@@ -261,6 +261,10 @@ namespace SelraNia.Client.View.Document
             {
                 UpdateAttributesFromType();
             }
+            else
+            {
+                m_template = null;
+            }
 
             tbSubject.DataBindings.Add("Text", m_datasource.PrimaryDoc, "Subject", true, DataSourceUpdateMode.OnPropertyChanged);
             usersTo.DataBind(m_userID, m_datasource, m_template);
