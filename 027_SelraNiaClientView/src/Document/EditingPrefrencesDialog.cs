@@ -167,9 +167,9 @@ namespace SelraNia.Client.View.Document
             }
         }
 
-        private bool ShowSavePrompt()
+        private DialogResultEx ShowSavePrompt()
         {
-            return LocalizedMessageBox.Show(WindowHandle, Messages.Confirmations.SaveChanges, Captions.Confirmation, MessageBoxExButtons.YesNoCancel, MessageBoxIcon.Exclamation) == DialogResultEx.Yes;
+            return LocalizedMessageBox.Show(WindowHandle, Messages.Confirmations.SaveChanges, Captions.Confirmation, MessageBoxExButtons.YesNoCancel, MessageBoxIcon.Exclamation);
         }
 
         private void pictureVertical_Click(object sender, EventArgs e)
@@ -229,7 +229,12 @@ namespace SelraNia.Client.View.Document
             {
                 if (ChangesMade)
                 {
-                    if (ShowSavePrompt())
+                    var result = ShowSavePrompt();
+                    if (result == DialogResultEx.Cancel)
+                    {
+                        e.Cancel = true;
+                    }
+                    else if (result == DialogResultEx.Yes)
                     {
                         ApplyChanges();
                     }
