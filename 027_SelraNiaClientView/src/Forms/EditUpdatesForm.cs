@@ -178,9 +178,10 @@ using Forms = System.Windows.Forms;
             if (ignoreChanges)
                 return;
 
-            // Only keystrokes in the editor set dirtyFlag; edits made any other way do not trigger
-            // the prompt.
-            if (dirtyFlag)
+            // Only keystrokes in the editor set dirtyFlag; edits made any other way are found by
+            // checking the dataset for changes.
+            hasChanges = HasChanges();
+            if (dirtyFlag || hasChanges)
             {
                 var result = PromptSaveChanges();
 
