@@ -521,10 +521,10 @@ namespace SelraNia.Client.View.Forms
         {
             try
             {
-                // Synchronous publish; the return value is not checked, so Dismiss also runs when
-                // the publish was declined or validation returned early.
-                EndEditAndPublish(false, false, true);
-                Dismiss();
+                // Synchronous publish; Dismiss runs only when a result is returned, so a declined
+                // publish or failed validation keeps the form open.
+                if (EndEditAndPublish(false, false, true) != null)
+                    Dismiss();
             }
             catch (UserCanceledException) { /*ignore and do nothing*/ }
             catch (CDocValidationFailureException) { /*ignore and do nothing*/ }
@@ -1058,7 +1058,7 @@ namespace SelraNia.Client.View.Forms
                         // The ID is captured before the call so completion can detect a new draft
                         // and remap its view to the server ID.
                         m_draftNeggativeDocID = data.PrimaryDoc.DocID;
-                        progressNotifierDetails = GenerateProgressNotifierEventArgs(rebindRequired, closeWhenFinish);
+                        progressNotifierDetails = GenerateProgressNotifierEventArgs(rebindRequired, closeWhenFinish, null);
                         // The form is made read-only only after the notifier exists and just
                         // before the handler runs, so completion can undo it.
                         PrepareForAsyncCall(minimize);
@@ -1073,7 +1073,7 @@ namespace SelraNia.Client.View.Forms
                 if (async)
                 {
                     m_draftNeggativeDocID = data.PrimaryDoc.DocID;
-                    progressNotifierDetails = GenerateProgressNotifierEventArgs(rebindRequired, closeWhenFinish);
+                    progressNotifierDetails = GenerateProgressNotifierEventArgs(rebindRequired, closeWhenFinish, null);
                     PrepareForAsyncCall(minimize);
                 }
                 return Publish(this, progressNotifierDetails);
