@@ -212,7 +212,7 @@ namespace SelraNia.Client.View.Forms
 
         /// <summary>
         /// Asks whether to save pending edits. Cancel sets cancel; Yes saves without closing; any
-        /// other answer, including Cancel, discards the edits and rebinds the views.
+        /// other answer discards the edits and rebinds the views.
         /// </summary>
         private void HandleCheckSaveChanges(ref bool cancel)
         {
@@ -221,14 +221,12 @@ namespace SelraNia.Client.View.Forms
             if (userChanged)
             {
                 DialogResult result = PromptSaveChanges();
-                // Cancel also falls into the discard branch below, so the bound edits are undone
-                // even though the caller is told to stop.
+                // Cancel keeps the bound edits in place and tells the caller to stop.
                 if (result == DialogResult.Cancel)
                 {
                     cancel = true;
                 }
-
-                if (result == DialogResult.Yes)
+                else if (result == DialogResult.Yes)
                 {
                     // Save changes and continue
                     SaveChanges(ref cancel, false);
