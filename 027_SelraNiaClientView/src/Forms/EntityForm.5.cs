@@ -426,7 +426,7 @@ namespace SelraNia.Client.View.Forms
             // no message.
             try
             {
-                LoaderImage.Visible = true;
+                Invoke((MethodInvoker)delegate { LoaderImage.Visible = true; });
 
                 string file = presenter.GetPreviewFile();
                 EndGetPreviewFile(file);
@@ -434,7 +434,13 @@ namespace SelraNia.Client.View.Forms
             }
             catch (System.Exception)
             {
-                LoaderImage.Visible = false;
+                try
+                {
+                    BeginInvoke((MethodInvoker)delegate { LoaderImage.Visible = false; });
+                }
+                catch (InvalidOperationException)
+                {
+                }
             }
 
         }
