@@ -1094,9 +1094,17 @@ namespace SelraNia.Client.View.Forms
                     OnPublishAsync(true, false, false, false);
             }
 
-            TopMost = true;
-            Show();
-            TopMost = false;
+            MethodInvoker bringToFront = () =>
+            {
+                TopMost = true;
+                Show();
+                TopMost = false;
+            };
+
+            if (InvokeRequired)
+                Invoke(bringToFront);
+            else
+                bringToFront();
         }
 
         private void btnReply_Click(object sender, CommandEventArgs e)
