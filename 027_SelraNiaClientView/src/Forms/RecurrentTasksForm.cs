@@ -372,9 +372,8 @@ namespace SelraNia.Client.View.Forms
         private void grid_FormattingRow(object sender, RowLoadEventArgs e)
         {
             int isActive;
-            // Looks the row up by RowIndex in the table, which assumes grid row order matches
-            // table order.
-            int.TryParse(gridDS.Tables[0].Rows[e.Row.RowIndex]["Active"].ToString(), out isActive);
+            // Reads the cell from the row bound to this grid row, so sorting does not change it.
+            int.TryParse(((DataRowView)(e.Row.DataRow)).Row["Active"].ToString(), out isActive);
             e.Row.Cells["Icon"].Image = imageList.Images[isActive];
         }
 
