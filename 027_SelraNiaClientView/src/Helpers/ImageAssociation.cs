@@ -21,6 +21,9 @@ namespace SelraNia.Client.View.Helpers
             public static extern IntPtr SHGetFileInfo(string pszPath, uint dwFileAttributes,
                                              ref SHFILEINFO psfi, uint cbSizeFileInfo,
                                              uint uFlags);
+
+            [DllImport("user32.dll", SetLastError = true)]
+            public static extern bool DestroyIcon(IntPtr hIcon);
         }
 
         public struct SHFILEINFO
@@ -65,20 +68,22 @@ namespace SelraNia.Client.View.Helpers
         private static Icon GetSmallIconForFileExtension(string extension)
         {
             IntPtr hImg = GetIconIntPtr(extension, Win32.SHGFI_ICON | Win32.SHGFI_SMALLICON);
-            Icon icon = Icon.FromHandle(hImg);
+            Icon icon = (Icon)Icon.FromHandle(hImg).Clone();
+            Win32.DestroyIcon(hImg);
             return icon;
         }
 
         private static Icon GetLargeIconForFileExtension(string extension)
         {
             IntPtr hImg = GetIconIntPtr(extension, Win32.SHGFI_ICON | Win32.SHGFI_LARGEICON);
-            Icon icon = Icon.FromHandle(hImg);
+            Icon icon = (Icon)Icon.FromHandle(hImg).Clone();
+            Win32.DestroyIcon(hImg);
             return icon;
         }
 
         /// <summary>
-        /// Only heights 16 and 32 are served; any other height returns null, which AddShortcutIcon
-        /// cannot handle.
+        /// Only heights 16 and 32 are served; any other height returns null, and a link then gets
+        /// no shortcut overlay.
         /// </summary>
         private static Icon GetIconByExtension(string fileName, Size size)
         {
@@ -176,7 +181,7 @@ namespace SelraNia.Client.View.Helpers
                 retIcon = GetIconByExtension(fileName, size);
             }
 
-            if (isLink)
+            if (isLink && retIcon != null)
             {
                 AddShortcutIcon(ref retIcon);
             }
@@ -198,8 +203,19 @@ namespace SelraNia.Client.View.Helpers
             {
                 g.DrawIcon(Images.ShortCut32, 0, 0);
             }
-            // The returned icon wraps a fresh GetHicon handle that is not released here.
-            icon = Icon.FromHandle(finalBitmap.GetHicon());
+            g.Dispose();
+            // The returned icon is a copy; the GetHicon handle is released here.
+            IntPtr hIcon = finalBitmap.GetHicon();
+            icon = (Icon)Icon.FromHandle(hIcon).Clone();
+            try
+            {
+                Win32.DestroyIcon(hIcon);
+            }
+            catch (EntryPointNotFoundException)
+            {
+                // Mono's user32 has no DestroyIcon.
+            }
+            finalBitmap.Dispose();
         }
 
         /// <summary>
