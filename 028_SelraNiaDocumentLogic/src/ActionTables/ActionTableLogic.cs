@@ -444,6 +444,8 @@ namespace SelraNia.Document.Logic.ActionTables
         public ConversionResults ConvertSelectedRowsToActions()
         {
             List<ITableWrapper> tables = _docLogic.DocExtender.GetTablesInSelection();
+            // Read before converting, since converting a row moves the selection.
+            List<IRowWrapper> selectedRows = _docLogic.DocExtender.GetRowsInSelection();
             ConversionResults results = new ConversionResults();
 			ResolvedUsers resolvedUsers = new ResolvedUsers();
             using (Globals.HostApplication.SuspendedLayout())
@@ -453,9 +455,9 @@ namespace SelraNia.Document.Logic.ActionTables
                     if (IsActionTable(table))
                     {
                         ActionTableInfo tableInfo = new ActionTableInfo(table, _docLogic);
-                        // All selected rows are passed for every action table in the selection;
-                        // rows from other tables fall to the conversion step that follows.
-                        List<IRowWrapper> rows = _docLogic.DocExtender.GetRowsInSelection();
+                        // Only the selected rows that belong to this action table are passed.
+                        List<IRowWrapper> rows = selectedRows
+                            .Where(r => r.GetTable().GetRange().Start == table.GetRange().Start).ToList();
                         List<ITableWrapper> ABFieldsTables = GetABFieldTables(table.GetRange());
                         // Empty rows are not skipped here, so each selected row is converted.
                         results += ConvertRowsToActions(rows, tableInfo, false, resolvedUsers, ABFieldsTables);
@@ -1591,7 +1593,11 @@ namespace SelraNia.Document.Logic.ActionTables
             if (cell != null)
             {
                 IRowWrapper row = cell.GetRow();
+                if (!IsActionTable(row.GetTable()))
+                    return false;
                 ActionTableInfo info = new ActionTableInfo(row.GetTable(), _docLogic);
+                if (!info.IsColumnDefined(cell.ColumnIndex - 1))
+                    return false;
                 // ColumnIndex is treated as 1-based here while Columns keys are 0-based.
                 string columnName = info.Columns[cell.ColumnIndex - 1].PlaceholderName;
                 switch (columnName.ToLower())
