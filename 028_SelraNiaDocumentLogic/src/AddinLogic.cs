@@ -924,6 +924,10 @@ namespace SelraNia.Document.Logic
                 shouldPublish = abortException.PublishError;              
             }            
             Log.ClientLog.Error("Error loading Word add-in.", ex);
+            if (shouldPublish)
+            {
+                UIExceptionHandler.HandleException(ex);
+            }
 
             if (_toolbarLoaded)
             {
