@@ -1490,7 +1490,9 @@ namespace SelraNia.Document.Logic
                 // Copy the current UI culture, because the Thread class does not do
                 // this automaticly.
                 newThread.CurrentUICulture = System.Threading.Thread.CurrentThread.CurrentUICulture;
-                newThread.Start();
+                // The render thread starts once the dialog has loaded, so closing it when the
+                // render ends always goes through the dialog's own window.
+                _refreshProgressDialog.Load += delegate { newThread.Start(); };
 
                 // ShowDialog blocks the UI thread until ReloadFinished closes the dialog from the
                 // render thread. The handler must therefore be attached before the thread starts.
@@ -3747,9 +3749,9 @@ namespace SelraNia.Document.Logic
                 List<IDValue> selectedUsers = new List<IDValue>();
                 List<IResolvable> dummyUsers = new List<IResolvable>();
 
-                // Cell text is split on commas. Empty parts from a leading, trailing or doubled
-                // comma are skipped.
-                foreach (string username in selectedCell.GetText().Split(','))
+                // Cell text is split on commas and semicolons. Empty parts from a leading,
+                // trailing or doubled separator are skipped.
+                foreach (string username in selectedCell.GetText().Split(new[] { ',', ';' }))
                 {
                     if (!string.IsNullOrEmpty(username))
                     {
