@@ -41,7 +41,7 @@ namespace SelraNia.Document.Logic
             // guid, so a header added to the document after this logic was built is still found.
             get
             {
-                if (base.EditArea == null) //get header
+                if (base.EditArea == null && DocItem != null) //get header
                 {
                     return DocLogic.DocExtender.GetEditAreaByGuid(DocItem.ItemGuid);
                 }
@@ -80,7 +80,8 @@ namespace SelraNia.Document.Logic
             // reads its guid; if there is no header item, DocItem is null here.
             _docItem = FindHeaderItemInMetaData();
 
-            _editArea = DocLogic.DocExtender.GetEditAreaByGuid(DocItem.ItemGuid);
+            if (DocItem != null)
+                _editArea = DocLogic.DocExtender.GetEditAreaByGuid(DocItem.ItemGuid);
         }
 
         public override bool IsHeaderItem
