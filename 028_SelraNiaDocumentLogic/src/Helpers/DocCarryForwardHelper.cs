@@ -328,14 +328,17 @@ namespace SelraNia.Document.Logic.Helpers
             }
             finally
             {
-                if (!success && docLogic != null)
+                if (!success)
                 {
                     this.CloseCarryForwardDialog();
                 }
 
-                // This runs even when creating the extender threw before docLogic was set, so here
-                // docLogic can be null or can still hold an earlier run's value.
-                docLogic.ShowRefreshDialog = true;
+                // This runs even when the DocumentLogic constructor threw before docLogic was set, so
+                // here docLogic can be null or can still hold an earlier run's value.
+                if (docLogic != null)
+                {
+                    docLogic.ShowRefreshDialog = true;
+                }
             }
         }
     }
