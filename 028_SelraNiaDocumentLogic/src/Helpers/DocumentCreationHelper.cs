@@ -44,6 +44,7 @@ namespace SelraNia.Document.Logic.Helpers
                 // Created before the thread starts because the worker's finally block waits on it;
                 // the dialog Load handler sets it.
                 _dialogLoadWaitHandle = new ManualResetEvent(false);
+                this._error = null;
                 // Create and wait for the worker thread to finish.
                 readDataFileThread.Start(docFromFileInfo);
                 // Modal, so this call returns only after HideProgressDialog closes the dialog from
