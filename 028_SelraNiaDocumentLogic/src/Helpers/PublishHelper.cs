@@ -212,11 +212,11 @@ namespace SelraNia.Document.Logic.Helpers
 
                     // When the user's settings forbid untyped items and none has a template yet,
                     // the first favorite NonType template is assigned. An empty favorites table
-                    // makes index 0 throw.
+                    // leaves the item without a template.
                     if (!userSettings.AllowNonTypeItems && item.Datasource.PrimaryDoc.CustomTemplateID == 0)
                     {
                         var favoriteTemplates = ClientProxy.Instance.DelegateAgentAPI.GetFavoriteTemplatesTableFromSettings(userID, DocTypeEnum.None).Rows;
-                        if (favoriteTemplates != null)
+                        if (favoriteTemplates != null && favoriteTemplates.Count > 0)
                         {
                             if (favoriteTemplates[0] is CSettingsDataSet.FavoriteTemplatesRow favoriteTemplate)
                             {
