@@ -2,6 +2,7 @@ using System;
 using System.Windows.Forms;
 using SelraNia.Common.Logging;
 using System.Diagnostics;
+using System.Runtime.InteropServices;
 using SelraNia.Client.Common.Utils;
 
 namespace SelraNia.Document.Logic
@@ -12,6 +13,7 @@ namespace SelraNia.Document.Logic
     public class InvokerForm : Form
     {
         private IntPtr oldWndProc = IntPtr.Zero;
+        private IntPtr subclassedHWnd = IntPtr.Zero;
         private Win32ApiHelper.Win32WndProc newWndProc;
         /// <summary>
         /// Windows sends this message when the session is ending.
@@ -47,6 +49,7 @@ namespace SelraNia.Document.Logic
             // The delegate is kept in a field so the garbage collector does not collect it while
             // native code still calls it.
             newWndProc = new Win32ApiHelper.Win32WndProc(MyWndProc);
+            subclassedHWnd = hWnd;
             oldWndProc = Win32ApiHelper.SetWindowLong(
                 hWnd,
                 Win32ApiHelper.GWL_WNDPROC,
@@ -68,7 +71,6 @@ namespace SelraNia.Document.Logic
                     _logic.EventNotifier.SetSessionEnding(true);
                    
                         Application.DoEvents();
-                        newWndProc = null;
                 }
                 return Win32ApiHelper.CallWindowProc(oldWndProc, hWnd, Msg, wParam, lParam);
             }
@@ -81,8 +83,22 @@ namespace SelraNia.Document.Logic
             return 0;
         }
 
+        [DllImport("user32.dll", EntryPoint = "SetWindowLong")]
+        private static extern IntPtr SetWindowLong32(IntPtr hWnd, int nIndex, IntPtr dwNewLong);
+
+        [DllImport("user32.dll", EntryPoint = "SetWindowLongPtr")]
+        private static extern IntPtr SetWindowLongPtr64(IntPtr hWnd, int nIndex, IntPtr dwNewLong);
+
         protected override void Dispose(bool disposing)
         {
+            if (oldWndProc != IntPtr.Zero && subclassedHWnd != IntPtr.Zero)
+            {
+                if (IntPtr.Size == 8)
+                    SetWindowLongPtr64(subclassedHWnd, Win32ApiHelper.GWL_WNDPROC, oldWndProc);
+                else
+                    SetWindowLong32(subclassedHWnd, Win32ApiHelper.GWL_WNDPROC, oldWndProc);
+                oldWndProc = IntPtr.Zero;
+            }
             if (disposing && (components != null))
             {
                 components.Dispose();
