@@ -56,20 +56,20 @@ namespace SelraNia.Document.Logic
                 m_keysHook.AddFilter(ks.KeyCode, ks.Ctrl, ks.Alt, ks.Shift);
                 if (ski.KeyboardEventHandler != null)
                 {
-                    // Handlers are added every time this runs, so calling RegisterHooks twice
-                    // attaches each handler twice.
+                    // Handlers are added every time this runs; UnregisterHooks removes them again.
                     KeyboardHookCatched += ski.KeyboardEventHandler;
                 }
             }
         }
 
         /// <summary>
-        /// Remove all registered key filters.
+        /// Remove all registered key filters and shortcut handlers.
         /// </summary>
         public void UnregisterHooks()
         {
             if (m_keysHook != null)
                 m_keysHook.Uninstall();
+            KeyboardHookCatched = null;
         }
 
         /// <summary>

@@ -155,6 +155,60 @@ namespace SelraNia.Tests
             string saved = System.Text.RegularExpressions.Regex.Match(output, "saved: (.*)").Groups[1].Value.Trim();
             Assert.True(steps.Length == 1 ? saved.Length == 0 : !File.ReadAllText(saved).Contains("ABDocData"));
         }
+
+        /// <summary>
+        /// Shortcuts registered again after UnregisterHooks, as when Word loads the add-in again, run their action once.
+        /// Installing the hook needs Windows calls that Mono lacks: it throws there after the handlers are attached.
+        /// </summary>
+        [Fact]
+        public void ShortcutsRegisteredAgainRunTheirActionOnce()
+        {
+            int runs = 0;
+            SelraNia.Client.Common.Utils.KeyStroke key = new SelraNia.Client.Common.Utils.KeyStroke(Keys.N, true, false, true);
+            List<SelraNia.Office.Common.CommandBar.ShortcutKeyInfo> shortcuts = new List<SelraNia.Office.Common.CommandBar.ShortcutKeyInfo>
+                { new SelraNia.Office.Common.CommandBar.ShortcutKeyInfo { KeyStroke = key, KeyboardEventHandler = (s, e) => runs++ } };
+            object bar = new Answer(typeof(SelraNia.Office.Common.CommandBar.ICommandBar), shortcuts).GetTransparentProxy();
+            SelraNia.Document.Logic.Globals.HostApplication = (SelraNia.Document.Common.Interfaces.Host.IHostExtender)
+                new Answer(typeof(SelraNia.Document.Common.Interfaces.Host.IHostExtender), bar).GetTransparentProxy();
+            try
+            {
+                KeyboardManager keys = new KeyboardManager();
+                foreach (Action step in new Action[] { keys.RegisterHooks, keys.UnregisterHooks, keys.RegisterHooks })
+                {
+                    try
+                    {
+                        step();
+                    }
+                    catch (TypeLoadException)
+                    {
+                    }
+                }
+                keys.RaiseKeyboardHookCatched(key);
+            }
+            finally
+            {
+                SelraNia.Document.Logic.Globals.HostApplication = null;
+            }
+
+            Assert.Equal(1, runs);
+        }
+
+        /// <summary>An object of the given interface whose every call gives the same answer.</summary>
+        private sealed class Answer : System.Runtime.Remoting.Proxies.RealProxy
+        {
+            private readonly object m_answer;
+
+            public Answer(Type type, object answer) : base(type)
+            {
+                m_answer = answer;
+            }
+
+            public override System.Runtime.Remoting.Messaging.IMessage Invoke(System.Runtime.Remoting.Messaging.IMessage msg)
+            {
+                System.Runtime.Remoting.Messaging.IMethodCallMessage call = (System.Runtime.Remoting.Messaging.IMethodCallMessage)msg;
+                return new System.Runtime.Remoting.Messaging.ReturnMessage(m_answer, null, 0, call.LogicalCallContext, call);
+            }
+        }
     }
 
     /// <summary>Alice's types and items on the server stand-in, made as another client would make them.</summary>
