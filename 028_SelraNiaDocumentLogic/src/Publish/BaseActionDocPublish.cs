@@ -333,7 +333,7 @@ namespace SelraNia.Document.Logic.Publish
             EntityIDDataSet result = ABClientAPI.IpcProxy.EntityAPI.UpdateTimestamps(0, set);
 
             //if we weren't able to update the timestamps or, we are the last to have edited the doc - return true
-            if (set == null || set.IDS.Count <= 0 || timestamp >= result.IDS[0].TStamp)
+            if (result == null || result.IDS.Count <= 0 || timestamp >= result.IDS[0].TStamp)
                 return true;
 
             //if the document being published is not the latest version, warn to be sure if really wants to publish this document
