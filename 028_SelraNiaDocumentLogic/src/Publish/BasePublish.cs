@@ -188,8 +188,8 @@ namespace SelraNia.Document.Logic.Publish {
 
 		protected void RemoveUnauthorizedTypes( List<DocumentItem> docs, List<long> docsWithUnauthorizedTypes ) {
 			foreach ( DocumentItem item in docs ) {
-				// The list holds ids collected from ItemID, yet is matched here against DocID.
-				if ( docsWithUnauthorizedTypes.Contains( item.Datasource.PrimaryDoc.DocID ) ) {
+				// The list holds ids collected from ItemID, so it is matched here against ItemID.
+				if ( docsWithUnauthorizedTypes.Contains( item.ItemID ) ) {
 					CDocHelper.RemoveTypeFromCDoc( item.Datasource );
 					Log.ClientLog.Debug( "5 settling All reload" );
 					// Removing a type changes the document data, so a full reload is flagged.
