@@ -542,8 +542,8 @@ namespace SelraNia.Document.Logic
                 }); 
             }
 
-            // Types must come after the optional plain button, because HideAllTypes and
-            // FindDefaultTypeButton rely on index positions.
+            // Types must come after the optional plain button, because LoadTypeList adds the
+            // types separator only after it.
             LoadTypeList(_splitNewItem);
 
             //Seperator between types and AddEists
@@ -1060,9 +1060,9 @@ namespace SelraNia.Document.Logic
         /// </summary>
         private void HideAllTypes(ISplitButton parent)
         {
-            // Index 0 is skipped, so the first entry of the split list stays visible; entries with
-            // a null Tag, such as separators and the plain new-item button, are also left alone.
-            for (int i = 1; i < parent.Items.Count; i++)
+            // Entries with a null Tag, such as separators and the plain new-item button, are left
+            // alone.
+            for (int i = 0; i < parent.Items.Count; i++)
             {
                 // The Add Existing Item button is matched by its string Tag and kept visible, so
                 // it survives every type filter.
@@ -1119,9 +1119,7 @@ namespace SelraNia.Document.Logic
         {
             IButton retVal = null;
 
-            // The search starts at index 2, so the first two entries are never chosen as the
-            // default type, even if their Tag equals the key.
-            for (int i = 2; i < parent.Items.Count; i++)
+            for (int i = 0; i < parent.Items.Count; i++)
             {
                 if (parent.Items[i] != null && parent.Items[i].Tag != null)
                 {
