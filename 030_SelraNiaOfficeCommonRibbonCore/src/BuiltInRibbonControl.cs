@@ -23,6 +23,7 @@ namespace SelraNia.Office.Common.RibbonCore
         public BuiltInRibbonControl(RibbonExtension re, string officeId) : base(re)
         {
             _officeId = officeId;
+            _enabled = true;
         }
 
         /// <summary>
