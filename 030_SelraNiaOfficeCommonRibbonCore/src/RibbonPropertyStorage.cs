@@ -119,7 +119,7 @@ namespace SelraNia.Office.Common.RibbonCore
                 manager, "GetItemScreenTip", GetItemScreenTipCallback));
             manager.AddCallback(RibbonMethodInfo.GetItemValueMethod(
                 manager, "GetItemSuperTip", GetItemSuperTipCallback));
-            manager.AddCallback(RibbonMethodInfo.GetItemValueMethod(
+            manager.AddCallback(RibbonMethodInfo.GetValueMethod(
                 manager, "GetSelectedItemID", GetSelectedItemIDCallback));
             manager.AddCallback(RibbonMethodInfo.GetValueMethod(
                 manager, "GetItemHeight", GetItemHeightCallback));
