@@ -1,9 +1,13 @@
 using System;
 using System.Linq;
 using System.Windows.Forms;
+using SelraNia.Client.UI;
+using SelraNia.Client.UI.CommonControls;
 using SelraNia.Client.UI.Documents.Dialogs;
 using SelraNia.Client.UI.Documents.TemplateFields;
+using SelraNia.Client.UI.Documents.UserControls;
 using SelraNia.Client.UI.MessageBoxExLib;
+using SelraNia.Client.UI.Print;
 using SelraNia.Common.ClientDataSets;
 using Xunit;
 
@@ -139,6 +143,55 @@ namespace SelraNia.Tests
             row.SortOrder = sortOrder;
             row.Enabled = enabled;
             template.LookupValues.AddLookupValuesRow(row);
+        }
+
+        [Fact]
+        public void DateBoxWithoutADateGivesNoValueToItsBinding()
+        {
+            using (ABDateTimeCalendarCombo box = new ABDateTimeCalendarCombo())
+            {
+                box.BindableValue = DBNull.Value;
+                Assert.Equal(DBNull.Value, box.BindableValue);
+            }
+        }
+
+        [Fact]
+        public void TaskDurationPastTheLastDateGivesTheLastDueDate()
+        {
+            using (TaskDetailsInfoPane pane = new TaskDetailsInfoPane())
+            {
+                pane.RegisterDateEvents();
+                pane.Duration = int.MaxValue;
+                Assert.Equal(DateTimePicker.MaximumDateTime.Date, pane.DateTo.Date);
+            }
+        }
+
+        [Fact]
+        public void PrinterDialogKeepsTheActivityCountItWasGiven()
+        {
+            using (PrinterDialog dialog = new PrinterDialog())
+            {
+                dialog.TopLatestActivities = 5;
+                dialog.Show();
+                FindButton(dialog, "OK").PerformClick();
+                Assert.Equal((ushort)5, dialog.TopLatestActivities);
+            }
+        }
+
+        [Fact]
+        public void ProgressFormClosesItselfOnceTheFormItGuardsIsGone()
+        {
+            using (SimpleProgressForm progress = new SimpleProgressForm { LockedForm = new Form() })
+            {
+                progress.Show();
+                progress.LockedForm.Dispose();
+                for (int i = 0; i < 60 && progress.Visible; i++)
+                {
+                    Application.DoEvents();
+                    System.Threading.Thread.Sleep(50);
+                }
+                Assert.False(progress.Visible);
+            }
         }
     }
 }

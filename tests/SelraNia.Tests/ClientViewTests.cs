@@ -21,6 +21,7 @@ using SelraNia.Client.Common.View.QADE;
 using SelraNia.Client.Logic.Managers;
 using SelraNia.Client.Process.Proxy;
 using SelraNia.Client.View.Controls;
+using SelraNia.Client.View.Dialogs;
 using SelraNia.Client.View.CustomFieldsControls;
 using SelraNia.Client.View.Forms;
 using SelraNia.Common.ClientDataSets;
@@ -87,6 +88,26 @@ namespace SelraNia.Tests
         public void RecurrentTasksFormListsTheScheduledItems()
         {
             Assert.Equal(new[] { "Weekly report|Omer, Noa|Dana|0|R-1", "Stock audit||Dana|1|R-2" }, Client.ListRecurrentTasks());
+        }
+
+        [Fact]
+        public void AttachmentWithoutAnIconIsListed()
+        {
+            // Mono has no shell icons, so the lookup of every file's icon fails.
+            Assert.Equal(new[] { "notes.txt" }, Client.ListAttachments());
+        }
+
+        [Fact]
+        public void CheckedListFieldWithoutAValueBoundAgainListsItsLookupValuesOnce()
+        {
+            Assert.Equal(new[] { "North", "South" }, Client.CheckedListFieldValues());
+        }
+
+        [Fact]
+        public void LabelsOkWithNoLabelPickedLeavesTheItemInItsFolder()
+        {
+            // The item is in the top folder (100), which is not one of the user's labels.
+            Assert.Equal(100, Client.LabelAfterOk(100));
         }
 
         /// <summary>
@@ -335,6 +356,45 @@ namespace SelraNia.Tests
                     return ((DataGridView)Find(form, "grid")).Rows.Cast<DataGridViewRow>().Where(r => !r.IsNewRow)
                         .Select(r => string.Join("|", new[] { "Name", "To", "From", "Active", "Ref" }.Select(c => Convert.ToString(r.Cells[c].Value))))
                         .ToArray();
+                }
+            }
+
+            /// <summary>The names listed by the attachments view of Dana's task with one attachment of hers.</summary>
+            public string[] ListAttachments()
+            {
+                CDocDataSet item = Both.Item(DocTypeEnum.Task, StatusEnum.Active, "T-4", "Budget review");
+                item.Attachments.AddAttachmentsRow("notes.txt", (int)AttachmentTypeEnum.EMBEDDED, "", DateTime.Now, item.Users[0], null, null, "", true, true);
+                using (AttachmentsView view = new AttachmentsView())
+                {
+                    view.DataBind(7, item, null);
+                    return ((ListView)Find(view, "listView1")).Items.Cast<ListViewItem>().Select(i => i.SubItems[1].Text).ToArray();
+                }
+            }
+
+            /// <summary>
+            /// The values offered by a multi-choice field of type <see cref="Both.TypeID"/> given no custom field row, once
+            /// it is unbound and bound again.
+            /// </summary>
+            public string[] CheckedListFieldValues()
+            {
+                using (CheckedListTypeFieldControl field = new CheckedListTypeFieldControl { FieldId = 11 })
+                {
+                    field.DataBind(7, Both.TypedItem(), Both.Type());
+                    field.UndoDataBind();
+                    field.DataBind(7, Both.TypedItem(), Both.Type());
+                    return ((Janus.Windows.GridEX.EditControls.CheckedComboBox)Find(field, "checkedComboBox")).DropDownList.GetRows()
+                        .Select(r => ((KeyValuePair<long, string>)r.DataRow).Value).ToArray();
+                }
+            }
+
+            /// <summary>The label LabelsDialog gives the item after OK, when the user picked none.</summary>
+            public long LabelAfterOk(long folderID)
+            {
+                using (LabelsDialog dialog = new LabelsDialog(7, folderID, new List<long> { 41 }, true))
+                {
+                    dialog.Show();
+                    ((Button)Find(dialog, "btnOK")).PerformClick();
+                    return dialog.GetLabel();
                 }
             }
 
