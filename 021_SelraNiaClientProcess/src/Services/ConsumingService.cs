@@ -413,9 +413,7 @@ namespace SelraNia.Client.Process.Services
         // Only the entries of options for items that are still left are passed here, so they line
         // up one-to-one with the reduced item array. Results are appended after any streamed
         // results, so the output order can differ from the input order.
-        SendEmailOptions[] overalOptions = overalItems.Count == items.Length
-          ? options
-          : options.Where((o, index) => !streamed[index]).ToArray();
+        SendEmailOptions[] overalOptions = options.Where((o, index) => !streamed[index]).ToArray();
         CDocDataSet[] received = DocumentAPI.Instance.SendItemByEmail(accountID, overalItems.ToArray(), overalOptions);
         result.AddRange(received);
       }

@@ -793,7 +793,7 @@ namespace SelraNia.Client.View.CommonControls.TinyMCEEditor
                 if (startFragmentIndex != -1)
                 {
                     startFragmentIndex = startFragmentIndex + StartFragmentElement.Length;
-                    html = ReplaceValues(html, dataToReplace, ToByteOffset(html, startFragmentIndex));
+                    html = ReplaceValues(html, dataToReplace, startFragmentIndex);
                 }
                 else
                 {
@@ -805,7 +805,7 @@ namespace SelraNia.Client.View.CommonControls.TinyMCEEditor
                 var endFragmentIndex = html.LastIndexOf(EndFragmentElement);
                 if (endFragmentIndex != -1)
                 {
-                    html = ReplaceValues(html, dataToReplace, ToByteOffset(html, endFragmentIndex));
+                    html = ReplaceValues(html, dataToReplace, endFragmentIndex);
                 }
                 else
                 {
@@ -823,7 +823,7 @@ namespace SelraNia.Client.View.CommonControls.TinyMCEEditor
 
                 if (startHtmlIndex != -1)
                 {
-                    html = ReplaceValues(html, dataToReplace, ToByteOffset(html, startHtmlIndex));
+                    html = ReplaceValues(html, dataToReplace, startHtmlIndex);
                 }
                 else
                 {
@@ -836,7 +836,7 @@ namespace SelraNia.Client.View.CommonControls.TinyMCEEditor
 
                 if (endHtmlIndex != -1)
                 {
-                    html = ReplaceValues(html, dataToReplace, ToByteOffset(html, endHtmlIndex));
+                    html = ReplaceValues(html, dataToReplace, endHtmlIndex);
                 }
                 else
                 {
@@ -848,14 +848,14 @@ namespace SelraNia.Client.View.CommonControls.TinyMCEEditor
                 // missing, the selection header is left untouched.
                 if (startFragmentIndex != -1)
                 {
-                    html = ReplaceValues(html, dataToReplace, ToByteOffset(html, startFragmentIndex));
+                    html = ReplaceValues(html, dataToReplace, startFragmentIndex);
                 }
 
 
                 dataToReplace = GetDataForReplacement(html, "EndSelection:", Environment.NewLine);
                 if (endFragmentIndex != -1)
                 {
-                    html = ReplaceValues(html, dataToReplace, ToByteOffset(html, endFragmentIndex));
+                    html = ReplaceValues(html, dataToReplace, endFragmentIndex);
                 }
             }
             catch (Exception ex)
@@ -867,24 +867,20 @@ namespace SelraNia.Client.View.CommonControls.TinyMCEEditor
             return html;
         }
 
-        private static int ToByteOffset(string html, int charIndex)
-        {
-            return Encoding.UTF8.GetByteCount(html.Substring(0, charIndex));
-        }
-
         private static string ReplaceValues(string html, string dataToReplace, int newIndexForReplacement)
         {
             //exceptions that are not here will be thrown
 
             if (dataToReplace != null)
             {
-                // Each clipboard header offset is rewritten zero-padded to the width of the old
-                // value, so the header keeps its length and the byte offsets after it stay valid.
-                // For example, an old value "0000000105" with a new index of 187 becomes
-                // "0000000187". An index with more digits than the old value widens the field.
+                // Each clipboard header offset is rewritten as the UTF-8 byte offset of the index,
+                // zero-padded to the width of the old value, so the header keeps its length and the byte
+                // offsets after it stay valid. For example, an old value "0000000105" with a new index
+                // of 187 in ASCII text becomes "0000000187". An index with more digits than the old
+                // value widens the field.
                 // This replaces every occurrence of the old digit run in the whole string, not
                 // only the one in the header.
-                html = html.Replace(dataToReplace, String.Format("{0:" + new String('0', dataToReplace.Length) + "}", newIndexForReplacement));
+                html = html.Replace(dataToReplace, String.Format("{0:" + new String('0', dataToReplace.Length) + "}", Encoding.UTF8.GetByteCount(html.Substring(0, newIndexForReplacement))));
             }
             return html;
         }
