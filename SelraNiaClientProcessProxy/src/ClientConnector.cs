@@ -33,7 +33,7 @@ namespace SelraNia.Client.Process.Proxy
         private readonly TimeSpan m_connectivityTimerTickInterval = new TimeSpan(0, 0, 1);
         private System.Threading.Timer m_processConnectivityTimer;
         private ConnectionStatusAndError m_connStatusAndError;
-        private static int s_processConnectivityTimer;
+        private static int s_pingRunning;
         private bool m_serviceAlive;
         private bool m_checkForUpdates;
         private bool pingInProccess = false;
@@ -258,7 +258,7 @@ namespace SelraNia.Client.Process.Proxy
             // The flag is static, so one ping runs at a time across every ClientConnector in the
             // process; a caller that finds it held gets true with cancelled set, meaning skipped
             // rather than connected.
-            if (Interlocked.Exchange(ref s_processConnectivityTimer, 1) != 0) {
+            if (Interlocked.Exchange(ref s_pingRunning, 1) != 0) {
                 cancelled = true;
                 return true;
             }
@@ -299,7 +299,7 @@ namespace SelraNia.Client.Process.Proxy
             {
                 // Released in finally so a throw or return inside the guarded block never leaves
                 // every later ping cancelled.
-                Interlocked.Exchange(ref s_processConnectivityTimer, 0);
+                Interlocked.Exchange(ref s_pingRunning, 0);
             }
         }
         

@@ -456,9 +456,9 @@ namespace SelraNia.Client.Process.Proxy
 			{
 				if (clientConnector != null)
 				{
-					bool isIpcDead;
-					bool connected = clientConnector.PingIpcProcess(out isIpcDead);
-					if (isIpcDead == false)
+					bool cancelled;
+					bool connected = clientConnector.PingIpcProcess(out cancelled);
+					if (cancelled == false)
 					{
 						RemotingConnected = connected;
 					}

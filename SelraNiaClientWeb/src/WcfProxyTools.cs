@@ -25,10 +25,10 @@ namespace SelraNia.Client.Web
         /// </summary>
         public static string CreateRemoteAddress(string className)
         {
-            var vd = ClientProxy.Instance.ABSettings.Urls.GeneralAPI.Split(new char[] { '/' });
-            vd[vd.Length - 1] = string.Empty;
-            string a = string.Join("/", vd);
-            var result = String.Format(@"{0}{1}.svc", a, className);
+            var segments = ClientProxy.Instance.ABSettings.Urls.GeneralAPI.Split(new char[] { '/' });
+            segments[segments.Length - 1] = string.Empty;
+            string baseAddress = string.Join("/", segments);
+            var result = String.Format(@"{0}{1}.svc", baseAddress, className);
 
             return result;
 

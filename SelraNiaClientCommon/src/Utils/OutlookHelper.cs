@@ -74,7 +74,7 @@ namespace SelraNia.Client.Common.Utils
         /// Property-set GUID passed with the name "ABMID" to resolve a named MAPI property tag on
         /// each selected mail.
         /// </summary>
-        private const string someGUID = "{00020329-0000-0000-C000-000000000046}";
+        private const string PS_PUBLIC_STRINGS = "{00020329-0000-0000-C000-000000000046}";
 
         /// <summary>
         /// Opens a non-modal compose window filled from details. Any failure is logged and
@@ -171,7 +171,7 @@ namespace SelraNia.Client.Common.Utils
                             // Selection is indexed from 1. A selected item that is not a MailItem
                             // makes the cast throw, which ends the loop and keeps the IDs gathered
                             // so far.
-                            int lPropTags = mapiUtils.GetIDsFromNames(currentMailItem.MAPIOBJECT, someGUID, "ABMID", true);
+                            int lPropTags = mapiUtils.GetIDsFromNames(currentMailItem.MAPIOBJECT, PS_PUBLIC_STRINGS, "ABMID", true);
                             object objectID = mapiUtils.HrGetOneProp(currentMailItem.MAPIOBJECT, lPropTags);
                             if (objectID != null)
                             {
