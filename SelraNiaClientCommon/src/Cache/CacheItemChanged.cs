@@ -254,13 +254,13 @@ namespace SelraNia.Client.Common.Cache
             // Preview is made on the caller's own dataset before copying, with no warning logged.
             EnsurePreview(dataSet, userID, false);
 
-            DataSet data = CreateDataCopy(userID, (DataSet)(object)dataSet);
+            DataSet data = CreateDataCopy(userID, dataSet);
 
             bool isUpdate = entityCache.Add(data);
             var operation = (isUpdate) ? CacheOperation.Added : CacheOperation.Updated;
 
             // Listeners receive the caller's dataset, not the copy that went into the cache.
-            OnItemChanged(new DataSetChangedEventArgs(userID, (DataSet)(object)dataSet, operation));
+            OnItemChanged(new DataSetChangedEventArgs(userID, dataSet, operation));
         }
         #endregion Public methods
 
