@@ -216,8 +216,7 @@ namespace SelraNia.Client.Process.Proxy
 			{
 				if (clientConnector != null)
 				{
-					ConnectionStatusAndError error = clientConnector.StatusAndError;
-					return error;
+					return clientConnector.StatusAndError;
 				}
 				var availNotifier = RemoteObjectsList.Instance.GetRemoteObject<IAvailabilityNotifier>();
 				if (availNotifier == null)

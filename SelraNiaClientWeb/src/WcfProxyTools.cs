@@ -28,9 +28,7 @@ namespace SelraNia.Client.Web
             var segments = ClientProxy.Instance.ABSettings.Urls.GeneralAPI.Split(new char[] { '/' });
             segments[segments.Length - 1] = string.Empty;
             string baseAddress = string.Join("/", segments);
-            var result = String.Format(@"{0}{1}.svc", baseAddress, className);
-
-            return result;
+            return String.Format(@"{0}{1}.svc", baseAddress, className);
 
         }
 

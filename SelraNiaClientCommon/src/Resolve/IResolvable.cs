@@ -166,8 +166,7 @@ namespace SelraNia.Client.Common.Resolve {
                 return true;
             }
             const string MatchEmailPattern = @"^(([A-Za-z0-9]+_+)|([A-Za-z0-9]+\-+)|([A-Za-z0-9]+\.+)|([A-Za-z0-9]+\++))*[A-Za-z0-9]+@((\w+\-+)|(\w+\.))*\w{1,63}\.[a-zA-Z]{2,6}$";
-            bool retval = Regex.IsMatch(str, MatchEmailPattern, RegexOptions.IgnoreCase);
-            return retval;
+            return Regex.IsMatch(str, MatchEmailPattern, RegexOptions.IgnoreCase);
         }
         #endregion returns a bool if text is a valid email address
 	} // class ResolvedGALEntry
