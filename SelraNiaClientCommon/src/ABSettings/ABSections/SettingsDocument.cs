@@ -28,18 +28,18 @@ namespace SelraNia.Client.Common.ABSettings.ABSections
         private bool m_suppressInstalledUpdateValidation;
 
         private bool m_useStarterAddin = true;
-        private int m_docSizeSoftLimit = 30;
-        private int m_docSizeHardLimit = 50;
+        private int m_docSizeSoftLimit = DEFAULT_DOC_SIZE_SOFT_LIMIT;
+        private int m_docSizeHardLimit = DEFAULT_DOC_SIZE_HARD_LIMIT;
 
         private bool _version6_1Compatibility;
         private bool _forceSaveBeforeLinkPublish;
         private bool _forceSaveBeforeAttachmentPublish;
-        private int _documentPublishThreadCount = 1;
+        private int _documentPublishThreadCount = DEFAULT_DOCUMENT_PUBLISH_THREAD_COUNT;
         private bool _useCOMObjectsInBackgroundThreads = true;
 
         private string _organizationPublishMethod;
 
-        private int _syncTemplatesInterval = -1;
+        private int _syncTemplatesInterval = DEFAULT_DOCUMENT_SYNC_INTERVAL;
 
         public bool WarnBeforePublish { get; set; }
 
@@ -234,8 +234,6 @@ namespace SelraNia.Client.Common.ABSettings.ABSections
             m_defaultHeaderTemplate = string.Empty;
             m_suppressInstalledUpdateValidation = false;
             m_useStarterAddin = true;
-            // These constants repeat the field initializers (30 and 50), so a change must be made
-            // in both places.
             m_docSizeSoftLimit = DEFAULT_DOC_SIZE_SOFT_LIMIT;
             m_docSizeHardLimit = DEFAULT_DOC_SIZE_HARD_LIMIT;
             _version6_1Compatibility = false;
