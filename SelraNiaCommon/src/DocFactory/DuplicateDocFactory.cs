@@ -453,7 +453,7 @@ namespace SelraNia.Common.DocFactory
                 throw new DocFactoryException(DocFactoryException.DocFactoryExceptionType.INVALID_DOCUMENT);
             }
 
-            // Iternary Tasks and SubTasks (Issue #315)
+            // Iternary Tasks and SubTasks
             for (int i = 0; i < dsCopyDoc.Docs.Rows.Count; i++)
             {
                 if (dsCopyDoc.Docs.Rows[i].RowState !=

@@ -255,7 +255,7 @@ namespace SelraNia.Common.Meeting
             this.m_status = (DocumentItemStatus)status;
             this.m_formatPath = reader.ReadElementContentAsString();
 
-            // Bug 21. Added for safety compatibility with the old data
+            // Added for safety compatibility with the old data
             if (reader.Name == "RenderingRequired")
             {
                 // Compares against "True" as produced by bool.ToString, so any other text reads as
@@ -275,7 +275,7 @@ namespace SelraNia.Common.Meeting
             writer.WriteElementString("RenderingRequired", _renderingRequired.ToString());
         }
 
-        // Bug 21: Serialization via BinaryFormatter can produce invalid data.
+        // Serialization via BinaryFormatter can produce invalid data.
         public void PrepareForBinarySerialization()
         {
             if (_changeListener != null)

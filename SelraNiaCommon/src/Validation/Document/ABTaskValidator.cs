@@ -82,7 +82,7 @@ namespace SelraNia.Common.Validation.Document
             {
                 // Passes false, so response fields are checked only for users who are
                 // administrator only.
-                List<string> lst = ABDocumentValidator.IsRequiredResponseFieldFull(userID, doc, template, false);  // kontrola povinnych udaju pri uzavreni tasku  #3215
+                List<string> lst = ABDocumentValidator.IsRequiredResponseFieldFull(userID, doc, template, false);  // kontrola povinnych udaju pri uzavreni tasku
                 errMsg.AddRange(lst);
             }
             return errMsg;
