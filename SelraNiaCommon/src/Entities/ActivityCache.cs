@@ -43,7 +43,7 @@ namespace SelraNia.Common.Entities
       {
         return null as Activity;
       }
-      return docs[0] as Activity;
+      return docs[0];
     }
     #endregion GetActivity
 

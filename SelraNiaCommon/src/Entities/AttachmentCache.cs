@@ -46,7 +46,7 @@ namespace SelraNia.Common.Entities
       {
         return null as Attachment;
       }
-      return docs[0] as Attachment;
+      return docs[0];
     }
     #endregion GetAttachment
 

@@ -52,7 +52,7 @@ namespace SelraNia.Common.Entities
       {
         return null as Doc;
       }
-      return docs[0] as Doc;
+      return docs[0];
     }
     #endregion GetDoc
 

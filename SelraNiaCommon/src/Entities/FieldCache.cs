@@ -52,7 +52,7 @@ namespace SelraNia.Common.Entities
       {
         return null as Field;
       }
-      return fields[0] as Field;
+      return fields[0];
     }
     #endregion GetField
 

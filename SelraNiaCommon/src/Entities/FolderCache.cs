@@ -42,7 +42,7 @@ namespace SelraNia.Common.Entities
       {
         return null as Folder;
       }
-      return docs[0] as Folder;
+      return docs[0];
     }
     #endregion GetFolder
 

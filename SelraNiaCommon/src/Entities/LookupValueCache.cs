@@ -43,7 +43,7 @@ namespace SelraNia.Common.Entities
       {
         return null as LookupValue;
       }
-      return docs[0] as LookupValue;
+      return docs[0];
     }
     #endregion GetLookupValue
 
