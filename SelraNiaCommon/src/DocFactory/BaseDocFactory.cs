@@ -70,7 +70,7 @@ namespace SelraNia.Common.DocFactory
 			dr.CanMoveToRecycle = false;
 			dr.CanForward = false;
 
-            dr.FolderID = 100;
+            dr.FolderID = FolderConstants.ROOT_FOLDER;
             if (DocFactoryActionsInterface.SelectedSelraNiaFolderFullPath() != null)
                 dr.FolderName = DocFactoryActionsInterface.SelectedSelraNiaFolderFullPath();
             else

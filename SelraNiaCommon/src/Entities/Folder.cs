@@ -89,8 +89,8 @@ namespace SelraNia.Common.Entities
         /// </summary>
         public static bool IsSystemFolder(long folderID)
         {
-            return folderID == 100 ||
-                folderID == 101;
+            return folderID == FolderConstants.ROOT_FOLDER ||
+                folderID == FolderConstants.RECYCLE_FOLDER;
         }
     }
 }

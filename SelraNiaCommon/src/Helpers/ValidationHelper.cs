@@ -307,7 +307,7 @@ namespace SelraNia.Common.Helpers
 
             foreach (ClientDataSets.CDocDataSet.CustomFieldsRow fieldRow in customFields)
             {
-                if (isAuthorized || (fieldRow.FieldUsage == 2))
+                if (isAuthorized || (fieldRow.FieldUsage == (int)Types.FieldUsageEnum.CREATOR_AND_RECIPIENTS))
                 {
                     ClientDataSets.CTemplateDataset.FieldsRow templateFieldRow = template.Fields.FindByFieldID(fieldRow.FieldID);
                     if (templateFieldRow == null)

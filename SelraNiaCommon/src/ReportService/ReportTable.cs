@@ -152,7 +152,7 @@ namespace SelraNia.Common.ReportService
                     var nodeName = iterator.Current.Name;
                     // For the activity field (100), only nodes whose timestamp matches the
                     // transaction count toward the row limit.
-                    var isActivity = field.FieldID == 100L;
+                    var isActivity = field.FieldID == (long)ReportFieldID.Activities;
 
                     do
                     {
