@@ -105,7 +105,7 @@ namespace SelraNia.Common.Excel
     {
       // Priority starts at 2 instead of 0 so an item with no explicit priority still gets this
       // value.
-      Priority = 2;
+      Priority = (int)Types.PriorityEnum.Normal;
     }
 
     #endregion

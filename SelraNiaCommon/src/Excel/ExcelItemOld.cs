@@ -126,7 +126,7 @@ namespace SelraNia.Common.Excel
       // CustomFields starts empty rather than null, so callers can add entries at once.
       CustomFields = new Dictionary<string, string>();
       // Same default priority as ExcelItem.
-      Priority = 2;
+      Priority = (int)Types.PriorityEnum.Normal;
     }
 
     #endregion
