@@ -150,14 +150,12 @@ namespace SelraNia.Common
 				}
 			}
 
-			string result = GetPrincipalsList(principalNames);
-			return result;
+			return GetPrincipalsList(principalNames);
 		}
 
 		public static string GetPrincipalsList(string[] names)
 		{
-			string result = string.Join(prettyComma, names);
-			return result;
+			return string.Join(prettyComma, names);
 		}
 
 		public static double GetNextSortIndex(System.Collections.Generic.ICollection<double> list, int index)

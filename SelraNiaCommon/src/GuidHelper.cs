@@ -12,8 +12,7 @@ namespace SelraNia.Common
 		/// <returns></returns>
 		public static string CreateReference()
 		{
-			string result = CreateReference(Guid.NewGuid());
-			return result;
+			return CreateReference(Guid.NewGuid());
 		}
 
 		/// <summary>
@@ -23,8 +22,7 @@ namespace SelraNia.Common
 		/// <returns>The unique reference created from the input guid.</returns>
 		public static string CreateReference(Guid guid)
 		{
-			string result = guid.ToString(referenceFormat);
-			return result;
+			return guid.ToString(referenceFormat);
 		}
 	}
 }

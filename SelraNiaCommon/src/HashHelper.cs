@@ -17,8 +17,7 @@ namespace SelraNia.Common
 			// Hash the original string using SHA1
 			// Convert the string to byte array
 			byte[] byteArray = System.Text.Encoding.UTF8.GetBytes(str);
-			string result = ComputeHash(byteArray);
-			return result;
+			return ComputeHash(byteArray);
 		}
 
 		public static string ComputeHash(byte[] data)

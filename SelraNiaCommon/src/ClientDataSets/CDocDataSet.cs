@@ -94,8 +94,7 @@ namespace SelraNia.Common.ClientDataSets
 
                 // A negative DocID marks an item that has not been saved yet, so it is a draft
                 // whatever its status.
-                bool result = (PrimaryDoc.DocID < 0) || draftOrDeleted;
-                return result;
+                return (PrimaryDoc.DocID < 0) || draftOrDeleted;
             }
         }
 
@@ -917,8 +916,7 @@ namespace SelraNia.Common.ClientDataSets
                                             template.Fields.EnabledColumn.ColumnName,
                                             true);
             string sSort = string.Format("{0} ASC", template.Fields.SortIndexColumn.ColumnName);
-            CTemplateDataset.FieldsRow[] oResultTable = (CTemplateDataset.FieldsRow[])template.Fields.Select(sFilter, sSort);
-            return oResultTable;
+            return (CTemplateDataset.FieldsRow[])template.Fields.Select(sFilter, sSort);
         }
     }
 }

@@ -126,8 +126,7 @@ namespace SelraNia.Common.EmailGateway
         public override string ToString()
         {
             long checksum = CalculateChecksum(userId, itemId);
-            string s = string.Format(sessionIdFormat, userId, itemId, checksum, (int)action);
-            return s;
+            return string.Format(sessionIdFormat, userId, itemId, checksum, (int)action);
         }
 
         private static long CalculateChecksum(long userId, long itemId)

@@ -30,8 +30,7 @@ namespace SelraNia.Common.Helpers
         {
             ExceptionHelper.ThrowIfArgumentNullOrEmpty(link, "link");
             // The supplied link goes in as is; only the name is encoded.
-            string result = string.Format(linkFormat, link, GetTargetValue(target), WebUtility.HtmlEncode(name));
-            return result;
+            return string.Format(linkFormat, link, GetTargetValue(target), WebUtility.HtmlEncode(name));
         }
 
         public static string CreateAttachmentLink(long userID, long itemID, long attachmentID,

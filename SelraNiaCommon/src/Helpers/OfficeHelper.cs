@@ -90,14 +90,12 @@ namespace SelraNia.Common.Helpers
 
 		public static DateTime ParseDateTime(int officeVersion, string s)
 		{
-			DateTime result = DateTime.Parse(s, GetOfficeCulture(officeVersion));
-			return result;
+			return DateTime.Parse(s, GetOfficeCulture(officeVersion));
 		}
 
 		public static bool TryParseDateTime(int officeVersion, string s, out DateTime dateTime)
 		{
-			bool result = DateTime.TryParse(s, GetOfficeCulture(officeVersion), DateTimeStyles.None, out dateTime);
-			return result;
+			return DateTime.TryParse(s, GetOfficeCulture(officeVersion), DateTimeStyles.None, out dateTime);
 		}
 	}
 }

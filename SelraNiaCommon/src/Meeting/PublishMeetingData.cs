@@ -199,8 +199,7 @@ namespace SelraNia.Common.Meeting
         /// </summary>
         public DocumentPublishData CreateDocumentPublishData()
         {
-            DocumentPublishData returnValue = new DocumentPublishData(m_userID, m_documentFile, m_link, m_currentItemsOnDocument, m_docSubType, _docSendAction);
-            return returnValue;
+            return new DocumentPublishData(m_userID, m_documentFile, m_link, m_currentItemsOnDocument, m_docSubType, _docSendAction);
         }
 
 		#endregion

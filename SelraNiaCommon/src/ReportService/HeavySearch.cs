@@ -69,8 +69,7 @@ namespace SelraNia.Common.ReportService
             if (searchDS.Search[0].SearchID >= 0)
                 searchDS.Search[0].SearchID = -reportID;
 
-            CDocDataSet[] results =  GetCDocDataSets(searchDS, handler, ref searchCanceled);
-            return results;
+            return GetCDocDataSets(searchDS, handler, ref searchCanceled);
         }
 
         #region Private methods

@@ -1066,8 +1066,7 @@ namespace SelraNia.Common.ReportService
         /// <returns>Array of object arrays, containing ID and creation date of each activity in the specifed list.</returns>
         private object[] GetActivityArray(List<Activity> activities)
         {
-            object[] itms = activities.ConvertAll<object[]>(x => new object[] { x.EntityID, x.CreatedOn }).ToArray();
-            return itms;
+            return activities.ConvertAll<object[]>(x => new object[] { x.EntityID, x.CreatedOn }).ToArray();
         }
         [Obsolete("Use GetActivityArray(List<Activity> activities) overload.", true)]
         private object[] GetActivityArray(List<Activity> act, bool userOnly)

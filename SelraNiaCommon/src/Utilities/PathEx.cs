@@ -82,8 +82,7 @@ namespace SelraNia.Common.Utilities {
 			// Make sure that any relative references in the combined path are resolved.
 			string fullbasePath = Path.Combine(basePath, path);
 			var directoryInfo = new DirectoryInfo(fullbasePath);
-			string result = directoryInfo.FullName;
-			return result;
+			return directoryInfo.FullName;
 		}
 
 		private static string StripLeadingTildAndSlash(string path) {

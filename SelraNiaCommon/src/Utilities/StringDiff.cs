@@ -24,8 +24,7 @@ namespace SelraNia.Common.Utilities {
 		}
 
 		private static string ReplaceSpecialChars(string s) {
-			string r = s.Replace("\r\n", @"\r\n").Replace("\n", @"\n").Replace("\r", @"\r").Replace("\t", @"\t");
-			return r;
+			return s.Replace("\r\n", @"\r\n").Replace("\n", @"\n").Replace("\r", @"\r").Replace("\t", @"\t");
 		}
 
 		public int GetFirstDiffPosition() {

@@ -158,8 +158,7 @@ namespace SelraNia.Common.Utilities {
 		private string EncodeValue(string value) {
 			byte[] ba = System.Text.Encoding.UTF8.GetBytes(value);
 			byte[] protectedBytes = MachineKey.Protect(ba, COOKIE_NAME);
-			string s = Convert.ToBase64String(protectedBytes);
-			return s;
+			return Convert.ToBase64String(protectedBytes);
 		}
 
 		private string DecodeValue(string value) {
@@ -176,8 +175,7 @@ namespace SelraNia.Common.Utilities {
 			if (ba == null) {
 				throw new InvalidLogonCookieException();
 			}
-			string s = System.Text.Encoding.UTF8.GetString(ba);
-			return s;
+			return System.Text.Encoding.UTF8.GetString(ba);
 		}
 		#endregion Methods
 

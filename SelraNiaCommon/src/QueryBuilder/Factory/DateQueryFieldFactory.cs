@@ -18,8 +18,7 @@ namespace SelraNia.Common.QueryBuilder.Factory
         public QueryField CreateField(CTemplateDataset.FieldsRow fieldRow)
         {
             // Not set as custom here; QueryFieldFactory sets the flag afterwards.
-            QueryDateField res = new QueryDateField(fieldRow.FieldID.ToString(), fieldRow.Name);
-            return res;
+            return new QueryDateField(fieldRow.FieldID.ToString(), fieldRow.Name);
         }
         #endregion
     }

@@ -124,8 +124,7 @@ namespace SelraNia.Common.Utilities.Checksum
         private static long ComputeChecksum(string data)
         {
             byte[] asciiBytes = Encoding.ASCII.GetBytes(data);
-            long retVal = ComputeChecksum(asciiBytes);
-            return retVal;
+            return ComputeChecksum(asciiBytes);
         }
 
         /// <summary>

@@ -122,8 +122,7 @@ namespace SelraNia.Common.Utilities.Compressors
             // Always uses the shared GZip instance, so the bytes must carry a standard gzip
             // header.
             byte[] expandedData = ABCompressor.Instance.Decompress(compressedBytes);
-            object obj = ObjectSerializer.DeserializeObjectFromBytes(expandedData, binder);
-            return obj;
+            return ObjectSerializer.DeserializeObjectFromBytes(expandedData, binder);
         }
 
         /// <summary>
@@ -194,8 +193,7 @@ namespace SelraNia.Common.Utilities.Compressors
             }
 
             // process a object in the memory
-            object obj = DecompressObject(compressedData, binder);
-            return obj;
+            return DecompressObject(compressedData, binder);
         }
 
         #endregion
