@@ -38,12 +38,12 @@ namespace SelraNia.Common.Entities
     public static Activity GetActivity(long activityID, bool forceReread)
     {
       // Single ID lookup goes through the bulk path; an empty result gives null.
-      var docs = GetActivities(new long[] { activityID }, forceReread);
-      if (docs.Count == 0)
+      var activities = GetActivities(new long[] { activityID }, forceReread);
+      if (activities.Count == 0)
       {
         return null as Activity;
       }
-      return docs[0];
+      return activities[0];
     }
     #endregion GetActivity
 

@@ -41,12 +41,12 @@ namespace SelraNia.Common.Entities
     public static Attachment GetAttachment(long attachmentID, bool forceRead)
     {
       // Wraps the ID in a one element array and returns null on an empty result.
-      var docs = GetAttachments(new long[] { attachmentID }, forceRead);
-      if (docs.Count == 0)
+      var attachments = GetAttachments(new long[] { attachmentID }, forceRead);
+      if (attachments.Count == 0)
       {
         return null as Attachment;
       }
-      return docs[0];
+      return attachments[0];
     }
     #endregion GetAttachment
 

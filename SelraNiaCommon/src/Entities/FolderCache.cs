@@ -37,12 +37,12 @@ namespace SelraNia.Common.Entities
     public static Folder GetFolder(long folderID, bool forceReread)
     {
       // A one element lookup, where an empty result gives null.
-      var docs = GetFolders(new long[] { folderID }, forceReread);
-      if (docs.Count == 0)
+      var folders = GetFolders(new long[] { folderID }, forceReread);
+      if (folders.Count == 0)
       {
         return null as Folder;
       }
-      return docs[0];
+      return folders[0];
     }
     #endregion GetFolder
 

@@ -38,12 +38,12 @@ namespace SelraNia.Common.Entities
     public static LookupValue GetLookupValue(long lookupValueID, bool forceReread)
     {
       // A one element lookup, where an empty result gives null.
-      var docs = GetLookupValues(new long[] { lookupValueID }, forceReread);
-      if (docs.Count == 0)
+      var lookupValues = GetLookupValues(new long[] { lookupValueID }, forceReread);
+      if (lookupValues.Count == 0)
       {
         return null as LookupValue;
       }
-      return docs[0];
+      return lookupValues[0];
     }
     #endregion GetLookupValue
 
