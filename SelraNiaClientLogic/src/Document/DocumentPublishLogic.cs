@@ -92,7 +92,6 @@ namespace SelraNia.Client.Logic.Document
                 throw;
             }
 
-            // fixes #40205
             // physically remove attachments that removed in shace after publishing. 
             List<string> detachableGuids = new List<string>();
             // Only the keys of DeletedGUIDs are sent to be detached. DetachFromDocument is still

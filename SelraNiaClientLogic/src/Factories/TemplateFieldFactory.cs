@@ -75,11 +75,11 @@ namespace SelraNia.Client.Logic.Factories
             // Fields are skipped when dsDoc is null or the field is disabled.
             foreach (CTemplateDataset.FieldsRow fieldRow in fields)
             {
-                //0015482: Readdressing and Deactivating Fields and Document Types
+                //Readdressing and Deactivating Fields and Document Types
                 if (dsDoc != null && fieldRow.Enabled)
                 {
                     long principalID = userID;
-                    // 16008: Accepting Not Completing Responses
+                    // Accepting Not Completing Responses
                     // Usage = 1 or 2 => Creator View, from the creator
                     // Usage = 3 or 4 => Recepient view, from the user
                     if (fieldRow.Usage == 1 || fieldRow.Usage == 2)

@@ -186,11 +186,11 @@ namespace SelraNia.Client.Logic.Utils
                     if ((row.Table.Columns[i].ColumnName == "FieldDisplayString"))
                         continue;
 
-                    // TRAN-801 - In case it is a custom field that is not filled - it will initial as 0 and won't be changed
+                    // In case it is a custom field that is not filled - it will initial as 0 and won't be changed
                     if (row.Table.Columns[i].ColumnName.Contains("IntValue") && row is SelraNia.Common.ClientDataSets.CDocDataSet.CustomFieldsRow && strProposed == "0" && strCurrent == "")
                         continue;
 
-                    // TRAN-801 - The top will not ignore text custom fields - to prevent equal strings with case diffrences
+                    // The top will not ignore text custom fields - to prevent equal strings with case diffrences
                     if (row.Table.Columns[i].ColumnName == "StringValue" && row is SelraNia.Common.ClientDataSets.CDocDataSet.CustomFieldsRow
                         && ((SelraNia.Common.ClientDataSets.CDocDataSet.CustomFieldsRow)row).FieldDataType == 7 && strProposed.ToLower().CompareTo(strCurrent.ToLower()) == 0)
                         continue;

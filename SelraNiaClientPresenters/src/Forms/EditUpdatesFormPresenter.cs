@@ -45,7 +45,6 @@ namespace SelraNia.Client.Presenters.Forms
             getDataThd.Name = "EditUpdatesData";
             getDataThd.IsBackground = true;
 
-            // Requested by bug 7232
             getDataThd.CurrentCulture = Thread.CurrentThread.CurrentCulture;
             getDataThd.CurrentUICulture = Thread.CurrentThread.CurrentUICulture;
 

@@ -750,7 +750,7 @@ namespace SelraNia.Client.Logic.Controllers.Report
             string separator = "";
             foreach (SelraNia.Common.Types.StatusEnum so in Statuses)
             {
-                // RWS-202: issue with values valuelist in excel: simple values
+                // issue with values valuelist in excel: simple values
                 //Select most simple value possible for excel dropdown value list
                 string[] sa = SelraNia.Shared.Resources.Enums.StatusEnum.ResourceManager.GetString(so.ToString(), ClientProxy.Instance.DelegateAgentAPI.GetCurrentCulture).Split('/');
                 values = values + separator + sa[0];
@@ -759,7 +759,7 @@ namespace SelraNia.Client.Logic.Controllers.Report
 
             rng.Validation.Delete();
 
-            //RWS-201: Replace / with a \ to properly display multiple choices in the valueList
+            //Replace / with a \ to properly display multiple choices in the valueList
             values = values.Replace("/", "\\");
 
             rng.Validation.Add(Excel.XlDVType.xlValidateList,

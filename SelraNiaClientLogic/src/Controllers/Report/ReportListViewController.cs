@@ -73,7 +73,7 @@ namespace SelraNia.Client.Logic.Controllers.Report
       CheckReportExist(reportDS);
     }
 
-    //PBI#2123 - Report to Excel
+    //Report to Excel
     /// <summary>
     /// Exports to excel.
     /// </summary>
