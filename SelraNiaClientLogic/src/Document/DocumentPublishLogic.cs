@@ -175,7 +175,7 @@ namespace SelraNia.Client.Logic.Document
                 DocumentVariableManager variableManager = new DocumentVariableManager(new AsposeVariablesReaderWriter(doc));
 
                 // get document data from operator
-                DocumentData documentData = (DocumentData)variableManager.GetDocumentData();
+                DocumentData documentData = variableManager.GetDocumentData();
 
                 // rebuild document items without the attachment table.
                 foreach (DocumentItem item in documentData.DocumentItems)

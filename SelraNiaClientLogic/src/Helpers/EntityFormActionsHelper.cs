@@ -135,7 +135,7 @@ namespace SelraNia.Client.Logic.Helpers
 
     public void Complete(long userID, ref CDocDataSet data, ProgressNotifierDetails progressDetails)
     {
-      Complete(userID, (CDocDataSet)data, progressDetails);
+      Complete(userID, data, progressDetails);
     }
 
     public void Complete(long userID, CDocDataSet data, ProgressNotifierDetails progressDetails)

@@ -158,7 +158,7 @@ namespace SelraNia.Client.Logic.Managers
 
                 if (id != null)
                 {
-                    deletedDocsEntityIDs.Add((long)((EntityIDDataSet.IDSRow)(singleEntityRow)).EntityID);
+                    deletedDocsEntityIDs.Add(((EntityIDDataSet.IDSRow)(singleEntityRow)).EntityID);
                 }
             }
 
@@ -247,7 +247,7 @@ namespace SelraNia.Client.Logic.Managers
                 if (index < entityIDLis.IDS.Count)
                 {
                     // The timestamp is sent as -1 rather than the known one.
-                    entityIDPage.IDS.AddIDSRow(((EntityIDDataSet.IDSRow)(entityIDLis.IDS[index])).EntityID, -1);
+                    entityIDPage.IDS.AddIDSRow(entityIDLis.IDS[index].EntityID, -1);
                 }
             }
             return deletedDocsEntityIDs;

@@ -148,7 +148,7 @@ namespace SelraNia.Client.Logic.Patterns
             get
             {
                 WaitForProgressDialogReadyState();
-                return (IWin32Window)_progressHandler.Window;
+                return _progressHandler.Window;
             }
         }
 
@@ -579,7 +579,7 @@ namespace SelraNia.Client.Logic.Patterns
 
         protected void OnError(Exception ex)
         {
-            OnError(new ErrorEventArgs(ex, _progressHandler != null ? (IWin32Window)_progressHandler.Window : null, _mainThreadInvoker));
+            OnError(new ErrorEventArgs(ex, _progressHandler != null ? _progressHandler.Window : null, _mainThreadInvoker));
         }
 
         /// <summary>

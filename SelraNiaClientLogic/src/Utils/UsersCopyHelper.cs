@@ -87,7 +87,7 @@ namespace SelraNia.Client.Logic.Utils
 
 			foreach (IUserCopy myUserControl in controlList)
 			{
-				UserCopyDetails userCopyInfo = (myUserControl as IUserCopy).UserCopyInfo;
+				UserCopyDetails userCopyInfo = myUserControl.UserCopyInfo;
 				if (userCopyInfo != null && userCopyInfo.UserLabel != null)
 				{
 					// Controls with no copy info or no label get no menu entry; a repeated control

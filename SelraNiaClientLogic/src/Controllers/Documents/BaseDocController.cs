@@ -1176,7 +1176,7 @@ namespace SelraNia.Client.Logic.Controllers.Documents
                 return;
             }
             
-            StringBuilder target = new StringBuilder((string)e.ButtonExtension.Target);
+            StringBuilder target = new StringBuilder(e.ButtonExtension.Target);
             StringBuilder arguments = new StringBuilder(e.ButtonExtension.Arguments);
             List<string> tempFileNames = new List<string>();
 

@@ -225,14 +225,14 @@ namespace SelraNia.Client.Logic.Controllers.Report
       ReportPermissionDialogController perCont = new ReportPermissionDialogController(userID, perDiag, reportDataSet);
       // Assumes the dataset holds exactly one report in ABReports and that its creator appears in
       // Principals; otherwise indexing [0] throws.
-      perDiag.EnabledControls = (reportDataSet as ReportDataSet).ABReports[0].CanEdit;
-      perDiag.CreatedBy = ((reportDataSet as ReportDataSet).Principals
+      perDiag.EnabledControls = reportDataSet.ABReports[0].CanEdit;
+      perDiag.CreatedBy = (reportDataSet.Principals
                                               .Select("PrincipalID="
-                                              + (reportDataSet as ReportDataSet).ABReports[0].CreatedBy)[0]["PrincipalName"]).ToString();
+                                              + reportDataSet.ABReports[0].CreatedBy)[0]["PrincipalName"]).ToString();
 
       // Changes are written back only when the dialog returns OK and the user can edit the report;
       // otherwise edits are discarded.
-      if (perCont.ShowPermissions() == DialogResult.OK && (reportDataSet as ReportDataSet).ABReports[0].CanEdit)// Update only if user has permission
+      if (perCont.ShowPermissions() == DialogResult.OK && reportDataSet.ABReports[0].CanEdit)// Update only if user has permission
       {
         // Accepting first makes the deletions below real removals, so the merge and the later
         // AcceptChanges leave only the dialog's principals.

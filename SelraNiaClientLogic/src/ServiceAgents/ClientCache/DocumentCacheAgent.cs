@@ -342,7 +342,7 @@ namespace SelraNia.Client.Logic.ServiceAgents.ClientCache
                     {
                         // The long timestamp is narrowed to int, so values above Int32.MaxValue
                         // wrap.
-                        idr.TStamp = (int)cacheTimeStamp;
+                        idr.TStamp = cacheTimeStamp;
                         retVal[entityID] = serviceDoc;
                     }
                     found = true;
@@ -357,7 +357,7 @@ namespace SelraNia.Client.Logic.ServiceAgents.ClientCache
                         var hostTimeStamp = hostDoc.Docs[0].TStamp;
                         if (hostTimeStamp > idr.TStamp)
                         {
-                            idr.TStamp = (int)hostTimeStamp;
+                            idr.TStamp = hostTimeStamp;
                             retVal[entityID] = hostDoc;
                         }
                     }
