@@ -60,9 +60,9 @@ namespace SelraNia.Client.Logic.Document
             if (item == null)
                 throw new ArgumentNullException("item");
 
-            if (item.PrimaryDoc.Status == 2 ||
-                item.PrimaryDoc.Status == 4 ||
-                item.PrimaryDoc.Status == 5)
+            if (item.PrimaryDoc.Status == (int)SelraNia.Common.Types.StatusEnum.InProgress ||
+                item.PrimaryDoc.Status == (int)SelraNia.Common.Types.StatusEnum.Frozen ||
+                item.PrimaryDoc.Status == (int)SelraNia.Common.Types.StatusEnum.Pending)
                 return true;
 
             return false;

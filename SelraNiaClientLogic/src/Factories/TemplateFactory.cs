@@ -57,7 +57,7 @@ namespace SelraNia.Client.Logic.Factories
             newTemplate.EnforceConstraints = true;
 
             // Used only when the source has no template row.
-            int docType = 1; // default to Create task.
+            int docType = (int)SelraNia.Common.Types.DocTypeEnum.Task; // default to Create task.
             if (dsTemplate.Template.Count > 0)
 		        docType = dsTemplate.Template[0].DocType;
 

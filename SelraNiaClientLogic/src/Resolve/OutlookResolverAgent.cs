@@ -866,10 +866,10 @@ namespace SelraNia.Client.Logic.Resolve {
 					List<IResolvable> resultList;
 					// Recipient type 2 is Cc and 3 is Bcc. Every other value goes to the To list.
 					switch (recipient.Type) {
-						case 2:
+						case (int)OlMailRecipientType.olCC:
 							resultList = result[ccLabel];
 							break;
-						case 3:
+						case (int)OlMailRecipientType.olBCC:
 							resultList = result[bccLabel];
 							break;
 						default:

@@ -29,7 +29,7 @@ namespace SelraNia.Client.Logic.Controllers.Report
       : base(userID, new ReportPreview())
     {
       DataSource = reportDs;
-      (Form as ReportPreview).CanExportToExcel = (reportDs.ABReports[0].LayoutType == 2);
+      (Form as ReportPreview).CanExportToExcel = (reportDs.ABReports[0].LayoutType == (int)SelraNia.Common.Types.LayoutType.Table);
     }
 
     /// <summary>

@@ -1210,7 +1210,7 @@ namespace SelraNia.Client.Logic.Controllers.Templates
         private DialogResult OpenEditTemplateField(CTemplateDataset.FieldsRow field, bool addExisting)
         {
             // DataType 5 and 6 are the lookup kinds, which are handled by openLookup below.
-            bool isLookUp = field.DataType == 5 || field.DataType == 6;
+            bool isLookUp = field.DataType == (int)FieldDataTypeEnum.LOOKUP || field.DataType == (int)FieldDataTypeEnum.MULTILOOKUP;
             // Fields bound to a list cannot be edited from this form.
             if (field.ListID > 0)
             {
