@@ -58,8 +58,7 @@ namespace SelraNia.Client.Logic.Document
             Dictionary<string, string> guidMapping = new Dictionary<string, string>();
             CloneAllItems(oldData, userId, clonedItem, idMapping, guidMapping, evaluateDynamicFields, duplicateResult);
             RestoreRelations(oldData, clonedItem, idMapping, duplicateResult);
-            ClonedData dataCollection = new ClonedData(clonedItem, guidMapping);
-            return dataCollection;
+            return new ClonedData(clonedItem, guidMapping);
         }
 
         #endregion

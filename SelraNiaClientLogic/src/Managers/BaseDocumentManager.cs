@@ -523,8 +523,7 @@ namespace SelraNia.Client.Logic.Managers
             string[] lines = stringToClear.Split(new string[]{"\a","\x01", "&#x1;", "&#x2;", "&#x3;", "&#x4;", "&#x5;", "&#x6;", "&#x7;", "&#x8;", "&#x01;", "&#x02;", "&#x03;", "&#x04;", "&#x05;", "&#x06;", "&#x07;", "&#x08;"},StringSplitOptions.RemoveEmptyEntries);
             // A null separator joins the pieces directly, so each listed sequence is dropped and
             // nothing replaces it.
-            string newString = String.Join(null, lines);
-            return newString;
+            return String.Join(null, lines);
         }
 
         override protected void controller_IDChange(object sender, ConrollerIdChangeEventArgs e)

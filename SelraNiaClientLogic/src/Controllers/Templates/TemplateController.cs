@@ -1643,8 +1643,7 @@ namespace SelraNia.Client.Logic.Controllers.Templates
             string filter = dsTemplate.LookupValues.FieldIDColumn.ColumnName + " = " + fieldID;
             string sort = dsTemplate.LookupValues.SortOrderColumn.ColumnName;
 
-            DataView srcBind = new DataView(t, filter, sort, DataViewRowState.CurrentRows);
-            return srcBind;
+            return new DataView(t, filter, sort, DataViewRowState.CurrentRows);
         }
 
         ///<summary>

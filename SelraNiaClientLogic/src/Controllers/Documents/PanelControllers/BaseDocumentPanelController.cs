@@ -86,8 +86,7 @@ namespace SelraNia.Client.Logic.Controllers.Documents.PanelControllers
 
         internal bool SaveChangesWithoutPrompt()
         {
-            bool ret = Save();
-            return ret;
+            return Save();
         }
 
         /// <summary>
@@ -120,8 +119,7 @@ namespace SelraNia.Client.Logic.Controllers.Documents.PanelControllers
         {
             // True only when no handler set Cancel, so one cancelling subscriber fails the whole
             // save.
-            bool ret = OnSaveBeforeCreateSubDoc() == false;
-            return ret;
+            return OnSaveBeforeCreateSubDoc() == false;
         }
     }
 }
