@@ -546,7 +546,7 @@ namespace SelraNia.Client.API
         {
             // 100 is the folder used when no documents are given; otherwise the first document's
             // folder is used for all of them.
-            long folderId = 100;
+            long folderId = FolderConstants.ROOT_FOLDER;
 
             if (docsDS != null && docsDS.Length > 0)
                 folderId = docsDS[0].PrimaryDoc.FolderID;

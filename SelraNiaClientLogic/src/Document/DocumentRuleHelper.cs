@@ -560,10 +560,10 @@ namespace SelraNia.Client.Logic.Document
                     break;
                 case "IsEmpty":
                     // Folder ID 100 is treated as "no folder" for IsEmpty and IsNotEmpty.
-                    ruleApplies = data.PrimaryDoc.FolderID == 100;
+                    ruleApplies = data.PrimaryDoc.FolderID == FolderConstants.ROOT_FOLDER;
                     break;
                 case "IsNotEmpty":
-                    ruleApplies = data.PrimaryDoc.FolderID != 100;
+                    ruleApplies = data.PrimaryDoc.FolderID != FolderConstants.ROOT_FOLDER;
                     break;
             }
             return ruleApplies;

@@ -29,7 +29,7 @@ namespace SelraNia.Client.Logic.Factories
 
             
             //SET FOLDER FILTER
-            dsSearch.FolderFilter.AddFolderFilterRow(100);
+            dsSearch.FolderFilter.AddFolderFilterRow(SelraNia.Common.Types.FolderConstants.ROOT_FOLDER);
 
             return dsSearch;
         }

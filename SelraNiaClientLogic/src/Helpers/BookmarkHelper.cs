@@ -124,7 +124,7 @@ namespace SelraNia.Client.Logic.Helpers
                     {
                         // Only a Duration of 2 turns on date-with-time output. Any other value
                         // turns it off, even when the global setting allows it.
-                        UseDateTime = templateDS.Template[0].Duration == 2;
+                        UseDateTime = templateDS.Template[0].Duration == (int)DurationType.HoursDuration;
                     }
                 }
                 else
@@ -135,7 +135,7 @@ namespace SelraNia.Client.Logic.Helpers
                     var templateDataset = ClientProxy.Instance.CacheAPI.GetObject<CTemplateDataset>(ClientProxy.Instance.DelegateAgentAPI.UserAccountId, docDS.Docs[0].CustomTemplateID);
                     if (templateDataset != null)
                     {
-                        UseDateTime = templateDataset.Template[0].Duration == 2;
+                        UseDateTime = templateDataset.Template[0].Duration == (int)DurationType.HoursDuration;
                     }
                 }
             }

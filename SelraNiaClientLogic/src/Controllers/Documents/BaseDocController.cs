@@ -323,10 +323,10 @@ namespace SelraNia.Client.Logic.Controllers.Documents
             }
 
             bool isStored = doc.DocID > 0;
-            bool notInRecycle = folderID != 101;
+            bool notInRecycle = folderID != FolderConstants.RECYCLE_FOLDER;
             bool canRemove = doc.CanDelete || doc.CanMoveToRecycle;
             DocForm.CanDelete = isStored & notInRecycle & canRemove;
-            DocForm.CanOpenContainingFolder = folderID == 100 && !CDocDataSetFormatter.IsDocDraft(docDataSet);
+            DocForm.CanOpenContainingFolder = folderID == FolderConstants.ROOT_FOLDER && !CDocDataSetFormatter.IsDocDraft(docDataSet);
 
             bool isDraftStatus = status == StatusEnum.Saved || status == StatusEnum.MeetingSaved || status == StatusEnum.DecisionSaved;
             DocForm.CanOpenQuickReport = !isDraftStatus;

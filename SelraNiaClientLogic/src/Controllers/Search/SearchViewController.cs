@@ -184,7 +184,7 @@ namespace SelraNia.Client.Logic.Controllers.Search
             ((SearchView) Form).GetSearchResultsPanel.EnableReject = selectedRow.CanReject;
             ((SearchView) Form).GetSearchResultsPanel.EnableReopen = selectedRow.CanReopen;
             ((SearchView) Form).GetSearchResultsPanel.EnableOpenContainingFolder = !selectedRow.IsFolderIDNull() &&
-                                                                                    selectedRow.FolderID == 100;
+                                                                                    selectedRow.FolderID == SelraNia.Common.Types.FolderConstants.ROOT_FOLDER;
         }
 
         private void SearchEvents_SelectionChanged(object sender, DataRowEventArgs e)
