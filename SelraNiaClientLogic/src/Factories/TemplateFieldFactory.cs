@@ -82,7 +82,7 @@ namespace SelraNia.Client.Logic.Factories
                     // Accepting Not Completing Responses
                     // Usage = 1 or 2 => Creator View, from the creator
                     // Usage = 3 or 4 => Recepient view, from the user
-                    if (fieldRow.Usage == 1 || fieldRow.Usage == 2)
+                    if (fieldRow.Usage == (int)SelraNia.Common.Types.FieldUsageEnum.CREATOR_ONLY || fieldRow.Usage == (int)SelraNia.Common.Types.FieldUsageEnum.CREATOR_AND_RECIPIENTS)
                         principalID = dsDoc.Docs[0].CreatedBy == userID ? 0 : userID;
 
                     object fieldRow1 = GetFieldRow(dsDoc, fieldRow.FieldID, principalID);

@@ -140,7 +140,7 @@ namespace SelraNia.Client.Presenters.Forms
             Validate();
 
             // Prepare the request to correct action      
-            SendEmailOptions sendEmailAction = (SendEmailOptions)0;
+            SendEmailOptions sendEmailAction = SendEmailOptions.None;
             if (saveActivity)
             {
                 sendEmailAction |= SendEmailOptions.CreateActivity;
