@@ -281,7 +281,7 @@ namespace SelraNia.Client.UI.Documents.UserControls
 			if (abJanusGrid1.SelectedItems.Count == 0) { return; }
 			// The grid is bound to a DataView, so the item wraps a DataRowView; unwrapping it
 			// hands the underlying table row to the handlers.
-			DataRow selectedRow = (DataRow)((DataRowView)abJanusGrid1.SelectedItems[0].GetRow().DataRow).Row;
+			DataRow selectedRow = ((DataRowView)abJanusGrid1.SelectedItems[0].GetRow().DataRow).Row;
 			OnOpen(new DataRowEventArgs(selectedRow));
 		}
 
@@ -293,7 +293,7 @@ namespace SelraNia.Client.UI.Documents.UserControls
 		private void btnSave_Click(object sender, EventArgs e)
 		{
 			if (abJanusGrid1.SelectedItems.Count == 0) { return; }
-			DataRow selectedRow = (DataRow)((DataRowView)abJanusGrid1.SelectedItems[0].GetRow().DataRow).Row;
+			DataRow selectedRow = ((DataRowView)abJanusGrid1.SelectedItems[0].GetRow().DataRow).Row;
 			OnSave(new DataRowEventArgs(selectedRow));
 		}
 
@@ -315,7 +315,7 @@ namespace SelraNia.Client.UI.Documents.UserControls
 		private void ManageDelete()
 		{
 			if (abJanusGrid1.SelectedItems.Count == 0) { return; }
-			DataRow selectedRow = (DataRow)((DataRowView)abJanusGrid1.SelectedItems[0].GetRow().DataRow).Row;
+			DataRow selectedRow = ((DataRowView)abJanusGrid1.SelectedItems[0].GetRow().DataRow).Row;
 			OnDelete(new DataRowEventArgs(selectedRow));
 		}
 
@@ -338,7 +338,7 @@ namespace SelraNia.Client.UI.Documents.UserControls
 		private void ManageEdit()
 		{
 			if (abJanusGrid1.SelectedItems.Count == 0) { return; }
-			DataRow selectedRow = (DataRow)((DataRowView)abJanusGrid1.SelectedItems[0].GetRow().DataRow).Row;
+			DataRow selectedRow = ((DataRowView)abJanusGrid1.SelectedItems[0].GetRow().DataRow).Row;
 			OnEdit(new DataRowEventArgs(selectedRow));
 		}
 
@@ -370,7 +370,7 @@ namespace SelraNia.Client.UI.Documents.UserControls
 				return;
 			}
 			//selected row = attachment on multiple (vedi doc tipologia)
-			DataRow selectedRow = (DataRow)((DataRowView)abJanusGrid1.SelectedItems[0].GetRow().DataRow).Row;  
+			DataRow selectedRow = ((DataRowView)abJanusGrid1.SelectedItems[0].GetRow().DataRow).Row;  
 			OnGridSelectionChanged(new DataRowEventArgs(selectedRow));
 		}
 

@@ -1275,7 +1275,7 @@ namespace SelraNia.Client.UI.Templates.Forms
                                           currentGridRow.Cells["DataType"].Value.ToString(),
                                           currentGridRow.Cells["Name"].Value.ToString().Replace("'", "''"));
 
-                        DataView dataView = (grid as ABJanusGrid).DataSource as DataView;
+                        DataView dataView = grid.DataSource as DataView;
 
                         // The duplicate check runs against the whole table but is limited to this
                         // grid's own usage filter, so a creator field and a response field may
