@@ -1163,23 +1163,23 @@ namespace SelraNia.Client.UI.CommonControls.TinyMCEEditor
 					// key itself (value 17), is forwarded with the Control modifier added. Escape
 					// (27), F7 (118) and F1 (112) are forwarded without modifiers. Ctrl pressed on
 					// its own leaves args null, so nothing is raised.
-					if (e.KeyValue != 17 && e.Control == true)
+					if (e.KeyValue != (int)Keys.ControlKey && e.Control == true)
 					{
 						args = new KeyEventArgs(e.KeyCode | Keys.Control);
 					}
-					else if (e.KeyValue == 27)
+					else if (e.KeyValue == (int)Keys.Escape)
 					{
 						args = new KeyEventArgs(Keys.Escape);
 					}
-					else if (e.KeyValue == 118)
+					else if (e.KeyValue == (int)Keys.F7)
 					{
 						args = new KeyEventArgs(Keys.F7);
 					}
-					else if (e.KeyValue == 17 && e.Control == true)
+					else if (e.KeyValue == (int)Keys.ControlKey && e.Control == true)
 					{
 
 					}
-					else if (e.KeyValue == 112)
+					else if (e.KeyValue == (int)Keys.F1)
 					{
 						args = new KeyEventArgs(Keys.F1);
 					}

@@ -201,7 +201,7 @@ namespace SelraNia.Client.UI.Templates.Dialogs
                 CTemplateDataset.FieldsRow field = fields[i];
                 // Only fields of data type 5 are offered as reset triggers; the current field's ID
                 // is passed separately to the dialog.
-                if (field.DataType == 5)
+                if (field.DataType == (int)SelraNia.Common.Types.FieldDataTypeEnum.LOOKUP)
                 {
                     autonumeratorFields.Add(new KeyValuePair<long, string>(field.FieldID, field.Name));
                 }
