@@ -153,7 +153,6 @@ namespace SelraNia.Client.UI.Documents.UserControls
 				abJanusGrid1.RootTable.Columns["AttachType"].DataMember = "AttachType";
 				abJanusGrid1.RootTable.Columns["AttachedBy"].DataMember = "AttachedBy";
 
-				//SC.98178.2011/10
 				abJanusGrid1.RootTable.Columns["AttachType"].HasValueList = true;
 				// Shows the translated name for each stored attachment type key.
 				abJanusGrid1.RootTable.Columns["AttachType"].ValueList.PopulateValueList(

@@ -701,7 +701,7 @@ namespace SelraNia.Client.UI.Search.Dialogs
                     lblStartDate.Text = lblMultipleStartDate.Text;
                     // The end picker's lower bound is one day before the start date, so the
                     // current start date itself stays selectable.
-                    dpEndDate.MinDate = dpStartDate.Value.AddDays(-1); // MantisWeb 508
+                    dpEndDate.MinDate = dpStartDate.Value.AddDays(-1);
                 }
             }
             get { return m_ShowEndDate; }
@@ -1961,7 +1961,7 @@ namespace SelraNia.Client.UI.Search.Dialogs
                     if (dpEndDate.Value < dpStartDate.Value)
                         dpEndDate.Value = dpStartDate.Value;
 
-                    dpEndDate.MinDate = dpStartDate.Value.AddDays(-1); //MantisWeb 508
+                    dpEndDate.MinDate = dpStartDate.Value.AddDays(-1);
                 }
 
                 OnSearchChanged();
