@@ -1206,7 +1206,7 @@ namespace SelraNia.Client.UI.Templates.Forms
             GridEX gridFocused = GetActiveGrid();
             if (gridFocused != null)
             {
-                dataRow = ValidateDatRow(gridFocused.GetRow());
+                dataRow = GetDataRow(gridFocused.GetRow());
             }
             return dataRow;
         }
@@ -1216,7 +1216,7 @@ namespace SelraNia.Client.UI.Templates.Forms
         /// </summary>
         /// <param name="row">the row to retrieve the datarow</param>
         /// <returns>a DataRow. If the process fail return null</returns>
-        private DataRow ValidateDatRow(GridEXRow row)
+        private DataRow GetDataRow(GridEXRow row)
         {
             // Expects the grid row to be bound to a DataRowView. A null row gives null, so no
             // event is raised.
