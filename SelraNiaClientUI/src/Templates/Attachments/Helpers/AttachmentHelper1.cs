@@ -101,9 +101,7 @@ namespace SelraNia.Client.UI.Templates.Attachments.Helpers
 
 		public static String Test()
 		{
-			string realPath = AttachmentHelper1.CreateTempFileFromURL(@"http://localhost/dev/docapi.asmx");
-
-			return realPath;
+			return AttachmentHelper1.CreateTempFileFromURL(@"http://localhost/dev/docapi.asmx");
 		}
 	}
 }

@@ -121,9 +121,7 @@ namespace SelraNia.Client.UI.Templates.Attachments.Helpers
 
 		public static Icon GetUrlIcon()
 		{
-			Icon result = GetLargeIconForFileExtension(".htm");
-
-			return result;
+			return GetLargeIconForFileExtension(".htm");
 		}
 
 		/// <summary>
