@@ -264,7 +264,7 @@ namespace SelraNia.Client.View.Forms
                 string languageTag = System.Threading.Thread.CurrentThread.CurrentUICulture.IetfLanguageTag;
                 // Right-to-left UI puts the count before the title, e.g. "(3) title" instead of
                 // "title (3)".
-                if (languageTag == "he-HE" || languageTag == "he-IL")//issue 31211
+                if (languageTag == "he-HE" || languageTag == "he-IL")
                 {
                     attachmentsPanel.Text = string.Format("({1}) {0}", baseAttachmentsTitle, ribbonAttachmentsView1.AttachmentsCount);
                 }
@@ -293,7 +293,7 @@ namespace SelraNia.Client.View.Forms
             if (subItemsView1.SubItemsCount > 0)
             {
                 string languageTag = System.Threading.Thread.CurrentThread.CurrentUICulture.IetfLanguageTag;
-                if (languageTag == "he-HE" || languageTag == "he-IL")//issue 31211
+                if (languageTag == "he-HE" || languageTag == "he-IL")
                 {
                     subItemsPanel.Text = string.Format("({1}) {0}", baseSubItemsTitle, subItemsView1.SubItemsCount);
                 }
@@ -636,7 +636,6 @@ namespace SelraNia.Client.View.Forms
                                 GenericViewManager<IEntityView>.ChangeViewDocIDIfRequired(userID, m_draftNeggativeDocID,
                                     cDocDSfromServer.PrimaryDoc.DocID, ViewType.Outlook);
 
-                                //issue 33241
                                 //after async update, "data" is cdoc returned from server.
                                 data = cDocDSfromServer;                                
                             }
