@@ -288,7 +288,7 @@ namespace SelraNia.Client.View.CustomFieldsControls
                 long val;
                 // Data type 1 maps "true" or "1" to 1 and anything else to 0. Other types parse as
                 // long, and a failed parse gives 0, which selects the blank entry.
-                if (CustomFieldRow.FieldDataType == 1)
+                if (CustomFieldRow.FieldDataType == (int)SelraNia.Common.Types.FieldDataTypeEnum.BOOL)
                     val = (fieldsValues[FieldId][0].Value.ToLower() == "true" || fieldsValues[FieldId][0].Value.ToLower() == "1") ? 1 : 0;
                 else
                     long.TryParse(fieldsValues[FieldId][0].Value, out val);

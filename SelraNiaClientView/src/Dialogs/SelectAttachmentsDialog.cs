@@ -52,10 +52,10 @@ namespace SelraNia.Client.View.Dialogs
             foreach (CDocDataSet.AttachmentsRow rw in attachmentsData)
             {
                 // The third argument is true only for AttachType 2.
-                if (rw.AttachType == 3)
+                if (rw.AttachType == (int)SelraNia.Common.Types.AttachmentTypeEnum.URL)
                     icon = ImageAssociation.GetUrlIcon();
                 else
-                    icon = ImageAssociation.ExtractAssociatedIcon(rw.Name, new System.Drawing.Size(16, 16), (rw.AttachType == 2));
+                    icon = ImageAssociation.ExtractAssociatedIcon(rw.Name, new System.Drawing.Size(16, 16), (rw.AttachType == (int)SelraNia.Common.Types.AttachmentTypeEnum.LINK));
                 AttachmentGrid.Rows.Add(new object[] { icon, rw.BindableName });
                 // pos follows the grid row of the attachment just added, so the first attachment
                 // maps to row 1.

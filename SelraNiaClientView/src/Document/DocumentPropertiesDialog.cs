@@ -296,7 +296,7 @@ namespace SelraNia.Client.View.Document
             chkHideFromRecipientsDelegates.Enabled = canHideFromDelegates && m_datasource.PrimaryDoc.IsDraftStatus;
 
 
-            CheckBoxSendNotifications.Checked = m_datasource.PrimaryDoc.MailOptionKey == 1;
+            CheckBoxSendNotifications.Checked = m_datasource.PrimaryDoc.MailOptionKey == (int)SendMailEnum.REQUESTED;
             // Notifications stay editable for the creator at any status, or for anyone while the
             // document is a draft. MailOptionKey 1 means on and is written back as 0 or 1.
             CheckBoxSendNotifications.Enabled = canHideFromDelegates || m_datasource.PrimaryDoc.IsDraftStatus;
@@ -903,7 +903,7 @@ namespace SelraNia.Client.View.Document
                 m_datasource.PrimaryDoc.DelegatePrivacy &= ~2;
             }
 
-            m_datasource.PrimaryDoc.MailOptionKey = CheckBoxSendNotifications.Checked == false ? 0 : 1;
+            m_datasource.PrimaryDoc.MailOptionKey = CheckBoxSendNotifications.Checked == false ? (int)SendMailEnum.NOBODY : (int)SendMailEnum.REQUESTED;
             //update FLowType
             FlowType flowType = ReadFlowType();
 

@@ -593,7 +593,7 @@ namespace SelraNia.Client.View.Forms
         {
             try
             {
-                if (data.PrimaryDoc.Status == 1 && RefreshDescription != null)
+                if (data.PrimaryDoc.Status == (int)StatusEnum.Draft && RefreshDescription != null)
                 {
                     var newData = RefreshDescription(this, EventArgs.Empty);
                     descriptionPanel1.RefreshData(newData.PrimaryDoc.DescriptionHTML);

@@ -1087,21 +1087,21 @@ namespace SelraNia.Client.View.CommonControls.TinyMCEEditor
                     KeyEventArgs eventKey = null;
                     // 17 is the Control key's own key value. A Control chord is forwarded only
                     // when another key is pressed with it. 27 is Escape, 118 is F7 and 112 is F1.
-                    if (e.KeyValue != 17 && e.Control)
+                    if (e.KeyValue != (int)Keys.ControlKey && e.Control)
                     {
                         eventKey = new KeyEventArgs(e.KeyCode | Keys.Control);
                     }
-                    else if (e.KeyValue == 27)
+                    else if (e.KeyValue == (int)Keys.Escape)
                     {
                         eventKey = new KeyEventArgs(Keys.Escape);
                     }
-                    else if (e.KeyValue == 118)
+                    else if (e.KeyValue == (int)Keys.F7)
                     {
                         eventKey = new KeyEventArgs(Keys.F7);
                     }
-                    else if (e.KeyValue != 17 || !e.Control)
+                    else if (e.KeyValue != (int)Keys.ControlKey || !e.Control)
                     {
-                        if (e.KeyValue == 112)
+                        if (e.KeyValue == (int)Keys.F1)
                         {
                             eventKey = new KeyEventArgs(Keys.F1);
                         }
