@@ -360,14 +360,14 @@ namespace SelraNia.Client.View.Forms
         /// </summary>
         private void ContractExpandablePanels()
         {
-            ContactRespondEditorPanel();
+            ContractRespondEditorPanel();
             CloseResponsesView();
         }
 
         /// <summary>
         /// Contracts the word editor response panel.
         /// </summary>
-        private void ContactRespondEditorPanel()
+        private void ContractRespondEditorPanel()
         {
             if (respondEditorPanel1 != null && respondEditorPanel1.Expanded)
             {

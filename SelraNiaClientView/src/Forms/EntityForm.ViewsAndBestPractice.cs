@@ -52,7 +52,7 @@ namespace SelraNia.Client.View.Forms
 
         private void OnResponsesClick()
         {
-            ContactRespondEditorPanel();
+            ContractRespondEditorPanel();
 
             ChangeView(Controls, EntityLogicalMode.Responses);
             CheckResponsesView();
