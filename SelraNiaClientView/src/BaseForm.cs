@@ -706,7 +706,7 @@ namespace SelraNia.Client.View
 			foreach (Control ctl in controls)
 			{
 				if (ctl is IRibbonContainer)
-					((IRibbonContainer)ctl as IRibbonContainer).Ribbon.UnmergeRibbon();
+					((IRibbonContainer)ctl).Ribbon.UnmergeRibbon();
 				// Execute the operation recursively for all child controls.
 				UnmergeRibbon(ctl.Controls);
 			}

@@ -103,7 +103,7 @@ namespace SelraNia.Client.View.Controls
                         throw new Exception(Messages.Validations.RecurrenceOccurencePositive);
                 }
                 else if (radioEndBy.Checked &&
-                    ((DateTime)dtEndDate.Value) <= ((DateTime)dtStartDate.Value))
+                    dtEndDate.Value <= dtStartDate.Value)
                 {
                     throw new Exception(Messages.Validations.RecurrenceDueDateInvalid);
                 }
