@@ -132,8 +132,7 @@ namespace SelraNia.Client.View.Dialogs
         /// </summary>
         public SpellingResult CheckSpelling()
         {
-            SpellingResult result = SpellingChecker.CheckSpelling(editBox, TextFormat.Plain);
-            return result;
+            return SpellingChecker.CheckSpelling(editBox, TextFormat.Plain);
         }
 
 

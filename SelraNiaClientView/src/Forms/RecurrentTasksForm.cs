@@ -183,8 +183,7 @@ namespace SelraNia.Client.View.Forms
             if (grid.SelectedItems.Count == 1)
             {
                 var row = grid.SelectedItems[0].GetRow();
-                string refNum = (string)((DataRowView)(row.DataRow)).Row["Ref"];
-                return refNum;
+                return (string)((DataRowView)(row.DataRow)).Row["Ref"];
             } 
             else return null;
         }

@@ -107,8 +107,7 @@ namespace SelraNia.Client.View.Helpers
 
         public static Icon GetUrlIcon()
         {
-            Icon retIcon = GetLargeIconForFileExtension(".htm");
-            return retIcon;
+            return GetLargeIconForFileExtension(".htm");
         }
         public static Icon GetUrlIconBySize(Size size)
         {
