@@ -248,7 +248,7 @@ namespace SelraNia.Client.View.Controls
 
             List<RecurrenceListItem> days = new List<RecurrenceListItem>();
             DateTimeFormatInfo dtFormat = Thread.CurrentThread.CurrentUICulture.DateTimeFormat;
-            for (int i = 0; i < 7; i++)
+            for (int i = 0; i < DAYS_PER_WEEK; i++)
             {
                 // Only the last whitespace-separated word of each culture day name is kept as the
                 // label, so a multi-word name shows only its final word.
@@ -321,7 +321,7 @@ namespace SelraNia.Client.View.Controls
             // Week-of-month ordinal for today, rounded up: day 7 gives 7 % 7 == 0, so 7 / 7 = 1
             // (first); day 8 gives 8 / 7 + 1 = 2 (second). Days 29 to 31 give 5, which indexes the
             // fifth item, the "last" entry with key -1.
-            int days = DateTime.Now.Day % 7 == 0 ? DateTime.Now.Day / 7 : DateTime.Now.Day / 7 + 1;
+            int days = DateTime.Now.Day % DAYS_PER_WEEK == 0 ? DateTime.Now.Day / DAYS_PER_WEEK : DateTime.Now.Day / DAYS_PER_WEEK + 1;
             cbDay.SelectedItem = cbDay.Items[days-1];
             // Selects by display text rather than SelectedValue; the index works because the items
             // were added in DayOfWeek order, Sunday = 0 through Saturday = 6.
