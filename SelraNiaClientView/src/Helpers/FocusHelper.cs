@@ -73,7 +73,7 @@ namespace SelraNia.Client.View.Helpers
             }
             else
             {
-                return active as Control;
+                return active;
             }
         }
 
