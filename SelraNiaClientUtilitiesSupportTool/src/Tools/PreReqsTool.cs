@@ -17,7 +17,7 @@ namespace SelraNia.Client.Utilities.SupportTool.Tools
     {
         private int m_2003sp2build = 7969;
         private int m_2003sp2major = 11;
-        private int m_2007build = 12;
+        private int m_2007major = 12;
 
         /// <summary>
         /// Returns true when the installed Word's major version is 11 or its build is 7969. Any
@@ -126,9 +126,9 @@ namespace SelraNia.Client.Utilities.SupportTool.Tools
             Version currentVer = new Version(outlook2007Ver);
 
             // For 2007, only the major version is compared. Build and revision are not checked.
-            if (currentVer.Major != m_2007build)
+            if (currentVer.Major != m_2007major)
             {
-                return String.Format("X (Should be: {0}.0.X.X; Yours is: {1})", m_2007build, currentVer.ToString());
+                return String.Format("X (Should be: {0}.0.X.X; Yours is: {1})", m_2007major, currentVer.ToString());
             }
 
             return "V";
@@ -145,9 +145,9 @@ namespace SelraNia.Client.Utilities.SupportTool.Tools
             }
 
             Version currentVer = new Version(word2007Ver);
-            if (currentVer.Major != m_2007build)
+            if (currentVer.Major != m_2007major)
             {
-                return String.Format("X (Should be: {0}.0.X.X; Yours is: {1})", m_2007build, currentVer.ToString());
+                return String.Format("X (Should be: {0}.0.X.X; Yours is: {1})", m_2007major, currentVer.ToString());
             }
             return "V";
         }
@@ -171,11 +171,11 @@ namespace SelraNia.Client.Utilities.SupportTool.Tools
 
         private string CheckWordPreReq2010()
         {
-            string foo = GetWordVersion(Path.Combine
+            string wordVersion = GetWordVersion(Path.Combine
                                     ((Settings as OfficeSettings).OfficePath.Replace("11", "14"),
                                     (Settings as OfficeSettings).WordFileName));
 
-            if (foo.StartsWith("Error"))
+            if (wordVersion.StartsWith("Error"))
             {
                 return "X";
             }
@@ -200,11 +200,11 @@ namespace SelraNia.Client.Utilities.SupportTool.Tools
 
         private string CheckWordPreReq2013()
         {
-            string foo = GetWordVersion(Path.Combine
+            string wordVersion = GetWordVersion(Path.Combine
                                     ((Settings as OfficeSettings).OfficePath.Replace("11", "15"),
                                     (Settings as OfficeSettings).WordFileName));
 
-            if (foo.StartsWith("Error"))
+            if (wordVersion.StartsWith("Error"))
             {
                 return "X";
             }
@@ -229,11 +229,11 @@ namespace SelraNia.Client.Utilities.SupportTool.Tools
 
         private string CheckWordPreReq2016()
         {
-            string foo = GetWordVersion(Path.Combine
+            string wordVersion = GetWordVersion(Path.Combine
                                     ((Settings as OfficeSettings).OfficePath.Replace("11", "16"),
                                     (Settings as OfficeSettings).WordFileName));
 
-            if (foo.StartsWith("Error"))
+            if (wordVersion.StartsWith("Error"))
             {
                 return "X";
             }
