@@ -175,8 +175,8 @@ namespace SelraNia.Client.Process.ProcessScheduler
             {
                 // The value is passed as seconds to TimeSpan. The first run is set by the offline
                 // interval, not by this value.
-                long miliseconds = _settings.System.MemorySettings.FlushMemory.Interval;
-                TimeSpan scheduleInterval = new TimeSpan(0, 0, (int) miliseconds);
+                long seconds = _settings.System.MemorySettings.FlushMemory.Interval;
+                TimeSpan scheduleInterval = new TimeSpan(0, 0, (int) seconds);
                 var task = new ScheduleDetails("FlushMemory", MemoryHelper.FlushMemory, new object[0], this, scheduleInterval,
                     DateTime.Now.Add(offlineInterval), false);
                 _s.AddTask(task);

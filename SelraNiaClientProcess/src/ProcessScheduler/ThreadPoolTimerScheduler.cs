@@ -20,7 +20,7 @@ namespace SelraNia.Client.Process.ProcessScheduler
 
         #endregion Private Members
 
-        private const int TimeOut = 0;
+        private const int Idle = 0;
         /// <summary>
         /// 0 means idle and 1 means a tick is running. It is static, so it is shared by all
         /// instances.
@@ -74,7 +74,7 @@ namespace SelraNia.Client.Process.ProcessScheduler
             }
 
             // Skips this tick if the previous one is still running, so tasks never overlap.
-            if (Interlocked.Exchange(ref taskTimerExecuting, 1) != TimeOut)
+            if (Interlocked.Exchange(ref taskTimerExecuting, 1) != Idle)
             {
                 return;
             }
@@ -153,7 +153,7 @@ namespace SelraNia.Client.Process.ProcessScheduler
             {
                 // Waits for the running tick to finish, resetting the timer each time round, until
                 // the flag can be taken.
-                while (Interlocked.Exchange(ref taskTimerExecuting, 1) != TimeOut)
+                while (Interlocked.Exchange(ref taskTimerExecuting, 1) != Idle)
                 {
                     m_tasksTimer.Change(timerStartTick, timerInterval);
                 }
@@ -192,7 +192,7 @@ namespace SelraNia.Client.Process.ProcessScheduler
                     // Stops the timer, then waits until no tick holds the flag. A task that stops the
                     // scheduler from its own tick (a settings change) does not wait for itself.
                     m_tasksTimer.Change(Timeout.Infinite, Timeout.Infinite);
-                    while (!tickRunningHere && Interlocked.Exchange(ref taskTimerExecuting, 1) != TimeOut)
+                    while (!tickRunningHere && Interlocked.Exchange(ref taskTimerExecuting, 1) != Idle)
                     {
                         Thread.Yield();
                     }
