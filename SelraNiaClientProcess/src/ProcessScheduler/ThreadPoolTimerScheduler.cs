@@ -128,7 +128,7 @@ namespace SelraNia.Client.Process.ProcessScheduler
             finally
             {
                 tickRunningHere = false;
-                Interlocked.Exchange(ref taskTimerExecuting, 0);
+                Interlocked.Exchange(ref taskTimerExecuting, Idle);
             }
         }
 
@@ -165,7 +165,7 @@ namespace SelraNia.Client.Process.ProcessScheduler
             }
             finally
             {
-                Interlocked.Exchange(ref taskTimerExecuting, 0);
+                Interlocked.Exchange(ref taskTimerExecuting, Idle);
             }
         }
 
@@ -203,7 +203,7 @@ namespace SelraNia.Client.Process.ProcessScheduler
                 }
                 finally
                 {
-                    Interlocked.Exchange(ref taskTimerExecuting, 0);
+                    Interlocked.Exchange(ref taskTimerExecuting, Idle);
                 }
             }
         }
