@@ -64,16 +64,14 @@ namespace SelraNia.Client.Process.Logic
 
 		private string FormatError(long accountID, Action operation, Service service, string data, string entities)
 		{
-			string result = string.Format("Account #{0} received '{1}' error on '{2}' for '{3}' entities '{4}'.",
+			return string.Format("Account #{0} received '{1}' error on '{2}' for '{3}' entities '{4}'.",
 				accountID, operation, service, data, entities);
-			return result;
 		}
 		
 		private string ArrayToString(long[] numbers)
 		{
 			string[] strings = Array.ConvertAll<long,string>(numbers, new Converter<long,string>(NumberToString));
-			string result = string.Join(separator, strings);
-			return result;
+			return string.Join(separator, strings);
 		}
 		
 		private string NumberToString(long number)

@@ -1117,7 +1117,7 @@ namespace SelraNia.Client.Process.RemoteObjects
 		/// </summary>
 		public bool BlockWhileAccountIDUnknown()
 		{
-			bool retVal = this.BlockThread(
+			return this.BlockThread(
 				"Account ID",
 				_accountIdWaitHandle,
 				new BoolDelegate(this.IsAccountIdValid),
@@ -1125,7 +1125,6 @@ namespace SelraNia.Client.Process.RemoteObjects
 				"ACCOUNT_BLOCK",
 				VALID_ACCOUNT_WAIT_TIMEOUT,
 				true);
-			return retVal;
 		}
 
 		/// <summary>
@@ -1135,7 +1134,7 @@ namespace SelraNia.Client.Process.RemoteObjects
 		/// </summary>
 		public bool BlockWhileCultureUnknown()
 		{
-			bool retVal = this.BlockThread(
+			return this.BlockThread(
 				"Culture",
 				_cultureWaitHandle,
 				new BoolDelegate(this.IsCultureSet),
@@ -1143,7 +1142,6 @@ namespace SelraNia.Client.Process.RemoteObjects
 				"CULTURE_BLOCK",
 				VALID_CULTURE_WAIT_TIMEOUT,
 				false);
-			return retVal;
 		} 
 		
 		/// <summary>

@@ -43,8 +43,7 @@ namespace SelraNia.Client.Process.Command.Context
     {
       get
       {
-        DataSet[] ds = new CDocDataSet[] { cDoc };
-        return ds;
+        return new CDocDataSet[] { cDoc };
       }
     }
   }

@@ -34,8 +34,7 @@ namespace SelraNia.Client.Process.Command.Context
     {
       get
       {
-        DataSet[] ds = cDocs;
-        return ds;
+        return cDocs;
       }
     }
   }

@@ -26,8 +26,7 @@ namespace SelraNia.Client.Process.Command.Context
     {
       get
       {
-        DataSet[] ds = new PollingDataSet[] { pollingDS };
-        return ds;
+        return new PollingDataSet[] { pollingDS };
       }
     }
   }

@@ -25,8 +25,7 @@ namespace SelraNia.Client.Process.Command.Context
     {
       get
       {
-        DataSet[] ds = new EntityIDDataSet[] { entityDS };
-        return ds;
+        return new EntityIDDataSet[] { entityDS };
       }
     }
   }

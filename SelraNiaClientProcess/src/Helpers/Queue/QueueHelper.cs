@@ -14,13 +14,12 @@ namespace SelraNia.Client.Process.Helpers.Queue
         /// </summary>
         protected static QueueEntry CreateQueueEntry(long accountID, long entityID, byte[] serializedData)
         {
-            var entry = new QueueEntry
+            return new QueueEntry
             {
                 UserID = accountID,
                 EntityID = entityID,
                 Array = serializedData
             };
-            return entry;
         }
 
         /// <summary>
