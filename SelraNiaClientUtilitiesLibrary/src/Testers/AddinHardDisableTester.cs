@@ -78,10 +78,10 @@ namespace SelraNia.Client.Utilities.Library.Testers
                     if (ExternalAccess.RegistryOpenKey(Registry.CurrentUser, registryKey, true) != null)
                     {
                         // Delete DisabledItems key.
-                        RegistryKey office12Key = ExternalAccess.RegistryOpenKey(Registry.CurrentUser, subkey, true);
+                        RegistryKey resiliencyKey = ExternalAccess.RegistryOpenKey(Registry.CurrentUser, subkey, true);
                         // DeleteSubKey throws if DisabledItems has child keys, and the catch
                         // reports it as a failed fix.
-                        ExternalAccess.RegistryDeleteSubKey(office12Key,
+                        ExternalAccess.RegistryDeleteSubKey(resiliencyKey,
                                                             Settings.Default.DisabledItemsRegistryKeyName);
                     }
                 }
