@@ -65,12 +65,12 @@ namespace SelraNia.Client.Utilities.Diagnostics
         private List<BaseTester> LoadTypesTesters(ApplicationEnum appEnum)
         {
             bool load = true;
-            List<BaseTester> tstrs = new List<BaseTester>();
+            List<BaseTester> testers = new List<BaseTester>();
             // Discovers testers only in BaseTester's own assembly. SortTypeArray filters out
             // abstract and unrelated types before any instance is created.
             Type[] types = typeof(BaseTester).Assembly.GetTypes();
             SortTypeArray(ref types);
-			int lopps=0;
+			int softDisableIndex=0;
             foreach (Type type in types)
             {
                 // Requires every concrete tester to have a public parameterless constructor,
@@ -89,11 +89,11 @@ namespace SelraNia.Client.Utilities.Diagnostics
 						// load order, so the first gets Excel and the second Outlook. A third
 						// instance would throw KeyNotFoundException, since enumList holds only
 						// keys 0 and 1.
-						tmp.AppEnum = enumList[lopps].Value;
-						tmp.Name = tmp.Name + " - "+ enumList[lopps++].Key;
+						tmp.AppEnum = enumList[softDisableIndex].Value;
+						tmp.Name = tmp.Name + " - "+ enumList[softDisableIndex++].Key;
 					}
 
-                    tstrs.Add(tmp);
+                    testers.Add(tmp);
                     
                     if (TestLoaded != null && load)
                     {
@@ -103,7 +103,7 @@ namespace SelraNia.Client.Utilities.Diagnostics
                     load = true;
                 }
             }
-            return tstrs;
+            return testers;
         }
 		#endregion
 
