@@ -20,7 +20,7 @@ namespace SelraNia.Client.Utilities.Launcher
             Tests tests = new Tests();
             tests.SetApplicationValues(args[0]);
             tests.DiagOnly = args.Contains(DiagOnlySwitch);
-            tests.OutlookArgs = args.Skip(1).Where(arg => arg != DiagOnlySwitch).ToArray();
+            tests.ApplicationArgs = args.Skip(1).Where(arg => arg != DiagOnlySwitch).ToArray();
             // The diagnostics report to the window through Invoke, so it has to exist first.
             tests.Show();
             tests.Test();

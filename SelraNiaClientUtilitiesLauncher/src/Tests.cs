@@ -66,7 +66,7 @@ namespace SelraNia.Client.Utilities.Launcher
 			set { diagOnly = value; }
 		}
 
-        public string[] OutlookArgs
+        public string[] ApplicationArgs
         {
             [DebuggerNonUserCode]
             get { return applicationArgs; }
@@ -1093,7 +1093,7 @@ namespace SelraNia.Client.Utilities.Launcher
 
 		#endregion
 
-        #region GVector
+        #region Members
 
         private const string IPC_PROCESS_NAME = "SelraNia.Client.Process";
         private const int IPC_PROCESS_KILL_RETRY_COUNT = 10;
@@ -1110,7 +1110,7 @@ namespace SelraNia.Client.Utilities.Launcher
         private Button btnOutlook;
         private Button btnSupport;
         private System.ComponentModel.IContainer components;
-        #endregion GVector
+        #endregion Members
 	    #endregion Methods 
 	}
 }
