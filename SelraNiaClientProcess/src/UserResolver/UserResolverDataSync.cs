@@ -95,11 +95,11 @@ namespace SelraNia.Client.Process.UserResolver
                     currentEnd = totalUsers;
                 }
 
-                var sw = DateTime.Now;
+                var requestStart = DateTime.Now;
 
                 var users = UserAPI.Instance.GetResolverUsers(_userId, currentStart, currentEnd, ref totalUsers);
 
-                var elapsed = DateTime.Now.Subtract(sw);
+                var elapsed = DateTime.Now.Subtract(requestStart);
 
                 _process.SetMaxProgress(totalUsers);
 
