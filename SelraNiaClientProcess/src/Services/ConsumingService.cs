@@ -14,7 +14,6 @@ using SelraNia.Common.Entities.Objects.Appointment;
 using SelraNia.Common.Logging;
 using SelraNia.Common.Meeting;
 using SelraNia.Common.Types;
-using DocumentPublishInfo = SelraNia.Common.Meeting.DocumentPublishData;
 using SelraNia.Common.SoapExtension;
 using SelraNia.Common.ClientDataSets;
 
@@ -63,7 +62,7 @@ namespace SelraNia.Client.Process.Services
       return MeetingAPI.Instance.PublishDocument(accountID, doc, currentDocumentItems.ToArray(), fullFileName, isDocumentEmbeddedAttachment, bytes, docSubType);
     }
 
-    public static CDocDataSet PublishDocument(CDocDataSet doc, DocumentPublishInfo additionalPublishData)
+    public static CDocDataSet PublishDocument(CDocDataSet doc, DocumentPublishData additionalPublishData)
     {
       // Streaming is also used when the publish data carries a document file, even if the dataset
       // itself has no embedded attachments. Only the first dataset returned by StreamMeeting is
