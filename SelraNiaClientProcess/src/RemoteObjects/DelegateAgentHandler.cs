@@ -818,7 +818,7 @@ namespace SelraNia.Client.Process.RemoteObjects
             return DateTime.MinValue;
         }
 
-		#region MembersObj Members
+		#region IDelegateAgent Members
 
 		#region User Settings Path Methods
 
