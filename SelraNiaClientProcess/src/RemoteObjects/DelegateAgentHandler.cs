@@ -606,8 +606,7 @@ namespace SelraNia.Client.Process.RemoteObjects
 
 		public virtual CSettingsDataSet GetSettingsByUser(long userID)
 		{
-			var userSettings = GetUserSettings(userID, false); // if needed
-			return userSettings;
+			return GetUserSettings(userID, false); // if needed
 		}
 
 		[Obsolete("Not in use due to new storage implementation", true)]
