@@ -79,7 +79,7 @@ namespace SelraNia.Document.Logic
 
         private StatusReportProgressDialog _statusReportProgressDialog;
         private bool _isStatusReport;
-        private bool _saveInProcess; // FBI - 89457 - calling the save method twice when publishing from save
+        private bool _saveInProcess; // calling the save method twice when publishing from save
 
         private RefreshProgressDialog _refreshProgressDialog;
         public event EventHandler ReloadFinished;
@@ -613,7 +613,7 @@ namespace SelraNia.Document.Logic
 
 
 
-                // FBI #34560 - publish type is set based on document properties; prior to this type was set before metadata loaded
+                // publish type is set based on document properties; prior to this type was set before metadata loaded
                 //              loading the metadata can potentially turn the flow from parallel to linear (leave out of edit mode).  
                 //              This happens in the datasource setter once all statuses are checked to be existing.
                 //              If all docs were deleted then there might be no link/attachment and publish type was incorrectly set to the settings default value.
@@ -677,7 +677,7 @@ namespace SelraNia.Document.Logic
 
                 if (checkForUpdates)
                 {
-                    // FBI - 67002 - on demand refresh
+                    // on demand refresh
                     Log.ClientLog.Debug("Starting refresh operation");
 
                     // The refresh runs only while the server is online. Offline, the document
@@ -697,7 +697,7 @@ namespace SelraNia.Document.Logic
                 if (!_isStatusReport && UserID != Globals.AddinLogic.ApplicationUserId)
                 {
                     string delegateName = ClientProxy.Instance.DelegateAgentAPI.GetUserName(UserID);
-                    // FBI-65109 - the working-as-delegate notification is shown only when the refresh dialog is enabled
+                    // the working-as-delegate notification is shown only when the refresh dialog is enabled
                     if (_showRefreshDialog)
                     {
                         LocalizedMessageBox.Show(WindowHelper.GetCurrentMainWindow(), String.Format(Properties.Resources.WorkingAsDelegate, delegateName), Captions.SelraNia);
@@ -723,7 +723,7 @@ namespace SelraNia.Document.Logic
 
 
         /// <summary>
-        /// To fix FBI #86721 - "To:" addresses are not being applied when inserting new emails w/AA
+        /// To fix: "To:" addresses are not being applied when inserting new emails w/AA
         /// Apply subject and cc fields through "influencing field" mechanism
         /// </summary>
         private void ApplyInfluencingField()
@@ -819,7 +819,7 @@ namespace SelraNia.Document.Logic
         }
 
 
-        // FBI #37587 - verify the current user can actually modify the doc
+        // verify the current user can actually modify the doc
         private void ValidateOwnership()
         {
             // A negative DocID means the item is not on the server yet, so it has no ownership to
@@ -936,7 +936,6 @@ namespace SelraNia.Document.Logic
                 InheritGlobalFields(mainItem, parentDoc);
 
                 bool getParentSubject = ClientProxy.Instance.DelegateAgentAPI.DefaultTaskCopySubjectFromParent(UserID);
-                // FBI 28141
                 if (!String.IsNullOrEmpty(parentDoc.PrimaryDoc.Subject) & getParentSubject)
                 {
                     mainItem.Datasource.PrimaryDoc.Subject = parentDoc.PrimaryDoc.Subject + ">>" +
@@ -1240,14 +1239,14 @@ namespace SelraNia.Document.Logic
             Log.ClientLog.Info("Clone document started");
             try
             {
-                // FBI 11670 : Init the Duplicate Dialog to do a better clone using the Duplicate Dialog Score Window
+                // Init the Duplicate Dialog to do a better clone using the Duplicate Dialog Score Window
                 DuplicateDialog dlg = new DuplicateDialog(true, false);
                 dlg.TableFormat = ActionTableManager.Instance.FileList;
                 if (dlg.ShowDialog() == DialogResult.OK)
                 {
                     DuplicateResult result = dlg.GetDuplicateResult();
 
-                    // FBI 77845 - clone with attachments and parenting changes
+                    // clone with attachments and parenting changes
                     // no need to wrap with synchronized method because we are reading from the original document
                     // before actually working on the new one and not changing the original document while running this method.
                     // no need to distract the user from his work there.
@@ -1448,11 +1447,10 @@ namespace SelraNia.Document.Logic
             // clone the document and replace guids
             ClonedData clonedData = CloneHelper.GetClonedData(DocExtender.DocVariableFacade.DocData.DocumentItems, UserID, evaluateDynamicFields);
 
-            // FBI 42330 ( 7.2 part of 7.1 42295 fix )
             foreach (DocumentItem newDocItem in clonedData.DocItemList)
             {
-                // FBI 42330 - handling of cloned documents causing creation of malformed child item
-                // FBI 19625 - copy of document is creating malformed item
+                // handling of cloned documents causing creation of malformed child item
+                // copy of document is creating malformed item
 
                 ((DataSet)newDocItem.Datasource).AcceptChanges();
             }
@@ -1736,8 +1734,8 @@ namespace SelraNia.Document.Logic
                 return publishResult;
             }
 
-            // FBI 63401 - if there is an error wit hthe action table or rows scope should cancel publishing
-            // FBI 73165 - in case of unconverted rows was a DOD flag => convert rows and continue publishing
+            // if there is an error wit hthe action table or rows scope should cancel publishing
+            // in case of unconverted rows was a DOD flag => convert rows and continue publishing
             // check if the parse run succeed and there are no unconverted rows
             if (!RunActionTableUnconvertedRowCheck())
             {
@@ -1769,7 +1767,7 @@ namespace SelraNia.Document.Logic
                 publishResult.PublishedSuccessfully = false;
             }
 
-            // FBI 89457 - calling the save method twice when publishing from save
+            // calling the save method twice when publishing from save
             SaveInProcess = publishResult.PublishedSuccessfully;
             return publishResult;
         }
@@ -2264,7 +2262,7 @@ namespace SelraNia.Document.Logic
             {
                 _docExtender.Init();
 
-                // FBI #25836: Make sure DD is loaded
+                // Make sure DD is loaded
                 EnsureDocDataInstance();
 
                 // If converting from a Quick Document, then turn that document into a complete document.
@@ -2558,7 +2556,6 @@ namespace SelraNia.Document.Logic
                 int newStart;
                 int? newEnd = null;
                 
-                // fbi 66414
                 if(eaLogic.IsActionTableItem)
                 {
                     IRowWrapper useRow = eaLogic.ActionTableCell.GetRow();
@@ -2636,7 +2633,7 @@ namespace SelraNia.Document.Logic
                         ea.Datasource = doc;
                         ea.DocItem.Status=DocumentItemStatus.Unchanged;
 
-                        // #15594, update rendering required property depending on docItem
+                        // update rendering required property depending on docItem
                         foreach (DocumentItem potentialDocItem in DocData.DocumentItems)
                         {
                             // The refreshed item keeps the rendering flag of the matching entry in
@@ -2761,7 +2758,7 @@ namespace SelraNia.Document.Logic
             }
         }
 
-        // FBI - 67044 - See Previous/Next Item commands
+        // See Previous/Next Item commands
         public bool GoToPreviousEditArea(EditAreaLogic currItem, bool ignoreInvalidIndex)
         {
             return GoToEditArea(currItem, -1, ignoreInvalidIndex);
@@ -2777,7 +2774,7 @@ namespace SelraNia.Document.Logic
             Log.ClientLog.InfoFormat("Go to edit area started [steps: {0}]", steps);
             try
             {
-                // FBI 44290 - missing guids in the list of bookmarks - recalculate it
+                // missing guids in the list of bookmarks - recalculate it
                 List<string> allGuids = GetOrderedGuidsList(BookmarkType.Item);
                 // get the index of the item in the bookmarks by the current item's guid and searched according the steps parameter
                 int guidIndex = allGuids.IndexOf(currItem.Datasource.PrimaryDoc.Reference) + steps;
@@ -2975,7 +2972,7 @@ namespace SelraNia.Document.Logic
                 }
                 finally
                 {
-                    //FBI #29024 Clear the undo/reundo stacks incase the doc is not published.
+                    //Clear the undo/reundo stacks incase the doc is not published.
                     _docExtender.ClearUndoRedoQueues();
                     TableConvertHelper.HideProgressDialog();
                 }
@@ -3077,7 +3074,7 @@ namespace SelraNia.Document.Logic
                 }
                 finally
                 {
-                    //FBI #29024 Clear the undo/reundo stacks incase the doc is not published.
+                    //Clear the undo/reundo stacks incase the doc is not published.
                     _docExtender.ClearUndoRedoQueues();
                     TableConvertHelper.HideProgressDialog();
                 }
@@ -3128,7 +3125,7 @@ namespace SelraNia.Document.Logic
                 }
                 finally
                 {
-                    //FBI #29024 Clear the undo/reundo stacks incase the doc is not published.
+                    //Clear the undo/reundo stacks incase the doc is not published.
                     _docExtender.ClearUndoRedoQueues();
                 }
             }
@@ -3141,7 +3138,7 @@ namespace SelraNia.Document.Logic
 
  
         /// <summary>
-        /// FBI #32861. Loop through all edit areas and make sure the items are up to date in the document var.
+        /// Loop through all edit areas and make sure the items are up to date in the document var.
         /// </summary>
         public void UpdateItemStatuses()
         {
@@ -3150,7 +3147,7 @@ namespace SelraNia.Document.Logic
         }
 
         /// <summary>
-        /// FBI #32861. Loop through all edit areas and make sure the items are up to date in the document var.
+        /// Loop through all edit areas and make sure the items are up to date in the document var.
         /// </summary>
         public void UpdateItemStatuses(List<IEditArea> allEditAreas)
         {
@@ -3181,7 +3178,7 @@ namespace SelraNia.Document.Logic
 
                     if (!guidExists)
                     {
-                        // FBI 28135 - item is deleted and doesnt exist in the text of the document - status should be changed to deleted
+                        // item is deleted and doesnt exist in the text of the document - status should be changed to deleted
                         currentDocItem.Status = DocumentItemStatus.Deleted;
                     }
 
@@ -3222,7 +3219,7 @@ namespace SelraNia.Document.Logic
         /// <summary>
         /// Check if the use re-arrage existing items.
         /// Mark any existing items that are in draft mode and are om use move as dirty, so that they are published.
-        /// FBI 79711 - doc has deleted items ( re-arranged )
+        /// doc has deleted items ( re-arranged )
         /// </summary>
         /// <param name="iEditAreas"></param>
         public void MarkDraftItemsDirty(List<IEditArea> iEditAreas)
@@ -3421,7 +3418,7 @@ namespace SelraNia.Document.Logic
                                                  Properties.Resources.DocumentCloseCaption, MessageBoxExButtons.YesNo,
                                                  MessageBoxIcon.Warning) == DialogResultEx.Yes)
                     {
-                        // FBI: 45548 (SAVE Publishes Previous version - good when pressed twice)
+                        // SAVE Publishes Previous version - good when pressed twice
                         publishResult =
                             (Globals.AddinLogic.ActiveDocument.DocData.GetMainItem().Datasource.PrimaryDoc.
                                  IsDraftStatus
@@ -3447,7 +3444,7 @@ namespace SelraNia.Document.Logic
             }
             if (cancel)
             {
-                // FBI 37554, in case of publish error
+                // in case of publish error
                 LocalizedMessageBox.Show(WindowHelper.GetCurrentMainWindow(),
                                          String.Format(Properties.Resources.SaveDuringPublishFailed, documentName),
                                          Properties.Resources.DocumentCloseCaption, MessageBoxExButtons.OK,
@@ -3490,7 +3487,7 @@ namespace SelraNia.Document.Logic
                                              Properties.Resources.ConfirmExitWhileDocumentIsRefershing, Captions.SelraNia, MessageBoxExButtons.YesNo, MessageBoxIcon.Warning)
                     != DialogResultEx.Yes)
                     {
-                        // gate 4: FBI 47103 - cancel only if the refresh is still in progress
+                        // gate 4: cancel only if the refresh is still in progress
                         if (SelraNia.Document.Logic.Helpers.RefreshHelper.IsRefreshInProgress)
                         {
                             proceed = false;
@@ -3515,7 +3512,7 @@ namespace SelraNia.Document.Logic
                     // validation on close is on, and there are unsaved changes.
                     if ((dismissRegularSave || validateOnClose) && !_docExtender.IsSaved)
                     {
-                        // FBI 34330 - if the read only setting is enabled we should give the doc back to the reader upon close
+                        // if the read only setting is enabled we should give the doc back to the reader upon close
                         if (_docExtender.IsReadOnly && dismissRegularSave)
                         {
                             if (LocalizedMessageBox.Show(WindowHelper.GetCurrentMainWindow(),
@@ -3544,7 +3541,7 @@ namespace SelraNia.Document.Logic
                             //if user clicked Yes -> save(publish) document and then close
                             if (result == DialogResultEx.Yes)
                             {
-                                // FBI: 45548 (SAVE Publishes Previous version - good when pressed twice)
+                                // SAVE Publishes Previous version - good when pressed twice
                                 publishResult =
                                     (Globals.AddinLogic.ActiveDocument.DocData.GetMainItem().Datasource.PrimaryDoc.
                                          IsDraftStatus
@@ -3576,7 +3573,6 @@ namespace SelraNia.Document.Logic
                                                          MessageBoxIcon.Warning);
                             if (result == DialogResultEx.Yes)
                             {
-                                // FBI#31735
                                 proceed = SaveDocument();
                             }
                             else if (result == DialogResultEx.No)
@@ -3590,7 +3586,7 @@ namespace SelraNia.Document.Logic
                                 proceed = false;
                             }
                         }
-                        // FBI 31583- update the user even if the process isnt aborted since it could have been changed by the opening of the document and
+                        // update the user even if the process isnt aborted since it could have been changed by the opening of the document and
                         // it may not have been saved BUT we only want to do the save if document is opened
                         else if (_docExtender.WritingMode)
                         {
@@ -3932,7 +3928,7 @@ namespace SelraNia.Document.Logic
             }
 
             // if the template is a custom template there will be no guid marking in anycase
-            // FBI 20179: Open Existing Doc From Template
+            // Open Existing Doc From Template
             try
             {
                 // The template marker means the document was just created from a SelraNia
@@ -3947,7 +3943,7 @@ namespace SelraNia.Document.Logic
                 Log.ClientLog.Error("IsNewFromTemplateBase - failed getting IsNewFromTemplateBase! ", ex);
             }
 
-            // FBI 27145: All actiondocs opened for the first time dont have paths
+            // All actiondocs opened for the first time dont have paths
             Log.ClientLog.Debug("IsNewFromTemplateBase - checking path");
             // A SelraNia document with no loaded metadata and no path on disk has never been
             // saved, so it is new.
@@ -3994,7 +3990,7 @@ namespace SelraNia.Document.Logic
         }
 
 
-        #region FBI 11542 - Size of attachment/link of output document and surpassing max attachment size
+        #region Size of attachment/link of output document and surpassing max attachment size
 
         public long GetAttachmentSize(List<IEditArea> allEditAreas, string[] excludedItemGuids)
         {
@@ -4017,7 +4013,7 @@ namespace SelraNia.Document.Logic
 
             return size;
         }
-        #endregion FBI 11542 - Size of attachment/link of output document and surpassing max attachment size
+        #endregion Size of attachment/link of output document and surpassing max attachment size
         #endregion
         #region EventHandlers
 
@@ -4077,7 +4073,7 @@ namespace SelraNia.Document.Logic
             }
             
             bool success;
-            // FBI 37554 - save as attachment messagebox needs to give the user an option to publish
+            // save as attachment messagebox needs to give the user an option to publish
             if (LocalizedMessageBox.Show(WindowHelper.GetCurrentMainWindow(), Properties.Resources.SendAsAttachmentSavePrompt, Captions.SelraNia, MessageBoxExButtons.YesNo) == DialogResultEx.No)
             {
                 // Saying No cancels the send, so an unsaved document is never sent.
@@ -4381,7 +4377,7 @@ namespace SelraNia.Document.Logic
             eaLogic.OpenEditWindow(ItemEditingStatus.ExistingItem, false);
         }
 
-        // FBI 48972 - wait with closing the progress dialog until the document completes rendering
+        // wait with closing the progress dialog until the document completes rendering
         private void docLogic_ReloadFinished(object sender, EventArgs e)
         {
             CloseReloadProgressDialog();

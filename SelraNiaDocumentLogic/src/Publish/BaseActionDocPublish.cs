@@ -290,7 +290,7 @@ namespace SelraNia.Document.Logic.Publish
                 return false;
             }
 
-            //validate #1894 - when not updating the sender of the document and changing it at least to "user" type.
+            //validate - when not updating the sender of the document and changing it at least to "user" type.
             if (_docLogic.HeaderEditArea.Datasource.PrimaryDoc.FromUser != _docLogic.UserID)
             {
                 CDocHelper.SetFromUser(_docLogic.HeaderEditArea.Datasource, _docLogic.UserID);
@@ -298,7 +298,7 @@ namespace SelraNia.Document.Logic.Publish
                 _reloadState |= ReloadState.Header;
             }
 
-            //validate #3324
+            //validate
             foreach (DocumentItem item in _docLogic.DocExtender.DocVariableFacade.DocData.DocumentItems)
             {
                 // Every item except the action doc gets the current user as admin.
@@ -308,7 +308,7 @@ namespace SelraNia.Document.Logic.Publish
                 }
             }
 
-            //validate that the document is the latest version #3874
+            //validate that the document is the latest version
             if (!EnsureUpdatedDocTimestamp())
                 return false;
 

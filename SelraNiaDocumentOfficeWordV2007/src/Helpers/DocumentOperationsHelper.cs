@@ -519,7 +519,7 @@ namespace SelraNia.Document.Office.Word.V2007.Helpers
             Range positionRange = GetRangeByPosition(document, position, position);
 
             //MoveRight seems to also consider the range to 'get inside' a range when it's the end point of a range. e.g. a\r
-            if (positionRange.IsEndOfRowMark) // Bug# 7211
+            if (positionRange.IsEndOfRowMark)
             {
                 position++;
                 positionRange = GetRangeByPosition(document, position, position);
@@ -959,7 +959,7 @@ namespace SelraNia.Document.Office.Word.V2007.Helpers
                         Range selectionRange = GetRangeByPosition(document, currentSelectionEnd, currentSelectionEnd);
 
                         //determine the position where the new area begins its data, and place it according to it.
-                        //Bug# 4647 -- when editing a NIP message, the position data is taken from where the message starts, but place should be taken as where it ends.
+                        //when editing a NIP message, the position data is taken from where the message starts, but place should be taken as where it ends.
                         while (BookmarkHelper.GetSelraNiaBookmarkFromRange(selectionRange) != null && previousSelectionEnd < currentSelectionEnd)
                         {
                             previousSelectionEnd = currentSelectionEnd;
