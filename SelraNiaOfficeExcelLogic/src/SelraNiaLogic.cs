@@ -338,7 +338,7 @@ namespace SelraNia.Office.Excel.Logic {
                                         // because the parse failure yields 0 only when the text is
                                         // not a number.
                                         if (item.StartDate != DateTime.MinValue)
-                                            item.DueDate = (DateTime)item.StartDate.Value.AddHours((double)value);
+                                            item.DueDate = item.StartDate.Value.AddHours((double)value);
                                         break;
                                     case ColumnNameEnum.TO:
                                         Log.Debug("Excel changing Recipients due to influencing field " + fieldRow.Value);
