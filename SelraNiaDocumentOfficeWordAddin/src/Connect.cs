@@ -129,8 +129,7 @@ namespace SelraNia.Document.Office.WordAddin
         {
             // The ribbon layout comes from the add-in logic, so this depends on Load having
             // created it; if loading failed, the field is null and this call throws.
-            string xml = this.m_addinLogic.HostApplication.UIExtension.GetXml();
-            return xml;
+            return this.m_addinLogic.HostApplication.UIExtension.GetXml();
         }
 
         #endregion
