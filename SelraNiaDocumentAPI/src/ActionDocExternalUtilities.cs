@@ -387,9 +387,9 @@ namespace SelraNia.Document.API
                     }
                 case FieldDataTypeEnum.USER:
                     {
-                        string[] result1 = HandleUserFieldAttribute(value, rows[0]);
+                        string[] userAddresses = HandleUserFieldAttribute(value, rows[0]);
 
-                        if (result1 == null)
+                        if (userAddresses == null)
                         {
                             result = -1;
                         }

@@ -171,13 +171,13 @@ namespace SelraNia.Viewer.ViewerAddin
         /// </summary>
         public static Outlook.MAPIFolder FindFolder(string folderName, object container, bool recursive)
         {
-            Outlook.NameSpace test1 = container as Outlook.NameSpace;
-            Outlook.MAPIFolder test2 = container as Outlook.MAPIFolder;
+            Outlook.NameSpace nameSpace = container as Outlook.NameSpace;
+            Outlook.MAPIFolder folder = container as Outlook.MAPIFolder;
 
-            if (test1 != null)
-                return findFolder(folderName, test1.Folders, recursive);
-            if (test2 != null)
-                return findFolder(folderName, test2.Folders, recursive);
+            if (nameSpace != null)
+                return findFolder(folderName, nameSpace.Folders, recursive);
+            if (folder != null)
+                return findFolder(folderName, folder.Folders, recursive);
 
             return null;
         }

@@ -493,13 +493,13 @@ namespace SelraNia.Office.Excel.Logic.Entities
                                 }
                                 break;
                             case FieldDataTypeEnum.MULTILOOKUP:
-                                List<LookupValue> list3 = GetMultiLookup(fieldLookupValues, value, absIDStr);
-                                if (list3 != null && list3.Count > 0)
+                                List<LookupValue> selectedLookupValues = GetMultiLookup(fieldLookupValues, value, absIDStr);
+                                if (selectedLookupValues != null && selectedLookupValues.Count > 0)
                                 {
                                     // Keys and names are joined with "," in cell order; for
                                     // example, IDs 4 and 9 give the key "4,9".
-                                    string listKey = string.Join(",", list3.Select(lv => lv.ID.ToString()).ToArray());
-                                    string listValues = string.Join(",", list3.Select(lv => lv.Value).ToArray());
+                                    string listKey = string.Join(",", selectedLookupValues.Select(lv => lv.ID.ToString()).ToArray());
+                                    string listValues = string.Join(",", selectedLookupValues.Select(lv => lv.Value).ToArray());
                                     bool previousValueChanged = false;
 
                                     if (curChangedField.Key != listKey)

@@ -17,10 +17,10 @@ namespace SelraNia.Document.Office.Word.V2007.Helpers.RangeContentFetcher
         public override string GetRangeHtml(MSOffice.Range range)
         {
             string xml = range.get_XML(false);
-            MemoryStream stream2 = new MemoryStream(Encoding.UTF8.GetBytes(xml));
-            using (MemoryStream stream3 = new MemoryStream())
+            MemoryStream xmlStream = new MemoryStream(Encoding.UTF8.GetBytes(xml));
+            using (MemoryStream htmlStream = new MemoryStream())
             {
-                Aspose.Words.Document document = new Aspose.Words.Document(stream2);
+                Aspose.Words.Document document = new Aspose.Words.Document(xmlStream);
                 // Tracked changes are accepted first so the HTML shows the text as it reads now,
                 // not insertion or deletion markup.
                 document.AcceptAllRevisions();
@@ -31,22 +31,22 @@ namespace SelraNia.Document.Office.Word.V2007.Helpers.RangeContentFetcher
                     ImagesFolder = Path.GetTempPath(),
                     ExportImagesAsBase64 = true
                 };
-                document.Save(stream3, saveOptions);
-                string str2 = Encoding.UTF8.GetString(stream3.ToArray());
+                document.Save(htmlStream, saveOptions);
+                string html = Encoding.UTF8.GetString(htmlStream.ToArray());
                 // Drops anything before the first '<', such as a byte order mark; if no '<'
                 // exists, IndexOf gives -1 and Substring throws.
-                str2 = str2.Substring(str2.IndexOf("<"));
+                html = html.Substring(html.IndexOf("<"));
 
                 try
                 {
-                    Log.ClientLog.Debug("AsposeRangeContentFetcher - Get HTML returned: " + str2);
+                    Log.ClientLog.Debug("AsposeRangeContentFetcher - Get HTML returned: " + html);
                     Log.ClientLog.Debug("AsposeRangeContentFetcher - Stack trace: " + Log.GetStackTrace());
                 }
                 catch
                 {
                     // make sure no errors from logging interferes with normal processing
                 }
-                return str2;
+                return html;
             }
         }
     }

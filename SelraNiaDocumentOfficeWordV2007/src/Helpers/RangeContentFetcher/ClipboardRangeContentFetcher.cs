@@ -14,16 +14,16 @@ namespace SelraNia.Document.Office.Word.V2007.Helpers.RangeContentFetcher
         public override string GetRangeHtml(MSOffice.Range range)
         {
             range.Copy();
-            object obj2 = WindowsForms.Clipboard.GetData(WindowsForms.DataFormats.Html);
+            object clipboardHtml = WindowsForms.Clipboard.GetData(WindowsForms.DataFormats.Html);
             DocumentOperationsHelper.ClearClipboard();
             // Returns an empty string rather than null when Word put no HTML format on the
             // clipboard.
-            if (obj2 == null)
+            if (clipboardHtml == null)
             {
                 return string.Empty;
             }
 
-            string html = obj2.ToString();
+            string html = clipboardHtml.ToString();
             html = this.FixHtml(html);
 
             try
