@@ -37,9 +37,9 @@ namespace SelraNia.Document.Office.Word.V2007.AnalyzeRepairCommands
 
         public bool Analyze()
         {
-            bool flag = this.Execute(true);
-            this.m_status = flag ? AnalyzeAndRepairStatus.AnalyzedOK : AnalyzeAndRepairStatus.AnalyzedFail;
-            return flag;
+            bool succeeded = this.Execute(true);
+            this.m_status = succeeded ? AnalyzeAndRepairStatus.AnalyzedOK : AnalyzeAndRepairStatus.AnalyzedFail;
+            return succeeded;
         }
 
         /// <summary>
@@ -50,9 +50,9 @@ namespace SelraNia.Document.Office.Word.V2007.AnalyzeRepairCommands
 
         public bool Repair()
         {
-            bool flag = this.Execute(false);
-            this.m_status = flag ? AnalyzeAndRepairStatus.RepairOK : AnalyzeAndRepairStatus.RepairFail;
-            return flag;
+            bool succeeded = this.Execute(false);
+            this.m_status = succeeded ? AnalyzeAndRepairStatus.RepairOK : AnalyzeAndRepairStatus.RepairFail;
+            return succeeded;
         }
     }
 }

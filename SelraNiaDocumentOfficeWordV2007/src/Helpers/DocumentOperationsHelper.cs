@@ -629,9 +629,9 @@ namespace SelraNia.Document.Office.Word.V2007.Helpers
                 throw new ArgumentOutOfRangeException("endPosition", endPosition, "endPosition must not be equal or greater than the document content end position");
             }
 
-            object obj00 = startPosition;
-            object obj01 = endPosition;
-            return document.WordDocument.Range(ref obj00, ref obj01);
+            object start = startPosition;
+            object end = endPosition;
+            return document.WordDocument.Range(ref start, ref end);
         }
 
         /// <summary>
