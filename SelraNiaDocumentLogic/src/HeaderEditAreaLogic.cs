@@ -276,7 +276,7 @@ namespace SelraNia.Document.Logic
                         CDocDataSet.AttachmentsRow row = newDraft.Attachments.NewAttachmentsRow();
                         row.Notes = string.Empty;
                         row.AttachedBy = DocLogic.UserID;
-                        row.AttachType = 1;
+                        row.AttachType = (int)AttachmentTypeEnum.EMBEDDED;
                         // The attachment name is the subject plus ".pdf", so a subject of "Budget"
                         // gives "Budget.pdf".
                         row.Name = Datasource.PrimaryDoc.Subject + ".pdf"; //Filename in Attachment panel on Task item

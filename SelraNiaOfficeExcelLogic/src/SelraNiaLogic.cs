@@ -279,7 +279,7 @@ namespace SelraNia.Office.Excel.Logic {
                     // Data type 3 takes the range path. The lookup text must parse as a float, and
                     // every default row for the field is matched by its JSON range instead of by
                     // LookupID.
-                    if (_InfluencingFields[item.Template.ID].GetFieldByID(templateFieldID).DataType == 3)
+                    if (_InfluencingFields[item.Template.ID].GetFieldByID(templateFieldID).DataType == (int)FieldDataTypeEnum.FLOAT)
                     {
                         if (!float.TryParse(lookupID,out luid))
                         {

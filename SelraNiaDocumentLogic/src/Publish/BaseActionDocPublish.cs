@@ -403,13 +403,13 @@ namespace SelraNia.Document.Logic.Publish
 
                 //check if the cdoc is archived
                 if (cdocs.Length > 0 && cdocs[0] != null && cdocs[0].PrimaryDoc != null
-                    && !cdocs[0].PrimaryDoc.IsFolderIDNull() && cdocs[0].PrimaryDoc.FolderID == 101)
+                    && !cdocs[0].PrimaryDoc.IsFolderIDNull() && cdocs[0].PrimaryDoc.FolderID == FolderConstants.RECYCLE_FOLDER)
                 {
                     LocalizedMessageBox.Show(WindowHelper.GetCurrentMainWindow(), Shared.Resources.Messages.Errors.CannotPublishArchivedActionDoc, Shared.Resources.Captions.SelraNia);
                     return false;
                 }
 
-                if (_docLogic.HeaderEditArea.Datasource.PrimaryDoc.FolderID == 101)
+                if (_docLogic.HeaderEditArea.Datasource.PrimaryDoc.FolderID == FolderConstants.RECYCLE_FOLDER)
                 {
                     LocalizedMessageBox.Show(WindowHelper.GetCurrentMainWindow(), Shared.Resources.Messages.Errors.CannotPublishArchivedActionDoc, Shared.Resources.Captions.SelraNia);
                     return false;

@@ -100,7 +100,7 @@ namespace SelraNia.Office.Excel.Logic.Entities
             // means dates carry a time, and any other value means date only.
             if (ds != null && ds.Template[0].TemplateID > 0)
             {
-                useDateTime = ds.Template[0].Duration == 2;
+                useDateTime = ds.Template[0].Duration == (int)DurationType.HoursDuration;
             }
 
             // UpdateInfluencingValues can set this flag while columns are being read. Once it is
@@ -257,7 +257,7 @@ namespace SelraNia.Office.Excel.Logic.Entities
                                         ds = SelraNia.Client.Process.Proxy.ClientProxy.Instance.CacheAPI.GetObject<CTemplateDataset>(userID, item.Template.ID);
                                         if (ds != null && ds.Template[0].TemplateID > 0)
                                         {
-                                            useDateTime = ds.Template[0].Duration == 2;
+                                            useDateTime = ds.Template[0].Duration == (int)DurationType.HoursDuration;
                                         }
                                     }
 
@@ -277,11 +277,11 @@ namespace SelraNia.Office.Excel.Logic.Entities
                                     // 2, and anything else gives 1.
                                     if (value == this.MEETING_ENG || value == this.MEETING_HEB)
                                     {
-                                        item.DocType = 2;
+                                        item.DocType = (int)DocTypeEnum.Meeting;
                                     }
                                     else
                                     {
-                                        item.DocType = 1;
+                                        item.DocType = (int)DocTypeEnum.Task;
                                     }
                                 }
                                 SelraNia.Common.Logging.Log.ClientLog.Info("Template Name was found " + item.Template.ID);
