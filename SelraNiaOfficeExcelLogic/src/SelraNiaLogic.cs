@@ -633,10 +633,10 @@ namespace SelraNia.Office.Excel.Logic {
                     // An unchanged status, DocType 2, or target status 1 is saved or published
                     // directly. Every other pair must be in StatusUpdateDic. Statuses 1 and 11 are
                     // saved and all others are published.
-                    if (cDoc.PrimaryDoc.UserStatus == excelItem.Item.Status || excelItem.Item.DocType == 2 || excelItem.Item.Status == 1) {
+                    if (cDoc.PrimaryDoc.UserStatus == excelItem.Item.Status || excelItem.Item.DocType == (int)DocTypeEnum.Meeting || excelItem.Item.Status == (int)StatusEnum.Draft) {
                         _Log.Debug("Update Doc -setting numerator before publish");
                         SetExcelItemNumeratorBeforePublish(UserAccountDelegateId, ref cDoc, typeDS);
-                        if (excelItem.Item.Status == 1 || excelItem.Item.Status == 11) {
+                        if (excelItem.Item.Status == (int)StatusEnum.Draft || excelItem.Item.Status == (int)StatusEnum.Saved) {
                             _Log.Debug("Update Doc - saving item");
                             EntityFormActionsHelper.Instance.Save(UserAccountDelegateId, ref cDoc, null);
                         }
