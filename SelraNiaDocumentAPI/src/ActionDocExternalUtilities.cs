@@ -219,9 +219,7 @@ namespace SelraNia.Document.API
             // culture's date separator. When a date matches both a month-first and a day-first
             // format, the first format in the list that matches wins. So, outside the short date
             // form checked above, "03/04/2020" is read as March 4.
-            DateTime date = System.DateTime.ParseExact(wordDateTime, formats, Thread.CurrentThread.CurrentUICulture, DateTimeStyles.None);
-
-            return date;
+            return System.DateTime.ParseExact(wordDateTime, formats, Thread.CurrentThread.CurrentUICulture, DateTimeStyles.None);
         }
 
         public static string GetDocUsersString(CDocDataSet doc, DocRightsEnum right, string seperator)

@@ -968,9 +968,7 @@ namespace SelraNia.Document.Office.Word.V2007
 
         public List<IAnalyzeRepairCommand> GetAnalyzeRepairCommands()
         {
-            List<IAnalyzeRepairCommand> ret = new List<IAnalyzeRepairCommand>();
-
-            return ret;
+            return new List<IAnalyzeRepairCommand>();
         }
 
         /// <summary>

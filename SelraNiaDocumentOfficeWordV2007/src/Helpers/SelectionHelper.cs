@@ -27,9 +27,7 @@ namespace SelraNia.Document.Office.Word.V2007.Helpers
                 return null;
             }
 
-            EditArea editArea = new EditArea(document, editareabookmark);
-            
-            return editArea;
+            return new EditArea(document, editareabookmark);
         }
 
         public static void ExpandSelection(Word.Selection selection)
