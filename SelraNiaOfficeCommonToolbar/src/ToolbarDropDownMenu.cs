@@ -347,7 +347,7 @@ namespace SelraNia.Office.Common.Toolbar
         #region Private Methods
         private void AddItem(ICommandBarComponent item)
         {
-            _items.Add((ICommandBarComponent)item);
+            _items.Add(item);
         }
 
         /// <summary>

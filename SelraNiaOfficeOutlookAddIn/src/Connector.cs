@@ -437,7 +437,7 @@ namespace SelraNia.Office.OutlookAddIn
 			AppointmentItem appointment = null;
 
 			if (control.Context is Inspector)
-				appointment = ((Inspector)(control.Context as Inspector)).CurrentItem as AppointmentItem;
+				appointment = (control.Context as Inspector).CurrentItem as AppointmentItem;
 			else
 			{
 				Explorer explorer = AddInManager.Instance.OutlookApplication.ActiveExplorer();

@@ -2787,7 +2787,7 @@ namespace SelraNia.Office.OutlookAddIn.Managers
       }
       else if (item is TaskItem)
       {
-        TaskItem newItem = (TaskItem)(item as TaskItem);
+        TaskItem newItem = item as TaskItem;
         return newItem.Move(destinationFolder);
       }
 
@@ -2813,7 +2813,7 @@ namespace SelraNia.Office.OutlookAddIn.Managers
     {
       List<long> ids = new List<long>();
 
-      Explorer activeExplorer = (Explorer)_am.OutlookApplication.ActiveExplorer();
+      Explorer activeExplorer = _am.OutlookApplication.ActiveExplorer();
 
       try
       {
@@ -2852,7 +2852,7 @@ namespace SelraNia.Office.OutlookAddIn.Managers
     {
       List<string> savedMessageLocation = new List<string>();
 
-      Explorer activeExplorer = (Explorer)_am.OutlookApplication.ActiveExplorer();
+      Explorer activeExplorer = _am.OutlookApplication.ActiveExplorer();
 
       try
       {

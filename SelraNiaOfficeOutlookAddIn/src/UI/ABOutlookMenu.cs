@@ -229,7 +229,7 @@ namespace SelraNia.Office.OutlookAddIn.UI
 					// Activating the explorer first lets ActiveExplorer return this window when
 					// the fallback reads its menu bar.
 					_explorer.OLExplorer.Activate();
-					menuBar = ((Explorer) AddInManager.Instance.OutlookApplication.ActiveExplorer()).CommandBars.ActiveMenuBar;
+					menuBar = AddInManager.Instance.OutlookApplication.ActiveExplorer().CommandBars.ActiveMenuBar;
 					
 				}
 				if (menuBar == null)
@@ -260,7 +260,7 @@ namespace SelraNia.Office.OutlookAddIn.UI
 				try
 				{
 					_explorer.OLExplorer.Activate();
-					menubar = ((Explorer) AddInManager.Instance.OutlookApplication.ActiveExplorer()).CommandBars.ActiveMenuBar;
+					menubar = AddInManager.Instance.OutlookApplication.ActiveExplorer().CommandBars.ActiveMenuBar;
 				}
 				catch (System.Exception exc)
 				{
