@@ -76,8 +76,7 @@ namespace SelraNia.Office.OutlookAddIn.Helpers
                         }
                         m_mapiUtilsByThreadID.Add(threadId, utlis);
                     }
-                    MAPIUtils retVal = m_mapiUtilsByThreadID[threadId];
-                    return retVal;
+                    return m_mapiUtilsByThreadID[threadId];
                 }
             }
         }
@@ -1213,13 +1212,11 @@ namespace SelraNia.Office.OutlookAddIn.Helpers
             // Single quotes in the value are doubled so the filter string stays well formed, and a
             // null value searches for an empty string. For example, O'Neil becomes
             // [Name]='O''Neil'. Only the first match is returned, and only if it is a MailItem.
-            MailItem item = folder.Items.Find("[" + property + "]='" + (value ?? string.Empty).Replace("'", "''") + "'") as MailItem;
-            return item;
+            return folder.Items.Find("[" + property + "]='" + (value ?? string.Empty).Replace("'", "''") + "'") as MailItem;
         }
         private MailItem FindMailItemByID(MAPIFolder folder, long id)
         {
-            MailItem mailItem = FindMailItemByProperty(folder, "ID", id.ToString());
-            return mailItem;
+            return FindMailItemByProperty(folder, "ID", id.ToString());
         }
         /// <summary>
         /// The search is depth first: the folder itself is checked, then each subfolder in turn.

@@ -95,8 +95,7 @@ namespace SelraNia.Office.OutlookAddIn.Managers
     {
       m_currentMailItemLoadingCount = 0;
       m_loadAllItemsCallBack = callBack;
-      int count = CountAllItems(userID, mapiFolder);
-      return count;
+      return CountAllItems(userID, mapiFolder);
     }
 
     public void RegisterEvents()
@@ -3105,8 +3104,7 @@ namespace SelraNia.Office.OutlookAddIn.Managers
     #region Types command manager
     public SelraNia.Office.OutlookAddIn.UI.SelectedType GetSelectedType(long userID, DocTypeEnum docType)
     {
-      SelraNia.Office.OutlookAddIn.UI.SelectedType selectedType = _am.ExplorerManager.FirstExplorer.CommandManager.SelectedTypeMemory.Get(userID, docType);
-      return selectedType; 
+      return _am.ExplorerManager.FirstExplorer.CommandManager.SelectedTypeMemory.Get(userID, docType);
     }
     #endregion Types command manager
 

@@ -580,8 +580,7 @@ namespace SelraNia.Office.OutlookAddIn.Managers
 		/// PT_I1, PT_I2, PT_I4, PT_R4, PT_R8, PT_BOOL, PT_CURRENCY, PT_SYSTIME, PT_ERROR, PT_STRING8, PT_UNICODE, PT_BINARY, PT_MV_*.</returns>
 		private object GetItemField(RDOMail item, string propTag)
 		{
-			object val = item.Fields[propTag];
-			return val;
+			return item.Fields[propTag];
 		}
 
 		public void KillThisMethod(RDOMail item, string propTag, object value)
