@@ -149,7 +149,7 @@ namespace SelraNia.Office.OutlookAddIn
 
 		#endregion
 
-		private void menuItem1_Click(Microsoft.Office.Core.CommandBarButton Ctrl, ref System.Boolean CancelDefault)
+		private void OpenAppointmentToMeetingDialog_Click(Microsoft.Office.Core.CommandBarButton Ctrl, ref System.Boolean CancelDefault)
 		{
 			if (appointmentItem != null)
 				OutlookCalendarManager.OpenAppointmentToMeetingDialog(ref appointmentItem);

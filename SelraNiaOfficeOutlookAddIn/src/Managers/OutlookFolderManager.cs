@@ -583,7 +583,7 @@ namespace SelraNia.Office.OutlookAddIn.Managers
 			return item.Fields[propTag];
 		}
 
-		public void KillThisMethod(RDOMail item, string propTag, object value)
+		public void SetHiddenItemField(RDOMail item, string propTag, object value)
 		{
 			SetItemField(item, propTag, value);
 		}

@@ -17,7 +17,7 @@ namespace SelraNia.Office.OutlookAddIn.UICommands
         /// Callback given to the type window; it repopulates the template list for the passed user
         /// and always returns true.
         /// </summary>
-        public bool func(long UserID)
+        public bool RepopulateTemplateList(long UserID)
         {
             Explorer.RepopulateTemplateSelectionListForCurrentMailBox(UserID);
             
@@ -28,7 +28,7 @@ namespace SelraNia.Office.OutlookAddIn.UICommands
         {
             if (AddInManager.Instance.Proxy.ABSettings.UI.ShowTemplatesManager)
             {
-                AddInManager.Instance.ClientAPI.OpenTypeWindow(UserID, func);
+                AddInManager.Instance.ClientAPI.OpenTypeWindow(UserID, RepopulateTemplateList);
             }
         }
     }
