@@ -344,7 +344,7 @@ namespace SelraNia.Office.OutlookAddIn.Managers
         /// <summary>
         /// Enables the refresh schedules button.
         /// </summary>
-        internal void EnableRefresSchedulesButton(bool enable)
+        internal void EnableRefreshSchedulesButtonRegardlessOfLoading(bool enable)
         {
             // Unlike EnableRefreshSchedulesButton, this method does not wait for folder loading to
             // complete.
