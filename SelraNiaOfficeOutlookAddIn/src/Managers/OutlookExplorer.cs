@@ -725,8 +725,8 @@ namespace SelraNia.Office.OutlookAddIn.Managers
 
         void ActivateExplorer()
         {
-            using (COMObjectWrapper oApplication = new COMObjectWrapper(_am.OutlookApplication.ActiveExplorer()))
-                ((_Explorer)oApplication.Object).Activate();
+            using (COMObjectWrapper activeExplorer = new COMObjectWrapper(_am.OutlookApplication.ActiveExplorer()))
+                ((_Explorer)activeExplorer.Object).Activate();
         }
 
         void UpdateCurrentFolder(MAPIFolder newFolder)
