@@ -973,7 +973,7 @@ namespace SelraNia.Office.OutlookAddIn.Managers
             // checked and the add-in may shut down.
             GC.Collect(); // Forcing the CLR to clean up any loose ends on RH ref count
             GC.WaitForPendingFinalizers();
-            // FIX BUG#3 (crash while switching session with diff language after start up) 
+            // Avoids a crash while switching session with diff language after start up
             if (!isDisposed && OutlookExplorerManager.ExplorerCount == 0)
             {
                 _am.ShutDownAddIn();
