@@ -170,7 +170,7 @@ namespace SelraNia.Office.OutlookAddIn.Managers
             // shortened. Example: a 25-character name becomes its first 18 characters plus the
             // ellipsis, so the caption is 19 characters when Consts.ELLIPSYS is one character
             // long.
-            if (typeName != null && typeName.Length > 20)
+            if (typeName != null && typeName.Length > Consts.MAX_TEMPLATE_DISPLAY_NAME)
             {
                 typeName = typeName.Substring(0, 18) + Consts.ELLIPSYS;
             }

@@ -1222,7 +1222,7 @@ namespace SelraNia.Office.OutlookAddIn.UI.Ribbon
 
             if (typeName != null)
             {
-                TruncateString(ref typeName, 20);
+                TruncateString(ref typeName, Consts.MAX_TEMPLATE_DISPLAY_NAME);
             }
 
             SetCreateItemButtonLabel(button, typeName);
