@@ -1731,7 +1731,7 @@ namespace SelraNia.Office.OutlookAddIn.Managers
         Log.ClientLog.Debug("@@@@@@@@ CreateNewMailItemFromDS started! entityID: " + entityID + ", folderName: " + folderName);
 
         // check if it's in Locked folder or alreadt exists in one of users folders, if so - return
-        long lockedFolderID = 101;
+        long lockedFolderID = FolderConstants.RECYCLE_FOLDER;
         bool deletedByUser = false;
         if (((CDocDataSet)data).PrimaryDoc.FolderID == lockedFolderID || IsDocumentStoredLocally(userID, entityID, ref deletedByUser))
         {

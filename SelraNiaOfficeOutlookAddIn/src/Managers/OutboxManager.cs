@@ -165,7 +165,7 @@ namespace SelraNia.Office.OutlookAddIn.Managers
             foreach (CDocDataSet docDataSet in list)
             {
                 // Documents in folder 101 are skipped and get no local mail item.
-                if (docDataSet.Docs[0].FolderID != 101L)
+                if (docDataSet.Docs[0].FolderID != FolderConstants.RECYCLE_FOLDER)
                 {
                     bool docIsTrash = false;
                     // Only the first Doc of each data set is examined; Docs must hold at least one

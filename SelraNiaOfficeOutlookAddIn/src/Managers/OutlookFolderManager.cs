@@ -840,10 +840,10 @@ namespace SelraNia.Office.OutlookAddIn.Managers
 			m_FolderIDsByUserIDAndEntryID.Add(userID, new Dictionary<string, long>());
 
 			// Add the main ActionBox folder.
-			m_FolderIDsByUserIDAndEntryID[userID].Add(selraNiaFolder.EntryID, 100);
+			m_FolderIDsByUserIDAndEntryID[userID].Add(selraNiaFolder.EntryID, FolderConstants.ROOT_FOLDER);
 
 			// Add subfolders recursively.
-			addSubFoldersToFolderRecursive(userID, selraNiaFolder, userFolders.Where(f => f.PrincipalID == userID).ToList(), 100);
+			addSubFoldersToFolderRecursive(userID, selraNiaFolder, userFolders.Where(f => f.PrincipalID == userID).ToList(), FolderConstants.ROOT_FOLDER);
 
 			//Now run on all of the user delegation inboxes and also add them to the ID list
 			var delegationUsers = m_mailFoldersByUsersID.Keys;
@@ -860,10 +860,10 @@ namespace SelraNia.Office.OutlookAddIn.Managers
 					var parentFolder = OutlookFolderHelper.GetFolderByID(selraNiaFolder.Application, folderId, storeId);
 
 					// Add the main delegate Inbox folder.
-					m_FolderIDsByUserIDAndEntryID[delegateID].Add(parentFolder.EntryID, 100);
+					m_FolderIDsByUserIDAndEntryID[delegateID].Add(parentFolder.EntryID, FolderConstants.ROOT_FOLDER);
 
 					// Add subfolders recursively.
-					addSubFoldersToFolderRecursive(delegateID, parentFolder, userFolders.Where(f => f.PrincipalID == delegateID).ToList(), 100);
+					addSubFoldersToFolderRecursive(delegateID, parentFolder, userFolders.Where(f => f.PrincipalID == delegateID).ToList(), FolderConstants.ROOT_FOLDER);
 				}
 			}
 
@@ -1062,7 +1062,7 @@ namespace SelraNia.Office.OutlookAddIn.Managers
 		{
 			// 100 is returned when the user or entry ID is not in the map, which puts the item at
 			// the root folder ID.
-			long retVal = 100;
+			long retVal = FolderConstants.ROOT_FOLDER;
 
 			if (m_FolderIDsByUserIDAndEntryID.ContainsKey(userID) && m_FolderIDsByUserIDAndEntryID[userID].ContainsKey(entryID))
 				retVal = m_FolderIDsByUserIDAndEntryID[userID][entryID];
