@@ -21,7 +21,7 @@ using ClientDataSets = SelraNia.Common.ClientDataSets;
 using MAPIUtils = Interop.Redemption.MAPIUtils;
 using MAPIUtilsClass = Interop.Redemption.MAPIUtilsClass;
 using Exception = System.Exception;
-using RuntimeCultureInfo = System.Globalization.CultureInfo;
+using CultureInfo = System.Globalization.CultureInfo;
 using System.Windows.Forms;
 
 
