@@ -216,8 +216,7 @@ namespace SelraNia.Client.Process.Proxy
 			{
 				if (clientConnector != null)
 				{
-					ConnectionStatusAndError error = clientConnector.StatusAndError;
-					return error;
+					return clientConnector.StatusAndError;
 				}
 				var availNotifier = RemoteObjectsList.Instance.GetRemoteObject<IAvailabilityNotifier>();
 				if (availNotifier == null)
@@ -456,9 +455,9 @@ namespace SelraNia.Client.Process.Proxy
 			{
 				if (clientConnector != null)
 				{
-					bool isIpcDead;
-					bool connected = clientConnector.PingIpcProcess(out isIpcDead);
-					if (isIpcDead == false)
+					bool cancelled;
+					bool connected = clientConnector.PingIpcProcess(out cancelled);
+					if (cancelled == false)
 					{
 						RemotingConnected = connected;
 					}

@@ -279,7 +279,7 @@ namespace SelraNia.Office.Excel.Logic {
                     // Data type 3 takes the range path. The lookup text must parse as a float, and
                     // every default row for the field is matched by its JSON range instead of by
                     // LookupID.
-                    if (_InfluencingFields[item.Template.ID].GetFieldByID(templateFieldID).DataType == 3)
+                    if (_InfluencingFields[item.Template.ID].GetFieldByID(templateFieldID).DataType == (int)FieldDataTypeEnum.FLOAT)
                     {
                         if (!float.TryParse(lookupID,out luid))
                         {
@@ -338,7 +338,7 @@ namespace SelraNia.Office.Excel.Logic {
                                         // because the parse failure yields 0 only when the text is
                                         // not a number.
                                         if (item.StartDate != DateTime.MinValue)
-                                            item.DueDate = (DateTime)item.StartDate.Value.AddHours((double)value);
+                                            item.DueDate = item.StartDate.Value.AddHours((double)value);
                                         break;
                                     case ColumnNameEnum.TO:
                                         Log.Debug("Excel changing Recipients due to influencing field " + fieldRow.Value);
@@ -633,10 +633,10 @@ namespace SelraNia.Office.Excel.Logic {
                     // An unchanged status, DocType 2, or target status 1 is saved or published
                     // directly. Every other pair must be in StatusUpdateDic. Statuses 1 and 11 are
                     // saved and all others are published.
-                    if (cDoc.PrimaryDoc.UserStatus == excelItem.Item.Status || excelItem.Item.DocType == 2 || excelItem.Item.Status == 1) {
+                    if (cDoc.PrimaryDoc.UserStatus == excelItem.Item.Status || excelItem.Item.DocType == (int)DocTypeEnum.Meeting || excelItem.Item.Status == (int)StatusEnum.Draft) {
                         _Log.Debug("Update Doc -setting numerator before publish");
                         SetExcelItemNumeratorBeforePublish(UserAccountDelegateId, ref cDoc, typeDS);
-                        if (excelItem.Item.Status == 1 || excelItem.Item.Status == 11) {
+                        if (excelItem.Item.Status == (int)StatusEnum.Draft || excelItem.Item.Status == (int)StatusEnum.Saved) {
                             _Log.Debug("Update Doc - saving item");
                             EntityFormActionsHelper.Instance.Save(UserAccountDelegateId, ref cDoc, null);
                         }

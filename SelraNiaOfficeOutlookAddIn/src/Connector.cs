@@ -149,7 +149,7 @@ namespace SelraNia.Office.OutlookAddIn
 
 		#endregion
 
-		private void menuItem1_Click(Microsoft.Office.Core.CommandBarButton Ctrl, ref System.Boolean CancelDefault)
+		private void OpenAppointmentToMeetingDialog_Click(Microsoft.Office.Core.CommandBarButton Ctrl, ref System.Boolean CancelDefault)
 		{
 			if (appointmentItem != null)
 				OutlookCalendarManager.OpenAppointmentToMeetingDialog(ref appointmentItem);
@@ -437,7 +437,7 @@ namespace SelraNia.Office.OutlookAddIn
 			AppointmentItem appointment = null;
 
 			if (control.Context is Inspector)
-				appointment = ((Inspector)(control.Context as Inspector)).CurrentItem as AppointmentItem;
+				appointment = (control.Context as Inspector).CurrentItem as AppointmentItem;
 			else
 			{
 				Explorer explorer = AddInManager.Instance.OutlookApplication.ActiveExplorer();

@@ -92,7 +92,6 @@ namespace SelraNia.Client.Logic.Document
                 throw;
             }
 
-            // fixes #40205
             // physically remove attachments that removed in shace after publishing. 
             List<string> detachableGuids = new List<string>();
             // Only the keys of DeletedGUIDs are sent to be detached. DetachFromDocument is still
@@ -176,7 +175,7 @@ namespace SelraNia.Client.Logic.Document
                 DocumentVariableManager variableManager = new DocumentVariableManager(new AsposeVariablesReaderWriter(doc));
 
                 // get document data from operator
-                DocumentData documentData = (DocumentData)variableManager.GetDocumentData();
+                DocumentData documentData = variableManager.GetDocumentData();
 
                 // rebuild document items without the attachment table.
                 foreach (DocumentItem item in documentData.DocumentItems)

@@ -158,7 +158,7 @@ namespace SelraNia.Client.Logic.Managers
 
                 if (id != null)
                 {
-                    deletedDocsEntityIDs.Add((long)((EntityIDDataSet.IDSRow)(singleEntityRow)).EntityID);
+                    deletedDocsEntityIDs.Add(((EntityIDDataSet.IDSRow)(singleEntityRow)).EntityID);
                 }
             }
 
@@ -247,7 +247,7 @@ namespace SelraNia.Client.Logic.Managers
                 if (index < entityIDLis.IDS.Count)
                 {
                     // The timestamp is sent as -1 rather than the known one.
-                    entityIDPage.IDS.AddIDSRow(((EntityIDDataSet.IDSRow)(entityIDLis.IDS[index])).EntityID, -1);
+                    entityIDPage.IDS.AddIDSRow(entityIDLis.IDS[index].EntityID, -1);
                 }
             }
             return deletedDocsEntityIDs;
@@ -523,8 +523,7 @@ namespace SelraNia.Client.Logic.Managers
             string[] lines = stringToClear.Split(new string[]{"\a","\x01", "&#x1;", "&#x2;", "&#x3;", "&#x4;", "&#x5;", "&#x6;", "&#x7;", "&#x8;", "&#x01;", "&#x02;", "&#x03;", "&#x04;", "&#x05;", "&#x06;", "&#x07;", "&#x08;"},StringSplitOptions.RemoveEmptyEntries);
             // A null separator joins the pieces directly, so each listed sequence is dropped and
             // nothing replaces it.
-            string newString = String.Join(null, lines);
-            return newString;
+            return String.Join(null, lines);
         }
 
         override protected void controller_IDChange(object sender, ConrollerIdChangeEventArgs e)

@@ -606,8 +606,7 @@ namespace SelraNia.Client.Process.RemoteObjects
 
 		public virtual CSettingsDataSet GetSettingsByUser(long userID)
 		{
-			var userSettings = GetUserSettings(userID, false); // if needed
-			return userSettings;
+			return GetUserSettings(userID, false); // if needed
 		}
 
 		[Obsolete("Not in use due to new storage implementation", true)]
@@ -818,7 +817,7 @@ namespace SelraNia.Client.Process.RemoteObjects
             return DateTime.MinValue;
         }
 
-		#region MembersObj Members
+		#region IDelegateAgent Members
 
 		#region User Settings Path Methods
 
@@ -1117,7 +1116,7 @@ namespace SelraNia.Client.Process.RemoteObjects
 		/// </summary>
 		public bool BlockWhileAccountIDUnknown()
 		{
-			bool retVal = this.BlockThread(
+			return this.BlockThread(
 				"Account ID",
 				_accountIdWaitHandle,
 				new BoolDelegate(this.IsAccountIdValid),
@@ -1125,7 +1124,6 @@ namespace SelraNia.Client.Process.RemoteObjects
 				"ACCOUNT_BLOCK",
 				VALID_ACCOUNT_WAIT_TIMEOUT,
 				true);
-			return retVal;
 		}
 
 		/// <summary>
@@ -1135,7 +1133,7 @@ namespace SelraNia.Client.Process.RemoteObjects
 		/// </summary>
 		public bool BlockWhileCultureUnknown()
 		{
-			bool retVal = this.BlockThread(
+			return this.BlockThread(
 				"Culture",
 				_cultureWaitHandle,
 				new BoolDelegate(this.IsCultureSet),
@@ -1143,7 +1141,6 @@ namespace SelraNia.Client.Process.RemoteObjects
 				"CULTURE_BLOCK",
 				VALID_CULTURE_WAIT_TIMEOUT,
 				false);
-			return retVal;
 		} 
 		
 		/// <summary>

@@ -100,7 +100,7 @@ namespace SelraNia.Office.Excel.Logic.Entities
             // means dates carry a time, and any other value means date only.
             if (ds != null && ds.Template[0].TemplateID > 0)
             {
-                useDateTime = ds.Template[0].Duration == 2;
+                useDateTime = ds.Template[0].Duration == (int)DurationType.HoursDuration;
             }
 
             // UpdateInfluencingValues can set this flag while columns are being read. Once it is
@@ -257,7 +257,7 @@ namespace SelraNia.Office.Excel.Logic.Entities
                                         ds = SelraNia.Client.Process.Proxy.ClientProxy.Instance.CacheAPI.GetObject<CTemplateDataset>(userID, item.Template.ID);
                                         if (ds != null && ds.Template[0].TemplateID > 0)
                                         {
-                                            useDateTime = ds.Template[0].Duration == 2;
+                                            useDateTime = ds.Template[0].Duration == (int)DurationType.HoursDuration;
                                         }
                                     }
 
@@ -277,11 +277,11 @@ namespace SelraNia.Office.Excel.Logic.Entities
                                     // 2, and anything else gives 1.
                                     if (value == this.MEETING_ENG || value == this.MEETING_HEB)
                                     {
-                                        item.DocType = 2;
+                                        item.DocType = (int)DocTypeEnum.Meeting;
                                     }
                                     else
                                     {
-                                        item.DocType = 1;
+                                        item.DocType = (int)DocTypeEnum.Task;
                                     }
                                 }
                                 SelraNia.Common.Logging.Log.ClientLog.Info("Template Name was found " + item.Template.ID);
@@ -493,13 +493,13 @@ namespace SelraNia.Office.Excel.Logic.Entities
                                 }
                                 break;
                             case FieldDataTypeEnum.MULTILOOKUP:
-                                List<LookupValue> list3 = GetMultiLookup(fieldLookupValues, value, absIDStr);
-                                if (list3 != null && list3.Count > 0)
+                                List<LookupValue> selectedLookupValues = GetMultiLookup(fieldLookupValues, value, absIDStr);
+                                if (selectedLookupValues != null && selectedLookupValues.Count > 0)
                                 {
                                     // Keys and names are joined with "," in cell order; for
                                     // example, IDs 4 and 9 give the key "4,9".
-                                    string listKey = string.Join(",", list3.Select(lv => lv.ID.ToString()).ToArray());
-                                    string listValues = string.Join(",", list3.Select(lv => lv.Value).ToArray());
+                                    string listKey = string.Join(",", selectedLookupValues.Select(lv => lv.ID.ToString()).ToArray());
+                                    string listValues = string.Join(",", selectedLookupValues.Select(lv => lv.Value).ToArray());
                                     bool previousValueChanged = false;
 
                                     if (curChangedField.Key != listKey)

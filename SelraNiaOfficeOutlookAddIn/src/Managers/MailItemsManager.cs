@@ -95,8 +95,7 @@ namespace SelraNia.Office.OutlookAddIn.Managers
     {
       m_currentMailItemLoadingCount = 0;
       m_loadAllItemsCallBack = callBack;
-      int count = CountAllItems(userID, mapiFolder);
-      return count;
+      return CountAllItems(userID, mapiFolder);
     }
 
     public void RegisterEvents()
@@ -1732,7 +1731,7 @@ namespace SelraNia.Office.OutlookAddIn.Managers
         Log.ClientLog.Debug("@@@@@@@@ CreateNewMailItemFromDS started! entityID: " + entityID + ", folderName: " + folderName);
 
         // check if it's in Locked folder or alreadt exists in one of users folders, if so - return
-        long lockedFolderID = 101;
+        long lockedFolderID = FolderConstants.RECYCLE_FOLDER;
         bool deletedByUser = false;
         if (((CDocDataSet)data).PrimaryDoc.FolderID == lockedFolderID || IsDocumentStoredLocally(userID, entityID, ref deletedByUser))
         {
@@ -2787,7 +2786,7 @@ namespace SelraNia.Office.OutlookAddIn.Managers
       }
       else if (item is TaskItem)
       {
-        TaskItem newItem = (TaskItem)(item as TaskItem);
+        TaskItem newItem = item as TaskItem;
         return newItem.Move(destinationFolder);
       }
 
@@ -2813,7 +2812,7 @@ namespace SelraNia.Office.OutlookAddIn.Managers
     {
       List<long> ids = new List<long>();
 
-      Explorer activeExplorer = (Explorer)_am.OutlookApplication.ActiveExplorer();
+      Explorer activeExplorer = _am.OutlookApplication.ActiveExplorer();
 
       try
       {
@@ -2852,7 +2851,7 @@ namespace SelraNia.Office.OutlookAddIn.Managers
     {
       List<string> savedMessageLocation = new List<string>();
 
-      Explorer activeExplorer = (Explorer)_am.OutlookApplication.ActiveExplorer();
+      Explorer activeExplorer = _am.OutlookApplication.ActiveExplorer();
 
       try
       {
@@ -3105,8 +3104,7 @@ namespace SelraNia.Office.OutlookAddIn.Managers
     #region Types command manager
     public SelraNia.Office.OutlookAddIn.UI.SelectedType GetSelectedType(long userID, DocTypeEnum docType)
     {
-      SelraNia.Office.OutlookAddIn.UI.SelectedType selectedType = _am.ExplorerManager.FirstExplorer.CommandManager.SelectedTypeMemory.Get(userID, docType);
-      return selectedType; 
+      return _am.ExplorerManager.FirstExplorer.CommandManager.SelectedTypeMemory.Get(userID, docType);
     }
     #endregion Types command manager
 

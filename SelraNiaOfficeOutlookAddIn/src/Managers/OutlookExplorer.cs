@@ -170,7 +170,7 @@ namespace SelraNia.Office.OutlookAddIn.Managers
             // shortened. Example: a 25-character name becomes its first 18 characters plus the
             // ellipsis, so the caption is 19 characters when Consts.ELLIPSYS is one character
             // long.
-            if (typeName != null && typeName.Length > 20)
+            if (typeName != null && typeName.Length > Consts.MAX_TEMPLATE_DISPLAY_NAME)
             {
                 typeName = typeName.Substring(0, 18) + Consts.ELLIPSYS;
             }
@@ -344,7 +344,7 @@ namespace SelraNia.Office.OutlookAddIn.Managers
         /// <summary>
         /// Enables the refresh schedules button.
         /// </summary>
-        internal void EnableRefresSchedulesButton(bool enable)
+        internal void EnableRefreshSchedulesButtonRegardlessOfLoading(bool enable)
         {
             // Unlike EnableRefreshSchedulesButton, this method does not wait for folder loading to
             // complete.
@@ -725,8 +725,8 @@ namespace SelraNia.Office.OutlookAddIn.Managers
 
         void ActivateExplorer()
         {
-            using (COMObjectWrapper oApplication = new COMObjectWrapper(_am.OutlookApplication.ActiveExplorer()))
-                ((_Explorer)oApplication.Object).Activate();
+            using (COMObjectWrapper activeExplorer = new COMObjectWrapper(_am.OutlookApplication.ActiveExplorer()))
+                ((_Explorer)activeExplorer.Object).Activate();
         }
 
         void UpdateCurrentFolder(MAPIFolder newFolder)
@@ -973,7 +973,7 @@ namespace SelraNia.Office.OutlookAddIn.Managers
             // checked and the add-in may shut down.
             GC.Collect(); // Forcing the CLR to clean up any loose ends on RH ref count
             GC.WaitForPendingFinalizers();
-            // FIX BUG#3 (crash while switching session with diff language after start up) 
+            // Avoids a crash while switching session with diff language after start up
             if (!isDisposed && OutlookExplorerManager.ExplorerCount == 0)
             {
                 _am.ShutDownAddIn();

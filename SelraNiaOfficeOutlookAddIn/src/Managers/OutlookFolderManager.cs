@@ -580,11 +580,10 @@ namespace SelraNia.Office.OutlookAddIn.Managers
 		/// PT_I1, PT_I2, PT_I4, PT_R4, PT_R8, PT_BOOL, PT_CURRENCY, PT_SYSTIME, PT_ERROR, PT_STRING8, PT_UNICODE, PT_BINARY, PT_MV_*.</returns>
 		private object GetItemField(RDOMail item, string propTag)
 		{
-			object val = item.Fields[propTag];
-			return val;
+			return item.Fields[propTag];
 		}
 
-		public void KillThisMethod(RDOMail item, string propTag, object value)
+		public void SetHiddenItemField(RDOMail item, string propTag, object value)
 		{
 			SetItemField(item, propTag, value);
 		}
@@ -841,10 +840,10 @@ namespace SelraNia.Office.OutlookAddIn.Managers
 			m_FolderIDsByUserIDAndEntryID.Add(userID, new Dictionary<string, long>());
 
 			// Add the main ActionBox folder.
-			m_FolderIDsByUserIDAndEntryID[userID].Add(selraNiaFolder.EntryID, 100);
+			m_FolderIDsByUserIDAndEntryID[userID].Add(selraNiaFolder.EntryID, FolderConstants.ROOT_FOLDER);
 
 			// Add subfolders recursively.
-			addSubFoldersToFolderRecursive(userID, selraNiaFolder, userFolders.Where(f => f.PrincipalID == userID).ToList(), 100);
+			addSubFoldersToFolderRecursive(userID, selraNiaFolder, userFolders.Where(f => f.PrincipalID == userID).ToList(), FolderConstants.ROOT_FOLDER);
 
 			//Now run on all of the user delegation inboxes and also add them to the ID list
 			var delegationUsers = m_mailFoldersByUsersID.Keys;
@@ -861,10 +860,10 @@ namespace SelraNia.Office.OutlookAddIn.Managers
 					var parentFolder = OutlookFolderHelper.GetFolderByID(selraNiaFolder.Application, folderId, storeId);
 
 					// Add the main delegate Inbox folder.
-					m_FolderIDsByUserIDAndEntryID[delegateID].Add(parentFolder.EntryID, 100);
+					m_FolderIDsByUserIDAndEntryID[delegateID].Add(parentFolder.EntryID, FolderConstants.ROOT_FOLDER);
 
 					// Add subfolders recursively.
-					addSubFoldersToFolderRecursive(delegateID, parentFolder, userFolders.Where(f => f.PrincipalID == delegateID).ToList(), 100);
+					addSubFoldersToFolderRecursive(delegateID, parentFolder, userFolders.Where(f => f.PrincipalID == delegateID).ToList(), FolderConstants.ROOT_FOLDER);
 				}
 			}
 
@@ -1063,7 +1062,7 @@ namespace SelraNia.Office.OutlookAddIn.Managers
 		{
 			// 100 is returned when the user or entry ID is not in the map, which puts the item at
 			// the root folder ID.
-			long retVal = 100;
+			long retVal = FolderConstants.ROOT_FOLDER;
 
 			if (m_FolderIDsByUserIDAndEntryID.ContainsKey(userID) && m_FolderIDsByUserIDAndEntryID[userID].ContainsKey(entryID))
 				retVal = m_FolderIDsByUserIDAndEntryID[userID][entryID];

@@ -82,7 +82,7 @@ namespace SelraNia.Common.Validation.Document
             {
                 // Passes false, so response fields are checked only for users who are
                 // administrator only.
-                List<string> lst = ABDocumentValidator.IsRequiredResponseFieldFull(userID, doc, template, false);  // kontrola povinnych udaju pri uzavreni tasku  #3215
+                List<string> lst = ABDocumentValidator.IsRequiredResponseFieldFull(userID, doc, template, false);  // kontrola povinnych udaju pri uzavreni tasku
                 errMsg.AddRange(lst);
             }
             return errMsg;
@@ -141,8 +141,8 @@ namespace SelraNia.Common.Validation.Document
                 Flags = Validator.GetDocFlags(row),
                 FolderID = row.IsFolderIDNull() ? FolderConstants.ROOT_FOLDER : row.FolderID,
                 From = row.IsFromUserNull() || row.FromUser == (CommonSessionInfo.GetThreadSession().AccountID) ? 0 : row.FromUser,
-                HideFromAncestors = row.IsHideFromAncestorsNull() ? false : (bool)(row.HideFromAncestors),
-                HideFromParentRecipient = row.IsHideFromParentRecipientsNull() ? false : (bool)(row.HideFromParentRecipients),
+                HideFromAncestors = row.IsHideFromAncestorsNull() ? false : row.HideFromAncestors,
+                HideFromParentRecipient = row.IsHideFromParentRecipientsNull() ? false : row.HideFromParentRecipients,
                 MailOptionsKeys = (SendMailEnum)(row.IsSendMailOptionsNull() ? (int)SendMailEnum.EVERYONE : row.SendMailOptions),
                 NotifyClosed = row.IsNotifyClosedNull() ? true : row.NotifyClosed,
                 NotifyClosedByOtherRecipient = row.IsNotifyClosedByRecipientsNull() ? true : row.NotifyClosedByRecipients,
