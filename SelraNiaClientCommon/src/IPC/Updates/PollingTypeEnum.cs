@@ -1,8 +1,6 @@
 using SelraNia.Common;
 using SelraNia.Common.ClientDataSets;
 using SelraNia.Common.DataSets;
-using params_Client_IPC = SelraNia.Client.Common.IPC;
-using params_Client_Common_Interfaces_IpcProcess_Polling = SelraNia.Client.Common.Interfaces.IpcProcess.Polling;
 using SelraNia.Common.Entities;
 using SelraNia.Common.Types;
 
