@@ -356,9 +356,9 @@ namespace SelraNia.Client.UI.CommonControls
             List<IResolvable> list = new List<IResolvable>();
             // Selects only the rights rows for the given right, ordered by SortIndex, and skips
             // deleted rows.
-            foreach (object obj2 in new DataView(docDS.Rights, "Right = " + ((int)right), "SortIndex", DataViewRowState.CurrentRows))
+            foreach (object rowView in new DataView(docDS.Rights, "Right = " + ((int)right), "SortIndex", DataViewRowState.CurrentRows))
             {
-                CDocDataSet.UsersRow usersRow = ((CDocDataSet.RightsRow) ((DataRowView) obj2).Row).UsersRow;
+                CDocDataSet.UsersRow usersRow = ((CDocDataSet.RightsRow) ((DataRowView) rowView).Row).UsersRow;
                 // This placeholder is always overwritten by the resolver result, so it is never
                 // what gets added to the list.
                 IResolvable resolvable = new ResolvedGALEntry(usersRow.PrincipalName);
