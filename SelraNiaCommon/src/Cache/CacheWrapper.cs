@@ -82,10 +82,11 @@ namespace SelraNia.Common.Cache
                         GlobalSettings.Logic.CacheLogic.CreateCache(accountID, typeof(T));
                     accountCache.Add(accountID, cache);
                 }              
-            }
 
-            // Read outside the lock; the entry was added above and this code never removes one.
-            return accountCache[accountID];
+                // Read inside the lock, so another thread adding an account cannot resize the
+                // dictionary under this read.
+                return accountCache[accountID];
+            }
         }
 
         public void ValidateAccount(long accountID)
