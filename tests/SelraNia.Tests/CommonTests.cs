@@ -4,6 +4,7 @@ using System.IO;
 using SelraNia.Common.ABQL;
 using SelraNia.Common.ABQL.SimpleSearch;
 using SelraNia.Common.API;
+using SelraNia.Common.Cache;
 using SelraNia.Common.ClientDataSets;
 using SelraNia.Common.Config;
 using SelraNia.Common.LocalDatabase;
@@ -182,6 +183,28 @@ namespace SelraNia.Tests
             ClientDatabase.Config.Write("PreviewZoom", 150);
             Assert.Equal(150, ClientDatabase.Config.Read("PreviewZoom", 100));
             Assert.Equal(LayoutType.Table, ClientDatabase.Config.Read("MissingKey", LayoutType.Table));
+        }
+
+        [Fact]
+        public void RemovedDocLeavesTheLocalStoreAlsoWhenNotInMemory()
+        {
+            TestApiManager.Values[SettingsKey.LogEntityCacheTypes] = new string[0];
+            ICacheStorage store = ClientDatabase.DocCache;
+            EntityCache<CDocDataSet> cache = new EntityCache<CDocDataSet>(5, 0, 0, 5,
+                new SelraNia.Client.Process.Logic.DocReader(), new NullCachePerformance(), store, false);
+            // As compaction leaves them: stored, but no longer in memory.
+            foreach (long id in new long[] { 41, 42 })
+            {
+                CDocDataSet doc = Task("Budget", null);
+                doc.PrimaryDoc.DocID = id;
+                store.Remove<CDocDataSet>(5, id);
+                store.Add(5, id, doc);
+            }
+
+            cache.Remove(41);
+            Assert.Null(store.Get<CDocDataSet>(5, 41));
+            cache.Clear();
+            Assert.Null(store.Get<CDocDataSet>(5, 42));
         }
 
         [Fact]

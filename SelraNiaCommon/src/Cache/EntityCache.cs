@@ -157,16 +157,16 @@ namespace SelraNia.Common.Cache
             if (removed)
             {
                 LogIfNeeded("Entity #{0} removed from memory.", entityID);
-
-                // Storage is touched only when the entity was found in memory; one held only in
-                // storage stays there.
-                int itemsRemoved = _storage.Remove<TDataSet>(_userID, entityID);
-                LogIfNeeded(itemsRemoved > 0 ? "Entity #{0} removed from storage." : "Entity #{0} not found in storage.", entityID);
             }
             else
             {
                 LogIfNeeded("Entity #{0} not found in memory.", entityID);
             }
+
+            // Storage is touched also when the entity is not in memory, as compaction leaves one
+            // held only in storage.
+            int itemsRemoved = _storage.Remove<TDataSet>(_userID, entityID);
+            LogIfNeeded(itemsRemoved > 0 ? "Entity #{0} removed from storage." : "Entity #{0} not found in storage.", entityID);
 
             return removed;
         }
@@ -192,6 +192,7 @@ namespace SelraNia.Common.Cache
         {
             long[] ids = _entities.GetIDs();
             Remove(ids);
+            Remove(_storage.GetEntitiyIds<TDataSet>(_userID));
         }
 
         public List<Entity> GetEntities(long[] entityIDs)
