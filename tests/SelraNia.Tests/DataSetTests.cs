@@ -90,6 +90,16 @@ namespace SelraNia.Tests
             Assert.Equal(how == "xml", copy.HasChanges());
         }
 
+        [Fact]
+        public void UnsavedEmbeddedDocumentAttachmentIsFound()
+        {
+            CDocDataSet doc = new CDocDataSet();
+            CDocDataSet.UsersRow owner = doc.Users.AddUsersRow(7, 0, "Dana", 1, null, null, "dana@example.com");
+            doc.Attachments.AddAttachmentsRow("plan.doc", (int)AttachmentTypeEnum.DOCUMENT_EMBEDDED, null, DateTime.Now, owner, null, new byte[] { 1 }, null, true, true);
+
+            Assert.True(CDocDataSet.HasEmbeddedAttahment(new[] { doc }));
+        }
+
         [Theory]
         [InlineData("xml")]
         [InlineData("soap")]

@@ -779,11 +779,11 @@ namespace SelraNia.Common.ClientDataSets {
             foreach (CDocDataSet cdoc in cdocs) {
                 // Only unsaved attachments, which have a negative AttachID, are considered.
                 string fiter =
-                    string.Format("{0} < 0 and ({0} = {1} or {1} = {2} or {1} = {3} or {1} = {4})",
+                    string.Format("{0} < 0 and ({1} = {2} or {1} = {3} or {1} = {4} or {1} = {5})",
                                   cdoc.Attachments.AttachIDColumn.ColumnName,
                                   cdoc.Attachments.AttachTypeColumn.ColumnName, (int) AttachmentTypeEnum.DOCUMENT_LINK,
                                   (int) AttachmentTypeEnum.DOCUMENT_LINK, (int) AttachmentTypeEnum.DOCUMENT_LINK,
-                                  AttachmentTypeEnum.DOCUMENT_EMBEDDED);
+                                  (int) AttachmentTypeEnum.DOCUMENT_EMBEDDED);
                 AttachmentsRow[] rows = (AttachmentsRow[]) cdoc.Attachments.Select(fiter);
                 if (rows != null && rows.Length > 0) {
                     embedded = true;
