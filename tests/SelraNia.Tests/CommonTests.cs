@@ -240,6 +240,13 @@ namespace SelraNia.Tests
         }
 
         [Fact]
+        public void EmptinessCheckTakesALazySequence()
+        {
+            ExceptionHelper.ThrowIfArgumentNullOrEmpty(System.Linq.Enumerable.Range(1, 3), "ids");
+            Assert.Throws<ArgumentException>(() => ExceptionHelper.ThrowIfArgumentNullOrEmpty(System.Linq.Enumerable.Range(1, 0), "ids"));
+        }
+
+        [Fact]
         public void NewTaskWithoutSubjectFailsValidation()
         {
             CTemplateDataset template = new CTemplateDataset();

@@ -145,13 +145,10 @@ namespace SelraNia.Common.Logging
 		/// <exception cref="System.ArgumentException">Thrown when an empty argument was detected.</exception>
 		public static void ThrowIfArgumentEmpty(IEnumerable value, string name)
 		{
-			// Takes a fresh enumerator only to peek at the first element. The Reset call does not
-			// touch the caller's own enumeration.
+			// Takes a fresh enumerator only to peek at the first element; the caller's own
+			// enumeration is not touched.
 			IEnumerator enumerator = value.GetEnumerator();
 			bool hasItems = enumerator.MoveNext();
-			// Some enumerators, including those from C# iterators, throw NotSupportedException on
-			// Reset, even for non-empty input.
-			enumerator.Reset();
 			if (!hasItems)
 				throw new ArgumentException("Argument can't be empty.", name);
 		}
