@@ -116,6 +116,7 @@ namespace SelraNia.Common.Meeting
 
             lock (_infos)
             {
+                _isDirty = false;
                 try
                 {
                     BuildList();
@@ -125,7 +126,6 @@ namespace SelraNia.Common.Meeting
                     Log.GetLog().Error("Failed to build document templates list.", ex);
                 }
             }
-            _isDirty = false;
         }
 
         private void BuildList()
