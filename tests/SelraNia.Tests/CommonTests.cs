@@ -276,6 +276,22 @@ namespace SelraNia.Tests
         }
 
         [Fact]
+        public void ClearingAMeetingFileWritesTheClearedDocumentBack()
+        {
+            string path = Path.Combine(Root, "meeting.xml");
+            Directory.CreateDirectory(Root);
+            File.WriteAllText(path, "<doc/>");
+            SelraNia.Common.Meeting.MeetingCachedDataHandler handler = SelraNia.Common.Meeting.MeetingCachedDataHandler.Instance;
+            handler.SaveMetaData(path, new SelraNia.Common.Meeting.MeetingMetaData { MeetingDocID = 42 });
+            byte[] cleared = File.ReadAllBytes(path);
+            handler.Clear(ref cleared);
+
+            handler.Clear(path);
+
+            Assert.Equal(cleared, File.ReadAllBytes(path));
+        }
+
+        [Fact]
         public void SettingsComeFromTheLogicAndTheLogFromTheSettingsFile()
         {
             TestApiManager.Values[SettingsKey.MaxUsersResolve] = 3;

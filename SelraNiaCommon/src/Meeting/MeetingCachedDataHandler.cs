@@ -322,6 +322,7 @@ namespace SelraNia.Common.Meeting
                 throw new InvalidOperationException( "Could not access the path " + path, secEx );
             }
             Clear( ref dataFile );
+            File.WriteAllBytes( path, dataFile );
         }
 
         public void Clear( ref byte[] dataFile )
