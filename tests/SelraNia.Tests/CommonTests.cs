@@ -130,6 +130,25 @@ namespace SelraNia.Tests
         }
 
         [Fact]
+        public void DeletedSimpleSearchCriteriaAreGoneAndTheLastTakesTheSearchAlong()
+        {
+            CSearchCriteriasDataSet criteria = new CSearchCriteriasDataSet();
+            SearchInformation.SimpleSearchInformation info = new SearchInformation.SimpleSearchInformation(criteria);
+            info.SetSearchInCriteria("budget", "3", false, false, false);
+            info.DeleteSearchInCriteria();
+            Assert.False(info.SearchInExists);
+            Assert.Equal(0, criteria.Searches.Count);
+
+            info.SetSearchInCriteria("plan", "3", false, false, false);
+            info.SetWhereUserInCriteria("Dana", "1");
+            info.DeleteSearchInCriteria();
+            Assert.Equal("", info.SearchString);
+            Assert.Equal(1, criteria.Searches.Count);
+            info.DeleteWhereUserInCriteria();
+            Assert.Equal(0, criteria.Searches.Count);
+        }
+
+        [Fact]
         public void CrossOrganizationSearchWithoutConditionsStillHidesOthersDrafts()
         {
             string sql = new QueryParser("", CrossDataSearch.CrossOrganization, new QueryParserOptions()).Parse();

@@ -1654,6 +1654,8 @@ namespace SelraNia.Common.Search
 					// never left pointing at a deleted parent.
 					SearchStringRow.Delete();
 					SearchInRow.Delete();
+					SearchStringRow = null;
+					SearchInRow = null;
 
 					CheckSearchDeletion();
 				}
@@ -1668,6 +1670,8 @@ namespace SelraNia.Common.Search
 				{
 					WhereImInRow.Delete();
 					WhereImInValueRow.Delete();
+					WhereImInRow = null;
+					WhereImInValueRow = null;
 
 					CheckSearchDeletion();
 				}
@@ -1679,6 +1683,8 @@ namespace SelraNia.Common.Search
 				{
 					WhereUserInRow.Delete();
 					WhereUserInValueRow.Delete();
+					WhereUserInRow = null;
+					WhereUserInValueRow = null;
 					CheckSearchDeletion();
 				}
 			}
@@ -1692,6 +1698,8 @@ namespace SelraNia.Common.Search
 				{
 					StatusRow.Delete();
 					StatusValueRow.Delete();
+					StatusRow = null;
+					StatusValueRow = null;
 
 					CheckSearchDeletion();
 				}
@@ -1719,6 +1727,10 @@ namespace SelraNia.Common.Search
 					{
 						DateIntervalRow.Delete();
 					}
+					DateRow = null;
+					StartDateRow = null;
+					EndDateRow = null;
+					DateIntervalRow = null;
 
 					CheckSearchDeletion();
 				}
@@ -1733,6 +1745,8 @@ namespace SelraNia.Common.Search
 				{
 					CustomFieldValueRow.Delete();
 					CustomFieldRow.Delete();
+					CustomFieldValueRow = null;
+					CustomFieldRow = null;
 
 					CheckSearchDeletion();
 				}
@@ -1747,6 +1761,8 @@ namespace SelraNia.Common.Search
 				{
 					TemplateIdValueRow.Delete();
 					TemplateRow.Delete();
+					TemplateIdValueRow = null;
+					TemplateRow = null;
 
 					CheckSearchDeletion();
 				}
@@ -1756,15 +1772,16 @@ namespace SelraNia.Common.Search
 			{
 				if (!SearchInExists
 					&& !WhereImInCriteriaExists
+					&& !WhereUserInCriteriaExists
 					&& !StatusCriteriaExists
 					&& !DateCriteriaExists
 					&& !CustomFieldCriteriaExists
 					&& !TemplateCriteriaExists)
 				{
 					// The parent simple Searches row is deleted once none of the listed criteria
-					// remain. Cached rows still refer to deleted rows, so later reads depend on
-					// what Delete leaves behind.
+					// remain, and the reference cleared, so the next criterion creates a new one.
 					SearchRow.Delete();
+					SearchRow = null;
 				}
 			}
 			#endregion
