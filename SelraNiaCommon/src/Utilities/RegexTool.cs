@@ -141,9 +141,9 @@ namespace SelraNia.Common.Utilities
                 {
                     expressions.Add(pattern, new Regex(pattern, RegexOptions.Compiled | RegexOptions.IgnoreCase | RegexOptions.Singleline));
                 }
-            }
 
-            return expressions[pattern];
+                return expressions[pattern];
+            }
         }
 
         #endregion
