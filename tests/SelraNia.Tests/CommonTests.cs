@@ -295,6 +295,14 @@ namespace SelraNia.Tests
         }
 
         [Fact]
+        public void AMissingValueEqualsZeroButNoFraction()
+        {
+            Assert.True(SelraNia.Common.Utilities.Validation.IsEqual(DBNull.Value, 0));
+            Assert.False(SelraNia.Common.Utilities.Validation.IsEqual(DBNull.Value, 0.3));
+            Assert.False(SelraNia.Common.Utilities.Validation.IsEqual(-0.4m, null));
+        }
+
+        [Fact]
         public void ClearingAMeetingFileWritesTheClearedDocumentBack()
         {
             string path = Path.Combine(Root, "meeting.xml");

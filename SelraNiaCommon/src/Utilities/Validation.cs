@@ -147,12 +147,12 @@ namespace SelraNia.Common.Utilities
                 ValueType vt2 = val2 as ValueType;
 
                 // A missing value equals numeric zero, so IsEqual(DBNull.Value, 0) is true. Values
-                // that Convert.ToInt32 rejects are left to the Equals check below.
+                // that Convert.ToDouble rejects are left to the Equals check below.
                 try
                 {
                     //a missing value equals a zero value
-                    if ((vt1 == null && Convert.ToInt32(vt2) == 0) ||
-                        (vt2 == null && Convert.ToInt32(vt1) == 0))
+                    if ((vt1 == null && Convert.ToDouble(vt2) == 0) ||
+                        (vt2 == null && Convert.ToDouble(vt1) == 0))
                     {
                         return true;
                     }
