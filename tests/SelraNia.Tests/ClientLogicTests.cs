@@ -26,6 +26,7 @@ using SelraNia.Client.Logic.Factories;
 using SelraNia.Client.Logic.Logic;
 using SelraNia.Client.Logic.Patterns;
 using SelraNia.Client.Process.Proxy;
+using SelraNia.Client.UI;
 using SelraNia.Common.API;
 using SelraNia.Common.ClientDataSets;
 using SelraNia.Common.DataSets;
@@ -194,6 +195,12 @@ namespace SelraNia.Tests
             }
         }
 
+        [Fact]
+        public void ADoubleClickInTheReportListOpenedAsADialogReturnsTheSelection()
+        {
+            Assert.Equal("OK", Client.PickReport());
+        }
+
         /// <summary>
         /// Closes the add-in's ClientProxy once the class has run: it listens on one port name
         /// (SelraNiaIpcClientPort), which Mono lets only one channel on the machine hold at a time.
@@ -357,6 +364,38 @@ namespace SelraNia.Tests
                 }
             }
 
+            /// <summary>
+            /// Opens Dana's report list as a dialog and double-clicks its first row, as the grid raises Open;
+            /// gives the dialog's result then, or what the double-click threw.
+            /// </summary>
+            public string PickReport()
+            {
+                ReportListViewController controller = new ReportListViewController(7);
+                string seen = "not shown";
+                var timer = new System.Windows.Forms.Timer { Interval = 100 };
+                timer.Tick += delegate
+                {
+                    timer.Stop();
+                    BaseListViewer dialog = System.Windows.Forms.Application.OpenForms.OfType<BaseListViewer>().Last(f => f.Visible);
+                    try
+                    {
+                        var open = (EventHandler<DataRowEventArgs>)typeof(BaseListViewer).GetField("Open", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(dialog);
+                        open(dialog, new DataRowEventArgs(controller.EntityListDS.List[0]));
+                        seen = dialog.DialogResult.ToString();
+                    }
+                    catch (Exception e)
+                    {
+                        seen = e.GetType().Name;
+                    }
+                    if (dialog.DialogResult != System.Windows.Forms.DialogResult.OK)
+                        dialog.DialogResult = System.Windows.Forms.DialogResult.Cancel;
+                };
+                timer.Start();
+                controller.OpenDialog();
+                timer.Dispose();
+                return seen;
+            }
+
             public override object InitializeLifetimeService() { return null; }
         }
 
@@ -434,6 +473,11 @@ namespace SelraNia.Tests
                         break;
                     case "GetUserEmail":
                         answer = "dana@example.com";
+                        break;
+                    case "GetAllAvailableReports":
+                        CEntityList reports = new CEntityList();
+                        reports.List.AddListRow(42, 1, "Open orders", "Dana", false, false, true, true, true, true, 0, 0, true);
+                        answer = reports;
                         break;
                     case "GetDefaultReminderDate":
                         answer = DefaultReminder;

@@ -232,10 +232,10 @@ namespace SelraNia.Client.Logic.Controllers
             long entityID = -1;
             if (Form != null)
             {
+                SetFormProperties(showOnlyFavorites, showProgress,DocTypeEnum.Multi);
                 MyForm.Open -= BaseListViewController_Open;
 
                 MyForm.Open += new EventHandler<DataRowEventArgs>(BaseListViewController_ReturnSelection);
-                SetFormProperties(showOnlyFavorites, showProgress,DocTypeEnum.Multi);
 
                 MyForm.OpenDialogForSingleSelection();
             
