@@ -372,6 +372,7 @@ namespace SelraNia.Client.Logic.Controllers.Documents
                 freezeParam[0].CompleteParam = freezeDialog.ApplyToChildren;
                 try
                 {
+                    freez = SelraNia.Client.Web.DecisionAPI.Instance.FreezeDecisions(userID, decisionsLocal, freezeParam);
                     foreach (CDocDataSet dsFrozen in freez)
                     {
                         DecisionManager.Instance.RaiseClosed(userID, dsFrozen);
@@ -435,6 +436,7 @@ namespace SelraNia.Client.Logic.Controllers.Documents
                 reopenParam[0].Comment = reopenDialog.Comments;
                 try
                 {
+                    decisionsFromDB = SelraNia.Client.Web.DecisionAPI.Instance.ReopenDecisions(userID, decisionsLocal, reopenParam);
                     foreach (CDocDataSet dsReopened in decisionsFromDB)
                     {
                         DecisionManager.Instance.RaiseClosed(userID, dsReopened);
