@@ -21,6 +21,7 @@ using SelraNia.Client.Common.IPC.Attributes;
 using SelraNia.Client.Common.View;
 using SelraNia.Client.Logic;
 using SelraNia.Client.Logic.Controllers.Report;
+using SelraNia.Client.Logic.Controllers.Search;
 using SelraNia.Client.Logic.Document;
 using SelraNia.Client.Logic.Factories;
 using SelraNia.Client.Logic.Logic;
@@ -30,6 +31,7 @@ using SelraNia.Client.UI;
 using SelraNia.Common.API;
 using SelraNia.Common.ClientDataSets;
 using SelraNia.Common.DataSets;
+using SelraNia.Common.Search;
 using SelraNia.Common.Types;
 using Xunit;
 
@@ -199,6 +201,13 @@ namespace SelraNia.Tests
         public void ADoubleClickInTheReportListOpenedAsADialogReturnsTheSelection()
         {
             Assert.Equal("OK", Client.PickReport());
+        }
+
+        [Fact]
+        public void ASearchKeepsThePickedEmployeesOnSaveAndAnotherScopeDropsThem()
+        {
+            Assert.Equal("saved, filter rows: 1", Client.SaveSearch(CrossDataSearch.SpecificEmployees));
+            Assert.Equal("saved, filter rows: 0", Client.SaveSearch(CrossDataSearch.MyDirectEmployees));
         }
 
         /// <summary>
@@ -396,6 +405,29 @@ namespace SelraNia.Tests
                 return seen;
             }
 
+            /// <summary>Saves Dana's search with the given scope after Omer (12) was picked in the dialog, as a new principal and filter row.</summary>
+            public string SaveSearch(CrossDataSearch scope)
+            {
+                CSearchDataSet search = SearchFactory.CreateSearch(7);
+                search.Search[0].Name = "Orders of my team";
+                search.Search[0].CrossData = (int)scope;
+                SearchCriteriasDialogController controller = new SearchCriteriasDialogController(7, SearchCriteriasDialogController.CriteriaCreationOptions.None, search);
+                try
+                {
+                    search.Principals.AddPrincipalsRow(12, 0, "Omer", (int)PrincipalTypeEnum.USER, null, null, "omer@example.com");
+                    search.HierarchyFilter.AddHierarchyFilterRow(12);
+                    return (controller.Save() ? "saved" : "not saved") + ", filter rows: " + search.HierarchyFilter.Select().Length;
+                }
+                catch (Exception e)
+                {
+                    return e.GetType().Name;
+                }
+                finally
+                {
+                    controller.Dispose();
+                }
+            }
+
             public override object InitializeLifetimeService() { return null; }
         }
 
@@ -478,6 +510,12 @@ namespace SelraNia.Tests
                         CEntityList reports = new CEntityList();
                         reports.List.AddListRow(42, 1, "Open orders", "Dana", false, false, true, true, true, true, 0, 0, true);
                         answer = reports;
+                        break;
+                    case "get_DateFormat":
+                        answer = "dd/MM/yyyy";
+                        break;
+                    case "GetFavoriteTemplatesTableFromSettings":
+                        answer = new CSettingsDataSet().FavoriteTemplates;
                         break;
                     case "GetDefaultReminderDate":
                         answer = DefaultReminder;

@@ -751,7 +751,7 @@ namespace SelraNia.Client.Logic.Controllers.Search
             //Remove all unnecessary information to prevent unrelated data submittion
      
 
-            if (dataSource.SafeCrossData == CrossDataSearch.CrossOrganization)
+            if (dataSource.SafeCrossData == CrossDataSearch.SpecificEmployees)
             {
                 foreach (DataRow hf in dataSource.HierarchyFilter.Rows)
                 {
@@ -761,7 +761,7 @@ namespace SelraNia.Client.Logic.Controllers.Search
             }
             else
             {
-                foreach (CSearchDataSet.HierarchyFilterRow filter in dataSource.HierarchyFilter.Rows)
+                foreach (CSearchDataSet.HierarchyFilterRow filter in dataSource.HierarchyFilter.Select())
                 {
                     var principal = dataSource.Principals.FindByPrincipalID(filter.PrincipalID);
                     filter.Delete();
