@@ -452,9 +452,10 @@ namespace SelraNia.Client.Logic.Controllers.Templates
                 param.CurrentUICulture = Thread.CurrentThread.CurrentUICulture;
 
                 // The server call runs on the thread pool while ShowModal blocks this thread with
-                // the progress window. SaveTemplate releases the handler when it finishes, which
-                // closes the modal. saveResult is read only after that.
-                ThreadPool.QueueUserWorkItem(new WaitCallback(SaveTemplate), param);
+                // the progress window. It is queued only once the window is shown, so that
+                // SaveTemplate, which releases the handler when it finishes, always closes this
+                // modal. saveResult is read only after that.
+                Handler.Ready += delegate { ThreadPool.QueueUserWorkItem(new WaitCallback(SaveTemplate), param); };
                 Handler.ShowModal();
                 if (saveResult)
                 {
