@@ -179,6 +179,41 @@ namespace SelraNia.Tests
         }
 
         [Fact]
+        public void AFloatFieldRuleComparesWithEqualsAndNotEquals()
+        {
+            Assert.False(AllowsAttachmentsAtFloat("=", "2.5"));
+            Assert.False(AllowsAttachmentsAtFloat("<>", "3"));
+            Assert.True(AllowsAttachmentsAtFloat("<>", "2.5"));
+        }
+
+        /// <summary>Whether Dana (7) may attach to her task whose float field 101 holds 2.5, under a rule that blocks her where the field compares so.</summary>
+        private static bool AllowsAttachmentsAtFloat(string oper, string value)
+        {
+            CTemplateDataset template = new CTemplateDataset();
+            CTemplateDataset.TemplateRow type = template.Template.NewTemplateRow();
+            type.TemplateID = 5;
+            type.RulesJSON = "[{\"$type\":\"Rule\",\"Field\":\"101\",\"Operator\":\"" + oper + "\",\"TemplateID\":null,\"Type\":null,\"Values\":[\"" + value + "\"]," +
+                "\"ParentItem\":false,\"RuleID\":5,\"AffectedField\":null,\"AffectedUsers\":[\"7\"],\"When\":[\"Publish\"],\"Not\":\"1\"}]";
+            template.Template.AddTemplateRow(type);
+            CTemplateDataset.FieldsRow field = template.Fields.NewFieldsRow();
+            field.FieldID = 101;
+            field.Name = "Amount";
+            field.DataType = (int)FieldDataTypeEnum.FLOAT;
+            field.Usage = (int)FieldUsageEnum.CREATOR_ONLY;
+            field.Enabled = true;
+            template.Fields.AddFieldsRow(field);
+
+            CDocDataSet task = Task(null);
+            CDocDataSet.CustomFieldsRow amount = task.CustomFields.NewCustomFieldsRow();
+            amount.DocID = 40;
+            amount.FieldID = 101;
+            amount.PrincipalID = 0;
+            amount.FloatValue = 2.5;
+            task.CustomFields.AddCustomFieldsRow(amount);
+            return DocumentRuleHelper.Instance.GetIsAllowAttachments(7, "Publish", task, template);
+        }
+
+        [Fact]
         public void APIManagerFindsTheClientLogicsSettingsByAssemblyName()
         {
             string assemblyName = SelraNia.Common.Config.APIManager.AssemblyName, typeName = SelraNia.Common.Config.APIManager.FullTypeName;

@@ -907,15 +907,15 @@ namespace SelraNia.Client.Logic.Document
             if (field != null)
             {
                 string oper = rule.Operator;
-                // DataTable.Compute expressions are written with "=" and "<>", yet these operators
-                // are rewritten to "==" and "!=" before building the expression.
-                if (oper == "=")
+                // DataTable.Compute expressions are written with "=" and "<>", so "==" and "!="
+                // are rewritten to these before building the expression.
+                if (oper == "==")
                 {
-                    oper = "==";
+                    oper = "=";
                 }
-                else if (oper == "<>")
+                else if (oper == "!=")
                 {
-                    oper = "!=";
+                    oper = "<>";
                 }
                 DataTable dt = new DataTable();
 				ruleApplies = (bool)dt.Compute(field.FloatValue + oper + rule.Values[0], null);
