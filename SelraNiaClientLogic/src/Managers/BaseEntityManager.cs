@@ -75,13 +75,13 @@ namespace SelraNia.Client.Logic.Managers
         /// <inheritdoc />
         public long OpenManagerAsDialog(long userID)
         {
-            // Every overload ends up passing showOnlyFavorites as false, and docType is not used.
+            // This overload passes showOnlyFavorites as false, and docType is not used.
             return this.OpenManagerAsDialog(userID, false);
         }
         /// <inheritdoc />
         public long OpenManagerAsDialog(long userID, bool showOnlyFavorites)
         {
-            return this.OpenManagerAsDialog(userID, false, DocTypeEnum.None);
+            return this.OpenManagerAsDialog(userID, showOnlyFavorites, DocTypeEnum.None);
         }
         /// <inheritdoc />
         public long OpenManagerAsDialog(long userID, bool showOnlyFavorites, DocTypeEnum docType)
