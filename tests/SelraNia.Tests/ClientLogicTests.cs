@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Data;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -25,6 +26,7 @@ using SelraNia.Client.Logic.Controllers.Search;
 using SelraNia.Client.Logic.Document;
 using SelraNia.Client.Logic.Factories;
 using SelraNia.Client.Logic.Logic;
+using SelraNia.Client.Logic.Outbox;
 using SelraNia.Client.Logic.Patterns;
 using SelraNia.Client.Process.Proxy;
 using SelraNia.Client.UI;
@@ -32,6 +34,7 @@ using SelraNia.Common.API;
 using SelraNia.Common.ClientDataSets;
 using SelraNia.Common.DataSets;
 using SelraNia.Common.Search;
+using SelraNia.Common.Meeting;
 using SelraNia.Common.Types;
 using Xunit;
 
@@ -211,6 +214,12 @@ namespace SelraNia.Tests
             amount.FloatValue = 2.5;
             task.CustomFields.AddCustomFieldsRow(amount);
             return DocumentRuleHelper.Instance.GetIsAllowAttachments(7, "Publish", task, template);
+        }
+
+        [Fact]
+        public void AMeetingLeftInTheOutboxIsReadBack()
+        {
+            Assert.Equal("http://server.example.com/SelraNia/meeting/42", Client.KeepMeetingInOutbox(42));
         }
 
         [Fact]
@@ -460,6 +469,21 @@ namespace SelraNia.Tests
                 finally
                 {
                     controller.Dispose();
+                }
+            }
+
+            /// <summary>The link of the meeting that went through the outbox's file.</summary>
+            public string KeepMeetingInOutbox(long docID)
+            {
+                FileSystemOutboxHandler outbox = new FileSystemOutboxHandler(CultureInfo.InvariantCulture, CultureInfo.InvariantCulture);
+                outbox.AddMeeting(docID, new PublishMeetingData { UserID = 7, Link = "http://server.example.com/SelraNia/meeting/" + docID });
+                try
+                {
+                    return outbox.GetMeeting(docID).Link;
+                }
+                finally
+                {
+                    outbox.Remove(docID, DocTypeEnum.Meeting);
                 }
             }
 

@@ -8,6 +8,7 @@ using System.Xml.Serialization;
 using SelraNia.Client.Common;
 using SelraNia.Client.Common.Interfaces;
 using SelraNia.Client.Common.Outbox;
+using SelraNia.Client.Common.Utils;
 using SelraNia.Client.Process.Proxy;
 using SelraNia.Common.Logging;
 using SelraNia.Common.Utilities;
@@ -26,7 +27,7 @@ namespace SelraNia.Client.Logic.Outbox
 
     private static readonly string s_OutboxFileExtension = "abo";
     private static readonly string s_OutboxFileFilterPattern = "*." + s_OutboxFileExtension;
-    private static readonly string s_OutboxFolderPath = string.Empty;
+    private static readonly string s_OutboxFolderPath = Path.Combine(AddinHelper.GetSelraNiaAppDataFolder(), "Outbox");
     private static readonly XmlSerializer s_PublishMeetingDataSerializer;
 
     [DebuggerBrowsable(DebuggerBrowsableState.Never)]
