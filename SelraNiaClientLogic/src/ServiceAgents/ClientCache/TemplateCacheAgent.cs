@@ -1,5 +1,7 @@
 using System;
 using System.Data;
+using System.IO;
+using SelraNia.Client.Common.Utils;
 using SelraNia.Client.Logic.Managers;
 using SelraNia.Client.Process.Proxy;
 using SelraNia.Client.Logic.ExceptionManagement;
@@ -31,6 +33,7 @@ namespace SelraNia.Client.Logic.ServiceAgents.ClientCache
         private TemplateCacheAgent()
         {
             this.ValidMinutes = 120;
+            m_storageMgr = new FileSystemStorageManager(Path.Combine(AddinHelper.GetSelraNiaAppDataFolder(), "TemplatesCache"));
         }
 
         public static TemplateCacheAgent Instance
