@@ -122,5 +122,51 @@ namespace SelraNia.Tests
             Assert.Equal(7, fields.IDS[0].EntityID);
             Assert.Equal(3, fields.IDS[0].TStamp);
         }
+
+        [Fact]
+        public void KeyFieldSearchSentInTheBackgroundCarriesTheTypeID()
+        {
+            RegisterSettingsHandler();
+            HttpListener server = new HttpListener();
+            TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            string url = "http://127.0.0.1:" + ((IPEndPoint)probe.LocalEndpoint).Port + "/AB/";
+            probe.Stop();
+            server.Prefixes.Add(url);
+            server.Start();
+            string request = null;
+            Thread serving = new Thread(() =>
+            {
+                HttpListenerContext context = server.GetContext();
+                using (StreamReader reader = new StreamReader(context.Request.InputStream))
+                {
+                    request = reader.ReadToEnd();
+                }
+                byte[] body = Encoding.UTF8.GetBytes("<?xml version=\"1.0\" encoding=\"utf-8\"?><soap:Envelope xmlns:soap=\"http://schemas.xmlsoap.org/soap/envelope/\"><soap:Body>" +
+                    "<GetDocsByKeyFieldResponse xmlns=\"http://selrania.com/webservices/\" /></soap:Body></soap:Envelope>");
+                context.Response.ContentType = "text/xml; charset=utf-8";
+                context.Response.OutputStream.Write(body, 0, body.Length);
+                context.Response.Close();
+            });
+            serving.Start();
+
+            using (ManualResetEvent done = new ManualResetEvent(false))
+            {
+                try
+                {
+                    SelraNia.Client.Web.WSDocAPI.DocAPI docs = new SelraNia.Client.Web.WSDocAPI.DocAPI { Url = url + "DocAPI.asmx" };
+                    docs.GetDocsByKeyFieldCompleted += (sender, e) => done.Set();
+                    docs.GetDocsByKeyFieldAsync(1001, 40, 2001, 101, "PO-7", 30);
+                    done.WaitOne(10000);
+                }
+                finally
+                {
+                    serving.Join(10000);
+                    server.Close();
+                }
+            }
+
+            Assert.Contains("<docID>40</docID><typeID>2001</typeID><fieldID>101</fieldID><value>PO-7</value><lastXDays>30</lastXDays>", request);
+        }
     }
 }

@@ -669,13 +669,13 @@ namespace SelraNia.Client.Web.WSDocAPI {
         }
         
         /// <remarks/>
-        public void GetDocsByKeyFieldAsync(long accountID, long docID, long fieldID, string value, long lastXDays) {
+        public void GetDocsByKeyFieldAsync(long accountID, long docID, long typeID, long fieldID, string value, long lastXDays) {
             // Goes to the overload with a null userState.
-            this.GetDocsByKeyFieldAsync(accountID, docID, fieldID, value, lastXDays, null);
+            this.GetDocsByKeyFieldAsync(accountID, docID, typeID, fieldID, value, lastXDays, null);
         }
         
         /// <remarks/>
-        public void GetDocsByKeyFieldAsync(long accountID, long docID, long fieldID, string value, long lastXDays, object userState) {
+        public void GetDocsByKeyFieldAsync(long accountID, long docID, long typeID, long fieldID, string value, long lastXDays, object userState) {
             // Lazily created, cached delegate.
             if ((this.GetDocsByKeyFieldOperationCompleted == null)) {
                 this.GetDocsByKeyFieldOperationCompleted = new System.Threading.SendOrPostCallback(this.OnGetDocsByKeyFieldOperationCompleted);
@@ -683,6 +683,7 @@ namespace SelraNia.Client.Web.WSDocAPI {
             this.InvokeAsync("GetDocsByKeyField", new object[] {
                         accountID,
                         docID,
+                        typeID,
                         fieldID,
                         value,
                         lastXDays}, this.GetDocsByKeyFieldOperationCompleted, userState);
