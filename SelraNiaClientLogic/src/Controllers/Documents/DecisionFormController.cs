@@ -242,6 +242,7 @@ namespace SelraNia.Client.Logic.Controllers.Documents
                                     {
                                         ABClient.API.HostStorage.HideMailItem(userID, docId);
                                     }
+                                    updatedDecisions = SelraNia.Client.Web.DecisionAPI.Instance.DeleteDecisions(userID, new CDocDataSet[] { dsDecision }, new Types.DecisionDelete[] { deletionReason });
                                 }
                                 catch (Exception exc)
                                 {
@@ -310,11 +311,12 @@ namespace SelraNia.Client.Logic.Controllers.Documents
             deleteReson[0].MailToToRecipients = false;
             deleteReson[0].MoveToRecycle = true;
 
-            // If raising Deleted fails, the mail item is unhidden so the host still shows a
-            // document that was not removed.
+            // If the server delete or raising Deleted fails, the mail item is unhidden so the host
+            // still shows a document that was not removed.
             try
             {
                 ABClient.API.HostStorage.HideMailItem(userID, docId);
+                SelraNia.Client.Web.DecisionAPI.Instance.DeleteDecisions(userID, docsToDelete, deleteReson);
                 DecisionManager.Instance.RaiseDeleted(userID, dsDecision);
             }
             catch (Exception excpt)

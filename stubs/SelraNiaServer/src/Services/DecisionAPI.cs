@@ -4,8 +4,8 @@ using System.Web.Services;
 namespace SelraNia.Server.Services
 {
     /// <summary>
-    /// The decision service: the shared document operations (the client calls no decision-only
-    /// operation).
+    /// The decision service: the shared document operations. The decision actions the client calls
+    /// (freeze, reopen, delete) are not served.
     /// </summary>
     [WebService(Namespace = Namespace)]
     [WebServiceBinding(Name = "DecisionAPISoap", Namespace = Namespace)]
