@@ -370,6 +370,24 @@ namespace SelraNia.Tests
         }
 
         [Fact]
+        public void SupportToolResetEmptiesTheTempFoldersAndKeepsTheRest()
+        {
+            string appData = Path.Combine(m_installDir, "appdata"), cache = Path.Combine(appData, "SelraNia", "TemplateCache");
+            Directory.CreateDirectory(cache);
+            File.WriteAllText(Path.Combine(cache, "Task.doc"), "cached template");
+            File.WriteAllText(Path.Combine(appData, "SelraNia", "UserSettings.bin"), "settings");
+            Environment.SetEnvironmentVariable("appdata", appData);
+            // The reset kills a running client process by name; none may run beside the tests.
+            Assert.Empty(System.Diagnostics.Process.GetProcessesByName("SelraNia.Client.Process"));
+
+            Run(new ReseterTool());
+
+            // Clearing all files is off by default: only the files of the temp folders go.
+            Assert.Empty(Directory.GetFiles(cache));
+            Assert.True(File.Exists(Path.Combine(appData, "SelraNia", "UserSettings.bin")));
+        }
+
+        [Fact]
         public void SupportToolReportsEachFailedSystemPrerequisiteWithItsMinimum()
         {
             // The system tester flags its failures; the tool asks for them under its own names.

@@ -122,6 +122,14 @@ namespace SelraNia.Client.Utilities.SupportTool.Tools
                     // listed in the settings.
                     RemoveAllSubFoldersAndFolders(tempFolders);
                 }
+                else
+                {
+                    foreach (string folder in (Settings as ReseterSettings).TempFolders)
+                    {
+                        SendMessage("Deleting files from " + Path.Combine(tempFolders, folder));
+                        RemoveAllFilesInFolder(Path.Combine(tempFolders, folder));
+                    }
+                }
                 #endregion
 
 
