@@ -496,8 +496,8 @@ namespace SelraNia.Document.Office.Word.V2007.Helpers
             bool mainThread = Globals.IsMainThread;
 
             // Retries only on the "call was rejected" COM error, doubling the wait from 50 ms up
-            // to 10 s in all. Any other COM error loops again without waiting or growing the
-            // delay. Returns null if every try fails.
+            // to 10 s in all. Any other COM error is thrown to the caller. Returns null if the
+            // call is still rejected after the last try.
             while (initialMillisecondsDelay < maxMillisecondsDelay)
             {
                 try
@@ -519,6 +519,10 @@ namespace SelraNia.Document.Office.Word.V2007.Helpers
                             Thread.Sleep(initialMillisecondsDelay);
                         }
                         initialMillisecondsDelay *= 2;
+                    }
+                    else
+                    {
+                        throw;
                     }
 
                     continue;
