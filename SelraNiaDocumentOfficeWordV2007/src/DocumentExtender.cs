@@ -907,15 +907,17 @@ namespace SelraNia.Document.Office.Word.V2007
             int result;
 
             // The dialog is shown again after every exception from Show or Execute. The loop ends
-            // only when both succeed, so a failure that repeats keeps the user in the dialog.
+            // when the save succeeds or the user closes or cancels the dialog.
             while (true)
             {
                 try
                 {
-                    // Show returns the button result and Execute performs the save. The value of
-                    // Show is what SaveAs compares with the close and cancel results.
+                    // Show returns the button result and Execute performs the save, unless the
+                    // dialog was closed or cancelled. The value of Show is what SaveAs compares
+                    // with the close and cancel results.
                     result = DocFileDlg.Show();
-                    DocFileDlg.Execute();
+                    if ((result != CloseButtonClickResult) && (result != CancelButtonClickResult))
+                        DocFileDlg.Execute();
                     break;
                 }
                 catch (Exception ex)
