@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Data;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -21,14 +22,19 @@ using SelraNia.Client.Common.IPC.Attributes;
 using SelraNia.Client.Common.View;
 using SelraNia.Client.Logic;
 using SelraNia.Client.Logic.Controllers.Report;
+using SelraNia.Client.Logic.Controllers.Search;
 using SelraNia.Client.Logic.Document;
 using SelraNia.Client.Logic.Factories;
 using SelraNia.Client.Logic.Logic;
+using SelraNia.Client.Logic.Outbox;
 using SelraNia.Client.Logic.Patterns;
 using SelraNia.Client.Process.Proxy;
+using SelraNia.Client.UI;
 using SelraNia.Common.API;
 using SelraNia.Common.ClientDataSets;
 using SelraNia.Common.DataSets;
+using SelraNia.Common.Search;
+using SelraNia.Common.Meeting;
 using SelraNia.Common.Types;
 using Xunit;
 
@@ -176,6 +182,47 @@ namespace SelraNia.Tests
         }
 
         [Fact]
+        public void AFloatFieldRuleComparesWithEqualsAndNotEquals()
+        {
+            Assert.False(AllowsAttachmentsAtFloat("=", "2.5"));
+            Assert.False(AllowsAttachmentsAtFloat("<>", "3"));
+            Assert.True(AllowsAttachmentsAtFloat("<>", "2.5"));
+        }
+
+        /// <summary>Whether Dana (7) may attach to her task whose float field 101 holds 2.5, under a rule that blocks her where the field compares so.</summary>
+        private static bool AllowsAttachmentsAtFloat(string oper, string value)
+        {
+            CTemplateDataset template = new CTemplateDataset();
+            CTemplateDataset.TemplateRow type = template.Template.NewTemplateRow();
+            type.TemplateID = 5;
+            type.RulesJSON = "[{\"$type\":\"Rule\",\"Field\":\"101\",\"Operator\":\"" + oper + "\",\"TemplateID\":null,\"Type\":null,\"Values\":[\"" + value + "\"]," +
+                "\"ParentItem\":false,\"RuleID\":5,\"AffectedField\":null,\"AffectedUsers\":[\"7\"],\"When\":[\"Publish\"],\"Not\":\"1\"}]";
+            template.Template.AddTemplateRow(type);
+            CTemplateDataset.FieldsRow field = template.Fields.NewFieldsRow();
+            field.FieldID = 101;
+            field.Name = "Amount";
+            field.DataType = (int)FieldDataTypeEnum.FLOAT;
+            field.Usage = (int)FieldUsageEnum.CREATOR_ONLY;
+            field.Enabled = true;
+            template.Fields.AddFieldsRow(field);
+
+            CDocDataSet task = Task(null);
+            CDocDataSet.CustomFieldsRow amount = task.CustomFields.NewCustomFieldsRow();
+            amount.DocID = 40;
+            amount.FieldID = 101;
+            amount.PrincipalID = 0;
+            amount.FloatValue = 2.5;
+            task.CustomFields.AddCustomFieldsRow(amount);
+            return DocumentRuleHelper.Instance.GetIsAllowAttachments(7, "Publish", task, template);
+        }
+
+        [Fact]
+        public void AMeetingLeftInTheOutboxIsReadBack()
+        {
+            Assert.Equal("http://server.example.com/SelraNia/meeting/42", Client.KeepMeetingInOutbox(42));
+        }
+
+        [Fact]
         public void APIManagerFindsTheClientLogicsSettingsByAssemblyName()
         {
             string assemblyName = SelraNia.Common.Config.APIManager.AssemblyName, typeName = SelraNia.Common.Config.APIManager.FullTypeName;
@@ -192,6 +239,19 @@ namespace SelraNia.Tests
                 SelraNia.Common.Config.APIManager.AssemblyName = assemblyName;
                 SelraNia.Common.Config.APIManager.FullTypeName = typeName;
             }
+        }
+
+        [Fact]
+        public void ADoubleClickInTheReportListOpenedAsADialogReturnsTheSelection()
+        {
+            Assert.Equal("OK", Client.PickReport());
+        }
+
+        [Fact]
+        public void ASearchKeepsThePickedEmployeesOnSaveAndAnotherScopeDropsThem()
+        {
+            Assert.Equal("saved, filter rows: 1", Client.SaveSearch(CrossDataSearch.SpecificEmployees));
+            Assert.Equal("saved, filter rows: 0", Client.SaveSearch(CrossDataSearch.MyDirectEmployees));
         }
 
         /// <summary>
@@ -357,6 +417,76 @@ namespace SelraNia.Tests
                 }
             }
 
+            /// <summary>
+            /// Opens Dana's report list as a dialog and double-clicks its first row, as the grid raises Open;
+            /// gives the dialog's result then, or what the double-click threw.
+            /// </summary>
+            public string PickReport()
+            {
+                ReportListViewController controller = new ReportListViewController(7);
+                string seen = "not shown";
+                var timer = new System.Windows.Forms.Timer { Interval = 100 };
+                timer.Tick += delegate
+                {
+                    timer.Stop();
+                    BaseListViewer dialog = System.Windows.Forms.Application.OpenForms.OfType<BaseListViewer>().Last(f => f.Visible);
+                    try
+                    {
+                        var open = (EventHandler<DataRowEventArgs>)typeof(BaseListViewer).GetField("Open", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(dialog);
+                        open(dialog, new DataRowEventArgs(controller.EntityListDS.List[0]));
+                        seen = dialog.DialogResult.ToString();
+                    }
+                    catch (Exception e)
+                    {
+                        seen = e.GetType().Name;
+                    }
+                    if (dialog.DialogResult != System.Windows.Forms.DialogResult.OK)
+                        dialog.DialogResult = System.Windows.Forms.DialogResult.Cancel;
+                };
+                timer.Start();
+                controller.OpenDialog();
+                timer.Dispose();
+                return seen;
+            }
+
+            /// <summary>Saves Dana's search with the given scope after Omer (12) was picked in the dialog, as a new principal and filter row.</summary>
+            public string SaveSearch(CrossDataSearch scope)
+            {
+                CSearchDataSet search = SearchFactory.CreateSearch(7);
+                search.Search[0].Name = "Orders of my team";
+                search.Search[0].CrossData = (int)scope;
+                SearchCriteriasDialogController controller = new SearchCriteriasDialogController(7, SearchCriteriasDialogController.CriteriaCreationOptions.None, search);
+                try
+                {
+                    search.Principals.AddPrincipalsRow(12, 0, "Omer", (int)PrincipalTypeEnum.USER, null, null, "omer@example.com");
+                    search.HierarchyFilter.AddHierarchyFilterRow(12);
+                    return (controller.Save() ? "saved" : "not saved") + ", filter rows: " + search.HierarchyFilter.Select().Length;
+                }
+                catch (Exception e)
+                {
+                    return e.GetType().Name;
+                }
+                finally
+                {
+                    controller.Dispose();
+                }
+            }
+
+            /// <summary>The link of the meeting that went through the outbox's file.</summary>
+            public string KeepMeetingInOutbox(long docID)
+            {
+                FileSystemOutboxHandler outbox = new FileSystemOutboxHandler(CultureInfo.InvariantCulture, CultureInfo.InvariantCulture);
+                outbox.AddMeeting(docID, new PublishMeetingData { UserID = 7, Link = "http://server.example.com/SelraNia/meeting/" + docID });
+                try
+                {
+                    return outbox.GetMeeting(docID).Link;
+                }
+                finally
+                {
+                    outbox.Remove(docID, DocTypeEnum.Meeting);
+                }
+            }
+
             public override object InitializeLifetimeService() { return null; }
         }
 
@@ -434,6 +564,17 @@ namespace SelraNia.Tests
                         break;
                     case "GetUserEmail":
                         answer = "dana@example.com";
+                        break;
+                    case "GetAllAvailableReports":
+                        CEntityList reports = new CEntityList();
+                        reports.List.AddListRow(42, 1, "Open orders", "Dana", false, false, true, true, true, true, 0, 0, true);
+                        answer = reports;
+                        break;
+                    case "get_DateFormat":
+                        answer = "dd/MM/yyyy";
+                        break;
+                    case "GetFavoriteTemplatesTableFromSettings":
+                        answer = new CSettingsDataSet().FavoriteTemplates;
                         break;
                     case "GetDefaultReminderDate":
                         answer = DefaultReminder;

@@ -4,6 +4,7 @@ using System.IO;
 using SelraNia.Common.ABQL;
 using SelraNia.Common.ABQL.SimpleSearch;
 using SelraNia.Common.API;
+using SelraNia.Common.Cache;
 using SelraNia.Common.ClientDataSets;
 using SelraNia.Common.Config;
 using SelraNia.Common.LocalDatabase;
@@ -129,6 +130,25 @@ namespace SelraNia.Tests
         }
 
         [Fact]
+        public void DeletedSimpleSearchCriteriaAreGoneAndTheLastTakesTheSearchAlong()
+        {
+            CSearchCriteriasDataSet criteria = new CSearchCriteriasDataSet();
+            SearchInformation.SimpleSearchInformation info = new SearchInformation.SimpleSearchInformation(criteria);
+            info.SetSearchInCriteria("budget", "3", false, false, false);
+            info.DeleteSearchInCriteria();
+            Assert.False(info.SearchInExists);
+            Assert.Equal(0, criteria.Searches.Count);
+
+            info.SetSearchInCriteria("plan", "3", false, false, false);
+            info.SetWhereUserInCriteria("Dana", "1");
+            info.DeleteSearchInCriteria();
+            Assert.Equal("", info.SearchString);
+            Assert.Equal(1, criteria.Searches.Count);
+            info.DeleteWhereUserInCriteria();
+            Assert.Equal(0, criteria.Searches.Count);
+        }
+
+        [Fact]
         public void CrossOrganizationSearchWithoutConditionsStillHidesOthersDrafts()
         {
             string sql = new QueryParser("", CrossDataSearch.CrossOrganization, new QueryParserOptions()).Parse();
@@ -185,6 +205,28 @@ namespace SelraNia.Tests
         }
 
         [Fact]
+        public void RemovedDocLeavesTheLocalStoreAlsoWhenNotInMemory()
+        {
+            TestApiManager.Values[SettingsKey.LogEntityCacheTypes] = new string[0];
+            ICacheStorage store = ClientDatabase.DocCache;
+            EntityCache<CDocDataSet> cache = new EntityCache<CDocDataSet>(5, 0, 0, 5,
+                new SelraNia.Client.Process.Logic.DocReader(), new NullCachePerformance(), store, false);
+            // As compaction leaves them: stored, but no longer in memory.
+            foreach (long id in new long[] { 41, 42 })
+            {
+                CDocDataSet doc = Task("Budget", null);
+                doc.PrimaryDoc.DocID = id;
+                store.Remove<CDocDataSet>(5, id);
+                store.Add(5, id, doc);
+            }
+
+            cache.Remove(41);
+            Assert.Null(store.Get<CDocDataSet>(5, 41));
+            cache.Clear();
+            Assert.Null(store.Get<CDocDataSet>(5, 42));
+        }
+
+        [Fact]
         public void OutboxHandsEntriesBackInOrderOnce()
         {
             IQueueStorage outbox = ClientDatabase.OutboxQueue;
@@ -217,6 +259,13 @@ namespace SelraNia.Tests
         }
 
         [Fact]
+        public void EmptinessCheckTakesALazySequence()
+        {
+            ExceptionHelper.ThrowIfArgumentNullOrEmpty(System.Linq.Enumerable.Range(1, 3), "ids");
+            Assert.Throws<ArgumentException>(() => ExceptionHelper.ThrowIfArgumentNullOrEmpty(System.Linq.Enumerable.Range(1, 0), "ids"));
+        }
+
+        [Fact]
         public void NewTaskWithoutSubjectFailsValidation()
         {
             CTemplateDataset template = new CTemplateDataset();
@@ -243,6 +292,30 @@ namespace SelraNia.Tests
             task.PrimaryDoc.SetDueDateNull();
 
             ValidatorFactory.GetValidator(7, task, template, false).Validate();
+        }
+
+        [Fact]
+        public void AMissingValueEqualsZeroButNoFraction()
+        {
+            Assert.True(SelraNia.Common.Utilities.Validation.IsEqual(DBNull.Value, 0));
+            Assert.False(SelraNia.Common.Utilities.Validation.IsEqual(DBNull.Value, 0.3));
+            Assert.False(SelraNia.Common.Utilities.Validation.IsEqual(-0.4m, null));
+        }
+
+        [Fact]
+        public void ClearingAMeetingFileWritesTheClearedDocumentBack()
+        {
+            string path = Path.Combine(Root, "meeting.xml");
+            Directory.CreateDirectory(Root);
+            File.WriteAllText(path, "<doc/>");
+            SelraNia.Common.Meeting.MeetingCachedDataHandler handler = SelraNia.Common.Meeting.MeetingCachedDataHandler.Instance;
+            handler.SaveMetaData(path, new SelraNia.Common.Meeting.MeetingMetaData { MeetingDocID = 42 });
+            byte[] cleared = File.ReadAllBytes(path);
+            handler.Clear(ref cleared);
+
+            handler.Clear(path);
+
+            Assert.Equal(cleared, File.ReadAllBytes(path));
         }
 
         [Fact]
