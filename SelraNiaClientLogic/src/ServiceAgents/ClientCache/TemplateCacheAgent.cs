@@ -33,7 +33,7 @@ namespace SelraNia.Client.Logic.ServiceAgents.ClientCache
         private TemplateCacheAgent()
         {
             this.ValidMinutes = 120;
-            m_storageMgr = new FileSystemStorageManager(Path.Combine(AddinHelper.GetSelraNiaAppDataFolder(), "TemplatesCache"));
+            m_storageMgr = new FileSystemStorageManager(Path.Combine(AddinHelper.GetSelraNiaAppDataFolder(), "TemplateCache"));
         }
 
         public static TemplateCacheAgent Instance
