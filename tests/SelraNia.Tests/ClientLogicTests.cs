@@ -33,8 +33,8 @@ using SelraNia.Client.UI;
 using SelraNia.Common.API;
 using SelraNia.Common.ClientDataSets;
 using SelraNia.Common.DataSets;
-using SelraNia.Common.Search;
 using SelraNia.Common.Meeting;
+using SelraNia.Common.Search;
 using SelraNia.Common.Types;
 using Xunit;
 
