@@ -428,8 +428,10 @@ namespace SelraNia.Tests
                 var timer = new System.Windows.Forms.Timer { Interval = 100 };
                 timer.Tick += delegate
                 {
+                    BaseListViewer dialog = System.Windows.Forms.Application.OpenForms.OfType<BaseListViewer>().LastOrDefault(f => f.Visible);
+                    if (dialog == null)
+                        return;
                     timer.Stop();
-                    BaseListViewer dialog = System.Windows.Forms.Application.OpenForms.OfType<BaseListViewer>().Last(f => f.Visible);
                     try
                     {
                         var open = (EventHandler<DataRowEventArgs>)typeof(BaseListViewer).GetField("Open", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(dialog);

@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
+using System.Reflection;
 using System.Runtime.Remoting;
 using System.Security;
 using System.Threading;
@@ -22,6 +23,7 @@ using SelraNia.Client.Utilities.SupportTool.Tools;
 using SelraNia.Client.Process.Services;
 using SelraNia.Client.Web;
 using SelraNia.Common.AutoUpdate;
+using SelraNia.Common.LocalDatabase;
 using Xunit;
 using Timer = System.Windows.Forms.Timer;
 
@@ -379,11 +381,24 @@ namespace SelraNia.Tests
             Environment.SetEnvironmentVariable("appdata", appData);
             // The reset kills a running client process by name; none may run beside the tests.
             Assert.Empty(System.Diagnostics.Process.GetProcessesByName("SelraNia.Client.Process"));
+            // The reset deletes the local store: this test's own, not the one other test classes keep open in this process.
+            string store = Path.Combine(appData, "SelraNia", "SelraNia.db");
+            File.WriteAllText(store, "local store");
+            FieldInfo storePath = typeof(LocalSelraNiaDB).GetField("defaultPath", BindingFlags.NonPublic | BindingFlags.Static);
+            object sharedStore = storePath.GetValue(null);
+            storePath.SetValue(null, store);
+            try
+            {
+                Run(new ReseterTool());
+            }
+            finally
+            {
+                storePath.SetValue(null, sharedStore);
+            }
 
-            Run(new ReseterTool());
-
-            // Clearing all files is off by default: only the files of the temp folders go.
+            // Clearing all files is off by default: only the files of the temp folders go, and the local store.
             Assert.Empty(Directory.GetFiles(cache));
+            Assert.False(File.Exists(store));
             Assert.True(File.Exists(Path.Combine(appData, "SelraNia", "UserSettings.bin")));
         }
 
