@@ -202,6 +202,8 @@ namespace SelraNia.Tests
             {
                 try
                 {
+                    // Until the started copy runs under its own name.
+                    ClientProcessFixture.WaitFor(() => System.Diagnostics.Process.GetProcessesByName("explorer").Length > 0);
                     new SelraNia.Client.UpdateAgent.Program().Update(null);
                 }
                 finally
