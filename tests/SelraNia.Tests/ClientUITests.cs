@@ -1,6 +1,8 @@
 using System;
 using System.Linq;
+using System.Runtime.InteropServices;
 using System.Windows.Forms;
+using SelraNia.Client.Common.Spelling;
 using SelraNia.Client.UI;
 using SelraNia.Client.UI.CommonControls;
 using SelraNia.Client.UI.Documents.Dialogs;
@@ -8,8 +10,10 @@ using SelraNia.Client.UI.Documents.TemplateFields;
 using SelraNia.Client.UI.Documents.UserControls;
 using SelraNia.Client.UI.MessageBoxExLib;
 using SelraNia.Client.UI.Print;
+using SelraNia.Client.UI.Spelling;
 using SelraNia.Common.ClientDataSets;
 using Xunit;
+using Word = Microsoft.Office.Interop.Word;
 
 namespace SelraNia.Tests
 {
@@ -191,6 +195,35 @@ namespace SelraNia.Tests
                     System.Threading.Thread.Sleep(50);
                 }
                 Assert.False(progress.Visible);
+            }
+        }
+
+        [Fact]
+        public void SpellCheckThatFailsLeavesNoDocumentOrOwnWordOpen()
+        {
+            string text = "Helo wrld";
+            using (BusySpeller shared = new BusySpeller(true))
+            {
+                Assert.Throws<SpellingException>(() => shared.CheckSpellingWithRetry(new IntPtr(1), ref text, TextFormat.Plain));
+                Assert.Equal(0, shared.WordApp.Documents.Count);
+            }
+            using (BusySpeller own = new BusySpeller(false))
+            {
+                Assert.Throws<SpellingException>(() => own.CheckSpellingWithRetry(new IntPtr(1), ref text, TextFormat.Plain));
+                Assert.Null(own.WordApp);
+            }
+        }
+
+        /// <summary>Its Word refuses the text, as a busy Word does.</summary>
+        private class BusySpeller : SpellingChecker
+        {
+            public BusySpeller(bool oneWordInstance) : base(oneWordInstance) { }
+
+            public Word._Application WordApp { get { return application; } }
+
+            protected override void ImportText(Word._Document document, string text, TextFormat format)
+            {
+                throw new COMException("The application is busy.");
             }
         }
     }

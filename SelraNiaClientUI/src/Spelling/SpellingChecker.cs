@@ -79,11 +79,13 @@ namespace SelraNia.Client.UI.Spelling
 				throw new SpellingException(SpellingErrors.ErrorModalWindows, SpellingError.ModalWindows);
 
 			SpellingResult result = SpellingResult.CheckPerformed_NoErrors;
+			// Stays set while the document is open, so the finally block below can close it
+			// when a later step fails.
+			Word._Document document = null;
 
 			//Do spelling check
 			try
 			{
-				Word._Document document;
 				#region "Open the application"
 				try
 				{
@@ -192,6 +194,7 @@ namespace SelraNia.Client.UI.Spelling
 				try
 				{
 					CloseDocument(document);
+					document = null;
 				}
 				catch (Exception ex)
 				{
@@ -222,6 +225,24 @@ namespace SelraNia.Client.UI.Spelling
 			catch (Exception ex)
 			{
 				throw new SpellingException(SpellingErrors.ErrorUnexpected, ex, SpellingError.Unexpected);
+			}
+			finally
+			{
+				// A failed step leaves the document open: it is closed here without throwing, and
+				// Word is quit unless the instance is shared, so a retry does not leave another
+				// document or Word behind.
+				if (document != null)
+				{
+					try
+					{
+						CloseDocument(document);
+					}
+					catch (Exception)
+					{
+					}
+				}
+				if (!this.oneWordInstance)
+					CloseApplication(false);
 			}
 
 			return result;
