@@ -10,6 +10,7 @@ using SelraNia.Client.UI.Documents.TemplateFields;
 using SelraNia.Client.UI.Documents.UserControls;
 using SelraNia.Client.UI.MessageBoxExLib;
 using SelraNia.Client.UI.Print;
+using SelraNia.Client.UI.Search.Forms;
 using SelraNia.Client.UI.Spelling;
 using SelraNia.Common.ClientDataSets;
 using Xunit;
@@ -195,6 +196,19 @@ namespace SelraNia.Tests
                     System.Threading.Thread.Sleep(50);
                 }
                 Assert.False(progress.Visible);
+            }
+        }
+
+        [Fact]
+        public void SearchViewShowsItsProgressAgainForASearchAfterAFailedOne()
+        {
+            using (SearchView view = new SearchView())
+            {
+                view.Show();
+                view.HideSearchResultsPanel();
+                view.HideSearchResults();
+                view.HideSearchResultsPanel();
+                Assert.False(((SplitContainer)view.Controls.Find("splitContainer1", true)[0]).Panel2Collapsed);
             }
         }
 

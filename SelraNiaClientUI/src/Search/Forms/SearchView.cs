@@ -297,14 +297,14 @@ namespace SelraNia.Client.UI.Search.Forms
         {
             searchResultsPanel.Visible = false;
 
-            // The progress panel is created and added once, then reused. The panel is only
-            // expanded on that first creation.
+            // The progress panel is created and added once, then reused. The panel is expanded
+            // on every search, since HideSearchResults collapses it after a failed one.
             if (progressPanel == null)
             {
                 progressPanel = new ProgressPanel();
                 splitContainer1.Panel2.Controls.Add(progressPanel);
-                splitContainer1.Panel2Collapsed = false;
             }
+            splitContainer1.Panel2Collapsed = false;
 
             // Repaints right away so the progress panel appears before any blocking work starts.
             splitContainer1.Panel2.Refresh();
@@ -324,8 +324,8 @@ namespace SelraNia.Client.UI.Search.Forms
             {
                 // Assumes HideSearchResultsPanel ran first; otherwise progressPanel is still null.
                 progressPanel.Hide();
-                // Collapsing here means the next ShowSearchResults call applies the skip on empty
-                // results again.
+                // Collapsing here hides the failed search's area until HideSearchResultsPanel
+                // expands it again for the next search.
                 splitContainer1.Panel2Collapsed = true;
             }
         }
