@@ -213,6 +213,15 @@ namespace SelraNia.Tests
         }
 
         [Fact]
+        public void BoxesDisabledBeforeTheyHaveAParentBecomeReadOnly()
+        {
+            using (ABJanusNumericEditBox number = new ABJanusNumericEditBox { Enabled = false })
+            {
+                Assert.True(number.ReadOnly);
+            }
+        }
+
+        [Fact]
         public void SpellCheckThatFailsLeavesNoDocumentOrOwnWordOpen()
         {
             string text = "Helo wrld";

@@ -82,8 +82,8 @@ namespace SelraNia.Client.UI.CommonControls
 				else
 				{
 					ReadOnly = true;
-					// Parent must be set before disabling, or this throws.
-					BackColor = this.Parent.BackColor;
+					// Without a parent yet, as in designer code, the usual form background is used.
+					BackColor = this.Parent != null ? this.Parent.BackColor : SystemColors.Control;
 					
 					if (m_HideBorderUponDisable)
 					{
