@@ -216,8 +216,10 @@ namespace SelraNia.Tests
         public void BoxesDisabledBeforeTheyHaveAParentBecomeReadOnly()
         {
             using (ABJanusNumericEditBox number = new ABJanusNumericEditBox { Enabled = false })
+            using (ABTextBox text = new ABTextBox { Enabled = false })
             {
                 Assert.True(number.ReadOnly);
+                Assert.True(text.ReadOnly);
             }
         }
 

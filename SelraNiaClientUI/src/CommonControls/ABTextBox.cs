@@ -59,8 +59,9 @@ namespace SelraNia.Client.UI.CommonControls
                 else
                 {
                     base.ReadOnly = true;
-                    // Needs a parent; the disabled background is copied from it.
-                    this.BackColor = this.Parent.BackColor;
+                    // The disabled background is copied from the parent; without one yet, as in
+                    // designer code, the usual form background is used.
+                    this.BackColor = this.Parent != null ? this.Parent.BackColor : SystemColors.Control;
                     if (this.m_HideBorderUponDisable)
                     {
                         this.BorderStyle = BorderStyle.None;
