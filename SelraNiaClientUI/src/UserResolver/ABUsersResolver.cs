@@ -120,18 +120,19 @@ namespace SelraNia.Client.UI.UserResolver
                 return;
             }
 
-            // One-shot timer: it fires once after `delay` ms (Timeout.Infinite disables repeats).
-            // It carries the text as it was when typed, so later edits cannot change what this
-            // search looks for.
-            _searchStartTimer = new System.Threading.Timer(SearchTimerElapsed, tbSearchInput.Text, delay, Timeout.Infinite);
-
             // Flag searches already running so their results are dropped. Setting `_searchPending`
-            // then makes any population loop that is still drawing stop at its next check.
+            // then makes any population loop that is still drawing stop at its next check. Both
+            // happen before the timer starts, so a zero-delay search is never flagged by them.
             AbortAllSearchThreads();
             lock(_searchPendingLock)
             {
                 _searchPending = true;
             }
+
+            // One-shot timer: it fires once after `delay` ms (Timeout.Infinite disables repeats).
+            // It carries the text as it was when typed, so later edits cannot change what this
+            // search looks for.
+            _searchStartTimer = new System.Threading.Timer(SearchTimerElapsed, tbSearchInput.Text, delay, Timeout.Infinite);
         }
 
         void ResetTimer()
