@@ -23,6 +23,7 @@ using SelraNia.Client.Common.View;
 using SelraNia.Client.Logic;
 using SelraNia.Client.Logic.Controllers.Report;
 using SelraNia.Client.Logic.Controllers.Search;
+using SelraNia.Client.Logic.Controllers.Templates;
 using SelraNia.Client.Logic.Document;
 using SelraNia.Client.Logic.Factories;
 using SelraNia.Client.Logic.Logic;
@@ -30,6 +31,7 @@ using SelraNia.Client.Logic.Outbox;
 using SelraNia.Client.Logic.Patterns;
 using SelraNia.Client.Process.Proxy;
 using SelraNia.Client.UI;
+using SelraNia.Client.UI.CommonControls;
 using SelraNia.Common.API;
 using SelraNia.Common.ClientDataSets;
 using SelraNia.Common.DataSets;
@@ -254,6 +256,12 @@ namespace SelraNia.Tests
             Assert.Equal("saved, filter rows: 0", Client.SaveSearch(CrossDataSearch.MyDirectEmployees));
         }
 
+        [Fact]
+        public void ATemplateTheServerAnswersWithNothingKeepsItsRowsAndShowsOneError()
+        {
+            Assert.Equal("template rows: 1, errors shown: 1", Client.SaveTemplateTheServerDrops());
+        }
+
         /// <summary>
         /// Closes the add-in's ClientProxy once the class has run: it listens on one port name
         /// (SelraNiaIpcClientPort), which Mono lets only one channel on the machine hold at a time.
@@ -474,6 +482,27 @@ namespace SelraNia.Tests
                 }
             }
 
+            /// <summary>Saves a new template that the server answers with no result, closing each error shown.</summary>
+            public string SaveTemplateTheServerDrops()
+            {
+                CTemplateDataset template = TemplateFactory.CreateTemplate(7);
+                template.Template[0].Name = "Purchase order";
+                int errors = 0;
+                var timer = new System.Windows.Forms.Timer { Interval = 100 };
+                timer.Tick += delegate
+                {
+                    foreach (ExceptionMessageBox box in System.Windows.Forms.Application.OpenForms.OfType<ExceptionMessageBox>().Where(f => f.Visible).ToList())
+                    {
+                        errors++;
+                        box.Close();
+                    }
+                };
+                timer.Start();
+                new TemplateController(7, template).SaveTemplate(null);
+                timer.Dispose();
+                return "template rows: " + template.Template.Count + ", errors shown: " + errors;
+            }
+
             /// <summary>The link of the meeting that went through the outbox's file.</summary>
             public string KeepMeetingInOutbox(long docID)
             {
@@ -577,6 +606,9 @@ namespace SelraNia.Tests
                         break;
                     case "GetFavoriteTemplatesTableFromSettings":
                         answer = new CSettingsDataSet().FavoriteTemplates;
+                        break;
+                    case "CreateTemplateAndFields":
+                        answer = new CTemplateDataset[0];
                         break;
                     case "GetDefaultReminderDate":
                         answer = DefaultReminder;

@@ -527,6 +527,14 @@ namespace SelraNia.Client.Logic.Controllers.Templates
                     dsTemplateResult = UpdateTemplate(UserID, dsTemplate);
                 }
 
+                // UpdateTemplate has already published an empty result; the user's rows are kept
+                // and the save counts as failed.
+                if (dsTemplateResult == null)
+                {
+                    saveResult = false;
+                    return;
+                }
+
                 TraceHelper.SaveDataSetToXML(dsTemplateResult, TracingDirection.AfterSave);
                 // The local rows are replaced with the server result so that new positive ids and
                 // timestamps replace the negative placeholders. AcceptChanges then marks
@@ -632,7 +640,7 @@ namespace SelraNia.Client.Logic.Controllers.Templates
             }
 
             // An empty result is published as a failure and null is returned. SaveTemplate then
-            // fails at dsTemplate.Merge(null) or earlier, through its general catch.
+            // keeps the local rows and reports the save as failed.
             if (updatingResults.Length == 0)
             {
                 ExceptionHandler.Instance.Publish(Messages.Errors.TemplateUpdateFailed);
