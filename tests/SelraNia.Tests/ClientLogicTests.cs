@@ -141,6 +141,12 @@ namespace SelraNia.Tests
         }
 
         [Fact]
+        public void TheUserCacheDownloadsTheSettingsOfAUserItLacks()
+        {
+            Assert.True(Client.UserCacheDownloadsSettings(12));
+        }
+
+        [Fact]
         public void AnInstantRequestGrowsTheBatchToItsLargestSize()
         {
             var pattern = new DataRetrieverProcessorPattern<int>();
@@ -425,6 +431,13 @@ namespace SelraNia.Tests
                 }
             }
 
+            /// <summary>Whether the user cache agent, out of use, gives settings when it downloads the user's.</summary>
+            public bool UserCacheDownloadsSettings(long userID)
+            {
+                Type agent = typeof(ABClient).Assembly.GetType("SelraNia.Client.Logic.ServiceAgents.ClientCache.UserCacheAgent");
+                return agent.GetMethod("DownloadObject", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(Activator.CreateInstance(agent), new object[] { userID }) != null;
+            }
+
             /// <summary>
             /// Opens Dana's report list as a dialog and double-clicks its first row, as the grid raises Open;
             /// gives the dialog's result then, or what the double-click threw.
@@ -606,6 +619,10 @@ namespace SelraNia.Tests
                         break;
                     case "GetFavoriteTemplatesTableFromSettings":
                         answer = new CSettingsDataSet().FavoriteTemplates;
+                        break;
+                    case "GetSettingsByUser":
+                        if ((long)args[0] == 12)
+                            answer = new CSettingsDataSet();
                         break;
                     case "CreateTemplateAndFields":
                         answer = new CTemplateDataset[0];

@@ -1,6 +1,7 @@
 using System;
 using SelraNia.Client.Logic.ExceptionManagement;
 using SelraNia.Client.Logic.ServiceAgents.ClientCache.StorageManagers;
+using SelraNia.Client.Process.Proxy;
 using SelraNia.Common.ClientDataSets;
 using SelraNia.Shared.Resources;
 using Messages = SelraNia.Shared.Resources.Messages;
@@ -31,13 +32,12 @@ namespace SelraNia.Client.Logic.ServiceAgents.ClientCache
             CSettingsDataSet ds = null;
             try
             {
+                ds = ClientProxy.Instance.DelegateAgentAPI.GetSettingsByUser(userId);
                 if (m_userSettingsCollection == null)
                 { m_userSettingsCollection = UserSettingsCollection.Load();  }
 
                 if (m_userSettingsCollection.ContainsKey(userId))
                 {
-                    // ds is still null at this point, so the stored entry for this user becomes
-                    // null and null is returned.
                     m_userSettingsCollection[userId] = ds;
                 }
                 else
