@@ -225,6 +225,13 @@ namespace SelraNia.Tests
         }
 
         [Fact]
+        public void ARuleOnTheUsersInACustomFieldBlocksThemAndPassesAnItemWithoutTheField()
+        {
+            Assert.False(Client.AllowsAttachmentsToUsersIn("Ann; Dana"));
+            Assert.True(Client.AllowsAttachmentsToUsersIn(null));
+        }
+
+        [Fact]
         public void AMeetingLeftInTheOutboxIsReadBack()
         {
             Assert.Equal("http://server.example.com/SelraNia/meeting/42", Client.KeepMeetingInOutbox(42));
@@ -436,6 +443,28 @@ namespace SelraNia.Tests
             {
                 Type agent = typeof(ABClient).Assembly.GetType("SelraNia.Client.Logic.ServiceAgents.ClientCache.UserCacheAgent");
                 return agent.GetMethod("DownloadObject", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(Activator.CreateInstance(agent), new object[] { userID }) != null;
+            }
+
+            /// <summary>Whether Dana (7) may attach to her task under a rule that blocks the users named in its custom field 101, holding names if any.</summary>
+            public bool AllowsAttachmentsToUsersIn(string names)
+            {
+                CTemplateDataset template = new CTemplateDataset();
+                CTemplateDataset.TemplateRow type = template.Template.NewTemplateRow();
+                type.TemplateID = 5;
+                type.RulesJSON = "[{\"$type\":\"Rule\",\"Field\":\"None\",\"Operator\":\"=\",\"TemplateID\":null,\"Type\":null,\"Values\":[]," +
+                    "\"ParentItem\":false,\"RuleID\":5,\"AffectedField\":null,\"AffectedUsers\":[\"CF_101\"],\"When\":[\"Publish\"],\"Not\":\"1\"}]";
+                template.Template.AddTemplateRow(type);
+                CDocDataSet task = Task(null);
+                if (names != null)
+                {
+                    CDocDataSet.CustomFieldsRow users = task.CustomFields.NewCustomFieldsRow();
+                    users.DocID = 40;
+                    users.FieldID = 101;
+                    users.PrincipalID = 0;
+                    users.FieldDisplayString = names;
+                    task.CustomFields.AddCustomFieldsRow(users);
+                }
+                return DocumentRuleHelper.Instance.GetIsAllowAttachments(7, "Publish", task, template);
             }
 
             /// <summary>

@@ -373,8 +373,9 @@ namespace SelraNia.Client.Logic.Document
                     {
                         // The display string is split on "; " and compared against user names
                         // exactly. For example, "Ann; Bob" matches the user name "Bob" but not
-                        // "bob".
-                        if (data.CustomFields.FindByDocIDFieldIDPrincipalID(data.PrimaryDoc.DocID, rightID, (long)PrincipalIdEnum.NO_BODY).FieldDisplayString.Split(new string[] { "; " }, StringSplitOptions.None).ToList().Contains(userName))
+                        // "bob". An item with no value row for the field names no one.
+                        CDocDataSet.CustomFieldsRow rightValue = data.CustomFields.FindByDocIDFieldIDPrincipalID(data.PrimaryDoc.DocID, rightID, (long)PrincipalIdEnum.NO_BODY);
+                        if (rightValue != null && rightValue.FieldDisplayString.Split(new string[] { "; " }, StringSplitOptions.None).ToList().Contains(userName))
                         {
                             return true;
                         }
