@@ -23,6 +23,7 @@ using SelraNia.Client.Common.View;
 using SelraNia.Client.Logic;
 using SelraNia.Client.Logic.Controllers.Report;
 using SelraNia.Client.Logic.Controllers.Search;
+using SelraNia.Client.Logic.Controllers.Templates;
 using SelraNia.Client.Logic.Document;
 using SelraNia.Client.Logic.Factories;
 using SelraNia.Client.Logic.Logic;
@@ -30,6 +31,7 @@ using SelraNia.Client.Logic.Outbox;
 using SelraNia.Client.Logic.Patterns;
 using SelraNia.Client.Process.Proxy;
 using SelraNia.Client.UI;
+using SelraNia.Client.UI.CommonControls;
 using SelraNia.Common.API;
 using SelraNia.Common.ClientDataSets;
 using SelraNia.Common.DataSets;
@@ -139,6 +141,12 @@ namespace SelraNia.Tests
         }
 
         [Fact]
+        public void TheUserCacheDownloadsTheSettingsOfAUserItLacks()
+        {
+            Assert.True(Client.UserCacheDownloadsSettings(12));
+        }
+
+        [Fact]
         public void AnInstantRequestGrowsTheBatchToItsLargestSize()
         {
             var pattern = new DataRetrieverProcessorPattern<int>();
@@ -217,6 +225,13 @@ namespace SelraNia.Tests
         }
 
         [Fact]
+        public void ARuleOnTheUsersInACustomFieldBlocksThemAndPassesAnItemWithoutTheField()
+        {
+            Assert.False(Client.AllowsAttachmentsToUsersIn("Ann; Dana"));
+            Assert.True(Client.AllowsAttachmentsToUsersIn(null));
+        }
+
+        [Fact]
         public void AMeetingLeftInTheOutboxIsReadBack()
         {
             Assert.Equal("http://server.example.com/SelraNia/meeting/42", Client.KeepMeetingInOutbox(42));
@@ -252,6 +267,12 @@ namespace SelraNia.Tests
         {
             Assert.Equal("saved, filter rows: 1", Client.SaveSearch(CrossDataSearch.SpecificEmployees));
             Assert.Equal("saved, filter rows: 0", Client.SaveSearch(CrossDataSearch.MyDirectEmployees));
+        }
+
+        [Fact]
+        public void ATemplateTheServerAnswersWithNothingKeepsItsRowsAndShowsOneError()
+        {
+            Assert.Equal("template rows: 1, errors shown: 1", Client.SaveTemplateTheServerDrops());
         }
 
         /// <summary>
@@ -417,6 +438,35 @@ namespace SelraNia.Tests
                 }
             }
 
+            /// <summary>Whether the user cache agent, out of use, gives settings when it downloads the user's.</summary>
+            public bool UserCacheDownloadsSettings(long userID)
+            {
+                Type agent = typeof(ABClient).Assembly.GetType("SelraNia.Client.Logic.ServiceAgents.ClientCache.UserCacheAgent");
+                return agent.GetMethod("DownloadObject", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(Activator.CreateInstance(agent), new object[] { userID }) != null;
+            }
+
+            /// <summary>Whether Dana (7) may attach to her task under a rule that blocks the users named in its custom field 101, holding names if any.</summary>
+            public bool AllowsAttachmentsToUsersIn(string names)
+            {
+                CTemplateDataset template = new CTemplateDataset();
+                CTemplateDataset.TemplateRow type = template.Template.NewTemplateRow();
+                type.TemplateID = 5;
+                type.RulesJSON = "[{\"$type\":\"Rule\",\"Field\":\"None\",\"Operator\":\"=\",\"TemplateID\":null,\"Type\":null,\"Values\":[]," +
+                    "\"ParentItem\":false,\"RuleID\":5,\"AffectedField\":null,\"AffectedUsers\":[\"CF_101\"],\"When\":[\"Publish\"],\"Not\":\"1\"}]";
+                template.Template.AddTemplateRow(type);
+                CDocDataSet task = Task(null);
+                if (names != null)
+                {
+                    CDocDataSet.CustomFieldsRow users = task.CustomFields.NewCustomFieldsRow();
+                    users.DocID = 40;
+                    users.FieldID = 101;
+                    users.PrincipalID = 0;
+                    users.FieldDisplayString = names;
+                    task.CustomFields.AddCustomFieldsRow(users);
+                }
+                return DocumentRuleHelper.Instance.GetIsAllowAttachments(7, "Publish", task, template);
+            }
+
             /// <summary>
             /// Opens Dana's report list as a dialog and double-clicks its first row, as the grid raises Open;
             /// gives the dialog's result then, or what the double-click threw.
@@ -472,6 +522,27 @@ namespace SelraNia.Tests
                 {
                     controller.Dispose();
                 }
+            }
+
+            /// <summary>Saves a new template that the server answers with no result, closing each error shown.</summary>
+            public string SaveTemplateTheServerDrops()
+            {
+                CTemplateDataset template = TemplateFactory.CreateTemplate(7);
+                template.Template[0].Name = "Purchase order";
+                int errors = 0;
+                var timer = new System.Windows.Forms.Timer { Interval = 100 };
+                timer.Tick += delegate
+                {
+                    foreach (ExceptionMessageBox box in System.Windows.Forms.Application.OpenForms.OfType<ExceptionMessageBox>().Where(f => f.Visible).ToList())
+                    {
+                        errors++;
+                        box.Close();
+                    }
+                };
+                timer.Start();
+                new TemplateController(7, template).SaveTemplate(null);
+                timer.Dispose();
+                return "template rows: " + template.Template.Count + ", errors shown: " + errors;
             }
 
             /// <summary>The link of the meeting that went through the outbox's file.</summary>
@@ -577,6 +648,13 @@ namespace SelraNia.Tests
                         break;
                     case "GetFavoriteTemplatesTableFromSettings":
                         answer = new CSettingsDataSet().FavoriteTemplates;
+                        break;
+                    case "GetSettingsByUser":
+                        if ((long)args[0] == 12)
+                            answer = new CSettingsDataSet();
+                        break;
+                    case "CreateTemplateAndFields":
+                        answer = new CTemplateDataset[0];
                         break;
                     case "GetDefaultReminderDate":
                         answer = DefaultReminder;
