@@ -14,6 +14,7 @@ using SelraNia.Client.UI.Search.Forms;
 using SelraNia.Client.UI.Spelling;
 using SelraNia.Common.ClientDataSets;
 using Xunit;
+using ViewSpelling = SelraNia.Client.View.Spelling;
 using Word = Microsoft.Office.Interop.Word;
 
 namespace SelraNia.Tests
@@ -237,12 +238,35 @@ namespace SelraNia.Tests
                 Assert.Throws<SpellingException>(() => own.CheckSpellingWithRetry(new IntPtr(1), ref text, TextFormat.Plain));
                 Assert.Null(own.WordApp);
             }
+            using (BusyViewSpeller shared = new BusyViewSpeller(true))
+            {
+                Assert.Throws<ViewSpelling.SpellingException>(() => shared.CheckSpellingWithRetry(new IntPtr(1), ref text, TextFormat.Plain));
+                Assert.Equal(0, shared.WordApp.Documents.Count);
+            }
+            using (BusyViewSpeller own = new BusyViewSpeller(false))
+            {
+                Assert.Throws<ViewSpelling.SpellingException>(() => own.CheckSpellingWithRetry(new IntPtr(1), ref text, TextFormat.Plain));
+                Assert.Null(own.WordApp);
+            }
         }
 
         /// <summary>Its Word refuses the text, as a busy Word does.</summary>
         private class BusySpeller : SpellingChecker
         {
             public BusySpeller(bool oneWordInstance) : base(oneWordInstance) { }
+
+            public Word._Application WordApp { get { return application; } }
+
+            protected override void ImportText(Word._Document document, string text, TextFormat format)
+            {
+                throw new COMException("The application is busy.");
+            }
+        }
+
+        /// <summary>027's checker, whose Word refuses the text in the same way.</summary>
+        private class BusyViewSpeller : ViewSpelling.SpellingChecker
+        {
+            public BusyViewSpeller(bool oneWordInstance) : base(oneWordInstance) { }
 
             public Word._Application WordApp { get { return application; } }
 

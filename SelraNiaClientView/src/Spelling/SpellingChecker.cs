@@ -80,12 +80,13 @@ namespace SelraNia.Client.View.Spelling
                 throw new SpellingException(Messages.SpellingErrors.ErrorModalWindows, SpellingError.ModalWindows);
 
             SpellingResult result = SpellingResult.NoErrors;
+            // Stays set while the document is open, so the finally block below can close it when a
+            // later step fails.
+            Word._Document document = null;
             try
             {
                 try { this.OpenApplication(); }
                 catch (Exception ex) { throw new SpellingException(ex.Message, ex, SpellingError.OpenApplication); }
-
-                Word._Document document;
 
                 try { document = this.OpenDocument(); }
                 catch (Exception ex) { throw new SpellingException(ex.Message, ex, SpellingError.OpenDocument); }
@@ -144,7 +145,7 @@ namespace SelraNia.Client.View.Spelling
                     }
                 }
 
-                try { this.CloseDocument(document); }
+                try { this.CloseDocument(document); document = null; }
                 catch (Exception ex) { throw new SpellingException(ex.Message, ex, SpellingError.CloseDocument); }
 
                 // With a shared instance the application stays open for the next call; otherwise
@@ -158,6 +159,19 @@ namespace SelraNia.Client.View.Spelling
             }
             catch (SpellingException) { throw; }
             catch (Exception ex) { throw new SpellingException(ex.Message, ex, SpellingError.Unexpected); }
+            finally
+            {
+                // A failed step leaves the document open: it is closed here without throwing, and
+                // the application is quit unless the instance is shared, so a retry leaves no
+                // document or application behind.
+                if (document != null)
+                {
+                    try { this.CloseDocument(document); }
+                    catch (Exception) { }
+                }
+                if (!this.oneWordInstance)
+                    this.CloseApplication(false);
+            }
             return result;
         }
 
