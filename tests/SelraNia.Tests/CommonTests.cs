@@ -120,6 +120,15 @@ namespace SelraNia.Tests
         }
 
         [Fact]
+        public void FolderDirectiveLimitsTheSearchToTheRequestedFolders()
+        {
+            Assert.Contains("F.FolderID In (500,600)",
+                new QueryParser("#User(7) #Folders(500, 600)", CrossDataSearch.None, new QueryParserOptions()).Parse());
+            Assert.Contains("F.FolderID != 101",
+                new QueryParser("#User(7) #Folders(100)", CrossDataSearch.None, new QueryParserOptions()).Parse());
+        }
+
+        [Fact]
         public void UnbalancedQueryReportsWhereItFailed()
         {
             ABQLException error = Assert.Throws<ABQLException>(() =>

@@ -1591,10 +1591,13 @@ namespace SelraNia.Common.ABQL
 					// remove last comma
 					folderIDList.Length--;
 
-					// if the trash folder is requested any folder matches,
-					// otherwise the trash folder is excluded
+					// the root folder stands for every folder: if the trash folder is
+					// requested too any folder matches, otherwise the trash folder is
+					// excluded; without the root folder only the requested folders match
 					string fIdCond = null;
-					if (Array.IndexOf(folders, "101") > -1)
+					if (Array.IndexOf(folders, "100") < 0)
+						fIdCond = "In (" + folderIDList + ")";
+					else if (Array.IndexOf(folders, "101") > -1)
 						fIdCond = "> -1";
 					else
 						fIdCond = "!= 101";
