@@ -67,6 +67,7 @@ namespace SelraNia.Tests
             doc.CustomFields[0].SetDateValueNull();
             doc.Attachments.AddAttachmentsRow("plan.doc", 1, null, DateTime.Now, owner, null, new byte[] { 1, 2, 3 }, null, true, true);
             doc.AddActivity(7, "started");
+            doc.AddActivity(8, 7, "sent for Omer", "sent for Omer");
             doc.TotalActivities = 4;
             doc.AcceptChanges();
 
@@ -86,6 +87,8 @@ namespace SelraNia.Tests
             Assert.True(copy.Attachments[0].IsNull(copy.Attachments.AttachedByDelegateColumn));
             Assert.Equal("started", copy.Activities[0].Description);
             Assert.True(copy.Activities[0].ActivityID < 0);
+            Assert.Equal(7, copy.Activities[0].CreatedByDelegate);
+            Assert.Equal(7, copy.Activities[1].CreatedByDelegate);
             Assert.Equal(how == "xml" ? -1 : 4, copy.TotalActivities);
             Assert.Equal(how == "xml", copy.HasChanges());
         }

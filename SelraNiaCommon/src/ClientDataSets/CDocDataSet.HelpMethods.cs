@@ -702,6 +702,7 @@ namespace SelraNia.Common.ClientDataSets {
                 ActivitiesRow activity = Activities.NewActivitiesRow();
                 activity.ActivityType = (int) Types.ActivityTypeEnum.User;
                 activity.CreatedBy = userID;
+                activity.CreatedByDelegate = delegateID;
                 activity.TransactionID = 0;
                 activity.CreatedOn = date;
                 activity.Description = text;
