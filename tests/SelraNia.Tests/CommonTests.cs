@@ -328,6 +328,17 @@ namespace SelraNia.Tests
         }
 
         [Fact]
+        public void MeetingDataStaysCompressedAfterItIsDecompressed()
+        {
+            var compressor = SelraNia.Common.Utilities.Compressors.ABMeetingCompressor.Instance;
+            byte[] stored = compressor.Compress(new byte[] { 1, 2, 3 });
+
+            Assert.Equal(new byte[] { 1, 2, 3 }, compressor.Decompress(stored));
+            Assert.True(compressor.IsCompressed(stored));
+            Assert.Equal(new byte[] { 1, 2, 3 }, compressor.Decompress(stored));
+        }
+
+        [Fact]
         public void SettingsComeFromTheLogicAndTheLogFromTheSettingsFile()
         {
             TestApiManager.Values[SettingsKey.MaxUsersResolve] = 3;

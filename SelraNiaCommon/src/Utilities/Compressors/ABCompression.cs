@@ -213,10 +213,11 @@ namespace SelraNia.Common.Utilities.Compressors
         public override byte[] Decompress(byte[] bytes)
         {
             int length = gZipHeader.Length;
+            bytes = (byte[])bytes.Clone();
             for (int i = 0; i < length; i++)
             {
-                // Restores the gzip magic in the caller's array before decompressing; the input
-                // array is changed by this call.
+                // Restores the gzip magic in a copy before decompressing; the caller's array
+                // keeps its meeting header.
                 bytes[i] = gZipHeader[i];
             }
 
