@@ -328,6 +328,23 @@ namespace SelraNia.Tests
         }
 
         [Fact]
+        public void OldLayoutMeetingFileLoadsByPathAndIsLeftAsItIs()
+        {
+            string path = Path.Combine(Root, "old-meeting.xml");
+            Directory.CreateDirectory(Root);
+            File.WriteAllText(path, "<doc/>");
+            using (var document = new Microsoft.VisualStudio.Tools.Applications.Runtime.ServerDocument(path, false, FileAccess.ReadWrite))
+            {
+                document.CachedData.HostItems.Add("ThisDocument").CachedData.Add("MeetingDocID", typeof(long).AssemblyQualifiedName).SerializeDataInstance(42L);
+                document.Save();
+            }
+            byte[] stored = File.ReadAllBytes(path);
+
+            Assert.Equal(42, SelraNia.Common.Meeting.MeetingCachedDataHandler.Instance.LoadMetaData(path).MeetingDocID);
+            Assert.Equal(stored, File.ReadAllBytes(path));
+        }
+
+        [Fact]
         public void MeetingDataStaysCompressedAfterItIsDecompressed()
         {
             var compressor = SelraNia.Common.Utilities.Compressors.ABMeetingCompressor.Instance;

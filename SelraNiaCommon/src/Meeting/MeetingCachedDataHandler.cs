@@ -89,9 +89,9 @@ namespace SelraNia.Common.Meeting
         public MeetingMetaData LoadMetaData( string path )
         {
             MeetingMetaData meetingMetaData;
-            // Opened read-only; if the old layout is found, the clearing save inside LoadMetaData
-            // runs on this read-only document.
-            using ( ServerDocument serverDocument = GetServerDocument( path, FileAccess.Read ) )
+            // Opened from a copy of the file's bytes; if the old layout is found, the clearing save
+            // inside LoadMetaData goes to that copy and the file is left as it is.
+            using ( ServerDocument serverDocument = GetServerDocument( File.ReadAllBytes( path ) ) )
             {
                 meetingMetaData = LoadMetaData( serverDocument );
             }
