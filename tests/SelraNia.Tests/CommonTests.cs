@@ -356,6 +356,17 @@ namespace SelraNia.Tests
         }
 
         [Fact]
+        public void NewKeysAreNegativeAndNeverRepeat()
+        {
+            HashSet<long> keys = new HashSet<long>();
+            for (int i = 0; i < 20000; i++)
+            {
+                long key = SelraNia.Common.Utilities.GeneralFactory.NextKey();
+                Assert.True(key < 0 && keys.Add(key), "key " + key + " at call " + i);
+            }
+        }
+
+        [Fact]
         public void SettingsComeFromTheLogicAndTheLogFromTheSettingsFile()
         {
             TestApiManager.Values[SettingsKey.MaxUsersResolve] = 3;

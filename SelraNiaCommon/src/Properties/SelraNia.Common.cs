@@ -564,17 +564,20 @@ namespace SelraNia.Common.Utilities {
     public static class GeneralFactory {
         
         /// <summary>
-        /// The seed is the current tick count divided by Int32.MaxValue so it fits in an Int32. It
-        /// changes only about every 214 seconds (2,147,483,647 ticks of 100 ns each).
+        /// Seeded from a new GUID, so processes started at the same time still get different
+        /// sequences.
         /// </summary>
-        private static System.Random _random = new System.Random(System.Convert.ToInt32(((System.DateTime.Now.Ticks / 2147483647))));
+        private static System.Random _random = new System.Random(System.Guid.NewGuid().GetHashCode());
+        
+        /// <summary>
+        /// Each process starts at its own random negative key and counts down from there.
+        /// </summary>
+        private static long _lastKey = -_random.Next(1, int.MaxValue);
         
         public static long NextKey() {
-            // The result is the random offset minus the absolute tick count. Example: TickCount
-            // 50,000 and offset 1,234 give -48,766. The value is zero or positive only while the
-            // tick count is at most the offset (1 to 9,999 ms), i.e. within about ten seconds of
-            // system start.
-            return System.Convert.ToInt64(((((System.Math.Abs(System.Environment.TickCount) - _random.Next(1, 10000)) * -1)) - 0));
+            // Every call gives the next lower key, so no key repeats within the process and every
+            // key is negative.
+            return System.Threading.Interlocked.Decrement(ref _lastKey);
         }
     }
     
