@@ -158,6 +158,24 @@ namespace SelraNia.Tests
         }
 
         [Fact]
+        public void DateCriterionKeepsOneValueForItsStartDate()
+        {
+            CSearchCriteriasDataSet criteria = new CSearchCriteriasDataSet();
+            SearchInformation.SimpleSearchInformation info = new SearchInformation.SimpleSearchInformation(criteria);
+            long after = (long)SearchDateOperatorsEnum.After;
+            info.SetDateCriteria(1, after, DateTime.Today, DateTime.Today, 0, false, false, false);
+            info.SetDateCriteria(1, after, new DateTime(2024, 3, 5), DateTime.Today, 0, true, false, false);
+            info.SetDateCriteria(1, after, new DateTime(2024, 4, 6), DateTime.Today, 0, true, false, false);
+            Assert.Equal(1, criteria.Values.Count);
+            Assert.Equal(new DateTime(2024, 4, 6), info.StartDate);
+
+            criteria.AcceptChanges();
+            info.SetDateCriteria(1, after, DateTime.Today, DateTime.Today, 0, false, false, false);
+            info.SetDateCriteria(1, after, new DateTime(2024, 5, 7), DateTime.Today, 0, true, false, false);
+            Assert.Equal(new DateTime(2024, 5, 7), info.StartDate);
+        }
+
+        [Fact]
         public void CrossOrganizationSearchWithoutConditionsStillHidesOthersDrafts()
         {
             string sql = new QueryParser("", CrossDataSearch.CrossOrganization, new QueryParserOptions()).Parse();

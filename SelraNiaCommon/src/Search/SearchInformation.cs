@@ -1469,19 +1469,18 @@ namespace SelraNia.Common.Search
 						}
 						else
 						{
-							// Only the row is deleted. StartDateRow keeps pointing at it, so
-							// StartDateExists stays true until InitInformation runs again.
+							// The row is deleted and dropped, so StartDateExists is false afterwards.
 							StartDateRow.Delete();
+							StartDateRow = null;
 						}
 					}
 					else
 					{
 						if (startDateEnabled)
 						{
-							// New value rows added here are not stored in StartDateRow, EndDateRow
-							// or DateIntervalRow. They are only picked up on the next
-							// InitInformation, by position.
-							DataSource.Values.AddValuesRow(DateRow, startDate.ToString(CultureInfo.InvariantCulture), false, string.Empty, false);
+							// New value rows added here are kept in StartDateRow, EndDateRow or
+							// DateIntervalRow, so a later call updates them instead of adding more.
+							StartDateRow = DataSource.Values.AddValuesRow(DateRow, startDate.ToString(CultureInfo.InvariantCulture), false, string.Empty, false);
 						}
 					}
 
@@ -1494,13 +1493,14 @@ namespace SelraNia.Common.Search
 						else
 						{
 							EndDateRow.Delete();
+							EndDateRow = null;
 						}
 					}
 					else
 					{
 						if (endDateEnabled)
 						{
-							DataSource.Values.AddValuesRow(DateRow, endDate.ToString(CultureInfo.InvariantCulture), false, string.Empty, false);
+							EndDateRow = DataSource.Values.AddValuesRow(DateRow, endDate.ToString(CultureInfo.InvariantCulture), false, string.Empty, false);
 						}
 					}
 
@@ -1513,13 +1513,14 @@ namespace SelraNia.Common.Search
 						else
 						{
 							DateIntervalRow.Delete();
+							DateIntervalRow = null;
 						}
 					}
 					else
 					{
 						if (dateIntervalEnabled)
 						{
-							DataSource.Values.AddValuesRow(DateRow, dateInterval.ToString(), false, string.Empty, false);
+							DateIntervalRow = DataSource.Values.AddValuesRow(DateRow, dateInterval.ToString(), false, string.Empty, false);
 						}
 					}
 				}
