@@ -393,6 +393,10 @@ namespace SelraNia.Tests
             SettingsCollection settings = new SettingsCollection(
                 "<xd:Settings xmlns:xd='http://settings.example/Settings.xsd'><Section Name='UI'><Setting Name='Zoom'> 150 </Setting></Section></xd:Settings>");
             Assert.Equal("150", settings["UI"]["Zoom"]);
+            SettingsSection section = new SettingsSection();
+            section["Zoom"] = "200";
+            ((System.Collections.IDictionary)settings)["UI"] = section;
+            Assert.Contains(">200</Setting>", settings.ToXml());
 
             Log.ClientLog.Info("report sent & stored");
             Log.ClientLog.Debug("not written");

@@ -173,10 +173,10 @@ namespace SelraNia.Common.Types {
     [DebuggerNonUserCode()]
     object IDictionary.this[object key] {
       get { return sections[key]; }
-      // Unlike the string indexer, this neither checks an existing parent nor clears the cached
-      // XML.
+      // Unlike the string indexer, this does not check an existing parent.
       set {
         // This simply overrides a section with another.
+        this.invalidateXml();
         sections[key] = (SettingsSection)value;
         ((SettingsSection)value).setParent(this);
         ((SettingsSection)value).setName((string)key);
