@@ -120,6 +120,15 @@ namespace SelraNia.Tests
         }
 
         [Fact]
+        public void FolderDirectiveLimitsTheSearchToTheRequestedFolders()
+        {
+            Assert.Contains("F.FolderID In (500,600)",
+                new QueryParser("#User(7) #Folders(500, 600)", CrossDataSearch.None, new QueryParserOptions()).Parse());
+            Assert.Contains("F.FolderID != 101",
+                new QueryParser("#User(7) #Folders(100)", CrossDataSearch.None, new QueryParserOptions()).Parse());
+        }
+
+        [Fact]
         public void UnbalancedQueryReportsWhereItFailed()
         {
             ABQLException error = Assert.Throws<ABQLException>(() =>
@@ -146,6 +155,24 @@ namespace SelraNia.Tests
             Assert.Equal(1, criteria.Searches.Count);
             info.DeleteWhereUserInCriteria();
             Assert.Equal(0, criteria.Searches.Count);
+        }
+
+        [Fact]
+        public void DateCriterionKeepsOneValueForItsStartDate()
+        {
+            CSearchCriteriasDataSet criteria = new CSearchCriteriasDataSet();
+            SearchInformation.SimpleSearchInformation info = new SearchInformation.SimpleSearchInformation(criteria);
+            long after = (long)SearchDateOperatorsEnum.After;
+            info.SetDateCriteria(1, after, DateTime.Today, DateTime.Today, 0, false, false, false);
+            info.SetDateCriteria(1, after, new DateTime(2024, 3, 5), DateTime.Today, 0, true, false, false);
+            info.SetDateCriteria(1, after, new DateTime(2024, 4, 6), DateTime.Today, 0, true, false, false);
+            Assert.Equal(1, criteria.Values.Count);
+            Assert.Equal(new DateTime(2024, 4, 6), info.StartDate);
+
+            criteria.AcceptChanges();
+            info.SetDateCriteria(1, after, DateTime.Today, DateTime.Today, 0, false, false, false);
+            info.SetDateCriteria(1, after, new DateTime(2024, 5, 7), DateTime.Today, 0, true, false, false);
+            Assert.Equal(new DateTime(2024, 5, 7), info.StartDate);
         }
 
         [Fact]
@@ -319,6 +346,45 @@ namespace SelraNia.Tests
         }
 
         [Fact]
+        public void OldLayoutMeetingFileLoadsByPathAndIsLeftAsItIs()
+        {
+            string path = Path.Combine(Root, "old-meeting.xml");
+            Directory.CreateDirectory(Root);
+            File.WriteAllText(path, "<doc/>");
+            using (var document = new Microsoft.VisualStudio.Tools.Applications.Runtime.ServerDocument(path, false, FileAccess.ReadWrite))
+            {
+                document.CachedData.HostItems.Add("ThisDocument").CachedData.Add("MeetingDocID", typeof(long).AssemblyQualifiedName).SerializeDataInstance(42L);
+                document.Save();
+            }
+            byte[] stored = File.ReadAllBytes(path);
+
+            Assert.Equal(42, SelraNia.Common.Meeting.MeetingCachedDataHandler.Instance.LoadMetaData(path).MeetingDocID);
+            Assert.Equal(stored, File.ReadAllBytes(path));
+        }
+
+        [Fact]
+        public void MeetingDataStaysCompressedAfterItIsDecompressed()
+        {
+            var compressor = SelraNia.Common.Utilities.Compressors.ABMeetingCompressor.Instance;
+            byte[] stored = compressor.Compress(new byte[] { 1, 2, 3 });
+
+            Assert.Equal(new byte[] { 1, 2, 3 }, compressor.Decompress(stored));
+            Assert.True(compressor.IsCompressed(stored));
+            Assert.Equal(new byte[] { 1, 2, 3 }, compressor.Decompress(stored));
+        }
+
+        [Fact]
+        public void NewKeysAreNegativeAndNeverRepeat()
+        {
+            HashSet<long> keys = new HashSet<long>();
+            for (int i = 0; i < 20000; i++)
+            {
+                long key = SelraNia.Common.Utilities.GeneralFactory.NextKey();
+                Assert.True(key < 0 && keys.Add(key), "key " + key + " at call " + i);
+            }
+        }
+
+        [Fact]
         public void SettingsComeFromTheLogicAndTheLogFromTheSettingsFile()
         {
             TestApiManager.Values[SettingsKey.MaxUsersResolve] = 3;
@@ -327,6 +393,10 @@ namespace SelraNia.Tests
             SettingsCollection settings = new SettingsCollection(
                 "<xd:Settings xmlns:xd='http://settings.example/Settings.xsd'><Section Name='UI'><Setting Name='Zoom'> 150 </Setting></Section></xd:Settings>");
             Assert.Equal("150", settings["UI"]["Zoom"]);
+            SettingsSection section = new SettingsSection();
+            section["Zoom"] = "200";
+            ((System.Collections.IDictionary)settings)["UI"] = section;
+            Assert.Contains(">200</Setting>", settings.ToXml());
 
             Log.ClientLog.Info("report sent & stored");
             Log.ClientLog.Debug("not written");
