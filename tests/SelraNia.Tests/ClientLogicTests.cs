@@ -130,6 +130,7 @@ namespace SelraNia.Tests
         public void PublishStatusIsReportedOnceTheOperationHasFinished()
         {
             Assert.Equal("op-1: finished after 3 polls, errors True", Client.WatchPublish("op-1"));
+            Assert.Equal("op-lost: finished after 1 polls, errors False", Client.WatchPublish("op-lost"));
         }
 
         [Fact]
@@ -597,6 +598,8 @@ namespace SelraNia.Tests
                         break;
                     case "GetDocumentPublishOperationInfo":
                         Note("GetDocumentPublishOperationInfo " + args[0]);
+                        if ((string)args[0] == "op-lost")
+                            break;
                         var info = new DocumentPublishOperationInfo((string)args[0], null);
                         info.IsRunning = Interlocked.Increment(ref polls) % 3 != 0;
                         info.Items.Add(new List<ItemDataForPublish> { new ItemDataForPublish("Order chairs", PublishedItemStatus.Error, "No recipient", 40, 0, "T-2") });

@@ -85,12 +85,22 @@ namespace SelraNia.Client.Logic.Document
                 do
                 {
                     Thread.Sleep(SAMPLE_RATE);
-                    info = ClientProxy.Instance.EntityAPI.Document.GetDocumentPublishOperationInfo(m_operationGuid);
-                    // A null reply ends polling. The exception is caught and logged below, so
-                    // PublishComplete is never raised in that case.
-                    if (info == null)
+                    try
                     {
-                        throw new Exception("Cannot get publish operation info from IPC [Guid: " + m_operationGuid + "]");
+                        info = ClientProxy.Instance.EntityAPI.Document.GetDocumentPublishOperationInfo(m_operationGuid);
+                        if (info == null)
+                        {
+                            throw new Exception("Cannot get publish operation info from IPC [Guid: " + m_operationGuid + "]");
+                        }
+                    }
+                    catch (Exception ex)
+                    {
+                        // A failed or null reply ends polling; the operation is reported as aborted, so
+                        // PublishComplete is still raised and the callers waiting for it are notified.
+                        Log.ClientLog.Error("Error in PublishStatusChecker.", ex);
+                        info = new DocumentPublishOperationInfo(m_operationGuid, null);
+                        info.IsRunning = false;
+                        info.IsAborted = true;
                     }
                 }
                 while (info.IsRunning);
@@ -117,7 +127,7 @@ namespace SelraNia.Client.Logic.Document
             }
             catch (Exception ex)
             {
-                // Every failure, including exceptions thrown by PublishComplete handlers, is only
+                // Any later failure, including exceptions thrown by PublishComplete handlers, is only
                 // logged here and is never passed back to the caller.
                 Log.ClientLog.Error("Error in PublishStatusChecker.", ex);
             }
