@@ -11,6 +11,7 @@ using System.Runtime.Remoting.Channels;
 using System.Runtime.Remoting.Channels.Ipc;
 using System.Runtime.Remoting.Messaging;
 using System.Runtime.Remoting.Proxies;
+using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters;
 using System.Threading;
 using SelraNia.Client.Common;
@@ -215,6 +216,22 @@ namespace SelraNia.Tests
             amount.FloatValue = 2.5;
             task.CustomFields.AddCustomFieldsRow(amount);
             return DocumentRuleHelper.Instance.GetIsAllowAttachments(7, "Publish", task, template);
+        }
+
+        [Fact]
+        public void AButtonExtensionsAttachmentArgumentIsWrittenToATempFile()
+        {
+            CDocDataSet task = Task(null);
+            task.Attachments.AddAttachmentsRow("Dana's order.pdf", 0, null, DateTime.Now, task.Users[0], task.Users[0], new byte[] { 1, 2, 3 }, "Dana's order.pdf", true, true);
+            Type type = typeof(ABClient).Assembly.GetType("SelraNia.Client.Logic.Controllers.Documents.TaskFormController");
+            object controller = FormatterServices.GetUninitializedObject(type);
+            typeof(SelraNia.Client.Logic.Controllers.BaseController).GetField("m_dataSource", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(controller, task);
+            var command = new System.Text.StringBuilder("open %file%");
+            var files = new List<string>();
+            var argument = new SelraNia.Client.Common.ABSettings.ABSections.MTDButtonExtension.AttachmentArgument { ArgumentPlaceHolder = "%file%", AttachmentName = "Dana's order.pdf" };
+            type.BaseType.GetMethod("HandleAttachmentArgument", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(controller, new object[] { argument, command, true, files });
+            Assert.Equal("open \"" + files.Single() + "\"", command.ToString());
+            Assert.Equal(new byte[] { 1, 2, 3 }, File.ReadAllBytes(files[0]));
         }
 
         [Fact]

@@ -152,7 +152,7 @@ namespace SelraNia.Client.Logic.Controllers.Documents
 
         private string TempFilesPath
         {
-            get { return null; }
+            get { return Path.GetTempPath(); }
         }
 
         #endregion Properties
@@ -667,7 +667,7 @@ namespace SelraNia.Client.Logic.Controllers.Documents
                 return;
             }
 
-            string filter = this.DocDataSet.Attachments.NameColumn.ColumnName + " = " + attachmentArgument.AttachmentName;
+            string filter = this.DocDataSet.Attachments.NameColumn.ColumnName + " = '" + attachmentArgument.AttachmentName.Replace("'", "''") + "'";
 
             CDocDataSet.AttachmentsRow[] documentAttachments = (CDocDataSet.AttachmentsRow[])this.DocDataSet.Attachments.Select(filter);
 
