@@ -145,7 +145,7 @@ namespace SelraNia.Client.Logic.Controllers.Documents.PanelControllers
                 BaseTemplateField[] baseTemplateFields =
                     TemplateFieldFactory.GenerateDocDetailsTemplateFields(UserID, DocDataSource, templates);
 
-                DecisionDetailsPanel.AddTemplateFields(baseTemplateFields, DocDataSource.Docs[0].CanComplete);
+                DecisionDetailsPanel.AddTemplateFields(baseTemplateFields, !DocDataSource.Docs[0].CanComplete);
                 m_detailsPanel.ShowTemplateFieldsPanelTitle = true;
             }
         }
