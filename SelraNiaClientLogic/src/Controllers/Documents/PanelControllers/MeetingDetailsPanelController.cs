@@ -43,8 +43,9 @@ namespace SelraNia.Client.Logic.Controllers.Documents.PanelControllers
             {
                 var templateFields = TemplateFieldFactory.GenerateDocDetailsTemplateFields(UserID, DocDataSource, templateData);
 
-                // Here the completion flag comes from CanComplete, not from the document status.
-                MeetingDetailsPanel.AddTemplateFields(templateFields, DocDataSource.Docs[0].CanComplete);
+                // Here the completion flag comes from CanComplete, not from the document status: user
+                // fields are read-only when the user may not complete the meeting.
+                MeetingDetailsPanel.AddTemplateFields(templateFields, !DocDataSource.Docs[0].CanComplete);
             }
         }
 
