@@ -11,6 +11,7 @@ using System.Runtime.Remoting.Channels;
 using System.Runtime.Remoting.Channels.Ipc;
 using System.Runtime.Remoting.Messaging;
 using System.Runtime.Remoting.Proxies;
+using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters;
 using System.Threading;
 using SelraNia.Client.Common;
@@ -132,6 +133,7 @@ namespace SelraNia.Tests
         public void PublishStatusIsReportedOnceTheOperationHasFinished()
         {
             Assert.Equal("op-1: finished after 3 polls, errors True", Client.WatchPublish("op-1"));
+            Assert.Equal("op-lost: finished after 1 polls, errors False", Client.WatchPublish("op-lost"));
         }
 
         [Fact]
@@ -229,6 +231,22 @@ namespace SelraNia.Tests
         {
             Assert.False(Client.AllowsAttachmentsToUsersIn("Ann; Dana"));
             Assert.True(Client.AllowsAttachmentsToUsersIn(null));
+        }
+
+        [Fact]
+        public void AButtonExtensionsAttachmentArgumentIsWrittenToATempFile()
+        {
+            CDocDataSet task = Task(null);
+            task.Attachments.AddAttachmentsRow("Dana's order.pdf", 0, null, DateTime.Now, task.Users[0], task.Users[0], new byte[] { 1, 2, 3 }, "Dana's order.pdf", true, true);
+            Type type = typeof(ABClient).Assembly.GetType("SelraNia.Client.Logic.Controllers.Documents.TaskFormController");
+            object controller = FormatterServices.GetUninitializedObject(type);
+            typeof(SelraNia.Client.Logic.Controllers.BaseController).GetField("m_dataSource", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(controller, task);
+            var command = new System.Text.StringBuilder("open %file%");
+            var files = new List<string>();
+            var argument = new SelraNia.Client.Common.ABSettings.ABSections.MTDButtonExtension.AttachmentArgument { ArgumentPlaceHolder = "%file%", AttachmentName = "Dana's order.pdf" };
+            type.BaseType.GetMethod("HandleAttachmentArgument", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(controller, new object[] { argument, command, true, files });
+            Assert.Equal("open \"" + files.Single() + "\"", command.ToString());
+            Assert.Equal(new byte[] { 1, 2, 3 }, File.ReadAllBytes(files[0]));
         }
 
         [Fact]
@@ -675,6 +693,8 @@ namespace SelraNia.Tests
                         break;
                     case "GetDocumentPublishOperationInfo":
                         Note("GetDocumentPublishOperationInfo " + args[0]);
+                        if ((string)args[0] == "op-lost")
+                            break;
                         var info = new DocumentPublishOperationInfo((string)args[0], null);
                         info.IsRunning = Interlocked.Increment(ref polls) % 3 != 0;
                         info.Items.Add(new List<ItemDataForPublish> { new ItemDataForPublish("Order chairs", PublishedItemStatus.Error, "No recipient", 40, 0, "T-2") });
