@@ -416,25 +416,26 @@ namespace SelraNia.Office.Excel.Logic {
 
                                 FieldDataTypeEnum datatType = FieldDataTypeEnum.TEXT;
                                 string extra = "0";
+                                string defaultValue = fieldRow.Value;
                                 if (ExcelLogic.ExcelFileInfo.ReportInfo.ColumnsDic.ContainsKey(fieldRow.CustomFieldID.ToString())) {
                                     datatType = (FieldDataTypeEnum)ExcelLogic.ExcelFileInfo.ReportInfo.ColumnsDic[fieldRow.CustomFieldID.ToString()].DataType;
                                     if (datatType == FieldDataTypeEnum.CheckBox)
                                         extra = ExcelLogic.ExcelFileInfo.ReportInfo.ColumnsDic[fieldRow.CustomFieldID.ToString()].Extra;
                                     Log.Debug("Checking DataType for custom field: " + fieldRow.CustomFieldID.ToString());
-                                    if ( datatType == FieldDataTypeEnum.BOOL && fieldRow.Value != null) {
+                                    if ( datatType == FieldDataTypeEnum.BOOL && defaultValue != null) {
                                         Log.Debug("Excel custom field is bool");
                                         // A YesNo default of "1" becomes the localized Yes caption
                                         // and anything else becomes No. This matches the caption
-                                        // comparison in FillCustomFields. Note that it rewrites
-                                        // the cached template row itself.
-                                        fieldRow.Value = fieldRow.Value.Trim() == "1" ? Captions.ResourceManager.GetString("Yes", ClientProxy.Instance.DelegateAgentAPI.GetCurrentCulture) : Captions.ResourceManager.GetString("No", ClientProxy.Instance.DelegateAgentAPI.GetCurrentCulture);
+                                        // comparison in FillCustomFields. The cached template row
+                                        // keeps its stored value.
+                                        defaultValue = defaultValue.Trim() == "1" ? Captions.ResourceManager.GetString("Yes", ClientProxy.Instance.DelegateAgentAPI.GetCurrentCulture) : Captions.ResourceManager.GetString("No", ClientProxy.Instance.DelegateAgentAPI.GetCurrentCulture);
                                     }
                                 }
                                 else {
                                     Log.Debug("custom field: " + fieldRow.CustomFieldID.ToString() + " doesnt exist in the ColumnsDic");
                                 }
 
-                                Log.Debug("Adding value: " + fieldRow.Value + " to item");
+                                Log.Debug("Adding value: " + defaultValue + " to item");
 
                                 if(!string.IsNullOrEmpty(field.Value))
                                 {
@@ -444,7 +445,7 @@ namespace SelraNia.Office.Excel.Logic {
                                     if ((datatType == FieldDataTypeEnum.CheckBox && extra == "1") || datatType ==  FieldDataTypeEnum.MULTILOOKUP)
                                     {
                                         var values = field.Key.Split(',').ToList();
-                                        foreach (var fValue in fieldRow.Value.Split(',').ToList())
+                                        foreach (var fValue in defaultValue.Split(',').ToList())
                                         {
                                             if (!values.Contains(fValue))
                                             {
@@ -456,14 +457,14 @@ namespace SelraNia.Office.Excel.Logic {
                                     }
                                     else
                                     {
-                                        field.Value = fieldRow.Value;
-                                        field.Key = fieldRow.Value;
+                                        field.Value = defaultValue;
+                                        field.Key = defaultValue;
                                     }
                                 }
                                 else
                                 {
-                                    field.Value = fieldRow.Value;
-                                    field.Key = fieldRow.Value;
+                                    field.Value = defaultValue;
+                                    field.Key = defaultValue;
                                 }
                                
                             }
@@ -1067,16 +1068,16 @@ namespace SelraNia.Office.Excel.Logic {
 
                         stage = "update due date";
                         // trim time if not using datetime so the doc wont be marked unsynced if only the time is different
-                        DateTime cDocDueDate = cDoc.PrimaryDoc.DueDate;
-                        // DueDate.Value throws when the row has no due date. The outer catch then
-                        // logs the stage and skips the remaining checks.
-                        DateTime itemDueDate = excelItem.Item.DueDate.Value;
+                        // An item without a due date has none to compare. A row without one
+                        // leaves the item's as it is (see FillSystemFields), so it is no change.
+                        DateTime? cDocDueDate = cDoc.PrimaryDoc.IsDueDateNull() ? (DateTime?)null : cDoc.PrimaryDoc.DueDate;
+                        DateTime? itemDueDate = excelItem.Item.DueDate.HasValue ? excelItem.Item.DueDate : cDocDueDate;
                         // Without day-hour mode, dates are compared by day only, so a time-only
                         // difference is not flagged.
                         if (!useDateTime) {
                             stage = "update due date trim time";
-                            cDocDueDate = cDoc.PrimaryDoc.DueDate.Date;
-                            itemDueDate = excelItem.Item.DueDate.Value.Date;
+                            cDocDueDate = cDocDueDate.HasValue ? cDocDueDate.Value.Date : cDocDueDate;
+                            itemDueDate = itemDueDate.HasValue ? itemDueDate.Value.Date : itemDueDate;
                         }
 
                         stage = "due date has changed";

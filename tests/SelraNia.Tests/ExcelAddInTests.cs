@@ -63,11 +63,11 @@ namespace SelraNia.Tests
             get { return Regex.Match(m_process.Server.StartInfo.Arguments, @"--port (\d+)").Groups[1].Value; }
         }
 
-        /// <summary>A task from Alice to Bob on the server, and a report that finds it; gives the report's ID.</summary>
-        private long NewReport(string subject, out long docID, long templateID = 2001, string costCenter = null)
+        /// <summary>A task from Alice to Bob (or Bob to Alice) on the server, and a report that finds it (with the field given); gives the report's ID.</summary>
+        private long NewReport(string subject, out long docID, long templateID = 2001, string costCenter = null, long field = 0, bool fromBob = false)
         {
-            docID = long.Parse(InDomain<ExcelServerClient>(s => s.NewTask(Port, subject, templateID, costCenter).ToString()));
-            return long.Parse(InDomain<ExcelRun>(r => r.NewReport(subject)));
+            docID = long.Parse(InDomain<ExcelServerClient>(s => s.NewTask(Port, subject, templateID, costCenter, fromBob).ToString()));
+            return long.Parse(InDomain<ExcelRun>(r => r.NewReport(subject, field)));
         }
 
         private string Subject(long docID)
@@ -186,6 +186,33 @@ namespace SelraNia.Tests
 
             Assert.Contains("row 4: " + docID + " | Order pens | Bob Brown | Engineering | 8 | ", output);
         }
+
+        /// <summary>Engineering sets Approved to Yes on each row it is chosen on, not only on the first.</summary>
+        [Fact]
+        public void AnInfluencingYesDefaultIsYesOnEveryRowItSets()
+        {
+            long[] ids = InDomain<ExcelServerClient>(s => s.ApprovalTemplate(Port)).Split(' ').Select(long.Parse).ToArray();
+            long first, second = long.Parse(InDomain<ExcelServerClient>(s => s.NewTask(Port, "Buy desks again", ids[0], null).ToString()));
+            long reportID = NewReport("Buy desks", out first, ids[0], null, ids[1]);
+
+            Run(reportID, "StartSelraNia", ExcelRun.Granted, "E4=Engineering", "E5=Engineering", "SyncFile");
+
+            Assert.Equal(new[] { "1", "1" }, new[] { first, second }.Select(id => InDomain<ExcelServerClient>(s => s.IntValue(Port, id, ids[1]))));
+        }
+
+        /// <summary>Bob's task: Alice, its recipient, may not change its recipients, and is told so.</summary>
+        [Fact]
+        public void SyncLineOfARecipientsChangeToTheRecipientsSaysItWasIgnored()
+        {
+            long docID;
+            long reportID = NewReport("Stack the chairs", out docID, fromBob: true);
+
+            string output = Run(reportID, "StartSelraNia", ExcelRun.Granted, "D4", "D4=Alice Adams, Carol Clark", "SyncLine");
+
+            Assert.Contains("row 4: " + docID + " | Stack the chairs | Alice Adams,Carol Clark | ", output);
+            Assert.EndsWith(SelraNia.Shared.Resources.ExcelStrings.InvalidRight, output);
+            Assert.Equal("Alice Adams", InDomain<ExcelServerClient>(s => s.Recipients(Port, docID)));
+        }
     }
 
     /// <summary>
@@ -208,7 +235,7 @@ namespace SelraNia.Tests
             ClientProxy.Instance.Dispose();
         }
 
-        public string NewReport(string subject)
+        public string NewReport(string subject, long customField)
         {
             ClientProcessFixture.WaitFor(() => ClientProxy.Connect());
             ReportDataSet report = new ReportDataSet();
@@ -224,10 +251,10 @@ namespace SelraNia.Tests
             {
                 report.ReportFields.Rows.Add(0L, field, false, false, false, 0, sort++);
             }
-            // The custom fields Cost center and Hours spent.
-            foreach (long field in new[] { 3001L, 3002L })
+            // The custom fields Cost center, Hours spent and the one given.
+            foreach (long custom in new[] { 3001L, 3002L, customField }.Where(f => f > 0))
             {
-                report.ReportFields.Rows.Add(field, field.ToString(), true, false, false, 0, sort++);
+                report.ReportFields.Rows.Add(custom, custom.ToString(), true, false, false, 0, sort++);
             }
             return ClientProxy.Instance.ReportsAPI.UpdateReports(ClientProcessFixture.Alice, new[] { report })[0].ABReports[0].ReportID.ToString();
         }
@@ -365,7 +392,7 @@ namespace SelraNia.Tests
     /// <summary>A client of the server stand-in, logged on as Alice (005's services).</summary>
     public class ExcelServerClient : MarshalByRefObject
     {
-        internal static void Connect(string port)
+        internal static void Connect(string port, string user = "alice")
         {
             typeof(ClientWebTests).GetMethod("RegisterSettingsHandler", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null);
             ABSettings settings = IpcProxyHelper.ClientSettings;
@@ -379,12 +406,14 @@ namespace SelraNia.Tests
             {
                 password.AppendChar(c);
             }
-            new Credential("SelraNiaServerCredentials", CredentialType.Generic, "alice", password, CredentialPersistence.LocalMachine, null).Save();
+            new Credential("SelraNiaServerCredentials", CredentialType.Generic, user, password, CredentialPersistence.LocalMachine, null).Save();
         }
 
-        public long NewTask(string port, string subject, long templateID, string costCenter)
+        /// <summary>Alice's task to Bob, or Bob's task to Alice, with a priority and without a due date.</summary>
+        public long NewTask(string port, string subject, long templateID, string costCenter, bool fromBob = false)
         {
-            Connect(port);
+            long from = fromBob ? 1002L : ClientProcessFixture.Alice;
+            Connect(port, fromBob ? "bob" : "alice");
             CDocDataSet ds = new CDocDataSet();
             CDocDataSet.DocsRow doc = ds.Docs.NewDocsRow();
             doc.DocID = -1;
@@ -395,7 +424,10 @@ namespace SelraNia.Tests
             doc.Status = (int)StatusEnum.Published;
             doc.Reference = "T-1";
             doc.StartDate = DateTime.Today;
-            doc.DueDate = DateTime.Today.AddDays(7);
+            if (fromBob)
+                doc.Priority = (int)PriorityEnum.Normal;
+            else
+                doc.DueDate = DateTime.Today.AddDays(7);
             doc.CustomTemplateID = templateID;
             ds.Docs.AddDocsRow(doc);
             if (costCenter != null)
@@ -408,9 +440,12 @@ namespace SelraNia.Tests
                 field.FieldDisplayString = costCenter;
                 ds.CustomFields.AddCustomFieldsRow(field);
             }
-            ds.Rights.Rows.Add(ClientProcessFixture.Alice, (int)DocRightsEnum.ADMINISTRATOR);
-            ds.Rights.Rows.Add(1002L, (int)DocRightsEnum.RECIPIENT);
-            return DocumentAPI.Instance.CreateDoc(ClientProcessFixture.Alice, ds)[0].PrimaryDoc.DocID;
+            ds.Rights.Rows.Add(from, (int)DocRightsEnum.ADMINISTRATOR);
+            ds.Rights.Rows.Add(fromBob ? ClientProcessFixture.Alice : 1002L, (int)DocRightsEnum.RECIPIENT);
+            long docID = DocumentAPI.Instance.CreateDoc(from, ds)[0].PrimaryDoc.DocID;
+            // Alice's credentials again, kept in the store the program reads.
+            Connect(port);
+            return docID;
         }
 
         /// <summary>Alice's comment on the item, as the program sends it: the server writes the activity.</summary>
@@ -435,6 +470,12 @@ namespace SelraNia.Tests
             DocumentAPI.Instance.UpdateDocs(ClientProcessFixture.Alice, new[] { doc });
         }
 
+        public string IntValue(string port, long docID, long fieldID)
+        {
+            Connect(port);
+            return string.Join(",", DocumentAPI.Instance.GetClientDoc(ClientProcessFixture.Alice, docID)[0].CustomFields.Where(f => f.FieldID == fieldID).Select(f => f.IsIntValueNull() ? "" : f.IntValue.ToString()).ToArray());
+        }
+
         public string Recipients(string port, long docID)
         {
             Connect(port);
@@ -456,6 +497,31 @@ namespace SelraNia.Tests
             template.Fields.FindByFieldID(3001).IsInfluencing = true;
             template.FieldsDefaults.Rows.Add(-1L, 3001L, 3002L, "Hours spent", "8", 4002L, null);
             return TemplateAPI.Instance.CreateTemplateAndFields(ClientProcessFixture.Alice, template)[0].Template[0].TemplateID;
+        }
+
+        /// <summary>
+        /// As PurchaseTemplate, but Engineering sets a new Yes/No field Approved to Yes (1); gives "templateID fieldID".
+        /// </summary>
+        public string ApprovalTemplate(string port)
+        {
+            Connect(port);
+            CTemplateDataset template = TemplateAPI.Instance.GetClientTemplate(ClientProcessFixture.Alice, 2001)[0];
+            template.Template[0].TemplateID = -1;
+            template.Template[0].Name = "Approval";
+            template.Fields.FindByFieldID(3001).DataType = (int)FieldDataTypeEnum.MULTILOOKUP;
+            template.Fields.FindByFieldID(3001).IsInfluencing = true;
+            CTemplateDataset.FieldsRow approved = template.Fields.NewFieldsRow();
+            approved.ItemArray = template.Fields.FindByFieldID(3002).ItemArray;
+            approved.FieldID = -2;
+            approved.Name = "Approved";
+            approved.DataType = (int)FieldDataTypeEnum.BOOL;
+            template.Fields.AddFieldsRow(approved);
+            // The new field's ID is known once the template is stored.
+            template = TemplateAPI.Instance.CreateTemplateAndFields(ClientProcessFixture.Alice, template)[0];
+            long fieldID = template.Fields.Single(f => f.Name == "Approved").FieldID;
+            template.FieldsDefaults.Rows.Add(template.Template[0].TemplateID, 3001L, fieldID, "Approved", "1", 4002L, null);
+            TemplateAPI.Instance.UpdateTemplatesAndFields(ClientProcessFixture.Alice, new[] { template });
+            return template.Template[0].TemplateID + " " + fieldID;
         }
     }
 }
