@@ -68,7 +68,6 @@ namespace SelraNia.Client.UpdateAgent
                 if (File.Exists(updatePath))
                 {
                     info = InfoBase<ClientUpdateInfo>.FromXml(File.ReadAllText(updatePath));
-                    File.Delete(updatePath);
                 }
                 if (info == null)
                 {
@@ -80,6 +79,7 @@ namespace SelraNia.Client.UpdateAgent
                     LogMessage("No user logged on currently.", EventLogEntryType.Information);
                     return;
                 }
+                File.Delete(updatePath);
                 if (new Version(info.SetupDetails.Version) <= GetType().Assembly.GetName().Version)
                 {
                     LogMessage(string.Format("Update '{0}' is out-of-date.", info.SetupDetails.Version), EventLogEntryType.Warning);

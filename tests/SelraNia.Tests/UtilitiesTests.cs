@@ -195,7 +195,9 @@ namespace SelraNia.Tests
             string updateXml = Path.Combine(ClientUpdateInfo.GetHomePath(), "Update.xml");
             File.WriteAllText(updateXml, info.ToXml());
 
-            // The agent installs only while a user is logged on, i.e. an explorer shell runs.
+            // The agent installs only while a user is logged on, i.e. an explorer shell runs; until then the update waits.
+            new SelraNia.Client.UpdateAgent.Program().Update(null);
+            Assert.True(File.Exists(updateXml));
             File.Copy("/bin/sleep", Path.Combine(m_installDir, "explorer"));
             using (System.Diagnostics.Process explorer = System.Diagnostics.Process.Start(Path.Combine(m_installDir, "explorer"), "60"))
             using (AnswerDialogs("Yes", "OK"))
