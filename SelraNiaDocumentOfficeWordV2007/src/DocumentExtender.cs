@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Text;
 using Wd = Microsoft.Office.Interop.Word;
 using SelraNia.Document.Common.Interfaces.Host;
@@ -1806,10 +1807,10 @@ namespace SelraNia.Document.Office.Word.V2007
         public int DeleteUnknownBookmarks(string prefix)
         {
             int ret = 0;
-            // The document's own Bookmarks collection is enumerated while bookmarks are deleted
-            // from it. Each failure is logged and skipped, so one bad bookmark never stops the
+            // A copy of the document's Bookmarks collection is enumerated, so deleting from it
+            // skips none. Each failure is logged and skipped, so one bad bookmark never stops the
             // rest.
-            foreach (Microsoft.Office.Interop.Word.Bookmark bookmark in _document.Bookmarks)
+            foreach (Microsoft.Office.Interop.Word.Bookmark bookmark in _document.Bookmarks.Cast<Wd.Bookmark>().ToList())
             {
                 // Placeholder name for the log message in case reading Name itself throws.
                 string name = "Unknown";
