@@ -25,11 +25,8 @@ namespace SelraNia.Client.Utilities.SupportTool.Prerequisites
 				SetLastError(0);
 				MsiInstallState actualState = MsiLocateComponent(component, null, ref pathSize);
 
-				// Any error recorded by the call counts as not found, and exceptions are
+				// The call reports through its return value, not the last error. Exceptions are
 				// swallowed, so every failure gives false.
-				int error = Marshal.GetLastWin32Error();
-				if (error != 0) throw new Win32Exception(error);
-
 				return actualState == state;
 			}
 			catch (Exception)
