@@ -15,7 +15,7 @@ namespace SelraNia.Client.Utilities.Library
         #region Imports
 
         /// <summary>
-        /// SetLastError lets LocateComponent read the Win32 error right after the call.
+        /// The call reports through the install state it returns, not through the last error.
         /// </summary>
         [DllImport("msi.dll", EntryPoint = "MsiLocateComponent", CharSet = CharSet.Auto, SetLastError = true)]
         private static extern MsiInstallState MsiLocateComponent(string component, string path, ref uint pathSize);
@@ -140,13 +140,6 @@ namespace SelraNia.Client.Utilities.Library
 
             SetLastError(0);
             MsiInstallState msiState = MsiLocateComponent(component, null, ref pathSize);
-
-            // The last error is cleared before the call, so a nonzero value here came from it.
-            int win32LastError = Marshal.GetLastWin32Error();
-            if (0 != win32LastError)
-            {
-                ThrowHelper.Throw(new Win32Exception(win32LastError));
-            }
 
             return msiState == state;
         }
