@@ -160,12 +160,7 @@ namespace SelraNia.Tests
         [Fact]
         public void RulesRefuseAttachmentsOnATaskWithNoRecipientAndAcceptACompleteOne()
         {
-            CTemplateDataset template = new CTemplateDataset();
-            CTemplateDataset.TemplateRow type = template.Template.NewTemplateRow();
-            type.TemplateID = 5;
-            type.RulesJSON = "[{\"$type\":\"Rule\",\"Field\":\"TO\",\"Operator\":\"IsEmpty\",\"TemplateID\":null,\"Type\":null,\"Values\":[]," +
-                "\"ParentItem\":false,\"RuleID\":5,\"AffectedField\":null,\"AffectedUsers\":[\"From\"],\"When\":[\"Publish\"],\"Not\":\"1\"}]";
-            template.Template.AddTemplateRow(type);
+            CTemplateDataset template = Rule("\"Field\":\"TO\",\"Operator\":\"IsEmpty\",\"Values\":[]", "From");
 
             CDocDataSet task = Task(null);
             Assert.False(DocumentRuleHelper.Instance.GetIsAllowAttachments(7, "Publish", task, template));
@@ -174,6 +169,18 @@ namespace SelraNia.Tests
         }
 
         /// <summary>A task Dana (7) sent, to the given recipient if any.</summary>
+        /// <summary>Type 5 with one rule, on publish, for the affected users: the condition gives its field, operator and values.</summary>
+        private static CTemplateDataset Rule(string condition, string affectedUsers)
+        {
+            CTemplateDataset template = new CTemplateDataset();
+            CTemplateDataset.TemplateRow type = template.Template.NewTemplateRow();
+            type.TemplateID = 5;
+            type.RulesJSON = "[{\"$type\":\"Rule\"," + condition + ",\"TemplateID\":null,\"Type\":null,\"ParentItem\":false,\"RuleID\":5," +
+                "\"AffectedField\":null,\"AffectedUsers\":[\"" + affectedUsers + "\"],\"When\":[\"Publish\"],\"Not\":\"1\"}]";
+            template.Template.AddTemplateRow(type);
+            return template;
+        }
+
         private static CDocDataSet Task(string recipient)
         {
             CDocDataSet doc = new CDocDataSet();
@@ -202,12 +209,7 @@ namespace SelraNia.Tests
         /// <summary>Whether Dana (7) may attach to her task whose float field 101 holds 2.5, under a rule that blocks her where the field compares so.</summary>
         private static bool AllowsAttachmentsAtFloat(string oper, string value)
         {
-            CTemplateDataset template = new CTemplateDataset();
-            CTemplateDataset.TemplateRow type = template.Template.NewTemplateRow();
-            type.TemplateID = 5;
-            type.RulesJSON = "[{\"$type\":\"Rule\",\"Field\":\"101\",\"Operator\":\"" + oper + "\",\"TemplateID\":null,\"Type\":null,\"Values\":[\"" + value + "\"]," +
-                "\"ParentItem\":false,\"RuleID\":5,\"AffectedField\":null,\"AffectedUsers\":[\"7\"],\"When\":[\"Publish\"],\"Not\":\"1\"}]";
-            template.Template.AddTemplateRow(type);
+            CTemplateDataset template = Rule("\"Field\":\"101\",\"Operator\":\"" + oper + "\",\"Values\":[\"" + value + "\"]", "7");
             CTemplateDataset.FieldsRow field = template.Fields.NewFieldsRow();
             field.FieldID = 101;
             field.Name = "Amount";
@@ -466,12 +468,7 @@ namespace SelraNia.Tests
             /// <summary>Whether Dana (7) may attach to her task under a rule that blocks the users named in its custom field 101, holding names if any.</summary>
             public bool AllowsAttachmentsToUsersIn(string names)
             {
-                CTemplateDataset template = new CTemplateDataset();
-                CTemplateDataset.TemplateRow type = template.Template.NewTemplateRow();
-                type.TemplateID = 5;
-                type.RulesJSON = "[{\"$type\":\"Rule\",\"Field\":\"None\",\"Operator\":\"=\",\"TemplateID\":null,\"Type\":null,\"Values\":[]," +
-                    "\"ParentItem\":false,\"RuleID\":5,\"AffectedField\":null,\"AffectedUsers\":[\"CF_101\"],\"When\":[\"Publish\"],\"Not\":\"1\"}]";
-                template.Template.AddTemplateRow(type);
+                CTemplateDataset template = Rule("\"Field\":\"None\",\"Operator\":\"=\",\"Values\":[]", "CF_101");
                 CDocDataSet task = Task(null);
                 if (names != null)
                 {

@@ -483,18 +483,25 @@ namespace SelraNia.Tests
             return string.Join(", ", doc.Rights.Where(r => r.Right == (int)DocRightsEnum.RECIPIENT).Select(r => doc.Users.FindByPrincipalID(r.PrincipalID).PrincipalName).ToArray());
         }
 
+        /// <summary>A new template named so, made from the seed's Task with Cost center an influencing multi-lookup field.</summary>
+        private CTemplateDataset InfluencingTemplate(string port, string name)
+        {
+            Connect(port);
+            CTemplateDataset template = TemplateAPI.Instance.GetClientTemplate(ClientProcessFixture.Alice, 2001)[0];
+            template.Template[0].TemplateID = -1;
+            template.Template[0].Name = name;
+            template.Fields.FindByFieldID(3001).DataType = (int)FieldDataTypeEnum.MULTILOOKUP;
+            template.Fields.FindByFieldID(3001).IsInfluencing = true;
+            return template;
+        }
+
         /// <summary>
         /// A template as an administrator makes it from the seed's Task: Cost center a multi-lookup
         /// field that sets Hours spent to 8 for Engineering.
         /// </summary>
         public long PurchaseTemplate(string port)
         {
-            Connect(port);
-            CTemplateDataset template = TemplateAPI.Instance.GetClientTemplate(ClientProcessFixture.Alice, 2001)[0];
-            template.Template[0].TemplateID = -1;
-            template.Template[0].Name = "Purchase";
-            template.Fields.FindByFieldID(3001).DataType = (int)FieldDataTypeEnum.MULTILOOKUP;
-            template.Fields.FindByFieldID(3001).IsInfluencing = true;
+            CTemplateDataset template = InfluencingTemplate(port, "Purchase");
             template.FieldsDefaults.Rows.Add(-1L, 3001L, 3002L, "Hours spent", "8", 4002L, null);
             return TemplateAPI.Instance.CreateTemplateAndFields(ClientProcessFixture.Alice, template)[0].Template[0].TemplateID;
         }
@@ -504,12 +511,7 @@ namespace SelraNia.Tests
         /// </summary>
         public string ApprovalTemplate(string port)
         {
-            Connect(port);
-            CTemplateDataset template = TemplateAPI.Instance.GetClientTemplate(ClientProcessFixture.Alice, 2001)[0];
-            template.Template[0].TemplateID = -1;
-            template.Template[0].Name = "Approval";
-            template.Fields.FindByFieldID(3001).DataType = (int)FieldDataTypeEnum.MULTILOOKUP;
-            template.Fields.FindByFieldID(3001).IsInfluencing = true;
+            CTemplateDataset template = InfluencingTemplate(port, "Approval");
             CTemplateDataset.FieldsRow approved = template.Fields.NewFieldsRow();
             approved.ItemArray = template.Fields.FindByFieldID(3002).ItemArray;
             approved.FieldID = -2;
