@@ -290,6 +290,12 @@ namespace SelraNia.Tests
         }
 
         [Fact]
+        public void AFindWithAnEmployeeStoredInTheSearchSendsThatEmployeesPrincipal()
+        {
+            Assert.Equal("Omer, filter rows: 1", Client.FindWithStoredEmployee());
+        }
+
+        [Fact]
         public void ATemplateTheServerAnswersWithNothingKeepsItsRowsAndShowsOneError()
         {
             Assert.Equal("template rows: 1, errors shown: 1", Client.SaveTemplateTheServerDrops());
@@ -532,6 +538,29 @@ namespace SelraNia.Tests
                 catch (Exception e)
                 {
                     return e.GetType().Name;
+                }
+                finally
+                {
+                    controller.Dispose();
+                }
+            }
+
+            /// <summary>
+            /// Adds Omer (12), already picked in Dana's saved search, to the fresh search that Find Now sends;
+            /// gives the names its filter rows lead to.
+            /// </summary>
+            public string FindWithStoredEmployee()
+            {
+                CSearchDataSet search = SearchFactory.CreateSearch(7);
+                search.Search[0].CrossData = (int)CrossDataSearch.SpecificEmployees;
+                search.Principals.AddPrincipalsRow(12, 0, "Omer", (int)PrincipalTypeEnum.USER, null, null, "omer@example.com");
+                search.HierarchyFilter.AddHierarchyFilterRow(12);
+                SearchCriteriasDialogController controller = new SearchCriteriasDialogController(7, SearchCriteriasDialogController.CriteriaCreationOptions.None, search);
+                try
+                {
+                    SearchInformation found = new SearchInformation(SearchFactory.CreateSearch(7));
+                    typeof(SearchCriteriasDialogController).GetMethod("addNewPrincipalToDataSource", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(controller, new object[] { found, "omer@example.com", "Omer" });
+                    return found.CrossDataSpecificUsers + ", filter rows: " + found.DataSource.HierarchyFilter.Count;
                 }
                 finally
                 {

@@ -1530,10 +1530,9 @@ namespace SelraNia.Client.Logic.Controllers.Search
         }
 
         /// <summary>
-        /// Principals are matched by email through the Principals DefaultView of SearchInfo, even
-        /// when a different info is passed in. A principal that already has both a principal row
-        /// and a hierarchy row is skipped. A known email with no hierarchy row gets only a new
-        /// hierarchy row, under its existing ID.
+        /// Principals are matched by email through the Principals DefaultView of the given info. A
+        /// principal that already has both a principal row and a hierarchy row is skipped. A known
+        /// email with no hierarchy row gets only a new hierarchy row, under its existing ID.
         /// </summary>
         protected void addNewPrincipalToDataSource( SearchInformation info, string userIDGAL, string principalName)
         {
@@ -1541,7 +1540,7 @@ namespace SelraNia.Client.Logic.Controllers.Search
             long principalID;
             bool exists = false;
 
-            DataView dv = SearchInfo.DataSource.Principals.DefaultView;
+            DataView dv = info.DataSource.Principals.DefaultView;
             string userIDGALCorrected = EmailValidator.FixApostrophes(userIDGAL);
             // Apostrophes are passed through FixApostrophes before the email is placed in a quoted
             // RowFilter expression.
