@@ -406,5 +406,18 @@ namespace SelraNia.Tests
             Assert.Contains("INFO report sent & stored", text);
             Assert.DoesNotContain("not written", text);
         }
+
+        [Fact]
+        public void ClientAccountCacheKeepsTheThreadSessionsUser()
+        {
+            CommonSessionInfo before = CommonSessionInfo.GetThreadSession();
+            CommonSessionInfo.SetThreadSession(new CommonSessionInfo(5, 7));
+            // As the account cache property checks the session's own account.
+            new CacheWrapper<SelraNia.Common.Entities.FieldCache>().ValidateAccount(5);
+            long userID = CommonSessionInfo.GetThreadSession().UserID;
+            CommonSessionInfo.SetThreadSession(before);
+
+            Assert.Equal(7, userID);
+        }
     }
 }

@@ -68,8 +68,8 @@ namespace SelraNia.Common.Cache
 
         public IEntityCache GetAccountCache(long accountID)
         {
-            // Validation runs before the lock and, on a client, replaces the thread session with
-            // one for this account as a side effect.
+            // Validation runs before the lock and, on a client, replaces a thread session on
+            // another account with one for this account as a side effect.
             ValidateAccount(accountID);
 
             lock (syncRoot)
@@ -109,9 +109,12 @@ namespace SelraNia.Common.Cache
                 throw new ArgumentException(String.Format("'{0}' is invalid account ID.", accountID), "accountID");
             }
 
-            // Every successful client validation resets the thread session to a new one holding
-            // only this account ID, so UserID read afterwards is 0.
-            CommonSessionInfo.SetThreadSession(new CommonSessionInfo(accountID));
+            // A client thread is moved to a new session only when it is not already on this
+            // account, so a session's own user ID is kept.
+            if (Session == null || Session.AccountID != accountID)
+            {
+                CommonSessionInfo.SetThreadSession(new CommonSessionInfo(accountID));
+            }
         }
 
         public TDataSet[] GetEntities<TDataSet>(long accountID) where TDataSet : DataSet, new()
