@@ -419,5 +419,21 @@ namespace SelraNia.Tests
 
             Assert.Equal(7, userID);
         }
+
+        [Fact]
+        public void StoredIdsAreOnlyThoseOfTheGivenUser()
+        {
+            ICacheStorage store = ClientDatabase.DocCache;
+            foreach (long user in new long[] { 5, 6 })
+            {
+                store.Remove<CDocDataSet>(user, 50 + user);
+                store.Add(user, 50 + user, Task("Budget", null));
+            }
+
+            long[] ids = store.GetEntitiyIds<CDocDataSet>(5);
+
+            Assert.Contains(55, ids);
+            Assert.DoesNotContain(56, ids);
+        }
     }
 }

@@ -174,8 +174,9 @@ namespace SelraNia.Common.LocalDatabase
 
             List<long> entityIDs = new List<long>();
             IDatabaseAdapter adapter = AdapterFactory.GetAdapter(typeof(T));
-            // userID is checked but not passed to the query.
-            using (IDataReader reader = LocalSelraNiaDB.Instance.ExecuteReader(adapter.SelectAllIdsCommandText))
+            // Only the entries stored for userID are read.
+            using (IDataReader reader = LocalSelraNiaDB.Instance.ExecuteReader(adapter.SelectAllIdsCommandText + " WHERE UserID = @p0",
+                userID))
             while (reader.Read())
             {
                 entityIDs.Add(reader.GetInt64(0));
