@@ -162,5 +162,27 @@ namespace SelraNia.Tests
             template.LookupValues.AddLookupValuesRow(row);
             return row;
         }
+
+        [Fact]
+        public void DeletedSubItemIsLeftOutWhenSubItemsAreReordered()
+        {
+            CDocDataSet doc = new CDocDataSet();
+            for (int i = 0; i < 4; i++)
+            {
+                CDocDataSet.DocsRow row = doc.Docs.NewDocsRow();
+                row.DocID = -1 - i;
+                row.Reference = "R" + i;
+                row.Ordinal = i;
+                doc.Docs.AddDocsRow(row);
+            }
+            doc.AcceptChanges();
+            doc.Docs[2].Delete();
+
+            doc.OffsetOrdinal("R1", 1);
+            doc.EnsureConsecutiveSubItemOrdinal();
+
+            Assert.Equal(new[] { "R3", "R1" }, doc.GetOrderedSubItems().ConvertAll(r => r.Reference).ToArray());
+            Assert.Equal(2, doc.Docs[1].Ordinal);
+        }
     }
 }

@@ -1073,8 +1073,7 @@ namespace SelraNia.Common.ClientDataSets {
                 newOrdinal = 1;
             }
 
-            // This reads the last row in the sorted list. When that row is deleted, its ordinal
-            // cannot be read.
+            // This reads the last row in the sorted list.
             int maxOrdinal = orderedRows[orderedRows.Count - 1].Ordinal;
             if (newOrdinal > maxOrdinal) {
                 newOrdinal = maxOrdinal;
@@ -1144,13 +1143,15 @@ namespace SelraNia.Common.ClientDataSets {
         /// </summary>
         /// <returns>List contains all the sub items (Reference Actions) ordered by ordinal. List.Count will be 0 if no sub items found.</returns>
         public List<DocsRow> GetOrderedSubItems() {
-            // Row 0 is the primary doc and is skipped. Deleted rows are still in Rows and are
-            // carried into the list.
+            // Row 0 is the primary doc and is skipped. Deleted rows are still in Rows but are
+            // left out of the list.
             List<DocsRow> docsByOrdinalAndCreatedOn = new List<DocsRow>(Docs.Rows.Count);
             for (int i = 1; i < Docs.Rows.Count; i++) {
                 DocsRow row = Docs.Rows[i] as DocsRow;
 
-                docsByOrdinalAndCreatedOn.Add(row);
+                if (row.RowState != DataRowState.Deleted) {
+                    docsByOrdinalAndCreatedOn.Add(row);
+                }
             }
 
             docsByOrdinalAndCreatedOn.Sort(CompareDocsRowByOrdinalAndCreatedOn);
