@@ -406,5 +406,34 @@ namespace SelraNia.Tests
             Assert.Contains("INFO report sent & stored", text);
             Assert.DoesNotContain("not written", text);
         }
+
+        [Fact]
+        public void ClientAccountCacheKeepsTheThreadSessionsUser()
+        {
+            CommonSessionInfo before = CommonSessionInfo.GetThreadSession();
+            CommonSessionInfo.SetThreadSession(new CommonSessionInfo(5, 7));
+            // As the account cache property checks the session's own account.
+            new CacheWrapper<SelraNia.Common.Entities.FieldCache>().ValidateAccount(5);
+            long userID = CommonSessionInfo.GetThreadSession().UserID;
+            CommonSessionInfo.SetThreadSession(before);
+
+            Assert.Equal(7, userID);
+        }
+
+        [Fact]
+        public void StoredIdsAreOnlyThoseOfTheGivenUser()
+        {
+            ICacheStorage store = ClientDatabase.DocCache;
+            foreach (long user in new long[] { 5, 6 })
+            {
+                store.Remove<CDocDataSet>(user, 50 + user);
+                store.Add(user, 50 + user, Task("Budget", null));
+            }
+
+            long[] ids = store.GetEntitiyIds<CDocDataSet>(5);
+
+            Assert.Contains(55, ids);
+            Assert.DoesNotContain(56, ids);
+        }
     }
 }
