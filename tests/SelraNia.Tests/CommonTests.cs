@@ -175,6 +175,66 @@ namespace SelraNia.Tests
             Assert.Equal(new DateTime(2024, 5, 7), info.StartDate);
         }
 
+        private static SearchInformation.SimpleSearchInformation Reload(CSearchCriteriasDataSet saved)
+        {
+            CSearchCriteriasDataSet loaded = new CSearchCriteriasDataSet();
+            loaded.ReadXml(new StringReader(saved.GetXml()));
+            return new SearchInformation.SimpleSearchInformation(loaded);
+        }
+
+        [Fact]
+        public void SavedDateCriterionReadsBackItsIntervalAndDates()
+        {
+            CSearchCriteriasDataSet criteria = new CSearchCriteriasDataSet();
+            SearchInformation.SimpleSearchInformation info = new SearchInformation.SimpleSearchInformation(criteria);
+            info.SetDateCriteria(1, (long)SearchDateOperatorsEnum.Following, DateTime.Today, DateTime.Today, 5, false, false, true);
+            SearchInformation.SimpleSearchInformation loaded = Reload(criteria);
+            Assert.False(loaded.StartDateExists);
+            Assert.Equal(5, loaded.DateInterval);
+
+            info.SetDateCriteria(1, (long)SearchDateOperatorsEnum.Between, new DateTime(2024, 3, 5), new DateTime(2024, 4, 6), 5, true, true, true);
+            loaded = Reload(criteria);
+            Assert.Equal(new DateTime(2024, 3, 5), loaded.StartDate);
+            Assert.Equal(new DateTime(2024, 4, 6), loaded.EndDate);
+            Assert.Equal(5, loaded.DateInterval);
+        }
+
+        [Fact]
+        public void SavedSingleFieldTextCriterionIsUpdatedWhenSetAgain()
+        {
+            CSearchCriteriasDataSet criteria = new CSearchCriteriasDataSet();
+            new SearchInformation.SimpleSearchInformation(criteria).SetSearchSingleInCriteria("plan", "3", false, false, false);
+            SearchInformation.SimpleSearchInformation loaded = Reload(criteria);
+            loaded.SetSearchSingleInCriteria("budget", "3", true, false, false);
+            Assert.Equal(1, loaded.DataSource.Criterias.Count);
+            Assert.Equal("budget", loaded.SearchString);
+        }
+
+        [Fact]
+        public void SavedSpecificDateCriterionIsUpdatedInPlace()
+        {
+            CSearchCriteriasDataSet criteria = new CSearchCriteriasDataSet();
+            long after = (long)SearchDateOperatorsEnum.After;
+            new SearchInformation.SimpleSearchInformation(criteria).SetSpecificDateCriteria(2, after, new DateTime(2024, 3, 5), DateTime.Today, 0, true, false, false);
+            SearchInformation.SimpleSearchInformation loaded = Reload(criteria);
+            Assert.NotNull(loaded.GetStartDateRow(2));
+            loaded.SetSpecificDateCriteria(2, after, new DateTime(2024, 4, 6), DateTime.Today, 0, true, false, false);
+            Assert.Equal(1, loaded.DataSource.Values.Count);
+            Assert.Equal(new DateTime(2024, 4, 6), DateTime.Parse(loaded.GetStartDateRow(2).Value, System.Globalization.CultureInfo.InvariantCulture));
+        }
+
+        [Fact]
+        public void SubSearchesSkipARemovedSavedCriterion()
+        {
+            CSearchCriteriasDataSet criteria = new CSearchCriteriasDataSet();
+            SearchInformation.SimpleSearchInformation info = new SearchInformation.SimpleSearchInformation(criteria);
+            info.SetStatusCriteria("1");
+            info.SetTemplateCriteria(4);
+            criteria.AcceptChanges();
+            info.DeleteTemplateCriteria();
+            Assert.Empty(new SearchInformation.AdvancedSearchInformation(criteria).GetListSubSearches());
+        }
+
         [Fact]
         public void CrossOrganizationSearchWithoutConditionsStillHidesOthersDrafts()
         {

@@ -825,6 +825,18 @@ namespace SelraNia.Common.Search
 						}
 					}
 
+					// Each loaded text criterion is also kept by its fields, so setting the same
+					// fields again updates it instead of adding another.
+					foreach (CSearchCriteriasDataSet.CriteriasRow siirow in siirows)
+					{
+						CSearchCriteriasDataSet.ValuesRow[] siivrows = siirow.GetValuesRows();
+						if (siivrows.Length != 0)
+						{
+							m_SearchSingleInRows[siirow.Field] = siirow;
+							m_SearchSingleInValueRows[siirow.Field] = siivrows[0];
+						}
+					}
+
 					selects = DataSource.Criterias.SearchIDColumn.ColumnName + " = " + SearchRow.ID.ToString() + " and "
 							+ DataSource.Criterias.FieldTypeColumn.ColumnName + " = '" + WhereImInCriteriaFieldType + "'";
 					CSearchCriteriasDataSet.CriteriasRow[] wirows = DataSource.Criterias.Select(selects) as CSearchCriteriasDataSet.CriteriasRow[];
@@ -869,32 +881,29 @@ namespace SelraNia.Common.Search
 					selects = DataSource.Criterias.SearchIDColumn.ColumnName + " = " + SearchRow.ID.ToString() + " and "
 							+ DataSource.Criterias.FieldTypeColumn.ColumnName + " = '" + typeof(SearchDateFieldsEnum).ToString() + "'";
 					CSearchCriteriasDataSet.CriteriasRow[] scdrows = DataSource.Criterias.Select(selects) as CSearchCriteriasDataSet.CriteriasRow[];
+					foreach (CSearchCriteriasDataSet.CriteriasRow scdrow in scdrows)
+					{
+						long dateField = long.Parse(scdrow.Field);
+						foreach (CSearchCriteriasDataSet.ValuesRow scdrowv in scdrow.GetValuesRows())
+						{
+							// Nothing but the value tells the rows apart: the interval is written
+							// as a whole number and the dates as invariant dates, the start date
+							// before the end date. A lone date is read as the start date.
+							int interval;
+							if (int.TryParse(scdrowv.Value, out interval))
+								m_DateIntervalRows[dateField] = scdrowv;
+							else if (!m_StartDateRows.ContainsKey(dateField))
+								m_StartDateRows[dateField] = scdrowv;
+							else
+								m_EndDateRows[dateField] = scdrowv;
+						}
+					}
 					if (scdrows.Length != 0)
 					{
 						DateRow = scdrows[0];
-						CSearchCriteriasDataSet.ValuesRow[] scdrowsv = DateRow.GetValuesRows();
-						if (scdrowsv.Length != 0)
-						{
-							// DateComparisonOperator reads DateRow.Operator, so DateRow must be
-							// assigned above before this test. Today and LastWeek keep a single
-							// value row, the interval. Any other operator keeps the start date
-							// first and, when present, the end date second, in the order
-							// CreateDateCriteria adds them.
-							if (DateComparisonOperator == (int)SearchDateOperatorsEnum.Today || DateComparisonOperator == (int)SearchDateOperatorsEnum.LastWeek)
-							{
-								DateIntervalRow = scdrowsv[0];
-							}
-							else
-							{
-								StartDateRow = scdrowsv[0];
-								// A lone value row is treated as the start date. EndDateRow stays
-								// null, so EndDateExists is false and EndDate falls back to today.
-								if (scdrowsv.Length > 1)
-								{
-									EndDateRow = scdrowsv[1];
-								}
-							}
-						}
+						StartDateRow = GetStartDateRow(DateField);
+						EndDateRow = GetEndDateRow(DateField);
+						DateIntervalRow = GetDateIntervalRow(DateField);
 					}
 
 					// The custom field criterion is matched by its IsCustomField flag, not by
@@ -978,9 +987,7 @@ namespace SelraNia.Common.Search
 
 			public void SetSearchSingleInCriteria(string searchString, string searchInFields, bool startsWith, bool matchCase, bool matchWholeWord)
 			{
-				// This dictionary only knows rows created through this instance. Rows loaded from
-				// XML by InitInformation are not in it, so a matching saved row gets a second
-				// criterion added.
+				// This dictionary holds the rows created here and those InitInformation loaded.
 				if (this.m_SearchSingleInRows.ContainsKey(searchInFields))
 				{
 					UpdateSearchSingleInCriteria(searchString, searchInFields, startsWith, matchCase, matchWholeWord);
@@ -1100,6 +1107,7 @@ namespace SelraNia.Common.Search
 
 			public void SetSpecificDateCriteria(long dateField, long dateComparisonOperator, DateTime startDate, DateTime endDate, int dateInterval, bool startDateEnabled, bool endDateEnabled, bool dateIntervalEnabled)
 			{
+				VerifySearchRowExists();
 				string selects = DataSource.Criterias.SearchIDColumn.ColumnName + " = " + SearchRow.ID.ToString() + " and "
 					+ DataSource.Criterias.FieldTypeColumn.ColumnName + " = '" + typeof(SearchDateFieldsEnum).ToString() + "' and "
 					+ DataSource.Criterias.FieldColumn.ColumnName + " = '" + dateField + "'";
@@ -1310,7 +1318,8 @@ namespace SelraNia.Common.Search
 					if (dateIntervalEnabled)
 					{
 						// Each enabled part adds a value row in this order: start date, end date,
-						// interval. InitInformation assumes this order when it reloads.
+						// interval. InitInformation relies on the start date coming first when it
+						// reloads.
 						DateIntervalRow = DataSource.Values.AddValuesRow(DateRow, dateInterval.ToString(), false, string.Empty, false);
 					}
 				}
@@ -2037,13 +2046,14 @@ namespace SelraNia.Common.Search
 			public List<long> GetListSubSearches()
 			{
 				List<long> l = new List<long>();
-				// Every criteria row in the dataset is scanned, whatever search it belongs to.
+				// Every criteria row in the dataset is scanned, whatever search it belongs to, except
+				// rows removed since the last save.
 				// FieldType holds the enum as a number in text, for example "5" rather than a type
 				// name.
 				foreach (CSearchCriteriasDataSet.CriteriasRow criteriaRow in this.m_DataSource.Criterias)
 				{
 					string fieldType = ((int)FieldDataTypeEnum.SEARCH).ToString();
-					if (criteriaRow.FieldType == fieldType)
+					if (criteriaRow.RowState != DataRowState.Deleted && criteriaRow.FieldType == fieldType)
 						l.Add(criteriaRow.CustomFieldID);
 				}
 
