@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Linq;
 using System.Runtime.InteropServices;
 using System.Windows.Forms;
@@ -158,6 +159,26 @@ namespace SelraNia.Tests
             {
                 box.BindableValue = DBNull.Value;
                 Assert.Equal(DBNull.Value, box.BindableValue);
+            }
+        }
+
+        [Fact]
+        public void DateOnlyBoxGivesNoonUnderACultureWithAnotherShortDate()
+        {
+            CultureInfo culture = System.Threading.Thread.CurrentThread.CurrentUICulture;
+            System.Threading.Thread.CurrentThread.CurrentUICulture = new CultureInfo("en-US");
+            try
+            {
+                using (ABDateOnlyCalendarCombo box = new ABDateOnlyCalendarCombo())
+                {
+                    box.Value = DateTime.Today.AddHours(9.5);
+                    Assert.Equal(DateTime.Today.AddHours(12), box.Value);
+                    Assert.Equal(DateTime.Today.AddHours(12), box.BindableValue);
+                }
+            }
+            finally
+            {
+                System.Threading.Thread.CurrentThread.CurrentUICulture = culture;
             }
         }
 

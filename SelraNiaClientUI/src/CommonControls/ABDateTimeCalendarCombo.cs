@@ -14,6 +14,8 @@ namespace SelraNia.Client.UI.CommonControls
         const string key_usingOffice = @"Software\Microsoft\Office";
         const string key_firstDayOfWeek = @"Outlook\Options\Calendar";
         protected const string DefaultCustomFormat = "dd/MM/yyyy";
+        // The format letters of hours, minutes and seconds: a format with none of them is date-only.
+        static readonly char[] timeSpecifiers = { 'h', 'H', 'm', 's' };
 		#region Ctor
 		public ABDateTimeCalendarCombo()
 		{
@@ -95,9 +97,10 @@ namespace SelraNia.Client.UI.CommonControls
         {
             get
             {
-                // Only the exact "dd/MM/yyyy" format triggers the noon shift. For example 5 Mar
-                // 09:30 returns 5 Mar 12:00. Null dates pass through unchanged.
-                if (CustomFormat.Equals(DefaultCustomFormat))
+                // A format that shows no time, such as "dd/MM/yyyy" or the culture's short date,
+                // triggers the noon shift. For example 5 Mar 09:30 returns 5 Mar 12:00. Null
+                // dates pass through unchanged.
+                if (CustomFormat.IndexOfAny(timeSpecifiers) < 0)
                 {
                     if (!Entity.IsNullDate(base.Value))
                         return base.Value.Date.AddHours(12);
@@ -123,7 +126,7 @@ namespace SelraNia.Client.UI.CommonControls
             get
             {
                 // The same noon rule as Value, applied to the bound value.
-                if (CustomFormat.Equals(DefaultCustomFormat))
+                if (CustomFormat.IndexOfAny(timeSpecifiers) < 0)
                 {
                     if (!Entity.IsNullDate(base.Value))
                         return  ((DateTime)base.BindableValue).Date.AddHours(12);
