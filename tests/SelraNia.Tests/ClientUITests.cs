@@ -183,6 +183,18 @@ namespace SelraNia.Tests
         }
 
         [Fact]
+        public void RemindersPanelKeepsTheRecipientsReminderWhenTheCreatorsIsSet()
+        {
+            DateTime recipients = DateTime.Today.AddDays(2).AddHours(9);
+            using (RemindersPanel panel = new RemindersPanel())
+            {
+                panel.RecipientsReminderTime = recipients;
+                panel.CreatorReminderTime = DateTime.Today.AddDays(1).AddHours(8);
+                Assert.Equal(recipients, panel.RecipientsReminderTime);
+            }
+        }
+
+        [Fact]
         public void TaskDurationPastTheLastDateGivesTheLastDueDate()
         {
             using (TaskDetailsInfoPane pane = new TaskDetailsInfoPane())

@@ -141,12 +141,14 @@ namespace SelraNia.Client.UI.Documents.UserControls
         {
             this.datePickerRemindMe.Enabled = this.chkRemindMe.Checked;
             // A suppressed change here means the checkbox was set in code, so the recipients
-            // picker is reset to now without raising its event, and both flags are re-armed.
+            // picker, unless its reminder is set, is reset to now without raising its event, and
+            // both flags are re-armed.
             if (m_fireCreatorReminderChanged) onReminderMeChanged();
             else
             {
                 m_fireRecipientReminderChanged = false;
-                this.datePickerRemindRecipients.Value = DateTime.Now;
+                if (!this.chkRemindRecipients.Checked)
+                    this.datePickerRemindRecipients.Value = DateTime.Now;
                 m_fireRecipientReminderChanged = true;
                 m_fireCreatorReminderChanged = true;
             }
