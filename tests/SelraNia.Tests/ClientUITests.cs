@@ -2,7 +2,10 @@ using System;
 using System.Globalization;
 using System.Linq;
 using System.Runtime.InteropServices;
+using System.Runtime.Remoting.Messaging;
+using System.Runtime.Remoting.Proxies;
 using System.Windows.Forms;
+using SelraNia.Client.Common.Resolve;
 using SelraNia.Client.Common.Spelling;
 using SelraNia.Client.UI;
 using SelraNia.Client.UI.CommonControls;
@@ -191,6 +194,29 @@ namespace SelraNia.Tests
                 panel.RecipientsReminderTime = recipients;
                 panel.CreatorReminderTime = DateTime.Today.AddDays(1).AddHours(8);
                 Assert.Equal(recipients, panel.RecipientsReminderTime);
+            }
+        }
+
+        [Fact]
+        public void RecipientsBoxKeepsANameTheResolverCannotMatch()
+        {
+            using (RecipientsTextBox box = new RecipientsTextBox { Resolver = (IResolver)new EmptyAddressBook().GetTransparentProxy() })
+            {
+                box.Text = "Zed";
+                box.ResolveAll(false);
+                Assert.Equal("Zed; ", box.Text);
+            }
+        }
+
+        /// <summary>An address book that finds none of the names typed.</summary>
+        private class EmptyAddressBook : RealProxy
+        {
+            public EmptyAddressBook() : base(typeof(IResolver)) { }
+
+            public override IMessage Invoke(IMessage msg)
+            {
+                var call = (IMethodCallMessage)msg;
+                return new ReturnMessage(new ResolvedGALEntry((string)call.Args[0]), null, 0, call.LogicalCallContext, call);
             }
         }
 

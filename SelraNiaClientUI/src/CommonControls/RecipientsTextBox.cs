@@ -418,7 +418,7 @@ namespace SelraNia.Client.UI.CommonControls
         {
             IResolvable ResolvedItem = Resolver.ResolveUserName(UnresolvedItem, false);
 
-            // Names that fail to resolve are dropped from the box rather than kept as text.
+            // Names that fail to resolve are kept in the box as the plain text typed.
             if (ResolvedItem.ResolvedSuccessfully)
             {
                 if (ResolvedItem.IsDistributionList)
@@ -429,6 +429,10 @@ namespace SelraNia.Client.UI.CommonControls
                 {
                     AddResolvedItem(ResolvedItem);
                 }
+            }
+            else
+            {
+                richTextBox1.AppendText(UnresolvedItem + Delimiter + " ");
             }
         }
 
