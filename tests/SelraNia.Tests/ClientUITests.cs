@@ -309,6 +309,40 @@ namespace SelraNia.Tests
             }
         }
 
+        [Fact]
+        public void SpellCheckGivesCorrectedLinesBackWithTheControlsLineBreaks()
+        {
+            string text = "Helo\r\nworld", viewText = text;
+            using (CorrectingSpeller speller = new CorrectingSpeller())
+                Assert.Equal(SpellingResult.CheckPerformed_Changed, speller.CheckSpellingWithRetry(new IntPtr(1), ref text, TextFormat.Plain));
+            using (CorrectingViewSpeller speller = new CorrectingViewSpeller())
+                Assert.Equal(SpellingResult.Corrected, speller.CheckSpellingWithRetry(new IntPtr(1), ref viewText, TextFormat.Plain));
+            Assert.Equal("Hello\r\nworld", text);
+            Assert.Equal("Hello\r\nworld", viewText);
+        }
+
+        /// <summary>Its Word finds the first word misspelled, and the user takes the suggestion.</summary>
+        private class CorrectingSpeller : SpellingChecker
+        {
+            /// <summary>As Word takes it in: before the document's last paragraph mark.</summary>
+            protected override void ImportText(Word._Document document, string text, TextFormat format) { document.Content.InsertBefore(text); }
+
+            protected override int GetErrorsCount(Word._Document document) { return 1; }
+
+            protected override void DoSpellingCheck(Word._Document document) { document.Range(0, 4).Text = "Hello"; }
+        }
+
+        /// <summary>027's checker, whose Word finds and corrects the same word.</summary>
+        private class CorrectingViewSpeller : ViewSpelling.SpellingChecker
+        {
+            /// <summary>As Word takes it in: before the document's last paragraph mark.</summary>
+            protected override void ImportText(Word._Document document, string text, TextFormat format) { document.Content.InsertBefore(text); }
+
+            protected override int GetErrorsCount(Word._Document document) { return 1; }
+
+            protected override void DoSpellingCheck(Word._Document document) { document.Range(0, 4).Text = "Hello"; }
+        }
+
         /// <summary>Its Word refuses the text, as a busy Word does.</summary>
         private class BusySpeller : SpellingChecker
         {

@@ -477,7 +477,10 @@ namespace SelraNia.Client.View.Spelling
             switch (format)
             {
                 case TextFormat.Plain:
-                    return document.Content.Text;
+                    // Word ends every paragraph, the last one too, with a bare carriage return: the
+                    // last is dropped and the others go back as the control's line breaks.
+                    string plainText = document.Content.Text;
+                    return (plainText.EndsWith("\r") ? plainText.Remove(plainText.Length - 1) : plainText).Replace("\r", "\r\n");
                 case TextFormat.Html:
                     saveFormat = Word.WdSaveFormat.wdFormatFilteredHTML;
                     break;
