@@ -16,10 +16,12 @@ using Interop.Redemption;
 using SelraNia.Client.Common;
 using SelraNia.Client.Common.IPC;
 using SelraNia.Client.Common.IPC.Attributes;
+using SelraNia.Client.Common.Resolve;
 using SelraNia.Client.Common.View;
 using SelraNia.Client.Common.View.QADE;
 using SelraNia.Client.Logic.Managers;
 using SelraNia.Client.Process.Proxy;
+using SelraNia.Client.View.CommonControls.Users;
 using SelraNia.Client.View.Controls;
 using SelraNia.Client.View.Dialogs;
 using SelraNia.Client.View.CustomFieldsControls;
@@ -108,6 +110,14 @@ namespace SelraNia.Tests
         {
             // The item is in the top folder (100), which is not one of the user's labels.
             Assert.Equal(100, Client.LabelAfterOk(100));
+        }
+
+        [Theory]
+        [InlineData(true)]
+        [InlineData(false)]
+        public void UsersBoxKeepsANameWhoseLookupIsCanceledOrFails(bool canceled)
+        {
+            Assert.Equal(new[] { "Zed; Noa; ", canceled ? "UserCanceledException" : "InvalidOperationException" }, Client.ResolveZedAndNoa(canceled));
         }
 
         /// <summary>
@@ -395,6 +405,42 @@ namespace SelraNia.Tests
                     dialog.Show();
                     ((Button)Find(dialog, "btnOK")).PerformClick();
                     return dialog.GetLabel();
+                }
+            }
+
+            /// <summary>A users box's text once "Zed; Noa" is resolved, and the failure of Zed's lookup that it throws.</summary>
+            public string[] ResolveZedAndNoa(bool canceled)
+            {
+                Exception failure = canceled ? new UserCanceledException() : (Exception)new InvalidOperationException("The address book is not available.");
+                using (UsersTextBox box = new UsersTextBox())
+                {
+                    typeof(UsersTextBox).GetField("m_resolver", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(box, new NoaOnlyResolver(failure).GetTransparentProxy());
+                    box.Text = "Zed; Noa";
+                    try
+                    {
+                        box.ResolveAll(null, true, false);
+                        return new[] { box.Text };
+                    }
+                    catch (Exception thrown)
+                    {
+                        return new[] { box.Text, thrown.GetType().Name };
+                    }
+                }
+            }
+
+            /// <summary>An address book that finds Noa; the lookup of any other name ends in the given failure.</summary>
+            private class NoaOnlyResolver : RealProxy
+            {
+                private readonly Exception failure;
+
+                public NoaOnlyResolver(Exception failure) : base(typeof(IResolver)) { this.failure = failure; }
+
+                public override IMessage Invoke(IMessage msg)
+                {
+                    var call = (IMethodCallMessage)msg;
+                    if ((string)call.Args[0] != "Noa")
+                        return new ReturnMessage(failure, call);
+                    return new ReturnMessage(new ResolvedGALEntry("Noa", "noa@example.com", "", true, false), null, 0, call.LogicalCallContext, call);
                 }
             }
 

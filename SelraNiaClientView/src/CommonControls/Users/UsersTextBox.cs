@@ -731,7 +731,7 @@ namespace SelraNia.Client.View.CommonControls.Users
                 if (unresolvedNames.Count > 0)
                     OnResolvingStarted(this, EventArgs.Empty);
 
-                UserCanceledException ex = null;
+                Exception ex = null;
                 // Walks the shared index range so that resolved and unresolved names are rewritten
                 // in their original order. This depends on GetResolvedAndUnresolvedNames numbering
                 // both lists from one counter with no gaps.
@@ -745,11 +745,15 @@ namespace SelraNia.Client.View.CommonControls.Users
                         {
                             addUnresolvedItem(unresolvedNames[i], cancelable, silent, owner);
                         }
-                        catch (UserCanceledException cancelableException)
+                        catch (Exception lookupException)
                         {
-                            if (cancelable)
+                            // The text was cleared before this rewrite, so a name whose lookup
+                            // was canceled or failed goes back as typed, and the names after it
+                            // are still rewritten before the first failure is thrown.
+                            appendRTFToRTFbox(unresolvedNames[i]);
+                            if (cancelable || !(lookupException is UserCanceledException))
                             {
-                                ex = cancelableException;
+                                ex = ex ?? lookupException;
                             }
                             else
                                 throw;
@@ -765,7 +769,7 @@ namespace SelraNia.Client.View.CommonControls.Users
                         break;
                     }
                 }
-                if (cancelable && ex != null)
+                if (ex != null)
                 {
                     throw ex;
                 }
