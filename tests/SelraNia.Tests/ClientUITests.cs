@@ -1,7 +1,11 @@
 using System;
+using System.Globalization;
 using System.Linq;
 using System.Runtime.InteropServices;
+using System.Runtime.Remoting.Messaging;
+using System.Runtime.Remoting.Proxies;
 using System.Windows.Forms;
+using SelraNia.Client.Common.Resolve;
 using SelraNia.Client.Common.Spelling;
 using SelraNia.Client.UI;
 using SelraNia.Client.UI.CommonControls;
@@ -162,6 +166,61 @@ namespace SelraNia.Tests
         }
 
         [Fact]
+        public void DateOnlyBoxGivesNoonUnderACultureWithAnotherShortDate()
+        {
+            CultureInfo culture = System.Threading.Thread.CurrentThread.CurrentUICulture;
+            System.Threading.Thread.CurrentThread.CurrentUICulture = new CultureInfo("en-US");
+            try
+            {
+                using (ABDateOnlyCalendarCombo box = new ABDateOnlyCalendarCombo())
+                {
+                    box.Value = DateTime.Today.AddHours(9.5);
+                    Assert.Equal(DateTime.Today.AddHours(12), box.Value);
+                    Assert.Equal(DateTime.Today.AddHours(12), box.BindableValue);
+                }
+            }
+            finally
+            {
+                System.Threading.Thread.CurrentThread.CurrentUICulture = culture;
+            }
+        }
+
+        [Fact]
+        public void RemindersPanelKeepsTheRecipientsReminderWhenTheCreatorsIsSet()
+        {
+            DateTime recipients = DateTime.Today.AddDays(2).AddHours(9);
+            using (RemindersPanel panel = new RemindersPanel())
+            {
+                panel.RecipientsReminderTime = recipients;
+                panel.CreatorReminderTime = DateTime.Today.AddDays(1).AddHours(8);
+                Assert.Equal(recipients, panel.RecipientsReminderTime);
+            }
+        }
+
+        [Fact]
+        public void RecipientsBoxKeepsANameTheResolverCannotMatch()
+        {
+            using (RecipientsTextBox box = new RecipientsTextBox { Resolver = (IResolver)new EmptyAddressBook().GetTransparentProxy() })
+            {
+                box.Text = "Zed";
+                box.ResolveAll(false);
+                Assert.Equal("Zed; ", box.Text);
+            }
+        }
+
+        /// <summary>An address book that finds none of the names typed.</summary>
+        private class EmptyAddressBook : RealProxy
+        {
+            public EmptyAddressBook() : base(typeof(IResolver)) { }
+
+            public override IMessage Invoke(IMessage msg)
+            {
+                var call = (IMethodCallMessage)msg;
+                return new ReturnMessage(new ResolvedGALEntry((string)call.Args[0]), null, 0, call.LogicalCallContext, call);
+            }
+        }
+
+        [Fact]
         public void TaskDurationPastTheLastDateGivesTheLastDueDate()
         {
             using (TaskDetailsInfoPane pane = new TaskDetailsInfoPane())
@@ -248,6 +307,40 @@ namespace SelraNia.Tests
                 Assert.Throws<ViewSpelling.SpellingException>(() => own.CheckSpellingWithRetry(new IntPtr(1), ref text, TextFormat.Plain));
                 Assert.Null(own.WordApp);
             }
+        }
+
+        [Fact]
+        public void SpellCheckGivesCorrectedLinesBackWithTheControlsLineBreaks()
+        {
+            string text = "Helo\r\nworld", viewText = text;
+            using (CorrectingSpeller speller = new CorrectingSpeller())
+                Assert.Equal(SpellingResult.CheckPerformed_Changed, speller.CheckSpellingWithRetry(new IntPtr(1), ref text, TextFormat.Plain));
+            using (CorrectingViewSpeller speller = new CorrectingViewSpeller())
+                Assert.Equal(SpellingResult.Corrected, speller.CheckSpellingWithRetry(new IntPtr(1), ref viewText, TextFormat.Plain));
+            Assert.Equal("Hello\r\nworld", text);
+            Assert.Equal("Hello\r\nworld", viewText);
+        }
+
+        /// <summary>Its Word finds the first word misspelled, and the user takes the suggestion.</summary>
+        private class CorrectingSpeller : SpellingChecker
+        {
+            /// <summary>As Word takes it in: before the document's last paragraph mark.</summary>
+            protected override void ImportText(Word._Document document, string text, TextFormat format) { document.Content.InsertBefore(text); }
+
+            protected override int GetErrorsCount(Word._Document document) { return 1; }
+
+            protected override void DoSpellingCheck(Word._Document document) { document.Range(0, 4).Text = "Hello"; }
+        }
+
+        /// <summary>027's checker, whose Word finds and corrects the same word.</summary>
+        private class CorrectingViewSpeller : ViewSpelling.SpellingChecker
+        {
+            /// <summary>As Word takes it in: before the document's last paragraph mark.</summary>
+            protected override void ImportText(Word._Document document, string text, TextFormat format) { document.Content.InsertBefore(text); }
+
+            protected override int GetErrorsCount(Word._Document document) { return 1; }
+
+            protected override void DoSpellingCheck(Word._Document document) { document.Range(0, 4).Text = "Hello"; }
         }
 
         /// <summary>Its Word refuses the text, as a busy Word does.</summary>
