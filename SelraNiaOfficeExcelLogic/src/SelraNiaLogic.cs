@@ -854,7 +854,7 @@ namespace SelraNia.Office.Excel.Logic {
             bool isNew = (excelItem.Item.DocID < 1);
 
             // Only item owner may update system fields - excel update fails and does nothng if not first checked here !!!
-            if (cDoc.IsItemsOwner(UserAccountDelegateId) || FillIfNotContainsProcessManagers(UserAccountDelegateId).Contains(excelItem.Item.Template.ID.ToString())) {
+            if (cDoc.IsItemsOwner(UserAccountDelegateId) || FillIfNotContainsProcessManagers(UserAccountDelegateId).Split(',').Contains(excelItem.Item.Template.ID.ToString())) {
 
                 // Since Subject is NOT NULL and the duplicate template doesnt have a subject value the full address is copied to the new doc(if not new only paramaters that have values are updated)
                 if (!string.IsNullOrEmpty(excelItem.Item.Subject) || !isNew)
@@ -1049,9 +1049,8 @@ namespace SelraNia.Office.Excel.Logic {
                 stage = "Check subject";
                 if (cDoc.PrimaryDoc.Subject != null && excelItem.Item.Subject != null)
                 {
-                    // The template ID is searched as a substring of the manager list, so "12" also
-                    // matches inside "112".
-                    if (!cDoc.IsItemsOwner(UserAccountDelegateId) && FillIfNotContainsProcessManagers(UserAccountDelegateId).IndexOf(excelItem.Item.Template.ID.ToString()) == -1) // if not cc, only recipient
+                    // The template ID is looked up among the comma-separated IDs of the manager list.
+                    if (!cDoc.IsItemsOwner(UserAccountDelegateId) && !FillIfNotContainsProcessManagers(UserAccountDelegateId).Split(',').Contains(excelItem.Item.Template.ID.ToString())) // if not cc, only recipient
                     {
                         stage = "Check if subject changed";
                         if (cDoc.PrimaryDoc.Subject.Trim() != excelItem.Item.Subject.Trim()) {

@@ -213,6 +213,19 @@ namespace SelraNia.Tests
             Assert.EndsWith(SelraNia.Shared.Resources.ExcelStrings.InvalidRight, output);
             Assert.Equal("Alice Adams", InDomain<ExcelServerClient>(s => s.Recipients(Port, docID)));
         }
+
+        /// <summary>Alice manages template 12001, not Bob's task's 2001: she may not change its recipients either.</summary>
+        [Fact]
+        public void ManagingATemplateWhoseIDContainsTheItemsTemplateGivesNoRights()
+        {
+            long docID;
+            long reportID = NewReport("Fold the chairs", out docID, fromBob: true);
+
+            string output = Run(reportID, "StartSelraNia", ExcelRun.Granted, ExcelRun.Manages + "12001", "D4", "D4=Alice Adams, Carol Clark", "SyncLine");
+
+            Assert.EndsWith(SelraNia.Shared.Resources.ExcelStrings.InvalidRight, output);
+            Assert.Equal("Alice Adams", InDomain<ExcelServerClient>(s => s.Recipients(Port, docID)));
+        }
     }
 
     /// <summary>
@@ -229,6 +242,9 @@ namespace SelraNia.Tests
 
         /// <summary>A step "Pick:text": the next picker dialog gets the entry starting with text chosen.</summary>
         public const string Pick = "Pick:";
+
+        /// <summary>A step "Manages:ids": the templates the user manages, as the server answers them.</summary>
+        public const string Manages = "Manages:";
 
         public void Release()
         {
@@ -324,6 +340,8 @@ namespace SelraNia.Tests
                     Grant(addin);
                 else if (step.StartsWith(Pick))
                     pick = step.Substring(Pick.Length);
+                else if (step.StartsWith(Manages))
+                    ((Dictionary<long, string>)typeof(SelraNiaLogic).GetField("ProcessManagers", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Logic(addin)))[ClientProcessFixture.Alice] = step.Substring(Manages.Length);
                 else if (step == "StartSelraNia" || addin.GetEnabled(new Control(step)))
                     addin.OnAction(new Control(step));
                 else
@@ -342,9 +360,14 @@ namespace SelraNia.Tests
         /// </summary>
         private static void Grant(Addin addin)
         {
-            SelraNiaLogic logic = ((SelraNiaExcelLogic)typeof(Addin).GetField("_SelraNiaExcelLogic", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(addin)).selraNiaLogic;
+            SelraNiaLogic logic = Logic(addin);
             logic.CanExcel = true;
             typeof(SelraNiaLogic).GetField("bIsExcelAddinLicenseExists", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(logic, true);
+        }
+
+        private static SelraNiaLogic Logic(Addin addin)
+        {
+            return ((SelraNiaExcelLogic)typeof(Addin).GetField("_SelraNiaExcelLogic", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(addin)).selraNiaLogic;
         }
 
         /// <summary>A workbook opened in Excel, its Data sheet's rows.</summary>
