@@ -1845,11 +1845,10 @@ namespace SelraNia.Document.Office.Word.V2007
             // 2.- Read the file and save the bytes in a variable
             // 3.- Delete the file from temp folder
             string tmpAuxFileName = _document.Name;
-            // Builds the temporary PDF path from the document name in the temp folder. ".docx" is
-            // replaced before ".doc"; in the other order "report.docx" would become "report.pdfx".
-            // A name with neither extension keeps its name unchanged, so the PDF is written under
-            // that exact name.
-            string tmpPdfFullPath = System.IO.Path.GetTempPath() + tmpAuxFileName.Replace(".docx", ".pdf").Replace(".doc", ".pdf");
+            // Builds the temporary PDF path from the document name in the temp folder. The name
+            // always gets the ".pdf" extension: Word adds it to a name without one (a new document
+            // such as "Document1"), so the file read back below is the one Word wrote.
+            string tmpPdfFullPath = System.IO.Path.GetTempPath() + System.IO.Path.ChangeExtension(tmpAuxFileName, ".pdf");
 
             // wdFormatPDF = 17
             Wd.WdSaveFormat saveFormat = Wd.WdSaveFormat.wdFormatPDF;
