@@ -286,8 +286,8 @@ namespace SelraNia.Document.Logic
           break;
 
         case EntityFormDialogResult.Delete:
-          // Cancel on an existing item removes it from the document, while cancelling a new or
-          // duplicated item only throws away its draft.
+          // Delete on an existing item removes it from the document, while deleting a new or
+          // duplicated item only throws away its draft. Cancel leaves the result at None.
           if (iw.ItemEditingStatus == ItemEditingStatus.ExistingItem)
             Delete();
           else
