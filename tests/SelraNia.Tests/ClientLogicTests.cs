@@ -575,6 +575,20 @@ namespace SelraNia.Tests
                 }
             }
 
+            /// <summary>Saves Dana's new type from its shown form; gives whether the server's copy replaced the rows on the form's thread.</summary>
+            public string SaveShownTemplate()
+            {
+                CTemplateDataset template = TemplateFactory.CreateTemplate(7);
+                template.Template[0].Name = "Travel request";
+                TemplateController controller = new TemplateController(7, template);
+                int thread = 0;
+                template.Template.TableCleared += delegate { thread = Thread.CurrentThread.ManagedThreadId; };
+                controller.Open();
+                bool saved = controller.Save();
+                controller.Dispose();
+                return (saved ? "saved" : "not saved") + ", on the form's thread: " + (thread == Thread.CurrentThread.ManagedThreadId);
+            }
+
             public override object InitializeLifetimeService() { return null; }
         }
 
@@ -669,7 +683,8 @@ namespace SelraNia.Tests
                             answer = new CSettingsDataSet();
                         break;
                     case "CreateTemplateAndFields":
-                        answer = new CTemplateDataset[0];
+                        CTemplateDataset sent = (CTemplateDataset)args[1];
+                        answer = sent.Template[0].Name == "Purchase order" ? new CTemplateDataset[0] : new[] { sent };
                         break;
                     case "GetDefaultReminderDate":
                         answer = DefaultReminder;
@@ -705,6 +720,32 @@ namespace SelraNia.Tests
             {
                 lock (ProcessHost.calls) ProcessHost.calls.Add(text);
             }
+        }
+
+        [Fact]
+        public void ASavedTemplateTakesTheServersRowsOnTheFormsThread()
+        {
+            Assert.Equal("saved, on the form's thread: True", Client.SaveShownTemplate());
+        }
+
+        [Fact]
+        public void ADuplicatedDateFieldKeepsTheLookupThatLocksIt()
+        {
+            object controller = FormatterServices.GetUninitializedObject(typeof(TemplateController));
+            typeof(SelraNia.Client.Logic.Controllers.BaseController).GetField("m_dataSource", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(controller, new CTemplateDataset());
+            typeof(TemplateController).GetField("_templateLock", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(controller, new SelraNia.Common.Utilities.Threading.ReadWriteLock(1500, 3000));
+            CTemplateDataset copy = new CTemplateDataset();
+            CTemplateDataset.FieldsRow field = copy.Fields.NewFieldsRow();
+            field.FieldID = -2;
+            field.Name = "Due";
+            field.DataType = (int)FieldDataTypeEnum.DATE;
+            copy.Fields.AddFieldsRow(field);
+            CTemplateDataset.FieldPropertiesRow locked = copy.FieldProperties.NewFieldPropertiesRow();
+            locked.FieldID = -2;
+            locked.Key = "AB_Date.AB_Date_Locked";
+            locked.Value = "42";
+            copy.FieldProperties.AddFieldPropertiesRow(locked);
+            Assert.Equal(42L, typeof(TemplateController).GetMethod("getExtraForField", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(controller, new object[] { field }));
         }
     }
 }

@@ -538,11 +538,26 @@ namespace SelraNia.Client.Logic.Controllers.Templates
                 TraceHelper.SaveDataSetToXML(dsTemplateResult, TracingDirection.AfterSave);
                 // The local rows are replaced with the server result so that new positive ids and
                 // timestamps replace the negative placeholders. AcceptChanges then marks
-                // everything as saved.
-                dsTemplate.Clear();
-                dsTemplate.Merge(dsTemplateResult);
+                // everything as saved. The form is bound to these rows, so they are replaced on its
+                // thread and under the write lock.
+                MethodInvoker replaceRows = delegate
+                {
+                    using (_templateLock.WriteLock())
+                    {
+                        dsTemplate.Clear();
+                        dsTemplate.Merge(dsTemplateResult);
 
-                dsTemplate.AcceptChanges();
+                        dsTemplate.AcceptChanges();
+                    }
+                };
+                if (TemplateForm.InvokeRequired)
+                {
+                    TemplateForm.Invoke(replaceRows);
+                }
+                else
+                {
+                    replaceRows();
+                }
                 saveResult = true;
             }
             catch (LogicException le)
@@ -2680,6 +2695,8 @@ namespace SelraNia.Client.Logic.Controllers.Templates
             {
                 throw new NotImplementedException("Can't get the Default Values from the string");
             }
+
+            CTemplateDataset dsTemplate = (CTemplateDataset)field.Table.DataSet;
 
             String key = "AB_Date.AB_Date_Locked";
             String value = String.Empty;
