@@ -589,6 +589,52 @@ namespace SelraNia.Tests
                 return (saved ? "saved" : "not saved") + ", on the form's thread: " + (thread == Thread.CurrentThread.ManagedThreadId);
             }
 
+            /// <summary>Dana's (7) stored document of the given type, with every right unset.</summary>
+            private static CDocDataSet Stored(DocTypeEnum type, StatusEnum status)
+            {
+                CDocDataSet doc = Task("Omer");
+                CDocDataSet.DocsRow row = doc.Docs[0];
+                row.DocType = (int)type;
+                row.Status = (int)status;
+                row.Priority = 0;
+                row.CustomTemplateID = 5;
+                row.DescriptionText = row.DescriptionHTML = string.Empty;
+                foreach (DataColumn column in doc.Docs.Columns)
+                    if (column.DataType == typeof(bool) && row.IsNull(column))
+                        row[column] = false;
+                doc.AcceptChanges();
+                return doc;
+            }
+
+            /// <summary>Opens Dana's meeting, which has no user status; gives what the opening threw, if anything.</summary>
+            public string OpenMeetingWithoutUserStatus()
+            {
+                try
+                {
+                    new SelraNia.Client.Logic.Controllers.Documents.MeetingFormController(7, Stored(DocTypeEnum.Meeting, StatusEnum.MeetingPublished));
+                    return "opened";
+                }
+                catch (Exception e)
+                {
+                    return e.GetType().Name;
+                }
+            }
+
+            /// <summary>Saves Dana's unchanged task without closing, as saving before a sub-item does; gives whether its form is still open.</summary>
+            public bool SaveUnchangedTaskKeepsItsForm()
+            {
+                CDocDataSet task = Stored(DocTypeEnum.Task, StatusEnum.Pending);
+                task.Docs[0].CanEdit = true;
+                task.Docs[0].Reference = string.Empty;
+                task.Docs[0].StartDate = task.Docs[0].DueDate = DateTime.Today;
+                task.AcceptChanges();
+                var controller = new SelraNia.Client.Logic.Controllers.Documents.TaskFormController(7, task);
+                controller.Save(false, false);
+                bool open = !controller.IsDisposed;
+                controller.Dispose();
+                return open;
+            }
+
             public override object InitializeLifetimeService() { return null; }
         }
 
@@ -746,6 +792,18 @@ namespace SelraNia.Tests
             locked.Value = "42";
             copy.FieldProperties.AddFieldPropertiesRow(locked);
             Assert.Equal(42L, typeof(TemplateController).GetMethod("getExtraForField", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(controller, new object[] { field }));
+        }
+
+        [Fact]
+        public void AMeetingWithoutAUserStatusOpens()
+        {
+            Assert.Equal("opened", Client.OpenMeetingWithoutUserStatus());
+        }
+
+        [Fact]
+        public void SavingAnUnchangedItemWithoutClosingKeepsItsForm()
+        {
+            Assert.True(Client.SaveUnchangedTaskKeepsItsForm());
         }
     }
 }

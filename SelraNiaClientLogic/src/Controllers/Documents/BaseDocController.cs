@@ -309,7 +309,7 @@ namespace SelraNia.Client.Logic.Controllers.Documents
 
             bool isActiveRecipient = doc.CreatedBy != UserID && userStatus != StatusEnum.Rejected;
 
-            if (doc.DocType == (int)DocTypeEnum.Meeting && doc.UserStatus == (int)StatusEnum.MeetingPublished && null != docDataSet.Rights.FindByPrincipalIDRight(UserID, 1))
+            if (doc.DocType == (int)DocTypeEnum.Meeting && userStatus == StatusEnum.MeetingPublished && null != docDataSet.Rights.FindByPrincipalIDRight(UserID, 1))
                 DocForm.CanCarryForward = true;
 
             long folderID = 100;
@@ -1436,7 +1436,7 @@ namespace SelraNia.Client.Logic.Controllers.Documents
                 ThreadPool.QueueUserWorkItem(UpdateDocumentAsync, args);
                 
             }
-            else
+            else if (closeOnSave)
             {
                 this.Form.Close();
             }
