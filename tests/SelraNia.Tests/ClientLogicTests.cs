@@ -604,6 +604,66 @@ namespace SelraNia.Tests
                 }
             }
 
+            /// <summary>Saves Dana's new type from its shown form; gives whether the server's copy replaced the rows on the form's thread.</summary>
+            public string SaveShownTemplate()
+            {
+                CTemplateDataset template = TemplateFactory.CreateTemplate(7);
+                template.Template[0].Name = "Travel request";
+                TemplateController controller = new TemplateController(7, template);
+                int thread = 0;
+                template.Template.TableCleared += delegate { thread = Thread.CurrentThread.ManagedThreadId; };
+                controller.Open();
+                bool saved = controller.Save();
+                controller.Dispose();
+                return (saved ? "saved" : "not saved") + ", on the form's thread: " + (thread == Thread.CurrentThread.ManagedThreadId);
+            }
+
+            /// <summary>Dana's (7) stored document of the given type, with every right unset.</summary>
+            private static CDocDataSet Stored(DocTypeEnum type, StatusEnum status)
+            {
+                CDocDataSet doc = Task("Omer");
+                CDocDataSet.DocsRow row = doc.Docs[0];
+                row.DocType = (int)type;
+                row.Status = (int)status;
+                row.Priority = 0;
+                row.CustomTemplateID = 5;
+                row.DescriptionText = row.DescriptionHTML = string.Empty;
+                foreach (DataColumn column in doc.Docs.Columns)
+                    if (column.DataType == typeof(bool) && row.IsNull(column))
+                        row[column] = false;
+                doc.AcceptChanges();
+                return doc;
+            }
+
+            /// <summary>Opens Dana's meeting, which has no user status; gives what the opening threw, if anything.</summary>
+            public string OpenMeetingWithoutUserStatus()
+            {
+                try
+                {
+                    new SelraNia.Client.Logic.Controllers.Documents.MeetingFormController(7, Stored(DocTypeEnum.Meeting, StatusEnum.MeetingPublished));
+                    return "opened";
+                }
+                catch (Exception e)
+                {
+                    return e.GetType().Name;
+                }
+            }
+
+            /// <summary>Saves Dana's unchanged task without closing, as saving before a sub-item does; gives whether its form is still open.</summary>
+            public bool SaveUnchangedTaskKeepsItsForm()
+            {
+                CDocDataSet task = Stored(DocTypeEnum.Task, StatusEnum.Pending);
+                task.Docs[0].CanEdit = true;
+                task.Docs[0].Reference = string.Empty;
+                task.Docs[0].StartDate = task.Docs[0].DueDate = DateTime.Today;
+                task.AcceptChanges();
+                var controller = new SelraNia.Client.Logic.Controllers.Documents.TaskFormController(7, task);
+                controller.Save(false, false);
+                bool open = !controller.IsDisposed;
+                controller.Dispose();
+                return open;
+            }
+
             public override object InitializeLifetimeService() { return null; }
         }
 
@@ -698,7 +758,8 @@ namespace SelraNia.Tests
                             answer = new CSettingsDataSet();
                         break;
                     case "CreateTemplateAndFields":
-                        answer = new CTemplateDataset[0];
+                        CTemplateDataset sent = (CTemplateDataset)args[1];
+                        answer = sent.Template[0].Name == "Purchase order" ? new CTemplateDataset[0] : new[] { sent };
                         break;
                     case "GetDefaultReminderDate":
                         answer = DefaultReminder;
@@ -734,6 +795,44 @@ namespace SelraNia.Tests
             {
                 lock (ProcessHost.calls) ProcessHost.calls.Add(text);
             }
+        }
+
+        [Fact]
+        public void ASavedTemplateTakesTheServersRowsOnTheFormsThread()
+        {
+            Assert.Equal("saved, on the form's thread: True", Client.SaveShownTemplate());
+        }
+
+        [Fact]
+        public void ADuplicatedDateFieldKeepsTheLookupThatLocksIt()
+        {
+            object controller = FormatterServices.GetUninitializedObject(typeof(TemplateController));
+            typeof(SelraNia.Client.Logic.Controllers.BaseController).GetField("m_dataSource", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(controller, new CTemplateDataset());
+            typeof(TemplateController).GetField("_templateLock", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(controller, new SelraNia.Common.Utilities.Threading.ReadWriteLock(1500, 3000));
+            CTemplateDataset copy = new CTemplateDataset();
+            CTemplateDataset.FieldsRow field = copy.Fields.NewFieldsRow();
+            field.FieldID = -2;
+            field.Name = "Due";
+            field.DataType = (int)FieldDataTypeEnum.DATE;
+            copy.Fields.AddFieldsRow(field);
+            CTemplateDataset.FieldPropertiesRow locked = copy.FieldProperties.NewFieldPropertiesRow();
+            locked.FieldID = -2;
+            locked.Key = "AB_Date.AB_Date_Locked";
+            locked.Value = "42";
+            copy.FieldProperties.AddFieldPropertiesRow(locked);
+            Assert.Equal(42L, typeof(TemplateController).GetMethod("getExtraForField", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(controller, new object[] { field }));
+        }
+
+        [Fact]
+        public void AMeetingWithoutAUserStatusOpens()
+        {
+            Assert.Equal("opened", Client.OpenMeetingWithoutUserStatus());
+        }
+
+        [Fact]
+        public void SavingAnUnchangedItemWithoutClosingKeepsItsForm()
+        {
+            Assert.True(Client.SaveUnchangedTaskKeepsItsForm());
         }
     }
 }
