@@ -236,6 +236,14 @@ namespace SelraNia.Tests
         }
 
         [Fact]
+        public void ASavedSearchWithoutADeletedItemsCriterionLooksForUndeletedItems()
+        {
+            CSearchCriteriasDataSet criteria = new CSearchCriteriasDataSet();
+            new SearchInformation.SimpleSearchInformation(criteria).SetStatusCriteria("1");
+            Assert.Equal(SearchDeletedDocsStateFieldEnum.Undeleted, Reload(criteria).DeletedDocsState);
+        }
+
+        [Fact]
         public void CrossOrganizationSearchWithoutConditionsStillHidesOthersDrafts()
         {
             string sql = new QueryParser("", CrossDataSearch.CrossOrganization, new QueryParserOptions()).Parse();

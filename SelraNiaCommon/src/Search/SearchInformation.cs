@@ -662,9 +662,9 @@ namespace SelraNia.Common.Search
 				get
 				{
 					int state;
-					// This needs a loaded value row. Text that is not a number falls back to
-					// GetActiveDocs. A number outside the enum is cast through unchanged.
-					if (!int.TryParse(DeletedDocsStateValueRow.Value, out state))
+					// A search without a deleted-documents value, or with text that is not a number,
+					// falls back to GetActiveDocs. A number outside the enum is cast through unchanged.
+					if (DeletedDocsStateValueRow == null || !int.TryParse(DeletedDocsStateValueRow.Value, out state))
 						state = (int)SearchDeletedDocsStateFieldEnum.Undeleted;
 
 					return (SearchDeletedDocsStateFieldEnum)state;
