@@ -234,14 +234,14 @@ namespace SelraNia.Tests
         }
 
         /// <summary>
-        /// Waits up to two and a half minutes: the program's scheduler checks the server once a
-        /// minute.
+        /// Waits up to two and a half minutes (or <paramref name="tries"/> half seconds): the program's
+        /// scheduler checks the server once a minute.
         /// </summary>
-        public static void WaitFor(Func<bool> condition)
+        public static void WaitFor(Func<bool> condition, int tries = 300)
         {
             for (int i = 0; !condition(); i++)
             {
-                Assert.True(i < 300, "timed out");
+                Assert.True(i < tries, "timed out");
                 Thread.Sleep(500);
             }
         }
@@ -453,6 +453,18 @@ namespace SelraNia.Tests
                 return string.Join(",", found.ABLookupValues.Select(v => v.LookupValue)) + " of " + ClientProxy.Instance.LookupValueAPI.CountLookupValues(alice, 3001, 0);
             }
 
+            /// <summary>
+            /// Asks the program to open a report the server does not have and a view whose workbook text does not decode.
+            /// </summary>
+            public void OpenUnknownReportAndDamagedView()
+            {
+                long alice = ClientProxy.Instance.DelegateAgentAPI.UserAccountId;
+                ReportDataSet report = new ReportDataSet();
+                report.ABReports.AddABReportsRow(-1, null, null, DateTime.Now, null, "Open tasks", null, 0, "", 0, true, true, true, false, false);
+                ClientProxy.Instance.ReportsAPI.OpenReport(alice, report);
+                ClientProxy.Instance.ReportsAPI.OpenView(alice, 42, "%damaged%");
+            }
+
             public ConnectionStatus Status
             {
                 get { return ClientProxy.Instance.ServerAvailabilityStatusAndError.Status; }
@@ -555,6 +567,15 @@ namespace SelraNia.Tests
         {
             // Cost center has the values Sales and Engineering on the server.
             Assert.Equal("Engineering of 2", m_process.AddIn.LookupValues());
+        }
+
+        [Fact]
+        public void AReportOrViewThatFailsToOpenIsLogged()
+        {
+            m_process.AddIn.OpenUnknownReportAndDamagedView();
+
+            // Both are opened half a second later, on a timer's thread.
+            ClientProcessFixture.WaitFor(() => m_process.ReadLog().Contains("Excel report failed to open report") && m_process.ReadLog().Contains("Failed to open view"), 40);
         }
 
         [Fact]

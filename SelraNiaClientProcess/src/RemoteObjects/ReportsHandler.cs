@@ -117,22 +117,26 @@ namespace SelraNia.Client.Process.RemoteObjects
                     // Stopping at once keeps the 500 ms timer from firing again while the export
                     // is still running.
                     timer.Stop();
-                    ReportExporter reportExporter = new ReportExporter(accountID, reportDataSet);
-                    long[] entityIDs = reportExporter.GetEntityIDs();
-                    string savedPath = "";
-                    // The exporter chooses the save path and passes it back through the out
-                    // argument. The data comes back as Base64 and is decoded to raw file bytes.
-                    var result = Convert.FromBase64String(reportExporter.GetReportString(entityIDs, out savedPath));
-                    File.WriteAllBytes(savedPath, result);
-                    new System.Diagnostics.Process
+                    // The timer would drop an exception of this handler, so the handler logs its own.
+                    try
                     {
-                        StartInfo = new ProcessStartInfo {FileName = savedPath}
-                    }.Start();
-
-
+                        ReportExporter reportExporter = new ReportExporter(accountID, reportDataSet);
+                        long[] entityIDs = reportExporter.GetEntityIDs();
+                        string savedPath = "";
+                        // The exporter chooses the save path and passes it back through the out
+                        // argument. The data comes back as Base64 and is decoded to raw file bytes.
+                        var result = Convert.FromBase64String(reportExporter.GetReportString(entityIDs, out savedPath));
+                        File.WriteAllBytes(savedPath, result);
+                        new System.Diagnostics.Process
+                        {
+                            StartInfo = new ProcessStartInfo {FileName = savedPath}
+                        }.Start();
+                    }
+                    catch (Exception ex)
+                    {
+                        Log.ClientLog.Error("Excel report failed to open report ", ex);
+                    }
                 };
-                // The catch below only covers creating and starting the timer. An exception inside
-                // the Elapsed handler is not logged by it.
                 timer.Start();
             }
             catch (Exception e)
@@ -215,30 +219,37 @@ namespace SelraNia.Client.Process.RemoteObjects
             Log.ClientLog.Debug("Entering OpenView, accoundID: " + accountID + ", viewID: " + viewID);
             try
             {
-                // Deferred the same way as OpenReport, so any failure during writing or opening
-                // happens on the timer thread and is not seen by this catch.
+                // Deferred the same way as OpenReport, so a failure during writing or opening
+                // happens on the timer thread and is logged there.
                 var timer = new System.Timers.Timer {Interval = 500};
 
                 timer.Elapsed += (sender, e) =>
                 {
                     timer.Stop();
-                    var reportFolder = GetReportFolder();
-                    // The name is fixed for each view and account. Exporting the same view again
-                    // overwrites the earlier file.
-                    var fileName = $"ViewReport_{viewID}_{accountID}.xlsx";
-                    var path = System.IO.Path.Combine(reportFolder, fileName);
-                    // The old file is deleted first. If it is still open in another program,
-                    // Delete throws and the new export is not written.
-                    if (File.Exists(path))
+                    try
                     {
-                        File.Delete(path);
+                        var reportFolder = GetReportFolder();
+                        // The name is fixed for each view and account. Exporting the same view again
+                        // overwrites the earlier file.
+                        var fileName = $"ViewReport_{viewID}_{accountID}.xlsx";
+                        var path = System.IO.Path.Combine(reportFolder, fileName);
+                        // The old file is deleted first. If it is still open in another program,
+                        // Delete throws, the new export is not written and the failure is logged.
+                        if (File.Exists(path))
+                        {
+                            File.Delete(path);
+                        }
+                        var file = Convert.FromBase64String(base64String);
+                        File.WriteAllBytes(path, file);
+                        new System.Diagnostics.Process
+                        {
+                            StartInfo = new ProcessStartInfo {FileName = path}
+                        }.Start();
                     }
-                    var file = Convert.FromBase64String(base64String);
-                    File.WriteAllBytes(path, file);
-                    new System.Diagnostics.Process
+                    catch (Exception ex)
                     {
-                        StartInfo = new ProcessStartInfo {FileName = path}
-                    }.Start();
+                        Log.ClientLog.Error("Failed to open view ", ex);
+                    }
                 };
                 timer.Start();
             }
