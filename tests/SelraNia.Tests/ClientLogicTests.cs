@@ -664,6 +664,45 @@ namespace SelraNia.Tests
                 return open;
             }
 
+            /// <summary>
+            /// Runs the action, answering each confirmation shown with the given button and closing each error shown;
+            /// gives the errors shown.
+            /// </summary>
+            private static int Answering(string answer, Action action)
+            {
+                int errors = 0;
+                var timer = new System.Windows.Forms.Timer { Interval = 100 };
+                timer.Tick += delegate
+                {
+                    foreach (System.Windows.Forms.Form box in System.Windows.Forms.Application.OpenForms.Cast<System.Windows.Forms.Form>().Where(f => f.Visible).ToList())
+                    {
+                        if (box is ExceptionMessageBox)
+                        {
+                            errors++;
+                            box.Close();
+                        }
+                        else if (box.GetType().Name == "MessageBoxExForm")
+                            ((System.Windows.Forms.Button)box.Controls.Find("btn" + answer, true)[0]).PerformClick();
+                    }
+                };
+                timer.Start();
+                action();
+                timer.Dispose();
+                return errors;
+            }
+
+            /// <summary>Deletes Dana's decision in the given status (no server answers), answering the confirmation; gives whether it was reported deleted.</summary>
+            public bool DeleteDecision(StatusEnum status, bool canDelete, string answer)
+            {
+                CDocDataSet decision = Stored(DocTypeEnum.Decision, status);
+                decision.Docs[0].CanDelete = canDelete;
+                decision.Docs[0].Reference = string.Empty;
+                decision.Docs[0].DecidedOn = decision.Docs[0].StartDate = DateTime.Today;
+                bool deleted = true;
+                Answering(answer, () => deleted = SelraNia.Client.Logic.Controllers.Documents.DecisionFormController.DecisionDelete(7, decision, null));
+                return deleted;
+            }
+
             public override object InitializeLifetimeService() { return null; }
         }
 
@@ -833,6 +872,14 @@ namespace SelraNia.Tests
         public void SavingAnUnchangedItemWithoutClosingKeepsItsForm()
         {
             Assert.True(Client.SaveUnchangedTaskKeepsItsForm());
+        }
+
+        [Fact]
+        public void ADeleteThatIsRefusedOrFailsIsNotReportedDone()
+        {
+            Assert.False(Client.DeleteDecision(StatusEnum.DecisionDraft, false, "Yes"));
+            Assert.False(Client.DeleteDecision(StatusEnum.DecisionDraft, true, "Yes"));
+            Assert.False(Client.DeleteDecision(StatusEnum.DecisionFrozen, true, "No"));
         }
     }
 }

@@ -193,8 +193,7 @@ namespace SelraNia.Client.Logic.Controllers.Documents
                     {
                         if (MessagesHandler.Instance.ConfirmDeletion(string.Format(Messages.Confirmations.DeleteItem, dsDecision.Docs[0].Subject)) == MessageBoxExLib.DialogResultEx.Yes)
                         {
-                            success = true;
-                            DocDelete(userID, dsDecision);
+                            success = DocDelete(userID, dsDecision);
                         }
                         else
                         {
@@ -274,13 +273,13 @@ namespace SelraNia.Client.Logic.Controllers.Documents
                     }
                     else
                     { //NonManager 
-                        BaseDocController.DocDelete(userID, dsDecision, form);
+                        success = BaseDocController.DocDelete(userID, dsDecision, form);
                     }
                     break;
 
                 case (int)StatusEnum.DecisionFrozen:
                 case (int)StatusEnum.DecisionCancelled:
-                    BaseDocController.DocDelete(userID, dsDecision, form);
+                    success = BaseDocController.DocDelete(userID, dsDecision, form);
                     break;
 
             }
@@ -288,14 +287,14 @@ namespace SelraNia.Client.Logic.Controllers.Documents
             return success;
         }
 
-        public static void DocDelete(long userID, CDocDataSet dsDecision)
+        public static bool DocDelete(long userID, CDocDataSet dsDecision)
         {
             // Validation runs first; on errors nothing is hidden or raised.
             List<string> errors = ABDocumentValidator.IsValidForDelete(dsDecision);
             if (errors.Count > 0)
             {
                 ExceptionHandler.Instance.Publish(ErrorMessagesFormatter.GetErrorMessage(errors, DocActionsEnum.DELETE, (DocTypeEnum)dsDecision.Docs[0].DocType));
-                return;
+                return false;
             }
 
             long docId = dsDecision.Docs[0].DocID;
@@ -315,15 +314,19 @@ namespace SelraNia.Client.Logic.Controllers.Documents
             // still shows a document that was not removed.
             try
             {
-                ABClient.API.HostStorage.HideMailItem(userID, docId);
+                if (ABClient.API.HostStorage != null)
+                    ABClient.API.HostStorage.HideMailItem(userID, docId);
                 SelraNia.Client.Web.DecisionAPI.Instance.DeleteDecisions(userID, docsToDelete, deleteReson);
                 DecisionManager.Instance.RaiseDeleted(userID, dsDecision);
             }
             catch (Exception excpt)
             {
-                ABClient.API.HostStorage.UnHideMailItem(userID, docId);
+                if (ABClient.API.HostStorage != null)
+                    ABClient.API.HostStorage.UnHideMailItem(userID, docId);
                 ExceptionHandler.Instance.Publish(excpt, Messages.Errors.DocDraftDeleteFailed);
+                return false;
             }
+            return true;
         }
         #endregion
 
