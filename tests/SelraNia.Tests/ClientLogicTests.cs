@@ -703,6 +703,39 @@ namespace SelraNia.Tests
                 return deleted;
             }
 
+            /// <summary>Deletes Dana's meeting from its form, answering No; gives whether the form is still open.</summary>
+            public bool RefusedMeetingDeleteKeepsItsForm()
+            {
+                var controller = new SelraNia.Client.Logic.Controllers.Documents.MeetingFormController(7, Stored(DocTypeEnum.Meeting, StatusEnum.MeetingPublished));
+                Answering("No", () => typeof(SelraNia.Client.Logic.Controllers.Documents.BaseDocController).GetMethod("HandleDocDelete", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(controller, null));
+                bool open = !controller.IsDisposed;
+                controller.Dispose();
+                return open;
+            }
+
+            /// <summary>Updates Dana's meeting after its saved task 41 was deleted from it; gives the IDs of the Deleted notices and the errors shown.</summary>
+            public string UpdateMeetingWithoutItsSavedTask()
+            {
+                CDocDataSet meeting = Stored(DocTypeEnum.Meeting, StatusEnum.MeetingPublished);
+                meeting.Docs[0].IsPrimary = meeting.Docs[0].CanEdit = true;
+                meeting.Docs[0].Reference = string.Empty;
+                CDocDataSet.DocsRow task = meeting.Docs.NewDocsRow();
+                task.ItemArray = meeting.Docs[0].ItemArray;
+                task.DocID = 41;
+                task.DocType = (int)DocTypeEnum.Task;
+                task.Status = (int)StatusEnum.Saved;
+                task.IsPrimary = false;
+                meeting.Docs.AddDocsRow(task);
+                meeting.AcceptChanges();
+                task.Delete();
+                var deleted = new List<long>();
+                EventHandler<DataSetEventArgs> note = (s, e) => { if (e.Operation == DataSetEventArgs.DataSetOperation.Deleted) deleted.Add(e.ItemID); };
+                ABClient.ItemChanged += note;
+                int errors = Answering("Yes", () => SelraNia.Client.Logic.Controllers.Documents.BaseDocController.UpdateDocument(7, meeting, false));
+                ABClient.ItemChanged -= note;
+                return "deleted: " + string.Join(",", deleted) + ", errors shown: " + errors;
+            }
+
             public override object InitializeLifetimeService() { return null; }
         }
 
@@ -800,6 +833,9 @@ namespace SelraNia.Tests
                         CTemplateDataset sent = (CTemplateDataset)args[1];
                         answer = sent.Template[0].Name == "Purchase order" ? new CTemplateDataset[0] : new[] { sent };
                         break;
+                    case "UpdateDocs":
+                        answer = args[1];
+                        break;
                     case "GetDefaultReminderDate":
                         answer = DefaultReminder;
                         break;
@@ -880,6 +916,13 @@ namespace SelraNia.Tests
             Assert.False(Client.DeleteDecision(StatusEnum.DecisionDraft, false, "Yes"));
             Assert.False(Client.DeleteDecision(StatusEnum.DecisionDraft, true, "Yes"));
             Assert.False(Client.DeleteDecision(StatusEnum.DecisionFrozen, true, "No"));
+            Assert.True(Client.RefusedMeetingDeleteKeepsItsForm());
+        }
+
+        [Fact]
+        public void UpdatingAMeetingNotesEachDeletedSavedItemByItsOwnID()
+        {
+            Assert.Equal("deleted: 41, errors shown: 0", Client.UpdateMeetingWithoutItsSavedTask());
         }
     }
 }

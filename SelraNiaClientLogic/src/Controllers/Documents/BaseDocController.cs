@@ -273,8 +273,8 @@ namespace SelraNia.Client.Logic.Controllers.Documents
 
         protected virtual void HandleDocDelete()
         {
-            DocDelete(this.UserID, this.DocDataSet, this.DocForm);
-            this.Close();
+            if (DocDelete(this.UserID, this.DocDataSet, this.DocForm))
+                this.Close();
         }
 
         protected virtual void HandleDocDraftSave()
@@ -1108,13 +1108,13 @@ namespace SelraNia.Client.Logic.Controllers.Documents
 
                 DataView docsView = new DataView(dsDoc.Docs);
                 docsView.RowStateFilter = DataViewRowState.Deleted;
-                docsView.RowFilter = "IsPrimary = false AND (Statuses = " + (int)StatusEnum.MeetingSaved + " or Statuses = " + (int)StatusEnum.DecisionSaved + " or Statuses = " + (int)StatusEnum.Saved + ")";
+                docsView.RowFilter = "IsPrimary = false AND (Status = " + (int)StatusEnum.MeetingSaved + " or Status = " + (int)StatusEnum.DecisionSaved + " or Status = " + (int)StatusEnum.Saved + ")";
                 bool enforceConstraints = dsDoc.EnforceConstraints;
                 dsDoc.EnforceConstraints = false;
                 foreach (DataRowView rowView in docsView)
                 {
                     rowView.Row.RejectChanges();
-                    ABClient.OnItemChanged(new DataSetEventArgs(userID, null, docID, -1, DataSetEventArgs.DataSetOperation.Deleted, string.Empty, Thread.CurrentThread.CurrentUICulture));
+                    ABClient.OnItemChanged(new DataSetEventArgs(userID, null, ((CDocDataSet.DocsRow)rowView.Row).DocID, -1, DataSetEventArgs.DataSetOperation.Deleted, string.Empty, Thread.CurrentThread.CurrentUICulture));
                     rowView.Row.Delete();
                 }
                 dsDoc.EnforceConstraints = enforceConstraints;
