@@ -664,6 +664,78 @@ namespace SelraNia.Tests
                 return open;
             }
 
+            /// <summary>
+            /// Runs the action, answering each confirmation shown with the given button and closing each error shown;
+            /// gives the errors shown.
+            /// </summary>
+            private static int Answering(string answer, Action action)
+            {
+                int errors = 0;
+                var timer = new System.Windows.Forms.Timer { Interval = 100 };
+                timer.Tick += delegate
+                {
+                    foreach (System.Windows.Forms.Form box in System.Windows.Forms.Application.OpenForms.Cast<System.Windows.Forms.Form>().Where(f => f.Visible).ToList())
+                    {
+                        if (box is ExceptionMessageBox)
+                        {
+                            errors++;
+                            box.Close();
+                        }
+                        else if (box.GetType().Name == "MessageBoxExForm")
+                            ((System.Windows.Forms.Button)box.Controls.Find("btn" + answer, true)[0]).PerformClick();
+                    }
+                };
+                timer.Start();
+                action();
+                timer.Dispose();
+                return errors;
+            }
+
+            /// <summary>Deletes Dana's decision in the given status (no server answers), answering the confirmation; gives whether it was reported deleted.</summary>
+            public bool DeleteDecision(StatusEnum status, bool canDelete, string answer)
+            {
+                CDocDataSet decision = Stored(DocTypeEnum.Decision, status);
+                decision.Docs[0].CanDelete = canDelete;
+                decision.Docs[0].Reference = string.Empty;
+                decision.Docs[0].DecidedOn = decision.Docs[0].StartDate = DateTime.Today;
+                bool deleted = true;
+                Answering(answer, () => deleted = SelraNia.Client.Logic.Controllers.Documents.DecisionFormController.DecisionDelete(7, decision, null));
+                return deleted;
+            }
+
+            /// <summary>Deletes Dana's meeting from its form, answering No; gives whether the form is still open.</summary>
+            public bool RefusedMeetingDeleteKeepsItsForm()
+            {
+                var controller = new SelraNia.Client.Logic.Controllers.Documents.MeetingFormController(7, Stored(DocTypeEnum.Meeting, StatusEnum.MeetingPublished));
+                Answering("No", () => typeof(SelraNia.Client.Logic.Controllers.Documents.BaseDocController).GetMethod("HandleDocDelete", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(controller, null));
+                bool open = !controller.IsDisposed;
+                controller.Dispose();
+                return open;
+            }
+
+            /// <summary>Updates Dana's meeting after its saved task 41 was deleted from it; gives the IDs of the Deleted notices and the errors shown.</summary>
+            public string UpdateMeetingWithoutItsSavedTask()
+            {
+                CDocDataSet meeting = Stored(DocTypeEnum.Meeting, StatusEnum.MeetingPublished);
+                meeting.Docs[0].IsPrimary = meeting.Docs[0].CanEdit = true;
+                meeting.Docs[0].Reference = string.Empty;
+                CDocDataSet.DocsRow task = meeting.Docs.NewDocsRow();
+                task.ItemArray = meeting.Docs[0].ItemArray;
+                task.DocID = 41;
+                task.DocType = (int)DocTypeEnum.Task;
+                task.Status = (int)StatusEnum.Saved;
+                task.IsPrimary = false;
+                meeting.Docs.AddDocsRow(task);
+                meeting.AcceptChanges();
+                task.Delete();
+                var deleted = new List<long>();
+                EventHandler<DataSetEventArgs> note = (s, e) => { if (e.Operation == DataSetEventArgs.DataSetOperation.Deleted) deleted.Add(e.ItemID); };
+                ABClient.ItemChanged += note;
+                int errors = Answering("Yes", () => SelraNia.Client.Logic.Controllers.Documents.BaseDocController.UpdateDocument(7, meeting, false));
+                ABClient.ItemChanged -= note;
+                return "deleted: " + string.Join(",", deleted) + ", errors shown: " + errors;
+            }
+
             public override object InitializeLifetimeService() { return null; }
         }
 
@@ -761,6 +833,9 @@ namespace SelraNia.Tests
                         CTemplateDataset sent = (CTemplateDataset)args[1];
                         answer = sent.Template[0].Name == "Purchase order" ? new CTemplateDataset[0] : new[] { sent };
                         break;
+                    case "UpdateDocs":
+                        answer = args[1];
+                        break;
                     case "GetDefaultReminderDate":
                         answer = DefaultReminder;
                         break;
@@ -833,6 +908,21 @@ namespace SelraNia.Tests
         public void SavingAnUnchangedItemWithoutClosingKeepsItsForm()
         {
             Assert.True(Client.SaveUnchangedTaskKeepsItsForm());
+        }
+
+        [Fact]
+        public void ADeleteThatIsRefusedOrFailsIsNotReportedDone()
+        {
+            Assert.False(Client.DeleteDecision(StatusEnum.DecisionDraft, false, "Yes"));
+            Assert.False(Client.DeleteDecision(StatusEnum.DecisionDraft, true, "Yes"));
+            Assert.False(Client.DeleteDecision(StatusEnum.DecisionFrozen, true, "No"));
+            Assert.True(Client.RefusedMeetingDeleteKeepsItsForm());
+        }
+
+        [Fact]
+        public void UpdatingAMeetingNotesEachDeletedSavedItemByItsOwnID()
+        {
+            Assert.Equal("deleted: 41, errors shown: 0", Client.UpdateMeetingWithoutItsSavedTask());
         }
     }
 }
