@@ -618,6 +618,53 @@ namespace SelraNia.Tests
                 return (saved ? "saved" : "not saved") + ", on the form's thread: " + (thread == Thread.CurrentThread.ManagedThreadId);
             }
 
+            /// <summary>
+            /// Duplicates or opens Dana's lookup field "Region", which has no property rows, in her type; in the field's dialog ticks
+            /// Influencing, closes the dialog and answers the save prompt; gives the type's fields then, or what the action threw.
+            /// </summary>
+            public string AnswerFieldPrompt(string action, string answer)
+            {
+                CTemplateDataset template = TemplateFactory.CreateTemplate(7);
+                CTemplateDataset.FieldsRow region = template.Fields.NewFieldsRow();
+                region.FieldID = -2;
+                region.Name = "Region";
+                region.Description = string.Empty;
+                region.DataType = (int)FieldDataTypeEnum.LOOKUP;
+                region.Usage = (int)FieldUsageEnum.CREATOR_ONLY;
+                region.SortIndex = 1;
+                region.OwnerID = region.CreatedBy = 7;
+                region.ListID = 0;
+                region.Enabled = region.IsPrivate = region.CanEdit = region.CanUse = region.CanUpdateList = true;
+                region.Required = region.IsKey = region.IsReadOnly = region.IsNumerator = region.IsInfluencing = false;
+                template.Fields.AddFieldsRow(region);
+                TemplateController controller = new TemplateController(7, template);
+                var timer = new System.Windows.Forms.Timer { Interval = 100 };
+                timer.Tick += delegate
+                {
+                    System.Windows.Forms.Form box = System.Windows.Forms.Application.OpenForms.Cast<System.Windows.Forms.Form>().LastOrDefault(f => f.Visible && f.Controls.Find("btn" + answer, true).Length > 0);
+                    var dialog = System.Windows.Forms.Application.OpenForms.OfType<SelraNia.Client.UI.Templates.Dialogs.ComboFieldDialog>().FirstOrDefault(f => f.Visible);
+                    if (box != null)
+                        box.BeginInvoke((Action)(() => ((System.Windows.Forms.Button)box.Controls.Find("btn" + answer, true)[0]).PerformClick()));
+                    else if (dialog != null)
+                        dialog.BeginInvoke((Action)(() => { ((System.Windows.Forms.CheckBox)dialog.Controls.Find("chkInfluencing", true)[0]).Checked = true; dialog.Close(); }));
+                };
+                timer.Start();
+                try
+                {
+                    typeof(TemplateController).GetMethod("templateForm_TemplateField" + action, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(controller, new object[] { null, new DataRowEventArgs(region) });
+                    return string.Join(", ", template.Fields.Select(f => f.Name + (f.IsInfluencing ? " (influencing)" : "")));
+                }
+                catch (TargetInvocationException e)
+                {
+                    return e.InnerException.GetType().Name;
+                }
+                finally
+                {
+                    timer.Dispose();
+                    controller.Dispose();
+                }
+            }
+
             /// <summary>Dana's (7) stored document of the given type, with every right unset.</summary>
             private static CDocDataSet Stored(DocTypeEnum type, StatusEnum status)
             {
@@ -757,6 +804,9 @@ namespace SelraNia.Tests
                         if ((long)args[0] == 12)
                             answer = new CSettingsDataSet();
                         break;
+                    case "GetUserSettings":
+                        answer = new CSettingsDataSet();
+                        break;
                     case "CreateTemplateAndFields":
                         CTemplateDataset sent = (CTemplateDataset)args[1];
                         answer = sent.Template[0].Name == "Purchase order" ? new CTemplateDataset[0] : new[] { sent };
@@ -821,6 +871,13 @@ namespace SelraNia.Tests
             locked.Value = "42";
             copy.FieldProperties.AddFieldPropertiesRow(locked);
             Assert.Equal(42L, typeof(TemplateController).GetMethod("getExtraForField", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(controller, new object[] { field }));
+        }
+
+        [Fact]
+        public void AFieldsSavePromptKeepsADuplicateOnYesAndRestoresAFieldWithoutPropertiesOnNo()
+        {
+            Assert.Equal("Region, Region (influencing)", Client.AnswerFieldPrompt("Duplicate", "Yes"));
+            Assert.Equal("Region", Client.AnswerFieldPrompt("Open", "No"));
         }
 
         [Fact]

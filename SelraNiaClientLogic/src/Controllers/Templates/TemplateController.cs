@@ -1369,10 +1369,9 @@ namespace SelraNia.Client.Logic.Controllers.Templates
             }
             else if (hdlgResult == DialogResult.No)
             {
-                // Answering No restores the snapshot. The property row is indexed without a length
-                // check, so a field with no property rows throws here.
+                // Answering No restores the snapshot; the property row only when the field has one.
                 field.ItemArray = dlg.OrgItemArray;
-                if (field.GetFieldPropertiesRows()[0].ItemArray != null)
+                if (field.GetFieldPropertiesRows().Length != 0)
                 {
                     field.GetFieldPropertiesRows()[0].ItemArray = (dlg.OrgPropArray == null) ? field.GetFieldPropertiesRows()[0].ItemArray : dlg.OrgPropArray;
                 }
@@ -2229,8 +2228,9 @@ namespace SelraNia.Client.Logic.Controllers.Templates
 
             field = duplicateTemplateField(UserID, copyDS, copyDS.Fields.FindByFieldID(fieldsRow.FieldID));
 
-            // Only OK merges the duplicate, unlike AddNewTemplateField, which also accepts Yes.
-            if (OpenEditTemplateField(field) == DialogResult.OK)
+            // OK, or Yes to the save prompt, merges the duplicate, as in AddNewTemplateField.
+            DialogResult result = OpenEditTemplateField(field);
+            if (result == DialogResult.OK || result == DialogResult.Yes)
             {
                 copyDS = copyDS.GetChanges(DataRowState.Added) as CTemplateDataset;
                 using (_templateLock.WriteLock())
