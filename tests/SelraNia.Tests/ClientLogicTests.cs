@@ -665,6 +665,23 @@ namespace SelraNia.Tests
                 }
             }
 
+            /// <summary>Renames Dana's saved decision type (2003) on its shown form and saves it; gives the type of the server's copy.</summary>
+            public string RenameSavedDecisionTemplate()
+            {
+                CTemplateDataset template = TemplateFactory.CreateTemplate(7);
+                template.Template[0].TemplateID = 2003;
+                template.Template[0].Name = "Board decision";
+                template.Template[0].DocType = (int)DocTypeEnum.Decision;
+                template.AcceptChanges();
+                TemplateController controller = new TemplateController(7, template);
+                controller.Open();
+                var form = (System.Windows.Forms.Form)typeof(SelraNia.Client.Logic.Controllers.BaseController).GetField("m_formInstance", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(controller);
+                form.Controls.Find("txtTemplateName", true)[0].Text = "Board resolution";
+                bool saved = controller.Save();
+                controller.Dispose();
+                return (saved ? "saved " : "not saved ") + template.Template[0].Name + " as " + (DocTypeEnum)template.Template[0].DocType;
+            }
+
             /// <summary>Dana's (7) stored document of the given type, with every right unset.</summary>
             private static CDocDataSet Stored(DocTypeEnum type, StatusEnum status)
             {
@@ -808,6 +825,7 @@ namespace SelraNia.Tests
                         answer = new CSettingsDataSet();
                         break;
                     case "CreateTemplateAndFields":
+                    case "UpdateTemplatesAndFields":
                         CTemplateDataset sent = (CTemplateDataset)args[1];
                         answer = sent.Template[0].Name == "Purchase order" ? new CTemplateDataset[0] : new[] { sent };
                         break;
@@ -878,6 +896,12 @@ namespace SelraNia.Tests
         {
             Assert.Equal("Region, Region (influencing)", Client.AnswerFieldPrompt("Duplicate", "Yes"));
             Assert.Equal("Region", Client.AnswerFieldPrompt("Open", "No"));
+        }
+
+        [Fact]
+        public void ARenamedSavedDecisionTemplateStaysADecision()
+        {
+            Assert.Equal("saved Board resolution as Decision", Client.RenameSavedDecisionTemplate());
         }
 
         [Fact]

@@ -210,14 +210,17 @@ namespace SelraNia.Client.Logic.Controllers.Templates
         protected override void EndCurrentEdit()
         {
             // Only copies the header values when they differ, so an unchanged or read-only
-            // template keeps its row state and is not marked dirty.
+            // template keeps its row state and is not marked dirty. The form offers only Task or
+            // Meeting, and only while the template is unsaved (TemplateID 0 or less), so a saved
+            // template keeps its own type.
             if (IsCurrentChanged())
             {
                 using (_templateLock.WriteLock())
                 {
                     dsTemplate.Template[0].Name = TemplateForm.TemplateName;
                     dsTemplate.Template[0].Description = TemplateForm.TemplateDescription;
-                    dsTemplate.Template[0].DocType = (int)TemplateForm.SelectedDocType;
+                    if (dsTemplate.Template[0].TemplateID <= 0)
+                        dsTemplate.Template[0].DocType = (int)TemplateForm.SelectedDocType;
                 }
             }
         }
