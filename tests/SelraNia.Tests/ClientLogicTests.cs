@@ -573,19 +573,7 @@ namespace SelraNia.Tests
             {
                 CTemplateDataset template = TemplateFactory.CreateTemplate(7);
                 template.Template[0].Name = "Purchase order";
-                int errors = 0;
-                var timer = new System.Windows.Forms.Timer { Interval = 100 };
-                timer.Tick += delegate
-                {
-                    foreach (ExceptionMessageBox box in System.Windows.Forms.Application.OpenForms.OfType<ExceptionMessageBox>().Where(f => f.Visible).ToList())
-                    {
-                        errors++;
-                        box.Close();
-                    }
-                };
-                timer.Start();
-                new TemplateController(7, template).SaveTemplate(null);
-                timer.Dispose();
+                int errors = Answering("OK", () => new TemplateController(7, template).SaveTemplate(null));
                 return "template rows: " + template.Template.Count + ", errors shown: " + errors;
             }
 

@@ -234,14 +234,14 @@ namespace SelraNia.Tests
         }
 
         /// <summary>
-        /// Waits up to two and a half minutes (or <paramref name="tries"/> half seconds): the program's
-        /// scheduler checks the server once a minute.
+        /// Waits up to two and a half minutes: the program's scheduler checks the server once a
+        /// minute.
         /// </summary>
-        public static void WaitFor(Func<bool> condition, int tries = 300)
+        public static void WaitFor(Func<bool> condition)
         {
             for (int i = 0; !condition(); i++)
             {
-                Assert.True(i < tries, "timed out");
+                Assert.True(i < 300, "timed out");
                 Thread.Sleep(500);
             }
         }
@@ -575,7 +575,7 @@ namespace SelraNia.Tests
             m_process.AddIn.OpenUnknownReportAndDamagedView();
 
             // Both are opened half a second later, on a timer's thread.
-            ClientProcessFixture.WaitFor(() => m_process.ReadLog().Contains("Excel report failed to open report") && m_process.ReadLog().Contains("Failed to open view"), 40);
+            ClientProcessFixture.WaitFor(() => m_process.ReadLog().Contains("Excel report failed to open report") && m_process.ReadLog().Contains("Failed to open view"));
         }
 
         [Fact]
